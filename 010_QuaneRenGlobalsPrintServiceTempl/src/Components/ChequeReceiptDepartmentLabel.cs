@@ -1,0 +1,19 @@
+using QuaneRen.Globals;
+using QuaneRen.Globals.TemplatePrintInfo;
+using QuaneRen.Globals.TemplatePrintInfo.CorePrint;
+
+namespace QuaneRen.Globals.PrintService.Templates.Cheque.Components {
+    [TemplateEditorComponent]
+    public sealed class ChequeReceiptDepartmentLabel : ChequeBaseServiceTemplateItem {
+        public ChequeReceiptDepartmentLabel()
+            : base(TemplateServiceInfo.ServiceItem.ReceiptDepartment, CultureStrings.ServiceItemTextDepartament, false) {
+
+        }
+
+        public override IToolboxItem ToolboxItem {
+            get {
+                return new ToolboxItem(CultureStrings.ChequeReceiptDepartmentItem, "ChequeReceiptDepartmentLabel", new TemplateGroup(), () => new ChequeReceiptDepartmentLabel());
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using QuaneRen.Globals;
+using QuaneRen.Globals.TemplatePrintInfo;
+using QuaneRen.Globals.TemplatePrintInfo.CorePrint;
+
+namespace QuaneRen.Globals.PrintService.Templates.Cheque.Components {
+    [TemplateEditorComponent]
+    public sealed class ChequeReceiptSumLabel : ChequeBaseServiceTemplateItem {
+
+        public ChequeReceiptSumLabel()
+            : base(TemplateServiceInfo.ServiceItem.ReceiptSum, CultureStrings.ServiceItemReceiptSum, true) {
+        }
+
+        public override IToolboxItem ToolboxItem {
+            get {
+                return new ToolboxItem(CultureStrings.ChequeReceiptSumItem, "ChequeReceiptSumLabel", new TemplateGroup(), () => new ChequeReceiptSumLabel());
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace QuataRa.ApiDto
+{
+    /// <summary>
+    /// Base class for all request bodies. It adds no fields of its own.
+    /// </summary>
+    public class BaseRequestDto
+    {
+        public BaseRequestDto()
+        {
+        }
+    }
+}

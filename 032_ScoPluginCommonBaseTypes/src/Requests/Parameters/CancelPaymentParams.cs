@@ -1,0 +1,9 @@
+namespace ScoPlugin.Common.BaseTypes.Requests.Parameters
+{
+   /// <summary>
+   /// Assistant-gated; carries nothing but AssistantBarcode.
+   /// </summary>
+   public class CancelPaymentParams : BaseAssistantParams
+   {
+   }
+}

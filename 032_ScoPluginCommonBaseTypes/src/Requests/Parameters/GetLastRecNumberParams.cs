@@ -1,0 +1,10 @@
+namespace ScoPlugin.Common.BaseTypes.Requests.Parameters
+{
+   /// <summary>
+   /// Needs only the assistant barcode.
+   /// </summary>
+   public class GetLastRecNumberParams : BaseAssistantParams
+   {
+
+   }
+}

@@ -1,0 +1,9 @@
+namespace ScoPlugin.Common.BaseTypes.Requests.Parameters
+{
+   /// <summary>
+   /// No parameters and no assistant barcode required.
+   /// </summary>
+   public class WorkDayStateParams : BaseParams
+   {
+   }
+}

@@ -1,0 +1,10 @@
+namespace AlnoTec.BaseTypes
+{
+    /// <summary>
+    /// Which shift report SessionReport produces.
+    /// </summary>
+    public enum SessionReportTypeEnum
+    {
+        ShortReport, FullReport, OperationRegister
+    }
+}

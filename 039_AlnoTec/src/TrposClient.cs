@@ -1,0 +1,131 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Timers;
+
+namespace AlnoTec
+{
+    class TrposClient
+    {
+        private bool _clientRuning;
+        private Socket _clientSocket;
+
+        private readonly IPAddress _ipAddress;
+        private IPEndPoint _ipEndPoint;
+        private readonly int _port;
+        private readonly int _timeOut;
+
+        private Timer _timer;
+
+        public bool ClientRuning
+        {
+            get { return _clientRuning; }
+        }
+
+        internal TrposClient(string ipAddress, int port, int timeOut)
+        {
+
+            if (string.IsNullOrEmpty(ipAddress))
+            {
+                throw new ArgumentException("IpAddress");
+            }
+
+            _ipAddress = IPAddress.Parse(ipAddress);
+            _port = port;
+            _timeOut = timeOut;
+        }
+
+        /// <summary>
+        /// Each call opens a fresh connection, does one send and one receive, and closes it.
+        /// </summary>
+        internal byte[] SendAndReceiveMessage(byte[] message)
+        {
+            try
+            {
+                TimerInitialize(_timeOut);
+                Connect();
+                Sender(message);
+                byte[] receiverByteMessages = Receiver();
+                StopTimer();
+                Disconnect();
+                return receiverByteMessages;
+            }
+            catch (Exception e)
+            {
+                Disconnect();
+                StopTimer();
+                // Rethrowing with only the message loses the original exception type and stack.
+                throw new Exception(e.Message);
+            }
+        }
+
+        private void Connect()
+        {
+            _ipEndPoint = new IPEndPoint(_ipAddress, _port);
+            _clientSocket = new Socket(_ipEndPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+            _clientSocket.Connect(_ipEndPoint);
+            _clientRuning = true;
+        }
+
+        private void Sender(byte[] message)
+        {
+            _clientSocket.Send(message);
+        }
+
+        private byte[] Receiver()
+        {
+            if (_clientSocket.Connected)
+            {
+                byte[] receiveBytes = new byte[65536];
+                // A single Receive call with a 64 KB buffer; a reply split across TCP segments
+                // comes back only partially.
+                int bytesRec = _clientSocket.Receive(receiveBytes);
+                return ChangeToCorrect(receiveBytes, bytesRec);
+            }
+            return new byte[0];
+        }
+
+        private static byte[] ChangeToCorrect(byte[] message, int length)
+        {
+            byte[] newMessage = new byte[length];
+
+            for (int i = 0; i < length; i++)
+                newMessage[i] = message[i];
+
+            return newMessage;
+        }
+
+        private void Disconnect()
+        {
+            _clientRuning = false;
+            _clientSocket.Close();
+        }
+
+
+        /// <summary>
+        /// The timer runs on a thread-pool thread; on elapse it closes the socket, so a blocked
+        /// Receive fails.
+        /// </summary>
+        private void TimerInitialize(int interval = 180000)
+        {
+            _timer = new Timer(interval) {AutoReset = false};
+            _timer.Elapsed += OnTimedEvent;
+            _timer.Start();
+        }
+
+        private void OnTimedEvent(object sender, ElapsedEventArgs e)
+        {
+            Disconnect();
+            StopTimer();
+            // This exception is raised on the timer thread, not in the caller of
+            // SendAndReceiveMessage.
+            throw new Exception("Истек интервал времени ожидания ответа от ppServer");
+        }
+
+        private void StopTimer()
+        {
+            _timer.Stop();
+            _timer.Close();
+        }
+    }
+}

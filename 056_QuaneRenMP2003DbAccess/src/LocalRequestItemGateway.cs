@@ -1,0 +1,34 @@
+using QuaneRen.MP2003.CommonUnits.DataAccess;
+using QuaneRen.MP2003.CommonUnits.GatewayManagement;
+using QuaneRen.MP2003.CommonUnits.Permissions;
+using QuaneRen.MP2003.DbExecutors;
+using QuaneRen.MP2003.DbMappers;
+using QuaneRen.MP2003.Entities;
+using QuaneRen.MP2003.Gateways;
+using QuaneRen.MP2003.Globals;
+
+namespace QuaneRen.MP2003.DbAccess
+{
+    /// <summary>
+    /// Saves request items through a LocalRequestDbExecutor; the item shape comes from
+    /// LocalRequestItemMapper.
+    /// </summary>
+    public class LocalRequestItemGateway : BaseDbGateway, IRequestItemGateway
+    {
+        private LocalRequestDbExecutor localRequestDbExecutor;
+
+        public LocalRequestItemGateway(IDbContextManager contextManager, IPermissionChecker permissionChecker)
+            : base(contextManager, permissionChecker)
+        {
+            localRequestDbExecutor = new LocalRequestDbExecutor(contextManager, false);
+        }
+
+        /// <summary>
+        /// Each call maps a single item to a table and writes it, with no reads beforehand.
+        /// </summary>
+        public void Save(RequestItem requestItem)
+        {
+            localRequestDbExecutor.Save(LocalRequestItemMapper.CreateTable(requestItem));
+        }
+    }
+}

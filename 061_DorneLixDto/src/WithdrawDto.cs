@@ -1,0 +1,10 @@
+namespace DorneLix.Dto
+{
+    /// <summary>
+    /// Same shape as DepositDto, so withdrawals serialize exactly like deposits.
+    /// </summary>
+    public class WithdrawDto : DepositDto
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+namespace MidaRex.Dto
+{
+    /// <summary>
+    /// A withdrawal uses exactly the same shape as a deposit.
+    /// </summary>
+    public class WithdrawDto : DepositDto
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace MidaRex.Enum
+{
+    /// <summary>
+    /// Explicit values fix the numeric order if the type is ever serialized as a number.
+    /// </summary>
+    public enum PaymentType
+    {
+        cash = 0,
+        cashless = 1,
+        other = 2
+    }
+}

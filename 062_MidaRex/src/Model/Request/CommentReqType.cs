@@ -1,0 +1,11 @@
+namespace MidaRex.Model.Request
+{
+	/// <summary>
+	/// Kind of receipt comment line a request carries: plain text or a barcode.
+	/// </summary>
+	public enum CommentReqType
+	{
+		Text,
+		Barcode
+	}
+}

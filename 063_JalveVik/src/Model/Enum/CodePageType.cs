@@ -1,0 +1,13 @@
+using System;
+
+namespace JalveVik.Model.Enum
+{
+    /// <summary>
+    /// Code page numbers are sent as is.
+    /// </summary>
+    public enum CodePageType
+    {
+        Cp866 = 0,
+        Cp1251 = 1,
+    }
+}

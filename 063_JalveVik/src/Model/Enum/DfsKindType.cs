@@ -1,0 +1,15 @@
+using System;
+
+namespace JalveVik.Model.Enum
+{
+    /// <summary>
+    /// Sent as ModeDfsDto.Kind, so these numbers must stay fixed.
+    /// </summary>
+    public enum DfsKindType
+    {
+        Diplomat = 0,
+        Airport = 1,
+        Railway = 2,
+        Crossing = 3,
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace JalveVik.Model.Enum
+{
+    /// <summary>
+    /// Print line kinds; numbers are part of the contract.
+    /// </summary>
+    public enum LineEscPosType
+    {
+        Text = 0,
+        TextCenter = 1,
+        QrCode = 2,
+        Code128 = 3,
+        EscPos = 4,
+        Image = 5
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace JalveVik.Model.Enum
+{
+    /// <summary>
+    /// Value 2 is not defined; Dfs is 3.
+    /// </summary>
+    public enum OpenShiftType
+    {
+        Default = 0,
+        Restaurant = 1,
+        Dfs = 3,
+    }
+}

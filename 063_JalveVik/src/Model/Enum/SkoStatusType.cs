@@ -1,0 +1,14 @@
+using System;
+
+namespace JalveVik.Model.Enum
+{
+    /// <summary>
+    /// Zero is Unknown.
+    /// </summary>
+    public enum SkoStatusType
+    {
+        Unknown = 0,
+        Blocked = 1,
+        Active = 2,
+    }
+}

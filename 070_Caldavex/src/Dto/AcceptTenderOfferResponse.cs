@@ -1,0 +1,9 @@
+namespace Caldavex.Dto
+{
+    /// <summary>
+    /// Carries no payload; success or failure is read from the inherited Result.
+    /// </summary>
+    public class AcceptTenderOfferResponse : BaseResponse
+    {
+    }
+}

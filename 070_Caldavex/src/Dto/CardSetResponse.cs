@@ -1,0 +1,4 @@
+namespace Caldavex.Dto
+{
+    public class CardSetResponse : BaseResponse { }
+}

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace Caldavex.Dto
+{
+    public class PhoneNumberRequest : BaseRequest
+    {
+        [JsonProperty("phoneNumber")]
+        public string PhoneNumber { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace Caldavex.Dto
+{
+    public class TryFinishRegistrationResponse : BaseResponse
+    {
+        [JsonProperty("data")]
+        public TryFinishRegistrationResult Data { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Xml.Serialization;
+
+namespace Caldavex.Integration.ClientSDK.Infrastructure
+{
+    public class BalanceResponse : MessageResponse,
+        IMessageResponseWithAdditionalInfo,
+        IMessageResponseWithCardInfo, 
+        IMessageResponseWithIdentifierData
+    {
+        /// <inheritdoc />
+        public ResponseCardInfo Card { get; set; }
+        /// <inheritdoc />
+        [XmlArrayItem("Item")]
+        public ItemData[] IdentifierData { get; set; }
+
+        /// <summary>
+        /// Сообщение для кассира
+        /// </summary>
+        public string CashierMessage { get; set; }
+        /// <summary>
+        /// Сообщение для чека
+        /// </summary>
+        public string ChequeMessage { get; set; }
+    }
+}

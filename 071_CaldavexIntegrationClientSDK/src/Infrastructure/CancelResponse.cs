@@ -1,0 +1,9 @@
+namespace Caldavex.Integration.ClientSDK.Infrastructure
+{
+    /// <summary>
+    /// Ответ на запрос о системного этапа операции.
+    /// </summary>
+    public class CancelResponse : MessageResponse
+    {
+    }
+}

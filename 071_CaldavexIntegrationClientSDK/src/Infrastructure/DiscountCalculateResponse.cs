@@ -1,0 +1,37 @@
+using System.Xml.Serialization;
+
+namespace Caldavex.Integration.ClientSDK.Infrastructure
+{
+    public class DiscountCalculateResponse : MessageResponse,
+        IMessageResponseWithAdditionalInfo,
+        IMessageResponseWithCardInfo,
+        IMessageResponseWithIdentifierData
+    {
+        public DiscountCalculateResponse()
+        {
+            Cheque = new ResponseChequeCalculateInfo();
+        }
+
+        /// <inheritdoc />
+        public ResponseCardInfo Card { get; set; }
+
+        /// <inheritdoc />
+        [XmlArrayItem("Item")]
+        public ItemData[] IdentifierData { get; set; }
+
+        /// <summary>
+        /// Чек
+        /// </summary>
+        public ResponseChequeCalculateInfo Cheque { get; set; }
+
+        /// <summary>
+        /// Сообщение для кассира
+        /// </summary>
+        public string CashierMessage { get; set; }
+
+        /// <summary>
+        /// Сообщение для чека
+        /// </summary>
+        public string ChequeMessage { get; set; }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Runtime.Serialization;
+
+using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device;
+
+namespace QuaneRen.MP2003.MobileDataServer.Devices.IO.IrDADevice {
+    /// <summary>Represents errors that occur when using IrDADevice</summary>
+    [Serializable]
+    public class IrDADeviceException : DeviceException {
+
+        #region Constructors
+
+        /// <summary>Initializes a new instance of the IrDADeviceException class with serialized data</summary>
+        /// <param name="si">The object that holds the serialized object data</param>
+        /// <param name="ctx">The contextual information about the source or destination</param>
+	    public IrDADeviceException(SerializationInfo si, StreamingContext ctx) : base(si, ctx){}
+        /// <summary>Initializes a new instance of the IrDADeviceException class</summary>
+	    public IrDADeviceException() {}
+
+        /// <summary>Initializes a new instance of the IrDADeviceException class with a specified error message</summary>
+        /// <param name="message">A description of the error</param>
+        public IrDADeviceException(string message) : base(message) {}
+
+        /// <summary>Initializes a new instance of the IrDADeviceException class with a specified error message and a reference to the inner exception that is the cause of this excception</summary>
+        /// <param name="message">A description of the error</param>
+        /// <param name="innerException">A exception that is the cause of the current exception</param>
+        public IrDADeviceException(string message, Exception innerException) : base(message, innerException){}
+        #endregion
+    }
+}

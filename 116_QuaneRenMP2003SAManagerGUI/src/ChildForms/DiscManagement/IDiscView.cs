@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using QuaneRen.MP2003.SAManager.Domain.BaseFunctionality;
+using QuaneRen.MP2003.SAManager.Domain.Objects;
+using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
+
+namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement
+{
+    /// <summary>
+    /// Discount card list screen; FindData asks the listener to reload the list by DiscNameFilter.
+    /// </summary>
+    public interface IDiscView : IShowTemplateView, IBaseView
+    {
+        /// <summary>
+        /// Returns the dialog's bool result to the caller.
+        /// </summary>
+        bool ShowAddModifyDiscParametersForm(Disc disc, string captionText);
+        List<Disc> DiscObjects { set; }
+        Disc ChosenItem { get; }
+        string DiscNameFilter { get; }
+
+        event EventHandler FindData;
+    }
+}

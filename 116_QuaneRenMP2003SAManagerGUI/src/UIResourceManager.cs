@@ -1,0 +1,30 @@
+using System.Text;
+using System.Resources;
+using System.Globalization;
+using System.Reflection;
+
+namespace QuaneRen.MP2003.SAManager.GUI
+{
+    /// <summary>
+    /// Static holder for localized strings. SetCultureInfo must run before GetString, because until
+    /// then the manager is null.
+    /// </summary>
+    public class UIResourceManager
+    {
+        static CultureInfo _cultureInfo;
+        static ResourceManager _resourceManager;
+
+        public static void SetCultureInfo(CultureInfo cultureInfo)
+        {
+            _cultureInfo = cultureInfo;
+            _resourceManager = new ResourceManager("QuaneRen.MP2003.SAManager.GUI.UIResurces", Assembly.GetExecutingAssembly());
+        }
+
+        public static string GetString(int key)
+        {
+            // Integer keys become resource names, for example 4250 looks up "4250" in the chosen
+            // culture.
+            return _resourceManager.GetString(key.ToString(), _cultureInfo);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+namespace ScoPlugin.ReceiptWrapper
+{
+    /// <summary>
+    /// Касса их кассового профиля
+    /// </summary>
+    public class CashProfileInfo
+    {
+        /// <summary>
+        /// Both values are fixed at construction because the type has no setters.
+        /// </summary>
+        public CashProfileInfo(int profileId, string profileName)
+        {
+            ProfileId = profileId;
+            ProfileName = profileName;
+        }
+
+        public int ProfileId { get; }
+        public string ProfileName { get; }
+    }
+}

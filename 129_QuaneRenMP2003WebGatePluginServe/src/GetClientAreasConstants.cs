@@ -1,0 +1,11 @@
+namespace QuaneRen.MP2003.WebGate.Plugin.ServerMonitorConstants
+{
+    public static class GetClientAreasConstants
+    {
+        /// <summary>
+        /// Remote function name; the caller must send exactly this string.
+        /// </summary>
+        public static readonly string getClientAreasFunctionName = "GetClientAreas";
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace QuaneRen.MP2003.WebGate.Plugin.ServerMonitorConstants
+{
+    public static class GetSystemEventsCashiersConstants
+    {
+        /// <summary>
+        /// Remote function name; the caller must send exactly this string.
+        /// </summary>
+        public static readonly string functionName = "GetSystemEventsCashiers";
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace TitanPOS_V2.Dto.Response
+{
+    /// <summary>
+    /// ПКС акта контроля ввиновности
+    /// </summary>
+    [Serializable]
+    public class ControlTapeRespDto : ResponseDto { }
+}

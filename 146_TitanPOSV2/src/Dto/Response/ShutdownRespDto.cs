@@ -1,0 +1,10 @@
+using System;
+
+namespace TitanPOS_V2.Dto.Response
+{
+    /// <summary>
+    /// ПКС прерывания операции
+    /// </summary>
+    [Serializable]
+    public class ShutdownRespDto : ResponseDto { }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace TitanPOS_V2.Dto.Response
+{
+    /// <summary>
+    /// ПКС снятия отчета без гашения.
+    /// </summary>
+    [Serializable]
+    class XReportRespDto : CloseShiftRespDto { }
+}
