@@ -133,21 +133,6 @@ namespace SstScoDto.Responses
         public bool IsOk { get; set; }
     }
 }
-namespace SstScoDto
-{
-
-    /// <summary>
-    /// Same shape as the public RespChoiceDto in SstScoDto.Responses but internal, so code outside
-    /// this assembly only sees the Responses one.
-    /// </summary>
-    internal class RespChoiceDto
-    {
-        /// <summary>
-        /// Ок (true) Нет (false)
-        /// </summary>
-        public bool IsOk { get; set; }
-    }
-}
 namespace SstScoDto.Responses
 {
     public class RespGetQrPaymentDto

@@ -1,4 +1,4 @@
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive {
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive {
     /// <summary>
     ///   Класс ресурса со строгой типизацией для поиска локализованных строк и т.д.
     /// </summary>

@@ -1,9 +1,9 @@
 using System;
 using System.Text;
 
-using QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits;
+using QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits;
 
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.Building
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.Building
 {
     public class SqlBuilder : IBuilder
     {

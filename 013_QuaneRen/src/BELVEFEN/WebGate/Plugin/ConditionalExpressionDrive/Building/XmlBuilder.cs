@@ -2,9 +2,9 @@ using System;
 using System.Text;
 using System.Xml;
 
-using QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits;
+using QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits;
 
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.Building
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.Building
 {
     /// <summary>
     /// Строитель, собирающий Xml представление полностью скомпилированного выражения в Аккорде.

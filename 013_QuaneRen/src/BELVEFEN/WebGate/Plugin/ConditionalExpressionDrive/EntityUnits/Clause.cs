@@ -1,6 +1,6 @@
 using System;
 
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits
 {
     /// <summary>
     /// Клауза аккордового сложного выражения.

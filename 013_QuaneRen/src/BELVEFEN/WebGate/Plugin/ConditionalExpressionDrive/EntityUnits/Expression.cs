@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits
 {
     /// <summary>
     /// Сложное выражение - комбинация других клауз или сложных выражений.

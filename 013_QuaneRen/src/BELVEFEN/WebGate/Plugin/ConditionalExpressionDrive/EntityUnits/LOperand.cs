@@ -1,4 +1,4 @@
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits
 {
     /// <summary>
     /// Описывает левый операнд сложного выражения в Аккорде.

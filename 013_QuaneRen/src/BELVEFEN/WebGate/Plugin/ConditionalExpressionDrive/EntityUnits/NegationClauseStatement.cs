@@ -1,4 +1,4 @@
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits
 {
     /// <summary>
     /// Класс, отвечающий за аннулирование (отрицание) клаузы.

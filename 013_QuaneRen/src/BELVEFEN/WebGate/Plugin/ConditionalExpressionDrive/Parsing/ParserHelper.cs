@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
-using QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits;
+using QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits;
 
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.Parsing
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.Parsing
 {
     /// <summary>
     /// Класс сопровождающий парсинг xml выражения.

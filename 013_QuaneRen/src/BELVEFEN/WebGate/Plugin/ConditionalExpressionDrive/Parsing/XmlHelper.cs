@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.Parsing
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.Parsing
 {
     /// <summary>
     /// Отвечает за вспомогательную логику для XML.

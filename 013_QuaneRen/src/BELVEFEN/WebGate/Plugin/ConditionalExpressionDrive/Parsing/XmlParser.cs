@@ -1,9 +1,9 @@
 using System;
 using System.Xml;
 
-using QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits;
+using QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.EntityUnits;
 
-namespace QuaneRen.BELVEFEN.WebGate.Plugin.ConditionalExpressionDrive.Parsing
+namespace QuaneRen.MP2003.WebGate.Plugin.ConditionalExpressionDrive.Parsing
 {
     /// <summary>
     /// Основной класс парсера сложного выражения.

@@ -1,0 +1,35 @@
+#!/bin/bash
+# Installs what the suite needs on a clean Debian machine (as root), builds QuaneRen.sln and runs every test.
+# Ends with a line "N passed, N failed"; exits non-zero when the build breaks or a test fails.
+set -uo pipefail
+cd "$(dirname "$0")"
+
+need=()
+command -v mono >/dev/null 2>&1 || need+=(mono-complete)
+command -v xvfb-run >/dev/null 2>&1 || need+=(xvfb xauth)
+if [ ${#need[@]} -gt 0 ]; then
+	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
+fi
+
+export MONO_IOMAP=all
+export DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
+
+dotnet build QuaneRen.sln -nologo -v q -clp:NoSummary || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
+
+rm -rf TestResults
+xvfb-run -a dotnet test QuaneRen.sln --no-build -nologo --logger trx --results-directory TestResults
+rc=$?
+
+read passed failed < <(python3 - <<'PY'
+import glob, re
+p = f = 0
+for path in glob.glob('TestResults/*.trx'):
+    m = re.search(r'<Counters [^>]*', open(path, encoding='utf-8-sig').read())
+    if m:
+        c = dict(re.findall(r'(\w+)="(\d+)"', m.group(0)))
+        p += int(c.get('passed', 0)); f += int(c.get('failed', 0)) + int(c.get('error', 0)) + int(c.get('timeout', 0))
+print(p, f)
+PY
+)
+echo "$passed passed, $failed failed"
+[ "$rc" -eq 0 ] && [ "$failed" -eq 0 ] && [ "$passed" -gt 0 ]
