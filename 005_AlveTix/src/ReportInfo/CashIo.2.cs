@@ -2,7 +2,7 @@ using System;
 
 namespace AlveTix.ReportInfo
 {
-    public class CashIo 
+    public partial class CashIo
     {
         public int SessID { get; set; }
         public int CashierID { get; set; }

@@ -1,6 +1,6 @@
 namespace AlveTix.ReportInfo
 {
-    public class CashIo
+    public partial class CashIo
     {
         public CashIo()
         {

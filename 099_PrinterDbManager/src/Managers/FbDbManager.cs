@@ -20,8 +20,8 @@ namespace PrinterDbManager.Managers
             // The connection string is built once from the settings file, so setting changes take
             // effect only for a new instance. Pooling is on, which keeps the open and close in
             // every method below cheap.
-            var dsn = $"data source={Globals.FileSettings.GetString("srvLocation")};initial catalog={Globals.FileSettings.GetString("dbName")};user id={Globals.FileSettings.GetString("login")};"
-                      + $"password={Globals.FileSettings.GetString("psw")};dialect=3;pooling=True;character set=UNICODE_FSS";
+            var dsn = $"data source={QuaneRen.Globals.FileSettings.GetString("srvLocation")};initial catalog={QuaneRen.Globals.FileSettings.GetString("dbName")};user id={QuaneRen.Globals.FileSettings.GetString("login")};"
+                      + $"password={QuaneRen.Globals.FileSettings.GetString("psw")};dialect=3;pooling=True;character set=UNICODE_FSS";
 
 
             _fb = new FbConnection(dsn);

@@ -1,0 +1,7 @@
+namespace QuaneRen.Globals.Forms
+{
+	/// <summary>
+	/// Обработчик события с описанием ошибки.
+	/// </summary>
+	public delegate void ErrorInfoEventHandler(object sender, ErrorInfoEventArgs e);
+}

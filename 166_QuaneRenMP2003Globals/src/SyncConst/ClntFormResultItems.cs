@@ -1,0 +1,18 @@
+namespace QuaneRen.MP2003.Globals
+{
+	public static partial class SyncConst
+	{
+		/// <summary>
+		/// Таблица CLNTFORMRESULTITEMS: имя таблицы и имена её полей.
+		/// </summary>
+		public static class ClntFormResultItems
+		{
+			public const string TableName = "CLNTFORMRESULTITEMS";
+			public const string ClntFormItemID = "CLNTFORMITEMID";
+			public const string ClntFormItemVal = "CLNTFORMITEMVAL";
+			public const string ClntFormResultID = "CLNTFORMRESULTID";
+			public const string SAreaID = "SAREAID";
+			public const string SystemID = "SYSTEMID";
+		}
+	}
+}
