@@ -1,5 +1,4 @@
 using System.Data.OleDb;
-using MP2005Globals;
 
 namespace QuaneRen.MP2003.DataProviders.OleDb
 {
@@ -16,12 +15,6 @@ namespace QuaneRen.MP2003.DataProviders.OleDb
 		public byte Precision;
 		public byte Scale;
 		public int MaxLength;
-	}
-
-	internal struct ColInfo
-	{
-		public int index;
-		public bool isPrimaryKey;
 	}
 
 	internal struct ConnectionParam

@@ -6,7 +6,6 @@ using System.Text;
 using System.Collections.Generic;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.DBHelper;
 
 namespace QuaneRen.MP2003.DataProviders.OleDb
 {
@@ -41,7 +40,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDb
 		/// <param name="conParam">Произвольные параметры соединения.</param>
 		public void Open(Hashtable conParam)
 		{
-			Open(conParam, true, true);
+			Open(conParam, true, false);
 		}
 
 		/// <summary>
@@ -51,7 +50,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDb
 		/// <param name="usePool">Явно указываем использовать или нет пулинг.</param>
 		public void Open(Hashtable conParam, bool usePool)
 		{
-			Open(conParam, usePool, true);
+			Open(conParam, usePool, false);
 		}
 
 		/// <summary>
@@ -70,8 +69,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDb
 					Log.Write(msg, Log.MessageType.Error, this);
 					throw new MPDbException(msg);
 				}
-				// Only a false useSysLog is accepted; the one-argument and two-argument overloads
-				// pass true, so they always throw.
+				// Only a false useSysLog is accepted.
 				if(useSysLog)
 				{
 					throw new NotSupportedException(CultureStrings.UseSysLogNotSupported);

@@ -116,7 +116,7 @@ namespace QuaneRen.MP2003.DataProviders.OracleDataProvider
 				this.cmdDBSystemSchema	= CreateDBSchemaCmd(true);
 
 				// copying parameters for outputting purpose
-				this.dbParam = OracleDataProvider.RDMSCommon.CopyParam(conParam);
+				this.dbParam = RDMSCommon.CopyParam(conParam);
 			}
 			catch (OracleException oraEx)
 			{
@@ -2100,7 +2100,7 @@ namespace QuaneRen.MP2003.DataProviders.OracleDataProvider
 			if (conParam.ContainsKey(DBConst.fullConnection))
 			{
 				string connectionString = (string)conParam[DBConst.fullConnection];
-				connectionString.Trim();
+				connectionString = connectionString.Trim();
 				if (connectionString.Length > 0)
 					return connectionString;
 			}

@@ -7,7 +7,6 @@ namespace QuaneRen.MP2003.DataProviders.OracleDataProvider
 
     using Globals;
 
-    using QuaneRen.MP2005Globals;
 
     /// <summary>
     /// Reads index, foreign key and primary key metadata from the Oracle data dictionary views.

@@ -1,7 +1,6 @@
 using System;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.ParserManager;
 using System.Data;
 using System.Data.OleDb;
 

@@ -1638,7 +1638,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 			{
 				string connString = (string) conParam[DBConst.fullConnection];
 				
-				connString.Trim();
+				connString = connString.Trim();
 				if (connString.Length > 0)
 				{
 					return connString;

@@ -2052,13 +2052,13 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 			if (conParam.ContainsKey(DBConst.fullConnection))
 			{
 				string res=(string)conParam[DBConst.fullConnection];
-				res.Trim();
+				res=res.Trim();
 				if (res.Length>0)
 					return res;
 			}
 			string[] saSrvPort={"", "5432"};
-			conParam[DBConst.srvLocation].ToString().Replace(" ", "").Split(':').CopyTo(saSrvPort, 0);
 			CheckConnParam(conParam);
+			conParam[DBConst.srvLocation].ToString().Replace(" ", "").Split(':').CopyTo(saSrvPort, 0);
 
 			//DBC.Server - максимальное пулинг по умолчанию
 			string maxPoolSize="100";
@@ -2077,6 +2077,8 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 		private void CheckConnParam(Hashtable conParam) 
 		{
 			string sMess="";
+			if (!conParam.ContainsKey(DBConst.srvLocation))
+				sMess=sMess+DBConst.srvLocation+";";
 			if (!conParam.ContainsKey(DBConst.dbName))
 				sMess=sMess+DBConst.dbName+";";
 			if (!conParam.ContainsKey(DBConst.login))

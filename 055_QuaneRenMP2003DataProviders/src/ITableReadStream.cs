@@ -1,6 +1,6 @@
 using System.Data;
 
-namespace QuaneRen.MP2003.DataProviders.OleDbProviders
+namespace QuaneRen.MP2003.DataProviders
 {
 	/// <summary>
 	/// Represents stream I/O part of IMPDataBase interface for OleDb .NET DB providers.

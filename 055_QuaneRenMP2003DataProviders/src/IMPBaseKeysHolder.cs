@@ -1,4 +1,4 @@
-namespace QuaneRen.MP2003.DataProviders.OleDbProviders
+namespace QuaneRen.MP2003.DataProviders
 {
 	/// <summary>
 	/// Represents standard Keys Holder interface.

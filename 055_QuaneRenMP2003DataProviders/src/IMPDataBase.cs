@@ -4,12 +4,12 @@ using System.Collections;
 	
 using QuaneRen.MP2003.Globals;
 
-namespace QuaneRen.MP2003.DataProviders.OleDbProviders
+namespace QuaneRen.MP2003.DataProviders
 {
 	/// <summary>
 	/// Interface IMPDataBase for OleDb .NET DB providers.
 	/// </summary> 
-	public interface IMPDataBase: IMPDbCommandExecuter
+	public interface IMPDataBase: IMPDbCommandExecuter, IMPDataBaseReadStream, IMPDataBaseWriteStream
 	{
 		// Control members
 		/// <summary>

@@ -1,7 +1,7 @@
 using System.Data;
 using QuaneRen.MP2003.Globals;
 
-namespace QuaneRen.MP2003.DataProviders.OleDbProviders
+namespace QuaneRen.MP2003.DataProviders
 {
 	/// <summary>
 	/// Provides database command entering possibilities.

@@ -1,7 +1,7 @@
 using System.Data;
 using System.Collections;
 
-namespace QuaneRen.MP2003.DataProviders.OleDbProviders
+namespace QuaneRen.MP2003.DataProviders
 {
 	/// <summary>
 	/// Represents stream I/O part of IMPDataBase interface for OleDb .NET DB providers.

@@ -1,0 +1,1 @@
+/* No rows: the jobs of the data layer need none; the parts that read this data add them. */
