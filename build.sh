@@ -17,6 +17,7 @@ export DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
 dotnet build QuaneRen.sln -nologo -v q -clp:NoSummary || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
 
 tests/DataProviders.Tests/start-databases.sh || { echo "databases failed to start"; echo "0 passed, 1 failed"; exit 1; }
+tests/DataProviders.Tests/start-fb-mysql.sh || { echo "database servers failed to start"; echo "0 passed, 1 failed"; exit 1; }
 
 rm -rf TestResults
 xvfb-run -a dotnet test QuaneRen.sln --no-build -nologo --logger trx --results-directory TestResults

@@ -4,7 +4,7 @@ using System.Reflection;
 
 namespace QuaneRen.MP2003.MPLog
 {
-	using QuaneRen.Globals.Log;
+	using static QuaneRen.Globals.Log;
 	using QuaneRen.MP2003.DataProviders;
 	using QuaneRen.MP2003.Globals;
     using System.Runtime.CompilerServices;

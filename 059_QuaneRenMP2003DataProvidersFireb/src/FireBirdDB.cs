@@ -61,6 +61,7 @@ namespace QuaneRen.MP2003.DataProviders.FirebirdDataProvider
 					throw new MPDbException(errMsg);
 				}
 
+				this.useSysLog = useSysLog;
 				string charsetName = this.LoadCharsetName(this.BuildConnectionString(conParam, usePool));
 
 				string connString = this.BuildConnectionString(conParam, usePool, charsetName);
@@ -915,7 +916,7 @@ namespace QuaneRen.MP2003.DataProviders.FirebirdDataProvider
 
 		public DBType GetEngineType()
 		{
-			return DBType.RDBMS;
+			return DBType.Firebird;
 		}
 
 		public void SaveToSysLog(int systemID, int sAreaID, int cashierID,
@@ -1693,7 +1694,7 @@ namespace QuaneRen.MP2003.DataProviders.FirebirdDataProvider
 			if (conParam.ContainsKey(DBConst.fullConnection))
 			{
 				string fullConn = (string)conParam[DBConst.fullConnection];
-				fullConn.Trim();
+				fullConn = fullConn.Trim();
 				if (fullConn.Length > 0)
 				{
 					return fullConn;

@@ -187,7 +187,7 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 				// regular behavior
 				if (topCount > 0)
 				{
-					query = string.Format("select TOP {0} * from {1}", topCount, dirName);
+					query = "select * from " + dirName;
 				}
 				else
 				{
@@ -204,6 +204,9 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 			{
 				query = query + " order by " + condOrder;
 			}
+			// MySQL takes the row count as LIMIT at the end of the statement.
+			if ( topCount > 0 && !(areaDefined && SAreaQueries.ContainsKey( dirName )) )
+				query = query + " limit " + topCount;
 
 			return query;
 		}

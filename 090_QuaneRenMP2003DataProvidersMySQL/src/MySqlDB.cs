@@ -1051,7 +1051,7 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 	    
                 //inserting ...
                 cmd.CommandText = string.Format(
-                    "insert into {0} ({1},{2},{3},{4}) values(null, @SYSTEMID,@EVENTTIME,@SYNCACTION,@EVENTDATA)",
+                    "insert into {0} ({1},{2},{3},{4}) values(@SYSTEMID,@EVENTTIME,@SYNCACTION,@EVENTDATA)",
                     SyncConst.DataSyncLog.TableName,
                     SyncConst.DataSyncLog.SystemID,
                     SyncConst.DataSyncLog.EventTime,
@@ -1800,7 +1800,7 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
             if (conParam.ContainsKey(DBConst.fullConnection))
             {
                 string fullConnection = (string)conParam[DBConst.fullConnection];
-                fullConnection.Trim();
+                fullConnection = fullConnection.Trim();
                 if (fullConnection.Length > 0)
                 {
                     return fullConnection;

@@ -1,7 +1,6 @@
 using System.Data;
 using MySql.Data.Types;
 using MySql.Data.MySqlClient;
-using QuaneRen.MP2003.CommonUITypes;
 
 namespace QuaneRen.MP2003.DataProviders.MySQL
 {

@@ -34,7 +34,6 @@ namespace QuaneRen.Globals
 
 			/// <summary>Информационное сообщение</summary>
 			Information = 3,
-			Info = Information,
 			Inf = Information,
 			INFORM = Information,
 			msgInformation = Information,
@@ -77,6 +76,9 @@ namespace QuaneRen.Globals
 			/// <summary>Событие для журнала событий системы</summary>
 			TraceEvent = 20,
 
+			/// <summary>Информация только для файла журнала: в журнал базы данных (MPDatabaseLog) не пишется</summary>
+			Info = 21,
+
 			/// <summary>Предупреждение</summary>
 			Warning = 30,
 			WARNING = Warning,
@@ -86,7 +88,6 @@ namespace QuaneRen.Globals
 			/// <summary>Ошибка</summary>
 			Error = 40,
 			ERROR = Error,
-			Err = Error,
 			ERR = Error,
 			MT_ERROR = Error,
 			MPError = Error,
@@ -103,7 +104,11 @@ namespace QuaneRen.Globals
 			FatalError = 50,
 			Fatal = FatalError,
 			CriticalError = FatalError,
-			Critical = FatalError
+			Critical = FatalError,
+
+			/// <summary>Граница уровней журнала базы данных: уровни от неё и выше (кроме 100,
+			/// сообщений отладчика) MPDatabaseLog не пишет</summary>
+			Err = 60
 		}
 		#endregion
 
@@ -136,6 +141,7 @@ namespace QuaneRen.Globals
 				case MessageType.AccountingExt: return "AccountingExt";
 				case MessageType.MPSyncStat: return "MPSyncStat";
 				case MessageType.TraceEvent: return "TraceEvent";
+				case MessageType.Info: return "Info";
 				case MessageType.Warning: return "Warning";
 				case MessageType.Error: return "Error";
 				case MessageType.HandledAndNotShowed: return "HandledAndNotShowed";

@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 
 namespace QuaneRen.Globals.TemplatePrintInfo
@@ -35,9 +35,9 @@ namespace QuaneRen.Globals.TemplatePrintInfo
 		void CreatePages();
 
 		/// <summary>
-		/// Страницы (ITemplatePrintInfoPage) после CreatePages.
+		/// Страницы после CreatePages.
 		/// </summary>
-		IEnumerable Pages { get; }
+		IEnumerable<ITemplatePrintInfoPage> Pages { get; }
 	}
 
 	/// <summary>
@@ -46,9 +46,9 @@ namespace QuaneRen.Globals.TemplatePrintInfo
 	public interface ITemplatePrintInfoPage
 	{
 		/// <summary>
-		/// Элементы страницы (ITemplatePrintInfoPageItem) в порядке печати.
+		/// Элементы страницы в порядке печати.
 		/// </summary>
-		IEnumerable PageItems { get; }
+		IEnumerable<ITemplatePrintInfoPageItem> PageItems { get; }
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ namespace QuaneRen.MP2003.Globals
 		{
 			public const string TableName = "BACKDIRS";
 			public const string DirName = "DIRNAME";
-			public const string FieldName = "";
+			public const string FieldName = "FIELDNAME";
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace QuaneRen.MP2003.Globals
 			public const string TableName = "SAMGRACTIONFIELDS";
 			public const string ActionID = "ACTIONID";
 			public const string DirName = "DIRNAME";
-			public const string FieldName = "";
+			public const string FieldName = "FIELDNAME";
 		}
 	}
 }
