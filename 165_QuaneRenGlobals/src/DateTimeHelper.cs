@@ -7,21 +7,17 @@ namespace QuaneRen.Globals
 	/// Дата и время в формате журнала и базы данных: строка из 14 цифр "ггггММддччммсс"
 	/// (например, "20240501134500"). Такие строки сравниваются как числа и как строки одинаково.
 	/// </summary>
-	public sealed class DateTimeHelper
+	public static class DateTimeHelper
 	{
 		/// <summary>
 		/// Формат даты журнала для DateTime.ToString/ParseExact.
 		/// </summary>
 		public const string DateFormat = "yyyyMMddHHmmss";
 
-		private DateTimeHelper()
-		{
-		}
-
 		/// <summary>
-		/// Дата в формате журнала (миллисекунды отбрасываются).
+		/// Дата в формате журнала (миллисекунды отбрасываются); вызывается и как date.ToLogDate().
 		/// </summary>
-		public static string ToLogDate(DateTime dateTime)
+		public static string ToLogDate(this DateTime dateTime)
 		{
 			return dateTime.ToString(DateFormat, CultureInfo.InvariantCulture);
 		}

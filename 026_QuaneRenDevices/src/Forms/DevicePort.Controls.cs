@@ -44,6 +44,9 @@ namespace QuaneRen.Devices.Forms
 			{
 				virtualPortDevices.Clear();
 				virtualPortDevices.AddRange(value);
+				cbVirtualPortId.Items.Clear();
+				foreach (int id in value)
+					cbVirtualPortId.Items.Add(id);
 			}
 			get
 			{

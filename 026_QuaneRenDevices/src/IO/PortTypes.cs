@@ -46,6 +46,8 @@ namespace QuaneRen.Devices.IO
 		NO,
 		ODD,
 		EVEN,
+		NONE = NO,
+		None = NO,
 	}
 
 	public enum StopBits
@@ -53,5 +55,7 @@ namespace QuaneRen.Devices.IO
 		B1,
 		B1_5,
 		B2,
+		ONE = B1,
+		One = B1,
 	}
 }

@@ -1,0 +1,9 @@
+namespace QuaneRen.Devices.InputDevices.CardReaders
+{
+	/// <summary>
+	/// Считыватель магнитных карт.
+	/// </summary>
+	public interface ICardReader : IDevice, IDeviceMessage
+	{
+	}
+}

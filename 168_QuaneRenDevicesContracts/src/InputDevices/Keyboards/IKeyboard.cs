@@ -1,0 +1,9 @@
+namespace QuaneRen.Devices.InputDevices.Keyboards
+{
+	/// <summary>
+	/// Клавиатура (программируемая, с ридерами), передающая строки.
+	/// </summary>
+	public interface IKeyboard : IDevice, IDeviceMessage
+	{
+	}
+}
