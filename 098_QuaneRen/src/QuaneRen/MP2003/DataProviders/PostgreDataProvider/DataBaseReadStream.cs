@@ -60,9 +60,9 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 					// add all command parameters. In other case it can return schema without some fields
 					foreach (NpgsqlParameter param in cmdSelect.Parameters)
 					{
-						// Parameters are copied by name and type only; values are left unset
-						// because the query is run here only for its schema.
-						cmdParamSchema.Parameters.Add(new NpgsqlParameter(param.ParameterName, param.NpgsqlDbType));
+						// Parameters are copied by name and type with a null value: the query is run
+						// here only for its schema, and Npgsql refuses a parameter without a value.
+						cmdParamSchema.Parameters.Add(new NpgsqlParameter(param.ParameterName, param.NpgsqlDbType) { Value = DBNull.Value });
 					}
 					using (NpgsqlDataAdapter cmdAdapter = new NpgsqlDataAdapter(cmdParamSchema))
 					{

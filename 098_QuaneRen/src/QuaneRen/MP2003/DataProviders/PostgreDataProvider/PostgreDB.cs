@@ -594,7 +594,7 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 			try 
 			{
 				bool isEof;
-				return ReadRecords(topCount, out isEof);
+				return ReadRecords(topCount == 0 ? int.MaxValue : topCount, out isEof);
 			}
 			finally 
 			{
@@ -623,7 +623,7 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 			try 
 			{
 				bool isEof;
-				return ReadRecords(topCount, out isEof);
+				return ReadRecords(topCount == 0 ? int.MaxValue : topCount, out isEof);
 			}
 			finally 
 			{
@@ -1401,7 +1401,7 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 				this.BeginTransaction(IsolationLevel.Serializable);
 				using (NpgsqlCommand cmdTable=PostgreBaseHelper.CreateNewCommand(dbConnParam))
 				{
-					string strPKHolderQuery="select * from "+DBConst.PkHolder.TableName+" LIMIT 1";
+					string strPKHolderQuery="select * from "+DBConst.PkHolder.TableName;
 					cmdTable.CommandText=strPKHolderQuery;
 					DataTable dirSchemaPKHolder=new DataTable(DBConst.PkHolder.TableName);
 
