@@ -7,6 +7,7 @@ cd "$(dirname "$0")"
 need=()
 command -v mono >/dev/null 2>&1 || need+=(mono-complete)
 command -v xvfb-run >/dev/null 2>&1 || need+=(xvfb xauth)
+command -v gcc >/dev/null 2>&1 || need+=(gcc libc6-dev)
 if [ ${#need[@]} -gt 0 ]; then
 	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
 fi
@@ -15,12 +16,14 @@ export MONO_IOMAP=all
 export DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
 
 dotnet build QuaneRen.sln -nologo -v q -clp:NoSummary || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
+stubs/PtyShim/build.sh || { echo "pty shim failed"; echo "0 passed, 1 failed"; exit 1; }
 
 tests/DataProviders.Tests/start-databases.sh || { echo "databases failed to start"; echo "0 passed, 1 failed"; exit 1; }
 tests/DataProviders.Tests/start-fb-mysql.sh || { echo "database servers failed to start"; echo "0 passed, 1 failed"; exit 1; }
 
 rm -rf TestResults
-xvfb-run -a dotnet test QuaneRen.sln --no-build -nologo --logger trx --results-directory TestResults
+# Serial stand-ins run on pseudo-terminals: the shim lets Mono's SerialPort set their modem lines.
+LD_PRELOAD="$PWD/stubs/PtyShim/bin/libptyshim.so" xvfb-run -a dotnet test QuaneRen.sln --no-build -nologo --logger trx --results-directory TestResults
 rc=$?
 
 read passed failed < <(python3 - <<'PY'

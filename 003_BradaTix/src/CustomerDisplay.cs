@@ -73,7 +73,7 @@ namespace BradaTix
             catch (Exception ex)
             {
                 Log.Write(ex, this);
-                throw new Exception(ex.Message, ex);
+                throw new DeviceException(ex.Message, ex);
             }
         }
         public void Close()
@@ -266,9 +266,9 @@ namespace BradaTix
             if (messages.Length > 1)
                 this.ShowMessage(messages[1], 1);
             if (messages.Length > 2 && this.RowCount1 > 2)
-                this.ShowMessage(messages[1], 2);
+                this.ShowMessage(messages[2], 2);
             if (messages.Length > 3 && this.RowCount1 > 3)
-                this.ShowMessage(messages[1], 3);
+                this.ShowMessage(messages[3], 3);
         }
         /// <summary>
         /// For DP500 only: the picture is shown through the native library, which opens the port

@@ -75,7 +75,15 @@ namespace MasScale
 
             // The port always opens at 9600; _baudrate and the Baudrate parameter are not applied.
             _serialPort = new SerialPort(port.ToString(), 9600);
-            _serialPort.Open();
+            // A port that is missing or busy ends in DeviceException, the exception the hosts catch.
+            try
+            {
+                _serialPort.Open();
+            }
+            catch (Exception ex)
+            {
+                throw new DeviceException(ex.Message, ex);
+            }
             _scaleThread = new Thread(new ThreadStart(ThreadFunction)) { IsBackground = true };
             _scaleThread.Start();
             _isOpen = true;
@@ -174,13 +182,13 @@ namespace MasScale
                         if (stringBuffer.Length > 6)
                             stringBuffer = stringBuffer.Substring(0, 6);
 
-                        // Decimal.Parse with the current culture; the '.' is swapped for ',' so a
-                        // decimal point parses under a comma-decimal culture. Example: "01.250"
-                        // becomes "01,250", which is 1.250, times 1000 is 1250 grams. A
-                        // non-numeric reply throws and is logged by the inner catch.
-                        weight = (uint)((Convert.ToDecimal(stringBuffer.Replace('.', ',').Trim())) * 1000); // в граммах
+                        // Decimal.Parse with the invariant culture, so the scale's decimal point
+                        // parses whatever the current culture. Example: "01.250" is 1.250, times
+                        // 1000 is 1250 grams. A non-numeric reply throws and is logged by the
+                        // inner catch.
+                        weight = (uint)((Convert.ToDecimal(stringBuffer.Trim(), System.Globalization.CultureInfo.InvariantCulture)) * 1000); // в граммах
 
-                        OnWeightInputed(new Quantity(weight, Quantity.QuantityTypes.Weigh));
+                        OnWeightInputed(new Quantity(weight, Quantity.QuantityTypes.Weight));
 
                         System.Threading.Thread.Sleep(100);
                     }

@@ -101,7 +101,15 @@ namespace CalneRa
 					ReadTimeout = 100
 				};
 				ComPort.DataReceived += SerialPortDataReceived;
-				ComPort.Open();
+				// A port that is missing or busy ends in DeviceException, the exception the hosts catch.
+				try
+				{
+					ComPort.Open();
+				}
+				catch (Exception ex)
+				{
+					throw new DeviceException(ex.Message, ex);
+				}
 
 			}
 			//если порт не корректный то ругаемся

@@ -5,7 +5,6 @@ using QuaneRen.Globals.Units;
 using QuaneRen.Globals.TemplatePrintInfo;
 using System.Collections;
 using System.Collections.Generic;
-using QuaneRen.IO.Buffer;
 using System.Drawing;
 
 namespace QuaneRen.Devices.Printers.FiscalEmu

@@ -1,4 +1,3 @@
-using QuaneRen.IO.Buffer;
 using QuaneRen.Globals;
 using QuaneRen.Devices;
 using QuaneRen.Globals.Units;

@@ -7,7 +7,6 @@ using QuaneRen.Globals.Units;
 using QuaneRen.Devices;
 using QuaneRen.Devices.Scales;
 using System.Text.RegularExpressions;
-using QuaneRen.Driver;
 
 namespace MasScale
 {
@@ -95,7 +94,15 @@ namespace MasScale
             // Must match the scale's line terminator, or ReadLine will not split lines.
             _serialPort.NewLine = "\r\n";
 
-            _serialPort.Open();
+            // A port that is missing or busy ends in DeviceException, the exception the hosts catch.
+            try
+            {
+                _serialPort.Open();
+            }
+            catch (Exception ex)
+            {
+                throw new DeviceException(ex.Message, ex);
+            }
           // The handler is attached only after a successful Open, so a failed Open leaves no
           // subscription.
           _serialPort.DataReceived+=new SerialDataReceivedEventHandler(SerialPortOnDataReceived);
@@ -106,7 +113,7 @@ namespace MasScale
         /// spaces, then 1 to 3 kilogram digits and exactly 3 gram digits. Unstable or negative
         /// readings never match and are ignored.
         /// </summary>
-        private Regex _regex = new Regex(@"^ST,((NT)|(GS)),\+\s{0,2}(?<kg>\d{1,3}).(?<gr>\d{3})kg$",RegexOptions.Compiled);
+        private Regex _regex = new Regex(@"^ST,((NT)|(GS)),\+\s{0,2}(?<kg>\d{1,3})\.(?<gr>\d{3})kg$",RegexOptions.Compiled);
         private void SerialPortOnDataReceived(Object sender, SerialDataReceivedEventArgs e)
         {
             // Serializes handler runs so two events cannot interleave reads of one line.
@@ -134,7 +141,7 @@ namespace MasScale
                                 // A zero weight is never reported, so an empty scale raises no
                                 // event.
                                 if(weight != 0)
-                                OnWeightInputed(new Quantity(weight, Quantity.QuantityTypes.Gramms));
+                                OnWeightInputed(new Quantity(weight, Quantity.QuantityTypes.Grams));
                             }
                          
                            

@@ -271,7 +271,7 @@ namespace QuaneRen.Devices.Printers.TextPrinters
             if (port.Type == PortType.COM)
             {
                 comPort.Init(settings);
-                comPort.Open(port.Number);
+                ((QuaneRen.Devices.IO.COMPort.ComPort)comPort).Open(port.ToString());
             }
             else
             {

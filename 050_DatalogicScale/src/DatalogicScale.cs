@@ -173,7 +173,15 @@ namespace DatalogicScale
             _serialPort.DataBits = _databits;
             _serialPort.Parity = _parity;
             _serialPort.StopBits = _stopbits;
-            _serialPort.Open();
+            // A port that is missing or busy ends in DeviceException, the exception the hosts catch.
+            try
+            {
+                _serialPort.Open();
+            }
+            catch (Exception ex)
+            {
+                throw new DeviceException(ex.Message, ex);
+            }
             _scaleThread = new Thread(ThreadFunction);
             // As a background thread, polling does not keep the process alive at exit.
             _scaleThread.IsBackground = true;
@@ -199,7 +207,7 @@ namespace DatalogicScale
                         // arrived; a reply is accepted only when exactly 8 bytes came back, framed
                         // by 0x02 first and 0x0D last. Shorter, longer or split replies are
                         // dropped silently until the next cycle.
-                        if (_serialPort.Read(buffer, 0, _serialPort.BytesToRead) == 8
+                        if (_serialPort.Read(buffer, 0, Math.Min(_serialPort.BytesToRead, buffer.Length)) == 8
                                 && buffer[0] == 0x02 && buffer[7] == 0x0d)
                         {
                             // Buffer index 3 is skipped, so the five digits come from indices 1,

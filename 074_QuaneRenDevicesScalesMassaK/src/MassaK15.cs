@@ -45,7 +45,12 @@ namespace QuaneRen.Devices.Scales.MassaK {
 				Parity = Parity.Even,
 				StopBits = StopBits.One
 			};
-			_serialPort.Open();
+			// A port that is missing or busy ends in DeviceException, the exception the hosts catch.
+			try {
+				_serialPort.Open();
+			} catch (Exception ex) {
+				throw new DeviceException(ex.Message, ex);
+			}
 
 			_scaleThread = new Thread(ThreadFunction) {IsBackground = true};
 			_scaleThread.Start();

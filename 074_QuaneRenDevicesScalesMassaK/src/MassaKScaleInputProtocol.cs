@@ -38,7 +38,12 @@ namespace QuaneRen.Devices.Scales.MassaK {
 			ComPort.Parity = Parity.Even;
 			ComPort.StopBits = StopBits.One;
 			ComPort.ReadTimeout = 500;
-			ComPort.Open();
+			// A port that is missing or busy ends in DeviceException, the exception the hosts catch.
+			try {
+				ComPort.Open();
+			} catch (Exception ex) {
+				throw new DeviceException(ex.Message, ex);
+			}
 
 			_isOpen = true;
 		}

@@ -30,7 +30,15 @@ namespace QuaneRen.Devices.Scales.Tiger
                 Close();
 
             _serialPort = new SerialPort(port.ToString(), 9600);
-            _serialPort.Open();
+            // A port that is missing or busy ends in DeviceException, the exception the hosts catch.
+            try
+            {
+                _serialPort.Open();
+            }
+            catch (Exception ex)
+            {
+                throw new DeviceException(ex.Message, ex);
+            }
             _scaleThread = new Thread(ThreadFunction);
             // A background thread does not keep the process alive if Close is never called.
             _scaleThread.IsBackground = true;
@@ -155,7 +163,7 @@ namespace QuaneRen.Devices.Scales.Tiger
                                 // dropped.
                                 if (bNew == 0x02)
                                     bStart = true;
-                                else if ((bNew == 0x0A) && (buff[buff.Count - 1] == 0x0D))
+                                else if ((bNew == 0x0A) && (buff.Count > 0) && (buff[buff.Count - 1] == 0x0D))
                                 {
                                     bStart = false;
                                     break;
@@ -185,11 +193,11 @@ namespace QuaneRen.Devices.Scales.Tiger
                         // A leading minus sign means a negative reading, which is never reported.
                         if (sVal[0] == '-')
                             continue;
-                        // The first seven characters carry the weight. The dot becomes a comma, so
-                        // ToDecimal parses it with a comma-decimal current culture. Kilograms
-                        // times 1000 give grams: "  1.250" becomes 1250.
+                        // The first seven characters carry the weight, parsed with the invariant
+                        // culture so the decimal point reads the same under any current culture.
+                        // Kilograms times 1000 give grams: "  1.250" becomes 1250.
                         uint uiWeight = (uint)(System.Convert.ToDecimal(
-                            sVal.Substring(0, 7).Replace('.', ',').Trim()) * 1000);
+                            sVal.Substring(0, 7).Trim(), System.Globalization.CultureInfo.InvariantCulture) * 1000);
                         // A zero weight raises no event, so subscribers only see non-empty loads.
                         if (0 != uiWeight)
                             OnWeightInputed(new Quantity(uiWeight, Quantity.QuantityTypes.Grams));

@@ -789,16 +789,8 @@ namespace QuaneRen.Devices.U3
         /// <returns>bytes lyung in socket</returns>
         private int GetSockNumBytes(Socket socket)
         { 
-            byte[] InValue = System.BitConverter.GetBytes((int)0);
-            byte[] OutValue = System.BitConverter.GetBytes((int)0);
-
-            int FIONREAD = 0x4004667F;
-
-            //Invoke Window Socket Ioctl function
-            socket.IOControl(FIONREAD, InValue, OutValue);
-
-            //Return What WSAIoctl said
-            return (int)(BitConverter.ToInt32(OutValue, 0));
+            //Socket.Available asks the same (FIONREAD) on every platform; the Winsock ioctl code fails under Mono
+            return socket.Available;
 
         }
 

@@ -33,7 +33,7 @@ namespace Devices.Tests
 		/// Mono's SerialPort sets the modem lines on open, and a Linux pseudo-terminal refuses those
 		/// ioctls (ENOTTY), so this runs only with the pty stand-in preloaded (LD_PRELOAD).
 		/// </summary>
-		[Fact(Skip = "needs the pty modem-line stand-in preloaded (LD_PRELOAD); see the README")]
+		[PtyFact]
 		public void ComPortTalksThroughAPseudoTerminalNamedByItsPath()
 		{
 			int master = posix_openpt(0x102); // O_RDWR | O_NOCTTY

@@ -18,17 +18,17 @@ namespace QuaneRen.MP2003.DeviceSupport.Entities {
 			if (driver is IDeviceMessage) {
 				retVal.Add(DeviceGroupType.InputDevice);
 			}
-			if (driver is ActionDevices.IGateDevice) {
+			if (driver is QuaneRen.Devices.ActionDevices.IGateDevice) {
 				retVal.Add(DeviceGroupType.ActionDevice);
 			}
-			if (driver is OutputDevices.IOutputDevice) {
+			if (driver is QuaneRen.Devices.OutputDevices.IOutputDevice) {
 				retVal.Add(DeviceGroupType.OutputDevice);
 			}
-			if (driver is BankTerminals.IBankTerminal) {
+			if (driver is QuaneRen.Devices.BankTerminals.IBankTerminal) {
 				retVal.Add(DeviceGroupType.PaymentDevice);
 			}
 			// A fiscal printer counts as both a receipt printer and a ticket printer.
-			if (driver is Printers.IFiscalPrinter) {
+			if (driver is QuaneRen.Devices.Printers.IFiscalPrinter) {
 				retVal.Add(DeviceGroupType.ReceiptPrinter);
 				retVal.Add(DeviceGroupType.TicketPrinter);
 			}

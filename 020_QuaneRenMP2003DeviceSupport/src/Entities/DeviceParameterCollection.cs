@@ -72,23 +72,23 @@ namespace QuaneRen.MP2003.DeviceSupport.Entities {
 				// Only the value field belonging to the type is compared; a type outside the
 				// listed ones counts as equal once the types match.
 				if (result.Type != parameter.Type) return false;
-				if (result.Type == Globals.Parameter.ParametrType.Boolean) {
+				if (result.Type == QuaneRen.Globals.Parameter.ParametrType.Boolean) {
 					if (result.BoolVal != parameter.BoolVal) return false;
 					continue;
 				}
-				if (result.Type == Globals.Parameter.ParametrType.Enumerator) {
+				if (result.Type == QuaneRen.Globals.Parameter.ParametrType.Enumerator) {
 					if (result.IntValue != parameter.IntValue) return false;
 					continue;
 				}
-				if (result.Type == Globals.Parameter.ParametrType.DeviceType) {
+				if (result.Type == QuaneRen.Globals.Parameter.ParametrType.DeviceType) {
 					if (result.IntValue != parameter.IntValue) return false;
 					continue;
 				}
-				if( result.Type == Globals.Parameter.ParametrType.MultiString) {
+				if( result.Type == QuaneRen.Globals.Parameter.ParametrType.MultiString) {
 					if (result.StringValue != parameter.StringValue) return false;
 					continue;
 				}
-				if( result.Type == Globals.Parameter.ParametrType.String) {
+				if( result.Type == QuaneRen.Globals.Parameter.ParametrType.String) {
 					if (result.StringValue != parameter.StringValue) return false;
 					continue;
 				}

@@ -115,7 +115,15 @@ namespace Integral
                     ReadTimeout = 100,
                 };
                 _comPort.DataReceived += SerialPortDataReceived;
-                _comPort.Open();
+                // A port that is missing or busy ends in DeviceException, the exception the hosts catch.
+                try
+                {
+                    _comPort.Open();
+                }
+                catch (Exception ex)
+                {
+                    throw new DeviceException(ex.Message, ex);
+                }
             }
             else
                 throw new DeviceException("Не верный тип порта!");

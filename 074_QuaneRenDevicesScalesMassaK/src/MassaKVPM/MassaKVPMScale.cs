@@ -224,7 +224,7 @@ namespace QuaneRen.Devices.Scales.MassaK.MassaKVPM {
 			
 			// Clears the article and keyboard files in one command; sales totals are cleared
 			// separately by ClearReports.
-			MassaKVPMScalePacket p = new MassaKVPMScalePacket(MassaKVPMScaleCommand.ResetFiles, 0, MassaKVPMScaleFiles.Empty);
+			MassaKVPMScalePacket p = new MassaKVPMScalePacket(MassaKVPMScaleCommand.ResetFiles, 0, MassaKVPMScaleFiles.None);
 			p.AddFilesMask(MassaKVPMScaleFilesMask.Article | MassaKVPMScaleFilesMask.Keyboard);
 
 			MassaKVPMScalePacket resp = scale.SendPacket(p);
@@ -240,7 +240,7 @@ namespace QuaneRen.Devices.Scales.MassaK.MassaKVPM {
 				throw new ScaleException(CultureStrings.DeviceNotOpen);
 			}
 			
-			MassaKVPMScalePacket p = new MassaKVPMScalePacket(MassaKVPMScaleCommand.ResetFiles, 0, MassaKVPMScaleFiles.Empty);
+			MassaKVPMScalePacket p = new MassaKVPMScalePacket(MassaKVPMScaleCommand.ResetFiles, 0, MassaKVPMScaleFiles.None);
 			p.AddFilesMask(MassaKVPMScaleFilesMask.Total);
 			
 			MassaKVPMScalePacket resp = scale.SendPacket(p);
@@ -345,7 +345,7 @@ namespace QuaneRen.Devices.Scales.MassaK.MassaKVPM {
 			// until the block just returned is the last one.
 			while(curBlock != totalBlock) { // чтения пока не соответствует количество прочитанных блоков и полное количество
 				
-				MassaKVPMScalePacket p = new MassaKVPMScalePacket(MassaKVPMScaleCommand.ReadFile, 0, MassaKVPMScaleFiles.SaleTotal);
+				MassaKVPMScalePacket p = new MassaKVPMScalePacket(MassaKVPMScaleCommand.ReadFile, 0, MassaKVPMScaleFiles.Total);
 				MassaKVPMScalePacket resp = scale.SendPacket(p);
 				if (resp.Command != MassaKVPMScaleCommand.ACKReadFile)
 					throw new DeviceException(CultureStrings.ErrorSendCommand);

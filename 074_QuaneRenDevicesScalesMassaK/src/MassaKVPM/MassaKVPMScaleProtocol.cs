@@ -37,7 +37,7 @@ namespace QuaneRen.Devices.Scales.MassaK.MassaKVPM
 
 					ConfigureComPort(comPort);
 
-					comPort.Open(port.Number);
+					comPort.Open(port.ToString());
 
 					connect = comPort;
 

@@ -230,6 +230,8 @@ namespace QuaneRen.Devices.IO.COMPort {
         if (!IsOpen) return;  //пришел пакет после закрытия
         // Remembered so OnClientDisconnected can tell whether a drop concerns this port's peer.
         ipAddress = args.IPAddress;
+        // The device's number is no data of its serial port.
+        if (args.OPType == OPType.DeviceID) return;
         if (args.OPType == OPType.OP_Ping) {
           // Only the first heartbeat after Open raises Connected; later pings are swallowed and
           // add no data.

@@ -1,0 +1,109 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using QuaneRen.Devices;
+using QuaneRen.Devices.IO;
+using QuaneRen.Devices.IO.COMPort;
+using QuaneRen.Devices.U3;
+using Xunit;
+
+namespace Devices.Tests
+{
+	/// <summary>
+	/// 153 U3 server with 154's U3ComPort on it, and the U3 device stand-in connecting over TCP.
+	/// </summary>
+	public class U3Tests
+	{
+		private static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		[Fact]
+		public void U3DevicePacketsRoundTripThroughU3ComPort()
+		{
+			int tcpPort = FreePort();
+			U3Server server = new U3Server();
+			server.Start(tcpPort, 60, 0, 0);
+			try
+			{
+				U3ComPort port = new U3ComPort();
+				port.RegisterU3(server);
+				ManualResetEvent connected = new ManualResetEvent(false);
+				ManualResetEvent dataCame = new ManualResetEvent(false);
+				StringBuilder data = new StringBuilder();
+				port.Connected += delegate { connected.Set(); };
+				port.BinaryDataInputed += delegate(object sender, BinaryDataInputedEventArgs e)
+				{
+					lock (data)
+						data.Append(Encoding.ASCII.GetString(e.Data));
+					dataCame.Set();
+				};
+				port.Open(517);
+				try
+				{
+					// the server listens on the first address of this machine's name
+					using (StandInProcess device = new StandInProcess("U3Device.exe", Dns.GetHostName(), tcpPort.ToString(), "517"))
+					{
+						device.WaitFor("CONNECTED");
+						Assert.Equal("BUS8 2", device.WaitFor("BUS8"));
+						Assert.Equal("PINGTIMEOUT 60", device.WaitFor("PINGTIMEOUT"));
+						Assert.True(connected.WaitOne(5000));
+
+						device.Send("rxd 2.350kg");
+						Assert.True(dataCame.WaitOne(5000));
+						lock (data)
+							Assert.Equal("2.350kg", data.ToString());
+
+						port.Write(Encoding.ASCII.GetBytes("W\r\n"));
+						Assert.Equal("TXD 57 0D 0A | W..", device.WaitFor("TXD"));
+						port.SetDTR(true);
+						Assert.Equal("BUS8 3", device.WaitFor("BUS8"));
+						Assert.True(server.SendDTR(517, false));
+						Assert.Equal("DTR off", device.WaitFor("DTR"));
+					}
+				}
+				finally
+				{
+					port.Close();
+				}
+			}
+			finally
+			{
+				server.Stop();
+			}
+		}
+
+		[Fact]
+		public void WritingToAU3DeviceNotConnectedEndsInDeviceException()
+		{
+			int tcpPort = FreePort();
+			U3Server server = new U3Server();
+			server.Start(tcpPort, 60, 0, 0);
+			try
+			{
+				U3ComPort port = new U3ComPort();
+				port.RegisterU3(server);
+				port.Open(518);
+				try
+				{
+					Assert.Throws<DeviceException>(delegate { port.Write(new byte[] { 0x57 }); });
+				}
+				finally
+				{
+					port.Close();
+				}
+			}
+			finally
+			{
+				server.Stop();
+			}
+		}
+	}
+}
