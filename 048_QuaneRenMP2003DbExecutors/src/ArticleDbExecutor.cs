@@ -3,7 +3,8 @@ using System.Linq;
 
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.Globals.SyncConst;
+using QuaneRen.MP2003.Globals;
+using static QuaneRen.MP2003.Globals.SyncConst;
 
 
 namespace QuaneRen.MP2003.DbExecutors

@@ -1,6 +1,5 @@
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.Globals.SyncConst;
 
 
 namespace QuaneRen.MP2003.DbExecutors

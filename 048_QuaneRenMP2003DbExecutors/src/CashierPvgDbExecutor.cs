@@ -2,7 +2,7 @@ using System.Data;
 
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.Globals.SyncConst;
+using static QuaneRen.MP2003.Globals.SyncConst;
 
 
 namespace QuaneRen.MP2003.DbExecutors

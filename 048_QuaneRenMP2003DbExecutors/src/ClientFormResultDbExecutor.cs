@@ -1,5 +1,4 @@
 using QuaneRen.MP2003.CommonUnits.DataAccess;
-using QuaneRen.MP2003.Globals.SyncConst;
 
 namespace QuaneRen.MP2003.DbExecutors
 {

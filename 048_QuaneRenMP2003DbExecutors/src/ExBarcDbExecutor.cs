@@ -12,9 +12,9 @@ namespace QuaneRen.MP2003.DbExecutors
         {
         }
 
-        public DataTable LoadByArticleId(int packId)
+        public DataTable LoadByPackId(int packId)
         {
-            string tablePref = QueryParam.ParamsPref;
+            char tablePref = QueryParam.ParamsPref;
 
             const string scriptTemplate = "SELECT * FROM {0} WHERE {1} = 0 AND {2} = {3}{2}";
 

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
-using QuaneRen.MP2003.CommonUnits.Managment;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Entities;

@@ -4,7 +4,6 @@ using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Entities;
-using QuaneRen.MP2003.CommonUnits.Managment;
 
 namespace QuaneRen.MP2003.DbExecutors
 {

@@ -16,7 +16,7 @@ namespace QuaneRen.MP2003.DbExecutors {
 		public DataTable LoadAll() {
 			// Deleted rows are always excluded here, regardless of the loadDeletedRecords flag
 			// passed to the constructor.
-			string sqlCommand = string.Format( "SELECT * FROM {1} WHERE {0} = 0 ", DataAccess.DataMapperHelper.DelFlag, SyncConst.TaxGrp.TableName );
+			string sqlCommand = string.Format( "SELECT * FROM {1} WHERE {0} = 0 ", DataMapperHelper.DelFlag, SyncConst.TaxGrp.TableName );
 
 			QueryParamCollection sqlParams = new QueryParamCollection();
 

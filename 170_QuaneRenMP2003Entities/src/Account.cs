@@ -1,0 +1,87 @@
+using System;
+using QuaneRen.Globals.Units;
+
+namespace QuaneRen.MP2003.Entities
+{
+	/// <summary>
+	/// Счет клиента (запись таблицы ACCOUNT). Тип счета и валюта догружаются через IAccountLoader.
+	/// </summary>
+	[Serializable]
+	public class Account
+	{
+		[NonSerialized]
+		private IAccountLoader accountLoader;
+		private AccountType accountType;
+		private Currency currency;
+
+		public Account(int accountID, int accountTypeID, int clientID, int currencyID, bool isLocal,
+			IAccountLoader accountLoader)
+		{
+			AccountID = accountID;
+			AccountTypeID = accountTypeID;
+			ClientID = clientID;
+			CurrencyID = currencyID;
+			IsLocal = isLocal;
+			this.accountLoader = accountLoader;
+		}
+
+		public int AccountID { get; private set; }
+
+		public int AccountTypeID { get; private set; }
+
+		public int ClientID { get; private set; }
+
+		public int CurrencyID { get; private set; }
+
+		public bool IsLocal { get; private set; }
+
+		public DateTime OpenTime { get; set; }
+
+		public DateTime? CloseTime { get; set; }
+
+		public string Comment { get; set; }
+
+		public bool IsBlocked { get; set; }
+
+		public bool IsClosed { get; set; }
+
+		public Money MaxCredit { get; set; }
+
+		public Money AccountSum { get; set; }
+
+		/// <summary>
+		/// Счет открыт, но еще не сохранен.
+		/// </summary>
+		public bool IsNew { get; set; }
+
+		/// <summary>
+		/// Тип счета; без загрузчика - null.
+		/// </summary>
+		public AccountType AccountType
+		{
+			get
+			{
+				if (accountType == null && accountLoader != null)
+				{
+					accountType = accountLoader.GetAccountType(this);
+				}
+				return accountType;
+			}
+		}
+
+		/// <summary>
+		/// Валюта счета; без загрузчика - null.
+		/// </summary>
+		public Currency Currency
+		{
+			get
+			{
+				if (currency == null && accountLoader != null)
+				{
+					currency = accountLoader.GetCurrency(this);
+				}
+				return currency;
+			}
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using QuaneRen.Globals.Units;
+
+namespace QuaneRen.MP2003.Entities
+{
+	/// <summary>
+	/// Тип счета клиента.
+	/// </summary>
+	[Serializable]
+	public class AccountType
+	{
+		public AccountType(int accountTypeID)
+		{
+			AccountTypeID = accountTypeID;
+		}
+
+		public int AccountTypeID { get; private set; }
+
+		public string AccountTypeName { get; set; }
+
+		public int AccountTypeValue { get; set; }
+
+		public int AccountKindValue { get; set; }
+
+		public Money MaxCredit { get; set; }
+	}
+}
