@@ -251,7 +251,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service {
 
             SendInfo(CultureStrings.AccountRootProcessingStarted);
             while(true) {
-                var table = dataBaseLocal.GetDir(accountSyncDirQuery, new object[] {packetSize});
+                var table = dataBaseLocal.GetDir(accountSyncDirQuery, packetSize);
                 // The table name is set before the table is handed to the head-server sync
                 // manager.
                 table.TableName = SyncConst.Account.SyncTableName;
@@ -341,7 +341,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service {
 
             while(true) {
                 try {
-                    var table = dataBaseLocal.GetDir(selectAccountDocSyncToProcessQuery, new object[] {packetSize});
+                    var table = dataBaseLocal.GetDir(selectAccountDocSyncToProcessQuery, packetSize);
                     if(table.Rows.Count == 0) {
                         break;
                     }
@@ -548,7 +548,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service {
             int cyclesCount = 0;
 
             while(true) {
-                var table = dataBaseLocal.GetDir(selectAccountDocSyncForRootQuery, new object[] {packetSize});
+                var table = dataBaseLocal.GetDir(selectAccountDocSyncForRootQuery, packetSize);
                 if(table.Rows.Count == 0) {
                     break;
                 }

@@ -31,7 +31,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
         {
         }
 
-        public static IAccountService Instance
+        public static AccountService Instance
         {
             get
             {

@@ -5,7 +5,7 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.LogEventCodes;
+using static QuaneRen.MP2003.Globals.LogEventCodes;
 using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
 using Log = QuaneRen.Globals.Log;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.LogEventCodes;
+using static QuaneRen.MP2003.Globals.LogEventCodes;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.ProcessingCenter;
 using Log = QuaneRen.Globals.Log;
@@ -155,7 +155,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
                                 Log.Write(e, Log.MessageType.Error, null);
                             else
                                 Log.Write(e, MPLogInfoHolder.GetLogInfo(
-                                    ProcessingServer.AccountSyncThrdIterationFailed));
+                                    LogEventCodes.ProcessingServer.AccountSyncThrdIterationFailed));
 
                             if (actionItem != null)
                             {

@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.DBSettings;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
-using QuaneRen.MP2003.ProcessingCenter.Configuration;
 using SyncConst = QuaneRen.MP2003.Globals.SyncConst;
 
 namespace QuaneRen.MP2003.ProcessingCenter.Service {

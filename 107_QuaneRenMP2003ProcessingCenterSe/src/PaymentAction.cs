@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Entities;
+using QuaneRen.Globals;
 using QuaneRen.MP2003;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;

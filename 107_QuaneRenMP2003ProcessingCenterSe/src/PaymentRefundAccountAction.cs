@@ -2,9 +2,7 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Entities.PoPlus;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.StringResources;
 using QuaneRen.MP2003.ProcessingCenter;
 using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
 

@@ -7,11 +7,9 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
-using QuaneRen.MP2003.ProcessingCenter.Configuration;
 using Log= QuaneRen.Globals.Log;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.ProcessingCenter.Service;
-using QuaneRen.MP2003.DBSettings;
 using QuaneRen.MP2003.Globals;
 using LogParams = QuaneRen.MP2003.Globals.LogEventCodes.ProcessingServer;
 

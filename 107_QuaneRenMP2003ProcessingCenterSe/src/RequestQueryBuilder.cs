@@ -1,14 +1,10 @@
 using System.Runtime.Remoting;
 using System.Windows.Forms;
 
-using QuaneRen.MP2003.BaseMediator.SyncMediator;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.GlobalEvents;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.ProcessingGlobals.BackAccount;
 
 using static QuaneRen.MP2003.Globals.SyncConst;
-using QuaneRen.MP2003.ProcessingGlobals.Logging;
 
 
 namespace QuaneRen.MP2003.ProcessingCenter.Service

@@ -27,7 +27,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
 
 		private EventHandler<ProcessingInfoEventArgs> sendInfoEventHandler;
 
-		private RootAccountSyncServiceParam syncParam = null;
+		private RootAccountSyncServiceParam syncParam;
 
 		private List<AccountSyncThread> poolList = new List<AccountSyncThread>();
 
@@ -64,7 +64,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
 			}
 		}
 
-		public static IAccountSyncService Instance
+		public static ServerAccountSyncService Instance
 		{
 			get
 			{

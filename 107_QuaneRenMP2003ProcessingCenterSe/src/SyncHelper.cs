@@ -1,6 +1,5 @@
 using System;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.DBSettings;
 using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
 using SyncConst = QuaneRen.MP2003.Globals.SyncConst;
 using QuaneRen.MP2003.Globals;

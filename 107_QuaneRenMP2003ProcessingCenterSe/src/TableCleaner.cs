@@ -635,7 +635,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
             if (checkTerminatedHandler())
             {
                 string message = CultureStrings.CleaningAborted;
-                Log.Write(message, Log.MessageType.Waning, MPLogInfoHolder.GetLogInfo(WrnCommon));
+                Log.Write(message, Log.MessageType.Warning, MPLogInfoHolder.GetLogInfo(WrnCommon));
                 throw new AbortException(message);
             }
         }

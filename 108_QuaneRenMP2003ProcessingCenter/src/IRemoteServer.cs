@@ -11,7 +11,7 @@ namespace QuaneRen.MP2003.ProcessingCenter
 	/// <summary>
 	/// Severity level of a system event.
 	/// </summary>
-	public enum SystemEventType { Message, Warning, Error }
+	public enum SystemEventType { Message, Warning, Error, EventHandled, Alarm }
 	
 	/// <summary>
 	/// Interface for remote calls.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Runtime.Remoting.Lifetime;
-using QuaneRen.MP2003.ProcessingCenter.DbCleaning;
 using QuaneRen.MP2003.ProcessingCenter.Service;
 using QuaneRen.MP2003.ProcessingCenter.SystemEventLoading;
 using QuaneRen.MP2003.ProcessingCenter.Settings;

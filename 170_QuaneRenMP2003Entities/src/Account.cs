@@ -14,7 +14,7 @@ namespace QuaneRen.MP2003.Entities
 		private AccountType accountType;
 		private Currency currency;
 
-		public Account(int accountID, int accountTypeID, int clientID, int currencyID, bool isLocal,
+		public Account(Guid accountID, int accountTypeID, int clientID, int currencyID, bool isLocal,
 			IAccountLoader accountLoader)
 		{
 			AccountID = accountID;
@@ -25,7 +25,7 @@ namespace QuaneRen.MP2003.Entities
 			this.accountLoader = accountLoader;
 		}
 
-		public int AccountID { get; private set; }
+		public Guid AccountID { get; private set; }
 
 		public int AccountTypeID { get; private set; }
 
@@ -67,6 +67,7 @@ namespace QuaneRen.MP2003.Entities
 				}
 				return accountType;
 			}
+			set { accountType = value; }
 		}
 
 		/// <summary>
@@ -82,6 +83,7 @@ namespace QuaneRen.MP2003.Entities
 				}
 				return currency;
 			}
+			set { currency = value; }
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using QuaneRen.MP2003.ProcessingCenter.Xml;
 
 namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 {

@@ -28,7 +28,13 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
 		/// <summary>
 		/// Подтвержден
 		/// </summary>
-		Confirmed
+		Confirmed,
+		Ready,
+		SessionStarted,
+		WritingError,
+		FullSyncRequired,
+		Sync,
+		Error
 	}
 
 	/// <summary>

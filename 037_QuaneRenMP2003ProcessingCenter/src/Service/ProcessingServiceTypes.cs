@@ -20,6 +20,17 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
 		/// <summary>
 		/// Служба интеграционоого модуля с системой лояльности
 		/// </summary>
-		LoyaltyIntegrationService = 4
+		LoyaltyIntegrationService = 4,
+		/// <summary>
+		/// Служба интеграции данных
+		/// </summary>
+		DataIntegrationProcessing = 5,
+
+		// Имена тех же служб, под которыми их называют 107 и 109
+		ClientAccountSync = ClientAccountSyncService,
+		Accounts = ProcessAccountService,
+		ProcessingMchDocs = ProcessAccountService,
+		Integration = LoyaltyIntegrationService,
+		LoyaltySync = LoyaltyIntegrationService
 	}
 }

@@ -3,7 +3,7 @@ using System.Data;
 using QuaneRen.MP2003.ProcessingCenter.Settings;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.SyncConst;
+using static QuaneRen.MP2003.Globals.SyncConst;
 
 namespace QuaneRen.MP2003.ProcessingCenter.SettingsDbAccess
 {

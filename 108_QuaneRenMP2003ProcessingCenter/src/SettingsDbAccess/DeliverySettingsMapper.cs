@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using QuaneRen.MP2003.ProcessingCenter.Settings;
-using QuaneRen.MP2003.Globals.SyncConst;
+using static QuaneRen.MP2003.Globals.SyncConst;
 using QuaneRen.MP2003.Globals;
 
 namespace QuaneRen.MP2003.ProcessingCenter.SettingsDbAccess

@@ -6,7 +6,7 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.ProcessingCenter.Settings;
-using QuaneRen.MP2003.Globals.SyncConst;
+using static QuaneRen.MP2003.Globals.SyncConst;
 
 namespace QuaneRen.MP2003.ProcessingCenter.SettingsDbAccess
 {

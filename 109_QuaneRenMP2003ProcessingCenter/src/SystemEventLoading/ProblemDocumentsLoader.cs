@@ -26,7 +26,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.SystemEventLoading {
 			// Close runs in finally, so the connection is released even when a document lookup
 			// throws.
 			try {
-				dataBase.Open();
+				dataBase.Open(null);
 
 				// Only log rows with a positive error code count as problems. They are sorted
 				// ascending by parse time and limited by topCount in GetDir.

@@ -29,7 +29,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.SystemEventLoading {
 			}
 
 			try{
-				dataBase.Open();
+				dataBase.Open(null);
 				// These names become the placeholders for the two code bounds. They must match the
 				// names passed to the QueryParam objects below.
 				String eventCodeLessThan = "lowEventCodeParameterName";
@@ -94,7 +94,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.SystemEventLoading {
 			}
 
 			try {
-				dataBase.Open();
+				dataBase.Open(null);
 				String eventCodeLessThan = "lowEventCodeParameterName";
 				String eventCodeMoreThan = "hightEventCodeParameterName";
 				String queryString = String.Format(

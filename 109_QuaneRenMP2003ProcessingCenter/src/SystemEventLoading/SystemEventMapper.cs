@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.Exceptions;
-using QuaneRen.MP2003.ProcessingCenter.DataAccess;
-using QuaneRen.MP2005.DataAccess;
-using QuaneRen.MP2005.Globals;
 
 namespace QuaneRen.MP2003.ProcessingCenter.SystemEventLoading
 {

@@ -1,7 +1,7 @@
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DataProviders;
 
-namespace QuaneRen.MP2003.ProcessingCenter.Repository {
+namespace QuaneRen.MP2003.ProcessingCenter.Service {
 	/// <summary>
 	/// Each method returns a new PrepQuery; parameter names are built as ParamsPref plus the column
 	/// name, so the text placeholder and the added QueryParam must use the same column constant.

@@ -1,7 +1,7 @@
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DataProviders;
 
-namespace QuaneRen.MP2003.ProcessingCenter.Repository {
+namespace QuaneRen.MP2003.ProcessingCenter.Service {
 	/// <summary>
 	/// Queries over PCClntSum, whose rows are keyed by ClntID, CurrencyID and LoyaltyClubID; every
 	/// update and mark uses all three.
