@@ -45,6 +45,7 @@ namespace ProcessingCenter.Tests
 			ManagerPort = FreePort();
 			AccountPort = FreePort();
 			Execute(string.Format(
+				"DELETE FROM PCSERVERCFG;" +
 				"INSERT INTO PCSERVERCFG (KEY, VALUE) VALUES ({0}, '{1}'), ({2}, '1'), ({3}, '{4}'), ({5}, '0');",
 				SyncConst.PCServerCfg.SystemID, SystemId, SyncConst.PCServerCfg.IsRootPC,
 				SyncConst.PCServerCfg.PCServicePort, AccountPort, SyncConst.PCServerCfg.RunOnStartup) +
