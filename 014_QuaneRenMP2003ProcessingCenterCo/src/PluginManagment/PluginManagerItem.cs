@@ -88,7 +88,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.PluginManagment
             {
                 // The original exception is wrapped as the inner exception so that the log names
                 // the plugin's SystemType while keeping the real cause.
-                Globals.Log.Write(new Exception( // Конкретизируем
+                QuaneRen.Globals.Log.Write(new Exception( // Конкретизируем
                     string.Format(
                         CultureStrings.PluginInstanceCreationFalied,
                         pluginAttribute.SystemType.ToString()),

@@ -9,8 +9,7 @@ using QuaneRen.Globals.Forms;
 
 using QuaneRen.MP2003.ProcessingCenter.ConsoleBase.ApplicationLayer;
 using QuaneRen.MP2003.ProcessingCenter.ConsoleBase.ConnectionContextSupport;
-using QuaneRen.MP2003.ProcessingCenter.ManagmentConsole.ApplicationLayer.ServicesHelper;
-using QuaneRen.MP2003.ProcessingCenter.ManagmentConsole.PresentationLayer.ViewBase.SecurityComponents;
+using static QuaneRen.MP2003.ProcessingCenter.ManagmentConsole.ApplicationLayer.ServicesHelper;
 using QuaneRen.MP2003.Globals;
 
 namespace QuaneRen.MP2003.ProcessingCenter.ManagmentConsole.SettingsSupport
