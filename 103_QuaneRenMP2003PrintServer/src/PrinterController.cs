@@ -75,7 +75,7 @@ namespace QuaneRen.MP2003.PrintServer {
         private static string GetTemplateDirectory() {
             // The result always ends with a separator. The prefix check in ProceedPrinting relies
             // on this.
-            return AppDomain.CurrentDomain.BaseDirectory + "MediaData" +
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MediaData") +
                    Path.DirectorySeparatorChar + "PrintTemplate" + Path.DirectorySeparatorChar;
         }
     }

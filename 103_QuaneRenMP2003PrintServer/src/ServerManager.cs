@@ -44,7 +44,7 @@ namespace QuaneRen.MP2003.PrintServer {
             currentState = new ServerState();
             // The settings and the printer list share one XML file in the application base
             // directory, named after the service.
-            string filePath = AppDomain.CurrentDomain.BaseDirectory + Consts.ServiceName + ".xml";
+            string filePath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Consts.ServiceName + ".xml");
             settingsLoader = new SettingsLoader(filePath);
             synchronizer = new DeviceSynchronizer();
             printersGateway = new PrintersGateway(filePath, synchronizer);

@@ -26,8 +26,8 @@ namespace QuaneRen.PrintService {
             this.channel = null;
             this.syncObject = new object();
             string serviceDir = AppDomain.CurrentDomain.BaseDirectory;
-            string serviceParametersFilePath = serviceDir + Consts.ServiceName + ".xml";
-            queuesDirectory = serviceDir + Consts.QueueFilesDirectoryName;
+            string serviceParametersFilePath = Path.Combine(serviceDir, Consts.ServiceName + ".xml");
+            queuesDirectory = Path.Combine(serviceDir, Consts.QueueFilesDirectoryName);
             settingsManager = new SettingsManager(serviceParametersFilePath, serviceDir);
             applicationParametersManager = settingsManager;
             printerParametersManager = settingsManager;

@@ -1,6 +1,4 @@
-using Lib = Globals.Lib;
 using System.Data.SqlClient;
-using DriverGlobals;
 
 namespace QuaneRen.PrintService.Globals
 {

@@ -1,6 +1,4 @@
 using System;
-using DriverGlobals;
-using Version = Globals.Version;
 
 namespace QuaneRen.PrintService.Globals
 {

@@ -143,8 +143,11 @@ namespace QuaneRen.MP2003.SAMRequestService
                     // controller and the cleaner before rethrowing. Neither is then left running
                     // while the server reports stopped.
                     this.currentState.IsRunning = false;
-                    this.serviceIterationController.OnStopped -= this.serviceIterationController_OnStopped;
-                    this.serviceIterationController.Stop();
+                    if (this.serviceIterationController != null)
+                    {
+                        this.serviceIterationController.OnStopped -= this.serviceIterationController_OnStopped;
+                        this.serviceIterationController.Stop();
+                    }
                     this.dbCleanerManager.Stop();
                     throw ExceptionHelper.CreateException(CultureString.UnableToStartServer, ex);
                 }
@@ -431,7 +434,7 @@ namespace QuaneRen.MP2003.SAMRequestService
                     // A new provider and context are built on every call from the current
                     // settings. Database parameters changed through SaveSettings apply on the next
                     // call.
-                    IDictionary connectionParameters =
+                    Hashtable connectionParameters =
                         ConnectionParametersHelper.CreateConnectionParameters(
                             this.currentSettings.DbParam.DBName,
                             this.currentSettings.DbParam.ServerLocation,
@@ -471,7 +474,7 @@ namespace QuaneRen.MP2003.SAMRequestService
                 {
                     // Built the same way as in GetProblemRequests, but the client-form gateway is
                     // queried.
-                    IDictionary connectionParameters =
+                    Hashtable connectionParameters =
                         ConnectionParametersHelper.CreateConnectionParameters(
                             this.currentSettings.DbParam.DBName,
                             this.currentSettings.DbParam.ServerLocation,

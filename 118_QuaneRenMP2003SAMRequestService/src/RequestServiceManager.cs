@@ -7,7 +7,6 @@ using QuaneRen.Globals;
 
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ProcessingCenter.RemoteServiceBase;
-using QuaneRen.MP2003.ProcessingCenter.SAMRequestServiceCore;
 
 namespace QuaneRen.MP2003.SAMRequestService
 {

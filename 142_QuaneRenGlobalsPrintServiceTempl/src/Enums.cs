@@ -37,7 +37,8 @@ namespace QuaneRen.Globals.PrintService.Templates
     public enum ComponentType 
     {
         Item,
-        Band        
+        Band,
+        Layout
     }
 
     /// <summary>

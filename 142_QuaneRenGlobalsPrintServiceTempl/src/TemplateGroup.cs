@@ -20,6 +20,13 @@ namespace QuaneRen.Globals.PrintService.Templates
 		}
 
 		/// <summary>
+		/// Создает экземпляр объекта TemplateGroup для элементов (ComponentType.Item)
+		/// </summary>
+		public TemplateGroup() : this(ComponentType.Item)
+		{
+		}
+
+		/// <summary>
 		/// Возвращает имя группы компонентов печатной формы.
 		/// </summary>
 		public string Name

@@ -1,7 +1,6 @@
 using System;
 using QuaneRen.Globals;
 using QuaneRen.Globals.TemplatePrintInfo;
-using QuaneRen.Globals.TemplatePrintInfo.CorePrint;
 
 namespace QuaneRen.Globals.PrintService.Templates.Cheque.Components {
     [TemplateEditorComponent]

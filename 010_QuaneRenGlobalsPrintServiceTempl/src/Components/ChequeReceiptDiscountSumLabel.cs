@@ -1,6 +1,5 @@
 using QuaneRen.Globals;
 using QuaneRen.Globals.TemplatePrintInfo;
-using QuaneRen.Globals.TemplatePrintInfo.CorePrint;
 
 namespace QuaneRen.Globals.PrintService.Templates.Cheque.Components {
     [TemplateEditorComponent]

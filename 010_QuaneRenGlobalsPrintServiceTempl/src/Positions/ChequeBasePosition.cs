@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security;
 using QuaneRen.Globals.TemplatePrintInfo;
-using QuaneRen.Globals.TemplatePrintInfo.CorePrint;
 using QuaneRen.Globals.Units;
 
 namespace QuaneRen.Globals.PrintService.Templates.Cheque.Positions {
@@ -17,11 +16,11 @@ namespace QuaneRen.Globals.PrintService.Templates.Cheque.Positions {
                 bf.Serialize(stream, this);
                 iniFile.WriteBinary(key, stream.ToArray());
             } catch(ArgumentNullException) {
-                iniFile.DeleteElement("Position");
+                iniFile.DeleteElement(key);
             } catch(SerializationException) {
-                iniFile.DeleteElement("Position");
+                iniFile.DeleteElement(key);
             } catch(SecurityException) {
-                iniFile.DeleteElement("Position");
+                iniFile.DeleteElement(key);
             } finally {
                 stream.Dispose();
             }

@@ -59,7 +59,7 @@ namespace QuaneRen.Globals.PrintService.Templates.Cheque.Positions {
                 return base.WorthLength;
             }
             set {
-                base.WorthLength = 10;
+                base.WorthLength = value;
             }
         }
     }

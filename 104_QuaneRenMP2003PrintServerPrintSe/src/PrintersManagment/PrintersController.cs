@@ -188,7 +188,7 @@ namespace QuaneRen.MP2003.PrintServer.PrintServerPlugin.PrintersManagment
                 IEnumerable<DriverDevice> driverDevices = remoteController.GetDrivers();
 
                 using (DriverSelectionForm driverSelectionForm = new DriverSelectionForm(
-                    driverDevices, DeviceGroupType.Device))
+                    driverDevices, DeviceGroupType.ReceiptPrinter))
                 {
                     DialogResult result = shellInterface.ShowDialog(driverSelectionForm);
                     // Cancelling driver selection returns false with no error shown.

@@ -160,10 +160,4 @@ namespace QuaneRen.MP2003.SAMRequestService.IterationSupport
 
         #endregion
     }
-
-    internal interface IServiceIterationControllerActuator : IIterationControllerActuator
-    {
-        void SetDbError();
-        int DbErrorCount { get; }
-    }
 }

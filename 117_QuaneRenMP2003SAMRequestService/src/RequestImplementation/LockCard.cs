@@ -20,7 +20,7 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestImplementation
         /// </summary>
         /// <param name="request">The request.</param>
         public LockCard(SAMRequest request)
-            : base(request, RequestType.LockDCard)
+            : base(request, RequestType.LockCard)
         {
         }
         #endregion

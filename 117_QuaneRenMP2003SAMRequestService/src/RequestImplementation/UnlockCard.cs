@@ -20,7 +20,7 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestImplementation
         /// </summary>
         /// <param name="request">The request.</param>
         public UnlockCard(SAMRequest request)
-            : base(request, RequestType.UnlockDCard)
+            : base(request, RequestType.UnlockCard)
         {
         }
         #endregion

@@ -79,10 +79,8 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestImplementation
 			SAMRequestItem birthdayItem = Request.Items.GetItemByKey(4);
 			if (birthdayItem != null)
 			{
-				// The parsed date is used only to reject an unparseable value; the raw string is
-				// what gets stored.
 				DateTime birthday = ConvertToDateTime(birthdayItem);
-				row[SyncConst.Clnt.ClntBirthday] = birthdayItem.Value;
+				row[SyncConst.Clnt.ClntBirthday] = QuaneRen.Globals.DateTimeHelper.ToLogDate(birthday);
 			}
 			
 			// IsLocked

@@ -73,6 +73,7 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestImplementation
 				CheckRegistryAndTaxNumbersByCopmanyId(companyRow, registryItem, taxNumberItem);
 			}
 
+			ProceedCompanyRowUpdate(companyRow);
 			dbexec.Save(srcTable);
 			RequestManager.DeleteRequest(Request);
 		}

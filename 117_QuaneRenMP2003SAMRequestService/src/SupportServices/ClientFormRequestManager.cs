@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using QuaneRen.MP2003.CommonUnits;
-using QuaneRen.MP2003.CommonUnits.Collections;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.CommonUnits.EntityBase;
 using QuaneRen.MP2003.CommonUnits.Permissions;
@@ -13,7 +12,6 @@ using QuaneRen.MP2003.SAMRequestService.ClientFormEntities;
 using QuaneRen.MP2003.SAMRequestService.ClientFormDataAccess;
 using QuaneRen.MP2003.SAMRequestService.RequestEntities;
 using QuaneRen.MP2003.SAMRequestService.RequestImplementation;
-using QuaneRen.MP2003.SAMRequestService.RequestSpecification;
 
 namespace QuaneRen.MP2003.SAMRequestService.SupportServices
 {

@@ -1,6 +1,5 @@
 using System;
 
-using QuaneRen.MP2003.CommonUnits.Settings;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Entities;

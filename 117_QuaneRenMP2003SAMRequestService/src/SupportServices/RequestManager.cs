@@ -6,7 +6,6 @@ using QuaneRen.MP2003.SAMRequestService.RequestDataAccess;
 using QuaneRen.MP2003.Entities.RequestEntities;
 using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.SAMRequestService.RequestEntities;
-using QuaneRen.MP2003.SAMRequestService.SyncDataAccess;
 
 namespace QuaneRen.MP2003.SAMRequestService.SupportServices
 {

@@ -5,7 +5,6 @@ using System.Data;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.DatabaseLoading.StringFieldLoader;
 using QuaneRen.MP2003.SAMRequestService.RequestEntities;
 
 namespace QuaneRen.MP2003.SAMRequestService.SystemEventLoading

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using QuaneRen.MP2003.CommonUnits.Properties;
 using QuaneRen.MP2003.CommonUnits.UserInterface;
 
 using QuaneRen.MP2003.SAMRequestService.ClientFormEntities;

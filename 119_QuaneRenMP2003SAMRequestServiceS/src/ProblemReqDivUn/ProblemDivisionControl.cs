@@ -5,13 +5,9 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using QuaneRen.MP2003.CommonUnits.UserInterface;
-using QuaneRen.MP2003.CommonUnits.EventLog;
-using QuaneRen.MP2003.Remote;
 using QuaneRen.MP2003.Entities.RequestEntities;
 using QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.ProblemRequestsDivisionUnits;
-using QuaneRen.MP2003.SAMRequestService.Remote;
 using QuaneRen.MP2003.SAMRequestService.RequestEntities;
-using QuaneRen.MP2003.SAMRequestService.Remote.RequestRemoting;
 
 
 namespace QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.ProblemReqDivUn

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using QuaneRen.Globals;
-using QuaneRen.Globals.Collections;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
 using QuaneRen.MP2003.ManagmentConsole.ServiceManagerBase;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.EventsSupport;

@@ -49,8 +49,7 @@ namespace QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.SettingsMana
 				if (remoteServerController.GetState().IsRunning)
 				{
 					DialogResult dialogResult = MPMessage.YesNoCancelQuestion(string.Format(CultureStrings.ServerIsWorkingSettingsAreBLocked, '\n'));
-					// Only an OK answer continues; any other answer leaves the settings unchanged.
-					if (dialogResult == DialogResult.OK)
+					if (dialogResult == DialogResult.Yes)
 					{
 						isStopped = true;
 					}

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using QuaneRen.MP2003.SAMRequestService.Settings;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Common;
 using QuaneRen.MP2003.SAMRequestService;
-using QuaneRen.MP2003.Exceptions;
 
 namespace QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.SettingsManagment
 {
@@ -187,7 +185,7 @@ namespace QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.SettingsMana
 
         private void shedulerButton_Click(object sender, EventArgs e)
         {
-            using (ScheduleForm scheduleForm = new ScheduleForm(this.shellInterface))
+            using (ScheduleForm scheduleForm = new ScheduleForm())
             {
                 scheduleForm.Param = this.settingsContainer.SchedulerParam;
                 // A cancelled schedule leaves the clone's SchedulerParam unchanged.
