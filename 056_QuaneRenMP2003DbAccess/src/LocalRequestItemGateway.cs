@@ -10,17 +10,17 @@ using QuaneRen.MP2003.Globals;
 namespace QuaneRen.MP2003.DbAccess
 {
     /// <summary>
-    /// Saves request items through a LocalRequestDbExecutor; the item shape comes from
+    /// Saves request items through a LocalRequestItemsDbExecutor; the item shape comes from
     /// LocalRequestItemMapper.
     /// </summary>
     public class LocalRequestItemGateway : BaseDbGateway, IRequestItemGateway
     {
-        private LocalRequestDbExecutor localRequestDbExecutor;
+        private LocalRequestItemsDbExecutor localRequestItemsDbExecutor;
 
         public LocalRequestItemGateway(IDbContextManager contextManager, IPermissionChecker permissionChecker)
             : base(contextManager, permissionChecker)
         {
-            localRequestDbExecutor = new LocalRequestDbExecutor(contextManager, false);
+            localRequestItemsDbExecutor = new LocalRequestItemsDbExecutor(contextManager, false);
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace QuaneRen.MP2003.DbAccess
         /// </summary>
         public void Save(RequestItem requestItem)
         {
-            localRequestDbExecutor.Save(LocalRequestItemMapper.CreateTable(requestItem));
+            localRequestItemsDbExecutor.Save(LocalRequestItemMapper.CreateTable(requestItem));
         }
     }
 }
