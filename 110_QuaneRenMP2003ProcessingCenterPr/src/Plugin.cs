@@ -19,6 +19,7 @@ using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.EventsSupport;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.StateSupport;
 using QuaneRen.MP2003.ProcessingCenter.Settings;
 using QuaneRen.Globals;
+using QuaneRen.Globals.Forms;
 
 namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin
 {
@@ -270,8 +271,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin
                 this.serviceMonitor.SynchronizationEventsChannel,
                 this.serviceMonitor.ClientAccountSyncServiceEventsChannel,
                 this.serviceMonitor.ProcessAccountServiceEventsChannel,
-                this.serviceMonitor.LoyaltyIntegrationServiceEventsChannel,
-                this.serviceMonitor.ALPEvensChannel                
+                this.serviceMonitor.LoyaltyIntegrationServiceEventsChannel
             };
 
             return new ServiceEventChannelCollection(channels);
@@ -290,6 +290,14 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin
             {
                 serviceMonitor.SynchronizationStateChannel 
             });
+        }
+
+        /// <summary>
+        /// Возвращает тип системы.
+        /// </summary>
+        public SystemType SystemType
+        {
+            get { return SystemType.Ether; }
         }
 
         /// <summary>
@@ -700,8 +708,10 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin
         /// <summary>
         /// Конструктор.
         /// </summary>
+        // The console picks the plug-in whose SystemType equals the one the server announces;
+        // the processing center's ManagerServer (109) announces SystemType.Ether.
         public ProcessingPluingAttribute() :
-            base(SystemType.ProcessingCenter)
+            base(SystemType.Ether)
         {
         }
 

@@ -18,8 +18,8 @@ namespace QuaneRen.MP2003.ProcessingCenter.Settings
 		{
 			serverAddress = "127.0.0.1:2003";
 			accountServerAddress = "127.0.0.1:2017";
-			accountServerSynchronizationPeriod = 60;
-			accoutServerTimeout = 60;
+			accountServerSynchronizationPeriod = 60000;
+			accoutServerTimeout = 60000;
 			accountServerPacketsLimit = 1000;
 			
 			profiles = new UserProfile[ 0 ];
@@ -105,6 +105,22 @@ namespace QuaneRen.MP2003.ProcessingCenter.Settings
 		{
 			get { return accoutServerTimeout; }
 			set { accoutServerTimeout = value; }
+		}
+
+		/// <summary>
+		/// The synchronization period and the reply timeout above are in milliseconds; the settings
+		/// form edits them in seconds.
+		/// </summary>
+		public int AccountServerSynchronizationPeriodSeconds
+		{
+			get { return accountServerSynchronizationPeriod / 1000; }
+			set { accountServerSynchronizationPeriod = value * 1000; }
+		}
+
+		public int AccoutServerTimeoutSeconds
+		{
+			get { return accoutServerTimeout / 1000; }
+			set { accoutServerTimeout = value * 1000; }
 		}
 
 		public int AccountServerPacketsLimit

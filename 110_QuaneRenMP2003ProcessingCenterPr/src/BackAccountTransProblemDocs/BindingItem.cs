@@ -2,9 +2,8 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.BackAccountTr
 {
 	using System;
 
-	using Globals.Units;
+	using QuaneRen.Globals.Units;
 	using AccountManagement;
-	using ProcessingGlobals.Entities;
 
 	/// <summary>
 	/// Объект привязки

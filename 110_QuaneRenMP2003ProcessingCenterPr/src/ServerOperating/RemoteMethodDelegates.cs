@@ -2,15 +2,8 @@ using System;
 using System.Collections.Generic;
 using QuaneRen.MP2003.ProcessingCenter.Settings;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.AgentPlaces;
-using QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.AutomaticProcessing;
-using QuaneRen.MP2003.ProcessingCenter.PlaceEntities;
-using QuaneRen.MP2003.ProcessingCenter.AgentEntities;
 using QuaneRen.MP2003.ProcessingCenter.RequestEntities;
-using QuaneRen.MP2003.ProcessingCenter.Clients;
-using QuaneRen.MP2003.ProcessingCenter.ProductEntities;
 using QuaneRen.MP2003.ProcessingCenter.Service;
-using QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.NotesManagement;
 
 namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.ServerOperating
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ProcessingEnvironment;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ProcessingCenter.RemoteAccess;
@@ -660,7 +659,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.ServerOperati
 
         public SystemType SystemType
         {
-            get { throw new Exception(); }
+            get { return remoteServer.SystemType; }
         }
 
         /// <summary>

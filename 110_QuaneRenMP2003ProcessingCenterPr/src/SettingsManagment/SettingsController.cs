@@ -46,11 +46,11 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.SettingsManag
                 bool blockChanging = false;
                 if (((BaseServiceState)this.remoteServerController.GetState()).IsRunning)
                 {
-                    // Only a DialogResult.OK answer continues. Any other answer ends the call
+                    // Only a DialogResult.Yes answer continues. Any other answer ends the call
                     // without showing the settings.
                     if (MPMessage.YesNoCancelQuestion(
                         string.Format(CultureStrings.ServerIsWorkingSettingsAreBLocked, '\n')) !=
-                                                                       DialogResult.OK)
+                                                                       DialogResult.Yes)
                     {
                         return false;
                     }

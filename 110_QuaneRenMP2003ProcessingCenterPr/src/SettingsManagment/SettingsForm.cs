@@ -641,7 +641,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.SettingsManag
 		{
 			// The schedule is written back only on OK. The using block disposes the form on every
 			// path.
-			using (ScheduleForm scheduleForm = new ScheduleForm(shellInterface))
+			using (ScheduleForm scheduleForm = new ScheduleForm())
 			{
 				scheduleForm.Param = settingsContainer.DbSettings.SchedulerParam;
 				if (scheduleForm.Execute() != DialogResult.OK)
