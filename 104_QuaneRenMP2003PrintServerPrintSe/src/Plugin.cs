@@ -221,7 +221,7 @@ namespace QuaneRen.MP2003.PrintServer.PrintServerPlugin
 		{
 			get
 			{
-				return SystemType.PrintServer;
+				return SystemType.PrintService;
 			}
 		}
 
@@ -410,7 +410,7 @@ namespace QuaneRen.MP2003.PrintServer.PrintServerPlugin
     internal sealed class PluginAttribute : PluginAssemblyAttribute
 	{
         public PluginAttribute()
-            : base(QuaneRen.MP2003.Globals.SystemType.PrintServer)
+            : base(QuaneRen.MP2003.Globals.SystemType.PrintService)
         {
 		}
 		

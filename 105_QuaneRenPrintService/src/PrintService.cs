@@ -86,6 +86,11 @@ namespace QuaneRen.PrintService {
             }
             catch(Exception ex) {
                 Log.Write(ex, this);
+                // A failed start gives its job port back, so the next start can open it again.
+                if(this.channel != null) {
+                    ChannelServices.UnregisterChannel(this.channel);
+                    this.channel = null;
+                }
                 throw;
             }
         }

@@ -294,6 +294,7 @@ namespace QuaneRen.PrintService.Globals
                 typeof(PortType), printerData.PortType, true);
             switch (type)
             {
+                case PortType.None:
                 case PortType.COM:
                     return new Port(type, printerData.PortNumber);
                 case PortType.IP:

@@ -180,7 +180,7 @@ namespace QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.ClientFormDi
 
             // An empty list so the grid starts with no rows and the details panel stays blank
             // until the first refresh.
-            this.logDataSource.DataSource = new List<SystemEvent>();
+            this.logDataSource.DataSource = new List<BindingItem>();
 
             // Moves the filter icon left by the width of the minutes label.
             filterPictureBox.Location = new Point(filterPictureBox.Location.X - lastMinutesLabel.Size.Width, filterPictureBox.Location.Y);

@@ -57,7 +57,7 @@ namespace QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.ProblemReqDi
 
             ReflectFilter();
             // Starts with an empty list, so Current stays null until the first refresh.
-            logDataSource.DataSource = new List<SystemEvent>();
+            logDataSource.DataSource = new List<BindingItem>();
 
 
             // ищем нулевую точку немного левее надписи
