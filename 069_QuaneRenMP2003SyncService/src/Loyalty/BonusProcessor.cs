@@ -136,7 +136,7 @@ namespace QuaneRen.MP2003.SyncService.Loyalty
 					// 20 committed batches; 0 means no limit.
 					if (packetCounter > maxPacketsCount && maxPacketsCount != 0)
 					{
-						Log.Write(CultureStrings.BonusMaxPacketsExceed, Log.MessageType.Informtaion, MPLogInfoHolder.GetLogInfo(LogEventCodes.DataServer.BonusSyncMaxPacketsExceed));
+						Log.Write(CultureStrings.BonusMaxPacketsExceed, Log.MessageType.Information, MPLogInfoHolder.GetLogInfo(LogEventCodes.DataServer.BonusSyncMaxPacketsExceed));
 						break;
 					}
 				}
@@ -148,7 +148,7 @@ namespace QuaneRen.MP2003.SyncService.Loyalty
 			}
 			catch (AbortException ex)
 			{
-				Log.Write(ex, Log.MessageType.Informtaion, null);
+				Log.Write(ex, Log.MessageType.Information, null);
 				dataBase.EndTransaction(false);
 				throw;
 			}

@@ -117,7 +117,7 @@ namespace QuaneRen.MP2003.SyncService.Loyalty
 					// committed batches; 0 turns the limit off.
 					if (packetCounter > maxPacketsCount && maxPacketsCount != 0)
 					{
-						Log.Write(CultureStrings.ClientSumMaxPacketsExceed, Log.MessageType.Informtaion, MPLogInfoHolder.GetLogInfo(LogEventCodes.DataServer.BonusSyncMaxPacketsExceed));
+						Log.Write(CultureStrings.ClientSumMaxPacketsExceed, Log.MessageType.Information, MPLogInfoHolder.GetLogInfo(LogEventCodes.DataServer.BonusSyncMaxPacketsExceed));
 						break;
 					}
 				}
@@ -129,7 +129,7 @@ namespace QuaneRen.MP2003.SyncService.Loyalty
 			}
 			catch (AbortException ex)
 			{
-				Log.Write(ex, Log.MessageType.Informtaion, null);
+				Log.Write(ex, Log.MessageType.Information, null);
 				dataBase.EndTransaction(false);
 				throw;
 			}

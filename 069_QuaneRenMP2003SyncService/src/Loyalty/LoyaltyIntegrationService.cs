@@ -134,7 +134,7 @@ namespace QuaneRen.MP2003.SyncService.Loyalty
 					}
 					catch (AbortException ex)
 					{
-						Log.Write(ex, Log.MessageType.Informtaion, null);
+						Log.Write(ex, Log.MessageType.Information, null);
 						return;
 					}
 					catch (Exception ex)
