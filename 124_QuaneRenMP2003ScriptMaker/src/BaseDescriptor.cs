@@ -1,6 +1,5 @@
 using System;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.DBManager.Db;
 using QuaneRen.MP2003.DBManager.Updater;
 using System.Windows.Forms;
 
