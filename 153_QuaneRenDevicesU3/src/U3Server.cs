@@ -393,7 +393,9 @@ namespace QuaneRen.Devices.U3
         {
             //Bind A SERVER SOCKET
             IPHostEntry ipHostInfo = Dns.GetHostEntry(Dns.GetHostName());
-            IPEndPoint ipEndPoint = new IPEndPoint(ipHostInfo.AddressList[0], port);
+            // The program's settings may name the address to listen on (U3ServerAddress); otherwise the host's first one.
+            IPAddress address = FileSettings.IsParameterExist("U3ServerAddress") ? IPAddress.Parse(FileSettings.GetString("U3ServerAddress")) : ipHostInfo.AddressList[0];
+            IPEndPoint ipEndPoint = new IPEndPoint(address, port);
 
             serverSocket = new Socket(ipEndPoint.Address.AddressFamily,
                                        SocketType.Stream,

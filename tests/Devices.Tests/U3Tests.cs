@@ -3,6 +3,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.IO;
+using QuaneRen.Globals;
 using QuaneRen.Devices;
 using QuaneRen.Devices.IO;
 using QuaneRen.Devices.IO.COMPort;
@@ -29,6 +31,9 @@ namespace Devices.Tests
 		public void U3DevicePacketsRoundTripThroughU3ComPort()
 		{
 			int tcpPort = FreePort();
+			// The program's settings point the server at this machine's loopback.
+			FileSettings.Init(Path.Combine(Path.GetTempPath(), "u3-" + Guid.NewGuid().ToString("N") + ".xml"));
+			FileSettings.SetParameter("U3ServerAddress", "127.0.0.1");
 			U3Server server = new U3Server();
 			server.Start(tcpPort, 60, 0, 0);
 			try
@@ -48,8 +53,7 @@ namespace Devices.Tests
 				port.Open(517);
 				try
 				{
-					// the server listens on the first address of this machine's name
-					using (StandInProcess device = new StandInProcess("U3Device.exe", Dns.GetHostName(), tcpPort.ToString(), "517"))
+					using (StandInProcess device = new StandInProcess("U3Device.exe", "127.0.0.1", tcpPort.ToString(), "517"))
 					{
 						device.WaitFor("CONNECTED");
 						Assert.Equal("BUS8 2", device.WaitFor("BUS8"));
