@@ -26,7 +26,8 @@ namespace ProcessingCenter.Tests
 		public const string Server = "127.0.0.1:54329";
 		public const string Login = "quaneren";
 		public const string Password = "quaneren";
-		public const string DbName = "qr_processing_test";
+		/// <summary>One database per test assembly (this fixture also serves ProcessingCenterPlugin.Tests).</summary>
+		public static readonly string DbName = "qr_" + typeof(ProcessingCenterFixture).Assembly.GetName().Name.Replace(".", "_").ToLowerInvariant();
 		public const int SystemId = 5;
 
 		public readonly int ManagerPort;
@@ -98,7 +99,12 @@ namespace ProcessingCenter.Tests
 
 		public IRemoteServer Remote()
 		{
-			return (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), "tcp://127.0.0.1:" + ManagerPort + "/MonitorServer");
+			return Remote(ManagerPort);
+		}
+
+		public static IRemoteServer Remote(int port)
+		{
+			return (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), "tcp://127.0.0.1:" + port + "/MonitorServer");
 		}
 
 		public static void Execute(string sql)

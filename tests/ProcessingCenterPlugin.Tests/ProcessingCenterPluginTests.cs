@@ -9,6 +9,7 @@ using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.ActionSupport;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.DivisionSupport;
 using QuaneRen.MP2003.ProcessingCenter.Settings;
+using ProcessingCenter.Tests;
 using Xunit;
 
 namespace ProcessingCenterPlugin.Tests
