@@ -7,9 +7,6 @@ using READERDEMO;
 using QuaneRen.Devices.InputDevices.BarcodeScaners;
 using QuaneRen.Devices;
 using QuaneRen.Globals;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Infrastructure;
-using QuaneRen.MP2003.CashDesk.Common;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Application;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 
 namespace RegulaReader
