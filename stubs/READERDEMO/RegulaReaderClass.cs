@@ -2,8 +2,8 @@
 // reader here). It is built into 051's interop assembly in the place of the component class. What the reader would
 // recognise is given by hand: an XML file dropped into the folder named by READERDEMO_RESULTS (by default
 // READERDEMO under the temporary folder) whose name starts with the result type, such as 15.xml, becomes that
-// result of a new document; the component then raises OnResultReady and OnResultReadyXML on every handler that
-// 051's event provider has advised on its connection point.
+// result of a new document once a handler listens; the component then raises OnResultReady and OnResultReadyXML
+// on every handler that 051's event provider has advised on its connection point.
 namespace READERDEMO
 {
     using System;
@@ -37,6 +37,14 @@ namespace READERDEMO
 
         private void ReadDroppedResults(object state)
         {
+            lock (sync)
+            {
+                // A document waits in the folder until a handler listens.
+                if (sinks.Count == 0)
+                {
+                    return;
+                }
+            }
             string[] files = Directory.GetFiles(folder, "*.xml");
             Array.Sort(files, StringComparer.Ordinal);
             foreach (string file in files)
