@@ -350,6 +350,7 @@ namespace QuaneRen.MP2003.OnlineServices
                 {
                     try
                     {
+                        bool inTransaction = false;
                         try
                         {
                             dataBase.Open(null, false, false);
@@ -366,6 +367,7 @@ namespace QuaneRen.MP2003.OnlineServices
                             // two stations storing at the same time can both read the same maximum
                             // and stamp their rows with the same number.
                             dataBase.BeginTransaction();
+                            inTransaction = true;
 
                             foreach (DataRow foreignRow in dirToAdd.Rows)
                             {
@@ -398,8 +400,9 @@ namespace QuaneRen.MP2003.OnlineServices
                         {
                             // Any failure after the transaction begins rolls it back, and the
                             // exception is rethrown to the outer handler for logging. A failure
-                            // before the transaction begins also comes through here.
-                            dataBase.EndTransaction(false);
+                            // before the transaction begins is only rethrown.
+                            if (inTransaction)
+                                dataBase.EndTransaction(false);
                             throw;
                         }
                     }
