@@ -34,16 +34,16 @@ namespace QuaneRen.MP2003.SyncService
 
 		#region Save/Restore/create info methods
 		/// <summary>
-		/// Only LPM and MetraEmpl are supported. Any other system type fails at construction,
+		/// Only SAM and Loyalty are supported. Any other system type fails at construction,
 		/// before any work is done.
 		/// </summary>
 		private static RequestProcessorInfoBase CreateInfoProvider(SystemType targetSystemType)
 		{
 			switch (targetSystemType)
 			{
-				case SystemType.LPM:
+				case SystemType.SAM:
 					return new SAMRequestInfoProvider();
-				case SystemType.MetraEmpl:
+				case SystemType.Loyalty:
 					return new PCInfoProvider();
 				default:
 					throw new MPException("targetSystemType not supported");
