@@ -18,7 +18,7 @@ namespace QuaneRen.MP2003.SyncService.DataSync
 		private bool isSyncRun								= false;
 		private Hashtable clientsList						= new Hashtable();
 		private Guid srvSessionID							= Guid.Empty;
-		private SyncParam syncParam							= null;
+		private SyncParam syncParam							= new SyncParam();
 		private bool forbidNewConn							= true;
 		private bool isSuspended							= false;
 		private ArrayList blockedClients					= new ArrayList();
@@ -74,6 +74,84 @@ namespace QuaneRen.MP2003.SyncService.DataSync
 					return clientsHolder; 
 				}
 			}
+		}
+
+		/// <summary>
+		/// Registers the client under its key after its licensed connections pass the check. A key
+		/// registered from another host is refused; from the same host the new registration
+		/// replaces the old one.
+		/// </summary>
+		public void RegClient(ClientKey clientKey, Hashtable clientInfo, Guid syncObjID)
+		{
+			string msg;
+			string host = (string)clientInfo[SyncConst.ClientInfo.HostName];
+			lock(clientsList)
+			{
+				if (clientsList.ContainsKey(clientKey) && !IsClientRegistered(clientKey, host))
+				{
+					msg = CultureStrings.ClientAlreadyRegistered;
+					Log.Write(MPLogInfoHolder.ClientPref(clientKey.ToString()) + msg, Log.MessageType.Warning, MPLogInfoHolder.GetLogInfo(LogEventCodes.DataSync.ClientNotRegistered));
+					throw new MPSyncException(msg);
+				}
+
+				// Connections of clients that are gone no longer count against the licence.
+				List<ClientKey> goneKeys = new List<ClientKey>();
+				foreach (ClientKey key in clientsListLic.Keys)
+				{
+					if (!clientsList.ContainsKey(key) && key != clientKey)
+						goneKeys.Add(key);
+				}
+				foreach (ClientKey key in goneKeys)
+					clientsListLic.Remove(key);
+			}
+
+			SystemType systemType = (SystemType)Enum.Parse(typeof(SystemType), (string)clientInfo[SyncConst.ClientInfo.SystemType], true);
+			Dictionary<int, int> requestedConnections = GetLicConnections(clientInfo[SyncConst.ClientInfo.LicNumConnections]);
+			bool isClientSmallEdition = clientInfo.ContainsKey(SyncConst.ClientInfo.IsSmallEditionMode) &&
+				Convert.ToBoolean(clientInfo[SyncConst.ClientInfo.IsSmallEditionMode]);
+
+			if (isSmallEditionMode)
+				CheckLicenseSmallEdition(clientKey, systemType, requestedConnections);
+			else
+				CheckLicenseFullEdition(clientKey, systemType, requestedConnections, isClientSmallEdition);
+
+			MPClientsInfo clientInfoEntry			= new MPClientsInfo();
+			clientInfoEntry.clientInfo				= new Hashtable();
+			foreach (DictionaryEntry de in clientInfo)
+			{
+				if (de.Value is string)
+					clientInfoEntry.clientInfo[de.Key]	= FormatString((string)de.Value);
+				else
+					clientInfoEntry.clientInfo[de.Key]	= de.Value;
+			}
+			clientInfoEntry.syncStatus				= MPSyncStatus.Start;
+			clientInfoEntry.syncStatusConfirmed		= true;
+			clientInfoEntry.lastActivityTime		= DateTime.Now;
+			clientInfoEntry.timeSyncRequested		= DateTime.Now;
+			clientInfoEntry.blockType				= GetClientBlockType(clientKey);
+			clientInfoEntry.syncObjID				= syncObjID;
+
+			lock(clientsList)
+			{
+				clientsList[clientKey]				= clientInfoEntry;
+			}
+		}
+
+		/// <summary>
+		/// Licensed connections the client asks for, by licence parameter key: a Dictionary from
+		/// .NET clients, a Hashtable from Mono clients.
+		/// </summary>
+		private static Dictionary<int, int> GetLicConnections(object licNumConnections)
+		{
+			Dictionary<int, int> retVal = new Dictionary<int, int>();
+			IDictionary connections = licNumConnections as IDictionary;
+			if (connections == null)
+				return retVal;
+
+			foreach (DictionaryEntry de in connections)
+				retVal[Convert.ToInt32(de.Key)] = Convert.ToInt32(de.Value);
+
+			return retVal;
 		}
 
 		public void UnRegClient(ClientKey clientKey)

@@ -198,7 +198,7 @@ namespace QuaneRen.MP2003.SyncService.DataSync
 				List<KeyValuePair<int, bool>> dict = (List<KeyValuePair<int, bool>>)cmdParam[SyncCommands.AdminSetProcessingStatus];
 				foreach (KeyValuePair<int, bool> kvp in dict)
 				{
-					if (kvp.Key == 10)
+					if (kvp.Key == (int)SystemType.TwistService)
 					{
 						MPClientsHolder.Instance.IsProcessingLicensed = kvp.Value;
 						break;

@@ -756,7 +756,7 @@ public partial class MPSyncMediator : MarshalByRefObject, IMPSyncMediator, ICAOI
 						DataRow row = accessLevelsRecord.Rows[0];
 
 						string fieldName = Convert.ToString(row[SyncConst.BackDirs.FieldName]);
-						BackDirFieldType fieldType = (BackDirFieldType)Convert.ToInt32(row[SyncConst.BackDirs.FieldName]);
+						BackDirFieldType fieldType = (BackDirFieldType)Convert.ToInt32(row["FIELDTYPE"]);
 
 						if (fieldType == BackDirFieldType.fldPrcLevelID) 
 						{
