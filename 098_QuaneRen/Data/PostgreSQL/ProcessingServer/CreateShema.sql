@@ -332,6 +332,16 @@ CREATE TABLE IMPORTREQUESTLOG (
 	TIMEPARSED varchar(14),
 	PRIMARY KEY (SAREAID, SYSTEMID, REQUESTID)
 );
+/* Sync client (088 DataSyncClientThread): what it tells the server at Ping and keeps of its answer (CLIENTINFO), and the
+   server's settings it keeps for a small office (DATASYNCCONFIG: PINGTIME, DATAQUANT, REPLYTIMEOUT, ERRORBLOCKINGTIME, TIMEDELTA). */
+CREATE TABLE IF NOT EXISTS CLIENTINFO (
+	KEY varchar(64) PRIMARY KEY,
+	VALUE varchar(255)
+);
+CREATE TABLE IF NOT EXISTS DATASYNCCONFIG (
+	KEY varchar(64) PRIMARY KEY,
+	VALUE varchar(255)
+);
 /* Client sums per loyalty club (107 ClientSumProcessor). */
 CREATE TABLE PCCLNTSUM (
 	CLNTID integer NOT NULL,
