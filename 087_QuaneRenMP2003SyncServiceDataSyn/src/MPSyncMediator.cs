@@ -116,7 +116,8 @@ public partial class MPSyncMediator : MarshalByRefObject, IMPSyncMediator, ICAOI
 			curClientSAreaRequest = curClientSAreaID;			
 			curClientSystemType = SystemType.STUndefined;
 
-			isMonoClient = (clientInfo[SyncConst.ClientInfo.LicNumConnections] is Hashtable);
+			// Mono (the client's or this server's) writes a DataTable only in the XML format.
+			isMonoClient = (clientInfo[SyncConst.ClientInfo.LicNumConnections] is Hashtable) || Type.GetType("Mono.Runtime") != null;
 
 			try
 			{
@@ -1478,7 +1479,7 @@ public partial class MPSyncMediator : MarshalByRefObject, IMPSyncMediator, ICAOI
 			clientInfoInsQuery.Parameters.SetValue(
 				SyncConst.ClntListActivity.SAreaID, sareaID);
 			clientInfoInsQuery.Parameters.SetValue(
-				SyncConst.ClntListActivity.SystemType, systemType);
+				SyncConst.ClntListActivity.SystemType, (int)systemType);
 			clientInfoInsQuery.Parameters.SetValue(
 				SyncConst.ClntListActivity.SystemName, clientName);
 
@@ -1514,7 +1515,7 @@ public partial class MPSyncMediator : MarshalByRefObject, IMPSyncMediator, ICAOI
 		clientInfoUpdateQuery.Parameters.SetValue(
 			SyncConst.ClntListActivity.SAreaID, sareaID);
 		clientInfoUpdateQuery.Parameters.SetValue(
-			SyncConst.ClntListActivity.SystemType, systemType);
+			SyncConst.ClntListActivity.SystemType, (int)systemType);
 		clientInfoUpdateQuery.Parameters.SetValue(
 			SyncConst.ClntListActivity.SystemName, clientName);
 		
