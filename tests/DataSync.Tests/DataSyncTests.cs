@@ -5,6 +5,7 @@ using QuaneRen.Globals.License;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.License;
+using QuaneRen.MP2003.OnlineServices;
 using QuaneRen.MP2003.SyncService.DataSync;
 using Xunit;
 
@@ -39,6 +40,14 @@ namespace DataSync.Tests
 			{
 				mediator.UnRegClient();
 			}
+		}
+
+		[Fact]
+		public void PostponedReceiptsServiceRunsWithTheServer()
+		{
+			PostponedRec postponed = (PostponedRec)Activator.GetObject(typeof(PostponedRec),
+				"tcp://127.0.0.1:" + fixture.Port + "/PostponedRec");
+			Assert.True(postponed.IsRunning());
 		}
 
 		[Fact]
