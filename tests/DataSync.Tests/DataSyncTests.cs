@@ -28,13 +28,19 @@ namespace DataSync.Tests
 			IMPSyncMediator mediator = fixture.Connect();
 			try
 			{
-				mediator.RegClient("11", DataSyncFixture.ClientInfo(SystemType.Ether, "0", new Dictionary<int, int>()));
+				System.Collections.Hashtable info = DataSyncFixture.ClientInfo(SystemType.Ether, "0", new Dictionary<int, int>());
+				mediator.RegClient("11", info);
 
 				Assert.True(mediator.IsClientRegistered("11", "0", Environment.MachineName));
 				Assert.True(mediator.IsSyncRun());
 				// The statistics keep the client's list entry.
 				Assert.Equal((long)SystemType.Ether, Convert.ToInt64(DataSyncFixture.Scalar(
 					"SELECT SYSTEMTYPE FROM CLNTLISTACTIVITY WHERE SYSTEMID = 11 AND SAREAID = 0")));
+				// Ping answers with the server's settings for the client's profile and what is blocked.
+				System.Collections.Hashtable answer = mediator.Ping(info);
+				Assert.Equal("30000", answer[SyncConst.DataSyncConfig.PingTime]);
+				Assert.Equal("0", answer[SyncConst.ClientInfo.Server2ClientBlocked]);
+				Assert.Equal("0", answer[SyncConst.ClientInfo.Locked]);
 			}
 			finally
 			{
