@@ -26,6 +26,25 @@ rm -rf TestResults
 LD_PRELOAD="$PWD/stubs/PtyShim/bin/libptyshim.so" xvfb-run -a dotnet test QuaneRen.sln --no-build -nologo --logger trx --results-directory TestResults
 rc=$?
 
+# Mono 6.8 itself sometimes dies in a test host (a SIGSEGV while loading assemblies): such an assembly runs once more.
+crashed=$(python3 - <<'PY'
+import glob, os, re
+for path in glob.glob('TestResults/*.trx'):
+    text = open(path, encoding='utf-8-sig').read()
+    m = re.search(r'Discovering: (\S+)', text)
+    if 'Test host process crashed' in text and 'Native Crash Reporting' in text and m:
+        os.remove(path)
+        print(m.group(1))
+    elif '<ResultSummary outcome="Failed">' in text and re.search(r'<Counters total="0"', text):
+        print('ABORTED')  # a run that ended for another reason: not retried, and the run fails
+PY
+)
+case "$crashed" in *ABORTED*) crashed=; rc=1;; esac
+for name in $crashed; do
+	echo "test host of $name crashed in Mono: running it again"
+	LD_PRELOAD="$PWD/stubs/PtyShim/bin/libptyshim.so" xvfb-run -a dotnet test "tests/$name/$name.csproj" --no-build -nologo --logger trx --results-directory TestResults && rc=0 || { rc=1; break; }
+done
+
 read passed failed < <(python3 - <<'PY'
 import glob, re
 p = f = 0

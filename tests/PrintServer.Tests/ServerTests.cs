@@ -187,7 +187,8 @@ namespace PrintServer.Tests
 			server.PrintService.Print(MakeJob("Emu"));
 			Assert.True(WaitFor(() => PrintedOnEmu() > printedBefore),
 				"the emulator's worker did not print the job: " + server.Output);
-			Assert.Empty(QueueOnDisk("Emu"));
+			// The worker logs the print before it takes the job out of its queue.
+			Assert.True(WaitFor(() => QueueOnDisk("Emu").Count == 0), "the printed job stayed in the queue");
 		}
 
 		[Fact]

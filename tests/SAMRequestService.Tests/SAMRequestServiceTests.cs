@@ -102,10 +102,20 @@ namespace SAMRequestService.Tests
 		[Fact]
 		public void AProfileThatForbidsCreatingCompaniesTurnsANewCompanyIntoAProblem()
 		{
-			SAMServiceFixture.Execute("INSERT INTO SAMSYNCPROFILE (PROFILEID, DIRNAME, CANCREATE) VALUES (1, 'COMPANY', 0);" +
-				Request(20, RequestType.UpdateCompany, 1, "Horns and hoofs", 7, "R777", 8, "T777", 11, "1"));
+			SAMServiceFixture.Execute("INSERT INTO SAMSYNCPROFILE (PROFILEID, DIRNAME, CANCREATE) VALUES (1, 'COMPANY', 0);");
 			try
 			{
+				// A cycle reads the profile before its requests: probes go until one is refused, so the service has taken it.
+				int probe = 21;
+				for (; probe < 40; probe++)
+				{
+					SAMServiceFixture.Execute(Request(probe, RequestType.UpdateCompany, 1, "Probe", 7, "P" + probe, 8, "Q" + probe, 11, "1"));
+					Assert.True(SAMServiceFixture.WaitFor("SELECT COUNT(*) FROM IMPORTREQUESTLOG WHERE REQUESTID = " + probe));
+					if ((int)ProblemRequestType.ProhibitedByProfile == Convert.ToInt32(SAMServiceFixture.Scalar("SELECT ERRORCODE FROM IMPORTREQUESTLOG WHERE REQUESTID = " + probe)))
+						break;
+				}
+				Assert.True(probe < 40, "the service never took the profile");
+				SAMServiceFixture.Execute(Request(20, RequestType.UpdateCompany, 1, "Horns and hoofs", 7, "R777", 8, "T777", 11, "1"));
 				Assert.True(SAMServiceFixture.WaitFor("SELECT COUNT(*) FROM IMPORTREQUESTLOG WHERE REQUESTID = 20"));
 
 				Assert.Equal((int)ProblemRequestType.ProhibitedByProfile, SAMServiceFixture.Scalar("SELECT ERRORCODE FROM IMPORTREQUESTLOG WHERE REQUESTID = 20"));
