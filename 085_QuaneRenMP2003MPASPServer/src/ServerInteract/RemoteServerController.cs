@@ -426,7 +426,7 @@ namespace QuaneRen.MP2003.MPASPServer.ServerInteract
 
 		public SystemType SystemType
 		{
-			get { throw new Exception("The method or operation is not implemented."); }
+			get { return SystemType.MPASPServer; }
 		}
 
 		#endregion
