@@ -84,6 +84,9 @@ namespace MPASPServer.Tests
 				"--debug -l:" + Path.Combine(Folder, "MPASPService.lock") + " -d:" + Folder + " " +
 				Path.Combine(Folder, "QuaneRen.MP2003.MPASPService.exe"));
 			start.UseShellExecute = false;
+			// HTTPS certificates go where Mono's HttpListener looks for them: under the service's own home here.
+			start.EnvironmentVariables["HOME"] = Path.Combine(Folder, "home");
+			start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Folder, "home", ".config");
 			start.RedirectStandardOutput = true;
 			start.RedirectStandardError = true;
 			service = Process.Start(start);
@@ -128,7 +131,21 @@ namespace MPASPServer.Tests
 		/// </summary>
 		public HttpStatusCode Get(string path, out string body)
 		{
-			HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + HttpPort + path);
+			return Fetch("http://127.0.0.1:" + HttpPort + path, out body);
+		}
+
+		/// <summary>
+		/// GET of an address; a server certificate is taken as it is (the test certificate is self-signed).
+		/// </summary>
+		public HttpStatusCode Get(Uri address, out string body)
+		{
+			return Fetch(address.ToString(), out body);
+		}
+
+		private static HttpStatusCode Fetch(string address, out string body)
+		{
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
+			request.ServerCertificateValidationCallback = delegate { return true; };
 			request.Timeout = 120000;
 			HttpWebResponse response;
 			try
@@ -161,7 +178,7 @@ namespace MPASPServer.Tests
 			Directory.Delete(Folder, true);
 		}
 
-		private static int FreePort()
+		public static int FreePort()
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();

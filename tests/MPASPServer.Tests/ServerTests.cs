@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Net;
 using QuaneRen.MP2003.MPASPServer.RemoteAccess;
+using QuaneRen.MP2003.MPASPServer.SettingsSupport;
 using Xunit;
 
 namespace MPASPServer.Tests
@@ -50,6 +52,35 @@ namespace MPASPServer.Tests
 			string page;
 			Assert.Equal(HttpStatusCode.OK, server.Get("/index.html", out page));
 			Assert.Contains("MPASP start page", page);
+		}
+
+		[Fact]
+		public void WithSslTheServerAnswersOverHttpsToo()
+		{
+			IRemoteServer remote = server.Server;
+			Settings plain = remote.LoadSettings();
+			Settings ssl = (Settings)plain.Clone();
+			ssl.IsSSLSupported = true;
+			ssl.SSLPort = MPASPServiceFixture.FreePort();
+			ssl.CertificateFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "localhost.pfx");
+			ssl.KeyPassword = "secret";
+			remote.SaveSettings(ssl);
+			try
+			{
+				remote.Stop();
+				remote.Start();
+				string body;
+				Assert.Equal(HttpStatusCode.OK, server.Get(new Uri("https://127.0.0.1:" + ssl.SSLPort + "/shop/?item=9"), out body));
+				Assert.Contains("Shop: 42, item 9", body);
+				Assert.Equal(HttpStatusCode.OK, server.Get("/", out body));
+			}
+			finally
+			{
+				remote.SaveSettings(plain);
+				if (remote.GetState().IsRunning)
+					remote.Stop();
+				remote.Start();
+			}
 		}
 	}
 
