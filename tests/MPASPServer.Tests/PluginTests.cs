@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.MPASPServer;
 using QuaneRen.MP2003.MPASPServer.SettingsManagment;
 using QuaneRen.MP2003.MPASPServer.SettingsSupport;
 using QuaneRen.MP2003.MPASPServer.WebApplicationDivisionUnits;
+using QuaneRen.MP2003.ProcessingCenter.ConsoleBase.PluginManagment;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.ActionSupport;
 using Xunit;
@@ -109,7 +112,9 @@ namespace MPASPServer.Tests
 		[Fact]
 		public void PluginConnectsListsTheApplicationsAndStopsAndStartsTheServer()
 		{
-			Plugin plugin = new Plugin();
+			// The console creates the plug-in from its folder by the assembly's attribute.
+			PluginManager manager = new PluginManager(Path.GetDirectoryName(typeof(Plugin).Assembly.Location));
+			Plugin plugin = Assert.IsType<Plugin>(manager.CreatePluginInstance(SystemType.MPASPServer));
 			Shell shell = new Shell();
 			plugin.SetShellInterface(shell);
 
