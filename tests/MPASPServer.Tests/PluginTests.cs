@@ -67,7 +67,12 @@ namespace MPASPServer.Tests
 			readonly Timer timer = new Timer();
 			public readonly List<string> Texts = new List<string>();
 
-			public MessageBoxCloser()
+			public MessageBoxCloser() : this(DialogResult.OK)
+			{
+			}
+
+			/// <param name="answer">The button pressed in each box</param>
+			public MessageBoxCloser(DialogResult answer)
 			{
 				timer.Interval = 100;
 				timer.Tick += delegate
@@ -81,7 +86,7 @@ namespace MPASPServer.Tests
 						foreach (FieldInfo field in box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
 							if (field.FieldType == typeof(string) && field.GetValue(box) != null && field.Name.Contains("text"))
 								Texts.Add((string)field.GetValue(box));
-						box.Close();
+						box.DialogResult = answer;
 					}
 				};
 				timer.Start();
@@ -187,6 +192,54 @@ namespace MPASPServer.Tests
 			}
 			finally
 			{
+				plugin.Disconnect();
+			}
+		}
+
+		[Fact]
+		public void AnApplicationIsAddedEditedAndDeletedThroughTheDivision()
+		{
+			Plugin plugin = new Plugin();
+			Shell shell = new Shell();
+			plugin.SetShellInterface(shell);
+			Assert.True(plugin.ConnectToRemoteService(server.Server));
+			try
+			{
+				WebApplicationDivision division = (WebApplicationDivision)plugin.GetDivisions()[0];
+				using (MessageBoxCloser closer = new MessageBoxCloser(DialogResult.Yes))
+				{
+					shell.Answer = delegate(Form form)
+					{
+						AliasForm aliasForm = (AliasForm)form;
+						aliasForm.nameTextBox.Text = "blog";
+						aliasForm.pathTextBox.Text = server.ShopFolder;
+						aliasForm.startupFileTextBox.Text = "Default.aspx";
+						return aliasForm.Accept() ? DialogResult.OK : DialogResult.Cancel;
+					};
+					Assert.True(division.AddApplication());
+					// The server runs: the change is applied at its next start.
+					Assert.Contains(CultureStrings.SettingsWillBeApplayAfter, closer.Texts);
+					Alias blog = server.Server.LoadAliases().Single(a => a.Name == "blog");
+					Assert.Equal(server.ShopFolder, blog.Path);
+
+					shell.Answer = delegate(Form form)
+					{
+						((AliasForm)form).descriptionTextBox.Text = "Blog";
+						return ((AliasForm)form).Accept() ? DialogResult.OK : DialogResult.Cancel;
+					};
+					Assert.True(division.EditApplication(blog));
+					Assert.Equal("Blog", server.Server.LoadAliases().Single(a => a.Name == "blog").Description);
+
+					Assert.True(division.DeleteApplication(blog));
+					Assert.Contains(CultureStrings.IsDeleteAlias, closer.Texts);
+				}
+				Assert.Equal("shop", Assert.Single(server.Server.LoadAliases()).Name);
+			}
+			finally
+			{
+				foreach (Alias alias in server.Server.LoadAliases())
+					if (alias.Name == "blog")
+						server.Server.DeleteAlias(alias);
 				plugin.Disconnect();
 			}
 		}
