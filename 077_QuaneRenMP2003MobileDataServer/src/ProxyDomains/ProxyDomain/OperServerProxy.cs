@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice.SocketClient;
+using static QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice.SocketClient;
 using QuaneRen.Parsers.Binary.FieldTypes.CommonTypes;
 using QuaneRen.Parsers.Binary.PacketBuilder.CommonPacket;
 using QuaneRen.MP2003.MobileDataServer.Proxy;
@@ -58,8 +58,8 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyDomains.ProxyDomain
                 // Reads answer
                 Byte[] result = this.ReadPacket(deviceStream);
 
-                if (CommonPacketParser.GetPacketType(result).Value == PacketTypeEnum.eSesFin &&
-                    SrvPackParser.GetServiceCode(result).Value == ServiceCodeEnum.eProcess)
+                if (CommonPacketParser.GetPacketType(result).Value == PacketTypeEnum.SERVICE &&
+                    SrvPackParser.GetServiceCode(result).Value == ServiceCodeEnum.END_OF_SESSION_APPROVED)
                     EndOperation();
 
                 // Returns result

@@ -1,6 +1,6 @@
 using System.Net.Sockets;
 using QuaneRen.Parsers.Binary.PacketBuilder.CommonPacket;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice.SocketClient;
+using static QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice.SocketClient;
 
 namespace QuaneRen.MP2003.MobileDataServer.ProxyDomains.ProxyDomain
 {
