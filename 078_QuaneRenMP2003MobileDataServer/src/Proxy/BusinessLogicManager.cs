@@ -66,10 +66,10 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy
 			// information is passed to the new server.
 			switch(mode)
 			{
-				case ProxyManager.SessionManagerModeEnum.MobileDataServerMode:
+				case ProxyManager.SessionManagerModeEnum.eMobileDataServer:
 					return FindMobileDataServerMode(sessionKey, clientInfo);
 
-				case ProxyManager.SessionManagerModeEnum.ProxyMode:
+				case ProxyManager.SessionManagerModeEnum.eMobileProxy:
 					return FindProxyMode(sessionKey);
 
 				default:

@@ -132,10 +132,10 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyManager {
         {
             switch (mode)
             {
-                case SessionManagerModeEnum.MobileDataServer:
+                case SessionManagerModeEnum.eMobileDataServer:
                     ThreadProcMobileDataServerMode();
                     return;
-                case SessionManagerModeEnum.MobileProxy:
+                case SessionManagerModeEnum.eMobileProxy:
                     ThreadProcMobileProxyMode();
                     return;
                 default:
