@@ -3,7 +3,7 @@ namespace QuaneRen.MP2003.MobileDataServer {
     using System.Collections.Generic;
     using System.Windows.Forms;
 
-    using Devices.IO.Device.DeviceClient;
+    using static QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceClient;
 
     /// <summary>
     /// Pairs every value of DeviceTypeEnum with its localized display name, in enum declaration
@@ -24,9 +24,9 @@ namespace QuaneRen.MP2003.MobileDataServer {
 
         private static string TypeToString(DeviceTypeEnum deviceType) {
             switch (deviceType) {
-                case DeviceTypeEnum.Socket:
+                case DeviceTypeEnum.eSocket:
                     return CultureStrings.SocketDeviceName;
-                case DeviceTypeEnum.IrDA:
+                case DeviceTypeEnum.eIrda:
                     return CultureStrings.IrDADeviceName;
                 default:
                     throw new NotImplementedException();

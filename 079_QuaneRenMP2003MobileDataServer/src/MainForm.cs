@@ -5,7 +5,6 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.Forms;
 using QuaneRen.MP2003.MobileDataServer.Proxy;
-using QuaneRen.MP2003.MobileDataServer.TransportLayer;
 
 namespace QuaneRen.MP2003.MobileDataServer
 {

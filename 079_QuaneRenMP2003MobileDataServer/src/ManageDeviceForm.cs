@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceClient;
+using static QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceClient;
 using QuaneRen.MP2003.MobileDataServer.Proxy;
 
 
@@ -85,7 +85,7 @@ namespace QuaneRen.MP2003.MobileDataServer
 
 				switch (settings.DeviceType)
 				{
-					case DeviceTypeEnum.Socket:
+					case DeviceTypeEnum.eSocket:
 						// Set the index before the fields so the handler first shows or hides the
 						// port box.
 						form.cbxDeviceType.SelectedIndex = 0;
@@ -96,7 +96,7 @@ namespace QuaneRen.MP2003.MobileDataServer
 						form.nudIPPort.Value = socketSettings.IPPort;
 						break;
 
-					case DeviceTypeEnum.IrDA:
+					case DeviceTypeEnum.eIrda:
 						form.cbxDeviceType.SelectedIndex = 1;
 						IrDADeviceSettings irdaSettings = settings as IrDADeviceSettings;
 						form.edtParameterString.Text = irdaSettings.IrDAConnection;
@@ -154,7 +154,7 @@ namespace QuaneRen.MP2003.MobileDataServer
 			}
 			
 			if (cbxDeviceType.SelectedIndex == 0 &&
-				! Globals.StringHelper.ValidateIP4(edtParameterString.Text.Trim()))
+				! QuaneRen.Globals.StringHelper.ValidateIP4(edtParameterString.Text.Trim()))
 			{
 				MessageBox.Show(this, CultureStrings.SettingsIncorrect, CultureStrings.Warning,
 					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

@@ -1,10 +1,9 @@
 using System;
 using System.Net.Sockets;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.IrDA;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.Socket;
-using QuaneRen.MP2003.MobileDataServer.Devices.Records.Erp;
+using QuaneRen.MP2003.MobileDataServer.Devices.IO.IrDADevice;
+using QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceClient;
+using static QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceClient;
 using System.Collections.Generic;
 using QuaneRen.MP2003.MobileDataServer.Consts;
 

@@ -29,7 +29,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy
         /// Конструктор по умолчанию
         /// </summary>
         internal IrDADeviceSettings()
-            : base(DeviceClient.DeviceTypeEnum.IrDADevice)
+            : base(DeviceClient.DeviceTypeEnum.eIrda)
         {
         }
 

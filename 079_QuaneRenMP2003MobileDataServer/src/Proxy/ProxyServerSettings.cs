@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using QuaneRen.MP2003.MobileDataServer.ProxyDomains.ProxyDomain;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice.SocketClient;
+using static QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice.SocketClient;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device;
 
 namespace QuaneRen.MP2003.MobileDataServer.Proxy
@@ -204,7 +204,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy
                 DeviceClient.DeviceTypeEnum deviceType = (DeviceClient.DeviceTypeEnum)Enum.Parse(typeof(DeviceClient.DeviceTypeEnum), deviceRow.DeviceType);
                 switch (deviceType)
                 {
-                    case DeviceClient.DeviceTypeEnum.SocketDevice:
+                    case DeviceClient.DeviceTypeEnum.eSocket:
                         SocketDeviceSettings socketSettings = new SocketDeviceSettings();
                         // For socket devices the parameter column holds the IP address and the
                         // port column holds the port.
@@ -212,7 +212,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy
                         socketSettings.IPPort = deviceRow.IPPort;
                         deviceSettings = socketSettings;
                         break;
-                    case DeviceClient.DeviceTypeEnum.IrDADevice:
+                    case DeviceClient.DeviceTypeEnum.eIrda:
                         IrDADeviceSettings irDASettings = new IrDADeviceSettings();
                         // For infrared devices only the parameter column is used; its port is
                         // saved as 0 and ignored here.
@@ -255,12 +255,12 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy
                 deviceRow.DeviceType = deviceItem.DeviceType.ToString();
                 switch (deviceItem.DeviceType)
                 {
-                    case DeviceClient.DeviceTypeEnum.SocketDevice:
+                    case DeviceClient.DeviceTypeEnum.eSocket:
                         SocketDeviceSettings socketDevice = deviceItem as SocketDeviceSettings;
                         deviceRow.ParameterString = socketDevice.IPAddress;
                         deviceRow.IPPort = socketDevice.IPPort;
                         break;
-                    case DeviceClient.DeviceTypeEnum.IrDADevice:
+                    case DeviceClient.DeviceTypeEnum.eIrda:
                         IrDADeviceSettings irDADevice = deviceItem as IrDADeviceSettings;
                         deviceRow.ParameterString = irDADevice.IrDAConnection;
                         // Infrared rows carry a port of 0 because the port column has no meaning

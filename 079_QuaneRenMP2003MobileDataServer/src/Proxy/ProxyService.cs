@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice.SocketClient;
+using static QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice.SocketClient;
 using QuaneRen.MP2003.MobileDataServer.ProxyDomains.ProxyDomain;
 using QuaneRen.MP2003.MobileDataServer.ProxyManager;
 
@@ -35,7 +35,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy
             // setter locks on it.
             lockStatus = new Object();
             ServiceStatus = ProxyServiceStatus.Stoped;
-            sessionManager = new SessionManager(SessionManagerModeEnum.ServerMode);
+            sessionManager = new SessionManager(SessionManagerModeEnum.eMobileProxy);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy
         /// Конструктор по умолчанию
         /// </summary>
         internal SocketDeviceSettings()
-            : base(DeviceClient.DeviceTypeEnum.SocketDevice)
+            : base(DeviceClient.DeviceTypeEnum.eSocket)
         {
         }
 
