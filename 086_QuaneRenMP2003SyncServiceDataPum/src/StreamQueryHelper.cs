@@ -10,7 +10,7 @@ namespace QuaneRen.MP2003.SyncService.DataPump
 	/// Builds queries for exporting the system log and other tables, and for marking exported rows
 	/// as transferred.
 	/// </summary>
-	internal class StreamQueryHelper
+	public class StreamQueryHelper
 	{
 		#region Методы
 		
