@@ -662,3 +662,23 @@ CREATE TABLE IF NOT EXISTS SAMSYNCPROFILE (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (PROFILEID, DIRNAME, FIELDNAME)
 );
+/* Data pump (086 MPDataPump). DATAPUMPDIRS: the directories a pump receives (PUMPDIR 1) from its back database or sends (PUMPDIR 0) to it, per source (SOURCETYPE 0 back, 1 sales area manager), with the back's record number last received. EXPORTCMD: a back's export request (its first row), carried out by a pump that exports on request. DATAPUMP, the record numbers a back gives its pumps, stands above. */
+CREATE TABLE IF NOT EXISTS DATAPUMPDIRS (
+	DIRNAME varchar(64) NOT NULL,
+	SOURCETYPE integer NOT NULL DEFAULT 0,
+	PUMPDIR integer NOT NULL DEFAULT 0,
+	PUMPPRIORITY integer NOT NULL DEFAULT 0,
+	PUMPUPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (DIRNAME, SOURCETYPE)
+);
+CREATE TABLE IF NOT EXISTS EXPORTCMD (
+	EXPORTTYPE integer,
+	EXPORTMASK integer,
+	WORKDAYBEGIN integer,
+	WORKDAYEND integer,
+	DATEBEGIN varchar(8),
+	DATEEND varchar(8),
+	EXPORTED integer,
+	SAREAID integer,
+	FIRMID integer
+);
