@@ -24,17 +24,17 @@ namespace QuaneRen.MP2003.Mask
 	{
 		#region Типы полей
 		/// <summary>Строка</summary>
-		public const int FieldTypeString = 0;
+		public const int FieldTypeString = (int)FieldTypeEnum.String;
 		/// <summary>Целое</summary>
-		public const int FieldTypeInteger = 1;
+		public const int FieldTypeInteger = (int)FieldTypeEnum.SingleInt;
 		/// <summary>Число с дробной частью</summary>
-		public const int FieldTypeNumeric = 2;
+		public const int FieldTypeNumeric = (int)FieldTypeEnum.Numeric;
 		/// <summary>Дата и время</summary>
-		public const int FieldTypeDateTime = 3;
+		public const int FieldTypeDateTime = (int)FieldTypeEnum.DateTime;
 		/// <summary>Логическое</summary>
-		public const int FieldTypeBoolean = 4;
+		public const int FieldTypeBoolean = (int)FieldTypeEnum.Boolean;
 		/// <summary>Двоичные данные</summary>
-		public const int FieldTypeBinary = 5;
+		public const int FieldTypeBinary = (int)FieldTypeEnum.Binary;
 		#endregion
 
 		/// <summary>
