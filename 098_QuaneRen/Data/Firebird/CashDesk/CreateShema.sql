@@ -1,0 +1,114 @@
+/* The till's local database on Firebird 3 (dialect 3): the system tables, the database's role and version,
+   the local cash profiles with their devices and subsystems, and the online cash profiles synchronized from the
+   server with their parameters. Statements end with ';'. Times are log dates (yyyyMMddHHmmss). */
+
+/* System tables of every database: names from SyncConst and DBConst.PkHolder. SEQ of SYSLOG/DATASYNCLOG comes
+   from the generator SEQGEN, as 059's inserts take it. */
+CREATE GENERATOR SEQGEN;
+CREATE TABLE SYSLOG (
+	SEQ integer NOT NULL PRIMARY KEY,
+	SYSTEMID integer NOT NULL,
+	SAREAID integer NOT NULL,
+	CASHIERID integer NOT NULL,
+	EVENTTIME varchar(14) NOT NULL,
+	EVENTCODE integer NOT NULL,
+	EVENTDATA varchar(1024),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE DATASYNCLOG (
+	SEQ integer NOT NULL PRIMARY KEY,
+	SYSTEMID integer NOT NULL,
+	EVENTTIME varchar(14) NOT NULL,
+	SYNCACTION integer NOT NULL,
+	EVENTDATA varchar(1024)
+);
+CREATE TABLE PKHOLDER (
+	PKTABLENAME varchar(64) NOT NULL,
+	PKFIELDNAME varchar(64) NOT NULL,
+	LASTPK integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (PKTABLENAME, PKFIELDNAME)
+);
+
+/* DBUpdater.GetBaseSystemType / GetBaseVersion: the database belongs to the cash desk (SystemType.CashDesk),
+   version "hi.low" (Const.LocalDBMinVersion). */
+CREATE TABLE MPDBINFO (
+	INFOKEY varchar(32) NOT NULL PRIMARY KEY,
+	INFOVAL varchar(255)
+);
+INSERT INTO MPDBINFO (INFOKEY, INFOVAL) VALUES ('APPL', 'CashDesk');
+INSERT INTO MPDBINFO (INFOKEY, INFOVAL) VALUES ('VER', '4.0');
+
+/* Local cash profiles (LocalDbConst): the till's own settings, not synchronized. One is current (ISCURRENT = 1);
+   CASHPROFILEID names its online profile, GUINAME the user interface (IUserInterface.GUIName). */
+CREATE TABLE LOCALPROFILE (
+	PROFILEID integer NOT NULL PRIMARY KEY,
+	PROFILENAME varchar(255),
+	ISCURRENT integer DEFAULT 0 NOT NULL,
+	SAREAID integer DEFAULT 0 NOT NULL,
+	CASHDESKID integer DEFAULT 0 NOT NULL,
+	CASHDESKEXTID integer DEFAULT 0 NOT NULL,
+	CASHDESKNAME varchar(255),
+	DATASERVERPATH varchar(255),
+	CASHPROFILEID integer,
+	GUINAME varchar(255),
+	SELFSERVICEHALLID integer DEFAULT 0 NOT NULL,
+	SELFSERVICEPLACEID integer DEFAULT 0 NOT NULL,
+	TRAININGMODE integer DEFAULT 0 NOT NULL,
+	SHUTDOWNCOMP integer DEFAULT 0 NOT NULL
+);
+/* Devices of a local profile: DEVICETYPE is QuaneRen.Devices.DeviceType, DEVICENAME the driver's name,
+   the port is PortType, number and address (a device path or a network address). */
+CREATE TABLE LOCALDEVICE (
+	PROFILEID integer NOT NULL,
+	DEVICEID integer NOT NULL,
+	DEVICETYPE integer NOT NULL,
+	DEVICENAME varchar(255) NOT NULL,
+	PORTTYPE integer DEFAULT 0 NOT NULL,
+	PORTNUMBER integer DEFAULT 0 NOT NULL,
+	PORTADDRESS varchar(255),
+	PRIMARY KEY (PROFILEID, DEVICEID)
+);
+/* The driver's parameters of a device, by the parameter's key (the value as Parameter.ToString() gives it). */
+CREATE TABLE LOCALDEVICEPARAM (
+	PROFILEID integer NOT NULL,
+	DEVICEID integer NOT NULL,
+	PARAMKEY integer NOT NULL,
+	PARAMVALUE varchar(1024),
+	PRIMARY KEY (PROFILEID, DEVICEID, PARAMKEY)
+);
+/* The devices of the till's subsystems (SUBSYSTEM is Const.Subsystems: 1 printer, 2 caster, 5 scale,
+   6 customer display, 7 pinpad ...). */
+CREATE TABLE LOCALSUBSYSTEM (
+	PROFILEID integer NOT NULL,
+	SUBSYSTEM integer NOT NULL,
+	DEVICEID integer NOT NULL,
+	PRIMARY KEY (PROFILEID, SUBSYSTEM, DEVICEID)
+);
+
+/* Online cash profiles and their parameters, with the DataServer's columns: keys are CashPvg (integer
+   values, 1 = yes) and CashSPvg (strings). */
+CREATE TABLE CASHPROFILE (
+	CASHPROFILEID integer NOT NULL PRIMARY KEY,
+	CASHPROFILENAME varchar(255),
+	SYSLOGPROFILEID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE CASHPROFILEPVG (
+	CASHPROFILEID integer NOT NULL,
+	CASHPROFILEPVGKEY integer NOT NULL,
+	CASHPROFILEPVGVALUE integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (CASHPROFILEID, CASHPROFILEPVGKEY)
+);
+CREATE TABLE CASHPROFILESPVG (
+	CASHPROFILEID integer NOT NULL,
+	CASHPROFILESPVGKEY integer NOT NULL,
+	CASHPROFILESPVGVALUE varchar(4000),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (CASHPROFILEID, CASHPROFILESPVGKEY)
+);
+COMMIT;
