@@ -283,5 +283,6 @@ namespace QuaneRen.MP2003.Globals.CashDesk
 		WorkOnSSK = 276,
 		WriteOff = 277,
 		XReport = 278,
+		AccessInScoCashOrScoTerminal = 279,
 	}
 }
