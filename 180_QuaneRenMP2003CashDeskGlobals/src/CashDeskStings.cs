@@ -40,6 +40,9 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 		public const string AdminPassword = "AdminPassword";
 		public const string WrongPassword = "WrongPassword";
 		public const string ProfileName = "ProfileName";
+		public const string PrimaryPrinterNotFound = "PrimaryPrinterNotFound";
+		public const string DriverNotFound = "DriverNotFound";
+		public const string DeviceNotOpened = "DeviceNotOpened";
 
 		private static ResourceManager resourceManager;
 
