@@ -228,7 +228,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 			{
 				throw new MPCashDeskException(string.Format(CashDeskStings.GetString(CashDeskStings.DriverNotFound), device.DeviceName));
 			}
-			driver.Parameters = profile.Devices.GetDeviceParameters(device.IdDevice, driver.Parameters);
+			Parameter[] defaults = driver.Parameters;
+			if (defaults != null)
+			{
+				driver.Parameters = profile.Devices.GetDeviceParameters(device.IdDevice, defaults);
+			}
 			return driver;
 		}
 

@@ -1,5 +1,7 @@
 using System;
 using QuaneRen.Devices;
+using QuaneRen.MP2003.CashDesk.CashDeskSys;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.DataProviders;
@@ -49,11 +51,12 @@ namespace CashDesk.Tests
 		[Fact]
 		public void LoadSettingsReadsTheOnlineParametersAndTheDevicesOfASubsystem()
 		{
-			IMPDataBase db = Till.Value.Open();
+			DataBaseGateway.DataHolder holder = DataBaseGateway.DataHolder.GetUniqueInstance();
+			holder.Connect(Till.Value.ConParam());
 			try
 			{
-				CashProfile profile = CashProfile.GetUniqueInstance();
-				profile.LoadSettings(db);
+				CashProfile profile = CashDeskDomainService.GetUniqueInstance().CurrentCashProfile;
+				profile.LoadSettings(holder.LocalDB);
 
 				Assert.True(profile.IsOnlineProfileLoad);
 				Assert.Equal(3, profile.CashDeskId);
@@ -80,7 +83,7 @@ namespace CashDesk.Tests
 			}
 			finally
 			{
-				db.Close();
+				holder.Disconnect();
 			}
 		}
 

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using Xunit;
+
+namespace CashDesk.Tests
+{
+	/// <summary>
+	/// A device stand-in of stubs/ run as its own process under mono: its output lines are read as they come.
+	/// </summary>
+	internal sealed class StandInProcess : IDisposable
+	{
+		private readonly Process process;
+		private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+		private readonly List<string> seen = new List<string>();
+
+		public StandInProcess(string exeName, params string[] args)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("mono",
+				"\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exeName) + "\" " + string.Join(" ", args));
+			info.UseShellExecute = false;
+			info.RedirectStandardInput = true;
+			info.RedirectStandardOutput = true;
+			info.RedirectStandardError = true;
+			info.StandardOutputEncoding = Encoding.UTF8;
+			process = Process.Start(info);
+			process.StandardInput.AutoFlush = true;
+			process.OutputDataReceived += delegate(object sender, DataReceivedEventArgs e)
+			{
+				if (e.Data != null)
+					lines.Add(e.Data);
+			};
+			process.BeginOutputReadLine();
+		}
+
+		/// <summary>The pseudo-terminal a serial stand-in printed as "PORT path".</summary>
+		public string PortPath()
+		{
+			return WaitFor("PORT ").Substring(5);
+		}
+
+		/// <summary>The next line that starts with prefix; the lines before it are passed over.</summary>
+		public string WaitFor(string prefix)
+		{
+			DateTime end = DateTime.UtcNow.AddSeconds(10);
+			string line;
+			while (lines.TryTake(out line, Math.Max(0, (int)(end - DateTime.UtcNow).TotalMilliseconds)))
+			{
+				seen.Add(line);
+				if (line.StartsWith(prefix))
+					return line;
+			}
+			throw new TimeoutException("no \"" + prefix + "\" from the stand-in; it printed: " + string.Join(" / ", seen.ToArray()));
+		}
+
+		public void Dispose()
+		{
+			try
+			{
+				process.StandardInput.WriteLine();
+				if (!process.WaitForExit(3000))
+					process.Kill();
+			}
+			catch (Exception)
+			{
+			}
+			process.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// A test on a pseudo-terminal: Mono's SerialPort sets the modem lines, which a pty refuses, so it runs only with
+	/// stubs/PtyShim's library preloaded (LD_PRELOAD) for the test run.
+	/// </summary>
+	public sealed class PtyFactAttribute : FactAttribute
+	{
+		public PtyFactAttribute()
+		{
+			string maps = File.Exists("/proc/self/maps") ? File.ReadAllText("/proc/self/maps") : "";
+			if (!maps.Contains("libptyshim"))
+			{
+				Skip = "needs stubs/PtyShim/bin/libptyshim.so preloaded (LD_PRELOAD) for the test run";
+			}
+		}
+	}
+}
