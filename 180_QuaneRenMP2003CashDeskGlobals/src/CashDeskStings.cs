@@ -43,6 +43,10 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 		public const string PrimaryPrinterNotFound = "PrimaryPrinterNotFound";
 		public const string DriverNotFound = "DriverNotFound";
 		public const string DeviceNotOpened = "DeviceNotOpened";
+		public const string CashierNotFound = "CashierNotFound";
+		public const string CashierGroupNotFound = "CashierGroupNotFound";
+		public const string CashierDisabled = "CashierDisabled";
+		public const string CashierNotInSarea = "CashierNotInSarea";
 
 		private static ResourceManager resourceManager;
 

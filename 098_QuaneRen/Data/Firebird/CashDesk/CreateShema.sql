@@ -1,6 +1,6 @@
 /* The till's local database on Firebird 3 (dialect 3): the system tables, the database's role and version,
-   the local cash profiles with their devices and subsystems, and the online cash profiles synchronized from the
-   server with their parameters. Statements end with ';'. Times are log dates (yyyyMMddHHmmss). */
+   the local cash profiles with their devices and subsystems, the online cash profiles synchronized from the
+   server with their parameters, and the cashiers. Statements end with ';'. Times are log dates (yyyyMMddHHmmss). */
 
 /* System tables of every database: names from SyncConst and DBConst.PkHolder. SEQ of SYSLOG/DATASYNCLOG comes
    from the generator SEQGEN, as 059's inserts take it. */
@@ -110,5 +110,41 @@ CREATE TABLE CASHPROFILESPVG (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL,
 	PRIMARY KEY (CASHPROFILEID, CASHPROFILESPVGKEY)
+);
+
+/* Cashiers, their groups and the groups' permissions (CASHIERPVGKEY is CashierPermissions, value 1 = allowed), and
+   the sales areas a cashier under area control may work in; DataServer columns. CASHIERKEY is the cashier's
+   password, read as text by 019's CashierMapper. */
+CREATE TABLE CASHIERGRP (
+	CASHIERGRPDISABLED integer,
+	CASHIERGRPID integer NOT NULL PRIMARY KEY,
+	CASHIERGRPNAME varchar(255),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE CASHIER (
+	CASHIERDISABLED integer,
+	CASHIERGRPID integer,
+	CASHIERID integer NOT NULL PRIMARY KEY,
+	CASHIERKEY varchar(64),
+	CASHIERNAME varchar(255),
+	CASHIERSAREACONTROL integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE CASHIERPVG (
+	CASHIERGRPID integer NOT NULL,
+	CASHIERPVGKEY integer NOT NULL,
+	CASHIERPVGVALUE integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (CASHIERGRPID, CASHIERPVGKEY)
+);
+CREATE TABLE SAREACASHIER (
+	CASHIERID integer NOT NULL,
+	SAREAID integer NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (CASHIERID, SAREAID)
 );
 COMMIT;
