@@ -186,16 +186,36 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 		}
 
 		/// <summary>
-		/// Открывает устройства подсистем профиля (прежние закрываются). Устройство, драйвер
-		/// которого не найден или не открылся, - MPCashDeskException.
+		/// Открывает устройства подсистем профиля, кроме защиты (прежние закрываются). Устройство,
+		/// драйвер которого не найден или не открылся, - MPCashDeskException.
 		/// </summary>
 		public void Init(CashProfile profile)
 		{
 			Close();
+			try
+			{
+				Open(profile);
+			}
+			catch (Exception)
+			{
+				// открытые до ошибки устройства закрываются
+				Close();
+				throw;
+			}
+		}
+
+		private void Open(CashProfile profile)
+		{
 			CashProfile.Device[] printers = profile.Subsystems.GetDevices(Const.Subsystems.Printer);
 			CashProfile.Device[] displays = profile.Subsystems.GetDevices(Const.Subsystems.ExtDisplay);
+			CashProfile.Device[] protection = profile.Subsystems.GetDevices(Const.Subsystems.Protection);
 			foreach (CashProfile.Device device in profile.Subsystems.GetDevices(Const.Subsystems.CashDesk))
 			{
+				// Защита - принтеры Windows, не драйверы: их не открывают.
+				if (Array.IndexOf(protection, device) >= 0)
+				{
+					continue;
+				}
 				IDevice driver = CreateDriver(profile, device);
 				OpenDriver(driver, device);
 				opened.Add(driver);

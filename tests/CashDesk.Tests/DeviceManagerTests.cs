@@ -57,7 +57,8 @@ namespace CashDesk.Tests
 				Tuple.Create(DeviceType.Printer, Emulator, new Port(), Const.Subsystems.Printer),
 				Tuple.Create(DeviceType.Scale, "no such scale", new Port(PortType.COM, 1), Const.Subsystems.Scale))));
 			Assert.Contains("no such scale", e.Message);
-			manager.Close();
+			// the printer opened before it is closed again: nothing is kept
+			Assert.Throws<MPCashDeskException>(() => manager.PrintManager.PrimaryPrinter);
 		}
 
 		[PtyFact]
