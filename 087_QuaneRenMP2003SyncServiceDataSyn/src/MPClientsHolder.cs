@@ -194,6 +194,11 @@ namespace QuaneRen.MP2003.SyncService.DataSync
 				if (clientInfoEntry.syncStatus == MPSyncStatus.Process)
 					return clientInfoEntry.syncStatus;
 
+				// While the server stops, a client keeps the Stopping status that Stop waits for it to
+				// confirm: no new session starts.
+				if (forbidNewConn && clientInfoEntry.syncStatus == MPSyncStatus.Stopping)
+					return clientInfoEntry.syncStatus;
+
 				clientInfoEntry.blockType = GetClientBlockType(clientKey);
 
 				// Redirected clients are parked in Wait unconfirmed and skip the connection-limit

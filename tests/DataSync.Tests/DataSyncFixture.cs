@@ -30,6 +30,7 @@ namespace DataSync.Tests
 	public class ServerHost : MarshalByRefObject
 	{
 		MPDataSync dataSync;
+		Hashtable param;
 
 		public void Start(string settingsPath, int port)
 		{
@@ -43,14 +44,24 @@ namespace DataSync.Tests
 
 			RemotingConfiguration.RegisterActivatedServiceType(typeof(MPSyncMediator));
 
-			Hashtable param = new Hashtable();
+			param = new Hashtable();
 			param[DBConst.SyncPort] = port;
 			param[DBConst.SyncChannelType] = ChannelType.Tcp;
 			param[DBConst.SyncMaxConn] = 5;
 			param[DBConst.SyncUseStat] = true;
 			param[SyncCommands.BlockClientsList] = new ArrayList();
 			dataSync = new MPDataSync();
+			Restart();
+		}
+
+		public void Restart()
+		{
 			dataSync.Start(param, SyncStartType.CompleteType);
+		}
+
+		public void Stop()
+		{
+			dataSync.Stop();
 		}
 
 		public bool IsRunning

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Threading;
 using QuaneRen.Globals.License;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
@@ -46,6 +47,37 @@ namespace DataSync.Tests
 			{
 				mediator.UnRegClient();
 			}
+		}
+
+		[Fact]
+		public void StopWaitsForTheRegisteredClientToConfirmStopping()
+		{
+			IMPSyncMediator mediator = fixture.Connect();
+			mediator.RegClient("61", DataSyncFixture.ClientInfo(SystemType.Ether, "0", new Dictionary<int, int>()));
+			Thread stopping = new Thread(fixture.Host.Stop);
+			stopping.Start();
+			try
+			{
+				// The client's next cycle asks for a session and is told the server stops.
+				MPSyncStatus status = MPSyncStatus.Ready;
+				for (int i = 0; i < 50 && status != MPSyncStatus.ServerStopping; i++)
+				{
+					Thread.Sleep(100);
+					status = mediator.StartSession();
+				}
+				Assert.Equal(MPSyncStatus.ServerStopping, status);
+				Assert.False(stopping.Join(500));
+
+				mediator.ConfirmStatus(status);
+				Assert.True(stopping.Join(10000));
+				Assert.False(fixture.Host.IsRunning);
+			}
+			finally
+			{
+				stopping.Join();
+				fixture.Host.Restart();
+			}
+			Assert.True(fixture.Host.IsRunning);
 		}
 
 		[Fact]
