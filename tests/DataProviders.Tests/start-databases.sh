@@ -29,4 +29,6 @@ DO $$ BEGIN
 		CREATE ROLE quaneren LOGIN CREATEDB PASSWORD 'quaneren';
 	END IF;
 END $$;
+-- DROP DATABASE ... WITH (FORCE) of a test database also ends an autovacuum worker busy in it.
+GRANT pg_signal_backend TO quaneren;
 SQL
