@@ -4,7 +4,7 @@ using QuaneRen.Globals.Units;
 namespace QuaneRen.MP2003.Globals.ServiceInterfaces
 {
 	/// <summary>
-	/// Заказ ресторана, передаваемый между кассой и сервисом ресторана. Неизменяемый: касса
+	/// Заказ ресторана, передаваемый между кассой и сервисом ресторана. Неизменяемый, кроме номера: касса
 	/// собирает новый заказ при каждом сохранении.
 	/// </summary>
 	[Serializable]
@@ -15,7 +15,7 @@ namespace QuaneRen.MP2003.Globals.ServiceInterfaces
 		private readonly byte[] orderData;
 		private readonly int place;
 		private readonly int hall;
-		private readonly int orderNum;
+		private int orderNum;
 		private readonly int cashierId;
 		private readonly Money orderSum;
 		private readonly Money orderDiscount;
@@ -75,9 +75,11 @@ namespace QuaneRen.MP2003.Globals.ServiceInterfaces
 			get { return hall; }
 		}
 
+		/// <summary>Номер заказа; 0 — заказ ещё не сохранён, сервис ресторана присваивает номер при сохранении.</summary>
 		public int OrderNum
 		{
 			get { return orderNum; }
+			set { orderNum = value; }
 		}
 
 		public int CashierId

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
-using QuaneRen.MP2003.Globals.DataBaseLayer;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Restaurant
 {
