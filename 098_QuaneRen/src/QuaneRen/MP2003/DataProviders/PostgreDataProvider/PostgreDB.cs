@@ -1983,6 +1983,7 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 						{
 							PostgreBaseHelper.FillParameterCollection(cmdSchema.Parameters, prepQuery, dbConnParam);
 						}
+						PostgreBaseHelper.FillParamsValue(cmdSchema.Parameters, prepQuery);
 						
 						using (NpgsqlDataAdapter da=new NpgsqlDataAdapter(cmdSchema))
 						{
