@@ -20,6 +20,29 @@ using System.Xml.Serialization;
 			Tables.Add(tableRSORDER);
 		}
 
+		/// <summary>
+		/// Merges a query's result into the table of its name, or, when the provider left it unnamed, into the table
+		/// whose columns it holds; names are matched as the database gives them (any case).
+		/// </summary>
+		public new void Merge(DataTable table, bool preserveChanges, MissingSchemaAction missingSchemaAction)
+		{
+			foreach (DataTable own in Tables)
+			{
+				bool holds = true;
+				foreach (DataColumn column in own.Columns)
+					holds &= table.Columns.Contains(column.ColumnName);
+				if (string.Equals(own.TableName, table.TableName, StringComparison.OrdinalIgnoreCase) || holds && !Tables.Contains(table.TableName))
+				{
+					table.TableName = own.TableName;
+					foreach (DataColumn column in table.Columns)
+						if (own.Columns.Contains(column.ColumnName))
+							column.ColumnName = own.Columns[column.ColumnName].ColumnName;
+					break;
+				}
+			}
+			base.Merge(table, preserveChanges, missingSchemaAction);
+		}
+
 		[XmlIgnore]
 		public RSHALLDataTable RSHALL { get { return tableRSHALL; } }
 
