@@ -69,7 +69,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy.ReceiptServiceProxy
 			// record building leaves a null property.
 			fieldPropList = new PacketFieldProp [Enum.GetValues(typeof(DirSyncFieldsEnum)).Length];
 			fieldPropList[(int)DirSyncFieldsEnum.eFileName] = new PacketFieldProp(DirSyncFieldsEnum.eFileName.ToString(), FieldTypeEnum.eString, fileNameMaxLen);
-			fieldPropList[(int)DirSyncFieldsEnum.eFileSize] = new PacketFieldProp(DirSyncFieldsEnum.eFileSize.ToString(), FieldTypeEnum.eInteger64, 0);
+			fieldPropList[(int)DirSyncFieldsEnum.eFileSize] = new PacketFieldProp(DirSyncFieldsEnum.eFileSize.ToString(), FieldTypeEnum.eInt64, 0);
 		}
 		#endregion
 
