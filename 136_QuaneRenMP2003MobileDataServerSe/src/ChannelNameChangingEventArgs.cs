@@ -18,7 +18,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Tariffication
 			this.channelName	= channelName;
 		}
 
-		public string СhannelName
+		public string ChannelName
 		{
 			get
 			{

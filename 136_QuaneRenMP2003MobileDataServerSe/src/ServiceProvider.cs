@@ -1,4 +1,3 @@
-using Globals.Configuration;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.MP2003.Globals.LicManager;
 using System.Windows.Forms;

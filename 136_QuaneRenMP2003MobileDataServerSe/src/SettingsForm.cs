@@ -261,7 +261,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Tariffication
         {
             TRSession session = this.sessionBindingSource.Current as TRSession;
             // Sessions that are already stopped are skipped.
-            if ((session != null) && (session.SessionStatus != TarifficationStatus.Stoped))
+            if ((session != null) && (session.SessionStatus != TarifficationStatus.Closed))
             {
                 session.Stop();
                 // Refreshes the row so the status cell is formatted again.
@@ -340,16 +340,16 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Tariffication
                 TarifficationStatus status = (TarifficationStatus)e.Value;
                 switch (status)
                 {
-                    case TarifficationStatus.NotFound:
+                    case TarifficationStatus.SessionNotFound:
                         e.Value = CultureStrings.SessionStatusNotFound;
                         break;
-                    case TarifficationStatus.Running:
+                    case TarifficationStatus.Tarifficate:
                         e.Value = CultureStrings.SessionStatusRunning;
                         break;
-                    case TarifficationStatus.Stoped:
+                    case TarifficationStatus.Closed:
                         e.Value = CultureStrings.SessionStatusStoped;
                         break;
-                    case TarifficationStatus.Pause:
+                    case TarifficationStatus.Paused:
                         e.Value = CultureStrings.SessionStatusPause;
                         break;
                     default:

@@ -3,14 +3,14 @@ using System.Windows.Forms;
 
 using QuaneRen.Globals;
 using QuaneRen.Globals.Threads;
-using QuaneRen.Globals.Threads.SafeThread;
+using static QuaneRen.Globals.Threads.SafeThread;
 
 using QuaneRen.Devices;
 
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
-using QuaneRen.MP2003.Globals.LogEventCodes;
+using static QuaneRen.MP2003.Globals.LogEventCodes;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Tariffication
 {

@@ -7,8 +7,7 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.Globals.LogEventCodes;
-using QuaneRen.MP2003.Globals.TRCollectedData;
+using static QuaneRen.MP2003.Globals.LogEventCodes;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Tariffication
 {

@@ -3,11 +3,11 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Remoting;
 
 using QuaneRen.Globals;
-using QuaneRen.Globals.Threads.SafeThread;
+using static QuaneRen.Globals.Threads.SafeThread;
 
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
-using QuaneRen.MP2003.Globals.LogEventCodes;
+using static QuaneRen.MP2003.Globals.LogEventCodes;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Tariffication
 {

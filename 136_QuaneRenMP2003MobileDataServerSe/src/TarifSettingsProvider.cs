@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.Globals.Settings;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Tariffication
 {
