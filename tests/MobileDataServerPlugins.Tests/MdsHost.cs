@@ -31,9 +31,12 @@ namespace MobileDataServerPlugins.Tests
 
 		public static int OnlinePort { get; private set; }
 
-		/// <summary>A fresh database of that name, which the settings file names from now on.</summary>
-		public static void CreateDatabase(string dbName)
+		/// <summary>The server's database: made fresh once per test run and named in the settings file.</summary>
+		public static void EnsureDatabase()
 		{
+			if (database != null)
+				return;
+			const string dbName = "qr_m2_mds";
 			DBParam p = DbParam(dbName);
 			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = postgres;"))
 			{
@@ -84,6 +87,11 @@ namespace MobileDataServerPlugins.Tests
 			p.Login = Login;
 			p.Password = Password;
 			return p;
+		}
+
+		public static void Execute(string sql)
+		{
+			Scalar(sql);
 		}
 
 		public static object Scalar(string sql)

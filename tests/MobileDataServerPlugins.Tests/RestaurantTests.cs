@@ -4,7 +4,7 @@ using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.MP2003.MobileDataServer.Service;
-using QuaneRen.MP2003.MobileDataServer.Service.Restaurant;
+using ServiceProvider = QuaneRen.MP2003.MobileDataServer.Service.Restaurant.ServiceProvider;
 using Xunit;
 
 namespace MobileDataServerPlugins.Tests
@@ -15,7 +15,7 @@ namespace MobileDataServerPlugins.Tests
 
 		public RestaurantFixture()
 		{
-			MdsHost.CreateDatabase("qr_m2_restaurant");
+			MdsHost.EnsureDatabase();
 			MdsHost.OpenOnlineChannel();
 			Provider = MdsHost.StartPlugin(new ServiceProvider());
 		}

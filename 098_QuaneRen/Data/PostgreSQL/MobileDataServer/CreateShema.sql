@@ -37,7 +37,7 @@ CREATE TABLE UNIT (
 	DELFLAG integer NOT NULL DEFAULT 0,
 	UPDATENUM integer NOT NULL DEFAULT 0
 );
-/* Restaurant service (134): halls, places with the lock of the cash desk that holds them, and their orders
+/* Mobile data server plug-ins. Restaurant service (134): halls, places with the lock of the cash desk that holds them, and their orders
    (RSDataSet.xsd); order numbers come from PKHOLDER. */
 CREATE TABLE RSHALL (
 	RSHALLID integer PRIMARY KEY,
@@ -62,5 +62,54 @@ CREATE TABLE RSORDER (
 	RSORDERSTATUS integer NOT NULL DEFAULT 0,
 	RSORDEROPENTIME varchar(14),
 	RSORDERCHANGETIME varchar(14)
+);
+/* Tariffication service (136): sales areas, halls and places whose channels it switches, its sessions and their
+   pauses (status and times as TRDataSet holds them: log dates in UTC). */
+CREATE TABLE IF NOT EXISTS SAREA (
+	ASKPINCODE integer,
+	CASHPROFILEID integer,
+	CURRENCYID integer,
+	FIRMID integer,
+	PRCLEVELID integer,
+	SAREAADDR varchar(255),
+	SAREAID integer NOT NULL,
+	SAREANAME varchar(255),
+	WAREHOUSEID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (SAREAID)
+);
+CREATE TABLE IF NOT EXISTS HALL (
+	HALLID integer PRIMARY KEY,
+	SAREAID integer NOT NULL,
+	HALLNAME varchar(255),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS PLACE (
+	HALLID integer NOT NULL,
+	PLACEID integer NOT NULL,
+	PLACENAME varchar(255),
+	PLACETARIFF integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (HALLID, PLACEID)
+);
+CREATE TABLE TRSESSION (
+	TRSESSIONID varchar(36) PRIMARY KEY,
+	TRSESSIONSTATUS smallint NOT NULL,
+	TRDEVICEID integer NOT NULL,
+	TRCHANNELNAME varchar(64) NOT NULL,
+	HALLID integer NOT NULL,
+	PLACEID integer NOT NULL,
+	TRSESSIONSTART varchar(14) NOT NULL,
+	TRSESSIONEND varchar(14)
+);
+CREATE TABLE TRPAUSE (
+	TRPAUSEID varchar(36) PRIMARY KEY,
+	TRSESSIONID varchar(36) NOT NULL,
+	TRPAUSEACTIVE smallint NOT NULL,
+	TRPAUSEBEGIN varchar(14) NOT NULL,
+	TRPAUSEEND varchar(14)
 );
 INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('RSORDERNUM', 'RSORDERNUM', 0);
