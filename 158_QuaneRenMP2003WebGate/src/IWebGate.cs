@@ -11,9 +11,9 @@ namespace QuaneRen.MP2003.WebGate
 {
 	#region WebGate global enums
 	/// <summary>
-	/// How a pool is used: shared or exclusive.
+	/// How the workers' pool takes requests: all wait for a free worker, or they wait in a queue of QueueSize.
 	/// </summary>
-	public enum PoolMode { Shared = 1, Exclusive = 2 }
+	public enum PoolMode { BlockingAll = 1, BlockingQueue = 2 }
 	#endregion
 
 	#region WebGate common interfaces
