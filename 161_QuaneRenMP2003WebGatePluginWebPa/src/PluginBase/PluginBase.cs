@@ -6,7 +6,6 @@ using QuaneRen.MP2003.WebGate;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals.LicManager;
-using QuaneRen.MP2003.Globals.Constants;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ApplicationLayer;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.Execution;
 
