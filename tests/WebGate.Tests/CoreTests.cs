@@ -5,7 +5,8 @@ using Xunit;
 
 namespace WebGate.Tests
 {
-	public class CoreTests : IClassFixture<WebGateFixture>
+	[Collection("webgate")]
+	public class CoreTests
 	{
 		private readonly WebGateFixture fixture;
 
@@ -22,8 +23,8 @@ namespace WebGate.Tests
 			Assert.Equal(400, (int)response.StatusCode);
 			Assert.Contains("IWebGatePlugin", body);
 
-			response = fixture.Get("/" + Guid.NewGuid() + "/y?a=1", out body);
-			Assert.Equal(400, (int)response.StatusCode);
+			response = fixture.Get("/18BC649B-5C23-4cac-BF2A-096F1AAAE206/GetArticles?ClientId=2", out body);
+			Assert.Equal(200, (int)response.StatusCode);
 			Assert.True(fixture.Core.IsRunning);
 		}
 
