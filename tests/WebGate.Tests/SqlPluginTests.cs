@@ -30,5 +30,28 @@ namespace WebGate.Tests
 			Assert.Equal("11", rows[1]["GroupId"].InnerText);
 			Assert.Equal("5", rows[1]["Qty"].InnerText);
 		}
+
+		[Fact]
+		public void ScalarFunctionAnswersResult()
+		{
+			string body;
+			HttpWebResponse response = fixture.Get(Plugin + "CountSales?ClientId=1", out body);
+			Assert.Equal(200, (int)response.StatusCode);
+			XmlDocument document = new XmlDocument();
+			document.LoadXml(body);
+			Assert.Equal("7", document.SelectSingleNode("//Result").InnerText);
+		}
+
+		[Theory]
+		[InlineData("NoSuchFunction?ClientId=1")]
+		[InlineData("OldArticles?ClientId=1")]
+		[InlineData("GetArticles?ClientId=abc")]
+		public void UnknownOrOffFunctionOrBadValueIsBadRequest(string call)
+		{
+			string body;
+			HttpWebResponse response = fixture.Get(Plugin + call, out body);
+			Assert.Equal(400, (int)response.StatusCode);
+			Assert.NotEmpty(body);
+		}
 	}
 }

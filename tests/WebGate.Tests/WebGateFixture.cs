@@ -58,7 +58,7 @@ namespace WebGate.Tests
 			FileSettings.SetParameter(DBConst.login, Login);
 			FileSettings.SetParameter(DBConst.psw, Password, true);
 
-			SaveGetArticles();
+			SaveFunctions();
 
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
@@ -75,10 +75,10 @@ namespace WebGate.Tests
 		}
 
 		/// <summary>
-		/// As the dialog does: a connection to this database, a group on it, a function of the group with its
-		/// parameter typed by CLIENTSALES.CLIENTID.
+		/// As the dialog does: a connection to this database, a group on it, functions of the group with their
+		/// parameter typed by CLIENTSALES.CLIENTID (OldArticles turned off).
 		/// </summary>
-		private static void SaveGetArticles()
+		private static void SaveFunctions()
 		{
 			DBInterfacesFactory.Initialize(new ConnectionGateway(), new GroupGateway(), new FunctionGateway());
 			DBInterfacesFactory factory = DBInterfacesFactory.Instance;
@@ -93,19 +93,27 @@ namespace WebGate.Tests
 			Assert.True(factory.GroupGateway.CanBeSaved(group));
 			factory.GroupGateway.SetGroup(group);
 
-			Function function;
-			factory.FunctionGateway.CreateNewFunction(out function, group.DbId);
-			function = new Function(function.DbId, group.DbId, "GetArticles",
+			SaveFunction(group, "GetArticles",
 				"SELECT GROUPID AS \"GroupId\", QTY AS \"Qty\" FROM CLIENTSALES WHERE CLIENTID = :ClientId ORDER BY GROUPID",
-				SQLQueryType.SQLSelect, true, function.Parameters);
-			Assert.True(factory.FunctionGateway.CanBeSaved(function));
-			factory.FunctionGateway.SetFunction(function);
+				SQLQueryType.SQLSelect, true);
+			SaveFunction(group, "CountSales", "SELECT SUM(QTY) FROM CLIENTSALES WHERE CLIENTID = :ClientId", SQLQueryType.SQLScalar, true);
+			SaveFunction(group, "OldArticles", "SELECT * FROM CLIENTSALES WHERE CLIENTID = :ClientId", SQLQueryType.SQLSelect, false);
+		}
+
+		private static void SaveFunction(Group group, string name, string sql, SQLQueryType queryType, bool isActive)
+		{
+			IFunctionGateway gateway = DBInterfacesFactory.Instance.FunctionGateway;
+			Function function;
+			gateway.CreateNewFunction(out function, group.DbId);
+			function = new Function(function.DbId, group.DbId, name, sql, queryType, isActive, function.Parameters);
+			Assert.True(gateway.CanBeSaved(function));
+			gateway.SetFunction(function);
 
 			Parameter parameter;
-			factory.FunctionGateway.CreateParameter(out parameter, function.DbId);
+			gateway.CreateParameter(out parameter, function.DbId);
 			parameter = new Parameter(parameter.ParameterDbId, function.DbId, "ClientId", "CLIENTSALES", "CLIENTID");
-			Assert.True(factory.FunctionGateway.CanParameterBeSaved(function, parameter));
-			factory.FunctionGateway.SetParameter(parameter);
+			Assert.True(gateway.CanParameterBeSaved(function, parameter));
+			gateway.SetParameter(parameter);
 		}
 
 		public static DBParam DbParam()
