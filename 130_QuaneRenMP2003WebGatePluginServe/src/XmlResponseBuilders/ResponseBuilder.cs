@@ -1,7 +1,6 @@
 using System.Data;
 
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ApplicationLayer;
-using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.XMLPluginDocumentAccess;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.EntityUnits;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ResponseParsing;
 
