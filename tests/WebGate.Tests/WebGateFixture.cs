@@ -25,7 +25,7 @@ namespace WebGate.Tests
 	/// A fresh MobileDataServer database with the SQL plug-in's tables; a GetArticles function saved through the
 	/// gateways as its settings dialog saves it; then the core started as 137's ServiceManager starts it (settings
 	/// registered in the service container as IWGSettingParams, the default 060 provider, IP filter 127.0.0.1) with
-	/// the SQL plug-in turned on.
+	/// the SQL and server monitor plug-ins turned on.
 	/// </summary>
 	public class WebGateFixture : IDisposable
 	{
@@ -33,6 +33,8 @@ namespace WebGate.Tests
 		public const string Login = "quaneren";
 		public const string Password = "quaneren";
 		public const string DbName = "qr_w1_webgate";
+
+		public const string ServerMonitorPluginId = "74A3EC1C-C507-4bb9-B955-0170D168D182";
 
 		public readonly int Port;
 		public readonly WebGateCoreManager Core = new WebGateCoreManager();
@@ -70,7 +72,7 @@ namespace WebGate.Tests
 			settings.ServerPort = Port;
 			settings.PoolSize = 4;
 			settings.IPFilter = new IPAddress[] { IPAddress.Loopback };
-			settings.PluginIDList = new string[] { SqlPlugin.PluginIdValue };
+			settings.PluginIDList = new string[] { SqlPlugin.PluginIdValue, ServerMonitorPluginId };
 			Core.Start(settings, Container);
 		}
 

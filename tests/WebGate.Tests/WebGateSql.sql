@@ -1,4 +1,10 @@
-/* The SQL functions plug-in's tables (159/160) on a MobileDataServer database, and the test's own sales table. */
+/* The web gate's plug-in settings table (158's DbSettingsStorage), the SQL functions plug-in's tables (159/160) on a
+   MobileDataServer database, and the test's own sales table. */
+CREATE TABLE WGPLUGINSETTINGS (
+	PLUGINID varchar(64) PRIMARY KEY,
+	SETTINGSDATA text,
+	VERSION varchar(32)
+);
 CREATE TABLE WGPLUGINCONN (
 	CONNID integer PRIMARY KEY,
 	CONNNAME varchar(64) NOT NULL,
