@@ -28,6 +28,27 @@ namespace WebGate.Tests
 			Assert.True(fixture.Core.IsRunning);
 		}
 
+		[Theory]
+		[InlineData("Unavailable", 503, "no licence")]
+		[InlineData("BadRequest", 400, "bad call")]
+		[InlineData("Other", 500, "broken")]
+		public void PluginExceptionsGiveTheirStatusWithTheMessage(string method, int status, string message)
+		{
+			string body;
+			HttpWebResponse response = fixture.Get("/" + FailingPlugin.Id + "/" + method, out body);
+			Assert.Equal(status, (int)response.StatusCode);
+			Assert.Equal(message, body);
+		}
+
+		[Fact]
+		public void PluginThatIsNotTurnedOnIsBadRequest()
+		{
+			string body;
+			HttpWebResponse response = fixture.Get("/" + InactivePlugin.Id + "/x", out body);
+			Assert.Equal(400, (int)response.StatusCode);
+			Assert.Contains(InactivePlugin.Id, body);
+		}
+
 		[Fact]
 		public void SecondStartIsRefused()
 		{

@@ -25,7 +25,7 @@ namespace WebGate.Tests
 	/// A fresh MobileDataServer database with the SQL plug-in's tables; a GetArticles function saved through the
 	/// gateways as its settings dialog saves it; then the core started as 137's ServiceManager starts it (settings
 	/// registered in the service container as IWGSettingParams, the default 060 provider, IP filter 127.0.0.1) with
-	/// the SQL and server monitor plug-ins turned on.
+	/// the SQL, server monitor and the tests' failing plug-ins turned on.
 	/// </summary>
 	public class WebGateFixture : IDisposable
 	{
@@ -72,7 +72,7 @@ namespace WebGate.Tests
 			settings.ServerPort = Port;
 			settings.PoolSize = 4;
 			settings.IPFilter = new IPAddress[] { IPAddress.Loopback };
-			settings.PluginIDList = new string[] { SqlPlugin.PluginIdValue, ServerMonitorPluginId };
+			settings.PluginIDList = new string[] { SqlPlugin.PluginIdValue, ServerMonitorPluginId, FailingPlugin.Id };
 			Core.Start(settings, Container);
 		}
 
