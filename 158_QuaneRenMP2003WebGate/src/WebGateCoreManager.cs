@@ -167,6 +167,11 @@ namespace QuaneRen.MP2003.WebGate
 				worker.Join(5000);
 			}
 			workers.Clear();
+			foreach (Semaphore pool in activePlugins.Values)
+			{
+				pool.Close();
+			}
+			activePlugins.Clear();
 		}
 
 		/// <summary>

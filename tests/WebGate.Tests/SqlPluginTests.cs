@@ -1,5 +1,7 @@
 using System.Net;
 using System.Xml;
+using QuaneRen.MP2003.WebGate.Plugin.WebGateSqlCore.DataAccess;
+using QuaneRen.MP2003.WebGate.Plugin.WebGateSqlCore.Domain;
 using Xunit;
 
 namespace WebGate.Tests
@@ -52,6 +54,36 @@ namespace WebGate.Tests
 			HttpWebResponse response = fixture.Get(Plugin + call, out body);
 			Assert.Equal(400, (int)response.StatusCode);
 			Assert.NotEmpty(body);
+		}
+	
+		/// <summary>
+		/// The dialog saves an edited function through SetFunction again: the row is updated, not repeated, and
+		/// another function of the same name can't be saved.
+		/// </summary>
+		[Fact]
+		public void SavingAnEditedFunctionUpdatesItsRow()
+		{
+			IFunctionGateway gateway = DBInterfacesFactory.Instance.FunctionGateway;
+			Function first = gateway.GetFunctions()[0];
+			Function function;
+			gateway.CreateNewFunction(out function, first.GroupId);
+			function = new Function(function.DbId, first.GroupId, "Scratch", "SELECT 1", SQLQueryType.SQLScalar, false, function.Parameters);
+			gateway.SetFunction(function);
+			function.SqlText = "SELECT 2";
+			function.IsActive = true;
+			gateway.SetFunction(function);
+
+			Function stored = gateway.GetFunction(function.DbId);
+			Assert.Equal("SELECT 2", stored.SqlText);
+			Assert.True(stored.IsActive);
+			Assert.Single(System.Array.FindAll(gateway.GetFunctionsOfGroup(first.GroupId), f => f.Name == "Scratch"));
+
+			Function twin;
+			gateway.CreateNewFunction(out twin, first.GroupId);
+			twin.Name = "Scratch";
+			Assert.False(gateway.CanBeSaved(twin));
+			gateway.Delete(function);
+			Assert.Null(gateway.GetFunction(function.DbId));
 		}
 	}
 }
