@@ -1,43 +1,5 @@
-/* The web gate's plug-in settings table (158's DbSettingsStorage), the SQL functions plug-in's tables (159/160) on a
-   MobileDataServer database, and the test's own sales table. */
-CREATE TABLE WGPLUGINSETTINGS (
-	PLUGINID varchar(64) PRIMARY KEY,
-	SETTINGSDATA text,
-	VERSION varchar(32)
-);
-CREATE TABLE WGPLUGINCONN (
-	CONNID integer PRIMARY KEY,
-	CONNNAME varchar(64) NOT NULL,
-	DBTYPE varchar(32),
-	SRVLOCATION varchar(128),
-	DBNAME varchar(256),
-	LOGIN varchar(64),
-	PSW varchar(64)
-);
-CREATE TABLE WGPLUGINGRP (
-	PLUGINGRPID integer PRIMARY KEY,
-	PLUGINGRPNAME varchar(64) NOT NULL,
-	CONNID integer REFERENCES WGPLUGINCONN (CONNID),
-	ISACTIVE integer NOT NULL DEFAULT 1
-);
-CREATE TABLE WGPLUGINFUNC (
-	FUNCID integer PRIMARY KEY,
-	FUNCNAME varchar(64) NOT NULL,
-	PLUGINGRPID integer NOT NULL REFERENCES WGPLUGINGRP (PLUGINGRPID),
-	FUNCSQL text,
-	QUERYTYPE integer NOT NULL DEFAULT 0,
-	ISACTIVE integer NOT NULL DEFAULT 0
-);
-CREATE TABLE WGPLUGINPARAM (
-	FUNCID integer NOT NULL,
-	PARAMID integer NOT NULL,
-	PARAMNAME varchar(64) NOT NULL,
-	PARAMTABLE varchar(64),
-	PARAMFIELD varchar(64),
-	PRIMARY KEY (FUNCID, PARAMID)
-);
-INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES
-	('WGPLUGINCONN', 'CONNID', 0), ('WGPLUGINGRP', 'PLUGINGRPID', 0), ('WGPLUGINFUNC', 'FUNCID', 0), ('WGPLUGINPARAM', 'PARAMID', 0);
+/* The test's own sales table, beside the web gate's and the SQL functions plug-in's tables that the MobileDataServer
+   database gets from 098's shipped script. */
 CREATE TABLE CLIENTSALES (
 	CLIENTID integer NOT NULL,
 	GROUPID integer NOT NULL,
