@@ -85,5 +85,28 @@ namespace QuaneRen.MP2003.Entities
 			}
 			set { currency = value; }
 		}
+
+		/// <summary>
+		/// Номер счета, как его видит клиент.
+		/// </summary>
+		public string AccountNumber { get; set; }
+
+		/// <summary>
+		/// Наименование валюты счета; без валюты - null.
+		/// </summary>
+		public string CurrencyName
+		{
+			get { return Currency != null ? Currency.CurrencyName : null; }
+		}
+
+		/// <summary>
+		/// Описание типа счета.
+		/// </summary>
+		public string AccountTypeDescription { get; set; }
+
+		/// <summary>
+		/// Описание вида счета.
+		/// </summary>
+		public string AccountKindDescription { get; set; }
 	}
 }
