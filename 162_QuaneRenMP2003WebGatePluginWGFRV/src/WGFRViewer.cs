@@ -149,7 +149,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGFRViewer {
             try {
                 string reportResourceName = HttpHelper.GetMethodName(packet.Url);
                 if (reportResourceName == String.Empty) {
-                    new WebGateBadRequestException(CultureStrings.QueryNotSpecified);
+                    throw new WebGateBadRequestException(CultureStrings.QueryNotSpecified);
                 }
                 
                 NameValueCollection urlParameters = new NameValueCollection(packet.UrlParameters);
@@ -187,7 +187,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGFRViewer {
                     urlParameters.Set(PluginConst.ConnectionString, "'" + settingsManager.DBConnectionString + "'");
                     result = processor.Perform(reportFileName, urlParameters);
                 }
-                IHttpResponsePacket responsePacket = GetResponsePacket(
+                HttpResponsePacketBase responsePacket = GetResponsePacket(
                     200,
                     packet,
                     contentType
