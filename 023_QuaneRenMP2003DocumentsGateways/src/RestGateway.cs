@@ -4,7 +4,6 @@ namespace QuaneRen.MP2003.Documents.Gateways
 	using System.Resources;
 
 	using QuaneRen.MP2003.Globals;
-	using QuaneRen.MP2003.Data.ARTDataSetTableAdapters;
 	using QuaneRen.MP2003.DataProviders;
 	
 	/// <summary>

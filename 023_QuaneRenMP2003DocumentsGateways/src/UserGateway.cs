@@ -52,7 +52,7 @@ namespace QuaneRen.MP2003.Documents.Gateways
 			}
 		}
 
-		public int LoadUserObjectPvg( int userID, UserPermission.PermissionObject permissionObject )
+		public int LoadUserObjectPvg( int userID, Globals.UserPermission.PermissionObject permissionObject )
 		{
 			lock ( dataProvider )
 			{
