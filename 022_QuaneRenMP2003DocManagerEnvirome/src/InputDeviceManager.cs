@@ -3,13 +3,8 @@ using System.Net.Sockets;
 
 using Microsoft.Win32;
 
-using Globals;
-using Globals.DataBaseClientTier;
-using Globals.BusinessServicesTier;
-using Globals.BusinessProxyTier;
 
 using QuaneRen.Devices;
-using QuaneRen.Update;
 
 
 namespace QuaneRen.MP2003.DocManager.Enviroment

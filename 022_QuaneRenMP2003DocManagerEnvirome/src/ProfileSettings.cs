@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.XPath;
-using QuaneRen.MP2003.DocManager.Enviroment.ProfileDataSetTableAdapters;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DocManager.Enviroment.Properties;
 using QuaneRen.Devices;
 using QuaneRen.MP2003.Globals;
 using System.Data;
-using QuaneRen.MP2003.GlobalsDataSetTableAdapters;
-using QuaneRen.MP2003.DataBase.Net;
 using System.Xml.Serialization;
 using QuaneRen.MP2003.Documents;
 
