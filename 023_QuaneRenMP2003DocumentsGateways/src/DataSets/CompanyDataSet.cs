@@ -616,6 +616,11 @@ namespace QuaneRen.MP2003.Documents.Gateways
 			private DataColumn columnFIRMID;
 			private DataColumn columnFIRMNAME;
 			private DataColumn columnLOYALTYCLUBID;
+			private DataColumn columnCERTIFICATENUM;
+			private DataColumn columnJURIDICALADDR;
+			private DataColumn columnPHONES;
+			private DataColumn columnREGISTRYNUM;
+			private DataColumn columnTAXIDENTNUM;
 			private DataColumn columnDELFLAG;
 			private DataColumn columnUPDATENUM;
 
@@ -626,6 +631,11 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				this.columnFIRMID = AddColumn("FIRMID", typeof(int), null);
 				this.columnFIRMNAME = AddColumn("FIRMNAME", typeof(string), null);
 				this.columnLOYALTYCLUBID = AddColumn("LOYALTYCLUBID", typeof(int), null);
+				this.columnCERTIFICATENUM = AddColumn("CERTIFICATENUM", typeof(string), null);
+				this.columnJURIDICALADDR = AddColumn("JURIDICALADDR", typeof(string), null);
+				this.columnPHONES = AddColumn("PHONES", typeof(string), null);
+				this.columnREGISTRYNUM = AddColumn("REGISTRYNUM", typeof(string), null);
+				this.columnTAXIDENTNUM = AddColumn("TAXIDENTNUM", typeof(string), null);
 				this.columnDELFLAG = AddColumn("DELFLAG", typeof(int), (int)0);
 				this.columnUPDATENUM = AddColumn("UPDATENUM", typeof(int), (int)0);
 				PrimaryKey = new DataColumn[] { this.columnFIRMID };
@@ -654,6 +664,31 @@ namespace QuaneRen.MP2003.Documents.Gateways
 			public DataColumn LOYALTYCLUBIDColumn
 			{
 				get { return this.columnLOYALTYCLUBID; }
+			}
+
+			public DataColumn CERTIFICATENUMColumn
+			{
+				get { return this.columnCERTIFICATENUM; }
+			}
+
+			public DataColumn JURIDICALADDRColumn
+			{
+				get { return this.columnJURIDICALADDR; }
+			}
+
+			public DataColumn PHONESColumn
+			{
+				get { return this.columnPHONES; }
+			}
+
+			public DataColumn REGISTRYNUMColumn
+			{
+				get { return this.columnREGISTRYNUM; }
+			}
+
+			public DataColumn TAXIDENTNUMColumn
+			{
+				get { return this.columnTAXIDENTNUM; }
 			}
 
 			public DataColumn DELFLAGColumn
@@ -779,6 +814,86 @@ namespace QuaneRen.MP2003.Documents.Gateways
 			public void SetLOYALTYCLUBIDNull()
 			{
 				this[this.tableFIRM.LOYALTYCLUBIDColumn] = DBNull.Value;
+			}
+
+			public string CERTIFICATENUM
+			{
+				get { return GetValue<string>(this.tableFIRM.CERTIFICATENUMColumn); }
+				set { SetValue(this.tableFIRM.CERTIFICATENUMColumn, value); }
+			}
+
+			public bool IsCERTIFICATENUMNull()
+			{
+				return IsNull(this.tableFIRM.CERTIFICATENUMColumn);
+			}
+
+			public void SetCERTIFICATENUMNull()
+			{
+				this[this.tableFIRM.CERTIFICATENUMColumn] = DBNull.Value;
+			}
+
+			public string JURIDICALADDR
+			{
+				get { return GetValue<string>(this.tableFIRM.JURIDICALADDRColumn); }
+				set { SetValue(this.tableFIRM.JURIDICALADDRColumn, value); }
+			}
+
+			public bool IsJURIDICALADDRNull()
+			{
+				return IsNull(this.tableFIRM.JURIDICALADDRColumn);
+			}
+
+			public void SetJURIDICALADDRNull()
+			{
+				this[this.tableFIRM.JURIDICALADDRColumn] = DBNull.Value;
+			}
+
+			public string PHONES
+			{
+				get { return GetValue<string>(this.tableFIRM.PHONESColumn); }
+				set { SetValue(this.tableFIRM.PHONESColumn, value); }
+			}
+
+			public bool IsPHONESNull()
+			{
+				return IsNull(this.tableFIRM.PHONESColumn);
+			}
+
+			public void SetPHONESNull()
+			{
+				this[this.tableFIRM.PHONESColumn] = DBNull.Value;
+			}
+
+			public string REGISTRYNUM
+			{
+				get { return GetValue<string>(this.tableFIRM.REGISTRYNUMColumn); }
+				set { SetValue(this.tableFIRM.REGISTRYNUMColumn, value); }
+			}
+
+			public bool IsREGISTRYNUMNull()
+			{
+				return IsNull(this.tableFIRM.REGISTRYNUMColumn);
+			}
+
+			public void SetREGISTRYNUMNull()
+			{
+				this[this.tableFIRM.REGISTRYNUMColumn] = DBNull.Value;
+			}
+
+			public string TAXIDENTNUM
+			{
+				get { return GetValue<string>(this.tableFIRM.TAXIDENTNUMColumn); }
+				set { SetValue(this.tableFIRM.TAXIDENTNUMColumn, value); }
+			}
+
+			public bool IsTAXIDENTNUMNull()
+			{
+				return IsNull(this.tableFIRM.TAXIDENTNUMColumn);
+			}
+
+			public void SetTAXIDENTNUMNull()
+			{
+				this[this.tableFIRM.TAXIDENTNUMColumn] = DBNull.Value;
 			}
 
 			public int DELFLAG

@@ -332,12 +332,18 @@ CREATE TABLE IF NOT EXISTS EXTGRP (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (EXTGRPID)
 );
+/* Seller: the firm's own details, which DocManager prints on its documents. */
 CREATE TABLE IF NOT EXISTS FIRM (
 	ASKPINCODE integer,
 	CURRENCYID integer,
 	FIRMID integer NOT NULL,
 	FIRMNAME varchar(255),
 	LOYALTYCLUBID integer,
+	CERTIFICATENUM varchar(255),
+	JURIDICALADDR varchar(255),
+	PHONES varchar(255),
+	REGISTRYNUM varchar(255),
+	TAXIDENTNUM varchar(255),
 	DELFLAG integer NOT NULL DEFAULT 0,
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (FIRMID)
@@ -720,7 +726,7 @@ CREATE TABLE IF NOT EXISTS BARC (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (BARCID)
 );
-/* Stock: quantity in thousandths of the pack's unit. */
+/* Stock: quantity as the amount of the pack's kind (thousandths of a weight, or pieces). */
 CREATE TABLE IF NOT EXISTS REST (
 	SAREAID integer NOT NULL,
 	WAREHOUSEID integer NOT NULL,
@@ -797,7 +803,8 @@ CREATE TABLE IF NOT EXISTS MDSDOCMANAGERCFG (
 	PRIMARY KEY (KEY)
 );
 /* Warehouse documents: the document, its header fields (a DocumentHeaderKey and its value as text), its items.
-   Dates are log dates (yyyyMMddHHmmss); sums in kopecks, quantities in thousandths. */
+   Dates are log dates (yyyyMMddHHmmss); sums in kopecks; a quantity is the amount of its pack's kind
+   (PACK.PACKDTYPE: thousandths of a weight, or pieces). */
 CREATE TABLE IF NOT EXISTS LOCALDOC (
 	DOCID integer NOT NULL,
 	DOCTYPE integer NOT NULL,

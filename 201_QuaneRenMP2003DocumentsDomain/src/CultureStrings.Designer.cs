@@ -1,0 +1,81 @@
+namespace QuaneRen.MP2003.Documents
+{
+  /// <summary>
+  /// Сообщения домена документов (ресурс QuaneRen.MP2003.Documents.CultureStrings).
+  /// </summary>
+  internal class CultureStrings {
+    
+    private static global::System.Resources.ResourceManager resourceMan;
+    
+    private static global::System.Globalization.CultureInfo resourceCulture;
+    
+    internal CultureStrings() {
+    }
+    
+    internal static global::System.Resources.ResourceManager ResourceManager {
+      get {
+        if (object.ReferenceEquals(resourceMan, null)) {
+          resourceMan = new global::System.Resources.ResourceManager("QuaneRen.MP2003.Documents.CultureStrings", typeof(CultureStrings).Assembly);
+        }
+        return resourceMan;
+      }
+    }
+    
+    internal static global::System.Globalization.CultureInfo Culture {
+      get {
+        return resourceCulture;
+      }
+      set {
+        resourceCulture = value;
+      }
+    }
+    
+    internal static string UserNotFoundByPassword {
+      get {
+        return ResourceManager.GetString("UserNotFoundByPassword", resourceCulture);
+      }
+    }
+    
+    internal static string UserNotFound {
+      get {
+        return ResourceManager.GetString("UserNotFound", resourceCulture);
+      }
+    }
+    
+    internal static string UserDisabled {
+      get {
+        return ResourceManager.GetString("UserDisabled", resourceCulture);
+      }
+    }
+    
+    internal static string SessionOpened {
+      get {
+        return ResourceManager.GetString("SessionOpened", resourceCulture);
+      }
+    }
+    
+    internal static string PermissionDenied {
+      get {
+        return ResourceManager.GetString("PermissionDenied", resourceCulture);
+      }
+    }
+    
+    internal static string DocNotFound {
+      get {
+        return ResourceManager.GetString("DocNotFound", resourceCulture);
+      }
+    }
+    
+    internal static string DocumentReadonly {
+      get {
+        return ResourceManager.GetString("DocumentReadonly", resourceCulture);
+      }
+    }
+    
+    internal static string UnknownDocumentType {
+      get {
+        return ResourceManager.GetString("UnknownDocumentType", resourceCulture);
+      }
+    }
+  }
+}

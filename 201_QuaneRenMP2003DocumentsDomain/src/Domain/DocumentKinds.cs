@@ -1,0 +1,424 @@
+using System;
+using System.Runtime.Serialization;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.Documents.Services;
+
+namespace QuaneRen.MP2003.Documents.Domain
+{
+	/// <summary>
+	/// Ошибка работы с документом.
+	/// </summary>
+	[Serializable]
+	public class DocumentException : MPException
+	{
+		public DocumentException()
+		{
+		}
+
+		public DocumentException(string message) : base(message)
+		{
+		}
+
+		public DocumentException(string message, Exception innerException) : base(message, innerException)
+		{
+		}
+
+		protected DocumentException(SerializationInfo info, StreamingContext context) : base(info, context)
+		{
+		}
+	}
+
+	/// <summary>
+	/// Приходная накладная: товар от поставщика на склад.
+	/// </summary>
+	[Serializable]
+	public class Invoice : GoodDocument
+	{
+		internal Invoice(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static Invoice Create(Session session)
+		{
+			Invoice invoice = new Invoice(session, DocumentType.Invoice);
+			invoice.InitNew();
+			return invoice;
+		}
+
+		/// <summary>Приход по заказу поставщику: поставщик и склад заказа.</summary>
+		public static Invoice Create(Session session, DeliveryOrder deliveryOrder)
+		{
+			Invoice invoice = Create(session);
+			invoice.ParentDocument = deliveryOrder;
+			invoice.SArea = deliveryOrder.SArea;
+			invoice.Supplier = deliveryOrder.Supplier;
+			invoice.Warehouse = deliveryOrder.Warehouse;
+			return invoice;
+		}
+
+		/// <summary>Поставщик.</summary>
+		public Company Supplier
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.Company);
+				return id.HasValue ? Company.Load(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
+		}
+
+		/// <summary>Номер документа поставщика.</summary>
+		public string SupplierDocNumber
+		{
+			get { return GetHeader(DocumentHeaderKey.SupplierDocNum); }
+			set { SetHeader(DocumentHeaderKey.SupplierDocNum, value); }
+		}
+
+		/// <summary>Дата документа поставщика; null, если не задана.</summary>
+		public DateTime? SupplierDocDate
+		{
+			get { return GetHeaderDate(DocumentHeaderKey.SupplierDocDate); }
+			set { SetHeader(DocumentHeaderKey.SupplierDocDate, value); }
+		}
+
+		/// <summary>Заказ поставщику, по которому пришёл товар; null, если его нет.</summary>
+		public DeliveryOrder DeliveryOrder
+		{
+			get { return ParentDocument as DeliveryOrder; }
+		}
+
+		public string DeliveryOrderNumber
+		{
+			get { return DeliveryOrder == null ? "" : DeliveryOrder.DocNumber; }
+		}
+	}
+
+	/// <summary>
+	/// Заказ поставщику (и заказ на услуги).
+	/// </summary>
+	[Serializable]
+	public class DeliveryOrder : GoodDocument
+	{
+		internal DeliveryOrder(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static DeliveryOrder Create(Session session)
+		{
+			DeliveryOrder document = new DeliveryOrder(session, DocumentType.DeliveryOrder);
+			document.InitNew();
+			return document;
+		}
+
+		public Company Supplier
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.Company);
+				return id.HasValue ? Company.Load(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
+		}
+
+		public DateTime? DeliveryDate
+		{
+			get { return GetHeaderDate(DocumentHeaderKey.DeliveryDate); }
+			set { SetHeader(DocumentHeaderKey.DeliveryDate, value); }
+		}
+	}
+
+	/// <summary>
+	/// Инвентаризация (и списание по ней): количество против ожидаемого остатка.
+	/// </summary>
+	[Serializable]
+	public class Inventory : GoodDocument
+	{
+		internal Inventory(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static Inventory Create(Session session)
+		{
+			Inventory document = new Inventory(session, DocumentType.Inventory);
+			document.InitNew();
+			return document;
+		}
+	}
+
+	/// <summary>
+	/// Акт списания.
+	/// </summary>
+	[Serializable]
+	public class DiscardingCertificate : GoodDocument
+	{
+		internal DiscardingCertificate(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static DiscardingCertificate Create(Session session)
+		{
+			DiscardingCertificate document = new DiscardingCertificate(session, DocumentType.DiscardingCertificate);
+			document.InitNew();
+			return document;
+		}
+	}
+
+	/// <summary>
+	/// Расходная накладная: товар со склада получателю.
+	/// </summary>
+	[Serializable]
+	public class Expenditure : GoodDocument
+	{
+		internal Expenditure(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static Expenditure Create(Session session)
+		{
+			Expenditure document = new Expenditure(session, DocumentType.Expenditure);
+			document.InitNew();
+			return document;
+		}
+
+		/// <summary>Получатель.</summary>
+		public Company Company
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.Company);
+				return id.HasValue ? Company.Load(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
+		}
+	}
+
+	/// <summary>
+	/// Возврат (по расходной накладной, либо приходу).
+	/// </summary>
+	[Serializable]
+	public class ExpenditureRefund : GoodDocument
+	{
+		internal ExpenditureRefund(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static ExpenditureRefund Create(Session session)
+		{
+			ExpenditureRefund document = new ExpenditureRefund(session, DocumentType.ExpenditureRefund);
+			document.InitNew();
+			return document;
+		}
+
+		/// <summary>Возврат поставщику по приходу: поставщик, точка и склад прихода.</summary>
+		public static ExpenditureRefund Create(Session session, Invoice invoice)
+		{
+			ExpenditureRefund document = Create(session);
+			document.ParentDocument = invoice;
+			document.SArea = invoice.SArea;
+			document.Warehouse = invoice.Warehouse;
+			Company supplier = invoice.Supplier;
+			document.SetHeader(DocumentHeaderKey.Company, supplier == null ? (int?)null : supplier.CompanyID);
+			return document;
+		}
+	}
+
+	/// <summary>
+	/// Счёт (к оплате или оплаченный).
+	/// </summary>
+	[Serializable]
+	public abstract class Bill : GoodDocument
+	{
+		protected Bill(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public string BillNumber
+		{
+			get { return GetHeader(DocumentHeaderKey.BillNum); }
+			set { SetHeader(DocumentHeaderKey.BillNum, value); }
+		}
+	}
+
+	[Serializable]
+	public class BillToPay : Bill
+	{
+		internal BillToPay(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static BillToPay Create(Session session)
+		{
+			BillToPay document = new BillToPay(session, DocumentType.BillToPay);
+			document.InitNew();
+			return document;
+		}
+
+		/// <summary>Счёт по расходной накладной: её точка, склад и позиции.</summary>
+		public static BillToPay Create(Session session, Expenditure expenditure)
+		{
+			BillToPay document = Create(session);
+			document.ParentDocument = expenditure;
+			document.SArea = expenditure.SArea;
+			document.Warehouse = expenditure.Warehouse;
+			foreach (GoodItem item in expenditure.DocumentItems)
+			{
+				if (item.IsUnknown)
+					continue;
+				GoodItem copy = document.CreateDocumentItem(item.Pack);
+				copy.PackQuantity = item.PackQuantity;
+				copy.PriceVAT = item.PriceVAT;
+				copy.Discount = item.Discount;
+			}
+			return document;
+		}
+	}
+
+	[Serializable]
+	public class BillPaid : Bill
+	{
+		internal BillPaid(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static BillPaid Create(Session session)
+		{
+			BillPaid document = new BillPaid(session, DocumentType.BillPaid);
+			document.InitNew();
+			return document;
+		}
+	}
+
+	/// <summary>
+	/// Налоговая накладная.
+	/// </summary>
+	[Serializable]
+	public class TaxBill : GoodDocument
+	{
+		internal TaxBill(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static TaxBill Create(Session session)
+		{
+			TaxBill document = new TaxBill(session, DocumentType.TaxBill);
+			document.InitNew();
+			return document;
+		}
+	}
+
+	/// <summary>
+	/// Перемещение между складами (и его приём).
+	/// </summary>
+	[Serializable]
+	public class Relocation : GoodDocument
+	{
+		internal Relocation(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static Relocation Create(Session session)
+		{
+			Relocation document = new Relocation(session, DocumentType.Relocation);
+			document.InitNew();
+			return document;
+		}
+
+		public Warehouse SourceWarehouse
+		{
+			get { return Warehouse; }
+			set { Warehouse = value; }
+		}
+
+		public Warehouse TargetWarehouse
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.SecondaryWarehouse);
+				return id.HasValue ? Warehouse.Load(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.SecondaryWarehouse, value == null ? (int?)null : value.WarehouseID); }
+		}
+	}
+
+	/// <summary>
+	/// Кассовый ордер: сумма без товарных позиций.
+	/// </summary>
+	[Serializable]
+	public abstract class CashOrder : Document
+	{
+		protected CashOrder(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public string CashOrderNum
+		{
+			get { return GetHeader(DocumentHeaderKey.CashOrderNum); }
+			set { SetHeader(DocumentHeaderKey.CashOrderNum, value); }
+		}
+
+		public string TransactionPerson
+		{
+			get { return GetHeader(DocumentHeaderKey.CashOrderTransactionPerson); }
+			set { SetHeader(DocumentHeaderKey.CashOrderTransactionPerson, value); }
+		}
+
+		public string ByDocument
+		{
+			get { return GetHeader(DocumentHeaderKey.CashOrderByDocument); }
+			set { SetHeader(DocumentHeaderKey.CashOrderByDocument, value); }
+		}
+
+		public string Attachment
+		{
+			get { return GetHeader(DocumentHeaderKey.CashOrderAttachment); }
+			set { SetHeader(DocumentHeaderKey.CashOrderAttachment, value); }
+		}
+
+		public string LoroAccount
+		{
+			get { return GetHeader(DocumentHeaderKey.CashOrderLoroAccount); }
+			set { SetHeader(DocumentHeaderKey.CashOrderLoroAccount, value); }
+		}
+
+		/// <summary>Сумма ордера в копейках.</summary>
+		public QuaneRen.Globals.Units.Money SumTotal
+		{
+			get
+			{
+				int? amount = GetHeaderInt(DocumentHeaderKey.SumTotal);
+				return new QuaneRen.Globals.Units.Money(amount.HasValue ? amount.Value : 0L);
+			}
+			set { SetHeader(DocumentHeaderKey.SumTotal, value.Amount); }
+		}
+	}
+
+	[Serializable]
+	public class CashInOrder : CashOrder
+	{
+		internal CashInOrder(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static CashInOrder Create(Session session)
+		{
+			CashInOrder document = new CashInOrder(session, DocumentType.CashInOrder);
+			document.InitNew();
+			return document;
+		}
+	}
+
+	[Serializable]
+	public class CashOutOrder : CashOrder
+	{
+		internal CashOutOrder(Session session, DocumentType docType) : base(session, docType)
+		{
+		}
+
+		public static CashOutOrder Create(Session session)
+		{
+			CashOutOrder document = new CashOutOrder(session, DocumentType.CashOutOrder);
+			document.InitNew();
+			return document;
+		}
+	}
+}

@@ -1,0 +1,211 @@
+using System;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.Documents.Gateways;
+using QuaneRen.MP2003.Documents.Services;
+
+namespace QuaneRen.MP2003.Documents.Domain
+{
+	/// <summary>
+	/// Товарный документ: позиции (LOCALDOCITEMS), их суммы, уровень цен.
+	/// </summary>
+	[Serializable]
+	public abstract class GoodDocument : Document
+	{
+		private readonly DocumentItemCollection<GoodItem> documentItems;
+		private PrcLevel prcLevel;
+
+		protected GoodDocument(Session session, DocumentType docType) : base(session, docType)
+		{
+			documentItems = new DocumentItemCollection<GoodItem>(this);
+		}
+
+		public DocumentItemCollection<GoodItem> DocumentItems
+		{
+			get { return documentItems; }
+		}
+
+		/// <summary>
+		/// Новая позиция с упаковкой, добавленная в документ (количество и цены нулевые).
+		/// </summary>
+		public GoodItem CreateDocumentItem(Pack pack)
+		{
+			int num = 0;
+			foreach (GoodItem item in documentItems)
+				num = Math.Max(num, item.DocItemNum);
+			GoodItem newItem = new GoodItem(this, num + 1, pack);
+			documentItems.Add(newItem);
+			return newItem;
+		}
+
+		/// <summary>Позиции можно добавлять и удалять.</summary>
+		public bool CanModifyDocGoodsList
+		{
+			get { return !IsReadonly; }
+		}
+
+		public bool HasQuantityDifference
+		{
+			get
+			{
+				foreach (GoodItem item in documentItems)
+					if (item.HasQuantityDifference)
+						return true;
+				return false;
+			}
+		}
+
+		public bool HasUnknownDocumentItems
+		{
+			get
+			{
+				foreach (GoodItem item in documentItems)
+					if (item.IsUnknown)
+						return true;
+				return false;
+			}
+		}
+
+		public bool HasPack(Pack pack)
+		{
+			foreach (GoodItem item in documentItems)
+				if (!item.IsUnknown && item.PackID == pack.PackID)
+					return true;
+			return false;
+		}
+
+		public Money Sum
+		{
+			get
+			{
+				Money result = new Money(0L);
+				foreach (GoodItem item in documentItems)
+					result += item.Sum;
+				return result;
+			}
+		}
+
+		public Money SumVAT
+		{
+			get
+			{
+				Money result = new Money(0L);
+				foreach (GoodItem item in documentItems)
+					result += item.SumVAT;
+				return result;
+			}
+		}
+
+		public Money DiscountSum
+		{
+			get
+			{
+				Money result = new Money(0L);
+				foreach (GoodItem item in documentItems)
+					result += item.Discount;
+				return result;
+			}
+		}
+
+		/// <summary>Итог без НДС.</summary>
+		public Money SumTotal
+		{
+			get
+			{
+				Money result = new Money(0L);
+				foreach (GoodItem item in documentItems)
+					result += item.SumTotal;
+				return result;
+			}
+		}
+
+		/// <summary>Итог с НДС.</summary>
+		public Money SumTotalVAT
+		{
+			get
+			{
+				Money result = new Money(0L);
+				foreach (GoodItem item in documentItems)
+					result += item.SumTotalVAT;
+				return result;
+			}
+		}
+
+		/// <summary>Название валюты сумм документа.</summary>
+		public string DocCurrencyName
+		{
+			get { return Money.CurrencyName; }
+		}
+
+		/// <summary>Уровень цен документа; null, если не задан.</summary>
+		public PrcLevel PrcLevel
+		{
+			get
+			{
+				if (prcLevel == null)
+				{
+					int? id = GetHeaderInt(DocumentHeaderKey.PrcLevel);
+					if (id.HasValue)
+						prcLevel = PrcLevel.Load(id.Value, Session);
+				}
+				return prcLevel;
+			}
+		}
+
+		/// <summary>
+		/// Ставит уровень цен; с resetPrices цены с НДС позиций берутся из этого уровня (у позиций
+		/// без цены на нём цена остаётся).
+		/// </summary>
+		public void SetPrcLevel(PrcLevel newPrcLevel, bool resetPrices)
+		{
+			prcLevel = newPrcLevel;
+			SetHeader(DocumentHeaderKey.PrcLevel, newPrcLevel == null ? (int?)null : newPrcLevel.PrcLevelID);
+			if (!resetPrices || newPrcLevel == null)
+				return;
+			foreach (GoodItem item in documentItems)
+			{
+				if (item.IsUnknown)
+					continue;
+				Money? price = item.Pack.GetPrice(newPrcLevel);
+				if (price.HasValue)
+					item.PriceVAT = price.Value;
+			}
+		}
+
+		protected override void WriteHeader()
+		{
+			base.WriteHeader();
+			SetHeader(DocumentHeaderKey.SumTotal, SumTotal.Amount);
+			SetHeader(DocumentHeaderKey.SumTotalVAT, SumTotalVAT.Amount);
+		}
+
+		protected override void WriteItems(DocumentDataSet dataSet)
+		{
+			foreach (GoodItem item in documentItems)
+			{
+				DocumentDataSet.LOCALDOCITEMSRow row = dataSet.LOCALDOCITEMS.NewLOCALDOCITEMSRow();
+				row.DOCID = DocID;
+				item.Write(row);
+				dataSet.LOCALDOCITEMS.AddLOCALDOCITEMSRow(row);
+			}
+		}
+
+		protected override void ReadItems(DocumentDataSet dataSet)
+		{
+			foreach (DocumentDataSet.LOCALDOCITEMSRow row in dataSet.LOCALDOCITEMS)
+			{
+				if (row.DOCID != DocID)
+					continue;
+				GoodItem item = new GoodItem(this, row.ITEMNUM);
+				Quantity.QuantityTypes type = Quantity.QuantityTypes.Piece;
+				if (!row.IsPACKIDNull())
+				{
+					Pack pack = Pack.Load(row.PACKID, Session);
+					if (pack != null)
+						type = pack.QuantityType;
+				}
+				item.Read(row, type);
+				documentItems.AddLoaded(item);
+			}
+		}
+	}
+}
