@@ -269,7 +269,7 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				SyncConst.LocalDocHeader.TableName, 
 				SyncConst.LocalDocHeader.FieldValue, 
 				PRM_VAL_SUB, 
-				value) );
+				Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)) );
 
 			numSubQueriesPassed++;
 		}

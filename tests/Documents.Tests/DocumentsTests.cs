@@ -1,0 +1,105 @@
+using System;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003;
+using QuaneRen.MP2003.DBManager.Updater;
+using QuaneRen.MP2003.DocManager.Enviroment;
+using QuaneRen.MP2003.Documents;
+using QuaneRen.MP2003.Documents.Domain;
+using QuaneRen.MP2003.Documents.Services;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.Globals.UserPermission;
+using Xunit;
+
+namespace Documents.Tests
+{
+	public class DocumentsTests : IClassFixture<SellerFixture>
+	{
+		[Fact]
+		public void InvoiceWithTwoItemsSavedReadsBackWithTheSameSums()
+		{
+			using (Session session = ManagementService.GetUniqueInstance().OpenSession("1234", false))
+			{
+				Invoice invoice = Invoice.Create(session);
+				invoice.SArea = SArea.Load(1, session);
+				invoice.Supplier = Company.Load(10, session);
+				invoice.Warehouse = Warehouse.Load(1, session);
+				GoodItem milk = invoice.CreateDocumentItem(Pack.Load(1000, session));
+				milk.PackQuantity = new Quantity(2, Quantity.QuantityTypes.Piece);
+				milk.PriceVAT = new Money(1200L);
+				GoodItem cheese = invoice.CreateDocumentItem(Pack.Load(1010, session));
+				cheese.PackQuantity = new Quantity(1.5m, Quantity.QuantityTypes.Weight);
+				cheese.PriceVAT = new Money(30000L);
+				invoice.Save();
+
+				Assert.Equal(new Money(2400L + 45000L), invoice.SumTotalVAT);
+				// 20 % VAT inside 474.00 is 79.00.
+				Assert.Equal(new Money(47400L - 7900L), invoice.SumTotal);
+				Assert.False(invoice.HasChanges);
+
+				DocumentFilter filter = new DocumentFilter();
+				filter.DocumentType = new DocumentType[] { DocumentType.Invoice };
+				filter.CompanyID = 10;
+				Document[] registry = Document.Find(filter, false, session);
+				Assert.Contains(registry, d => d.DocID == invoice.DocID);
+
+				Invoice loaded = (Invoice)Document.Load(invoice.DocID, session);
+				Assert.Equal(invoice.DocNumber, loaded.DocNumber);
+				Assert.Equal("Dairy Farm", loaded.Supplier.CompanyName);
+				Assert.Equal("Shop Ltd", loaded.Firm.FirmName);
+				Assert.Equal("Main store", loaded.Warehouse.WarehouseName);
+				Assert.Equal(2, loaded.DocumentItems.Count);
+				Assert.Equal(invoice.SumTotal, loaded.SumTotal);
+				Assert.Equal(invoice.SumTotalVAT, loaded.SumTotalVAT);
+				Assert.Equal("Cheese", loaded.DocumentItems[1].ArtName);
+				Assert.Equal(new Money(45000L), loaded.DocumentItems[1].SumVAT);
+				Assert.Equal(1500, loaded.DocumentItems[1].PackQuantity.Amount);
+			}
+		}
+
+		[Fact]
+		public void UserLogsInBySauserPasswordWithTheRightsOfTheProfile()
+		{
+			using (Session session = ManagementService.GetUniqueInstance().OpenSession("1234", false))
+			{
+				Assert.Equal("Petrenko", session.CurUser.FullName);
+				Invoice invoice = Invoice.Create(session);
+				Assert.True(session.CheckPermission(invoice, Permission.View | Permission.Create));
+				Assert.False(session.CheckPermission(invoice, Permission.Delete));
+				Assert.Throws<PermissionException>(() => session.DemandPermission(Expenditure.Create(session), Permission.View));
+				Assert.False(session.CheckPermission(PermissionObject.ArtRequest, Permission.View));
+			}
+		}
+
+		[Fact]
+		public void WrongPasswordIsNotFoundAndABlockedUserIsRefused()
+		{
+			Assert.Throws<NotFoundException>(() => ManagementService.GetUniqueInstance().OpenSession("4321", false));
+			Assert.Throws<PermissionException>(() => ManagementService.GetUniqueInstance().OpenSession("999", false));
+		}
+
+		[Fact]
+		public void DatabaseSettingsTellTheSystemTypeAndVersionOfTheDatabase()
+		{
+			TestDBSettings settings = new TestDBSettings();
+			Assert.Equal(SystemType.Seller, settings.GetBaseSystemType());
+			Assert.Equal(0, settings.GetBaseVersion().CompareTo(settings.LocalDBMinVersion));
+			try
+			{
+				SellerFixture.UseDatabase(SellerFixture.OtherDbName);
+				Assert.Equal(SystemType.ScaleManager, settings.GetBaseSystemType());
+			}
+			finally
+			{
+				SellerFixture.UseDatabase(SellerFixture.DbName);
+			}
+		}
+
+		class TestDBSettings : DBSettingsBase
+		{
+			public override BaseVersion LocalDBMinVersion
+			{
+				get { return new BaseVersion(4, 17); }
+			}
+		}
+	}
+}
