@@ -77,5 +77,23 @@ namespace QuaneRen.MP2003.Documents
         return ResourceManager.GetString("UnknownDocumentType", resourceCulture);
       }
     }
+    
+    internal static string RequestSent {
+      get {
+        return ResourceManager.GetString("RequestSent", resourceCulture);
+      }
+    }
+    
+    internal static string NewArtDefaultName {
+      get {
+        return ResourceManager.GetString("NewArtDefaultName", resourceCulture);
+      }
+    }
+    
+    internal static string NewPackDefaultName {
+      get {
+        return ResourceManager.GetString("NewPackDefaultName", resourceCulture);
+      }
+    }
   }
 }

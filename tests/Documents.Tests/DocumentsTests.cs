@@ -20,13 +20,13 @@ namespace Documents.Tests
 			using (Session session = ManagementService.GetUniqueInstance().OpenSession("1234", false))
 			{
 				Invoice invoice = Invoice.Create(session);
-				invoice.SArea = SArea.Load(1, session);
-				invoice.Supplier = Company.Load(10, session);
-				invoice.Warehouse = Warehouse.Load(1, session);
-				GoodItem milk = invoice.CreateDocumentItem(Pack.Load(1000, session));
+				invoice.SArea = SArea.Find(1, session);
+				invoice.Supplier = Company.Find(10, session);
+				invoice.Warehouse = Warehouse.Find(1, session);
+				GoodItem milk = invoice.CreateDocumentItem(Pack.FindByID(1000, session));
 				milk.PackQuantity = new Quantity(2, Quantity.QuantityTypes.Piece);
 				milk.PriceVAT = new Money(1200L);
-				GoodItem cheese = invoice.CreateDocumentItem(Pack.Load(1010, session));
+				GoodItem cheese = invoice.CreateDocumentItem(Pack.FindByID(1010, session));
 				cheese.PackQuantity = new Quantity(1.5m, Quantity.QuantityTypes.Weight);
 				cheese.PriceVAT = new Money(30000L);
 				invoice.Save();
@@ -75,6 +75,38 @@ namespace Documents.Tests
 		{
 			Assert.Throws<NotFoundException>(() => ManagementService.GetUniqueInstance().OpenSession("4321", false));
 			Assert.Throws<PermissionException>(() => ManagementService.GetUniqueInstance().OpenSession("999", false));
+		}
+
+		[Fact]
+		public void ArticleRequestSavedIsListedToSendAndSentAfterSending()
+		{
+			using (Session session = ManagementService.GetUniqueInstance().OpenSession("1234", false))
+			{
+				ArtRequest request = ArtRequest.Create(session);
+				request.ArtName = "Kefir";
+				request.TaxGrpID = 1;
+				request.SAreaID = 1;
+				ArtRequest pack = ArtRequest.Create(session);
+				pack.PackName = "Kefir 0.5 l";
+				pack.PackPriceVAT = new Money(4550L);
+				request.ChildRequests.Add(pack);
+				request.Save();
+
+				ArtRequest listed = Array.Find(ArtRequest.LoadToSend(session), r => r.RequestID == request.RequestID);
+				Assert.NotNull(listed);
+				Assert.Null(listed.ParentRequest);
+				Assert.Equal("Kefir", listed.ArtName);
+				Assert.Single(listed.ChildRequests);
+				Assert.Equal(new Money(4550L), listed.ChildRequests[0].PackPriceVAT);
+				Assert.Same(listed, listed.ChildRequests[0].ParentRequest);
+
+				listed.SaveAndSend();
+				Assert.DoesNotContain(ArtRequest.LoadToSend(session), r => r.RequestID == request.RequestID);
+				ArtRequest sent = Array.Find(ArtRequest.LoadSent(session), r => r.RequestID == request.RequestID);
+				Assert.True(sent.IsSent);
+				Assert.NotNull(sent.SendTime);
+				Assert.Throws<DocumentException>(() => sent.Save());
+			}
 		}
 
 		[Fact]

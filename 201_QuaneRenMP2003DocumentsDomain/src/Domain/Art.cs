@@ -54,6 +54,23 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return artSName; }
 		}
 
+		public string ArtShortName
+		{
+			get { return artSName; }
+		}
+
+		/// <summary>Название товара, а без него - краткое.</summary>
+		public string ArtAnyName
+		{
+			get { return artName.Length > 0 ? artName : artSName; }
+		}
+
+		/// <summary>Группа товара; null, если не задана.</summary>
+		public Grp Grp
+		{
+			get { return grpID.HasValue && session != null ? Grp.Find(grpID.Value, session) : null; }
+		}
+
 		public int? GrpID
 		{
 			get { return grpID; }
@@ -65,7 +82,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get
 			{
 				if (taxGrp == null && taxGrpID.HasValue && session != null)
-					taxGrp = TaxGrp.Load(taxGrpID.Value, session);
+					taxGrp = TaxGrp.Find(taxGrpID.Value, session);
 				return taxGrp;
 			}
 		}
@@ -77,27 +94,24 @@ namespace QuaneRen.MP2003.Documents.Domain
 		}
 
 		/// <summary>Упаковки товара (не помеченные на удаление).</summary>
-		public Pack[] Packs
+		public Pack[] LoadPacks()
 		{
-			get
-			{
-				ArticleDataSet.PACKDataTable table = new ArticleDataSet.PACKDataTable();
-				new ArticleGateway(session.DataProvider).LoadPackByArtID(artID, table);
-				List<Pack> result = new List<Pack>();
-				foreach (ArticleDataSet.PACKRow row in table)
-					result.Add(new Pack(row, session));
-				return result.ToArray();
-			}
+			ArticleDataSet.PACKDataTable table = new ArticleDataSet.PACKDataTable();
+			new ArticleGateway(session.DataProvider).LoadPackByArtID(artID, table);
+			List<Pack> result = new List<Pack>();
+			foreach (ArticleDataSet.PACKRow row in table)
+				result.Add(new Pack(row, session));
+			return result.ToArray();
 		}
 
-		public static Art Load(int artID, Session session)
+		public static Art FindByID(int artID, Session session)
 		{
 			ArticleDataSet.ARTDataTable table = new ArticleDataSet.ARTDataTable();
 			new ArticleGateway(session.DataProvider).LoadArtByID(artID, table);
 			return table.Count == 0 ? null : new Art(table[0], session);
 		}
 
-		public static Art LoadByCode(int artCode, Session session)
+		public static Art FindByCode(int artCode, Session session)
 		{
 			ArticleDataSet.ARTDataTable table = new ArticleDataSet.ARTDataTable();
 			new ArticleGateway(session.DataProvider).LoadArtByCode(artCode, table);
@@ -171,20 +185,44 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return entity.ArtId; }
 		}
 
-		public int QuantMask
+		/// <summary>Дробность количества упаковки (PACK.QUANTMASK).</summary>
+		public Quantity.PartialTypes QuantMask
 		{
-			get { return entity.QuantMask; }
+			get { return (Quantity.PartialTypes)entity.QuantMask; }
 		}
 
-		public int PackDType
-		{
-			get { return entity.PackDType; }
-		}
-
-		/// <summary>Вид количества упаковки (весовое или штучное).</summary>
-		public Quantity.QuantityTypes QuantityType
+		/// <summary>Вид количества упаковки (PACK.PACKDTYPE: весовое или штучное).</summary>
+		public Quantity.QuantityTypes PackDType
 		{
 			get { return (Quantity.QuantityTypes)entity.PackDType; }
+		}
+
+		public Quantity.QuantityTypes QuantityType
+		{
+			get { return PackDType; }
+		}
+
+		public bool IsDefault
+		{
+			get { return entity.IsDefault; }
+		}
+
+		/// <summary>Пометка на удаление (1) или 0.</summary>
+		public int PackDelflag
+		{
+			get { return entity.DelFlag ? 1 : 0; }
+		}
+
+		/// <summary>Единица упаковки; null, если её нет.</summary>
+		public Unit Unit
+		{
+			get { return entity.Unit == null ? null : new Unit(entity.Unit); }
+		}
+
+		/// <summary>Шаблон штрихкода упаковки; null, если не задан.</summary>
+		public Barc Barc
+		{
+			get { return entity.BarcId.HasValue && session != null ? Barc.Find(entity.BarcId.Value, session) : null; }
 		}
 
 		public Art Art
@@ -192,7 +230,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get
 			{
 				if (art == null && session != null)
-					art = Art.Load(ArtID, session);
+					art = Art.FindByID(ArtID, session);
 				return art;
 			}
 		}
@@ -234,7 +272,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 		/// <summary>
 		/// Цена упаковки с НДС на уровне цен (PACKPRC.PACKPRICE); нет цены - null.
 		/// </summary>
-		public Money? GetPrice(PrcLevel prcLevel)
+		public Money? LoadPackPrice(PrcLevel prcLevel)
 		{
 			if (prcLevel == null || session == null)
 				return null;
@@ -246,7 +284,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return new Money(table[0].PACKPRICE * 100);
 		}
 
-		public static Pack Load(int packID, Session session)
+		public static Pack FindByID(int packID, Session session)
 		{
 			ArticleDataSet.PACKDataTable table = new ArticleDataSet.PACKDataTable();
 			new ArticleGateway(session.DataProvider).LoadPackByID(packID, table);
@@ -294,6 +332,270 @@ namespace QuaneRen.MP2003.Documents.Domain
 		public override string ToString()
 		{
 			return PackName;
+		}
+	}
+}
+
+namespace QuaneRen.MP2003.Documents.Domain
+{
+	/// <summary>
+	/// Единица измерения (запись UNIT), как единица сущностей.
+	/// </summary>
+	[Serializable]
+	public class Unit
+	{
+		private readonly QuaneRen.MP2003.Entities.Unit entity;
+
+		public Unit(QuaneRen.MP2003.Entities.Unit entity)
+		{
+			this.entity = entity;
+		}
+
+		public int UnitID
+		{
+			get { return entity.UnitID; }
+		}
+
+		public string UnitName
+		{
+			get { return entity.UnitName; }
+		}
+
+		public string UnitFullName
+		{
+			get { return entity.UnitFullName; }
+		}
+
+		public static Unit Find(int unitID, Session session)
+		{
+			ArticleDataSet.UNITDataTable table = new ArticleDataSet.UNITDataTable();
+			new ArticleGateway(session.DataProvider).LoadUnit(unitID, table);
+			if (table.Count == 0)
+				return null;
+			QuaneRen.MP2003.Entities.Unit unit = new QuaneRen.MP2003.Entities.Unit(table[0].UNITID);
+			unit.UnitName = table[0].IsUNITNAMENull() ? "" : table[0].UNITNAME;
+			unit.UnitFullName = table[0].IsUNITFULLNAMENull() ? "" : table[0].UNITFULLNAME;
+			return new Unit(unit);
+		}
+
+		public override bool Equals(object obj)
+		{
+			Unit other = obj as Unit;
+			return other != null && other.UnitID == UnitID;
+		}
+
+		public override int GetHashCode()
+		{
+			return UnitID;
+		}
+
+		public override string ToString()
+		{
+			return UnitName;
+		}
+	}
+
+	/// <summary>
+	/// Шаблон штрихкода (запись BARC).
+	/// </summary>
+	[Serializable]
+	public class Barc
+	{
+		private readonly int barcID;
+		private readonly string barcName;
+
+		internal Barc(ArticleDataSet.BARCRow row)
+		{
+			barcID = row.BARCID;
+			barcName = row.IsBARCNAMENull() ? "" : row.BARCNAME;
+		}
+
+		public int BarcID
+		{
+			get { return barcID; }
+		}
+
+		public string BarcName
+		{
+			get { return barcName; }
+		}
+
+		public static Barc Find(int barcID, Session session)
+		{
+			ArticleDataSet.BARCDataTable table = new ArticleDataSet.BARCDataTable();
+			new ArticleGateway(session.DataProvider).LoadBarcByID(barcID, table);
+			return table.Count == 0 ? null : new Barc(table[0]);
+		}
+
+		public override string ToString()
+		{
+			return barcName;
+		}
+	}
+
+	/// <summary>
+	/// Группа товаров: дерево групп (GRP) или дополнительных групп (EXTGRP).
+	/// </summary>
+	[Serializable]
+	public abstract class GrpBase
+	{
+		[NonSerialized]
+		private Session session;
+
+		protected GrpBase(Session session)
+		{
+			this.session = session;
+		}
+
+		protected Session Session
+		{
+			get { return session; }
+		}
+
+		public abstract int GrpID { get; }
+
+		public abstract string GrpName { get; }
+
+		public abstract int? ParentGrpID { get; }
+
+		public override bool Equals(object obj)
+		{
+			GrpBase other = obj as GrpBase;
+			return other != null && other.GetType() == GetType() && other.GrpID == GrpID;
+		}
+
+		public override int GetHashCode()
+		{
+			return GrpID;
+		}
+
+		public override string ToString()
+		{
+			return GrpName;
+		}
+	}
+
+	/// <summary>
+	/// Группа товаров (запись GRP).
+	/// </summary>
+	[Serializable]
+	public class Grp : GrpBase
+	{
+		private readonly int grpID;
+		private readonly string grpName;
+		private readonly int? parentGrpID;
+
+		internal Grp(ArticleDataSet.GRPRow row, Session session) : base(session)
+		{
+			grpID = row.GRPID;
+			grpName = row.IsGRPNAMENull() ? "" : row.GRPNAME;
+			parentGrpID = row.IsPARENTGRPIDNull() ? (int?)null : row.PARENTGRPID;
+		}
+
+		public override int GrpID
+		{
+			get { return grpID; }
+		}
+
+		public override string GrpName
+		{
+			get { return grpName; }
+		}
+
+		public override int? ParentGrpID
+		{
+			get { return parentGrpID; }
+		}
+
+		public GrpBase[] LoadChildGrpList()
+		{
+			ArticleDataSet.GRPDataTable table = new ArticleDataSet.GRPDataTable();
+			new GrpGateway(Session.DataProvider).LoadChildGrp(grpID, table);
+			return ToList(table, Session);
+		}
+
+		public static Grp Find(int grpID, Session session)
+		{
+			ArticleDataSet.GRPDataTable table = new ArticleDataSet.GRPDataTable();
+			new GrpGateway(session.DataProvider).LoadGrp(grpID, table);
+			return table.Count == 0 ? null : new Grp(table[0], session);
+		}
+
+		public static GrpBase[] LoadRootGrpList(Session session)
+		{
+			ArticleDataSet.GRPDataTable table = new ArticleDataSet.GRPDataTable();
+			new GrpGateway(session.DataProvider).LoadRootGrp(table);
+			return ToList(table, session);
+		}
+
+		private static GrpBase[] ToList(ArticleDataSet.GRPDataTable table, Session session)
+		{
+			List<GrpBase> result = new List<GrpBase>();
+			foreach (ArticleDataSet.GRPRow row in table)
+				result.Add(new Grp(row, session));
+			return result.ToArray();
+		}
+	}
+
+	/// <summary>
+	/// Дополнительная группа товаров (запись EXTGRP).
+	/// </summary>
+	[Serializable]
+	public class ExtGrp : GrpBase
+	{
+		private readonly int extGrpID;
+		private readonly string extGrpName;
+		private readonly int? parentExtGrpID;
+
+		internal ExtGrp(ArticleDataSet.EXTGRPRow row, Session session) : base(session)
+		{
+			extGrpID = row.EXTGRPID;
+			extGrpName = row.IsEXTGRPNAMENull() ? "" : row.EXTGRPNAME;
+			parentExtGrpID = row.IsPARENTEXTGRPIDNull() ? (int?)null : row.PARENTEXTGRPID;
+		}
+
+		public override int GrpID
+		{
+			get { return extGrpID; }
+		}
+
+		public override string GrpName
+		{
+			get { return extGrpName; }
+		}
+
+		public override int? ParentGrpID
+		{
+			get { return parentExtGrpID; }
+		}
+
+		public GrpBase[] LoadChildGrpList()
+		{
+			ArticleDataSet.EXTGRPDataTable table = new ArticleDataSet.EXTGRPDataTable();
+			new ExtGrpGateway(Session.DataProvider).LoadChildExtGrp(extGrpID, table);
+			return ToList(table, Session);
+		}
+
+		public static ExtGrp Find(int extGrpID, Session session)
+		{
+			ArticleDataSet.EXTGRPDataTable table = new ArticleDataSet.EXTGRPDataTable();
+			new ExtGrpGateway(session.DataProvider).LoadExtGrp(extGrpID, table);
+			return table.Count == 0 ? null : new ExtGrp(table[0], session);
+		}
+
+		public static GrpBase[] LoadRootGrpList(Session session)
+		{
+			ArticleDataSet.EXTGRPDataTable table = new ArticleDataSet.EXTGRPDataTable();
+			new ExtGrpGateway(session.DataProvider).LoadRootExtGrp(table);
+			return ToList(table, session);
+		}
+
+		private static GrpBase[] ToList(ArticleDataSet.EXTGRPDataTable table, Session session)
+		{
+			List<GrpBase> result = new List<GrpBase>();
+			foreach (ArticleDataSet.EXTGRPRow row in table)
+				result.Add(new ExtGrp(row, session));
+			return result.ToArray();
 		}
 	}
 }

@@ -79,7 +79,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 		}
 
 		/// <summary>Пользователь по номеру; нет такого - null.</summary>
-		public static User Load(int userID, Session session)
+		public static User Find(int userID, Session session)
 		{
 			CompanyDataSet.SAUSERDataTable table = new CompanyDataSet.SAUSERDataTable();
 			new UserGateway(session.DataProvider).LoadUser(userID, table);
@@ -185,7 +185,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 		}
 
 		/// <summary>Контрагент по номеру (и помеченный на удаление); нет такого - null.</summary>
-		public static Company Load(int companyID, Session session)
+		public static Company Find(int companyID, Session session)
 		{
 			CompanyDataSet.COMPANYDataTable table = new CompanyDataSet.COMPANYDataTable();
 			new CompanyGateway(session.DataProvider).LoadCompany(companyID, table);
@@ -221,9 +221,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 		private readonly string phones;
 		private readonly string registryNum;
 		private readonly string taxIdentNum;
+		[NonSerialized]
+		private Session session;
 
-		internal Firm(CompanyDataSet.FIRMRow row)
+		internal Firm(CompanyDataSet.FIRMRow row, Session session)
 		{
+			this.session = session;
 			entity.FirmID = row.FIRMID;
 			entity.FirmName = RowValue.Str(row, SyncConst.Firm.FirmName);
 			entity.CurrencyID = RowValue.Int(row, SyncConst.Firm.CurrencyID);
@@ -276,11 +279,22 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return taxIdentNum; }
 		}
 
-		public static Firm Load(int firmID, Session session)
+		/// <summary>Действующие склады фирмы (FIRMWAREHOUSE).</summary>
+		public Warehouse[] LoadWarehouses()
+		{
+			CompanyDataSet.WAREHOUSEDataTable table = new CompanyDataSet.WAREHOUSEDataTable();
+			new WarehouseGateway(session.DataProvider).LoadAliveWarehouseByFirmID(FirmID, table);
+			System.Collections.Generic.List<Warehouse> result = new System.Collections.Generic.List<Warehouse>();
+			foreach (CompanyDataSet.WAREHOUSERow row in table)
+				result.Add(new Warehouse(row));
+			return result.ToArray();
+		}
+
+		public static Firm Find(int firmID, Session session)
 		{
 			CompanyDataSet.FIRMDataTable table = new CompanyDataSet.FIRMDataTable();
 			new FirmGateway(session.DataProvider).LoadFirm(firmID, table);
-			return table.Count == 0 ? null : new Firm(table[0]);
+			return table.Count == 0 ? null : new Firm(table[0], session);
 		}
 
 		public override bool Equals(object obj)
@@ -335,7 +349,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return warehouseName; }
 		}
 
-		public static Warehouse Load(int warehouseID, Session session)
+		public static Warehouse Find(int warehouseID, Session session)
 		{
 			CompanyDataSet.WAREHOUSEDataTable table = new CompanyDataSet.WAREHOUSEDataTable();
 			new WarehouseGateway(session.DataProvider).LoadWarehouse(warehouseID, table);
@@ -395,7 +409,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 		}
 
 		/// <summary>Действующий уровень цен по номеру; нет такого - null.</summary>
-		public static PrcLevel Load(int prcLevelID, Session session)
+		public static PrcLevel Find(int prcLevelID, Session session)
 		{
 			CompanyDataSet.PRCLEVELDataTable table = new CompanyDataSet.PRCLEVELDataTable();
 			new PrcLevelGateway(session.DataProvider).LoadAlive(prcLevelID, table);
@@ -466,7 +480,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get
 			{
 				if (firm == null && session != null)
-					firm = Firm.Load(entity.FirmID, session);
+					firm = Firm.Find(entity.FirmID, session);
 				return firm;
 			}
 		}
@@ -487,15 +501,26 @@ namespace QuaneRen.MP2003.Documents.Domain
 			}
 		}
 
+		/// <summary>Действующие уровни цен точки.</summary>
+		public PrcLevel[] LoadAlivePrcLevel()
+		{
+			CompanyDataSet.PRCLEVELDataTable table = new CompanyDataSet.PRCLEVELDataTable();
+			new PrcLevelGateway(session.DataProvider).LoadAliveBySAreaID(SAreaID, table);
+			System.Collections.Generic.List<PrcLevel> result = new System.Collections.Generic.List<PrcLevel>();
+			foreach (CompanyDataSet.PRCLEVELRow row in table)
+				result.Add(new PrcLevel(row));
+			return result.ToArray();
+		}
+
 		QuaneRen.MP2003.Entities.PrcLevel QuaneRen.MP2003.Entities.ISAreaLoader.GetPiceLevel(QuaneRen.MP2003.Entities.SArea sarea)
 		{
 			if (session == null)
 				return null;
-			PrcLevel level = PrcLevel.Load(sarea.PrcLevelID, session);
+			PrcLevel level = PrcLevel.Find(sarea.PrcLevelID, session);
 			return level == null ? null : level.Entity;
 		}
 
-		public static SArea Load(int sareaID, Session session)
+		public static SArea Find(int sareaID, Session session)
 		{
 			CompanyDataSet.SAREADataTable table = new CompanyDataSet.SAREADataTable();
 			new SAreaGateway(session.DataProvider).LoadSArea(sareaID, table);
@@ -551,7 +576,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return entity.TaxGroupRate; }
 		}
 
-		public static TaxGrp Load(int taxGrpID, Session session)
+		public static TaxGrp[] LoadAll(Session session)
+		{
+			ArticleDataSet.TAXGRPDataTable table = new ArticleDataSet.TAXGRPDataTable();
+			new TaxGateway(session.DataProvider).LoadAll(table);
+			System.Collections.Generic.List<TaxGrp> result = new System.Collections.Generic.List<TaxGrp>();
+			foreach (ArticleDataSet.TAXGRPRow row in table)
+				result.Add(new TaxGrp(row));
+			return result.ToArray();
+		}
+
+		public static TaxGrp Find(int taxGrpID, Session session)
 		{
 			ArticleDataSet.TAXGRPDataTable table = new ArticleDataSet.TAXGRPDataTable();
 			new TaxGateway(session.DataProvider).LoadTaxGrp(taxGrpID, table);

@@ -112,7 +112,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 				{
 					int? id = GetHeaderInt(DocumentHeaderKey.SArea);
 					if (id.HasValue)
-						sarea = SArea.Load(id.Value, session);
+						sarea = SArea.Find(id.Value, session);
 				}
 				return sarea;
 			}
@@ -133,7 +133,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 				{
 					int? id = GetHeaderInt(DocumentHeaderKey.Firm);
 					if (id.HasValue)
-						firm = Firm.Load(id.Value, session);
+						firm = Firm.Find(id.Value, session);
 				}
 				return firm;
 			}
@@ -153,7 +153,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 				{
 					int? id = GetHeaderInt(DocumentHeaderKey.PrimaryWarehouse);
 					if (id.HasValue)
-						warehouse = Warehouse.Load(id.Value, session);
+						warehouse = Warehouse.Find(id.Value, session);
 				}
 				return warehouse;
 			}
@@ -183,7 +183,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 		{
 			get
 			{
-				User owner = User.Load(OwnerUserID, session);
+				User owner = User.Find(OwnerUserID, session);
 				return owner == null ? "" : owner.FullName;
 			}
 		}

@@ -62,7 +62,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get
 			{
 				int? id = GetHeaderInt(DocumentHeaderKey.Company);
-				return id.HasValue ? Company.Load(id.Value, Session) : null;
+				return id.HasValue ? Company.Find(id.Value, Session) : null;
 			}
 			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
 		}
@@ -115,7 +115,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get
 			{
 				int? id = GetHeaderInt(DocumentHeaderKey.Company);
-				return id.HasValue ? Company.Load(id.Value, Session) : null;
+				return id.HasValue ? Company.Find(id.Value, Session) : null;
 			}
 			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
 		}
@@ -186,7 +186,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get
 			{
 				int? id = GetHeaderInt(DocumentHeaderKey.Company);
-				return id.HasValue ? Company.Load(id.Value, Session) : null;
+				return id.HasValue ? Company.Find(id.Value, Session) : null;
 			}
 			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
 		}
@@ -334,7 +334,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get
 			{
 				int? id = GetHeaderInt(DocumentHeaderKey.SecondaryWarehouse);
-				return id.HasValue ? Warehouse.Load(id.Value, Session) : null;
+				return id.HasValue ? Warehouse.Find(id.Value, Session) : null;
 			}
 			set { SetHeader(DocumentHeaderKey.SecondaryWarehouse, value == null ? (int?)null : value.WarehouseID); }
 		}

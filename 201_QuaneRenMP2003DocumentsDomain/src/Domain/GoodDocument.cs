@@ -145,7 +145,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 				{
 					int? id = GetHeaderInt(DocumentHeaderKey.PrcLevel);
 					if (id.HasValue)
-						prcLevel = PrcLevel.Load(id.Value, Session);
+						prcLevel = PrcLevel.Find(id.Value, Session);
 				}
 				return prcLevel;
 			}
@@ -165,7 +165,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			{
 				if (item.IsUnknown)
 					continue;
-				Money? price = item.Pack.GetPrice(newPrcLevel);
+				Money? price = item.Pack.LoadPackPrice(newPrcLevel);
 				if (price.HasValue)
 					item.PriceVAT = price.Value;
 			}
@@ -199,7 +199,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 				Quantity.QuantityTypes type = Quantity.QuantityTypes.Piece;
 				if (!row.IsPACKIDNull())
 				{
-					Pack pack = Pack.Load(row.PACKID, Session);
+					Pack pack = Pack.FindByID(row.PACKID, Session);
 					if (pack != null)
 						type = pack.QuantityType;
 				}

@@ -63,7 +63,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get
 			{
 				if (pack == null && packID.HasValue && document != null && document.Session != null)
-					pack = Pack.Load(packID.Value, document.Session);
+					pack = Pack.FindByID(packID.Value, document.Session);
 				return pack;
 			}
 		}
