@@ -19,6 +19,9 @@ namespace QuaneRen.MP2003.Documents.Gateways
 		private PrepQuery deleteHeaderQuery = GetByDocIDQuery(SyncConst.LocalDocHeader.TableName, SyncConst.LocalDocHeader.DocID, true);
 		private PrepQuery deleteItemsQuery = GetByDocIDQuery(SyncConst.LocalDocItems.TableName, SyncConst.LocalDocItems.DocID, true);
 
+		private PrepQuery blockQuery = GetBlockQuery();
+		private PrepQuery releaseBlockQuery = GetReleaseBlockQuery();
+
 		public DocumentGateway(DataProvider dataProvider) : base(dataProvider)
 		{
 		}
@@ -117,6 +120,34 @@ namespace QuaneRen.MP2003.Documents.Gateways
 		}
 
 		/// <summary>
+		/// Блокирует документ за пользователем на рабочем месте, если он не заблокирован другим
+		/// пользователем; возвращает, удалось ли.
+		/// </summary>
+		public bool TryBlockDocument(int docID, int userID, string station)
+		{
+			lock (dataProvider)
+			{
+				blockQuery.Parameters.SetValue(SyncConst.LocalDoc.DocID, docID);
+				blockQuery.Parameters.SetValue(SyncConst.LocalDoc.BlockSAUserID, userID);
+				blockQuery.Parameters.SetValue(SyncConst.LocalDoc.BlockStation, station);
+				return dataProvider.ExecuteNonQuery(blockQuery) > 0;
+			}
+		}
+
+		/// <summary>
+		/// Снимает блокировку документа, поставленную пользователем.
+		/// </summary>
+		public void ReleaseDocumentBlock(int docID, int userID)
+		{
+			lock (dataProvider)
+			{
+				releaseBlockQuery.Parameters.SetValue(SyncConst.LocalDoc.DocID, docID);
+				releaseBlockQuery.Parameters.SetValue(SyncConst.LocalDoc.BlockSAUserID, userID);
+				dataProvider.ExecuteNonQuery(releaseBlockQuery);
+			}
+		}
+
+		/// <summary>
 		/// Резервирует номер (DOCID) нового документа.
 		/// </summary>
 		public int GetNextDocID()
@@ -132,6 +163,29 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				return;
 			loadItemsQuery.Parameters.SetValue(SyncConst.LocalDocItems.DocID, docID);
 			dataProvider.LoadData(dataSet.LOCALDOCITEMS, loadItemsQuery);
+		}
+
+		private static PrepQuery GetBlockQuery()
+		{
+			QueryParamCollection paramList = new QueryParamCollection();
+			string sql = string.Format("update {1} set {3}={0}{3}, {4}={0}{4} where {2}={0}{2} and ({3} is null or {3}={0}{3})",
+				QueryParam.ParamsPref, SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.DocID,
+				SyncConst.LocalDoc.BlockSAUserID, SyncConst.LocalDoc.BlockStation);
+			paramList.Add(new QueryParam(SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.BlockSAUserID, SyncConst.LocalDoc.BlockSAUserID));
+			paramList.Add(new QueryParam(SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.BlockStation, SyncConst.LocalDoc.BlockStation));
+			paramList.Add(new QueryParam(SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.DocID, SyncConst.LocalDoc.DocID));
+			return new PrepQuery(sql, paramList);
+		}
+
+		private static PrepQuery GetReleaseBlockQuery()
+		{
+			QueryParamCollection paramList = new QueryParamCollection();
+			string sql = string.Format("update {1} set {3}=null, {4}=null where {2}={0}{2} and {3}={0}{3}",
+				QueryParam.ParamsPref, SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.DocID,
+				SyncConst.LocalDoc.BlockSAUserID, SyncConst.LocalDoc.BlockStation);
+			paramList.Add(new QueryParam(SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.BlockSAUserID, SyncConst.LocalDoc.BlockSAUserID));
+			paramList.Add(new QueryParam(SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.DocID, SyncConst.LocalDoc.DocID));
+			return new PrepQuery(sql, paramList);
 		}
 
 		private static PrepQuery GetByDocIDQuery(string tableName, string docIDField, bool delete)

@@ -77,5 +77,7 @@ namespace QuaneRen.MP2003.Documents
 		TaxGrpRate = 58,
 		ThirdMemberFullName = 59,
 		WarehouseName = 60,
+		/// <summary>Состав товаров документа не изменяется (задание)</summary>
+		GoodsListLocked = 61,
 	}
 }

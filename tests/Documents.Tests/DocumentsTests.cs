@@ -110,6 +110,33 @@ namespace Documents.Tests
 		}
 
 		[Fact]
+		public void TaskGivenOnAnInvoiceIsListedAndItsDocumentBlocksForOneUser()
+		{
+			using (Session session = ManagementService.GetUniqueInstance().OpenSession("1234", false))
+			using (Session other = ManagementService.GetUniqueInstance().OpenSession("555", false))
+			{
+				Invoice invoice = Invoice.Create(session);
+				invoice.SArea = SArea.Find(1, session);
+				invoice.Save();
+				Task task = Task.Create(invoice, other.CurUser, session);
+
+				Task[] tasks = Task.LoadTasks(invoice, session);
+				Assert.Single(tasks);
+				Assert.Equal(DocumentType.Invoice2Do, tasks[0].TaskDocument.DocType);
+				Assert.Equal("Sidorenko", tasks[0].TaskUserFullName);
+				Assert.Contains(other.CurUser.LoadUserTasks(), t => t.TaskDocument.DocID == task.TaskDocument.DocID);
+
+				Document mine = Document.Load(task.TaskDocument.DocID, session);
+				Document theirs = Document.Load(task.TaskDocument.DocID, other);
+				Assert.True(mine.TryBlock("station-1"));
+				Assert.False(theirs.TryBlock("station-2"));
+				Assert.Equal("Petrenko", Document.Load(mine.DocID, other).BlockingUser.FullName);
+				mine.ReleaseBlock();
+				Assert.True(theirs.TryBlock("station-2"));
+			}
+		}
+
+		[Fact]
 		public void DatabaseSettingsTellTheSystemTypeAndVersionOfTheDatabase()
 		{
 			TestDBSettings settings = new TestDBSettings();

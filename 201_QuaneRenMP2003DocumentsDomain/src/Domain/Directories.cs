@@ -42,9 +42,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 		private readonly int? profileID;
 		private readonly bool disabled;
 		private readonly bool sareaControl;
+		[NonSerialized]
+		private Session session;
 
-		internal User(CompanyDataSet.SAUSERRow row)
+		internal User(CompanyDataSet.SAUSERRow row, Session session)
 		{
+			this.session = session;
 			userID = row.SAUSERID;
 			fullName = RowValue.Str(row, SyncConst.SAUser.SAUserName);
 			profileID = RowValue.Int(row, SyncConst.SAUser.SAUserProfileID);
@@ -55,6 +58,13 @@ namespace QuaneRen.MP2003.Documents.Domain
 		public int UserID
 		{
 			get { return userID; }
+		}
+
+		/// <summary>Сеанс, в котором пользователь прочитан.</summary>
+		internal Session Session
+		{
+			get { return session; }
+			set { session = value; }
 		}
 
 		public string FullName
@@ -78,12 +88,18 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return sareaControl; }
 		}
 
+		/// <summary>Задания, данные пользователю.</summary>
+		public Task[] LoadUserTasks()
+		{
+			return Task.LoadUserTasks(userID, session);
+		}
+
 		/// <summary>Пользователь по номеру; нет такого - null.</summary>
 		public static User Find(int userID, Session session)
 		{
 			CompanyDataSet.SAUSERDataTable table = new CompanyDataSet.SAUSERDataTable();
 			new UserGateway(session.DataProvider).LoadUser(userID, table);
-			return table.Count == 0 ? null : new User(table[0]);
+			return table.Count == 0 ? null : new User(table[0], session);
 		}
 
 		public override bool Equals(object obj)

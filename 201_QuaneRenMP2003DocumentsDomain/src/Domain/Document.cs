@@ -25,6 +25,8 @@ namespace QuaneRen.MP2003.Documents.Domain
 		private int? parentDocID;
 		private bool markedDeleted;
 		private bool hasChanges;
+		private int? blockSAUserID;
+		private string blockStation;
 		private readonly Dictionary<DocumentHeaderKey, string> header = new Dictionary<DocumentHeaderKey, string>();
 
 		private SArea sarea;
@@ -170,20 +172,19 @@ namespace QuaneRen.MP2003.Documents.Domain
 			set { Warehouse = value; }
 		}
 
-		public int OwnerUserID
+		/// <summary>Автор документа; null, если не записан.</summary>
+		public int? OwnerUserID
 		{
-			get
-			{
-				int? id = GetHeaderInt(DocumentHeaderKey.DocOwner);
-				return id.HasValue ? id.Value : 0;
-			}
+			get { return GetHeaderInt(DocumentHeaderKey.DocOwner); }
 		}
 
 		public string OwnerUserFullName
 		{
 			get
 			{
-				User owner = User.Find(OwnerUserID, session);
+				if (!OwnerUserID.HasValue)
+					return "";
+				User owner = User.Find(OwnerUserID.Value, session);
 				return owner == null ? "" : owner.FullName;
 			}
 		}
@@ -209,6 +210,54 @@ namespace QuaneRen.MP2003.Documents.Domain
 		{
 			get { return ParentDocument == null ? "" : ParentDocument.DocNumber; }
 		}
+
+		#region Блокировка
+
+		/// <summary>Пользователь, заблокировавший документ для правки; null, если не заблокирован.</summary>
+		public User BlockingUser
+		{
+			get { return blockSAUserID.HasValue ? User.Find(blockSAUserID.Value, session) : null; }
+		}
+
+		/// <summary>Рабочее место, с которого документ заблокирован.</summary>
+		public string BlockingStation
+		{
+			get { return blockStation; }
+		}
+
+		/// <summary>Блокирует сохранённый документ за пользователем сеанса на этом компьютере.</summary>
+		public bool TryBlock()
+		{
+			return TryBlock(Environment.MachineName);
+		}
+
+		/// <summary>
+		/// Блокирует сохранённый документ за пользователем сеанса на рабочем месте; false, если его
+		/// уже заблокировал другой пользователь.
+		/// </summary>
+		public bool TryBlock(string station)
+		{
+			int userID = session.CurUser.UserID;
+			if (!new DocumentGateway(session.DataProvider).TryBlockDocument(docID, userID, station))
+				return false;
+			blockSAUserID = userID;
+			blockStation = station;
+			return true;
+		}
+
+		/// <summary>Снимает блокировку пользователя сеанса.</summary>
+		public void ReleaseBlock()
+		{
+			int userID = session.CurUser.UserID;
+			new DocumentGateway(session.DataProvider).ReleaseDocumentBlock(docID, userID);
+			if (blockSAUserID == userID)
+			{
+				blockSAUserID = null;
+				blockStation = null;
+			}
+		}
+
+		#endregion
 
 		internal void MarkChanged()
 		{
@@ -283,6 +332,8 @@ namespace QuaneRen.MP2003.Documents.Domain
 			if (parentDocID.HasValue) docRow.PARENTDOCID = parentDocID.Value; else docRow.SetPARENTDOCIDNull();
 			int? sareaID = GetHeaderInt(DocumentHeaderKey.SArea);
 			if (sareaID.HasValue) docRow.SAREAID = sareaID.Value; else docRow.SetSAREAIDNull();
+			if (blockSAUserID.HasValue) docRow.BLOCKSAUSERID = blockSAUserID.Value; else docRow.SetBLOCKSAUSERIDNull();
+			if (blockStation != null) docRow.BLOCKSTATION = blockStation; else docRow.SetBLOCKSTATIONNull();
 			docRow.DELFLAG = markedDeleted ? 1 : 0;
 			dataSet.LOCALDOC.AddLOCALDOCRow(docRow);
 
@@ -333,6 +384,8 @@ namespace QuaneRen.MP2003.Documents.Domain
 			docStatus = (DocumentState)docRow.DOCSTATUS;
 			parentDocID = docRow.IsPARENTDOCIDNull() ? (int?)null : docRow.PARENTDOCID;
 			markedDeleted = docRow.DELFLAG != 0;
+			blockSAUserID = docRow.IsBLOCKSAUSERIDNull() ? (int?)null : docRow.BLOCKSAUSERID;
+			blockStation = docRow.IsBLOCKSTATIONNull() ? null : docRow.BLOCKSTATION;
 			header.Clear();
 			foreach (DocumentDataSet.LOCALDOCHEADERRow headerRow in dataSet.LOCALDOCHEADER)
 				if (headerRow.DOCID == docID && !headerRow.IsFIELDVALUENull())
@@ -378,7 +431,9 @@ namespace QuaneRen.MP2003.Documents.Domain
 		/// </summary>
 		internal static Document CreateInstance(DocumentType docType, Session session)
 		{
-			switch (GetBaseDocumentType(docType))
+			if (GetBaseDocumentType(docType) != docType)
+				return new TaskDocument(session, docType);
+			switch (docType)
 			{
 				case DocumentType.Invoice:
 					return new Invoice(session, docType);
@@ -444,6 +499,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 		}
 
 		#endregion
+
+		/// <summary>Название вида документа.</summary>
+		public string DocName
+		{
+			get { return docType.ToString(); }
+		}
 
 		public override string ToString()
 		{

@@ -32,10 +32,15 @@ namespace QuaneRen.MP2003.Documents.Domain
 	/// Приходная накладная: товар от поставщика на склад.
 	/// </summary>
 	[Serializable]
-	public class Invoice : GoodDocument
+	public class Invoice : GoodDocument, ITaskProvider
 	{
 		internal Invoice(Session session, DocumentType docType) : base(session, docType)
 		{
+		}
+
+		Document ITaskProvider.Document
+		{
+			get { return this; }
 		}
 
 		public static Invoice Create(Session session)
@@ -131,10 +136,15 @@ namespace QuaneRen.MP2003.Documents.Domain
 	/// Инвентаризация (и списание по ней): количество против ожидаемого остатка.
 	/// </summary>
 	[Serializable]
-	public class Inventory : GoodDocument
+	public class Inventory : GoodDocument, ITaskProvider
 	{
 		internal Inventory(Session session, DocumentType docType) : base(session, docType)
 		{
+		}
+
+		Document ITaskProvider.Document
+		{
+			get { return this; }
 		}
 
 		public static Inventory Create(Session session)
@@ -167,10 +177,15 @@ namespace QuaneRen.MP2003.Documents.Domain
 	/// Расходная накладная: товар со склада получателю.
 	/// </summary>
 	[Serializable]
-	public class Expenditure : GoodDocument
+	public class Expenditure : GoodDocument, ITaskProvider
 	{
 		internal Expenditure(Session session, DocumentType docType) : base(session, docType)
 		{
+		}
+
+		Document ITaskProvider.Document
+		{
+			get { return this; }
 		}
 
 		public static Expenditure Create(Session session)
@@ -196,10 +211,15 @@ namespace QuaneRen.MP2003.Documents.Domain
 	/// Возврат (по расходной накладной, либо приходу).
 	/// </summary>
 	[Serializable]
-	public class ExpenditureRefund : GoodDocument
+	public class ExpenditureRefund : GoodDocument, ITaskProvider
 	{
 		internal ExpenditureRefund(Session session, DocumentType docType) : base(session, docType)
 		{
+		}
+
+		Document ITaskProvider.Document
+		{
+			get { return this; }
 		}
 
 		public static ExpenditureRefund Create(Session session)
@@ -240,10 +260,15 @@ namespace QuaneRen.MP2003.Documents.Domain
 	}
 
 	[Serializable]
-	public class BillToPay : Bill
+	public class BillToPay : Bill, ITaskProvider
 	{
 		internal BillToPay(Session session, DocumentType docType) : base(session, docType)
 		{
+		}
+
+		Document ITaskProvider.Document
+		{
+			get { return this; }
 		}
 
 		public static BillToPay Create(Session session)
@@ -310,10 +335,15 @@ namespace QuaneRen.MP2003.Documents.Domain
 	/// Перемещение между складами (и его приём).
 	/// </summary>
 	[Serializable]
-	public class Relocation : GoodDocument
+	public class Relocation : GoodDocument, ITaskProvider
 	{
 		internal Relocation(Session session, DocumentType docType) : base(session, docType)
 		{
+		}
+
+		Document ITaskProvider.Document
+		{
+			get { return this; }
 		}
 
 		public static Relocation Create(Session session)

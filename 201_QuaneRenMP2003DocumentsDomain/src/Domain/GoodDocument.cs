@@ -37,10 +37,11 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return newItem;
 		}
 
-		/// <summary>Позиции можно добавлять и удалять.</summary>
+		/// <summary>Позиции можно добавлять и удалять (документ открыт, и это не запрещено).</summary>
 		public bool CanModifyDocGoodsList
 		{
-			get { return !IsReadonly; }
+			get { return !IsReadonly && GetHeader(DocumentHeaderKey.GoodsListLocked).Length == 0; }
+			set { SetHeader(DocumentHeaderKey.GoodsListLocked, value ? (int?)null : 1); }
 		}
 
 		public bool HasQuantityDifference

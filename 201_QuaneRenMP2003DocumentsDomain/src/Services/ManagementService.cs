@@ -82,7 +82,7 @@ namespace QuaneRen.MP2003.Documents.Services
 
 		private static Session CreateSession(DataProvider dataProvider, CompanyDataSet.SAUSERRow row)
 		{
-			User user = new User(row);
+			User user = new User(row, null);
 			if (user.Disabled)
 				throw new PermissionException(string.Format(CultureStrings.UserDisabled, user.FullName));
 			Session session = new Session(dataProvider, user);

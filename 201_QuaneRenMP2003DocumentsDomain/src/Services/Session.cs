@@ -22,6 +22,7 @@ namespace QuaneRen.MP2003.Documents.Services
 		{
 			this.dataProvider = dataProvider;
 			this.curUser = curUser;
+			curUser.Session = this;
 			LoadPermissions();
 		}
 
