@@ -288,6 +288,15 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return DateTimeHelper.LogToDate(value);
 		}
 
+		/// <summary>Поля заголовка - в копию, кроме автора и блокировок.</summary>
+		protected void CopyHeaderTo(Document copy)
+		{
+			foreach (KeyValuePair<DocumentHeaderKey, string> field in header)
+				if (field.Key != DocumentHeaderKey.DocOwner && field.Key != DocumentHeaderKey.GoodsListLocked)
+					copy.header[field.Key] = field.Value;
+			copy.MarkChanged();
+		}
+
 		protected void SetHeader(DocumentHeaderKey key, string value)
 		{
 			if (string.IsNullOrEmpty(value))

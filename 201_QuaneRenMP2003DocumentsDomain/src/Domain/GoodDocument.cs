@@ -9,7 +9,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 	/// Товарный документ: позиции (LOCALDOCITEMS), их суммы, уровень цен.
 	/// </summary>
 	[Serializable]
-	public abstract class GoodDocument : Document
+	public abstract class GoodDocument : Document, ICopyProvider
 	{
 		private readonly DocumentItemCollection<GoodItem> documentItems;
 		private PrcLevel prcLevel;
@@ -170,6 +170,32 @@ namespace QuaneRen.MP2003.Documents.Domain
 				if (price.HasValue)
 					item.PriceVAT = price.Value;
 			}
+		}
+
+		public DocumentType GetCopiedDocType()
+		{
+			return GetBaseDocumentType(DocType);
+		}
+
+		/// <summary>
+		/// Новый документ того же вида (у задания - вида основания) с заголовком и товарами этого;
+		/// номер, дата и автор - новые.
+		/// </summary>
+		public Document CopyDocument()
+		{
+			GoodDocument copy = (GoodDocument)CreateInstance(GetCopiedDocType(), Session);
+			copy.InitNew();
+			CopyHeaderTo(copy);
+			foreach (GoodItem item in documentItems)
+			{
+				if (item.IsUnknown)
+					continue;
+				GoodItem copyItem = copy.CreateDocumentItem(item.Pack);
+				copyItem.PackQuantity = item.PackQuantity;
+				copyItem.PriceVAT = item.PriceVAT;
+				copyItem.Discount = item.Discount;
+			}
+			return copy;
 		}
 
 		protected override void WriteHeader()
