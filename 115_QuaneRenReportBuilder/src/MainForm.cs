@@ -6,11 +6,9 @@ using System.Windows.Forms;
 using System.Data;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.Forms;
-using QuaneRen.MP2003.Globals.XmlClasses;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Forms;
 using QuaneRen.Globals.License;
-using QuaneRen.Globals.XmlClasses;
 using FastReport;
 using QuaneRen.MP2003.Globals.License;
 using System.IO;
@@ -989,6 +987,7 @@ namespace QuaneRen.ReportBuilder
 				// Окно дизайнера.
 				TfrxReportClass report = new TfrxReportClass();
 				this.SetDefaultConnection();
+				report.ReportOptions.ConnectionName = this.mainReport.ReportOptions.ConnectionName;
 				report.DesignReport();
 			}
 			catch(Exception ex)
