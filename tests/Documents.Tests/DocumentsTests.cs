@@ -137,6 +137,26 @@ namespace Documents.Tests
 		}
 
 		[Fact]
+		public void ActivityServiceCountsTheStationWhileItWorks()
+		{
+			QuaneRen.MP2003.DataProviders.MPBaseMediator dataBase = new QuaneRen.MP2003.DataProviders.MPBaseMediator();
+			dataBase.Open(null, false, false);
+			try
+			{
+				ActivityService service = new ActivityService(dataBase, SystemType.Seller, "00-11-22-33-44-55");
+				service.Start();
+				Assert.Equal(1, ActivityService.GetStationsCount(dataBase, SystemType.Seller));
+				Assert.Equal(0, ActivityService.GetStationsCount(dataBase, SystemType.ScaleManager));
+				service.Stop();
+				Assert.Equal(0, ActivityService.GetStationsCount(dataBase, SystemType.Seller));
+			}
+			finally
+			{
+				dataBase.Close();
+			}
+		}
+
+		[Fact]
 		public void DatabaseSettingsTellTheSystemTypeAndVersionOfTheDatabase()
 		{
 			TestDBSettings settings = new TestDBSettings();

@@ -932,3 +932,12 @@ CREATE TABLE IF NOT EXISTS REQUESTREGISTRYITEMS (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (REQUESTID, ITEMNUM)
 );
+/* Workstations at work on this database (ActivityService): one row per station (its first MAC address) and system type. */
+CREATE TABLE IF NOT EXISTS STATIONACTIVITY (
+	STATIONID varchar(64) NOT NULL,
+	SYSTEMTYPE integer NOT NULL,
+	STARTTIME varchar(14),
+	LASTACTIVETIME varchar(14),
+	ISACTIVE integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (STATIONID, SYSTEMTYPE)
+);
