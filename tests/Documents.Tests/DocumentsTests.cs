@@ -173,6 +173,26 @@ namespace Documents.Tests
 			}
 		}
 
+		[Fact]
+		public void WorkstationProfileIsSavedAndLoadedBack()
+		{
+			ProfileSettings profile = ProfileSettings.GetUniqueInstance();
+			profile.LoadProfile();
+			profile.FastReportPath = "/opt/reports/designer";
+			profile.RootGrpID = 12;
+			profile.EditInvoiceTask = false;
+			profile.SaveProfile();
+
+			profile.FastReportPath = "";
+			profile.LoadProfile();
+			Assert.Equal("/opt/reports/designer", profile.FastReportPath);
+			Assert.Equal(12, profile.RootGrpID);
+			Assert.False(profile.EditTask(DocumentType.Invoice));
+			Assert.True(profile.EditTask(DocumentType.Inventory));
+			Assert.Throws<MPException>(() => profile.EditTask(DocumentType.TaxBill));
+			Assert.Equal(3, profile.Subsystems.Length);
+		}
+
 		class TestDBSettings : DBSettingsBase
 		{
 			public override BaseVersion LocalDBMinVersion
