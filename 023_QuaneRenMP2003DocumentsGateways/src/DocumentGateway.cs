@@ -20,6 +20,7 @@ namespace QuaneRen.MP2003.Documents.Gateways
 		private PrepQuery deleteItemsQuery = GetByDocIDQuery(SyncConst.LocalDocItems.TableName, SyncConst.LocalDocItems.DocID, true);
 
 		private PrepQuery blockQuery = GetBlockQuery();
+		private PrepQuery childCountQuery = GetChildCountQuery();
 		private PrepQuery releaseBlockQuery = GetReleaseBlockQuery();
 
 		public DocumentGateway(DataProvider dataProvider) : base(dataProvider)
@@ -148,6 +149,18 @@ namespace QuaneRen.MP2003.Documents.Gateways
 		}
 
 		/// <summary>
+		/// Есть ли документы (не помеченные на удаление), созданные на основании данного.
+		/// </summary>
+		public bool HasChildDocuments(int docID)
+		{
+			lock (dataProvider)
+			{
+				childCountQuery.Parameters.SetValue(SyncConst.LocalDoc.ParentDocID, docID);
+				return Convert.ToInt32(dataProvider.GetScalar(childCountQuery)) > 0;
+			}
+		}
+
+		/// <summary>
 		/// Резервирует номер (DOCID) нового документа.
 		/// </summary>
 		public int GetNextDocID()
@@ -163,6 +176,15 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				return;
 			loadItemsQuery.Parameters.SetValue(SyncConst.LocalDocItems.DocID, docID);
 			dataProvider.LoadData(dataSet.LOCALDOCITEMS, loadItemsQuery);
+		}
+
+		private static PrepQuery GetChildCountQuery()
+		{
+			QueryParamCollection paramList = new QueryParamCollection();
+			string sql = string.Format("select count(*) from {1} where {2}={0}{2} and {3}=0",
+				QueryParam.ParamsPref, SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.ParentDocID, SyncConst.DelFlagField);
+			paramList.Add(new QueryParam(SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.ParentDocID, SyncConst.LocalDoc.ParentDocID));
+			return new PrepQuery(sql, paramList);
 		}
 
 		private static PrepQuery GetBlockQuery()

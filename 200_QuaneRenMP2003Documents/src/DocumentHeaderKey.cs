@@ -79,5 +79,11 @@ namespace QuaneRen.MP2003.Documents
 		WarehouseName = 60,
 		/// <summary>Состав товаров документа не изменяется (задание)</summary>
 		GoodsListLocked = 61,
+		/// <summary>Доверенность: номер, дата, на кого</summary>
+		WarrantNum = 62,
+		WarrantDate = 63,
+		WarrantRecipient = 64,
+		/// <summary>Налоговая группа (кассовый ордер)</summary>
+		TaxGrp = 65,
 	}
 }

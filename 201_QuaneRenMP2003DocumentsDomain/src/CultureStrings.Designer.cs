@@ -95,5 +95,35 @@ namespace QuaneRen.MP2003.Documents
         return ResourceManager.GetString("NewPackDefaultName", resourceCulture);
       }
     }
+    
+    internal static string RequiredFieldsMissing {
+      get {
+        return ResourceManager.GetString("RequiredFieldsMissing", resourceCulture);
+      }
+    }
+    
+    internal static string FieldDocNumber {
+      get {
+        return ResourceManager.GetString("FieldDocNumber", resourceCulture);
+      }
+    }
+    
+    internal static string FieldFirm {
+      get {
+        return ResourceManager.GetString("FieldFirm", resourceCulture);
+      }
+    }
+    
+    internal static string FieldWarehouse {
+      get {
+        return ResourceManager.GetString("FieldWarehouse", resourceCulture);
+      }
+    }
+    
+    internal static string FieldSupplier {
+      get {
+        return ResourceManager.GetString("FieldSupplier", resourceCulture);
+      }
+    }
   }
 }

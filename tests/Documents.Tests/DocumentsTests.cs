@@ -41,6 +41,12 @@ namespace Documents.Tests
 				filter.CompanyID = 10;
 				Document[] registry = Document.Find(filter, false, session);
 				Assert.Contains(registry, d => d.DocID == invoice.DocID);
+				invoice.CheckRequiredFieldsValue();
+
+				Invoice incomplete = Invoice.Create(session);
+				incomplete.SArea = SArea.Find(1, session);
+				DocumentException missing = Assert.Throws<DocumentException>(() => incomplete.CheckRequiredFieldsValue());
+				Assert.Contains("склад", missing.Message);
 
 				Invoice loaded = (Invoice)Document.Load(invoice.DocID, session);
 				Assert.Equal(invoice.DocNumber, loaded.DocNumber);

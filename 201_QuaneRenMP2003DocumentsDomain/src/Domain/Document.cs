@@ -211,6 +211,38 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return ParentDocument == null ? "" : ParentDocument.DocNumber; }
 		}
 
+		/// <summary>Дата документа-основания; null, если его нет.</summary>
+		public DateTime? ParentDocDate
+		{
+			get { return ParentDocument == null ? (DateTime?)null : ParentDocument.DocDate; }
+		}
+
+		/// <summary>Есть документы, созданные на основании этого.</summary>
+		public bool HasChildDocuments
+		{
+			get { return docID != 0 && new DocumentGateway(session.DataProvider).HasChildDocuments(docID); }
+		}
+
+		/// <summary>
+		/// Проверяет, что обязательные реквизиты заданы; нет - DocumentException с перечнем.
+		/// </summary>
+		public void CheckRequiredFieldsValue()
+		{
+			List<string> missing = new List<string>();
+			CheckRequiredFields(missing);
+			if (missing.Count > 0)
+				throw new DocumentException(string.Format(CultureStrings.RequiredFieldsMissing, string.Join(", ", missing.ToArray())));
+		}
+
+		/// <summary>Добавляет названия незаданных обязательных реквизитов.</summary>
+		protected virtual void CheckRequiredFields(List<string> missing)
+		{
+			if (docNumber.Length == 0 && docID != 0)
+				missing.Add(CultureStrings.FieldDocNumber);
+			if (Firm == null)
+				missing.Add(CultureStrings.FieldFirm);
+		}
+
 		#region Блокировка
 
 		/// <summary>Пользователь, заблокировавший документ для правки; null, если не заблокирован.</summary>
@@ -408,8 +440,16 @@ namespace QuaneRen.MP2003.Documents.Domain
 		/// </summary>
 		public static Document Load(int docID, Session session)
 		{
+			return Load(docID, true, session);
+		}
+
+		/// <summary>
+		/// Документ по номеру (DOCID), с позициями, если loadItems; нет такого - NotFoundException.
+		/// </summary>
+		public static Document Load(int docID, bool loadItems, Session session)
+		{
 			DocumentDataSet dataSet = new DocumentDataSet();
-			new DocumentGateway(session.DataProvider).LoadDocument(docID, dataSet, true);
+			new DocumentGateway(session.DataProvider).LoadDocument(docID, dataSet, loadItems);
 			if (dataSet.LOCALDOC.Count == 0)
 				throw new NotFoundException(string.Format(CultureStrings.DocNotFound, docID));
 			return FromRow(dataSet.LOCALDOC[0], dataSet, session);

@@ -43,6 +43,13 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return this; }
 		}
 
+		protected override void CheckRequiredFields(System.Collections.Generic.List<string> missing)
+		{
+			base.CheckRequiredFields(missing);
+			if (GetHeaderInt(DocumentHeaderKey.Company) == null)
+				missing.Add(CultureStrings.FieldSupplier);
+		}
+
 		public static Invoice Create(Session session)
 		{
 			Invoice invoice = new Invoice(session, DocumentType.Invoice);
@@ -147,6 +154,30 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return this; }
 		}
 
+		public string ChairmanFullName
+		{
+			get { return GetHeader(DocumentHeaderKey.ChairmanFullName); }
+			set { SetHeader(DocumentHeaderKey.ChairmanFullName, value); }
+		}
+
+		public string FirstMemeberFullName
+		{
+			get { return GetHeader(DocumentHeaderKey.FirstMemberFullName); }
+			set { SetHeader(DocumentHeaderKey.FirstMemberFullName, value); }
+		}
+
+		public string SecondMemeberFullName
+		{
+			get { return GetHeader(DocumentHeaderKey.SecondMemberFullName); }
+			set { SetHeader(DocumentHeaderKey.SecondMemberFullName, value); }
+		}
+
+		public string ThirdMemeberFullName
+		{
+			get { return GetHeader(DocumentHeaderKey.ThirdMemberFullName); }
+			set { SetHeader(DocumentHeaderKey.ThirdMemberFullName, value); }
+		}
+
 		public static Inventory Create(Session session)
 		{
 			Inventory document = new Inventory(session, DocumentType.Inventory);
@@ -188,6 +219,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return this; }
 		}
 
+		/// <summary>Счёт, по которому выписана накладная; null, если его нет.</summary>
+		public Bill Bill
+		{
+			get { return ParentDocument as Bill; }
+		}
+
 		public static Expenditure Create(Session session)
 		{
 			Expenditure document = new Expenditure(session, DocumentType.Expenditure);
@@ -220,6 +257,55 @@ namespace QuaneRen.MP2003.Documents.Domain
 		Document ITaskProvider.Document
 		{
 			get { return this; }
+		}
+
+		/// <summary>Приход, по которому возврат; null, если его нет.</summary>
+		public Invoice Invoice
+		{
+			get { return ParentDocument as Invoice; }
+		}
+
+		public string InvoiceNumber
+		{
+			get { return Invoice == null ? "" : Invoice.DocNumber; }
+		}
+
+		public string WarrantNumber
+		{
+			get { return GetHeader(DocumentHeaderKey.WarrantNum); }
+			set { SetHeader(DocumentHeaderKey.WarrantNum, value); }
+		}
+
+		public DateTime? WarrantDate
+		{
+			get { return GetHeaderDate(DocumentHeaderKey.WarrantDate); }
+			set { SetHeader(DocumentHeaderKey.WarrantDate, value); }
+		}
+
+		public string WarrantRecipient
+		{
+			get { return GetHeader(DocumentHeaderKey.WarrantRecipient); }
+			set { SetHeader(DocumentHeaderKey.WarrantRecipient, value); }
+		}
+
+		/// <summary>
+		/// Итог с НДС расходится с итогом по ожидаемым количествам (по тем же ценам и скидкам);
+		/// без ожидаемых количеств расхождения нет.
+		/// </summary>
+		public bool HasSumTotalVATDifference
+		{
+			get
+			{
+				QuaneRen.Globals.Units.Money expected = new QuaneRen.Globals.Units.Money(0L);
+				bool hasExpected = false;
+				foreach (GoodItem item in DocumentItems)
+				{
+					if (item.PackExpectedQuantity.Amount != 0)
+						hasExpected = true;
+					expected += item.PriceVAT * item.PackExpectedQuantity - item.Discount;
+				}
+				return hasExpected && expected != SumTotalVAT;
+			}
 		}
 
 		public static ExpenditureRefund Create(Session session)
@@ -323,6 +409,63 @@ namespace QuaneRen.MP2003.Documents.Domain
 		{
 		}
 
+		/// <summary>Получатель.</summary>
+		public Company Company
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.Company);
+				return id.HasValue ? Company.Find(id.Value, Session) : null;
+			}
+			set
+			{
+				SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID);
+				// Реквизиты получателя хранятся в накладной такими, какими были при выписке.
+				SetHeader(DocumentHeaderKey.CompanyName, value == null ? null : value.CompanyName);
+				SetHeader(DocumentHeaderKey.CompanyCertificateNum, value == null ? null : value.CertificateNum);
+				SetHeader(DocumentHeaderKey.CompanyJuridicalAddress, value == null ? null : value.JuridicalAddress);
+				SetHeader(DocumentHeaderKey.CompanyPhones, value == null ? null : value.Phones);
+				SetHeader(DocumentHeaderKey.CompanyRegistryNum, value == null ? null : value.RegistryNum);
+				SetHeader(DocumentHeaderKey.CompanyTaxIdentNum, value == null ? null : value.TaxIdentNum);
+			}
+		}
+
+		public string CompanyName { get { return GetHeader(DocumentHeaderKey.CompanyName); } }
+		public string CompanyCertificateNum { get { return GetHeader(DocumentHeaderKey.CompanyCertificateNum); } }
+		public string CompanyJuridicalAddress { get { return GetHeader(DocumentHeaderKey.CompanyJuridicalAddress); } }
+		public string CompanyPhones { get { return GetHeader(DocumentHeaderKey.CompanyPhones); } }
+		public string CompanyRegistryNum { get { return GetHeader(DocumentHeaderKey.CompanyRegistryNum); } }
+		public string CompanyTaxIdentNum { get { return GetHeader(DocumentHeaderKey.CompanyTaxIdentNum); } }
+
+		/// <summary>Сумма возвратной тары.</summary>
+		public QuaneRen.Globals.Units.Money RefundPackageSum
+		{
+			get
+			{
+				int? amount = GetHeaderInt(DocumentHeaderKey.RefundPackageSum);
+				return new QuaneRen.Globals.Units.Money(amount.HasValue ? amount.Value : 0L);
+			}
+			set { SetHeader(DocumentHeaderKey.RefundPackageSum, value.Amount); }
+		}
+
+		public string ParentPaymentDocNum
+		{
+			get { return GetHeader(DocumentHeaderKey.ParentPaymentDocNum); }
+			set { SetHeader(DocumentHeaderKey.ParentPaymentDocNum, value); }
+		}
+
+		public DateTime? ParentPaymentDocDate
+		{
+			get { return GetHeaderDate(DocumentHeaderKey.ParentPaymentDocDate); }
+			set { SetHeader(DocumentHeaderKey.ParentPaymentDocDate, value); }
+		}
+
+		public PaymentAccountType PaymentAccountType
+		{
+			get { return (PaymentAccountType)(GetHeaderInt(DocumentHeaderKey.PaymentAccount) ?? 0); }
+			set { SetHeader(DocumentHeaderKey.PaymentAccount, (int)value); }
+		}
+
 		public static TaxBill Create(Session session)
 		{
 			TaxBill document = new TaxBill(session, DocumentType.TaxBill);
@@ -344,6 +487,44 @@ namespace QuaneRen.MP2003.Documents.Domain
 		Document ITaskProvider.Document
 		{
 			get { return this; }
+		}
+
+		/// <summary>Приход, по которому перемещение; null, если его нет.</summary>
+		public Invoice Invoice
+		{
+			get { return ParentDocument as Invoice; }
+		}
+
+		public string InvoiceNumber
+		{
+			get { return Invoice == null ? "" : Invoice.DocNumber; }
+		}
+
+		/// <summary>Кто отдаёт: автор документа.</summary>
+		public string SourceUserFullName
+		{
+			get { return OwnerUserFullName; }
+		}
+
+		/// <summary>Кто принимает.</summary>
+		public string TargetUserFullName
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.TargetUser);
+				User user = id.HasValue ? User.Find(id.Value, Session) : null;
+				return user == null ? "" : user.FullName;
+			}
+		}
+
+		public User TargetUser
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.TargetUser);
+				return id.HasValue ? User.Find(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.TargetUser, value == null ? (int?)null : value.UserID); }
 		}
 
 		public static Relocation Create(Session session)
@@ -408,6 +589,46 @@ namespace QuaneRen.MP2003.Documents.Domain
 		{
 			get { return GetHeader(DocumentHeaderKey.CashOrderLoroAccount); }
 			set { SetHeader(DocumentHeaderKey.CashOrderLoroAccount, value); }
+		}
+
+		/// <summary>Контрагент ордера.</summary>
+		public Company Company
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.Company);
+				return id.HasValue ? Company.Find(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
+		}
+
+		/// <summary>Вид расчёта.</summary>
+		public PaymentAccountType PaymentModeType
+		{
+			get { return (PaymentAccountType)(GetHeaderInt(DocumentHeaderKey.PaymentModeType) ?? 0); }
+			set { SetHeader(DocumentHeaderKey.PaymentModeType, (int)value); }
+		}
+
+		/// <summary>Налоговая группа суммы.</summary>
+		public TaxGrp TaxGrp
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.TaxGrp);
+				return id.HasValue ? TaxGrp.Find(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.TaxGrp, value == null ? (int?)null : value.TaxGrpID); }
+		}
+
+		/// <summary>Сумма ордера с НДС.</summary>
+		public QuaneRen.Globals.Units.Money SumTotalVAT
+		{
+			get
+			{
+				int? amount = GetHeaderInt(DocumentHeaderKey.SumTotalVAT);
+				return new QuaneRen.Globals.Units.Money(amount.HasValue ? amount.Value : 0L);
+			}
+			set { SetHeader(DocumentHeaderKey.SumTotalVAT, value.Amount); }
 		}
 
 		/// <summary>Сумма ордера в копейках.</summary>

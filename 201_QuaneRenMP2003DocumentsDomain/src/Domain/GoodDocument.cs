@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Documents.Gateways;
 using QuaneRen.MP2003.Documents.Services;
@@ -170,6 +171,36 @@ namespace QuaneRen.MP2003.Documents.Domain
 				if (price.HasValue)
 					item.PriceVAT = price.Value;
 			}
+		}
+
+		/// <summary>
+		/// Сводит позиции одной упаковки с одной ценой в одну (количества и скидки складываются).
+		/// </summary>
+		public void CompressDocumentItems()
+		{
+			List<GoodItem> kept = new List<GoodItem>();
+			foreach (GoodItem item in documentItems.ToArray())
+			{
+				GoodItem same = kept.Find(delegate(GoodItem k)
+				{
+					return !k.IsUnknown && !item.IsUnknown && k.PackID == item.PackID && k.PriceVAT == item.PriceVAT;
+				});
+				if (same == null)
+				{
+					kept.Add(item);
+					continue;
+				}
+				same.PackQuantity = same.PackQuantity + item.PackQuantity;
+				same.Discount = same.Discount + item.Discount;
+				documentItems.Remove(item);
+			}
+		}
+
+		protected override void CheckRequiredFields(List<string> missing)
+		{
+			base.CheckRequiredFields(missing);
+			if (Warehouse == null)
+				missing.Add(CultureStrings.FieldWarehouse);
 		}
 
 		public DocumentType GetCopiedDocType()

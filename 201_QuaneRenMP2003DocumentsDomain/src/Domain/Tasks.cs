@@ -40,6 +40,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return document;
 		}
 
+		/// <summary>Задание этого документа.</summary>
+		public Task Task
+		{
+			get { return Task.Load(DocID, false, Session); }
+		}
+
 		/// <summary>Вид задания для вида документа.</summary>
 		public static DocumentType GetTaskDocumentType(DocumentType docType)
 		{
@@ -131,6 +137,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 			status = newStatus;
 		}
 
+		/// <summary>Отмечает задание выполненным.</summary>
+		public void FinishTask()
+		{
+			SetStatus(TaskStatus.Finished);
+		}
+
 		/// <summary>Задания по документу.</summary>
 		public static Task[] LoadTasks(ITaskProvider taskProvider, Session session)
 		{
@@ -163,7 +175,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			List<Task> result = new List<Task>();
 			foreach (DocumentDataSet.TASKRow row in table)
 			{
-				TaskDocument document = Document.Load(row.DOCID, session) as TaskDocument;
+				TaskDocument document = Document.Load(row.DOCID, loadItems, session) as TaskDocument;
 				if (document == null)
 					continue;
 				result.Add(new Task(session, document, row.IsTASKUSERIDNull() ? 0 : row.TASKUSERID, (TaskStatus)row.TASKSTATUS));
