@@ -683,7 +683,6 @@ namespace QuaneRen.MP2003.Documents.Gateways
 			private DataColumn columnCOMPOSCARDID;
 			private DataColumn columnCOMPOSCARDNUM;
 			private DataColumn columnCOMPOSCARDDATE;
-			private DataColumn columnPACKID;
 			private DataColumn columnMENUWEIGHT;
 			private DataColumn columnAPPEARENCE;
 			private DataColumn columnTASTE;
@@ -700,8 +699,7 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				this.columnCOMPOSCARDID = AddColumn("COMPOSCARDID", typeof(int), null);
 				this.columnCOMPOSCARDNUM = AddColumn("COMPOSCARDNUM", typeof(string), null);
 				this.columnCOMPOSCARDDATE = AddColumn("COMPOSCARDDATE", typeof(string), null);
-				this.columnPACKID = AddColumn("PACKID", typeof(int), null);
-				this.columnMENUWEIGHT = AddColumn("MENUWEIGHT", typeof(int), null);
+				this.columnMENUWEIGHT = AddColumn("MENUWEIGHT", typeof(string), null);
 				this.columnAPPEARENCE = AddColumn("APPEARENCE", typeof(string), null);
 				this.columnTASTE = AddColumn("TASTE", typeof(string), null);
 				this.columnFEATURE = AddColumn("FEATURE", typeof(string), null);
@@ -727,11 +725,6 @@ namespace QuaneRen.MP2003.Documents.Gateways
 			public DataColumn COMPOSCARDDATEColumn
 			{
 				get { return this.columnCOMPOSCARDDATE; }
-			}
-
-			public DataColumn PACKIDColumn
-			{
-				get { return this.columnPACKID; }
 			}
 
 			public DataColumn MENUWEIGHTColumn
@@ -867,25 +860,9 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				this[this.tableCOMPOSCARD.COMPOSCARDDATEColumn] = DBNull.Value;
 			}
 
-			public int PACKID
+			public string MENUWEIGHT
 			{
-				get { return GetValue<int>(this.tableCOMPOSCARD.PACKIDColumn); }
-				set { SetValue(this.tableCOMPOSCARD.PACKIDColumn, value); }
-			}
-
-			public bool IsPACKIDNull()
-			{
-				return IsNull(this.tableCOMPOSCARD.PACKIDColumn);
-			}
-
-			public void SetPACKIDNull()
-			{
-				this[this.tableCOMPOSCARD.PACKIDColumn] = DBNull.Value;
-			}
-
-			public int MENUWEIGHT
-			{
-				get { return GetValue<int>(this.tableCOMPOSCARD.MENUWEIGHTColumn); }
+				get { return GetValue<string>(this.tableCOMPOSCARD.MENUWEIGHTColumn); }
 				set { SetValue(this.tableCOMPOSCARD.MENUWEIGHTColumn, value); }
 			}
 
@@ -1047,9 +1024,9 @@ namespace QuaneRen.MP2003.Documents.Gateways
 		[Serializable]
 		public partial class COMPOSINGRDataTable : TypedDataTable<COMPOSINGRRow>
 		{
-			private DataColumn columnCOMPOSINGRID;
 			private DataColumn columnCOMPOSCARDID;
-			private DataColumn columnPACKID;
+			private DataColumn columnCOMPOSINGRID;
+			private DataColumn columnUNITID;
 			private DataColumn columnGROSSWEIGHT;
 			private DataColumn columnNETWEIGHT;
 			private DataColumn columnWEIGHT;
@@ -1059,21 +1036,16 @@ namespace QuaneRen.MP2003.Documents.Gateways
 
 			public COMPOSINGRDataTable() : base("COMPOSINGR")
 			{
-				this.columnCOMPOSINGRID = AddColumn("COMPOSINGRID", typeof(int), null);
 				this.columnCOMPOSCARDID = AddColumn("COMPOSCARDID", typeof(int), null);
-				this.columnPACKID = AddColumn("PACKID", typeof(int), null);
-				this.columnGROSSWEIGHT = AddColumn("GROSSWEIGHT", typeof(int), null);
-				this.columnNETWEIGHT = AddColumn("NETWEIGHT", typeof(int), null);
-				this.columnWEIGHT = AddColumn("WEIGHT", typeof(int), null);
+				this.columnCOMPOSINGRID = AddColumn("COMPOSINGRID", typeof(int), null);
+				this.columnUNITID = AddColumn("UNITID", typeof(int), null);
+				this.columnGROSSWEIGHT = AddColumn("GROSSWEIGHT", typeof(decimal), null);
+				this.columnNETWEIGHT = AddColumn("NETWEIGHT", typeof(decimal), null);
+				this.columnWEIGHT = AddColumn("WEIGHT", typeof(decimal), null);
 				this.columnPURCHPRICE = AddColumn("PURCHPRICE", typeof(int), null);
 				this.columnDELFLAG = AddColumn("DELFLAG", typeof(int), (int)0);
 				this.columnUPDATENUM = AddColumn("UPDATENUM", typeof(int), (int)0);
-				PrimaryKey = new DataColumn[] { this.columnCOMPOSINGRID };
-			}
-
-			public DataColumn COMPOSINGRIDColumn
-			{
-				get { return this.columnCOMPOSINGRID; }
+				PrimaryKey = new DataColumn[] { this.columnCOMPOSCARDID, this.columnCOMPOSINGRID };
 			}
 
 			public DataColumn COMPOSCARDIDColumn
@@ -1081,9 +1053,14 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				get { return this.columnCOMPOSCARDID; }
 			}
 
-			public DataColumn PACKIDColumn
+			public DataColumn COMPOSINGRIDColumn
 			{
-				get { return this.columnPACKID; }
+				get { return this.columnCOMPOSINGRID; }
+			}
+
+			public DataColumn UNITIDColumn
+			{
+				get { return this.columnUNITID; }
 			}
 
 			public DataColumn GROSSWEIGHTColumn
@@ -1131,9 +1108,9 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				Rows.Remove(row);
 			}
 
-			public COMPOSINGRRow FindByCOMPOSINGRID(int COMPOSINGRID)
+			public COMPOSINGRRow FindByCOMPOSCARDIDCOMPOSINGRID(int COMPOSCARDID, int COMPOSINGRID)
 			{
-				return FindByKey(COMPOSINGRID);
+				return FindByKey(COMPOSCARDID, COMPOSINGRID);
 			}
 
 			protected override COMPOSINGRRow CreateRow(DataRowBuilder builder)
@@ -1149,22 +1126,6 @@ namespace QuaneRen.MP2003.Documents.Gateways
 			internal COMPOSINGRRow(DataRowBuilder builder) : base(builder)
 			{
 				this.tableCOMPOSINGR = (COMPOSINGRDataTable)Table;
-			}
-
-			public int COMPOSINGRID
-			{
-				get { return GetValue<int>(this.tableCOMPOSINGR.COMPOSINGRIDColumn); }
-				set { SetValue(this.tableCOMPOSINGR.COMPOSINGRIDColumn, value); }
-			}
-
-			public bool IsCOMPOSINGRIDNull()
-			{
-				return IsNull(this.tableCOMPOSINGR.COMPOSINGRIDColumn);
-			}
-
-			public void SetCOMPOSINGRIDNull()
-			{
-				this[this.tableCOMPOSINGR.COMPOSINGRIDColumn] = DBNull.Value;
 			}
 
 			public int COMPOSCARDID
@@ -1183,25 +1144,41 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				this[this.tableCOMPOSINGR.COMPOSCARDIDColumn] = DBNull.Value;
 			}
 
-			public int PACKID
+			public int COMPOSINGRID
 			{
-				get { return GetValue<int>(this.tableCOMPOSINGR.PACKIDColumn); }
-				set { SetValue(this.tableCOMPOSINGR.PACKIDColumn, value); }
+				get { return GetValue<int>(this.tableCOMPOSINGR.COMPOSINGRIDColumn); }
+				set { SetValue(this.tableCOMPOSINGR.COMPOSINGRIDColumn, value); }
 			}
 
-			public bool IsPACKIDNull()
+			public bool IsCOMPOSINGRIDNull()
 			{
-				return IsNull(this.tableCOMPOSINGR.PACKIDColumn);
+				return IsNull(this.tableCOMPOSINGR.COMPOSINGRIDColumn);
 			}
 
-			public void SetPACKIDNull()
+			public void SetCOMPOSINGRIDNull()
 			{
-				this[this.tableCOMPOSINGR.PACKIDColumn] = DBNull.Value;
+				this[this.tableCOMPOSINGR.COMPOSINGRIDColumn] = DBNull.Value;
 			}
 
-			public int GROSSWEIGHT
+			public int UNITID
 			{
-				get { return GetValue<int>(this.tableCOMPOSINGR.GROSSWEIGHTColumn); }
+				get { return GetValue<int>(this.tableCOMPOSINGR.UNITIDColumn); }
+				set { SetValue(this.tableCOMPOSINGR.UNITIDColumn, value); }
+			}
+
+			public bool IsUNITIDNull()
+			{
+				return IsNull(this.tableCOMPOSINGR.UNITIDColumn);
+			}
+
+			public void SetUNITIDNull()
+			{
+				this[this.tableCOMPOSINGR.UNITIDColumn] = DBNull.Value;
+			}
+
+			public decimal GROSSWEIGHT
+			{
+				get { return GetValue<decimal>(this.tableCOMPOSINGR.GROSSWEIGHTColumn); }
 				set { SetValue(this.tableCOMPOSINGR.GROSSWEIGHTColumn, value); }
 			}
 
@@ -1215,9 +1192,9 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				this[this.tableCOMPOSINGR.GROSSWEIGHTColumn] = DBNull.Value;
 			}
 
-			public int NETWEIGHT
+			public decimal NETWEIGHT
 			{
-				get { return GetValue<int>(this.tableCOMPOSINGR.NETWEIGHTColumn); }
+				get { return GetValue<decimal>(this.tableCOMPOSINGR.NETWEIGHTColumn); }
 				set { SetValue(this.tableCOMPOSINGR.NETWEIGHTColumn, value); }
 			}
 
@@ -1231,9 +1208,9 @@ namespace QuaneRen.MP2003.Documents.Gateways
 				this[this.tableCOMPOSINGR.NETWEIGHTColumn] = DBNull.Value;
 			}
 
-			public int WEIGHT
+			public decimal WEIGHT
 			{
-				get { return GetValue<int>(this.tableCOMPOSINGR.WEIGHTColumn); }
+				get { return GetValue<decimal>(this.tableCOMPOSINGR.WEIGHTColumn); }
 				set { SetValue(this.tableCOMPOSINGR.WEIGHTColumn, value); }
 			}
 

@@ -65,6 +65,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return artName.Length > 0 ? artName : artSName; }
 		}
 
+		/// <summary>Карта блюда; null, если товар - не блюдо.</summary>
+		public ComposCard ComposCard
+		{
+			get { return session == null ? null : ComposCard.Find(artID, session); }
+		}
+
 		/// <summary>Группа товара; null, если не задана.</summary>
 		public Grp Grp
 		{
