@@ -47,6 +47,13 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 		public const string CashierGroupNotFound = "CashierGroupNotFound";
 		public const string CashierDisabled = "CashierDisabled";
 		public const string CashierNotInSarea = "CashierNotInSarea";
+		public const string ArticleNotFound = "ArticleNotFound";
+		public const string ArticleHasNoPrice = "ArticleHasNoPrice";
+		public const string ReceiptIsEmpty = "ReceiptIsEmpty";
+		public const string ReceiptIsClosed = "ReceiptIsClosed";
+		public const string CashierNotLogged = "CashierNotLogged";
+		public const string SaleNotAllowed = "SaleNotAllowed";
+		public const string DiscountNotFound = "DiscountNotFound";
 
 		private static ResourceManager resourceManager;
 

@@ -69,7 +69,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 				Type[] types;
 				try
 				{
-					types = Load(file).GetExportedTypes();
+					types = LoadAssembly(file).GetExportedTypes();
 				}
 				catch (Exception)
 				{
@@ -97,7 +97,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 		/// <summary>
 		/// Сборка файла: уже загруженная - она же (один тип - одна сборка).
 		/// </summary>
-		private static Assembly Load(string file)
+		internal static Assembly LoadAssembly(string file)
 		{
 			string full = Path.GetFullPath(file);
 			foreach (Assembly loaded in AppDomain.CurrentDomain.GetAssemblies())

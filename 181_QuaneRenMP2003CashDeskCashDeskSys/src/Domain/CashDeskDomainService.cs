@@ -1,4 +1,9 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.Globals.CashDesk;
@@ -14,6 +19,251 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		private static readonly CashDeskDomainService uniqueInstance = new CashDeskDomainService();
 
 		private Cashier currentCashier;
+
+		/// <summary>
+		/// Слоты кассы: чеки, открытые в них, и текущий.
+		/// </summary>
+		public class ReceiptSlots
+		{
+			private readonly Dictionary<int, Receipt> receipts = new Dictionary<int, Receipt>();
+			private readonly object sync = new object();
+			private Receipt currentReceipt;
+
+			/// <summary>Текущий чек (null - нет открытого).</summary>
+			public Receipt CurrentReceipt
+			{
+				get { return currentReceipt; }
+			}
+
+			public Receipt this[int slot]
+			{
+				get
+				{
+					lock (sync)
+					{
+						Receipt receipt;
+						return receipts.TryGetValue(slot, out receipt) ? receipt : null;
+					}
+				}
+			}
+
+			internal void SetReceipt(int slot, Receipt receipt)
+			{
+				lock (sync)
+				{
+					receipts[slot] = receipt;
+					currentReceipt = receipt;
+				}
+			}
+
+			internal void RemoveReceipt(Receipt receipt)
+			{
+				lock (sync)
+				{
+					if (receipts.ContainsKey(receipt.Slot) && receipts[receipt.Slot] == receipt)
+					{
+						receipts.Remove(receipt.Slot);
+					}
+					if (currentReceipt == receipt)
+					{
+						currentReceipt = null;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Сообщение домена, которое показывает интерфейс.
+		/// </summary>
+		public class ShowMessageEventArgs : EventArgs
+		{
+			public ShowMessageEventArgs(MessageType messageType, string message)
+			{
+				MessageType = messageType;
+				Message = message;
+			}
+
+			public MessageType MessageType { get; private set; }
+
+			public string Message { get; private set; }
+
+			/// <summary>Ответ пользователя на вопрос.</summary>
+			public bool Result { get; set; }
+		}
+
+		/// <summary>
+		/// Действие, которое домен просит выполнить интерфейс.
+		/// </summary>
+		public class RunActionEventArgs : EventArgs
+		{
+			public RunActionEventArgs(DomainActions action, object extData)
+			{
+				Action = action;
+				ExtData = extData;
+			}
+
+			public DomainActions Action { get; private set; }
+
+			public object ExtData { get; private set; }
+
+			public object[] Result { get; set; }
+		}
+
+		public delegate void ShowMessageEventHandler(object sender, ShowMessageEventArgs arg);
+
+		public delegate void RunActionEventHandler(object sender, RunActionEventArgs arg);
+
+		/// <summary>Сообщения домена без интерфейса чека.</summary>
+		public event ShowMessageEventHandler OnShowMessage;
+
+		/// <summary>Действия домена без интерфейса чека.</summary>
+		public event RunActionEventHandler OnRunAction;
+
+		private readonly ReceiptSlots slots = new ReceiptSlots();
+		private IDomainCommon domainCommon;
+		private IDiscount discountLib;
+		private string discountLibName;
+
+		public ReceiptSlots Slots
+		{
+			get { return slots; }
+		}
+
+		/// <summary>Интерфейс, в котором работает домен (null - не задан).</summary>
+		public IDomainCommon DomainCommon
+		{
+			get { return domainCommon; }
+		}
+
+		/// <summary>
+		/// Интерфейс кассы и её БД: ему идут сообщения и действия домена.
+		/// </summary>
+		public void SetDomainCommon(IDomainCommon domainCommon, DataHolder dataHolder)
+		{
+			this.domainCommon = domainCommon;
+			if (dataHolder != null && dataHolder != DataHolder.GetUniqueInstance() && dataHolder.LocalDB != null)
+			{
+				DataHolder.GetUniqueInstance().Connect(dataHolder.LocalDB);
+			}
+		}
+
+		/// <summary>Смена кассы: текущий чек, иначе последняя смена в БД (null - смен ещё нет).</summary>
+		public SessionInfo SessionInfo
+		{
+			get
+			{
+				Receipt receipt = slots.CurrentReceipt;
+				return receipt != null && receipt.Session != null ? receipt.Session : lastSession;
+			}
+		}
+
+		private SessionInfo lastSession;
+
+		internal void SetSession(SessionInfo session)
+		{
+			lastSession = session;
+		}
+
+		/// <summary>
+		/// Сообщение пользователю: через интерфейс кассы, иначе событием OnShowMessage.
+		/// </summary>
+		public bool ShowMessage(MessageType messageType, string message)
+		{
+			if (domainCommon != null)
+			{
+				return domainCommon.ShowDomainMessage(messageType, message);
+			}
+			ShowMessageEventArgs arg = new ShowMessageEventArgs(messageType, message);
+			ShowMessageEventHandler handler = OnShowMessage;
+			if (handler != null)
+			{
+				handler(this, arg);
+			}
+			else
+			{
+				Log.Write(message, Log.MessageType.Info, this);
+			}
+			return arg.Result;
+		}
+
+		/// <summary>
+		/// Действие интерфейса: через интерфейс кассы, иначе событием OnRunAction.
+		/// </summary>
+		public object[] RunAction(DomainActions action, object extData)
+		{
+			if (domainCommon != null)
+			{
+				return domainCommon.RunDomainAction(action, extData);
+			}
+			RunActionEventArgs arg = new RunActionEventArgs(action, extData);
+			RunActionEventHandler handler = OnRunAction;
+			if (handler != null)
+			{
+				handler(this, arg);
+			}
+			return arg.Result;
+		}
+
+		/// <summary>
+		/// Модуль скидок профиля: класс IDiscount из *.dll папки программы, чьё DiscountName - параметр
+		/// профиля DiscountName (пусто - скидок нет). Не найден - MPDomainException.
+		/// </summary>
+		public IDiscount DiscountLib
+		{
+			get
+			{
+				string name = CurrentCashProfile.Parameters.DiscountName;
+				if (string.IsNullOrEmpty(name))
+				{
+					return null;
+				}
+				lock (slots)
+				{
+					if (discountLib == null || discountLibName != name)
+					{
+						discountLib = FindDiscount(name);
+						discountLibName = name;
+					}
+					return discountLib;
+				}
+			}
+		}
+
+		private static IDiscount FindDiscount(string name)
+		{
+			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+			{
+				Type[] types;
+				try
+				{
+					types = EventCenter.LoadAssembly(file).GetExportedTypes();
+				}
+				catch (Exception)
+				{
+					continue;
+				}
+				foreach (Type type in types)
+				{
+					if (type.IsClass && !type.IsAbstract && typeof(IDiscount).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+					{
+						try
+						{
+							IDiscount discount = (IDiscount)Activator.CreateInstance(type);
+							if (discount.DiscountName == name)
+							{
+								discount.Init();
+								return discount;
+							}
+						}
+						catch (Exception ex)
+						{
+							Log.Write(ex, null);
+						}
+					}
+				}
+			}
+			throw new MPDomainException(string.Format(CashDeskStings.GetString(CashDeskStings.DiscountNotFound), name));
+		}
 
 		public static CashDeskDomainService GetUniqueInstance()
 		{

@@ -148,3 +148,118 @@ CREATE TABLE SAREACASHIER (
 	PRIMARY KEY (CASHIERID, SAREAID)
 );
 COMMIT;
+
+/* The directories a sale reads (098's DataServer columns): articles, their packs with barcodes (EXBARC) and prices by
+   price level, discounts and offers (DISC, named by ART.OFFERID); and what a sale writes: the till's work days and
+   sessions, the receipt lines (SALES: one row per line, SALESNUM the receipt, SALESTAG the line) and the receipt's
+   extra data (SALESEXT, keys SalesExtKeys). Money in currency units, quantities in pieces or kg. */
+CREATE TABLE ART (
+	ARTCODE integer,
+	ARTID integer NOT NULL PRIMARY KEY,
+	ARTNAME varchar(255),
+	ARTSNAME varchar(255),
+	GRPID integer,
+	OFFERID integer,
+	TAXGRPID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE PACK (
+	ARTID integer,
+	BARCID integer,
+	ISDEFAULT integer,
+	PACKDTYPE integer,
+	PACKID integer NOT NULL PRIMARY KEY,
+	PACKNAME varchar(255),
+	PACKQUANT integer,
+	PACKSHELFLIFE integer,
+	PROPERTYGRPID integer,
+	QUANTMASK integer,
+	TAREID integer,
+	UNITID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE EXBARC (
+	EXBARCBODY varchar(255),
+	EXBARCID integer NOT NULL PRIMARY KEY,
+	EXBARCTYPE varchar(255),
+	PACKID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE PACKPRC (
+	PACKBONUSMINPRICE numeric(15,2),
+	PACKEXTMINPRICE numeric(15,2),
+	PACKID integer NOT NULL,
+	PACKMINPRICE numeric(15,2),
+	PACKPRICE numeric(15,2),
+	PRCLEVELID integer NOT NULL,
+	TRFSCHEMEID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (PACKID, PRCLEVELID)
+);
+CREATE TABLE DISC (
+	DISCCOND varchar(255),
+	DISCDATE varchar(255),
+	DISCID integer NOT NULL PRIMARY KEY,
+	DISCMANUALINP integer,
+	DISCNAME varchar(255),
+	DISCTIME varchar(255),
+	DISCVAL varchar(255),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE WORKDAY (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	WORKDAYID integer NOT NULL,
+	WORKDAYSTART varchar(14),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, WORKDAYID)
+);
+CREATE TABLE SESS (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	SESSID integer NOT NULL,
+	SESSSTART varchar(14),
+	WORKDAYID integer,
+	CASHIERID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, SESSID)
+);
+CREATE TABLE SALES (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	SESSID integer NOT NULL,
+	SALESNUM integer NOT NULL,
+	SALESTAG integer NOT NULL,
+	SALESCODE integer,
+	PACKID integer,
+	SALESCOUNT numeric(15,3),
+	SALESPRICE numeric(15,2),
+	SALESSUM numeric(15,2),
+	SALESDISC numeric(15,2),
+	SALESTIME varchar(14),
+	SALESCANC integer,
+	SALESREFUND integer,
+	CASHIERID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG)
+);
+CREATE TABLE SALESEXT (
+	SALESEXTKEY integer NOT NULL,
+	SALESEXTVALUE varchar(255),
+	SALESNUM integer NOT NULL,
+	SAREAID integer NOT NULL,
+	SESSID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESEXTKEY)
+);
+COMMIT;

@@ -1,0 +1,931 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using QuaneRen.Devices.Printers;
+using QuaneRen.Globals;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.CashDesk.Globals;
+using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
+using QuaneRen.MP2003.DataProviders;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.Globals.CashDesk;
+
+namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
+{
+	/// <summary>
+	/// Чек кассы: товары (по штрих-коду, коду статьи или упаковки, по цене уровня цен), скидки модуля
+	/// скидок профиля, оплаты. Оплата на сумму чека и больше закрывает чек: он печатается на основном
+	/// принтере, его строки пишутся в SALES (доп. данные - в SALESEXT) смены кассы (SESS), сдача
+	/// остаётся в RestSum. Ошибки ввода сообщаются интерфейсу (IDomainCommon.ShowDomainMessage), чек
+	/// при этом не меняется.
+	/// </summary>
+	public class Receipt
+	{
+		/// <summary>
+		/// Вид чека.
+		/// </summary>
+		public enum ReceiptType
+		{
+			Sale,
+			Refund,
+			Nulabel
+		}
+
+		/// <summary>
+		/// Строка чека.
+		/// </summary>
+		public class ReceiptItem
+		{
+			private readonly Receipt receipt;
+			private readonly Article article;
+			private readonly List<DiscValues> offers = new List<DiscValues>();
+			private readonly List<string> extValuesOfLoyalty = new List<string>();
+			private Quantity count;
+
+			internal ReceiptItem(Receipt receipt, Article article, Quantity count)
+			{
+				this.receipt = receipt;
+				this.article = article;
+				this.count = count;
+				Price = article.Price;
+				MinPrice = article.MinPrice;
+				ExtMinPrice = article.ExtMinPrice;
+				BonusMinPrice = article.BonusMinPrice;
+				OfferDescription = string.Empty;
+				BonusDescription = string.Empty;
+				DiscOfferOnlineCupon = DiscOnlineCupon = SalesOfferOnlineCupon = string.Empty;
+				BonusOfferOnlineCupon = BonusOnlineCupon = string.Empty;
+				BarcExtData = string.Empty;
+			}
+
+			public Receipt Receipt
+			{
+				get { return receipt; }
+			}
+
+			public Article GetArticle()
+			{
+				return article;
+			}
+
+			public Article.Package CurrentPackage
+			{
+				get { return article.CurrentPackage; }
+			}
+
+			public int ArticleCode
+			{
+				get { return article.ArtCode; }
+			}
+
+			public string ArticleName
+			{
+				get { return article.Name; }
+			}
+
+			public Quantity Count
+			{
+				get { return count; }
+				set { count = value; }
+			}
+
+			/// <summary>Цена единицы (уровня цен строки).</summary>
+			public Money Price { get; private set; }
+
+			public Money MinPrice { get; private set; }
+
+			public Money ExtMinPrice { get; private set; }
+
+			public Money BonusMinPrice { get; private set; }
+
+			/// <summary>Уровень цен строки (скидка уровнем цен меняет его).</summary>
+			public int PriceLevelId { get; private set; }
+
+			/// <summary>Стоимость без скидок.</summary>
+			public Money Cost
+			{
+				get { return Price * count; }
+			}
+
+			/// <summary>Акционная скидка строки.</summary>
+			public Money OfferSum { get; set; }
+
+			public string OfferDescription { get; set; }
+
+			public int OfferId { get; set; }
+
+			/// <summary>Доля скидки чека на строку.</summary>
+			public Money ReceiptDiscountSum { get; set; }
+
+			public Money BonusSum { get; set; }
+
+			public Money ReceiptBonusSum { get; set; }
+
+			public int BonusId { get; set; }
+
+			public string BonusDescription { get; set; }
+
+			public Money TotalDiscountSum
+			{
+				get { return OfferSum + ReceiptDiscountSum; }
+			}
+
+			/// <summary>Стоимость со скидками.</summary>
+			public Money TotalCost
+			{
+				get { return Cost - TotalDiscountSum; }
+			}
+
+			public bool IsCancel { get; internal set; }
+
+			/// <summary>Строка-добавка (модификатор): скидки на неё не считаются.</summary>
+			public bool IsAddition { get; internal set; }
+
+			/// <summary>Акции (строки DISC), которые действуют на товар.</summary>
+			public List<DiscValues> Offers
+			{
+				get { return offers; }
+			}
+
+			public List<string> ExtValuesOfLoyalty
+			{
+				get { return extValuesOfLoyalty; }
+			}
+
+			public Quantity ArticleSetCount { get; set; }
+
+			public Quantity BonusArticleSetCount { get; set; }
+
+			public int GamesCount { get; set; }
+
+			public string BarcExtData { get; set; }
+
+			public string DiscOfferOnlineCupon { get; set; }
+
+			public string DiscOnlineCupon { get; set; }
+
+			public string SalesOfferOnlineCupon { get; set; }
+
+			public string BonusOfferOnlineCupon { get; set; }
+
+			public string BonusOnlineCupon { get; set; }
+
+			/// <summary>
+			/// Цена уровня prcLevel; true - цена строки стала другой.
+			/// </summary>
+			public bool SetPriceLevel(int prcLevel)
+			{
+				if (prcLevel == PriceLevelId)
+				{
+					return false;
+				}
+				Money old = Price;
+				if (!article.LoadPrice(DomainDb.Open(receipt.DomainCommon), prcLevel))
+				{
+					return false;
+				}
+				PriceLevelId = prcLevel;
+				Price = article.Price;
+				MinPrice = article.MinPrice;
+				ExtMinPrice = article.ExtMinPrice;
+				return old != Price;
+			}
+
+			/// <summary>Уровень цен чека.</summary>
+			public void ResetPriceLevel()
+			{
+				if (PriceLevelId != receipt.PriceLevelId && article.LoadPrice(DomainDb.Open(receipt.DomainCommon), receipt.PriceLevelId))
+				{
+					Price = article.Price;
+					MinPrice = article.MinPrice;
+					ExtMinPrice = article.ExtMinPrice;
+				}
+				PriceLevelId = receipt.PriceLevelId;
+			}
+
+			internal void InitPriceLevel(int level)
+			{
+				PriceLevelId = level;
+			}
+		}
+
+		private readonly IDomainCommon domainCommon;
+		private readonly ReceiptType receiptType;
+		private readonly int slot;
+		private readonly SystemType systemType;
+		private readonly List<ReceiptItem> receiptItems = new List<ReceiptItem>();
+		private readonly List<PaymentData> payments = new List<PaymentData>();
+		private readonly Dictionary<Guid, object> receiptTmpEnvironment = new Dictionary<Guid, object>();
+		private readonly Dictionary<Guid, object> receiptEnvironment = new Dictionary<Guid, object>();
+		private readonly Dictionary<SalesExtKeys, string> salesExtData = new Dictionary<SalesExtKeys, string>();
+		private readonly List<string> coupons = new List<string>();
+		private Money restSum;
+		private bool isClosed;
+		private bool isCanceled;
+
+		public Receipt(IDomainCommon domainCommon, ReceiptType receiptType, int slot)
+			: this(domainCommon, receiptType, slot, false, SystemType.CashDesk)
+		{
+		}
+
+		/// <summary>
+		/// Чек в слоте slot; isTemporary - чек, который не становится текущим в слотах кассы.
+		/// </summary>
+		public Receipt(IDomainCommon domainCommon, ReceiptType receiptType, int slot, bool isTemporary, SystemType systemType)
+		{
+			this.domainCommon = domainCommon;
+			this.receiptType = receiptType;
+			this.slot = slot;
+			this.systemType = systemType;
+			PriceLevelId = 1;
+			CurrentPaymentType = CashDeskPaymentType.Cash;
+			TmpOnlineCupon = string.Empty;
+			DiscountDateTime = DateTime.Now;
+			SystemNumber = NextSystemNumber();
+			ReceiptBarcode = string.Format("{0:D4}{1:D4}{2:D6}", CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId, SystemNumber);
+			if (!isTemporary)
+			{
+				CashDeskDomainService.GetUniqueInstance().Slots.SetReceipt(slot, this);
+			}
+		}
+
+		#region Свойства
+
+		public IDomainCommon DomainCommon
+		{
+			get { return domainCommon; }
+		}
+
+		public ReceiptType Type
+		{
+			get { return receiptType; }
+		}
+
+		public int Slot
+		{
+			get { return slot; }
+		}
+
+		public SystemType SystemType
+		{
+			get { return systemType; }
+		}
+
+		public CashProfile CurrentCashProfile
+		{
+			get { return domainCommon != null && domainCommon.CurrentCashProfile != null ? domainCommon.CurrentCashProfile : CashProfile.GetUniqueInstance(); }
+		}
+
+		public int CurrentCashDeskId
+		{
+			get { return CurrentCashProfile.CashDeskId; }
+		}
+
+		/// <summary>Номер чека кассы (SALESNUM).</summary>
+		public int SystemNumber { get; private set; }
+
+		public string ReceiptBarcode { get; private set; }
+
+		/// <summary>Уровень цен чека.</summary>
+		public int PriceLevelId { get; set; }
+
+		/// <summary>Время, по которому проверяются даты и время скидок.</summary>
+		public DateTime DiscountDateTime { get; set; }
+
+		public ReceiptItem[] ReceiptItems
+		{
+			get { return receiptItems.ToArray(); }
+		}
+
+		public ReceiptItem[] ReceiptItemsWithoutCancel
+		{
+			get { return receiptItems.FindAll(delegate(ReceiptItem i) { return !i.IsCancel; }).ToArray(); }
+		}
+
+		public ReceiptItem CurrentReceiptItem { get; private set; }
+
+		/// <summary>Скидка чека (по карте клиента); null - нет.</summary>
+		public DiscValues ReceiptDiscount { get; set; }
+
+		public bool ReceiptDiscountActive { get; set; }
+
+		public bool ReceiptBonusActive { get; set; }
+
+		/// <summary>Данные модуля скидок на время одного расчёта.</summary>
+		public Dictionary<Guid, object> ReceiptTmpEnvironment
+		{
+			get { return receiptTmpEnvironment; }
+		}
+
+		/// <summary>Данные модулей на время жизни чека.</summary>
+		public Dictionary<Guid, object> ReceiptEnvironment
+		{
+			get { return receiptEnvironment; }
+		}
+
+		/// <summary>Дополнительные данные продажи (пишутся в SALESEXT).</summary>
+		public Dictionary<SalesExtKeys, string> SalesExtData
+		{
+			get { return salesExtData; }
+		}
+
+		public string TmpOnlineCupon { get; set; }
+
+		/// <summary>Оплата идёт (окно оплаты открыто).</summary>
+		public bool IsPaymentMode { get; private set; }
+
+		public bool IsOpen
+		{
+			get { return !isClosed && !isCanceled; }
+		}
+
+		public bool IsClosed
+		{
+			get { return isClosed; }
+		}
+
+		public bool IsCanceled
+		{
+			get { return isCanceled; }
+		}
+
+		public PaymentData[] Payments
+		{
+			get { return payments.ToArray(); }
+		}
+
+		public CashDeskPaymentType CurrentPaymentType { get; set; }
+
+		/// <summary>Сумма чека со скидками.</summary>
+		public Money ReceiptSum
+		{
+			get
+			{
+				Money sum = new Money(0);
+				foreach (ReceiptItem item in receiptItems)
+				{
+					if (!item.IsCancel)
+					{
+						sum += item.TotalCost;
+					}
+				}
+				return sum;
+			}
+		}
+
+		public Money ReceiptSumWithoutDiscount
+		{
+			get
+			{
+				Money sum = new Money(0);
+				foreach (ReceiptItem item in receiptItems)
+				{
+					if (!item.IsCancel)
+					{
+						sum += item.Cost;
+					}
+				}
+				return sum;
+			}
+		}
+
+		public Money PaymentSum
+		{
+			get
+			{
+				Money sum = new Money(0);
+				foreach (PaymentData p in payments)
+				{
+					sum += p.Sum;
+				}
+				return sum;
+			}
+		}
+
+		/// <summary>
+		/// Открытый чек - сколько осталось оплатить; закрытый - сдача.
+		/// </summary>
+		public Money RestSum
+		{
+			get
+			{
+				if (isClosed)
+				{
+					return restSum;
+				}
+				Money rest = ReceiptSum - PaymentSum;
+				return rest < new Money(0) ? new Money(0) : rest;
+			}
+		}
+
+		/// <summary>Чек ждёт оплаты.</summary>
+		public bool NeedPayment
+		{
+			get { return IsOpen && receiptItems.Count > 0 && PaymentSum < ReceiptSum; }
+		}
+
+		/// <summary>Номер чека, который дал принтер при печати.</summary>
+		public string FiscalNumber { get; private set; }
+
+		public SessionInfo Session { get; private set; }
+
+		#endregion
+
+		#region Модуль скидок
+
+		private IDiscount DiscountLib
+		{
+			get
+			{
+				IDiscount lib = domainCommon != null ? domainCommon.DiscountLib : null;
+				return lib ?? CashDeskDomainService.GetUniqueInstance().DiscountLib;
+			}
+		}
+
+		/// <summary>Пересчёт скидок чека модулем скидок.</summary>
+		public void Recalc()
+		{
+			IDiscount lib = DiscountLib;
+			if (lib == null)
+			{
+				return;
+			}
+			lib.CalcDiscount(this, IsPaymentMode);
+			lib.CalcBonus(this);
+		}
+
+		/// <summary>Открывает чек заново (после закрытия окна оплаты).</summary>
+		public void Open()
+		{
+			IsPaymentMode = false;
+		}
+
+		public bool ContainsCoupon(string offerCode)
+		{
+			return coupons.Contains(offerCode);
+		}
+
+		public void AddCoupon(string offerCode)
+		{
+			if (!coupons.Contains(offerCode))
+			{
+				coupons.Add(offerCode);
+			}
+		}
+
+		public void ResetArticleSetCount()
+		{
+			foreach (ReceiptItem item in receiptItems)
+			{
+				item.ArticleSetCount = new Quantity(0, item.Count.Type);
+			}
+		}
+
+		public void ResetBonusArticleSetCount()
+		{
+			foreach (ReceiptItem item in receiptItems)
+			{
+				item.BonusArticleSetCount = new Quantity(0, item.Count.Type);
+			}
+		}
+
+		/// <summary>Количество того же товара в других живых строках.</summary>
+		public Quantity GetReceiptItemsCount(ReceiptItem receiptItem)
+		{
+			Quantity result = new Quantity(0, receiptItem.Count.Type);
+			foreach (ReceiptItem item in receiptItems)
+			{
+				if (item != receiptItem && !item.IsCancel && item.ArticleCode == receiptItem.ArticleCode)
+				{
+					result += item.Count;
+				}
+			}
+			return result;
+		}
+
+		/// <summary>Количество товара с кодом artCode в живых строках.</summary>
+		public Quantity GetReceiptItemsArtCodeCount(int artCode)
+		{
+			return Count(delegate(ReceiptItem i) { return i.ArticleCode == artCode; });
+		}
+
+		/// <summary>Количество товаров группы grpCode в живых строках.</summary>
+		public Quantity GetReceiptItemsArtGrpCodeCount(int grpCode)
+		{
+			return Count(delegate(ReceiptItem i) { return i.GetArticle().ContainsGroup(grpCode); });
+		}
+
+		/// <summary>Количество товаров со значением лояльности из extValues в живых строках.</summary>
+		public Quantity GetReceiptItemsLoyExtValueCount(IEnumerable<string> extValues)
+		{
+			List<string> values = new List<string>(extValues);
+			return Count(delegate(ReceiptItem i)
+			{
+				foreach (string v in i.ExtValuesOfLoyalty)
+				{
+					if (values.Contains(v))
+					{
+						return true;
+					}
+				}
+				return false;
+			});
+		}
+
+		/// <summary>Стоимость того же товара в других живых строках.</summary>
+		public Money GetReceiptItemsCost(ReceiptItem receiptItem)
+		{
+			Money result = new Money(0);
+			foreach (ReceiptItem item in receiptItems)
+			{
+				if (item != receiptItem && !item.IsCancel && item.ArticleCode == receiptItem.ArticleCode)
+				{
+					result += item.Cost;
+				}
+			}
+			return result;
+		}
+
+		private Quantity Count(Predicate<ReceiptItem> match)
+		{
+			Quantity result = new Quantity(0, Quantity.QuantityTypes.Piece);
+			bool first = true;
+			foreach (ReceiptItem item in receiptItems)
+			{
+				if (!item.IsCancel && match(item))
+				{
+					result = first ? item.Count : result + item.Count;
+					first = false;
+				}
+			}
+			return result;
+		}
+
+		#endregion
+
+		#region Товары
+
+		public bool AddReceiptItem(string code)
+		{
+			return AddReceiptItem(code, null, null, false, true);
+		}
+
+		/// <summary>
+		/// Добавляет товар по коду (штрих-код, код статьи или упаковки) количеством 1. Неизвестный код,
+		/// товар без цены, запрет продажи модулем скидок - сообщение об ошибке и false, чек не меняется.
+		/// </summary>
+		public bool AddReceiptItem(string code, CashProfile.Device device, ArticleInputType? inputType, bool isModificator, bool showMessage)
+		{
+			if (!IsOpen)
+			{
+				return Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsClosed), showMessage);
+			}
+			Article article;
+			try
+			{
+				article = new Article(code, PriceLevelId, domainCommon);
+			}
+			catch (MPDomainException ex)
+			{
+				return Error(ex.Message, showMessage);
+			}
+			if (!article.HasPrice)
+			{
+				return Error(string.Format(CashDeskStings.GetString(CashDeskStings.ArticleHasNoPrice), article.Name), showMessage);
+			}
+			ReceiptItem item = new ReceiptItem(this, article, new Quantity(1, Quantity.QuantityTypes.Piece));
+			item.InitPriceLevel(PriceLevelId);
+			item.IsAddition = isModificator;
+			if (!string.IsNullOrEmpty(article.CurrentPackage.Barcode))
+			{
+				item.BarcExtData = article.CurrentPackage.Barcode;
+			}
+			LoadOffers(item);
+
+			IDiscount lib = DiscountLib;
+			if (lib != null)
+			{
+				CanSaleResult canSale = lib.IsCanSale(this, item);
+				if (canSale != null && !canSale.Result)
+				{
+					return Error(string.Format(CashDeskStings.GetString(CashDeskStings.SaleNotAllowed), article.Name, canSale.SalePolicyName), showMessage);
+				}
+			}
+			receiptItems.Add(item);
+			CurrentReceiptItem = item;
+			Recalc();
+
+			Hashtable parameters = new Hashtable();
+			parameters.Add(CashDeskEventInfo.Receipt, this);
+			parameters.Add(CashDeskEventInfo.ReceiptItem, item);
+			parameters.Add(CashDeskEventInfo.Article, article);
+			if (device != null)
+			{
+				parameters.Add(CashDeskEventInfo.Device, device);
+			}
+			EventCenter.SendEvent(CashDeskEvents.APP_NewArticle, parameters);
+			EventCenter.SendEvent(CashDeskEvents.ArticleCallWithPrice, parameters);
+			return true;
+		}
+
+		/// <summary>
+		/// Акция товара - строка DISC, которую называет его OFFERID.
+		/// </summary>
+		private void LoadOffers(ReceiptItem item)
+		{
+			int? offerId = item.GetArticle().OfferId;
+			if (!offerId.HasValue)
+			{
+				return;
+			}
+			DataRow disc = DomainDb.First(DomainDb.Open(domainCommon), "SELECT * FROM DISC WHERE DISCID = :ID AND DELFLAG = 0", "DISC", "DISCID", offerId.Value);
+			if (disc != null)
+			{
+				item.Offers.Add(CreateDiscValues(disc));
+			}
+		}
+
+		/// <summary>
+		/// Правило скидки из строки DISC.
+		/// </summary>
+		public static DiscValues CreateDiscValues(DataRow disc)
+		{
+			return new DiscValues(Convert.ToInt32(disc[SyncConst.Disc.DiscID]),
+				Convert.ToString(disc[SyncConst.Disc.DiscName]),
+				Convert.ToString(disc[SyncConst.Disc.DiscVal]),
+				Convert.ToString(disc[SyncConst.Disc.DiscCond]),
+				Convert.ToString(disc[SyncConst.Disc.DiscTime]),
+				Convert.ToString(disc[SyncConst.Disc.DiscDate]),
+				DomainDb.Int(disc[SyncConst.Disc.DiscManualInp]) != 0);
+		}
+
+		/// <summary>
+		/// Сторно строки.
+		/// </summary>
+		public void CancelReceiptItem(ReceiptItem item)
+		{
+			if (IsOpen && receiptItems.Contains(item))
+			{
+				item.IsCancel = true;
+				Recalc();
+			}
+		}
+
+		#endregion
+
+		#region Оплата, закрытие, отмена
+
+		/// <summary>
+		/// Оплата суммой sum текущим видом оплаты. Оплаченный полностью чек закрывается (печать, запись
+		/// продажи), сдача остаётся в RestSum. Ошибка - сообщение и false.
+		/// </summary>
+		public bool Payment(Money sum, object binInfo, object paymentParameters, Hashtable extData)
+		{
+			if (!IsOpen)
+			{
+				return Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsClosed), true);
+			}
+			if (ReceiptItemsWithoutCancel.Length == 0)
+			{
+				return Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty), true);
+			}
+			if (!IsPaymentMode)
+			{
+				IsPaymentMode = true;
+				Recalc();
+				Hashtable start = new Hashtable();
+				start.Add(CashDeskEventInfo.Receipt, this);
+				EventCenter.SendEvent(CashDeskEvents.StartPaymentWindow, start);
+			}
+			payments.Add(new PaymentData(CurrentPaymentType, sum));
+			if (PaymentSum < ReceiptSum)
+			{
+				return true;
+			}
+			try
+			{
+				Close();
+			}
+			catch (Exception ex)
+			{
+				// чек не закрыт: оплата снимается, чек ждёт её снова
+				payments.RemoveAt(payments.Count - 1);
+				Log.Write(ex, this);
+				return Error(ex.Message, true);
+			}
+			return true;
+		}
+
+		private void Close()
+		{
+			CashProfile profile = CurrentCashProfile;
+			IMPDataBase db = DomainDb.Open(domainCommon);
+			int cashierId = domainCommon != null ? domainCommon.CurrentCashierId : 0;
+			Session = SessionInfo.OpenOrCreate(db, profile, cashierId);
+
+			IDiscount lib = DiscountLib;
+			if (lib != null)
+			{
+				lib.ReceiptPrinting(this);
+			}
+			Hashtable parameters = new Hashtable();
+			parameters.Add(CashDeskEventInfo.Receipt, this);
+			EventCenter.SendEvent(CashDeskEvents.PrintReceipt, parameters);
+			Print();
+
+			DateTime closeTime = DateTime.Now;
+			salesExtData[SalesExtKeys.SalesTime] = Const.DateTimeToString(closeTime);
+			if (!string.IsNullOrEmpty(FiscalNumber))
+			{
+				salesExtData[SalesExtKeys.FiscalNumber] = FiscalNumber;
+			}
+			Write(db, profile, cashierId, closeTime);
+
+			restSum = PaymentSum - ReceiptSum;
+			isClosed = true;
+			IsPaymentMode = false;
+			if (lib != null)
+			{
+				lib.ReceiptClosing(this);
+			}
+			CashDeskDomainService.GetUniqueInstance().Slots.RemoveReceipt(this);
+			EventCenter.SendEvent(CashDeskEvents.APP_ReceiptCommited, parameters);
+		}
+
+		/// <summary>
+		/// Печать на основном принтере.
+		/// </summary>
+		private void Print()
+		{
+			DeviceManager devices = domainCommon != null && domainCommon.DeviceManager != null ? domainCommon.DeviceManager : DeviceManager.GetUniqueInstance();
+			IFiscalPrinter printer = devices.PrintManager.PrimaryPrinter;
+			printer.BeginReceipt(receiptType == ReceiptType.Refund ? QuaneRen.Devices.Printers.ReceiptType.Refund : QuaneRen.Devices.Printers.ReceiptType.Sale,
+				CurrentCashDeskId, SystemNumber, string.Empty, string.Empty, ReceiptBarcode);
+			int number = 0;
+			foreach (ReceiptItem item in receiptItems)
+			{
+				number++;
+				PrinterReceiptItem printed = new PrinterReceiptItem();
+				printed.Id = number;
+				printed.ArtNum = number;
+				printed.ArtCode = item.ArticleCode;
+				printed.ArtName = item.ArticleName;
+				printed.UnitPrice = item.Price;
+				printed.Count = item.Count;
+				printed.Cost = item.Cost;
+				printed.OfferName = item.OfferDescription;
+				printed.Discount = item.OfferSum;
+				printed.RecDiscount = item.ReceiptDiscountSum;
+				printed.Cancelled = item.IsCancel;
+				printed.BarCode = item.BarcExtData;
+				printed.PackName = item.CurrentPackage.PackName;
+				printer.PrintReceiptItem(printed);
+			}
+			PrinterPayment payment = new PrinterPayment();
+			payment.SetSum(PaymentSum, PaymentType.Cash);
+			string recNumber;
+			string fiscal = printer.EndReceipt(ReceiptSum, payment, out recNumber);
+			FiscalNumber = string.IsNullOrEmpty(recNumber) ? fiscal : recNumber;
+		}
+
+		/// <summary>
+		/// Строки чека в SALES и его доп. данные в SALESEXT, одной транзакцией.
+		/// </summary>
+		private void Write(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime)
+		{
+			db.BeginTransaction();
+			bool commit = false;
+			try
+			{
+				int tag = 0;
+				foreach (ReceiptItem item in receiptItems)
+				{
+					tag++;
+					QueryParamCollection qp = Keys(profile);
+					qp.Add(new QueryParam("SALES", "SALESTAG", "TAG", tag));
+					qp.Add(new QueryParam("SALES", "SALESCODE", "CODE", item.ArticleCode));
+					qp.Add(new QueryParam("SALES", "PACKID", "PACK", item.CurrentPackage.PackId));
+					qp.Add(new QueryParam("SALES", "SALESCOUNT", "CNT", item.Count.Type == Quantity.QuantityTypes.Piece ? item.Count.Amount : item.Count.Amount / 1000m));
+					qp.Add(new QueryParam("SALES", "SALESPRICE", "PRICE", item.Price.DecimalAmount / 100));
+					qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", item.TotalCost.DecimalAmount / 100));
+					qp.Add(new QueryParam("SALES", "SALESDISC", "DISC", item.TotalDiscountSum.DecimalAmount / 100));
+					qp.Add(new QueryParam("SALES", "SALESTIME", "TIME", Const.DateTimeToString(closeTime)));
+					qp.Add(new QueryParam("SALES", "SALESCANC", "CANC", item.IsCancel ? 1 : 0));
+					qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", receiptType == ReceiptType.Refund ? 1 : 0));
+					qp.Add(new QueryParam("SALES", "CASHIERID", "CASHIER", cashierId));
+					db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESCODE, PACKID, SALESCOUNT, "
+						+ "SALESPRICE, SALESSUM, SALESDISC, SALESTIME, SALESCANC, SALESREFUND, CASHIERID) VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :CODE, "
+						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER)", qp));
+				}
+				foreach (KeyValuePair<SalesExtKeys, string> ext in salesExtData)
+				{
+					QueryParamCollection qp = Keys(profile);
+					qp.Add(new QueryParam("SALESEXT", "SALESEXTKEY", "EXTKEY", (int)ext.Key));
+					qp.Add(new QueryParam("SALESEXT", "SALESEXTVALUE", "EXTVAL", ext.Value));
+					db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALESEXT (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESEXTKEY, SALESEXTVALUE) "
+						+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :EXTKEY, :EXTVAL)", qp));
+				}
+				commit = true;
+			}
+			finally
+			{
+				db.EndTransaction(commit);
+			}
+		}
+
+		private QueryParamCollection Keys(CashProfile profile)
+		{
+			QueryParamCollection qp = new QueryParamCollection();
+			qp.Add(new QueryParam("SALES", "SAREAID", "SAREA", profile.SareaId));
+			qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", profile.CashDeskId));
+			qp.Add(new QueryParam("SALES", "SESSID", "SESS", Session.SessionId));
+			qp.Add(new QueryParam("SALES", "SALESNUM", "NUM", SystemNumber));
+			return qp;
+		}
+
+		/// <summary>
+		/// Следующий номер чека кассы (по SALES).
+		/// </summary>
+		private int NextSystemNumber()
+		{
+			IMPDataBase db;
+			try
+			{
+				db = DomainDb.Open(domainCommon);
+			}
+			catch (Exception ex)
+			{
+				Log.Write(ex, this);
+				return 1;
+			}
+			if (db == null)
+			{
+				return 1;
+			}
+			QueryParamCollection qp = new QueryParamCollection();
+			qp.Add(new QueryParam("SALES", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
+			qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", CurrentCashProfile.CashDeskId));
+			DataTable max = db.GetDir(new PrepQuery("SELECT MAX(SALESNUM) AS NUM FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS", qp), false);
+			return DomainDb.Int(max.Rows[0]["NUM"]) + 1;
+		}
+
+		/// <summary>
+		/// Отмена чека: ничего не печатается и не пишется.
+		/// </summary>
+		public void CancelReceipt()
+		{
+			if (!IsOpen)
+			{
+				return;
+			}
+			isCanceled = true;
+			IsPaymentMode = false;
+			payments.Clear();
+			IDiscount lib = DiscountLib;
+			if (lib != null)
+			{
+				lib.ReceiptCanceled(this);
+			}
+			CashDeskDomainService.GetUniqueInstance().Slots.RemoveReceipt(this);
+			Hashtable parameters = new Hashtable();
+			parameters.Add(CashDeskEventInfo.Receipt, this);
+			EventCenter.SendEvent(CashDeskEvents.CancelReceipt, parameters);
+		}
+
+		#endregion
+
+		private bool Error(string message, bool showMessage)
+		{
+			if (showMessage)
+			{
+				if (domainCommon != null)
+				{
+					domainCommon.ShowDomainMessage(MessageType.Error, message);
+				}
+				else
+				{
+					CashDeskDomainService.GetUniqueInstance().ShowMessage(MessageType.Error, message);
+				}
+			}
+			return false;
+		}
+	}
+
+	/// <summary>
+	/// Строка чека, введённого без связи (offline): товар и количество по коду, как в чеке.
+	/// </summary>
+	[Serializable]
+	public class OfflineReceiptItem
+	{
+		public OfflineReceiptItem(string code, Quantity count)
+		{
+			Code = code;
+			Count = count;
+		}
+
+		public string Code { get; private set; }
+
+		public Quantity Count { get; private set; }
+	}
+}
