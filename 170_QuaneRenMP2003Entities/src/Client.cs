@@ -6,7 +6,7 @@ namespace QuaneRen.MP2003.Entities
 	/// Клиент (запись таблицы CLNT). Группа клиента догружается через IClientLoader.
 	/// </summary>
 	[Serializable]
-	public class Client
+	public partial class Client
 	{
 		[NonSerialized]
 		private IClientLoader clientLoader;

@@ -504,6 +504,18 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 				return spvg.TryGetValue(key, out value) && value != null ? value : string.Empty;
 			}
 
+			/// <summary>Число знаков, до которого округляется скидка (CashPvg.NumberCountForRoundDiscount; не задан - 0).</summary>
+			public int NumberCountForRoundDiscount
+			{
+				get { return GetIntParameter(CashPvg.NumberCountForRoundDiscount); }
+			}
+
+			/// <summary>Тайм-аут сервера приложений, с (CashPvg.AppServerTimeOut; не задан - 10).</summary>
+			public int AppServerTimeOut
+			{
+				get { return GetNumberParameter(CashPvg.AppServerTimeOut) ?? 10; }
+			}
+
 			/// <summary>Пароль администратора кассы.</summary>
 			public string AdminPassword
 			{

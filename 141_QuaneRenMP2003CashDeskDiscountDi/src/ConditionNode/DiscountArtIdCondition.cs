@@ -1,5 +1,4 @@
 using QuaneRen.Globals;
-using QuaneRen.Globals.UndoableOperations;
 using QuaneRen.MP2003.CashDesk;
 using QuaneRen.MP2003.CashDesk.Globals;
 

@@ -5,7 +5,6 @@ using QuaneRen.MP2003.CashDesk;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.Globals;
-using QuaneRen.Globals.UndoableOperations;
 
 namespace QuaneRen.MP2003.CashDesk.Discount.DiscParser.ConditionNode
 {

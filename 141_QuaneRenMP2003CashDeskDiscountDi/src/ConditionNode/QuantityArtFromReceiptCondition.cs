@@ -5,7 +5,6 @@ using System.Text;
 using QuaneRen.MP2003.CashDesk;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
 using QuaneRen.MP2003.CashDesk.Globals;
-using QuaneRen.Globals.UndoableOperations;
 using QuaneRen.Globals;
 
 namespace QuaneRen.MP2003.CashDesk.Discount.DiscParser.ConditionNode

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuaneRen.Globals.UndoableOperations;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;

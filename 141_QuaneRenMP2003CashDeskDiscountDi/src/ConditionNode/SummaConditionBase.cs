@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using QuaneRen.Globals.UndoableOperations;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk;

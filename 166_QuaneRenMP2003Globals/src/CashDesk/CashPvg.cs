@@ -465,5 +465,7 @@ namespace QuaneRen.MP2003.Globals.CashDesk
 		pvgViewDiscontName = 457,
 		pvgViewLoyaltyBonus = 458,
 		pvgViewLoyaltySum = 459,
+		NumberCountForRoundDiscount = 460,
+		AppServerTimeOut = 461,
 	}
 }

@@ -167,7 +167,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>
 		/// Сообщение пользователю: через интерфейс кассы, иначе событием OnShowMessage.
 		/// </summary>
-		public bool ShowMessage(MessageType messageType, string message)
+		public bool ShowDomainMessage(MessageType messageType, string message)
 		{
 			if (domainCommon != null)
 			{
@@ -184,6 +184,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				Log.Write(message, Log.MessageType.Info, this);
 			}
 			return arg.Result;
+		}
+
+		/// <summary>Сообщение пользователю (как ShowDomainMessage).</summary>
+		public bool ShowMessage(MessageType messageType, string message)
+		{
+			return ShowDomainMessage(messageType, message);
 		}
 
 		/// <summary>

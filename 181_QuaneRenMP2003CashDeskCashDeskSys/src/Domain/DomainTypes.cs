@@ -232,6 +232,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		public string DiscDate { get; private set; }
 		public bool ManualInput { get; private set; }
 
+		public int BonusId { get; set; }
+		public string BonusName { get; set; }
 		public string BonusValue { get; set; }
 		public string BonusCondition { get; set; }
 		public string BonusTime { get; set; }

@@ -905,7 +905,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				}
 				else
 				{
-					CashDeskDomainService.GetUniqueInstance().ShowMessage(MessageType.Error, message);
+					CashDeskDomainService.GetUniqueInstance().ShowDomainMessage(MessageType.Error, message);
 				}
 			}
 			return false;

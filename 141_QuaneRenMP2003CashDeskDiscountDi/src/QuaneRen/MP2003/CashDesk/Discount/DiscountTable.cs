@@ -3,7 +3,6 @@
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 
-using QuaneRen.MP2003.PublicObject;
 using QuaneRen.Globals.Units;
 
 #endregion

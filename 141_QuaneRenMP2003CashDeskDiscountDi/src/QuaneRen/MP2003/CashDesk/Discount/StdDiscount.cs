@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using QuaneRen.Globals;
-using QuaneRen.Globals.Device;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
@@ -12,7 +11,6 @@ using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.Globals;
 using CultureStrings = QuaneRen.MP2003.CashDesk.Discount.CultureStrings;
 
-using QuaneRen.MP2003.Globals.ForeignCards;
 
 namespace QuaneRen.MP2003.CashDesk.Discount
 {
@@ -91,7 +89,7 @@ namespace QuaneRen.MP2003.CashDesk.Discount
             LocRM = new System.Resources.ResourceManager(resourceFileName, System.Reflection.Assembly.GetExecutingAssembly());
         }
 
-        public static string GetString(int msg)
+        public static string GetString(string msg)
         {
             return LocRM.GetString(msg.ToString());
         }
