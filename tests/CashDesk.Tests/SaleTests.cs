@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using QuaneRen.Devices;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.CashDesk.CashDeskSys;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using QuaneRen.MP2003.CashDesk.Globals;
+using QuaneRen.MP2003.DataProviders;
+using QuaneRen.MP2003.Globals.CashDesk;
+using Xunit;
+
+namespace CashDesk.Tests
+{
+	/// <summary>
+	/// Issue 15, jobs 3 and 6: a sale through the receipt domain and a test IDomainCommon, on a till database made by
+	/// the script: the cashier logs in, an article is added by barcode at its PACKPRC price, 141's standard discount
+	/// applies the article's DISC row, cash above the sum closes the receipt (printed on 038, written to SALES) and
+	/// leaves the change; an unknown barcode is reported as an error and leaves the receipt as it was.
+	/// </summary>
+	public class SaleTests
+	{
+		const string Emulator = "BDA1C227-3FE0-4156-8929-00B5AF8CC025";
+		const string Barcode = "4600000000017";
+
+		static readonly Lazy<CashDeskDatabase> Till = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_c2_cashdesk_sale",
+			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Касса зала')",
+			"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.DiscountName + ", 'Стандартная скидка')",
+			"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, CASHPROFILEID, GUINAME) "
+				+ "VALUES (1, 'Основной', 1, 7, 3, 'Касса 3', 1, 'Simple')",
+			"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) "
+				+ "VALUES (1, 1, " + (int)DeviceType.Printer + ", '" + Emulator + "', " + (int)PortType.COM + ", 1, '')",
+			"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.Printer + ", 1)",
+			"INSERT INTO CASHIERGRP (CASHIERGRPID, CASHIERGRPNAME, CASHIERGRPDISABLED) VALUES (1, 'Кассиры', 0)",
+			"INSERT INTO CASHIER (CASHIERID, CASHIERGRPID, CASHIERNAME, CASHIERKEY, CASHIERDISABLED, CASHIERSAREACONTROL) VALUES (10, 1, 'Иванова', '111', 0, 0)",
+			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (1, 100, 'Молоко', 'Молоко', 1, 5)",
+			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1)",
+			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Barcode + "', 10)",
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 50.00, 0)",
+			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (5, 'Молоко -10%', '10%', '', '', '', 0)"));
+
+		/// <summary>The interface the domain runs in: it keeps the messages it is shown.</summary>
+		class TestDomain : IDomainCommon
+		{
+			public readonly List<KeyValuePair<MessageType, string>> Messages = new List<KeyValuePair<MessageType, string>>();
+			readonly DataBaseGateway.DataHolder holder;
+
+			public TestDomain(DataBaseGateway.DataHolder holder)
+			{
+				this.holder = holder;
+			}
+
+			CashDeskDomainService Domain { get { return CashDeskDomainService.GetUniqueInstance(); } }
+			public int CurrentCashierId { get { return Domain.CurrentCashier.CashierId; } }
+			public string CurrentCashierName { get { return Domain.CurrentCashier.CashierName; } }
+			public bool CheckPermission(CashierPermissions pvg) { return Domain.CheckPermission(pvg); }
+			public bool CheckPermissionNotRisePermissions(CashierPermissions pvg) { return Domain.CheckPermission(pvg); }
+			public bool ShowDomainMessage(MessageType msgType, string message) { Messages.Add(new KeyValuePair<MessageType, string>(msgType, message)); return false; }
+			public bool ShowDomainMessage(MessageType msgType, bool useStackMsg, string message) { return ShowDomainMessage(msgType, message); }
+			public void CloseAllMessageForm() { }
+			public void RunDomainAction(DomainActions action) { }
+			public object[] RunDomainAction(DomainActions action, object extData) { return null; }
+			public void ShowWait(string message) { }
+			public void HideWait() { }
+			public SessionInfo SessionInfo { get { return Domain.SessionInfo; } }
+			public IDiscount DiscountLib { get { return Domain.DiscountLib; } }
+			public DataBaseGateway.DataHolder DataHolder { get { return holder; } }
+			public DeviceManager DeviceManager { get { return DeviceManager.GetUniqueInstance(); } }
+			public CashProfile CurrentCashProfile { get { return Domain.CurrentCashProfile; } }
+		}
+
+		static TestDomain Start()
+		{
+			DataBaseGateway.DataHolder holder = DataBaseGateway.DataHolder.GetUniqueInstance();
+			holder.Connect(Till.Value.ConParam());
+			CashProfile profile = CashDeskDomainService.GetUniqueInstance().CurrentCashProfile;
+			profile.LoadSettings(holder.LocalDB);
+			DeviceManager.GetUniqueInstance().Init(profile);
+			CashDeskDomainService.GetUniqueInstance().Login("111", null);
+			return new TestDomain(holder);
+		}
+
+		[Fact]
+		public void ASaleByBarcodeGetsItsOfferDiscountAndClosesWithChangePrintedAndWritten()
+		{
+			TestDomain ui = Start();
+			try
+			{
+				Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 0);
+				Assert.Same(receipt, CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt);
+				Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+				Receipt.ReceiptItem item = Assert.Single(receipt.ReceiptItems);
+				Assert.Equal(new Money(5000), item.Price);
+				// 141 applies the article's DISC row (10%)
+				Assert.Equal(new Money(500), item.OfferSum);
+				Assert.Equal("Молоко -10%", item.OfferDescription);
+				Assert.Equal(new Money(4500), receipt.ReceiptSum);
+
+				receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
+				Assert.True(receipt.Payment(new Money(10000), null, null, null));
+				Assert.Empty(ui.Messages);
+				Assert.True(receipt.IsClosed);
+				Assert.Equal(new Money(5500), receipt.RestSum);
+				Assert.Null(CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt);
+
+				IMPDataBase db = ui.DataHolder.LocalDB;
+				DataTable sales = db.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false);
+				DataRow row = Assert.Single(sales.Rows.Cast<DataRow>());
+				Assert.Equal(100, Convert.ToInt32(row["SALESCODE"]));
+				Assert.Equal(45.00m, Convert.ToDecimal(row["SALESSUM"]));
+				Assert.Equal(5.00m, Convert.ToDecimal(row["SALESDISC"]));
+				Assert.Equal(receipt.Session.SessionId, Convert.ToInt32(row["SESSID"]));
+				Assert.Equal(1, db.GetDir(new PrepQuery("SELECT * FROM SESS", new QueryParamCollection()), false).Rows.Count);
+				Assert.True(db.GetDir(new PrepQuery("SELECT * FROM SALESEXT WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false).Rows.Count > 0);
+			}
+			finally
+			{
+				CashDeskDomainService.GetUniqueInstance().Logout();
+				DeviceManager.GetUniqueInstance().Close();
+			}
+		}
+
+		[Fact]
+		public void AnUnknownBarcodeIsReportedAsAnErrorAndLeavesTheReceiptUnchanged()
+		{
+			TestDomain ui = Start();
+			try
+			{
+				Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 1);
+				Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+				Money sum = receipt.ReceiptSum;
+
+				Assert.False(receipt.AddReceiptItem("2999999999990", null, ArticleInputType.Scanner, false, true));
+				KeyValuePair<MessageType, string> message = Assert.Single(ui.Messages);
+				Assert.Equal(MessageType.Error, message.Key);
+				Assert.Contains("2999999999990", message.Value);
+				Assert.Single(receipt.ReceiptItems);
+				Assert.Equal(sum, receipt.ReceiptSum);
+				receipt.CancelReceipt();
+			}
+			finally
+			{
+				CashDeskDomainService.GetUniqueInstance().Logout();
+				DeviceManager.GetUniqueInstance().Close();
+			}
+		}
+	}
+}
