@@ -4,12 +4,12 @@ using System.Data;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using Client = QuaneRen.MP2003.Entities.Client;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.MessageService;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.Globals.CashDesk.MessageService;
-using QuaneRen.MP2003.Globals.Sync;
 
 namespace QuaneRen.MP2003.CashDesk.DrataTor{
     /// <summary>

@@ -3,9 +3,10 @@ namespace QuaneRen.MP2003.CashDesk.DrataTor
     using QuaneRen.MP2003.CashDesk.CashDeskSys;
     using QuaneRen.MP2003.CashDesk.CashDeskSys.MessageService;
     using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+    using Client = QuaneRen.MP2003.Entities.Client;
     using QuaneRen.MP2003.Globals.CashDesk.MessageService;
     using QuaneRen.MP2003.Globals.CashDesk;
-    using Globals.SyncConst;
+    using static QuaneRen.MP2003.Globals.SyncConst;
     using DataProviders;
     using System;
     using System.Collections;

@@ -1,6 +1,6 @@
 using QuaneRen.MP2003.Globals.CashDesk.MessageService;
 using DriverGlobals = QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.SyncConst;
+using static QuaneRen.MP2003.Globals.SyncConst;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
 using Globals = QuaneRen.Globals;
 using Discount = QuaneRen.MP2003.CashDesk.Discount;
@@ -11,7 +11,7 @@ namespace QuaneRen.MP2003.CashDesk.DrataTor
 	/// <summary>
 	/// A discount condition that compares text data with '='. DBData is empty.
 	/// </summary>
-	public class GALSARENStringDataCondition : ConditionNode.StringDataConditionBase
+	public class GALSARENStringDataCondition : StringDataConditionBase
 	{
 		#region ictor
 		public GALSARENStringDataCondition() { }

@@ -150,9 +150,9 @@ namespace QuaneRen.MP2003.CashDesk.DrataTor
 							ParseExtValue(receipt, pos.GetArticle(), subsystemMessages, messages);
 						}
 					}
-					else if (parameters.Contains(MP2003Globals.CashDesk.CashDeskEventInfo.ItemArticle))
+					else if (parameters.Contains(MP2003Globals.CashDesk.CashDeskEventInfo.Article))
 					{
-						Article art = parameters[MP2003Globals.CashDesk.CashDeskEventInfo.ItemArticle] as Article;
+						Article art = parameters[MP2003Globals.CashDesk.CashDeskEventInfo.Article] as Article;
 						if (art != null)
 						{
 							ParseExtValue(receipt, art, subsystemMessages, messages);

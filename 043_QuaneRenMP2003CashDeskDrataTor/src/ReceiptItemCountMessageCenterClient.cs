@@ -7,7 +7,7 @@ using QuaneRen.MP2003.CashDesk.CashDeskSys.MessageService;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.UnitsV2;
+using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 
 namespace QuaneRen.MP2003.CashDesk.DrataTor
@@ -40,7 +40,7 @@ namespace QuaneRen.MP2003.CashDesk.DrataTor
 		}
 		#endregion
 
-		System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<MessageService.ICashDeskMessage, int>> receipts = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<MessageService.ICashDeskMessage, int>>();
+		System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<ICashDeskMessage, int>> receipts = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<ICashDeskMessage, int>>();
 		public ReceiptItemCountMessageCenterClient()
 		{
 		}
@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.CashDesk.DrataTor
 							int ri = receipt.ReceiptItemsWithoutCancel.Length;
 							if (!receipts.ContainsKey(receipt.SystemNumber))
 							{
-								var info = new Dictionary<MessageService.ICashDeskMessage, int>();
+								var info = new Dictionary<ICashDeskMessage, int>();
 								info.Add(BottomLineMessageSubsystem, 0);
 								info.Add(PaymentWindowMessageSubsystem, 0);
 								info.Add(ReceiptPrintMessageSubsystem, 0);

@@ -9,6 +9,7 @@ using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using Client = QuaneRen.MP2003.Entities.Client;
 namespace QuaneRen.MP2003.CashDesk.DrataTor
 {
 	/// <summary>
@@ -289,7 +290,7 @@ namespace QuaneRen.MP2003.CashDesk.DrataTor
 		/// Receipt SystemNumber -&gt; output subsystem -&gt; amount last shown. It stops repeat
 		/// messages until the amount grows past the next threshold.
 		/// </summary>
-		System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<MessageService.ICashDeskMessage, Money>> receipts = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<MessageService.ICashDeskMessage, Money>>();
+		System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<ICashDeskMessage, Money>> receipts = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<ICashDeskMessage, Money>>();
 		public ReceiptSumMessageCenterClient()
 		{
 		}
@@ -411,7 +412,7 @@ namespace QuaneRen.MP2003.CashDesk.DrataTor
 								cl = receipt.ReceiptDiscount.Client;
 							if (!receipts.ContainsKey(receipt.SystemNumber))
 							{
-								var info = new Dictionary<MessageService.ICashDeskMessage, Money>();
+								var info = new Dictionary<ICashDeskMessage, Money>();
 								info.Add(BottomLineMessageSubsystem, new Money(0));
 								info.Add(PaymentWindowMessageSubsystem, new Money(0));
 								info.Add(ReceiptPrintMessageSubsystem, new Money(0));

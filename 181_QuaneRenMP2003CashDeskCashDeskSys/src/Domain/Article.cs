@@ -49,6 +49,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				}
 				return key == SyncConst.NumProperty.PropertyKey.ARTB_COEFF ? 1m : 0m;
 			}
+
+			/// <summary>Строковое свойство упаковки; не задано - пустая строка.</summary>
+			public string GetStringProperty(SyncConst.StrProperty.PropertyKey key)
+			{
+				return string.Empty;
+			}
 		}
 
 		private readonly List<int> groups = new List<int>();
@@ -73,9 +79,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				throw new MPDomainException(string.Format(CashDeskStings.GetString(CashDeskStings.ArticleNotFound), code));
 			}
-			ArtId = artId;
+			ArticleId = artId;
 			ArtCode = DomainDb.Int(art[SyncConst.ART.ArtCode]);
-			Name = Convert.ToString(art[SyncConst.ART.ArtName]);
+			ArticleName = Convert.ToString(art[SyncConst.ART.ArtName]);
 			ShortName = Convert.ToString(art[SyncConst.ART.ArtSName]);
 			GroupId = DomainDb.Int(art[SyncConst.ART.GrpID]);
 			groups.Add(GroupId);
@@ -84,7 +90,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			UnitId = DomainDb.Int(pack[SyncConst.Pack.UnitID]);
 
 			Dictionary<int, decimal> properties = new Dictionary<int, decimal>();
-			CurrentPackage = new Package(packId, Convert.ToString(pack[SyncConst.Pack.PackName]), FoundByBarcode ? code : string.Empty, properties);
+			Pack = new Package(packId, Convert.ToString(pack[SyncConst.Pack.PackName]), FoundByBarcode ? code : string.Empty, properties);
 			LoadPrice(db, priceLevelId);
 		}
 
@@ -122,7 +128,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		internal bool LoadPrice(IMPDataBase db, int priceLevelId)
 		{
 			QueryParamCollection qp = new QueryParamCollection();
-			qp.Add(new QueryParam("PACKPRC", "PACKID", "ID", CurrentPackage.PackId));
+			qp.Add(new QueryParam("PACKPRC", "PACKID", "ID", Pack.PackId));
 			qp.Add(new QueryParam("PACKPRC", "PRCLEVELID", "LVL", priceLevelId));
 			DataTable prices = db.GetDir(new PrepQuery("SELECT * FROM PACKPRC WHERE PACKID = :ID AND PRCLEVELID = :LVL AND DELFLAG = 0", qp), false);
 			if (prices.Rows.Count == 0)
@@ -139,11 +145,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			return true;
 		}
 
-		public int ArtId { get; private set; }
+		public int ArticleId { get; private set; }
 
 		public int ArtCode { get; private set; }
 
-		public string Name { get; private set; }
+		public string ArticleName { get; private set; }
 
 		public string ShortName { get; private set; }
 
@@ -155,7 +161,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		public int UnitId { get; private set; }
 
-		public Package CurrentPackage { get; private set; }
+		public Package Pack { get; private set; }
 
 		public int PriceLevelId { get; private set; }
 

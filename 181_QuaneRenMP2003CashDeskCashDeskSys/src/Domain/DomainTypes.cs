@@ -92,15 +92,29 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	[Serializable]
 	public class PaymentData
 	{
-		public PaymentData(CashDeskPaymentType paymentType, Money sum)
+		public PaymentData(CashDeskPaymentType paymentType, Money summa)
 		{
 			PaymentType = paymentType;
-			Sum = sum;
+			Summa = summa;
 		}
 
 		public CashDeskPaymentType PaymentType { get; private set; }
 
-		public Money Sum { get; set; }
+		public Money Summa { get; set; }
+
+		/// <summary>Данные карты оплаты картой (null - не картой).</summary>
+		public CardPaymentParameters CardPaymentParameters { get; set; }
+	}
+
+	/// <summary>
+	/// Карта, которой оплачен чек: номер и МФО банка.
+	/// </summary>
+	[Serializable]
+	public class CardPaymentParameters
+	{
+		public string CardNumber { get; set; }
+
+		public string MFO { get; set; }
 	}
 
 	/// <summary>

@@ -71,7 +71,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 			public Article.Package CurrentPackage
 			{
-				get { return article.CurrentPackage; }
+				get { return article.Pack; }
 			}
 
 			public int ArticleCode
@@ -81,7 +81,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 			public string ArticleName
 			{
-				get { return article.Name; }
+				get { return article.ArticleName; }
 			}
 
 			public Quantity Count
@@ -397,7 +397,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				Money sum = new Money(0);
 				foreach (PaymentData p in payments)
 				{
-					sum += p.Sum;
+					sum += p.Summa;
 				}
 				return sum;
 			}
@@ -592,14 +592,14 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			if (!article.HasPrice)
 			{
-				return Error(string.Format(CashDeskStings.GetString(CashDeskStings.ArticleHasNoPrice), article.Name), showMessage);
+				return Error(string.Format(CashDeskStings.GetString(CashDeskStings.ArticleHasNoPrice), article.ArticleName), showMessage);
 			}
 			ReceiptItem item = new ReceiptItem(this, article, new Quantity(1, Quantity.QuantityTypes.Piece));
 			item.InitPriceLevel(PriceLevelId);
 			item.IsAddition = isModificator;
-			if (!string.IsNullOrEmpty(article.CurrentPackage.Barcode))
+			if (!string.IsNullOrEmpty(article.Pack.Barcode))
 			{
-				item.BarcExtData = article.CurrentPackage.Barcode;
+				item.BarcExtData = article.Pack.Barcode;
 			}
 			LoadOffers(item);
 
@@ -609,7 +609,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				CanSaleResult canSale = lib.IsCanSale(this, item);
 				if (canSale != null && !canSale.Result)
 				{
-					return Error(string.Format(CashDeskStings.GetString(CashDeskStings.SaleNotAllowed), article.Name, canSale.SalePolicyName), showMessage);
+					return Error(string.Format(CashDeskStings.GetString(CashDeskStings.SaleNotAllowed), article.ArticleName, canSale.SalePolicyName), showMessage);
 				}
 			}
 			receiptItems.Add(item);
