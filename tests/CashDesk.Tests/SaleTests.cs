@@ -6,9 +6,12 @@ using QuaneRen.Devices;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.MessageService;
+using QuaneRen.MP2003.CashDesk.DrataTor;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals.CashDesk;
+using QuaneRen.MP2003.Globals.CashDesk.MessageService;
 using Xunit;
 
 namespace CashDesk.Tests
@@ -141,6 +144,55 @@ namespace CashDesk.Tests
 			}
 			finally
 			{
+				CashDeskDomainService.GetUniqueInstance().Logout();
+				DeviceManager.GetUniqueInstance().Close();
+			}
+		}
+			/// <summary>The message clients' parameters a test gives: one message for one subsystem.</summary>
+		class OneMessage : ICashDeskMessageClientParamLoader
+		{
+			readonly string subsystem;
+			readonly CashDeskMessageClientParam parameter;
+
+			public OneMessage(string subsystem, string condition, string text)
+			{
+				this.subsystem = subsystem;
+				parameter = new CashDeskMessageClientParam(condition, text);
+			}
+
+			public CashDeskMessageClientParam[] LoadParameters(Guid clientId, string inputSubsystem)
+			{
+				return inputSubsystem == subsystem ? new CashDeskMessageClientParam[] { parameter } : new CashDeskMessageClientParam[0];
+			}
+		}
+
+		[Fact]
+		public void TheReceiptSumClientGivesItsMessageOnceTheReceiptPassesItsThreshold()
+		{
+			TestDomain ui = Start();
+			List<MessageInfo> shown = new List<MessageInfo>();
+			EventHandler<MessagesSentEventArgs> show = (sender, e) => shown.AddRange(e.Messages);
+			MessageCenter.BottomLine.MessagesSent += show;
+			// 80.00: the second bottle (2 x 45.00) passes it
+			MessageCenter.AddClient(new ReceiptSumMessageCenterClient(), new OneMessage(Subsystems.BottomLine, "8000", "Сумма чека {Sum}"));
+			try
+			{
+				Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 2);
+				Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+				Assert.Empty(shown);
+				Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+				MessageInfo message = Assert.Single(shown);
+				Assert.Equal("Сумма чека {Sum}", message.Text);
+				Assert.Equal(new Money(9000).ToString(), message.MaskTags["Sum"]);
+				// shown once: a third bottle gives nothing more
+				Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+				Assert.Single(shown);
+				receipt.CancelReceipt();
+			}
+			finally
+			{
+				MessageCenter.BottomLine.MessagesSent -= show;
+				MessageCenter.Stop();
 				CashDeskDomainService.GetUniqueInstance().Logout();
 				DeviceManager.GetUniqueInstance().Close();
 			}
