@@ -26,6 +26,7 @@ namespace CashDesk.Tests
 	{
 		const string Emulator = "BDA1C227-3FE0-4156-8929-00B5AF8CC025";
 		const string Barcode = "4600000000017";
+		const string Pair = "4600000000024";
 
 		static readonly Lazy<CashDeskDatabase> Till = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_c2_cashdesk_sale",
 			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Касса зала')",
@@ -41,7 +42,16 @@ namespace CashDesk.Tests
 			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1)",
 			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Barcode + "', 10)",
 			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 50.00, 0)",
-			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (5, 'Молоко -10%', '10%', '', '', '', 0)"));
+			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (5, 'Молоко -10%', '10%', '', '', '', 0)",
+			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (2, 200, 'Кефир', 'Кефир', 1, 6)",
+			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (20, 2, 'бут.', 1, 1)",
+			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (2, '" + Pair + "', 20)",
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 30.00, 0)",
+			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (6, 'Кефир от двух', '10%', 'Q(2,)', '', '', 0)",
+			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (7, 'Прошедшая', '20%', '', '', '20200101-20201231', 0)",
+			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (3, 300, 'Сыр', 'Сыр', 1, 7)",
+			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (30, 3, 'шт.', 1, 1)",
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (30, 1, 100.00, 0)"));
 
 		/// <summary>The interface the domain runs in: it keeps the messages it is shown.</summary>
 		class TestDomain : IDomainCommon
@@ -148,7 +158,35 @@ namespace CashDesk.Tests
 				DeviceManager.GetUniqueInstance().Close();
 			}
 		}
-			/// <summary>The message clients' parameters a test gives: one message for one subsystem.</summary>
+			[Fact]
+		public void AQuantityConditionGivesTheOfferFromTheSecondPieceAndAPastPeriodNone()
+		{
+			TestDomain ui = Start();
+			try
+			{
+				Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 3);
+				// Q(2,): one piece gets nothing
+				Assert.True(receipt.AddReceiptItem(Pair, null, ArticleInputType.Scanner, false, true));
+				Assert.Equal(new Money(0), receipt.ReceiptItems[0].OfferSum);
+				// two pieces: 10% off each line
+				Assert.True(receipt.AddReceiptItem(Pair, null, ArticleInputType.Scanner, false, true));
+				Assert.All(receipt.ReceiptItems, i => Assert.Equal(new Money(300), i.OfferSum));
+				Assert.Equal(new Money(5400), receipt.ReceiptSum);
+				// the article code finds the default pack; its offer's period is over
+				Assert.True(receipt.AddReceiptItem("300", null, ArticleInputType.Keyboard, false, true));
+				Assert.Equal(new Money(0), receipt.ReceiptItems[2].OfferSum);
+				Assert.Equal(new Money(15400), receipt.ReceiptSum);
+				Assert.Empty(ui.Messages);
+				receipt.CancelReceipt();
+			}
+			finally
+			{
+				CashDeskDomainService.GetUniqueInstance().Logout();
+				DeviceManager.GetUniqueInstance().Close();
+			}
+		}
+
+		/// <summary>The message clients' parameters a test gives: one message for one subsystem.</summary>
 		class OneMessage : ICashDeskMessageClientParamLoader
 		{
 			readonly string subsystem;

@@ -44,7 +44,7 @@ namespace QuaneRen.Globals.Units
 			Amount = Piece,
 			Quantity = Piece,
 			PerUnit = Piece,
-			UnitsByKg = Piece,
+			UnitsByKg = 4,
 
 			/// <summary>
 			/// Дробный товар (с шагом, заданным PartialTypes), количество в тысячных.

@@ -490,13 +490,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
-		/// <summary>Количество того же товара в других живых строках.</summary>
+		/// <summary>Количество товара строки receiptItem в живых строках чека (строка, ещё не добавленная в чек, не входит).</summary>
 		public Quantity GetReceiptItemsCount(ReceiptItem receiptItem)
 		{
 			Quantity result = new Quantity(0, receiptItem.Count.Type);
 			foreach (ReceiptItem item in receiptItems)
 			{
-				if (item != receiptItem && !item.IsCancel && item.ArticleCode == receiptItem.ArticleCode)
+				if (!item.IsCancel && item.ArticleCode == receiptItem.ArticleCode)
 				{
 					result += item.Count;
 				}
@@ -533,13 +533,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			});
 		}
 
-		/// <summary>Стоимость того же товара в других живых строках.</summary>
+		/// <summary>Стоимость товара строки receiptItem в живых строках чека (строка, ещё не добавленная в чек, не входит).</summary>
 		public Money GetReceiptItemsCost(ReceiptItem receiptItem)
 		{
 			Money result = new Money(0);
 			foreach (ReceiptItem item in receiptItems)
 			{
-				if (item != receiptItem && !item.IsCancel && item.ArticleCode == receiptItem.ArticleCode)
+				if (!item.IsCancel && item.ArticleCode == receiptItem.ArticleCode)
 				{
 					result += item.Cost;
 				}
