@@ -116,6 +116,12 @@ namespace CashDesk.Tests
 				Assert.True(receipt.IsClosed);
 				Assert.Equal(new Money(5500), receipt.RestSum);
 				Assert.Null(CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt);
+				// printed on 038: the emulator keeps the receipt it was last given
+				QuaneRen.Devices.Printers.IFiscalPrinter printer = DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter;
+				string printedNumber;
+				Assert.Equal(receipt.ReceiptBarcode, printer.FindReceipt(QuaneRen.Devices.Printers.ReceiptType.Sale, null, out printedNumber));
+				Assert.Equal(receipt.SystemNumber.ToString(), printedNumber);
+				Assert.Equal(printedNumber, receipt.FiscalNumber);
 
 				IMPDataBase db = ui.DataHolder.LocalDB;
 				DataTable sales = db.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false);
@@ -183,6 +189,30 @@ namespace CashDesk.Tests
 			{
 				CashDeskDomainService.GetUniqueInstance().Logout();
 				DeviceManager.GetUniqueInstance().Close();
+			}
+		}
+
+		[Fact]
+		public void WithoutAPrinterThePaymentIsRefusedAndTheReceiptStaysOpenAndUnwritten()
+		{
+			TestDomain ui = Start();
+			DeviceManager.GetUniqueInstance().Close();
+			try
+			{
+				Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 4);
+				Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+				Assert.False(receipt.Payment(new Money(5000), null, null, null));
+				Assert.Equal(MessageType.Error, Assert.Single(ui.Messages).Key);
+				Assert.True(receipt.IsOpen);
+				Assert.True(receipt.NeedPayment);
+				Assert.Equal(new Money(4500), receipt.RestSum);
+				Assert.Empty(receipt.Payments);
+				Assert.Equal(0, ui.DataHolder.LocalDB.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false).Rows.Count);
+				receipt.CancelReceipt();
+			}
+			finally
+			{
+				CashDeskDomainService.GetUniqueInstance().Logout();
 			}
 		}
 
