@@ -210,6 +210,35 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
+		/// <summary>
+		/// Строка, введённая без справочника товаров (offline): код, упаковка, цена и количество, как их
+		/// ввёл кассир.
+		/// </summary>
+		[Serializable]
+		public class OfflineReceiptItem
+		{
+			public OfflineReceiptItem(int articleCode, int packId, Money price, Quantity selectedCount)
+			{
+				ArticleCode = articleCode;
+				PackId = packId;
+				Price = price;
+				SelectedCount = selectedCount;
+			}
+
+			public int ArticleCode { get; private set; }
+
+			public int PackId { get; private set; }
+
+			public Money Price { get; private set; }
+
+			public Quantity SelectedCount { get; private set; }
+
+			public Money TotalCost
+			{
+				get { return Price * SelectedCount; }
+			}
+		}
+
 		private readonly IDomainCommon domainCommon;
 		private readonly ReceiptType receiptType;
 		private readonly int slot;
@@ -910,22 +939,5 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			return false;
 		}
-	}
-
-	/// <summary>
-	/// Строка чека, введённого без связи (offline): товар и количество по коду, как в чеке.
-	/// </summary>
-	[Serializable]
-	public class OfflineReceiptItem
-	{
-		public OfflineReceiptItem(string code, Quantity count)
-		{
-			Code = code;
-			Count = count;
-		}
-
-		public string Code { get; private set; }
-
-		public Quantity Count { get; private set; }
 	}
 }
