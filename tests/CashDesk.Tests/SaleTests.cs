@@ -39,7 +39,9 @@ namespace CashDesk.Tests
 			"INSERT INTO CASHIERGRP (CASHIERGRPID, CASHIERGRPNAME, CASHIERGRPDISABLED) VALUES (1, 'Кассиры', 0)",
 			"INSERT INTO CASHIER (CASHIERID, CASHIERGRPID, CASHIERNAME, CASHIERKEY, CASHIERDISABLED, CASHIERSAREACONTROL) VALUES (10, 1, 'Иванова', '111', 0, 0)",
 			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (1, 100, 'Молоко', 'Молоко', 1, 5)",
-			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1)",
+			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PROPERTYGRPID) VALUES (10, 1, 'бут.', 1, 1, 1)",
+			"INSERT INTO NUMBERS (NUMBERID, NUMBERNAME, NUMBERVALUE) VALUES (1, 'Коэффициент', 6)",
+			"INSERT INTO NUMPROPERTY (PROPERTYGRPID, NUMPROPERTYKEY, NUMBERID) VALUES (1, " + (int)QuaneRen.MP2003.Globals.SyncConst.NumProperty.PropertyKey.ARTB_COEFF + ", 1)",
 			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Barcode + "', 10)",
 			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 50.00, 0)",
 			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (5, 'Молоко -10%', '10%', '', '', '', 0)",
@@ -105,6 +107,7 @@ namespace CashDesk.Tests
 				Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
 				Receipt.ReceiptItem item = Assert.Single(receipt.ReceiptItems);
 				Assert.Equal(new Money(5000), item.Price);
+				Assert.Equal(6m, item.CurrentPackage.GetNumberProperty(QuaneRen.MP2003.Globals.SyncConst.NumProperty.PropertyKey.ARTB_COEFF));
 				// 141 applies the article's DISC row (10%)
 				Assert.Equal(new Money(500), item.OfferSum);
 				Assert.Equal("Молоко -10%", item.OfferDescription);

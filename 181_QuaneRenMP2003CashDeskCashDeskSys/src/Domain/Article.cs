@@ -23,13 +23,15 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		public class Package
 		{
 			private readonly Dictionary<int, decimal> numberProperties;
+			private readonly Dictionary<int, string> stringProperties;
 
-			internal Package(int packId, string packName, string barcode, Dictionary<int, decimal> numberProperties)
+			internal Package(int packId, string packName, string barcode, Dictionary<int, decimal> numberProperties, Dictionary<int, string> stringProperties)
 			{
 				PackId = packId;
 				PackName = packName;
 				Barcode = barcode;
 				this.numberProperties = numberProperties;
+				this.stringProperties = stringProperties;
 			}
 
 			public int PackId { get; private set; }
@@ -53,7 +55,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			/// <summary>Строковое свойство упаковки; не задано - пустая строка.</summary>
 			public string GetStringProperty(SyncConst.StrProperty.PropertyKey key)
 			{
-				return string.Empty;
+				string value;
+				return stringProperties.TryGetValue((int)key, out value) && value != null ? value : string.Empty;
 			}
 		}
 
@@ -89,12 +92,37 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			TaxGroupId = DomainDb.Int(art[SyncConst.ART.TaxGrpID]);
 			UnitId = DomainDb.Int(pack[SyncConst.Pack.UnitID]);
 
-			Dictionary<int, decimal> properties = new Dictionary<int, decimal>();
-			Pack = new Package(packId, Convert.ToString(pack[SyncConst.Pack.PackName]), FoundByBarcode ? code : string.Empty, properties);
+			Dictionary<int, decimal> numbers = new Dictionary<int, decimal>();
+			Dictionary<int, string> strings = new Dictionary<int, string>();
+			if (pack[SyncConst.Pack.PropertyGrpID] != DBNull.Value)
+			{
+				LoadProperties(db, Convert.ToInt32(pack[SyncConst.Pack.PropertyGrpID]), numbers, strings);
+			}
+			Pack = new Package(packId, Convert.ToString(pack[SyncConst.Pack.PackName]), FoundByBarcode ? code : string.Empty, numbers, strings);
 			LoadPrice(db, priceLevelId);
 		}
 
 		private bool FoundByBarcode { get; set; }
+
+		/// <summary>
+		/// Свойства группы свойств упаковки: числовые (NUMPROPERTY - NUMBERS) и строковые (STRPROPERTY - STRINGS).
+		/// </summary>
+		private static void LoadProperties(IMPDataBase db, int propertyGrpId, Dictionary<int, decimal> numbers, Dictionary<int, string> strings)
+		{
+			foreach (DataRow row in DomainDb.Select(db, "SELECT P.NUMPROPERTYKEY, N.NUMBERVALUE FROM NUMPROPERTY P JOIN NUMBERS N ON N.NUMBERID = P.NUMBERID "
+				+ "WHERE P.PROPERTYGRPID = :GRP AND P.DELFLAG = 0 AND N.DELFLAG = 0", "NUMPROPERTY", "PROPERTYGRPID", propertyGrpId).Rows)
+			{
+				if (row["NUMBERVALUE"] != DBNull.Value)
+				{
+					numbers[Convert.ToInt32(row["NUMPROPERTYKEY"])] = Convert.ToDecimal(row["NUMBERVALUE"]);
+				}
+			}
+			foreach (DataRow row in DomainDb.Select(db, "SELECT P.STRPROPERTYKEY, S.STRINGVALUE FROM STRPROPERTY P JOIN STRINGS S ON S.STRINGID = P.STRINGID "
+				+ "WHERE P.PROPERTYGRPID = :GRP AND P.DELFLAG = 0 AND S.DELFLAG = 0", "STRPROPERTY", "PROPERTYGRPID", propertyGrpId).Rows)
+			{
+				strings[Convert.ToInt32(row["STRPROPERTYKEY"])] = Convert.ToString(row["STRINGVALUE"]);
+			}
+		}
 
 		private DataRow FindPack(IMPDataBase db, string code)
 		{

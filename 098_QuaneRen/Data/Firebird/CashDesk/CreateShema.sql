@@ -149,8 +149,8 @@ CREATE TABLE SAREACASHIER (
 );
 COMMIT;
 
-/* The directories a sale reads (098's DataServer columns): articles, their packs with barcodes (EXBARC) and prices by
-   price level, discounts and offers (DISC, named by ART.OFFERID); and what a sale writes: the till's work days and
+/* The directories a sale reads (098's DataServer columns): articles, their packs with barcodes (EXBARC), the packs'
+   number and string properties (NUMPROPERTY/NUMBERS, STRPROPERTY/STRINGS by PROPERTYGRPID) and prices by price level, discounts and offers (DISC, named by ART.OFFERID); and what a sale writes: the till's work days and
    sessions, the receipt lines (SALES: one row per line, SALESNUM the receipt, SALESTAG the line) and the receipt's
    extra data (SALESEXT, keys SalesExtKeys). Money in currency units, quantities in pieces or kg. */
 CREATE TABLE ART (
@@ -185,6 +185,36 @@ CREATE TABLE EXBARC (
 	EXBARCID integer NOT NULL PRIMARY KEY,
 	EXBARCTYPE varchar(255),
 	PACKID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE NUMPROPERTY (
+	NUMBERID integer,
+	NUMPROPERTYKEY integer NOT NULL,
+	PROPERTYGRPID integer NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (PROPERTYGRPID, NUMPROPERTYKEY)
+);
+CREATE TABLE NUMBERS (
+	NUMBERID integer NOT NULL PRIMARY KEY,
+	NUMBERNAME varchar(255),
+	NUMBERVALUE integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE STRPROPERTY (
+	PROPERTYGRPID integer NOT NULL,
+	STRINGID integer,
+	STRPROPERTYKEY integer NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (PROPERTYGRPID, STRPROPERTYKEY)
+);
+CREATE TABLE STRINGS (
+	STRINGID integer NOT NULL PRIMARY KEY,
+	STRINGNAME varchar(255),
+	STRINGVALUE varchar(255),
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
