@@ -632,7 +632,16 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			LoadOffers(item);
 
-			IDiscount lib = DiscountLib;
+			IDiscount lib;
+			try
+			{
+				lib = DiscountLib;
+			}
+			catch (MPDomainException ex)
+			{
+				// модуль скидок профиля не найден: товар не продаётся без его проверки
+				return Error(ex.Message, showMessage);
+			}
 			if (lib != null)
 			{
 				CanSaleResult canSale = lib.IsCanSale(this, item);
@@ -752,6 +761,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			IMPDataBase db = DomainDb.Open(domainCommon);
 			int cashierId = domainCommon != null ? domainCommon.CurrentCashierId : 0;
 			Session = SessionInfo.OpenOrCreate(db, profile, cashierId);
+			CashDeskDomainService.GetUniqueInstance().SetSession(Session);
 
 			IDiscount lib = DiscountLib;
 			if (lib != null)
@@ -873,8 +883,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			return qp;
 		}
 
+		private static readonly object numberSync = new object();
+		private static int lastSystemNumber;
+
 		/// <summary>
-		/// Следующий номер чека кассы (по SALES).
+		/// Следующий номер чека кассы (по SALES и чекам, уже открытым программой).
 		/// </summary>
 		private int NextSystemNumber()
 		{
@@ -896,7 +909,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			qp.Add(new QueryParam("SALES", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
 			qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", CurrentCashProfile.CashDeskId));
 			DataTable max = db.GetDir(new PrepQuery("SELECT MAX(SALESNUM) AS NUM FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS", qp), false);
-			return DomainDb.Int(max.Rows[0]["NUM"]) + 1;
+			// чеки, открытые одновременно (в разных слотах), получают разные номера
+			lock (numberSync)
+			{
+				lastSystemNumber = Math.Max(lastSystemNumber, DomainDb.Int(max.Rows[0]["NUM"])) + 1;
+				return lastSystemNumber;
+			}
 		}
 
 		/// <summary>
