@@ -97,6 +97,8 @@ namespace FastReport
 		void ShowReport();
 		void DesignReport();
 		void DesignReportEx(bool modal, bool mdiChild, int parentHandle);
+		void SetVariable(string name, object value);
+		void ExportToHTML(string fileName, bool pictures, bool fixedWidth, bool multipage, bool navigator, bool picsInSameFolder, bool background);
 		int MainWindowHandle { get; set; }
 		IfrxEngineOptions EngineOptions { get; }
 		IfrxReportOptions ReportOptions { get; }
@@ -278,6 +280,32 @@ namespace FastReport
 
 		public void DesignReportEx(bool modal, bool mdiChild, int parentHandle)
 		{
+		}
+
+		/// <summary>A variable given as an expression: a string literal ('text', '' for a quote) is its text.</summary>
+		public void SetVariable(string name, object value)
+		{
+			string text = value == null ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
+			if (text.Length >= 2 && text[0] == '\'' && text[text.Length - 1] == '\'')
+				text = text.Substring(1, text.Length - 2).Replace("''", "'");
+			AddVariable("", name, text);
+		}
+
+		/// <summary>Writes the prepared report as an HTML page: the report's name as its title, its text line by line.</summary>
+		public void ExportToHTML(string fileName, bool pictures, bool fixedWidth, bool multipage, bool navigator, bool picsInSameFolder, bool background)
+		{
+			Run(delegate
+			{
+				if (preparedText == null)
+					throw new InvalidOperationException("The report is not prepared.");
+				string name = document.DocumentElement.GetAttribute("Name");
+				StringBuilder html = new StringBuilder();
+				html.Append("<html><head><meta charset=\"utf-8\"><title>").Append(System.Security.SecurityElement.Escape(name)).Append("</title></head><body>");
+				foreach (string line in preparedText.Split(new string[] { Environment.NewLine }, StringSplitOptions.None))
+					html.Append("<p>").Append(System.Security.SecurityElement.Escape(line)).Append("</p>");
+				html.Append("</body></html>");
+				File.WriteAllText(fileName, html.ToString(), Encoding.UTF8);
+			});
 		}
 
 		private void PrintBand(XmlElement band, Dictionary<string, DataTable> queries, StringBuilder text)
