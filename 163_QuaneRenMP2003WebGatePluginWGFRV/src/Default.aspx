@@ -1,0 +1,11 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="QuaneRen.MP2003.WebGate.Plugin.WGFRViewerWebClient.Default" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <title>FingRep</title>
+</head>
+<body>
+    <form id="form1" runat="server">
+    </form>
+</body>
+</html>
