@@ -757,7 +757,7 @@ public partial class MPSyncMediator : MarshalByRefObject, IMPSyncMediator, ICAOI
 						DataRow row = accessLevelsRecord.Rows[0];
 
 						string fieldName = Convert.ToString(row[SyncConst.BackDirs.FieldName]);
-						BackDirFieldType fieldType = (BackDirFieldType)Convert.ToInt32(row["FIELDTYPE"]);
+						BackDirFieldType fieldType = (BackDirFieldType)Convert.ToInt32(row[SyncConst.BackDirs.FieldType]);
 
 						if (fieldType == BackDirFieldType.fldPrcLevelID) 
 						{

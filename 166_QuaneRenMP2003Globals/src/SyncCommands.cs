@@ -29,8 +29,9 @@ namespace QuaneRen.MP2003.Globals
 		/// <summary>Синоним LicNumConnections</summary>
 		public const string LicenseInfo = LicNumConnections;
 
-		/// <summary>Обновление лицензий (список сведений о лицензиях)</summary>
-		public const string LicUpdate = "LicUpdate";
+		/// <summary>Обновление лицензий (список сведений о лицензиях); синоним AdminSetProcessingStatus:
+		/// лицензию процессинга клиент сервера данных передает серверу этим ключом</summary>
+		public const string LicUpdate = AdminSetProcessingStatus;
 		/// <summary>Список блокируемых клиентов (ArrayList)</summary>
 		public const string BlockClientsList = "BlockClientsList";
 		/// <summary>Синхронизация клиентов по расписанию (ArrayList клиентов)</summary>

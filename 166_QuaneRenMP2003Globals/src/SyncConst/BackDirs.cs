@@ -10,6 +10,7 @@ namespace QuaneRen.MP2003.Globals
 			public const string TableName = "BACKDIRS";
 			public const string DirName = "DIRNAME";
 			public const string FieldName = "FIELDNAME";
+			public const string FieldType = "FIELDTYPE";
 		}
 	}
 }
