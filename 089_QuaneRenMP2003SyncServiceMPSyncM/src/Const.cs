@@ -1,5 +1,5 @@
 using System.IO;
-using System.Windows.Forms;
+using System;
 
 namespace QuaneRen.MP2003.SyncService.MPSyncManager
 {
@@ -10,7 +10,7 @@ namespace QuaneRen.MP2003.SyncService.MPSyncManager
 		////////////////////////////////////////////////////////////////////////////
 		#region Основное
 
-		public static readonly string RemotingFileName = Application.StartupPath;
+		public static readonly string RemotingFileName = AppDomain.CurrentDomain.BaseDirectory;
 
 		static Const()
 		{

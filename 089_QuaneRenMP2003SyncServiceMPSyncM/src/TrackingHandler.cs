@@ -46,13 +46,13 @@ namespace QuaneRen.MP2003.SyncService.MPSyncManager
 								CultureString.URIChanged,
 								currentUri,
 								strNewUri);
-							Globals.Log.Write(strMsg, Globals.Log.MessageType.msgInformation);
+							QuaneRen.Globals.Log.Write(strMsg, QuaneRen.Globals.Log.MessageType.msgInformation);
 						}
 					}
 			}
 			catch(Exception exc)
 			{
-				Globals.Log.Write(exc);
+				QuaneRen.Globals.Log.Write(exc);
 				// The exception is rethrown after logging, so marshaling fails.
 				throw;
 			}

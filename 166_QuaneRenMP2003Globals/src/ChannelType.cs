@@ -13,7 +13,6 @@ namespace QuaneRen.MP2003.Globals
 		TcpIP = Tcp,
 		TCPIP = Tcp,
 		Ip = Tcp,
-		Lan = Tcp,
 		Net = Tcp,
 		/// <summary>Коммутируемое соединение (RAS)</summary>
 		RAS = 1,
@@ -23,5 +22,7 @@ namespace QuaneRen.MP2003.Globals
 		IPC = 3,
 		/// <summary>Последовательный порт</summary>
 		COM = 4,
+		/// <summary>Локальная сеть (TCP/IP): 089 отличает ее от IP-адреса только в журнале</summary>
+		Lan = 5,
 	}
 }
