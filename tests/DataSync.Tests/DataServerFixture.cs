@@ -1,0 +1,238 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Remoting.Activation;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Threading;
+using Npgsql;
+using QuaneRen.MP2003.DataProviders;
+using QuaneRen.MP2003.DataProviders.PostgreDataProvider;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.SyncService.DataSync;
+using Xunit;
+
+namespace DataSync.Tests
+{
+	/// <summary>
+	/// The data server (230) and the processing center (173) as they are run here: each service under mono-service,
+	/// both in one folder of their own holding the programs' DLLs. The data server (qr_s3_dataserver) listens on a
+	/// free SyncPort and runs the SAM loop every second; the center (qr_s3_center) delivers from 127.0.0.1:SyncPort
+	/// (RunDelivery on, ping time 1 s). Both databases sync CLNT; the data server also counts SAMREQUESTSYNC.
+	/// </summary>
+	public class DataServerFixture : IDisposable
+	{
+		public const string DataServerDb = "qr_s3_dataserver";
+		public const string CenterDb = "qr_s3_center";
+
+		public readonly int SyncPort = FreePort();
+		public readonly int ManagerPort = FreePort();
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-s3-dataserver-" + Guid.NewGuid().ToString("N"));
+		readonly Process dataServer;
+		readonly Process center;
+
+		public DataServerFixture()
+		{
+			CreateDb(DataServerDb, SystemType.CenterServer);
+			Execute(DataServerDb,
+				"INSERT INTO DATASYNCDIRS (DIRNAME, SYNCDIR, SYNCPRIORITY, UPDATENUM) VALUES " +
+				"('CLNT', 1, 1, 0), ('SAMREQUESTSYNC', 1, 2, 0), ('SAMREQUESTITEMSSYNC', 1, 3, 0)");
+			CreateDb(CenterDb, SystemType.ProcessingServer);
+			Execute(CenterDb, string.Format(
+				"DELETE FROM PCSERVERCFG;" +
+				"INSERT INTO PCSERVERCFG (KEY, VALUE) VALUES ({0}, '5'), ({1}, '1'), ({2}, '{3}'), ({4}, '1'), ({5}, '1'), ({6}, '127.0.0.1:{7}'), ({8}, '0');" +
+				"INSERT INTO DATAPUMPCONFIG (PROFILEID, KEY, VALUE) VALUES (0, '{9}', '1000'), (0, '{10}', '1000');" +
+				"INSERT INTO DATASYNCDIRS (DIRNAME, SYNCDIR, SYNCPRIORITY, UPDATENUM) VALUES ('CLNT', 1, 1, 0);",
+				SyncConst.PCServerCfg.SystemID, SyncConst.PCServerCfg.IsRootPC, SyncConst.PCServerCfg.PCServicePort, FreePort(),
+				SyncConst.PCServerCfg.RunOnStartup, SyncConst.PCServerCfg.UseDataPump, SyncConst.PCServerCfg.PumpDSLocation,
+				SyncPort, SyncConst.PCServerCfg.DataPumpProfileID, SyncConst.DataPumpConfig.PingTime,
+				SyncConst.DataPumpConfig.ErrorBlockingTime));
+
+			Directory.CreateDirectory(Folder);
+			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+			{
+				string extension = Path.GetExtension(file);
+				if (extension == ".dll" || extension == ".exe" || extension == ".config")
+					File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
+			}
+			File.WriteAllText(Path.Combine(Folder, "DataServer.xml"), Settings(DataServerDb,
+				Parameter(DBConst.SyncPort, SyncPort) + Parameter(DBConst.SAMRequestDataProcessPeriod, 1000)));
+			File.WriteAllText(Path.Combine(Folder, "ProcessingServer.xml"), Settings(CenterDb,
+				Parameter("ProcessingManagerPort", ManagerPort)));
+
+			lock (typeof(DataServerFixture))
+			{
+				if (ChannelServices.GetChannel("DataServer.Tests client") == null)
+				{
+					Hashtable properties = new Hashtable();
+					properties["name"] = "DataServer.Tests client";
+					properties["priority"] = 100;
+					ChannelServices.RegisterChannel(new TcpClientChannel(properties, null), false);
+				}
+			}
+
+			dataServer = StartService("QuaneRen.MP2003.DataServer", SyncPort);
+			center = StartService("QuaneRen.MP2003.ProcessingServer", ManagerPort);
+		}
+
+		/// <summary>
+		/// A mediator activated on the data server as 088's client activates it.
+		/// </summary>
+		public IMPSyncMediator Connect()
+		{
+			string location = "127.0.0.1:" + SyncPort;
+			return (IMPSyncMediator)Activator.CreateInstance(typeof(MPSyncMediator), new object[] { location },
+				new object[] { new UrlAttribute("tcp://" + location) });
+		}
+
+		/// <summary>
+		/// Waits until the query gives true.
+		/// </summary>
+		public bool WaitFor(string dbName, string conditionSql, int seconds)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			while (DateTime.Now < end)
+			{
+				if (Convert.ToBoolean(Scalar(dbName, conditionSql)))
+					return true;
+				Thread.Sleep(300);
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The services' logs, for a failing test's message.
+		/// </summary>
+		public string Logs()
+		{
+			string text = "";
+			string logFolder = Path.Combine(Folder, "Log");
+			if (Directory.Exists(logFolder))
+			{
+				foreach (string file in Directory.GetFiles(logFolder))
+				{
+					using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+						text += file + ":\n" + new StreamReader(stream).ReadToEnd();
+				}
+			}
+			return text;
+		}
+
+		public void Dispose()
+		{
+			StopService(center);
+			StopService(dataServer);
+			Directory.Delete(Folder, true);
+		}
+
+		Process StartService(string name, int port)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("mono-service",
+				"--debug -l:" + Path.Combine(Folder, name + ".lock") + " -d:" + Folder + " " +
+				Path.Combine(Folder, name + ".exe"));
+			start.UseShellExecute = false;
+			start.EnvironmentVariables["MONO_IOMAP"] = "all";
+			Process service = Process.Start(start);
+			DateTime end = DateTime.Now.AddSeconds(40);
+			while (true)
+			{
+				try
+				{
+					using (TcpClient client = new TcpClient())
+						client.Connect(IPAddress.Loopback, port);
+					return service;
+				}
+				catch (SocketException)
+				{
+					if (DateTime.Now > end || service.HasExited)
+						throw new InvalidOperationException(name + " did not start:\n" + Logs());
+					Thread.Sleep(300);
+				}
+			}
+		}
+
+		static void StopService(Process service)
+		{
+			if (service == null)
+				return;
+			if (!service.HasExited)
+			{
+				Process.Start("kill", "-TERM " + service.Id).WaitForExit();
+				if (!service.WaitForExit(30000))
+					service.Kill();
+			}
+			service.Dispose();
+		}
+
+		static string Settings(string dbName, string parameters)
+		{
+			return "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Settings>\n" + parameters +
+				Parameter(DBConst.dbType, DBType.PostgreSQL) + Parameter(DBConst.srvLocation, DataSyncFixture.Server) +
+				Parameter(DBConst.dbName, dbName) + Parameter(DBConst.login, DataSyncFixture.Login) +
+				Parameter(DBConst.psw, DataSyncFixture.Password) + "</Settings>\n";
+		}
+
+		static string Parameter(string name, object value)
+		{
+			return string.Format("  <Parameter Name=\"{0}\" Value=\"{1}\" />\n", name, value);
+		}
+
+		static DBParam DbParam(string dbName)
+		{
+			DBParam p = new DBParam();
+			p.DBType = DBType.PostgreSQL;
+			p.ServerLocation = DataSyncFixture.Server;
+			p.DBName = dbName;
+			p.Login = DataSyncFixture.Login;
+			p.Password = DataSyncFixture.Password;
+			return p;
+		}
+
+		static void CreateDb(string dbName, SystemType systemType)
+		{
+			DBParam p = DbParam(dbName);
+			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = postgres;"))
+			{
+				conn.Open();
+				new NpgsqlCommand("DROP DATABASE IF EXISTS " + dbName + " WITH (FORCE)", conn).ExecuteNonQuery();
+			}
+			PostgrePublicHelper.CreateDb(p, systemType);
+		}
+
+		public static void Execute(string dbName, string sql)
+		{
+			using (NpgsqlConnection conn = Open(dbName))
+				new NpgsqlCommand(sql, conn).ExecuteNonQuery();
+		}
+
+		public static object Scalar(string dbName, string sql)
+		{
+			using (NpgsqlConnection conn = Open(dbName))
+				return new NpgsqlCommand(sql, conn).ExecuteScalar();
+		}
+
+		static NpgsqlConnection Open(string dbName)
+		{
+			NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(DbParam(dbName)) + "Database = " + dbName + ";");
+			conn.Open();
+			return conn;
+		}
+
+		static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+	}
+
+	[CollectionDefinition("dataserver")]
+	public class DataServerCollection : ICollectionFixture<DataServerFixture>
+	{
+	}
+}
