@@ -12,6 +12,7 @@ using Npgsql;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.DataProviders.PostgreDataProvider;
 using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.ProcessingCenter;
 using QuaneRen.MP2003.SyncService.DataSync;
 using Xunit;
 
@@ -86,6 +87,14 @@ namespace DataSync.Tests
 			string location = "127.0.0.1:" + SyncPort;
 			return (IMPSyncMediator)Activator.CreateInstance(typeof(MPSyncMediator), new object[] { location },
 				new object[] { new UrlAttribute("tcp://" + location) });
+		}
+
+		/// <summary>
+		/// The center's management server, as the 110 console reaches it.
+		/// </summary>
+		public IRemoteServer Center()
+		{
+			return (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), "tcp://127.0.0.1:" + ManagerPort + "/MonitorServer");
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.ProcessingCenter;
 using QuaneRen.MP2003.SyncService.DataSync;
 using Xunit;
 
@@ -38,6 +39,10 @@ namespace DataSync.Tests
 			// The center keeps the data server's update number, so the row is not fetched again.
 			Assert.True(fixture.WaitFor(DataServerFixture.CenterDb,
 				"SELECT UPDATENUM = 1 FROM DATASYNCDIRS WHERE DIRNAME = 'CLNT'", 10));
+			// The state the 110 console polls: delivery launched, its status line the client's cycle message.
+			ServerState state = fixture.Center().GetState();
+			Assert.True(state.IsSynchronizationLaunched);
+			Assert.False(string.IsNullOrEmpty(state.SyncStatusString));
 		}
 
 		[Fact]
