@@ -32,8 +32,9 @@ namespace QuaneRen.MP2003.DataServer
 		{
 			FileSettings.Init(SettingsFileName);
 			syncManager = new SyncManager();
+			// Incremental: the server, suspended while the pump writes new data, resumes at the pump's cycle end.
 			syncManager.Start(GetSyncParam(), GetPumpParam(), null, null, GetSAMRequestParam(),
-				SyncStartType.sstFull);
+				SyncStartType.sstIncremental);
 		}
 
 		protected override void OnStop()

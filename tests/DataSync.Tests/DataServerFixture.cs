@@ -12,6 +12,7 @@ using Npgsql;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.DataProviders.PostgreDataProvider;
 using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.Mask;
 using QuaneRen.MP2003.ProcessingCenter;
 using QuaneRen.MP2003.SyncService.DataSync;
 using Xunit;
@@ -22,12 +23,14 @@ namespace DataSync.Tests
 	/// The data server (230) and the processing center (173) as they are run here: each service under mono-service,
 	/// both in one folder of their own holding the programs' DLLs. The data server (qr_s3_dataserver) listens on a
 	/// free SyncPort and runs the SAM loop every second; the center (qr_s3_center) delivers from 127.0.0.1:SyncPort
-	/// (RunDelivery on, ping time 1 s). Both databases sync CLNT; the data server also counts SAMREQUESTSYNC.
+	/// (RunDelivery on, ping time 1 s). Both databases sync CLNT; the data server also counts SAMREQUESTSYNC, and its
+	/// pump takes ART from the goods of a back database (qr_s3_back) through a mask file.
 	/// </summary>
 	public class DataServerFixture : IDisposable
 	{
 		public const string DataServerDb = "qr_s3_dataserver";
 		public const string CenterDb = "qr_s3_center";
+		public const string BackDb = "qr_s3_back";
 
 		public readonly int SyncPort = FreePort();
 		public readonly int ManagerPort = FreePort();
@@ -40,7 +43,14 @@ namespace DataSync.Tests
 			CreateDb(DataServerDb, SystemType.CenterServer);
 			Execute(DataServerDb,
 				"INSERT INTO DATASYNCDIRS (DIRNAME, SYNCDIR, SYNCPRIORITY, UPDATENUM) VALUES " +
-				"('CLNT', 1, 1, 0), ('SAMREQUESTSYNC', 1, 2, 0), ('SAMREQUESTITEMSSYNC', 1, 3, 0)");
+				"('CLNT', 1, 1, 0), ('SAMREQUESTSYNC', 1, 2, 0), ('SAMREQUESTITEMSSYNC', 1, 3, 0), ('ART', 1, 4, 0);" +
+				"INSERT INTO DATAPUMPDIRS (DIRNAME, SOURCETYPE, PUMPDIR, PUMPPRIORITY, PUMPUPDATENUM) VALUES ('ART', 0, 1, 1, 0);");
+			Execute("postgres", "DROP DATABASE IF EXISTS " + BackDb + " WITH (FORCE)");
+			Execute("postgres", "CREATE DATABASE " + BackDb);
+			Execute(BackDb,
+				"CREATE TABLE GOODS (CODE integer PRIMARY KEY, NAME varchar(100), GROUPCODE integer, RECNUM integer NOT NULL);" +
+				"CREATE TABLE DATAPUMP (DIRNAME varchar(64) PRIMARY KEY, RECORDNUM integer NOT NULL);" +
+				"INSERT INTO DATAPUMP (DIRNAME, RECORDNUM) VALUES ('GOODS', 0);");
 			CreateDb(CenterDb, SystemType.ProcessingServer);
 			Execute(CenterDb, string.Format(
 				"DELETE FROM PCSERVERCFG;" +
@@ -59,8 +69,14 @@ namespace DataSync.Tests
 				if (extension == ".dll" || extension == ".exe" || extension == ".config")
 					File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
 			}
+			string maskFile = Path.Combine(Folder, "goods.mask");
+			GoodsToArtMask().Save(maskFile);
 			File.WriteAllText(Path.Combine(Folder, "DataServer.xml"), Settings(DataServerDb,
-				Parameter(DBConst.SyncPort, SyncPort) + Parameter(DBConst.SAMRequestDataProcessPeriod, 1000)));
+				Parameter(DBConst.SyncPort, SyncPort) + Parameter(DBConst.SAMRequestDataProcessPeriod, 1000) +
+				Parameter(DBConst.MaskFileName, maskFile) + Parameter(DBConst.PumpPingTime, 1000) +
+				Parameter(DBConst.PumpErrorTime, 1000) + Parameter("Pump" + DBConst.dbType, DBType.PostgreSQL) +
+				Parameter("Pump" + DBConst.srvLocation, DataSyncFixture.Server) + Parameter("Pump" + DBConst.dbName, BackDb) +
+				Parameter("Pump" + DBConst.login, DataSyncFixture.Login) + Parameter("Pump" + DBConst.psw, DataSyncFixture.Password)));
 			File.WriteAllText(Path.Combine(Folder, "ProcessingServer.xml"), Settings(CenterDb,
 				Parameter("ProcessingManagerPort", ManagerPort)));
 
@@ -174,6 +190,53 @@ namespace DataSync.Tests
 					service.Kill();
 			}
 			service.Dispose();
+		}
+
+		/// <summary>
+		/// A mask taking ART from the back's GOODS: ARTID and ARTCODE from CODE, ARTNAME and ARTSNAME from NAME,
+		/// GRPID from GROUPCODE, UPDATENUM linked to GOODS' record number RECNUM, TAXGRPID 1, DELFLAG 0.
+		/// </summary>
+		static MaskParser GoodsToArtMask()
+		{
+			MaskParser parser = new MaskParser();
+			MaskDataset mask = parser.Mask;
+			parser.AddBackDir("GOODS", false);
+			int code = BackField(parser, "CODE", MaskParser.FieldTypeInteger);
+			int name = BackField(parser, "NAME", MaskParser.FieldTypeString);
+			int group = BackField(parser, "GROUPCODE", MaskParser.FieldTypeInteger);
+			int recNum = BackField(parser, "RECNUM", MaskParser.FieldTypeInteger);
+
+			mask.FrontDirs.AddFrontDirsRow("ART", "Товары", false, "GOODS");
+			FrontField(mask, "ARTCODE", MaskParser.FieldTypeInteger, code, null);
+			FrontField(mask, "ARTID", MaskParser.FieldTypeInteger, code, null);
+			FrontField(mask, "ARTNAME", MaskParser.FieldTypeString, name, null);
+			FrontField(mask, "ARTSNAME", MaskParser.FieldTypeString, name, null);
+			FrontField(mask, "GRPID", MaskParser.FieldTypeInteger, group, null);
+			FrontField(mask, "OFFERID", MaskParser.FieldTypeInteger, null, null);
+			FrontField(mask, "TAXGRPID", MaskParser.FieldTypeInteger, null, "1");
+			FrontField(mask, "DELFLAG", MaskParser.FieldTypeInteger, null, "0");
+			FrontField(mask, "UPDATENUM", MaskParser.FieldTypeInteger, recNum, null);
+			return parser;
+		}
+
+		static int BackField(MaskParser parser, string name, int type)
+		{
+			MaskDataset.BackFieldsRow field = parser.NewBackField("GOODS");
+			field.FieldName = name;
+			field.FieldType = type;
+			return field.BackFieldId;
+		}
+
+		static void FrontField(MaskDataset mask, string name, int type, int? backFieldId, string defaultValue)
+		{
+			MaskDataset.FrontFieldsRow field = (MaskDataset.FrontFieldsRow)mask.FrontFields.NewRow();
+			field.FrontDirName = "ART";
+			field.FieldName = name;
+			field.FieldType = type;
+			field.UseDefault = backFieldId == null;
+			if (defaultValue != null) field.Default = defaultValue;
+			if (backFieldId != null) field.BackFieldId = backFieldId.Value;
+			mask.FrontFields.Rows.Add(field);
 		}
 
 		static string Settings(string dbName, string parameters)

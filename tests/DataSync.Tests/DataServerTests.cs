@@ -46,6 +46,17 @@ namespace DataSync.Tests
 		}
 
 		[Fact]
+		public void PumpTakesGoodsOfTheBackDatabaseIntoArt()
+		{
+			DataServerFixture.Execute(DataServerFixture.BackDb,
+				"INSERT INTO GOODS (CODE, NAME, GROUPCODE, RECNUM) VALUES (501, 'Milk', 3, 1);" +
+				"UPDATE DATAPUMP SET RECORDNUM = 1 WHERE DIRNAME = 'GOODS'");
+
+			Assert.True(fixture.WaitFor(DataServerFixture.DataServerDb,
+				"SELECT COUNT(*) > 0 FROM ART WHERE ARTID = 501 AND ARTNAME = 'Milk' AND GRPID = 3", 30), fixture.Logs());
+		}
+
+		[Fact]
 		public void SAMLoopCopiesLocalRequestsIntoTheSAMRequestSyncTable()
 		{
 			DataServerFixture.Execute(DataServerFixture.DataServerDb, string.Format(
