@@ -86,7 +86,8 @@ namespace DataSync.Tests
 				{
 					Hashtable properties = new Hashtable();
 					properties["name"] = "DataServer.Tests client";
-					properties["priority"] = 100;
+					// Above DataSyncFixture's compressing channel: the center's management server takes plain binary.
+					properties["priority"] = 300;
 					ChannelServices.RegisterChannel(new TcpClientChannel(properties, null), false);
 				}
 			}
