@@ -294,7 +294,7 @@ namespace DataSync.Tests
 			return conn;
 		}
 
-		static int FreePort()
+		public static int FreePort()
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();

@@ -1,7 +1,13 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading;
+using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ProcessingCenter;
+using QuaneRen.MP2003.SyncService.DataPump;
 using QuaneRen.MP2003.SyncService.DataSync;
+using QuaneRen.MP2003.SyncService.DataSyncClient;
 using Xunit;
 
 namespace DataSync.Tests
@@ -54,6 +60,63 @@ namespace DataSync.Tests
 
 			Assert.True(fixture.WaitFor(DataServerFixture.DataServerDb,
 				"SELECT COUNT(*) > 0 FROM ART WHERE ARTID = 501 AND ARTNAME = 'Milk' AND GRPID = 3", 30), fixture.Logs());
+		}
+
+		[Fact]
+		public void ClientWithNoDataServerToReachEndsItsCycleUnsuccessfullyAndKeepsRunning()
+		{
+			FileSettings.Init(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Center.xml"));
+			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());
+			FileSettings.SetParameter(DBConst.srvLocation, DataSyncFixture.Server);
+			FileSettings.SetParameter(DBConst.dbName, DataServerFixture.CenterDb);
+			FileSettings.SetParameter(DBConst.login, DataSyncFixture.Login);
+			FileSettings.SetParameter(DBConst.psw, DataSyncFixture.Password);
+			// The delivery parameters of 109's GetPumpParam, on a port where nothing listens.
+			Hashtable parameters = new Hashtable();
+			parameters[DBConst.PumpPingTime] = 1000;
+			parameters[DBConst.PacketSize] = 100;
+			parameters[DBConst.PumpErrorTime] = 1000;
+			parameters[DBConst.SystemName] = "Center";
+			parameters[DBConst.PumpReplyTimeout] = 5000;
+			parameters[DBConst.PumpServerLocation] = "127.0.0.1:" + DataServerFixture.FreePort();
+			parameters[DBConst.SalesArea] = "0";
+			parameters[DBConst.PumpNumReconnect] = 1;
+			parameters[DBConst.PumpPacketsInterval] = 0;
+			parameters[DBConst.PumpDirMaxPackets] = 0;
+			parameters[DBConst.PumpSendOnlySales] = false;
+			parameters[DBConst.RoleType] = RoleType.Client;
+			parameters[DBConst.SystemType] = SystemType.Ether;
+			parameters[DBConst.PumpCycleSrvDisconnect] = false;
+			parameters[DBConst.UseSAreaMgr] = false;
+			parameters[DBConst.PumpLicConnections] = new Dictionary<int, int>();
+			parameters[DBConst.PumpIsScheduled] = false;
+
+			MPDataServerClient client = new MPDataServerClient();
+			ManualResetEvent ended = new ManualResetEvent(false);
+			object cycleSender = null;
+			EndCycleEventArgs cycleEnd = null;
+			client.EndCycle += delegate(object sender, EndCycleEventArgs args)
+			{
+				cycleSender = sender;
+				cycleEnd = args;
+				ended.Set();
+			};
+			client.Run(parameters);
+			try
+			{
+				Assert.True(ended.WaitOne(30000));
+				// Relayed as the pump's own event: 089 asks the sender for its role.
+				Assert.Same(client, cycleSender);
+				Assert.False(cycleEnd.IsSuccessful);
+				Assert.False(client.IsOnline);
+				Assert.True(client.IsRunning);
+				Assert.Equal(RoleType.Client, client.GetRoleType());
+			}
+			finally
+			{
+				client.Stop();
+			}
+			Assert.False(client.IsRunning);
 		}
 
 		[Fact]
