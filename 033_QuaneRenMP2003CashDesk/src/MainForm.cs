@@ -10,7 +10,7 @@ using System.Collections;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DBManager.Updater;
 
-using QuaneRen.MP2003.CashDesk.Globals.Const;
+using static QuaneRen.MP2003.CashDesk.Globals.Const;
 using QuaneRen.MP2003.CashDesk.Globals.Forms;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.CashDesk.Globals.UserInterface;
@@ -727,6 +727,7 @@ namespace QuaneRen.MP2003.CashDesk
 					splash.Hide();
 					EditLocalProfile(err);
 					Init();
+					return;
 				}
 				else
 				{
