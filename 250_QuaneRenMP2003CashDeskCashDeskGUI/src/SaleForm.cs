@@ -1,0 +1,567 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.CashDesk.CashDeskSys;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using QuaneRen.MP2003.CashDesk.Globals;
+using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
+using QuaneRen.MP2003.CashDesk.Globals.Forms;
+using QuaneRen.MP2003.CashDesk.Globals.UserInterface;
+using QuaneRen.MP2003.Globals.CashDesk;
+using DataHolder = QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway.DataHolder;
+
+namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
+{
+	/// <summary>
+	/// Окно продажи: вход кассира по паролю, товар по коду и количество, строки и сумма чека,
+	/// оплата наличными со сдачей, закрытие чека. Команды - на клавишах (ExecuteKey).
+	/// Домен кассы работает в нём (IDomainCommon): его сообщения показывает MessageForm.
+	/// </summary>
+	public class SaleForm : LocalizableForm, IDomainCommon
+	{
+		private Label headerLabel;
+		private ListView itemsList;
+		private Panel bottomPanel;
+		private Label promptLabel;
+		private TextBox inputBox;
+		private Label totalLabel;
+		private Label changeLabel;
+		private Label keysLabel;
+		private Label statusLabel;
+
+		private readonly DataHolder dataHolder;
+		private Receipt receipt;
+		private decimal quantity = 1;
+		private string syncText = "";
+		private string sknoText = "";
+
+		/// <summary>Кассир вызвал настройки (F9).</summary>
+		public event EventHandler SettingsRequested;
+
+		public SaleForm(DataHolder dataHolder)
+		{
+			this.dataHolder = dataHolder;
+			InitializeComponent();
+		}
+
+		private void InitializeComponent()
+		{
+			headerLabel = new Label();
+			itemsList = new ListView();
+			bottomPanel = new Panel();
+			promptLabel = new Label();
+			inputBox = new TextBox();
+			totalLabel = new Label();
+			changeLabel = new Label();
+			keysLabel = new Label();
+			statusLabel = new Label();
+			bottomPanel.SuspendLayout();
+			SuspendLayout();
+
+			headerLabel.Dock = DockStyle.Top;
+			headerLabel.Height = 34;
+			headerLabel.BackColor = Color.DodgerBlue;
+			headerLabel.ForeColor = Color.White;
+			headerLabel.Font = new Font(Font.FontFamily, 12f, FontStyle.Bold);
+			headerLabel.TextAlign = ContentAlignment.MiddleLeft;
+
+			itemsList.Dock = DockStyle.Fill;
+			itemsList.View = View.Details;
+			itemsList.FullRowSelect = true;
+			itemsList.HideSelection = false;
+			itemsList.TabStop = false;
+			itemsList.Font = new Font(Font.FontFamily, 11f);
+			itemsList.Columns.Add("№", 40, HorizontalAlignment.Right);
+			itemsList.Columns.Add("Товар", 320);
+			itemsList.Columns.Add("Кол-во", 80, HorizontalAlignment.Right);
+			itemsList.Columns.Add("Цена", 100, HorizontalAlignment.Right);
+			itemsList.Columns.Add("Скидка", 90, HorizontalAlignment.Right);
+			itemsList.Columns.Add("Сумма", 110, HorizontalAlignment.Right);
+
+			bottomPanel.Dock = DockStyle.Bottom;
+			bottomPanel.Height = 112;
+
+			promptLabel.Location = new Point(8, 12);
+			promptLabel.Size = new Size(250, 24);
+			promptLabel.Font = new Font(Font.FontFamily, 11f);
+			promptLabel.TextAlign = ContentAlignment.MiddleRight;
+
+			inputBox.Location = new Point(264, 8);
+			inputBox.Size = new Size(240, 30);
+			inputBox.Font = new Font(Font.FontFamily, 14f);
+
+			totalLabel.Location = new Point(530, 4);
+			totalLabel.Size = new Size(262, 34);
+			totalLabel.Font = new Font(Font.FontFamily, 16f, FontStyle.Bold);
+			totalLabel.TextAlign = ContentAlignment.MiddleRight;
+
+			changeLabel.Location = new Point(530, 40);
+			changeLabel.Size = new Size(262, 30);
+			changeLabel.Font = new Font(Font.FontFamily, 14f, FontStyle.Bold);
+			changeLabel.TextAlign = ContentAlignment.MiddleRight;
+
+			keysLabel.Location = new Point(8, 80);
+			keysLabel.Size = new Size(784, 24);
+			keysLabel.Text = "Enter - ввод   F3 (*) - количество   F5 - наличные   F9 - настройки   F10 - выход   Esc - очистить";
+
+			bottomPanel.Controls.Add(promptLabel);
+			bottomPanel.Controls.Add(inputBox);
+			bottomPanel.Controls.Add(totalLabel);
+			bottomPanel.Controls.Add(changeLabel);
+			bottomPanel.Controls.Add(keysLabel);
+
+			statusLabel.Dock = DockStyle.Bottom;
+			statusLabel.Height = 22;
+			statusLabel.BorderStyle = BorderStyle.Fixed3D;
+			statusLabel.TextAlign = ContentAlignment.MiddleLeft;
+
+			ClientSize = new Size(800, 600);
+			Controls.Add(itemsList);
+			Controls.Add(bottomPanel);
+			Controls.Add(statusLabel);
+			Controls.Add(headerLabel);
+			KeyPreview = true;
+			StartPosition = FormStartPosition.CenterScreen;
+			Text = CashDeskStings.GetString(CashDeskStings.CashDesk);
+			bottomPanel.ResumeLayout(false);
+			ResumeLayout(false);
+		}
+
+		private static CashDeskDomainService Domain
+		{
+			get { return CashDeskDomainService.GetUniqueInstance(); }
+		}
+
+		/// <summary>Начало работы: вход кассира.</summary>
+		public void Start()
+		{
+			Text = CurrentCashProfile.CashDeskName;
+			RefreshState();
+			ActiveControl = inputBox;
+		}
+
+		#region Команды
+
+		/// <summary>Текст поля ввода.</summary>
+		public string InputText
+		{
+			get { return inputBox.Text; }
+			set { inputBox.Text = value; }
+		}
+
+		/// <summary>Чек на экране: открытый или последний закрытый (null - нет).</summary>
+		public Receipt Receipt
+		{
+			get { return receipt; }
+		}
+
+		/// <summary>Строка сдачи (или остатка к оплате).</summary>
+		public string ChangeText
+		{
+			get { return changeLabel.Text; }
+		}
+
+		/// <summary>Строка состояния: синхронизация и СКНО.</summary>
+		public string StatusText
+		{
+			get { return statusLabel.Text; }
+		}
+
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (ExecuteKey(keyData))
+			{
+				return true;
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		/// <summary>
+		/// Команда клавиши над текстом поля ввода; false - клавиша не команда.
+		/// </summary>
+		public bool ExecuteKey(Keys key)
+		{
+			switch (key)
+			{
+				case Keys.Enter:
+					string input = inputBox.Text.Trim();
+					inputBox.Clear();
+					if (Domain.CurrentCashier == null)
+					{
+						Login(input);
+					}
+					else if (input.Length > 0)
+					{
+						AddArticle(input);
+					}
+					break;
+				case Keys.F3:
+				case Keys.Multiply:
+					SetQuantity(inputBox.Text.Trim());
+					inputBox.Clear();
+					break;
+				case Keys.F5:
+					PayCash(inputBox.Text.Trim());
+					inputBox.Clear();
+					break;
+				case Keys.F9:
+					EventHandler handler = SettingsRequested;
+					if (handler != null)
+					{
+						handler(this, EventArgs.Empty);
+					}
+					break;
+				case Keys.F10:
+					Close();
+					break;
+				case Keys.Escape:
+					inputBox.Clear();
+					quantity = 1;
+					RefreshState();
+					break;
+				default:
+					return false;
+			}
+			return true;
+		}
+
+		private bool Login(string password)
+		{
+			try
+			{
+				Domain.Login(password, null);
+			}
+			catch (MPDomainException ex)
+			{
+				ShowDomainMessage(MessageType.Error, ex.Message);
+				return false;
+			}
+			RefreshState();
+			return true;
+		}
+
+		private bool SetQuantity(string text)
+		{
+			decimal value;
+			if (!TryParse(text, out value) || value <= 0)
+			{
+				ShowDomainMessage(MessageType.Error, "Неверное количество: " + text);
+				return false;
+			}
+			quantity = value;
+			RefreshState();
+			return true;
+		}
+
+		private bool AddArticle(string code)
+		{
+			if (!CheckPermission(CashierPermissions.Sale))
+			{
+				ShowDomainMessage(MessageType.Error, "Кассиру " + CurrentCashierName + " продажа запрещена.");
+				return false;
+			}
+			if (receipt == null || !receipt.IsOpen)
+			{
+				receipt = new Receipt(this, Receipt.ReceiptType.Sale, 0);
+			}
+			bool added = receipt.AddReceiptItem(code, null, ArticleInputType.Keyboard, false, true);
+			if (added && quantity != 1)
+			{
+				Receipt.ReceiptItem item = receipt.CurrentReceiptItem;
+				item.Count = new Quantity(quantity, item.Count.Type);
+				receipt.Recalc();
+			}
+			quantity = 1;
+			RefreshState();
+			return added;
+		}
+
+		/// <summary>
+		/// Оплата наличными: введённая сумма, пусто - остаток чека. Чек, оплаченный полностью, закрывается.
+		/// </summary>
+		private bool PayCash(string text)
+		{
+			if (receipt == null || !receipt.IsOpen)
+			{
+				ShowDomainMessage(MessageType.Error, CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty));
+				return false;
+			}
+			Money sum;
+			decimal value;
+			if (text.Length == 0)
+			{
+				sum = receipt.RestSum;
+			}
+			else if (TryParse(text, out value) && value > 0)
+			{
+				sum = new Money(value * 100m);
+			}
+			else
+			{
+				ShowDomainMessage(MessageType.Error, "Неверная сумма: " + text);
+				return false;
+			}
+			receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
+			bool paid = receipt.Payment(sum, null, null, null);
+			RefreshState();
+			return paid;
+		}
+
+		private static bool TryParse(string text, out decimal value)
+		{
+			return decimal.TryParse(text.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out value);
+		}
+
+		#endregion
+
+		#region Экран
+
+		private void RefreshState()
+		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new MethodInvoker(RefreshState));
+				return;
+			}
+			Cashier cashier = Domain.CurrentCashier;
+			headerLabel.Text = CurrentCashProfile.CashDeskName + (cashier != null ? "   Кассир: " + cashier.CashierName : "");
+			if (cashier == null)
+			{
+				promptLabel.Text = "Пароль кассира:";
+				inputBox.PasswordChar = '*';
+			}
+			else
+			{
+				promptLabel.Text = quantity != 1 ? "Количество " + quantity.ToString(CultureInfo.InvariantCulture) + ", код товара:" : "Код товара:";
+				inputBox.PasswordChar = '\0';
+			}
+
+			itemsList.BeginUpdate();
+			itemsList.Items.Clear();
+			if (receipt != null)
+			{
+				int n = 1;
+				foreach (Receipt.ReceiptItem item in receipt.ReceiptItemsWithoutCancel)
+				{
+					ListViewItem row = itemsList.Items.Add(n.ToString());
+					row.SubItems.Add(item.ArticleName);
+					row.SubItems.Add(item.Count.ToString());
+					row.SubItems.Add(item.Price.ToString());
+					row.SubItems.Add(item.TotalDiscountSum.ToString());
+					row.SubItems.Add(item.TotalCost.ToString());
+					n++;
+				}
+			}
+			itemsList.EndUpdate();
+
+			if (receipt == null)
+			{
+				totalLabel.Text = "";
+				changeLabel.Text = "";
+			}
+			else
+			{
+				totalLabel.Text = "Итого: " + receipt.ReceiptSum.ToString();
+				if (receipt.IsClosed)
+				{
+					changeLabel.Text = "Сдача: " + receipt.RestSum.ToString();
+				}
+				else if (receipt.PaymentSum > new Money(0))
+				{
+					changeLabel.Text = "К оплате: " + receipt.RestSum.ToString();
+				}
+				else
+				{
+					changeLabel.Text = "";
+				}
+			}
+		}
+
+		/// <summary>Состояние синхронизации данных в строке состояния.</summary>
+		public void SetDataSyncInfo(DataSyncInfo info)
+		{
+			string text = "Синхронизация: ";
+			if (!info.IsRunning)
+			{
+				text += "остановлена";
+			}
+			else
+			{
+				text += info.IsOnline ? "на связи" : "нет связи";
+				if (info.InTransaction)
+				{
+					text += ", обмен";
+				}
+				else if (info.IsWaiting)
+				{
+					text += ", ожидание";
+				}
+				if (info.LastTransFailed)
+				{
+					text += ", ошибка: " + info.LastTransInfo;
+				}
+				if (info.LastSucceededTransTime != DateTime.MinValue)
+				{
+					text += ", последний обмен " + info.LastSucceededTransTime.ToString("dd.MM.yyyy HH:mm:ss");
+				}
+			}
+			syncText = text;
+			ShowStatus();
+		}
+
+		/// <summary>Связь принтера с сервером СКНО в строке состояния.</summary>
+		public void SetSknoSyncInfo(bool isConnected)
+		{
+			sknoText = "СКНО: " + (isConnected ? "на связи" : "нет связи");
+			ShowStatus();
+		}
+
+		private void ShowStatus()
+		{
+			if (InvokeRequired)
+			{
+				if (IsHandleCreated && !IsDisposed)
+				{
+					BeginInvoke(new MethodInvoker(ShowStatus));
+				}
+				return;
+			}
+			statusLabel.Text = syncText + (syncText.Length > 0 && sknoText.Length > 0 ? "   |   " : "") + sknoText;
+		}
+
+		#endregion
+
+		#region IDomainCommon
+
+		public int CurrentCashierId
+		{
+			get { return Domain.CurrentCashier != null ? Domain.CurrentCashier.CashierId : 0; }
+		}
+
+		public string CurrentCashierName
+		{
+			get { return Domain.CurrentCashier != null ? Domain.CurrentCashier.CashierName : ""; }
+		}
+
+		public bool CheckPermission(CashierPermissions pvg)
+		{
+			return Domain.CheckPermission(pvg);
+		}
+
+		public bool CheckPermissionNotRisePermissions(CashierPermissions pvg)
+		{
+			return Domain.CheckPermission(pvg);
+		}
+
+		/// <summary>
+		/// Сообщение в MessageForm; вопрос - ответ пользователя.
+		/// </summary>
+		public bool ShowDomainMessage(MessageType msgType, string message)
+		{
+			if (InvokeRequired && IsHandleCreated)
+			{
+				return (bool)Invoke(new Func<MessageType, string, bool>(ShowDomainMessage), msgType, message);
+			}
+			MessageForm msgForm = new MessageForm();
+			try
+			{
+				switch (msgType)
+				{
+					case MessageType.Question:
+					case MessageType.WarningQuestion:
+					case MessageType.ErrorQuestion:
+						return msgForm.ShowErrorConfirm(message);
+					case MessageType.Info:
+						msgForm.ShowInfo(message);
+						return true;
+					default:
+						msgForm.ShowError(message);
+						return true;
+				}
+			}
+			finally
+			{
+				msgForm.Close();
+				if (IsHandleCreated)
+				{
+					ActiveControl = inputBox;
+				}
+			}
+		}
+
+		public bool ShowDomainMessage(MessageType msgType, bool useStackMsg, string message)
+		{
+			return ShowDomainMessage(msgType, message);
+		}
+
+		public void CloseAllMessageForm()
+		{
+		}
+
+		public void RunDomainAction(DomainActions action)
+		{
+			RunDomainAction(action, null);
+		}
+
+		public object[] RunDomainAction(DomainActions action, object extData)
+		{
+			switch (action)
+			{
+				case DomainActions.RefreshReceipt:
+				case DomainActions.ReceiptClosed:
+				case DomainActions.ReceiptCanceled:
+					RefreshState();
+					break;
+			}
+			return null;
+		}
+
+		public void ShowWait(string message)
+		{
+			if (!InvokeRequired)
+			{
+				Cursor = Cursors.WaitCursor;
+				headerLabel.Text = message;
+				headerLabel.Refresh();
+			}
+		}
+
+		public void HideWait()
+		{
+			if (!InvokeRequired)
+			{
+				Cursor = Cursors.Default;
+				RefreshState();
+			}
+		}
+
+		public SessionInfo SessionInfo
+		{
+			get { return Domain.SessionInfo; }
+		}
+
+		public IDiscount DiscountLib
+		{
+			get { return Domain.DiscountLib; }
+		}
+
+		public DataHolder DataHolder
+		{
+			get { return dataHolder; }
+		}
+
+		public DeviceManager DeviceManager
+		{
+			get { return DeviceManager.GetUniqueInstance(); }
+		}
+
+		public CashProfile CurrentCashProfile
+		{
+			get { return Domain.CurrentCashProfile; }
+		}
+
+		#endregion
+	}
+}
