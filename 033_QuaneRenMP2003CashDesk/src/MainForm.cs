@@ -643,7 +643,7 @@ namespace QuaneRen.MP2003.CashDesk
 				Thread.Sleep(2000);
 				Application.DoEvents();
 
-				//вывод настроек на режиме Shift
+				//вывод настроек по пробелу
 				if(splash.PressedChar == ' ')
 				{
 					splash.Hide();
@@ -667,7 +667,7 @@ namespace QuaneRen.MP2003.CashDesk
 					}
 					else
 					{
-						//returns full form after Shift 
+						//returns full form after the space bar 
 						splash.Show();
 						Application.DoEvents();
 					}
