@@ -8,6 +8,16 @@ namespace QuaneRen.MP2003.ScaleManager.Globals
         None = 0,
         HasData = 1,
         ScaleClear = 2,
-        MapClear = 3
+        MapClear = 3,
+
+        // The names 120/122 use for the same SCALE.SCALESTATUS values: synced or nothing pending (0),
+        // data to send (1), the scale to clear and load whole (2), a new scale without maps (3).
+        OK = None, New = None, NoStatus = None,
+        Done = HasData, Dirty = HasData,
+        Error = ScaleClear, MasterListOnly = ScaleClear, ClearForced = ScaleClear, Supported = ScaleClear,
+        NewScale = MapClear,
+        // Scales taken off their department (their maps are deleted), imported ones, the ones
+        // synced by hand only, the ones keeping their directories; Unknown is refused by the sync.
+        Removed = 4, DeActivated = 5, ManualSync = 6, ScaleSyncDir = 7, Unknown = 8
     }
 }
