@@ -289,7 +289,6 @@ namespace QuaneRen.MP2003.Mask
             this.articleDirsBindingSource.DataMember = "FrontDirs";
             this.articleDirsBindingSource.DataSource = this.mask;
             this.articleDirsBindingSource.Filter = "Sales = 0";
-            this.articleDirsBindingSource.Sort = "FrontDirName";
             // 
             // mask
             // 
@@ -356,7 +355,6 @@ namespace QuaneRen.MP2003.Mask
             this.recivDataBackBindingSource.DataMember = "BackDirs";
             this.recivDataBackBindingSource.DataSource = this.mask;
             this.recivDataBackBindingSource.Filter = "Sales = 0";
-            this.recivDataBackBindingSource.Sort = "BackDirName";
             // 
             // label2
             // 
@@ -437,7 +435,6 @@ namespace QuaneRen.MP2003.Mask
             this.backSalesDirsBindingSource.DataMember = "BackDirs";
             this.backSalesDirsBindingSource.DataSource = this.mask;
             this.backSalesDirsBindingSource.Filter = "Sales = 1";
-            this.backSalesDirsBindingSource.Sort = "BackDirName";
             // 
             // backSalesFieldsStyle
             // 
@@ -482,7 +479,6 @@ namespace QuaneRen.MP2003.Mask
             this.sendDataFrontBindingSource.DataMember = "FrontDirs";
             this.sendDataFrontBindingSource.DataSource = this.mask;
             this.sendDataFrontBindingSource.Filter = "Sales = 1";
-            this.sendDataFrontBindingSource.Sort = "FrontDirName";
             // 
             // label5
             // 
@@ -577,7 +573,6 @@ namespace QuaneRen.MP2003.Mask
             // 
             this.backDirsBindingSource.DataMember = "BackDirs";
             this.backDirsBindingSource.DataSource = this.mask;
-            this.backDirsBindingSource.Sort = "BackDirName";
             // 
             // backFieldsStyle
             // 
@@ -822,6 +817,12 @@ namespace QuaneRen.MP2003.Mask
             this.panel6.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.backFields)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.frontFields)).EndInit();
+            // Mono's BindingSource takes a sort only once it has left BeginInit.
+            this.articleDirsBindingSource.Sort = "FrontDirName";
+            this.recivDataBackBindingSource.Sort = "BackDirName";
+            this.backSalesDirsBindingSource.Sort = "BackDirName";
+            this.sendDataFrontBindingSource.Sort = "FrontDirName";
+            this.backDirsBindingSource.Sort = "BackDirName";
             this.statusStrip1.ResumeLayout(false);
             this.statusStrip1.PerformLayout();
             this.ResumeLayout(false);

@@ -196,7 +196,7 @@ namespace QuaneRen.MP2003.Mask
             {
                 string mask = FileSettings.GetString(
                     "LastMask", 
-                    MP2005.Globals.Const.MaskFileName);
+                    Const.MaskFileName);
 
                 if (System.IO.File.Exists(mask))
                 {
@@ -281,6 +281,11 @@ namespace QuaneRen.MP2003.Mask
         {
             maskParser.Open(fileName);
             mask = maskParser.Mask;
+            // Mono's related binding sources ask their parent for its current row while the
+            // parent changes lists; they are let go and bound again around the change.
+            frontDirsFrontFieldsBindingSource.DataSource = null;
+            backSalesDirsBackFieldsBindingSource.DataSource = null;
+            backDirsBackFieldsBindingSource.DataSource = null;
             articleDirsBindingSource.DataSource = mask;
             recivDataBackBindingSource.DataSource = mask;
             backDirsBindingSource.DataSource = mask;
@@ -288,6 +293,12 @@ namespace QuaneRen.MP2003.Mask
             backFields.DataSource = mask;
             frontFields.DataSource = mask;
             sendDataFrontBindingSource.DataSource = mask;
+            frontDirsFrontFieldsBindingSource.DataSource = articleDirsBindingSource;
+            frontDirsFrontFieldsBindingSource.DataMember = "FrontDirsFrontFields";
+            backSalesDirsBackFieldsBindingSource.DataSource = backSalesDirsBindingSource;
+            backSalesDirsBackFieldsBindingSource.DataMember = "BackDirsBackFields";
+            backDirsBackFieldsBindingSource.DataSource = backDirsBindingSource;
+            backDirsBackFieldsBindingSource.DataMember = "BackDirsBackFields";
 
             SetFixedButton.Enabled = isFixed.Checked;
             backDirForFront.Enabled = !isFixed.Checked;

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 
 namespace QuaneRen.MP2003.Mask
 {
+    using Globals = QuaneRen.Globals;
+
     static class Program
     {
         /// <summary>
