@@ -989,7 +989,7 @@ namespace QuaneRen.MP2003.ProfileMaker
 				DataTable aTable2 = new DataTable();
 				// загружается хеш-таблица с дополнительными параметрами профиля (название и описание)
 				Hashtable aParams = new Hashtable();
-				ActionProfile.Load(path, ref aParams, ref aTable1, ref aTable2);
+				ActionProfile.Load(path, out aParams, out aTable1, out aTable2);
 
 				// очишаем UpdateNum для таблиц и проставляем актуальное значение
 				int nUpdateNum1 = GetNextUpdateNum(SyncConst.SAMgrAction.TableName);
