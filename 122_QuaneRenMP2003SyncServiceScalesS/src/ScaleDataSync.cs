@@ -232,7 +232,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
                         try {
                             output.OpenReadStream(this.artSelQuery);
 
-                            data = output.ReadRecords(PacketSize, ref isFinished);
+                            data = output.ReadRecords(PacketSize, out isFinished);
                         } finally {
                             // In the finally block so the read stream is always released, even
                             // when reading fails.
@@ -407,7 +407,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
                     lock (this.mpDatabase) {
                         try {
                             output.OpenReadStream(this.tareSelQuery);
-                            data = output.ReadRecords(PacketSize, ref isFinished);
+                            data = output.ReadRecords(PacketSize, out isFinished);
                         } finally {
                             output.FinishReading();
                         }
@@ -515,7 +515,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
                     lock (this.mpDatabase) {
                         try {
                             output.OpenReadStream(this.txtSelQuery);
-                            data = output.ReadRecords(PacketSize, ref isFinished);
+                            data = output.ReadRecords(PacketSize, out isFinished);
                         } finally {
                             output.FinishReading();
                         }
@@ -619,7 +619,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
                     lock (this.mpDatabase) {
                         try {
                             output.OpenReadStream(this.keysSelQuery);
-                            data = output.ReadRecords(PacketSize, ref isFinished);
+                            data = output.ReadRecords(PacketSize, out isFinished);
                         } finally {
                             output.FinishReading();
                         }

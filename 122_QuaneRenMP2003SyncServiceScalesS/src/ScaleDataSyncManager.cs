@@ -10,7 +10,6 @@ using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ScaleManager.Domain;
 using QuaneRen.MP2003.ScaleManager.Globals;
-using QuaneRen.MP2003.SyncService.Core;
 using Scale = QuaneRen.MP2003.ScaleManager.Domain.Scale;
 
 namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {

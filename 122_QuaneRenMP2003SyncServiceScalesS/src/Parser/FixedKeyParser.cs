@@ -47,20 +47,20 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
             {
                 // A transaction is opened only when none is running. An outer transaction is left
                 // for its owner to commit or roll back.
-                if (!(mpDatabaseTo as DataProviders.MPDbDataFacade).InTransaction())
+                if (!(mpDatabaseTo as DataProviders.MPBaseMediator).InTransaction())
                 {
-                    (mpDatabaseTo as DataProviders.MPDbDataFacade).BeginTransaction();
+                    (mpDatabaseTo as DataProviders.MPBaseMediator).BeginTransaction();
                     trOpen = true;
                 }
                 (mpDatabaseTo as IMPDbCommandExecuter).ExecuteNonQuery(GetMapClearQuery(SyncConst.ScaleFixedKeysMap.TableName));
                 if (trOpen)
-                    (mpDatabaseTo as DataProviders.MPDbDataFacade).EndTransaction(true);
+                    (mpDatabaseTo as DataProviders.MPBaseMediator).EndTransaction(true);
 
             }
             catch (Exception)
             {
                 if (trOpen)
-                    (mpDatabaseTo as DataProviders.MPDbDataFacade).EndTransaction(false);
+                    (mpDatabaseTo as DataProviders.MPBaseMediator).EndTransaction(false);
                 // Rethrowing after the rollback lets the caller see the original failure.
                 throw;
             }
@@ -74,7 +74,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
         public override void MapNewScales()
         {
             DataProviders.PrepQuery sDeptToMapQuery = GetSDeptToMapQuery();
-            DataTable dtScaleSDepts = (mpDatabaseFrom as DataProviders.MPDbDataFacade).GetDir(sDeptToMapQuery, false);
+            DataTable dtScaleSDepts = (mpDatabaseFrom as DataProviders.MPBaseMediator).GetDir(sDeptToMapQuery, false, 0);
             if (dtScaleSDepts.Rows.Count == 0)
                 return;
             // This builds a comma list of department IDs, such as 4, 9 and 12 giving "4,9,12". It
@@ -137,7 +137,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
                     // transaction, it is joined and left for that caller to end.
                     if (!mpDatabaseTo.InTransaction())
                     {
-                        (mpDatabaseTo as DataProviders.MPDbDataFacade).BeginTransaction();
+                        (mpDatabaseTo as DataProviders.MPBaseMediator).BeginTransaction();
                         trOpen = true;
                     }
                     int scaleSDeptId = sdept.Value.sdeptID;
@@ -207,7 +207,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
                     }
 
                     if (trOpen)
-                        (mpDatabaseTo as DataProviders.MPDbDataFacade).EndTransaction(true);
+                        (mpDatabaseTo as DataProviders.MPBaseMediator).EndTransaction(true);
                     parsedrows += dtFixedKeys.Rows.Count;
                     SendInfoChanged(string.Format(CultureStrings.FixedKeysParseProgress, parsedrows));
                 }               
@@ -215,7 +215,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
             catch (Exception)
             {
                 if (trOpen)
-                    (mpDatabaseTo as DataProviders.MPDbDataFacade).EndTransaction(false);
+                    (mpDatabaseTo as DataProviders.MPBaseMediator).EndTransaction(false);
                 throw;
             }
             finally

@@ -7,6 +7,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
     using QuaneRen.MP2003.DataProviders;
     using QuaneRen.MP2003.Globals;
     using QuaneRen.MP2003.ScaleManager.Domain;
+    using QuaneRen.MP2003.ScaleManager.Globals;
 
     using SyncConst = QuaneRen.MP2003.Globals.SyncConst;
 
