@@ -214,8 +214,7 @@ public class DBConnectionForm : System.Windows.Forms.Form
 	{
 		get
 		{
-			// par is not created with new, so each field must be assigned before it is returned.
-			DBParam par;
+			DBParam par = new DBParam();
 			// Throws MPException when no type is selected.
 			par.DBType = GetLocalSelectedDbType();
 			par.ServerLocation = ctlSrvLocation.Text;

@@ -2964,7 +2964,7 @@ namespace QuaneRen.MP2003.ScaleManager
           SyncConst.Scale.PortAddress, 
           SyncConst.Scale.ScaleModel,
           SyncConst.Scale.PortType,
-          (int)ChannelType.TCPIP);
+          (int)PortType.TCPIP);
         QueryParamCollection pr = new QueryParamCollection();
         pr.Add(new QueryParam(SyncConst.Scale.TableName,
           SyncConst.Scale.ScaleID, SyncConst.Scale.ScaleID,scale.ScaleID));
@@ -2998,7 +2998,7 @@ namespace QuaneRen.MP2003.ScaleManager
           SyncConst.Scale.PortNumber, 
           SyncConst.Scale.ScaleModel,
           SyncConst.Scale.PortType,
-          (int)ChannelType.COM);
+          (int)PortType.COM);
         QueryParamCollection pr = new QueryParamCollection();
         pr.Add(new QueryParam(SyncConst.Scale.TableName,
           SyncConst.Scale.ScaleID, SyncConst.Scale.ScaleID,scale.ScaleID));
@@ -3159,7 +3159,7 @@ namespace QuaneRen.MP2003.ScaleManager
     /// <summary>
     /// This adds the row only in memory; it reaches the database on the next SaveSettings.
     /// </summary>
-    private DataRow AddRowToScaleMgrConfigIfNeed(int key, string defaultValue)
+    private DataRow AddRowToScaleMgrConfigIfNeed(string key, string defaultValue)
     {
       // no rows => add it
       DataRow row = scaleMgrConfig.Rows.Find(key);
@@ -3177,7 +3177,7 @@ namespace QuaneRen.MP2003.ScaleManager
     /// This falls back to the default for both a missing row and a DBNull value, and adds the row
     /// when it is missing.
     /// </summary>
-    private string FindInScaleMgrConfig(int key, string defaultValue)
+    private string FindInScaleMgrConfig(string key, string defaultValue)
     {
       DataRow row = AddRowToScaleMgrConfigIfNeed(key, defaultValue);
       object val = row[SyncConst.ScaleMgrConfig.Value];

@@ -4,11 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.ScaleSyncManager;
 using QuaneRen.MP2003.DBManager;
-using QuaneRen.MP2005.ScaleManager.Globals;
-using LicenseProviders;
-using PostgreManager;
 using System.Collections.Generic;
 
 

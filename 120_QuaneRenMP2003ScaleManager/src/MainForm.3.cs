@@ -517,7 +517,7 @@ namespace QuaneRen.MP2003.ScaleManager
             int waitBeforeConnect = FileSettings.GetInt(DBConst.waitBeforeConnect, 0);
             DBConnectionForm dbcf = new DBConnectionForm();
 
-            DBParam param;
+            DBParam param = new DBParam();
             // The type name is parsed ignoring case; if the file holds a name that is not in
             // DBType, Enum.Parse throws and the caller's catch handles it.
             param.DBType = (DBType)Enum.Parse(typeof(DBType), FileSettings.GetString(DBConst.dbType, DBType.MSSQL.ToString()), true);

@@ -9,35 +9,22 @@ using System.Drawing.Drawing2D;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Forms;
 using QuaneRen.Globals.DataGridStyles;
-using QuaneRen.Globals.Cryptography;
 using QuaneRen.Globals.License;
 using QuaneRen.MP2003.Globals;
 
-using QuaneRen.MP2003.Globals.Resources;
 using QuaneRen.MP2003.Globals.Forms;
-using QuaneRen.MP2003.Globals.Plugins;
 
 using QuaneRen.MP2003.ScaleManager.Globals;
-using QuaneRen.MP2003.ScaleManager.Views;
 
-using QuaneRen.MP2003.Utils;
-using QuaneRen.MP2003.Plugins.Serializing;
-using QuaneRen.MP2003.ReconnectForm;
 
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.DBManager;
 
 using QuaneRen.MP2003.SyncService;
-using QuaneRen.MP2003.ScaleAgent;
-using QuaneRen.MP2003.ScaleAgent.Config;
-using QuaneRen.MP2003.MessageDispatcher;
 
 using QuaneRen.MP2003.DBManager.Cleaner.Forms;
-using QuaneRen.MP2003.DBManager.Cleaner.GeneralClasses;
 using QuaneRen.MP2003.SyncService.ScalesSyncManager;
-using QuaneRen.MP2003.SyncService.DataToDBSync;
 
-using QuaneRen.Globals.License.Providers;
 
 namespace QuaneRen.MP2003.ScaleManager
 {

@@ -838,7 +838,7 @@ namespace QuaneRen.MP2003.ScaleManager
 
                 // The confirmation reads the scale first, so a missing scale fails before the
                 // question is asked.
-                Scale.Delete(mpSettings.DBAccessor, scaleID);
+                Domain.Scale.Delete(mpSettings.DBAccessor, scaleID);
                 LoadScalesList();
                 // Reselects after the reload so buttons reflect that the deleted row is gone.
                 UpdateSelectedSDept();

@@ -7,14 +7,11 @@ using System.Threading;
 using System.Data.SqlClient;
 
 using QuaneRen.Globals.Forms;
-using QuaneRen.Globals.XmlSupport;
 using QuaneRen.MP2003.Mask;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.SyncService.ScalesSyncManager;
 using CST = QuaneRen.MP2003.Globals.SyncConst;
-using QuaneRen.MP2003.DomainServices.Globals;
-using QuaneRen.MP2003.Globals.Domain;
 using QuaneRen.MP2003.ScaleManager.Domain;
 using QuaneRen.MP2003.ScaleManager.Globals;
 using QuaneRen.MP2003.DBManager.Cleaner.Forms;
@@ -115,27 +112,27 @@ namespace QuaneRen.MP2003.ScaleManager
             }
             // The summary nodes are reset to OK first, so the warning and error branches below
             // only ever raise the colour and no stale colour survives a refresh.
-            this.ctlSDeptList.Nodes[this.AllScalesNodeIndex].ForeColor = TreeColorOK;
-            this.ctlSDeptList.Nodes[this.ErrorScalesNodeIndex].ForeColor = TreeColorOK;
-            this.ctlSDeptList.Nodes[this.DisablesScalesNodeIndex].ForeColor = TreeColorOK;
+            this.ctlSDeptList.Nodes[AllScalesNodeIndex].ForeColor = TreeColorOK;
+            this.ctlSDeptList.Nodes[ErrorScalesNodeIndex].ForeColor = TreeColorOK;
+            this.ctlSDeptList.Nodes[DisablesScalesNodeIndex].ForeColor = TreeColorOK;
 
             // The error branch below is reached only when hasError is set, so a warning never
             // overwrites an error colour on the disabled-scales node.
             if (hasWarn && !hasError)
             {
-                this.ctlSDeptList.Nodes[this.DisablesScalesNodeIndex].ForeColor = TreeColorWarning;
-                this.ctlSDeptList.Nodes[this.AllScalesNodeIndex].ForeColor = TreeColorWarning;
+                this.ctlSDeptList.Nodes[DisablesScalesNodeIndex].ForeColor = TreeColorWarning;
+                this.ctlSDeptList.Nodes[AllScalesNodeIndex].ForeColor = TreeColorWarning;
             }
             else
                 if (hasError)
-                    this.ctlSDeptList.Nodes[this.DisablesScalesNodeIndex].ForeColor = TreeColorError;
+                    this.ctlSDeptList.Nodes[DisablesScalesNodeIndex].ForeColor = TreeColorError;
 
             // This runs last so any error, whether from a department scale or an inactive one,
             // wins over the warning colour set just above.
             if (hasBadScales || hasError)
             {
-                this.ctlSDeptList.Nodes[this.AllScalesNodeIndex].ForeColor = TreeColorError;
-                this.ctlSDeptList.Nodes[this.ErrorScalesNodeIndex].ForeColor = TreeColorError;
+                this.ctlSDeptList.Nodes[AllScalesNodeIndex].ForeColor = TreeColorError;
+                this.ctlSDeptList.Nodes[ErrorScalesNodeIndex].ForeColor = TreeColorError;
             }
         }
 
@@ -303,7 +300,7 @@ namespace QuaneRen.MP2003.ScaleManager
             Hashtable parameters = new Hashtable();
             parameters[QuaneRen.MP2003.Globals.SyncCommands.SyncScale] = scaleIDs;
             this.syncManager.PostCommand(
-                SyncManager.SyncCommandType.SyncScales, 
+                SyncManager.SyncCommandType.cmdScaleSyncMgr, 
                 parameters);
         }
 
@@ -328,7 +325,7 @@ namespace QuaneRen.MP2003.ScaleManager
             Hashtable parameters = new Hashtable();
             parameters[QuaneRen.MP2003.Globals.SyncCommands.SyncScale] = scaleIDs;
             this.syncManager.PostCommand(
-                SyncManager.SyncCommandType.SyncScales, 
+                SyncManager.SyncCommandType.cmdScaleSyncMgr, 
                 parameters);
         }
 
@@ -404,9 +401,9 @@ namespace QuaneRen.MP2003.ScaleManager
 
             // The error, disabled and zero summary areas get the short menu, which only offers
             // adding scales, since they are not real areas to sync or reload.
-            if( sareaID == this.ErrorScalesSAreaID ||
-                sareaID == this.DisabledScalesSAreaID ||
-                sareaID == this.ZerroSAreaID)
+            if( sareaID == ErrorScalesSAreaID ||
+                sareaID == DisabledScalesSAreaID ||
+                sareaID == ZerroSAreaID)
             {
 
                 sareaShortMenuItemNewScales.Enabled = !this.syncManager.IsRunning;
@@ -495,9 +492,9 @@ namespace QuaneRen.MP2003.ScaleManager
                 return;
             }
             int sareaID = this.SelectedSAreaID;
-            if (sareaID == this.ErrorScalesSAreaID ||
-                    sareaID == this.DisabledScalesSAreaID 
-                    || sareaID == this.ZerroSAreaID)
+            if (sareaID == ErrorScalesSAreaID ||
+                    sareaID == DisabledScalesSAreaID 
+                    || sareaID == ZerroSAreaID)
                 return;
             try 
             {
@@ -525,9 +522,9 @@ namespace QuaneRen.MP2003.ScaleManager
                 return;
             }
             int sareaID = this.SelectedSAreaID;
-            if (sareaID == this.ErrorScalesSAreaID ||
-                sareaID == this.DisabledScalesSAreaID 
-                || sareaID == this.ZerroSAreaID)
+            if (sareaID == ErrorScalesSAreaID ||
+                sareaID == DisabledScalesSAreaID 
+                || sareaID == ZerroSAreaID)
                 return;
             try 
             {
@@ -797,7 +794,7 @@ namespace QuaneRen.MP2003.ScaleManager
             if (this.syncManager.IsRunning) 
                 return;
 
-            Scale[] scales = Scale.LoadAll(this.mpSettings.DBAccessor);
+            Scale[] scales = Domain.Scale.LoadAll(this.mpSettings.DBAccessor);
             foreach(Scale scl in scales)
             {
                 // Scales with ScaleSyncDir status keep it. All others are forced to ClearForced,
@@ -982,9 +979,9 @@ namespace QuaneRen.MP2003.ScaleManager
                 if (!this.syncManager.IsRunning)
                 {
                     int sareaID = this.SelectedSAreaID;
-                    if(sareaID == this.ErrorScalesSAreaID || 
-                        sareaID == this.DisabledScalesSAreaID 
-                        || sareaID == this.ZerroSAreaID)
+                    if(sareaID == ErrorScalesSAreaID || 
+                        sareaID == DisabledScalesSAreaID 
+                        || sareaID == ZerroSAreaID)
                         return;
                     DialogResult dres = QuaneRen.Globals.Forms.MPMessage.YesNoWarning(CultureStrings.SAreaReloadConfirm);
                     if (dres != DialogResult.Yes)

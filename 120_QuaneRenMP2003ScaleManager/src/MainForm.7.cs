@@ -7,19 +7,11 @@ using System.Windows.Forms;
 using System.Xml;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Forms;
-using QuaneRen.Globals.DatabaseAccessor;
-using QuaneRen.DBManager.Info;
-using QuaneRen.DBManager.Managers;
-using QuaneRen.DBManager.License;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.Forms;
-using QuaneRen.MP2003.DriverGlobals;
 using QuaneRen.MP2003.ScaleManager.Domain;
-using QuaneRen.MP2003.ScaleManager.ScaleSyncService;
 using QuaneRen.MP2003.SyncService;
-using QuaneRen.MP2003.SyncService.SyncServiceHolder;
 using QuaneRen.MP2003.DBManager.Cleaner.Forms;
-using MaskParser;
 using QuaneRen.MP2003.ScaleManager.Globals;
 
 
@@ -148,7 +140,7 @@ namespace QuaneRen.MP2003.ScaleManager
 
 					// A scale whose ID is already in the database is skipped with its parameters
 					// and only counted for the closing warning.
-					if (Scale.Exists(mpSettings.DBAccessor, scaleID))
+					if (Domain.Scale.Exists(mpSettings.DBAccessor, scaleID))
 					{
 						dupScalesCount++;
 						continue;
@@ -163,7 +155,7 @@ namespace QuaneRen.MP2003.ScaleManager
 					{
 						tblMasterRow[SyncConst.Scale.SDeptID] = DBNull.Value;
 						tblMasterRow[SyncConst.Scale.ScaleError] = CultureStrings.SDeptLoadErr;
-						tblMasterRow[SyncConst.Scale.ErrorNum] = Scale.DefaultScaleErrorID;
+						tblMasterRow[SyncConst.Scale.ErrorNum] = Domain.Scale.DefaultScaleErrorID;
 					}
 
 					// Every column of the database schema must exist in the file's scales table; a

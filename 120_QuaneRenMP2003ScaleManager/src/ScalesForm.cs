@@ -11,7 +11,6 @@ using QuaneRen.Globals.Forms;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ScaleManager.Domain;
 using QuaneRen.MP2003.ScaleManager.Globals;
-using QuaneRen.MP2003.ScaleManager.Properties;
 
 namespace QuaneRen.MP2003.ScaleManager
 {
@@ -402,7 +401,7 @@ namespace QuaneRen.MP2003.ScaleManager
 				{
 					return null;
 				}
-				createdScales = Scale.CreateNew(appSettings.DBAccessor, ScaleModelName);
+				createdScales = Domain.Scale.CreateNew(appSettings.DBAccessor, ScaleModelName);
 				SetScalesParam( createdScales );
 			}
 			while(!CheckParameters(appSettings, createdScales));

@@ -79,10 +79,10 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager
 
             if (pumpParam != null)
             {
-                // A dbType equal to RemoteDB selects the remote sync server client; any other
+                // A dbType equal to MPOS (the data server) selects the remote sync server client; any other
                 // value, or none, uses the local database pump. The pump is replaced before its
                 // handlers are attached in StartDataPump.
-                if ((string)pumpParam[DBConst.dbType] == DBType.RemoteDB.ToString())
+                if ((string)pumpParam[DBConst.dbType] == DBType.MPOS.ToString())
                 {
                     dataPump = new MPDataServerClient();
                 }
