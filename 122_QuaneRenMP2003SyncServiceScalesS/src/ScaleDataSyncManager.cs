@@ -535,7 +535,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
                     PrepQuery updateQuery = QueryHelper.SetScaleStatusQuery();
                     // Every cleared scale is set to MasterListOnly. Only the ScaleID parameter
                     // changes from one item to the next.
-                    updateQuery.Parameters.SetValue(SyncConst.Scale.ScaleStatus, ScaleStatus.MasterListOnly);
+                    updateQuery.Parameters.SetValue(SyncConst.Scale.ScaleStatus, (int)ScaleStatus.MasterListOnly);
 
                     mpDatabase = new MPBaseMediator();
                     mpDatabase.Open(null, false, false);

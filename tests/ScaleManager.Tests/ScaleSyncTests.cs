@@ -1,0 +1,142 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Threading;
+using QuaneRen.Devices;
+using QuaneRen.Devices.Scales.MassaK.MassaKVPM;
+using QuaneRen.Globals;
+using QuaneRen.MP2003.DataProviders;
+using QuaneRen.MP2003.DataProviders.PostgreDataProvider;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.ScaleManager.Domain;
+using QuaneRen.MP2003.ScaleManager.Globals;
+using QuaneRen.MP2003.SyncService.ScalesSyncManager;
+using ScaleStandIn;
+using Xunit;
+
+namespace ScaleManager.Tests
+{
+	/// <summary>
+	/// 122's sync, headless: goods of a department in the local database (made from the ScaleManager scripts) reach
+	/// a Massa-K VPM scale (the stand-in) through SyncManager, the parser and the scale's sync thread (job 3).
+	/// </summary>
+	public class ScaleSyncTests
+	{
+		const string DbName = "qr_sc_sync";
+
+		static Hashtable Connection()
+		{
+			Hashtable p = new Hashtable();
+			p[DBConst.dbType] = DBType.PostgreSQL.ToString();
+			p[DBConst.srvLocation] = "127.0.0.1:54329";
+			p[DBConst.dbName] = DbName;
+			p[DBConst.login] = "quaneren";
+			p[DBConst.psw] = "quaneren";
+			return p;
+		}
+
+		static IMPDataBase MakeDatabase()
+		{
+			string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_sc_ScaleManager.xml");
+			File.Delete(settings);
+			FileSettings.Init(settings);
+			foreach (DictionaryEntry entry in Connection())
+				FileSettings.SetParameter((string)entry.Key, (string)entry.Value);
+
+			MPBaseMediator admin = new MPBaseMediator();
+			Hashtable postgres = Connection();
+			postgres[DBConst.dbName] = "postgres";
+			admin.Open(postgres, false, false);
+			((IMPDbCommandExecuter)admin).ExecuteNonQuery("drop database if exists " + DbName);
+			admin.Close();
+
+			DBParam param = new DBParam();
+			param.DBType = DBType.PostgreSQL;
+			param.ServerLocation = "127.0.0.1:54329";
+			param.DBName = DbName;
+			param.Login = "quaneren";
+			param.Password = "quaneren";
+			PostgrePublicHelper.CreateDb(param, SystemType.ScaleManager);
+
+			MPBaseMediator db = new MPBaseMediator();
+			db.Open(null, false, false);
+			return db;
+		}
+
+		static void Sql(IMPDataBase db, string sql)
+		{
+			((IMPDbCommandExecuter)db).ExecuteNonQuery(sql);
+		}
+
+		static void WaitFor(Func<bool> done)
+		{
+			DateTime end = DateTime.Now.AddSeconds(60);
+			while (!done() && DateTime.Now < end)
+				Thread.Sleep(200);
+		}
+
+		[Fact]
+		public void GoodsOfTheScalesDepartmentReachTheScaleAndAreWrittenAgainAfterAClear()
+		{
+			IMPDataBase db = MakeDatabase();
+			Sql(db, "insert into PRCLEVEL (PRCLEVELID, PRCLEVELNAME, UPDATENUM) values (1, 'Розница', 1)");
+			Sql(db, "insert into SAREA (SAREAID, SAREANAME, PRCLEVELID, UPDATENUM) values (1, 'Магазин', 1, 1)");
+			Sql(db, "insert into SDEPT (SDEPTID, SAREAID, SDEPTNAME, UPDATENUM) values (10, 1, 'Фрукты', 1)");
+			Sql(db, "insert into ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, UPDATENUM) values (100, 4, 'Яблоки', 'Яблоки', 1)");
+			Sql(db, "insert into PACK (PACKID, ARTID, ISDEFAULT, PACKDTYPE, PACKSHELFLIFE, UPDATENUM) values (1000, 100, 1, 1, 48, 1)");
+			Sql(db, "insert into PACKPRC (PACKID, PRCLEVELID, PACKPRICE, UPDATENUM) values (1000, 1, 1990, 1)");
+			Sql(db, "insert into ARTSDEPT (ARTID, SDEPTID, UPDATENUM) values (100, 10, 1)");
+			Sql(db, "update DATASYNCDIRS set UPDATENUM=1");
+			Sql(db, "insert into SCALESAREA (SAREAID, SAREANAME, PRCLEVELID) values (1, 'Магазин', 1)");
+			Sql(db, "insert into SCALESDEPT (SDEPTID, SAREAID, SDEPTNAME, ARTFORCENUM, RELOADDATA) values (10, 1, 'Фрукты', "
+				+ (int)ForceNum.artCode + ", " + (int)ReloadType.Reload + ")");
+
+			MassaKVpmProtocol scaleProtocol = new MassaKVpmProtocol();
+			System.Collections.Generic.List<string> scaleLines = new System.Collections.Generic.List<string>();
+			scaleProtocol.Message += delegate(string text) { lock (scaleLines) scaleLines.Add(text); };
+			using (StandIn standIn = StandIn.Network(scaleProtocol, 0))
+			{
+				Scale scale = Scale.CreateNew(db, new MassaKVPMScale().DeviceName);
+				scale.ScaleName = "Весы 1";
+				scale.SDeptID = 10;
+				scale.Port = new Port(PortType.TcpIpPort, standIn.TcpPort, "127.0.0.1");
+				scale.IsActive = true;
+				scale.Save();
+
+				SyncManager syncManager = new SyncManager();
+				Hashtable syncParam = new Hashtable();
+				syncParam[DBConst.SalesArea] = "0";
+				syncParam[DBConst.ScaleSyncManual] = false;
+				syncParam[DBConst.ScaleHaltReloadCycles] = 3;
+				syncParam[DBConst.CollectScalesStat] = false;
+				syncManager.Start(syncParam, null, 1, new ScaleMailMessageParams(), SyncStartType.Periodic);
+				try
+				{
+					WaitFor(delegate { return scaleProtocol.Articles.Length > 0; });
+					MassaKVpmProtocol.Article article = Assert.Single(scaleProtocol.Articles);
+					Assert.Equal("Яблоки", article.Name);
+					Assert.Equal(4, article.Number);
+					Assert.Equal(1990, article.Price);
+
+					// "sync with clear": the scale is cleared and every row is written again
+					lock (scaleLines) scaleLines.Clear();
+					Hashtable command = new Hashtable();
+					command[SyncCommands.ScaleSyncCmd] = new ScaleSyncCmdItem[] { new ScaleSyncCmdItem(scale.ScaleID, true) };
+					syncManager.PostCommand(SyncManager.SyncCommandType.cmdScaleSyncMgr, command);
+					WaitFor(delegate { lock (scaleLines) return scaleLines.Exists(l => l.StartsWith("article 4 ")); });
+					lock (scaleLines)
+					{
+						int cleared = scaleLines.FindIndex(l => l.StartsWith("files cleared"));
+						Assert.True(cleared >= 0 && cleared < scaleLines.FindIndex(l => l.StartsWith("article 4 ")), string.Join("\n", scaleLines.ToArray()));
+					}
+					Assert.Equal("Яблоки", Assert.Single(scaleProtocol.Articles).Name);
+				}
+				finally
+				{
+					syncManager.Stop();
+				}
+			}
+		}
+	}
+}
