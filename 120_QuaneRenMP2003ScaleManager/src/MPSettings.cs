@@ -2957,7 +2957,7 @@ namespace QuaneRen.MP2003.ScaleManager
         // Counts other scales of the same model that use this port address over TCP/IP; the
         // scale's own id is left out, so saving it again does not count as a clash.
         string tmp = string.Format(
-          "select count(*) from {1} where {2}!={0}{2} and {3}={0}{3} and {4}!={0}{4} and {5}='{6}'",
+          "select count(*) from {1} where {2}!={0}{2} and {3}={0}{3} and {4}={0}{4} and {5}='{6}'",
           QueryParam.ParamsPref,
           SyncConst.Scale.TableName, 
           SyncConst.Scale.ScaleID, 
@@ -2991,7 +2991,7 @@ namespace QuaneRen.MP2003.ScaleManager
         // This is the COM-port version: it counts other scales of the same model on the same port
         // number.
         string tmp = string.Format(
-          "select count(*) from {1} where {2}!={0}{2} and {3}={0}{3} and {4}!={0}{4} and {5}={6}",
+          "select count(*) from {1} where {2}!={0}{2} and {3}={0}{3} and {4}={0}{4} and {5}={6}",
           QueryParam.ParamsPref,
           SyncConst.Scale.TableName, 
           SyncConst.Scale.ScaleID, 

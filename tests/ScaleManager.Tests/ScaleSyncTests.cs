@@ -23,38 +23,36 @@ namespace ScaleManager.Tests
 	/// </summary>
 	public class ScaleSyncTests
 	{
-		const string DbName = "qr_sc_sync";
-
-		static Hashtable Connection()
+		static Hashtable Connection(string dbName)
 		{
 			Hashtable p = new Hashtable();
 			p[DBConst.dbType] = DBType.PostgreSQL.ToString();
 			p[DBConst.srvLocation] = "127.0.0.1:54329";
-			p[DBConst.dbName] = DbName;
+			p[DBConst.dbName] = dbName;
 			p[DBConst.login] = "quaneren";
 			p[DBConst.psw] = "quaneren";
 			return p;
 		}
 
-		static IMPDataBase MakeDatabase()
+		internal static IMPDataBase MakeDatabase(string dbName)
 		{
-			string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_sc_ScaleManager.xml");
+			string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ScaleManager.xml");
 			File.Delete(settings);
 			FileSettings.Init(settings);
-			foreach (DictionaryEntry entry in Connection())
+			foreach (DictionaryEntry entry in Connection(dbName))
 				FileSettings.SetParameter((string)entry.Key, (string)entry.Value);
 
 			MPBaseMediator admin = new MPBaseMediator();
-			Hashtable postgres = Connection();
+			Hashtable postgres = Connection(dbName);
 			postgres[DBConst.dbName] = "postgres";
 			admin.Open(postgres, false, false);
-			((IMPDbCommandExecuter)admin).ExecuteNonQuery("drop database if exists " + DbName);
+			((IMPDbCommandExecuter)admin).ExecuteNonQuery("drop database if exists " + dbName);
 			admin.Close();
 
 			DBParam param = new DBParam();
 			param.DBType = DBType.PostgreSQL;
 			param.ServerLocation = "127.0.0.1:54329";
-			param.DBName = DbName;
+			param.DBName = dbName;
 			param.Login = "quaneren";
 			param.Password = "quaneren";
 			PostgrePublicHelper.CreateDb(param, SystemType.ScaleManager);
@@ -79,7 +77,7 @@ namespace ScaleManager.Tests
 		[Fact]
 		public void GoodsOfTheScalesDepartmentReachTheScaleAndAreWrittenAgainAfterAClear()
 		{
-			IMPDataBase db = MakeDatabase();
+			IMPDataBase db = MakeDatabase("qr_sc_sync");
 			Sql(db, "insert into PRCLEVEL (PRCLEVELID, PRCLEVELNAME, UPDATENUM) values (1, 'Розница', 1)");
 			Sql(db, "insert into SAREA (SAREAID, SAREANAME, PRCLEVELID, UPDATENUM) values (1, 'Магазин', 1, 1)");
 			Sql(db, "insert into SDEPT (SDEPTID, SAREAID, SDEPTNAME, UPDATENUM) values (10, 1, 'Фрукты', 1)");
