@@ -136,5 +136,58 @@ namespace ScaleManager.Tests
 				}
 			}
 		}
+	
+		[Fact]
+		public void AScaleThatDoesNotAnswerShowsItsConnectErrorAndTheAlertIsMailed()
+		{
+			IMPDataBase db = MakeDatabase("qr_sc_mail");
+			Sql(db, "insert into SCALESAREA (SAREAID, SAREANAME, PRCLEVELID) values (1, 'Магазин', 1)");
+			Sql(db, "insert into SCALESDEPT (SDEPTID, SAREAID, SDEPTNAME) values (10, 1, 'Фрукты')");
+
+			// a port nobody listens on: the stand-in is stopped
+			System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			closed.Start();
+			int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+
+			Scale scale = Scale.CreateNew(db, new MassaKVPMScale().DeviceName);
+			scale.ScaleName = "Весы 1";
+			scale.SDeptID = 10;
+			scale.Port = new Port(PortType.TcpIpPort, port, "127.0.0.1");
+			scale.IsActive = true;
+			scale.Save();
+
+			using (netDumbster.smtp.SimpleSmtpServer smtp = netDumbster.smtp.SimpleSmtpServer.Start(25))
+			{
+				ScaleMailMessageParams mail = new ScaleMailMessageParams();
+				mail.SmtpServer = "127.0.0.1";
+				mail.Sender = "scales@shop.local";
+				mail.Receivers = new string[] { "admin@shop.local" };
+				mail.Subject = "Весы";
+				mail.MessagePattern = "Нет связи: " + ScaleMailMessageParams.ProblemScalesTag;
+				mail.SendPeriod = 60;
+
+				SyncManager syncManager = new SyncManager();
+				Hashtable syncParam = new Hashtable();
+				syncParam[DBConst.SalesArea] = "0";
+				syncParam[DBConst.ScaleSyncManual] = false;
+				syncParam[DBConst.ScaleHaltReloadCycles] = 3;
+				syncParam[DBConst.CollectScalesStat] = false;
+				syncManager.Start(syncParam, null, 1, mail, SyncStartType.Periodic);
+				try
+				{
+					WaitFor(delegate { return smtp.ReceivedEmailCount > 0; });
+				}
+				finally
+				{
+					syncManager.Stop();
+				}
+
+				Assert.Equal(1, smtp.ReceivedEmailCount);
+				Assert.Contains("Весы 1", smtp.ReceivedEmail[0].MessageParts[0].BodyData);
+				Scale stored = new Scale(db, scale.ScaleID);
+				Assert.Equal(Scale.ScaleConnectErrorID, stored.ErrorNum);
+			}
+		}
 	}
 }

@@ -242,7 +242,10 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
 						SendInfoChanged(CultureStrings.ParseRequestAccepted);
 
 						if (isTerminated)
+						{
+							DataPrepareMonitor.Release(this);
 							break;
+						}
 
 						RequestLocalConnection();
 
