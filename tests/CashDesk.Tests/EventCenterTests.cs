@@ -40,6 +40,9 @@ namespace CashDesk.Tests
 		[Fact]
 		public void AnEventReachesTheClientsOfTheFolderThoughOneFails()
 		{
+			// The till's own start in another test sends its events to this folder's clients too.
+			lock (RecordingEventClient.Received)
+				RecordingEventClient.Received.Clear();
 			Hashtable info = new Hashtable();
 			info.Add(CashDeskEventInfo.InfoVersion, "test");
 			EventCenter.SendEvent(CashDeskEvents.OnStart, info);
