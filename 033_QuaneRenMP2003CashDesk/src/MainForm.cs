@@ -10,7 +10,7 @@ using System.Collections;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DBManager.Updater;
 
-using QuaneRen.MP2003.CashDesk.Globals.Const;
+using static QuaneRen.MP2003.CashDesk.Globals.Const;
 using QuaneRen.MP2003.CashDesk.Globals.Forms;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.CashDesk.Globals.UserInterface;
@@ -643,7 +643,7 @@ namespace QuaneRen.MP2003.CashDesk
 				Thread.Sleep(2000);
 				Application.DoEvents();
 
-				//вывод настроек на режиме Shift
+				//вывод настроек по пробелу
 				if(splash.PressedChar == ' ')
 				{
 					splash.Hide();
@@ -667,7 +667,7 @@ namespace QuaneRen.MP2003.CashDesk
 					}
 					else
 					{
-						//returns full form after Shift 
+						//returns full form after the space bar 
 						splash.Show();
 						Application.DoEvents();
 					}
@@ -727,6 +727,7 @@ namespace QuaneRen.MP2003.CashDesk
 					splash.Hide();
 					EditLocalProfile(err);
 					Init();
+					return;
 				}
 				else
 				{
