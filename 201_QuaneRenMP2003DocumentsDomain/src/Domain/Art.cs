@@ -117,6 +117,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return table.Count == 0 ? null : new Art(table[0], session);
 		}
 
+		/// <summary>Товары, в наименовании которых есть подстрока.</summary>
+		public static Art[] FindBySubName(string subName, Session session)
+		{
+			ArticleDataSet.ARTDataTable table = new ArticleDataSet.ARTDataTable();
+			new ArticleGateway(session.DataProvider).LoadArtBySubName(subName ?? "", table);
+			Art[] result = new Art[table.Count];
+			for (int i = 0; i < table.Count; i++)
+				result[i] = new Art(table[i], session);
+			return result;
+		}
+
 		public static Art FindByCode(int artCode, Session session)
 		{
 			ArticleDataSet.ARTDataTable table = new ArticleDataSet.ARTDataTable();
@@ -372,6 +383,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return entity.UnitFullName; }
 		}
 
+		/// <summary>Все единицы измерения.</summary>
+		public static Unit[] LoadAll(Session session)
+		{
+			ArticleDataSet.UNITDataTable table = new ArticleDataSet.UNITDataTable();
+			new ArticleGateway(session.DataProvider).LoadAllUnit(table);
+			Unit[] result = new Unit[table.Count];
+			for (int i = 0; i < table.Count; i++)
+				result[i] = Find(table[i].UNITID, session);
+			return result;
+		}
+
 		public static Unit Find(int unitID, Session session)
 		{
 			ArticleDataSet.UNITDataTable table = new ArticleDataSet.UNITDataTable();
@@ -424,6 +446,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 		public string BarcName
 		{
 			get { return barcName; }
+		}
+
+		/// <summary>Все типы штрих-кодов.</summary>
+		public static Barc[] LoadAll(Session session)
+		{
+			ArticleDataSet.BARCDataTable table = new ArticleDataSet.BARCDataTable();
+			new ArticleGateway(session.DataProvider).LoadAllBarc(table);
+			Barc[] result = new Barc[table.Count];
+			for (int i = 0; i < table.Count; i++)
+				result[i] = new Barc(table[i]);
+			return result;
 		}
 
 		public static Barc Find(int barcID, Session session)

@@ -95,6 +95,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 		}
 
 		/// <summary>Пользователь по номеру; нет такого - null.</summary>
+		/// <summary>Действующие пользователи.</summary>
+		public static User[] LoadAll(Session session)
+		{
+			CompanyDataSet.SAUSERDataTable table = new CompanyDataSet.SAUSERDataTable();
+			new UserGateway(session.DataProvider).LoadAllActiveUsers(table);
+			User[] result = new User[table.Count];
+			for (int i = 0; i < table.Count; i++)
+				result[i] = new User(table[i], session);
+			return result;
+		}
+
 		public static User Find(int userID, Session session)
 		{
 			CompanyDataSet.SAUSERDataTable table = new CompanyDataSet.SAUSERDataTable();
@@ -127,6 +138,8 @@ namespace QuaneRen.MP2003.Documents.Domain
 	public class Company
 	{
 		private readonly QuaneRen.MP2003.Entities.Company entity;
+		[NonSerialized]
+		private Session session;
 
 		public Company(QuaneRen.MP2003.Entities.Company entity)
 		{
@@ -170,6 +183,23 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return entity.SName; }
 		}
 
+		/// <summary>Краткое наименование, а без него полное.</summary>
+		public string CompanyAnyName
+		{
+			get { return string.IsNullOrEmpty(entity.SName) ? entity.Name : entity.SName; }
+		}
+
+		public string MailAddress
+		{
+			get { return entity.MailAddress; }
+		}
+
+		/// <summary>Уровень закупочных цен контрагента; null, если не задан.</summary>
+		public PrcLevel PurchPrcLevel
+		{
+			get { return entity.PurchPrcLevel.HasValue && session != null ? PrcLevel.Find(entity.PurchPrcLevel.Value, session) : null; }
+		}
+
 		public string CertificateNum
 		{
 			get { return entity.CertificateNumber; }
@@ -201,11 +231,29 @@ namespace QuaneRen.MP2003.Documents.Domain
 		}
 
 		/// <summary>Контрагент по номеру (и помеченный на удаление); нет такого - null.</summary>
+		/// <summary>Действующие контрагенты, в наименовании которых есть подстрока (пустая - все).</summary>
+		public static Company[] LoadBySubName(string subName, Session session)
+		{
+			CompanyDataSet.COMPANYDataTable table = new CompanyDataSet.COMPANYDataTable();
+			new CompanyGateway(session.DataProvider).LoadAliveCompanyBySubName(subName ?? "", 1000, table);
+			Company[] result = new Company[table.Count];
+			for (int i = 0; i < table.Count; i++)
+			{
+				result[i] = new Company(table[i]);
+				result[i].session = session;
+			}
+			return result;
+		}
+
 		public static Company Find(int companyID, Session session)
 		{
 			CompanyDataSet.COMPANYDataTable table = new CompanyDataSet.COMPANYDataTable();
 			new CompanyGateway(session.DataProvider).LoadCompany(companyID, table);
-			return table.Count == 0 ? null : new Company(table[0]);
+			if (table.Count == 0)
+				return null;
+			Company company = new Company(table[0]);
+			company.session = session;
+			return company;
 		}
 
 		public override bool Equals(object obj)
@@ -306,6 +354,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return result.ToArray();
 		}
 
+		/// <summary>Действующие фирмы.</summary>
+		public static Firm[] LoadAll(Session session)
+		{
+			CompanyDataSet.FIRMDataTable table = new CompanyDataSet.FIRMDataTable();
+			new FirmGateway(session.DataProvider).LoadAllAliveFirms(table);
+			Firm[] result = new Firm[table.Count];
+			for (int i = 0; i < table.Count; i++)
+				result[i] = new Firm(table[i], session);
+			return result;
+		}
+
 		public static Firm Find(int firmID, Session session)
 		{
 			CompanyDataSet.FIRMDataTable table = new CompanyDataSet.FIRMDataTable();
@@ -363,6 +422,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 		public string WarehouseName
 		{
 			get { return warehouseName; }
+		}
+
+		/// <summary>Действующие склады.</summary>
+		public static Warehouse[] LoadAll(Session session)
+		{
+			CompanyDataSet.WAREHOUSEDataTable table = new CompanyDataSet.WAREHOUSEDataTable();
+			new WarehouseGateway(session.DataProvider).LoadAllAliveWarehouses(table);
+			Warehouse[] result = new Warehouse[table.Count];
+			for (int i = 0; i < table.Count; i++)
+				result[i] = new Warehouse(table[i]);
+			return result;
 		}
 
 		public static Warehouse Find(int warehouseID, Session session)
@@ -491,6 +561,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 		}
 
 		/// <summary>Фирма точки.</summary>
+		public string Name
+		{
+			get { return SAreaName; }
+		}
+
+		/// <summary>Склад точки по умолчанию; null, если не задан.</summary>
+		public Warehouse Warehouse
+		{
+			get { return warehouseID.HasValue && session != null ? Warehouse.Find(warehouseID.Value, session) : null; }
+		}
+
 		public Firm Firm
 		{
 			get
@@ -534,6 +615,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 				return null;
 			PrcLevel level = PrcLevel.Find(sarea.PrcLevelID, session);
 			return level == null ? null : level.Entity;
+		}
+
+		/// <summary>Действующие торговые точки.</summary>
+		public static SArea[] LoadAll(Session session)
+		{
+			CompanyDataSet.SAREADataTable table = new CompanyDataSet.SAREADataTable();
+			new SAreaGateway(session.DataProvider).LoadAllAliveSArea(table);
+			SArea[] result = new SArea[table.Count];
+			for (int i = 0; i < table.Count; i++)
+				result[i] = new SArea(table[i], session);
+			return result;
 		}
 
 		public static SArea Find(int sareaID, Session session)

@@ -225,6 +225,11 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return ParentDocument as Bill; }
 		}
 
+		public string BillNumber
+		{
+			get { return Bill == null ? "" : Bill.BillNumber; }
+		}
+
 		public static Expenditure Create(Session session)
 		{
 			Expenditure document = new Expenditure(session, DocumentType.Expenditure);
@@ -268,6 +273,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 		public string InvoiceNumber
 		{
 			get { return Invoice == null ? "" : Invoice.DocNumber; }
+		}
+
+		/// <summary>Контрагент.</summary>
+		public Company Company
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.Company);
+				return id.HasValue ? Company.Find(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
 		}
 
 		public string WarrantNumber
@@ -343,6 +359,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return GetHeader(DocumentHeaderKey.BillNum); }
 			set { SetHeader(DocumentHeaderKey.BillNum, value); }
 		}
+
+		/// <summary>Контрагент.</summary>
+		public Company Company
+		{
+			get
+			{
+				int? id = GetHeaderInt(DocumentHeaderKey.Company);
+				return id.HasValue ? Company.Find(id.Value, Session) : null;
+			}
+			set { SetHeader(DocumentHeaderKey.Company, value == null ? (int?)null : value.CompanyID); }
+		}
 	}
 
 	[Serializable]
@@ -355,6 +382,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 		Document ITaskProvider.Document
 		{
 			get { return this; }
+		}
+
+		/// <summary>Расходная накладная, по которой выписан счёт; null, если её нет.</summary>
+		public Expenditure Expenditure
+		{
+			get { return ParentDocument as Expenditure; }
+		}
+
+		public string ExpenditureNumber
+		{
+			get { return Expenditure == null ? "" : Expenditure.DocNumber; }
 		}
 
 		public static BillToPay Create(Session session)

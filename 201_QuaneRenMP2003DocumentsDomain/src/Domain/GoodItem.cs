@@ -68,6 +68,18 @@ namespace QuaneRen.MP2003.Documents.Domain
 			}
 		}
 
+		/// <summary>Тип количества упаковки позиции.</summary>
+		public Quantity.QuantityTypes PackDType
+		{
+			get { return quantityType; }
+		}
+
+		/// <summary>Дробность количества позиции.</summary>
+		public Quantity.PartialTypes QuantMask
+		{
+			get { return PackQuantity.PartialType; }
+		}
+
 		/// <summary>Позиция без упаковки из справочника.</summary>
 		public bool IsUnknown
 		{

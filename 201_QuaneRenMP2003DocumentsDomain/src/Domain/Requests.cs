@@ -369,6 +369,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 		public int? ArtCode { get { return GetInt(FieldArtCode); } set { SetInt(FieldArtCode, value); } }
 		public string ArtName { get { return GetString(FieldArtName); } set { SetString(FieldArtName, value); } }
 		public string ArtSName { get { return GetString(FieldArtSName); } set { SetString(FieldArtSName, value); } }
+		public string ArtAnyName { get { return string.IsNullOrEmpty(ArtSName) ? ArtName : ArtSName; } }
 		public int? GrpID { get { return GetInt(FieldGrpID); } set { SetInt(FieldGrpID, value); } }
 		public int? TaxGrpID { get { return GetInt(FieldTaxGrpID); } set { SetInt(FieldTaxGrpID, value); } }
 		public int? SAreaID { get { return GetInt(FieldSAreaID); } set { SetInt(FieldSAreaID, value); } }

@@ -107,6 +107,21 @@ namespace QuaneRen.MP2003.Documents.Services
 		}
 
 		/// <summary>
+		/// Право на действие над документами данного вида (создание нового документа).
+		/// </summary>
+		public bool CheckPermission(DocumentType docType, Permission permission)
+		{
+			return CheckPermission(GetPermissionKey(docType), permission);
+		}
+
+		public void DemandPermission(DocumentType docType, Permission permission)
+		{
+			if (!CheckPermission(docType, permission))
+				throw new PermissionException(string.Format(CultureStrings.PermissionDenied,
+					curUser.FullName, permission, docType));
+		}
+
+		/// <summary>
 		/// Ключ прав на документы данного вида.
 		/// </summary>
 		public static int GetPermissionKey(DocumentType docType)
