@@ -378,6 +378,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return entity.UnitName; }
 		}
 
+		/// <summary>Полное наименование, а без него краткое.</summary>
+		public string UnitAnyName
+		{
+			get { return string.IsNullOrEmpty(UnitFullName) ? UnitName : UnitFullName; }
+		}
+
 		public string UnitFullName
 		{
 			get { return entity.UnitFullName; }

@@ -237,6 +237,26 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return document;
 		}
 
+		/// <summary>Расходная накладная по счёту: его точка, склад, контрагент и позиции.</summary>
+		public static Expenditure Create(Session session, Bill bill)
+		{
+			Expenditure document = Create(session);
+			document.ParentDocument = bill;
+			document.SArea = bill.SArea;
+			document.Warehouse = bill.Warehouse;
+			document.Company = bill.Company;
+			foreach (GoodItem item in bill.DocumentItems)
+			{
+				if (item.IsUnknown)
+					continue;
+				GoodItem copy = document.CreateDocumentItem(item.Pack);
+				copy.PackQuantity = item.PackQuantity;
+				copy.PriceVAT = item.PriceVAT;
+				copy.Discount = item.Discount;
+			}
+			return document;
+		}
+
 		/// <summary>Получатель.</summary>
 		public Company Company
 		{
@@ -510,6 +530,48 @@ namespace QuaneRen.MP2003.Documents.Domain
 			document.InitNew();
 			return document;
 		}
+
+		/// <summary>Налоговая накладная по расходной накладной: получатель и позиции накладной.</summary>
+		public static TaxBill Create(Session session, Expenditure expenditure)
+		{
+			TaxBill document = Create(session);
+			document.ParentDocument = expenditure;
+			document.SArea = expenditure.SArea;
+			document.Warehouse = expenditure.Warehouse;
+			document.Company = expenditure.Company;
+			foreach (GoodItem item in expenditure.DocumentItems)
+			{
+				if (item.IsUnknown)
+					continue;
+				GoodItem copy = document.CreateDocumentItem(item.Pack);
+				copy.PackQuantity = item.PackQuantity;
+				copy.PriceVAT = item.PriceVAT;
+				copy.Discount = item.Discount;
+			}
+			return document;
+		}
+
+		/// <summary>Налоговая накладная по оплате счёта: плательщик, позиции и документ оплаты.</summary>
+		public static TaxBill Create(Session session, BillPaid billPaid)
+		{
+			TaxBill document = Create(session);
+			document.ParentDocument = billPaid;
+			document.SArea = billPaid.SArea;
+			document.Warehouse = billPaid.Warehouse;
+			document.Company = billPaid.Company;
+			document.ParentPaymentDocNum = billPaid.DocNumber;
+			document.ParentPaymentDocDate = billPaid.DocDate;
+			foreach (GoodItem item in billPaid.DocumentItems)
+			{
+				if (item.IsUnknown)
+					continue;
+				GoodItem copy = document.CreateDocumentItem(item.Pack);
+				copy.PackQuantity = item.PackQuantity;
+				copy.PriceVAT = item.PriceVAT;
+				copy.Discount = item.Discount;
+			}
+			return document;
+		}
 	}
 
 	/// <summary>
@@ -569,6 +631,25 @@ namespace QuaneRen.MP2003.Documents.Domain
 		{
 			Relocation document = new Relocation(session, DocumentType.Relocation);
 			document.InitNew();
+			return document;
+		}
+
+		/// <summary>Перемещение товара прихода: со склада прихода, его позиции.</summary>
+		public static Relocation Create(Session session, Invoice invoice)
+		{
+			Relocation document = Create(session);
+			document.ParentDocument = invoice;
+			document.SArea = invoice.SArea;
+			document.Warehouse = invoice.Warehouse;
+			foreach (GoodItem item in invoice.DocumentItems)
+			{
+				if (item.IsUnknown)
+					continue;
+				GoodItem copy = document.CreateDocumentItem(item.Pack);
+				copy.PackQuantity = item.PackQuantity;
+				copy.PriceVAT = item.PriceVAT;
+				copy.Discount = item.Discount;
+			}
 			return document;
 		}
 
@@ -679,6 +760,17 @@ namespace QuaneRen.MP2003.Documents.Domain
 			}
 			set { SetHeader(DocumentHeaderKey.SumTotal, value.Amount); }
 		}
+
+		/// <summary>Кассовый ордер по документу: его точка, контрагент и сумма.</summary>
+		internal void FillFrom(Document source, Company company, QuaneRen.Globals.Units.Money sumTotal, QuaneRen.Globals.Units.Money sumTotalVAT)
+		{
+			ParentDocument = source;
+			SArea = source.SArea;
+			Company = company;
+			SumTotal = sumTotal;
+			SumTotalVAT = sumTotalVAT;
+			ByDocument = source.DocName + " " + source.DocNumber;
+		}
 	}
 
 	[Serializable]
@@ -694,6 +786,28 @@ namespace QuaneRen.MP2003.Documents.Domain
 			document.InitNew();
 			return document;
 		}
+
+		public static CashInOrder Create(Session session, BillToPay billToPay)
+		{
+			CashInOrder document = Create(session);
+			document.FillFrom(billToPay, billToPay.Company, billToPay.SumTotal, billToPay.SumTotalVAT);
+			return document;
+		}
+
+		public static CashInOrder Create(Session session, Expenditure expenditure)
+		{
+			CashInOrder document = Create(session);
+			document.FillFrom(expenditure, expenditure.Company, expenditure.SumTotal, expenditure.SumTotalVAT);
+			return document;
+		}
+
+		/// <summary>Приходный ордер по расходному (возврат выданных денег).</summary>
+		public static CashInOrder Create(Session session, CashOutOrder cashOutOrder)
+		{
+			CashInOrder document = Create(session);
+			document.FillFrom(cashOutOrder, cashOutOrder.Company, cashOutOrder.SumTotal, cashOutOrder.SumTotalVAT);
+			return document;
+		}
 	}
 
 	[Serializable]
@@ -707,6 +821,21 @@ namespace QuaneRen.MP2003.Documents.Domain
 		{
 			CashOutOrder document = new CashOutOrder(session, DocumentType.CashOutOrder);
 			document.InitNew();
+			return document;
+		}
+
+		public static CashOutOrder Create(Session session, CashInOrder cashInOrder)
+		{
+			CashOutOrder document = Create(session);
+			document.FillFrom(cashInOrder, cashInOrder.Company, cashInOrder.SumTotal, cashInOrder.SumTotalVAT);
+			return document;
+		}
+
+		/// <summary>Расходный ордер - оплата поставщику по приходу.</summary>
+		public static CashOutOrder Create(Session session, Invoice invoice)
+		{
+			CashOutOrder document = Create(session);
+			document.FillFrom(invoice, invoice.Supplier, invoice.SumTotal, invoice.SumTotalVAT);
 			return document;
 		}
 	}
