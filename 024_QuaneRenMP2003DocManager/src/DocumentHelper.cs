@@ -87,5 +87,47 @@ namespace QuaneRen.MP2003.DocManager
             // to the unknown description.
             return CultureStrings.PaymentAccountTypeUnknown;
         }
+
+        /// <summary>
+        /// Название вида документа (как у Document.DocName).
+        /// </summary>
+        public static string GetDocName(DocumentType docType)
+        {
+            return docType.ToString();
+        }
+
+        /// <summary>
+        /// Название типа количества для списков выбора.
+        /// </summary>
+        public static string GetName(QuaneRen.Globals.Units.Quantity.QuantityTypes quantityType)
+        {
+            switch (quantityType)
+            {
+                case QuaneRen.Globals.Units.Quantity.QuantityTypes.Weight:
+                    return "Весовой";
+                case QuaneRen.Globals.Units.Quantity.QuantityTypes.Piece:
+                    return "Штучный";
+                case QuaneRen.Globals.Units.Quantity.QuantityTypes.Partial:
+                    return "Дробный";
+            }
+            return quantityType.ToString();
+        }
+
+        /// <summary>
+        /// Название дробности количества для списков выбора.
+        /// </summary>
+        public static string GetName(QuaneRen.Globals.Units.Quantity.PartialTypes partialType)
+        {
+            switch (partialType)
+            {
+                case QuaneRen.Globals.Units.Quantity.PartialTypes.None:
+                    return "Целое";
+                case QuaneRen.Globals.Units.Quantity.PartialTypes.Half:
+                    return "Половины";
+                case QuaneRen.Globals.Units.Quantity.PartialTypes.Quarter:
+                    return "Четверти";
+            }
+            return partialType.ToString();
+        }
     }
 }

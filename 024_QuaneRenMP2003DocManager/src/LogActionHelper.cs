@@ -20,7 +20,7 @@ namespace QuaneRen.MP2003.DocManager
 			{
 				// Program.UserSession.CurUser must be set before any of these helpers run, since
 				// the user ID is read on every call.
-				Log.Write(msg, Log.MessageType.UserInterface, MPLogInfoHolder.GetLogInfo(eventCode, Program.UserSession.CurUser.UserID));
+				Log.Write(msg, Log.MessageType.UserInterface, MPLogInfoHolder.GetLogInfo(eventCode));
 			}
 			finally
 			{

@@ -184,7 +184,7 @@ namespace QuaneRen.MP2003.DocManager
 
                     // Проверка совместимости клиента и базы данных
                     SystemType curSysType = DBSettings.GetUniqueInstance().GetBaseSystemType();
-                    if (curSysType != DefaultSettings.ThisLocalSystemType)
+                    if (curSysType != DefaultSettings.LocalSystemType)
                     {
                         splashForm.Close();
 

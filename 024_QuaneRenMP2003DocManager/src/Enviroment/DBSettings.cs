@@ -28,7 +28,7 @@ namespace QuaneRen.MP2003.DocManager.Enviroment
 
         public override DBParam LoadDBSettings()
         {
-            DBParam dbParam;
+            DBParam dbParam = new DBParam();
 
             // The type name from the file is parsed ignoring case; a value that matches no DBType
             // makes Enum.Parse throw.

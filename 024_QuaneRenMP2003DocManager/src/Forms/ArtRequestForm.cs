@@ -8,7 +8,6 @@ using QuaneRen.Globals.Forms;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Documents;
 using QuaneRen.MP2003.Documents.Domain;
-using QuaneRen.MP2003.Documents.Enviroment;
 using QuaneRen.MP2003.DocManager.Wrappers;
 using QuaneRen.MP2003.DocManager.Enviroment;
 

@@ -374,7 +374,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
         {
             // Printing a document that is not closed needs the ViewOpenDocFromArchive permission.
             // Closed documents go straight to the base checks.
-            if (document.DocStatus != DocumentStatus.Closed)
+            if (document.DocStatus != DocumentState.Closed)
             {
                 if (!Program.UserSession.CheckPermission(document, Permission.ViewOpenDocFromArchive))
                 {

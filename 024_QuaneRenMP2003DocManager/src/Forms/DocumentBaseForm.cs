@@ -7,9 +7,7 @@ using QuaneRen.Globals;
 using QuaneRen.Globals.Forms;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Documents;
-using QuaneRen.MP2003.Documents.Report;
 using QuaneRen.MP2003.Documents.Domain;
-using QuaneRen.MP2003.Documents.Domain.DocAct;
 
 
 namespace QuaneRen.MP2003.DocManager.Forms
@@ -316,7 +314,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 			get 
 			{
 				// A Daleted document always asks for confirmation, even without changes.
-				if (document.HasChanges || document.DocStatus == DocumentStatus.Daleted)
+				if (document.HasChanges || document.MarkedDeleted)
                 {
 					return true;
                 }

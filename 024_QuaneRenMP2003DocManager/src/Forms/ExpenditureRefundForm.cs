@@ -5,21 +5,17 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using QuaneRen.MP2003.DocManager.Containers;
 using QuaneRen.MP2003.DocManager.Controls;
-using QuaneRen.MP2003.DocManager.Documents;
 using QuaneRen.MP2003.DocManager.Enviroment;
 using QuaneRen.MP2003.DocManager.Reports;
 using QuaneRen.MP2003.DocManager.Wrappers;
 using QuaneRen.MP2003.Documents;
 using QuaneRen.MP2003.Documents.Domain;
-using QuaneRen.MP2003.Enviroment;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.Forms;
-using QuaneRen.MP2003.Globals.Collections;
+using UserPermission = QuaneRen.MP2003.Globals.UserPermission;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Forms;
-using QuaneRen.Globals.Ini;
 using QuaneRen.Globals.Units;
 
 namespace QuaneRen.MP2003.DocManager.Forms
@@ -425,7 +421,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
         {
             // Closed documents can always pass this check. Open ones need the PrintOpenedDoc
             // permission before the base checks run.
-            if (document.DocStatus != DocumentStatus.Closed == true &&
+            if (document.DocStatus != DocumentState.Closed == true &&
                 Program.UserSession.CheckPermission(document, UserPermission.Permission.PrintOpenedDoc) == false)
             {
                 if (showMessage) { MPMessage.ShowWarning(CultureStrings.PrintOpenedDocPermissionDenied); }

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using QuaneRen.MP2003.DocManager.Enviroment;
-using QuaneRen.MP2003.DocManager.Domain;
-using QuaneRen.MP2003.DocManager.Repository;
 using QuaneRen.MP2003.Documents.Domain;
 
 using QuaneRen.MP2003.Globals.Forms;

@@ -5,12 +5,12 @@ using QuaneRen.Globals;
 using QuaneRen.Globals.Forms;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.Forms;
+using UserPermission = QuaneRen.MP2003.Globals.UserPermission;
 
 using QuaneRen.MP2003.Documents;
+using QuaneRen.MP2003.Documents.Domain;
 
-using QuaneRen.MP2003.DocManager.DocTools;
 using QuaneRen.MP2003.DocManager.Enviroment;
-using QuaneRen.MP2003.DocManager.Tools;
 
 namespace QuaneRen.MP2003.DocManager.Forms
 {
@@ -454,7 +454,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
         {
             try
             {
-                GetFormManager().CreateDocument(DocumentType.DiscardingInvoice);
+                GetFormManager().CreateDocument(DocumentType.DiscardingCertificate);
             }
             catch (DocumentException de)
             {

@@ -2,11 +2,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using QuaneRen.Globals.Data;
 using QuaneRen.Globals.Forms;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Globals.Forms;
-using QuaneRen.MP2003.DataBase;
 
 namespace QuaneRen.MP2003.DocManager.Forms
 {

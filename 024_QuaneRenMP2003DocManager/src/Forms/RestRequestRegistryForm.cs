@@ -8,6 +8,7 @@ using QuaneRen.Globals.Forms;
 using QuaneRen.MP2003.Documents.Domain;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.Forms;
+using UserPermission = QuaneRen.MP2003.Globals.UserPermission;
 
 namespace QuaneRen.MP2003.DocManager.Forms
 {

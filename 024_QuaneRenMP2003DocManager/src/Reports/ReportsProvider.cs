@@ -6,7 +6,6 @@ using System.IO;
 
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
-using QuaneRen.MP2003.Domains;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DocManager.Enviroment;
 using QuaneRen.MP2003.Documents;

@@ -1,20 +1,7 @@
 using System;
-using QuaneRen.DBManagement;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
-using QuaneRen.Globals.Utils;
-using QuaneRen.MP2003.Articles.Domain;
-using QuaneRen.MP2003.DocDomains;
 using QuaneRen.MP2003.Documents.Domain;
-using QuaneRen.DBManagement.CScript;
-using QuaneRen.Globals.Exceptions;
-using QuaneRen.MP2003.DBaseManaging.CScript;
-using QuaneRen.MP2003.PhysicalDocs.Domain;
-using QuaneRen.MP2003.SkladObjects.Domain;
-using QuaneRen.Globals.CustomAttributes;
-using QuaneRen.MP2003.Documents.Tools;
-using QuaneRen.MP2003.Documents.Wrappers;
-using QuaneRen.MP2003.Prices.Domain;
 
 namespace QuaneRen.MP2003.DocManager.Wrappers
 {
