@@ -22,13 +22,12 @@ namespace QuaneRen.MP2003.DocManager.Forms
 		private DirDataGridView ctlDocs;
 		private BindingSource docsBiSource;
 		private SortableBindingList<IDocumentRegistry> docsBiList = new SortableBindingList<IDocumentRegistry>();
+		private bool subscribed;
 
 		public DocumentRegistryForm()
 		{
 			InitializeComponent();
 			docsBiSource.DataSource = docsBiList;
-			FormManager.GetUniqueInstance().DocumentCreated += delegate { if (Visible) Reload(); };
-			FormManager.GetUniqueInstance().ReloadDocument += delegate { if (Visible) Reload(); };
 		}
 
 		/// <summary>Документы в списке.</summary>
@@ -39,6 +38,14 @@ namespace QuaneRen.MP2003.DocManager.Forms
 
 		public void Execute()
 		{
+			// FormManager makes this form while it is being made itself: its events are taken at
+			// the first showing.
+			if (!subscribed)
+			{
+				FormManager.GetUniqueInstance().DocumentCreated += delegate { if (Visible) Reload(); };
+				FormManager.GetUniqueInstance().ReloadDocument += delegate { if (Visible) Reload(); };
+				subscribed = true;
+			}
 			Show();
 			Reload();
 		}
