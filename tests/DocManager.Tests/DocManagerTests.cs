@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.DocManager;
 using QuaneRen.MP2003.DocManager.Forms;
 using QuaneRen.MP2003.DocManager.Reports;
+using QuaneRen.MP2003.DocManager.Wrappers;
+using QuaneRen.MP2003.Documents;
 using QuaneRen.MP2003.Documents.Domain;
 using QuaneRen.MP2003.Documents.Services;
 using Xunit;
@@ -27,9 +30,16 @@ namespace DocManager.Tests
 			return field == null ? box.Text : (string)field.GetValue(box);
 		}
 
+		/// <summary>A fresh form manager: an earlier test may have closed the main form of the last one.</summary>
+		static void NewFormManager()
+		{
+			typeof(FormManager).GetField("formManager", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		}
+
 		/// <summary>Runs Program.Main as the program does, the driver answering its windows.</summary>
 		static void RunProgram()
 		{
+			NewFormManager();
 			MethodInfo main = typeof(FormManager).Assembly.GetType("QuaneRen.MP2003.DocManager.Program")
 				.GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
 			main.Invoke(null, null);
@@ -100,6 +110,98 @@ namespace DocManager.Tests
 			Assert.NotNull(caption);
 			Assert.Contains("Petrenko", caption);
 			Assert.Equal(1L, Convert.ToInt64(SellerDb.Scalar("SELECT COUNT(*) FROM STATIONACTIVITY")));
+		}
+
+		/// <summary>
+		/// Picks in a directory the first entry (in the article picker, the first pack found for the
+		/// article name given).
+		/// </summary>
+		static bool AnswerPicker(Form form, string articleName)
+		{
+			if (!(form is PickerForm))
+				return false;
+			if (form is ArticleForm)
+			{
+				form.Controls.Find("ctlFilter", true)[0].Text = articleName;
+				Click(form, "btnFind");
+			}
+			ListBox list = (ListBox)form.Controls.Find("ctlList", true)[0];
+			if (list.Items.Count == 0)
+			{
+				form.Close();
+				return true;
+			}
+			list.ClearSelected();
+			list.SelectedIndex = 0;
+			Click(form, "btnOK");
+			return true;
+		}
+
+		[Fact]
+		public void NewInvoiceFromItsFormIsSavedListedAndReopenedWithTheSameSums()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			string article = null;
+			List<string> messages = new List<string>();
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					return AnswerPicker(form, article);
+				}))
+			{
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					manager.CreateDocument(DocumentType.Invoice);
+					InvoiceForm form = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Click(form, "btnSelectSArea");
+					Click(form, "btnSelectCompany");
+					Click(form, "btnSelectWarehouse");
+					ToolStripButton newGood = (ToolStripButton)form.Controls.OfType<ToolStrip>().Single().Items["btnNewGood"];
+					article = "Milk";
+					newGood.PerformClick();
+					article = "Cheese";
+					newGood.PerformClick();
+
+					Invoice invoice = (Invoice)form.Document;
+					Assert.Equal("Dairy Farm", invoice.Supplier.CompanyName);
+					Assert.Equal("Main store", invoice.Warehouse.WarehouseName);
+					Assert.Equal(new string[] { "Milk", "Cheese" }, invoice.DocumentItems.Select(i => i.ArtName).ToArray());
+					invoice.DocumentItems[0].PackQuantity = new Quantity(2, Quantity.QuantityTypes.Piece);
+					invoice.DocumentItems[0].PriceVAT = new Money(1200L);
+					invoice.DocumentItems[1].PackQuantity = new Quantity(1.5m, Quantity.QuantityTypes.Weight);
+					invoice.DocumentItems[1].PriceVAT = new Money(30000L);
+					Click(form, "btnOK");
+					Assert.True(form.IsDisposed);
+
+					Assert.Equal(2L, Convert.ToInt64(SellerDb.Scalar("SELECT COUNT(*) FROM LOCALDOCITEMS WHERE DOCID = " + invoice.DocID)));
+					DocumentRegistryForm registry = main.MdiChildren.OfType<DocumentRegistryForm>().Single();
+					IDocumentRegistry listed = registry.Documents.Single(d => d.Document.DocID == invoice.DocID);
+					Assert.Equal("Dairy", listed.CompanyName);
+					Assert.Equal(new Money(47400L), listed.SumTotalVAT);
+
+					manager.ViewDocument(Document.Load(invoice.DocID, session));
+					InvoiceForm reopened = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Assert.Equal(new Money(47400L), ((Invoice)reopened.Document).SumTotalVAT);
+					Assert.Equal(new Money(39500L), ((Invoice)reopened.Document).SumTotal);
+					Assert.Contains("474.00", reopened.Controls.Find("lblSum", true)[0].Text);
+					Click(reopened, "btnCancel");
+					Assert.Empty(messages);
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
 		}
 
 		[Fact]

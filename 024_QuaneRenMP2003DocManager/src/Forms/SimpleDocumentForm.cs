@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using QuaneRen.Globals;
@@ -264,8 +265,16 @@ namespace QuaneRen.MP2003.DocManager.Forms
 		{
 			WarehouseForm form = new WarehouseForm();
 			form.Warehouse = document.Warehouse;
-			Warehouse[] warehouses = document.Firm != null ? document.Firm.LoadWarehouses() : Warehouse.LoadAll(Program.UserSession);
-			if (form.Execute(WarehouseForm.ModeType.SelectMode, warehouses) != DialogResult.OK)
+			if (document.SArea == null)
+			{
+				MPMessage.ShowWarning(CultureStrings.SAreaNotSelected);
+				return;
+			}
+			// Склады фирмы точки, склад самой точки - первым, если его среди них нет.
+			List<Warehouse> warehouses = new List<Warehouse>(document.SArea.Firm.LoadWarehouses());
+			if (document.SArea.Warehouse != null && !warehouses.Contains(document.SArea.Warehouse))
+				warehouses.Insert(0, document.SArea.Warehouse);
+			if (form.Execute(WarehouseForm.ModeType.SelectMode, warehouses.ToArray()) != DialogResult.OK)
 				return;
 			document.Warehouse = form.Warehouse;
 			SetHeaderData();
@@ -364,6 +373,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 			button.Location = new Point(box.Right + 2, box.Top - 1);
 			button.Size = new Size(24, 22);
 			button.Text = "...";
+			button.Name = "btnSelect" + box.Name.Substring(3);
 			button.Click += delegate { RunAction(action); };
 			panelHeader.Controls.Add(button);
 			return button;
@@ -413,6 +423,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 
 			this.toolStrip = new ToolStrip();
 			this.btnNewGood = new ToolStripButton("Добавить товар");
+			this.btnNewGood.Name = "btnNewGood";
 			this.btnDelGood = new ToolStripButton("Удалить позицию");
 			this.btnPrint = new ToolStripButton("Печать");
 			this.btnNewGood.Click += delegate { RunAction(OnNewGood); };

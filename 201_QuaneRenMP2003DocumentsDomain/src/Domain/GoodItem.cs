@@ -328,8 +328,11 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return items[index]; }
 		}
 
+		/// <summary>Добавляет позицию; позиция, уже добавленная CreateDocumentItem, второй раз не входит.</summary>
 		public void Add(T item)
 		{
+			if (items.Contains(item))
+				return;
 			items.Add(item);
 			Changed();
 		}
