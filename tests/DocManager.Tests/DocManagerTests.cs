@@ -205,6 +205,75 @@ namespace DocManager.Tests
 		}
 
 		[Fact]
+		public void ArticleRequestSavedInItsFormShowsInTheRequestRegistry()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			bool filled = false, okClicked = false;
+			List<string> messages = new List<string>();
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					if (form is ArtRequestForm && okClicked)
+					{
+						// Still open after OK: the form refused its data (its warning is in messages).
+						messages.Add("ArtRequestForm stayed open");
+						Click(form, "btnCancel");
+						return true;
+					}
+					if (form is ArtRequestForm && !filled)
+					{
+						// The sale area's picker opens inside: the flag keeps this from running again.
+						filled = true;
+						form.Controls.Find("ctlArtCode", true)[0].Text = "555";
+						form.Controls.Find("ctlArtName", true)[0].Text = "Kefir";
+						Control group = form.Controls.Find("ctlArtGrp", true)[0];
+						group.Text = "Dairy";
+						group.Tag = 1;
+						Click(form, "btnSArea");
+						Click(form, "btnOK");
+						okClicked = true;
+						return true;
+					}
+					return false;
+				}))
+			// The sale area's picker opens while the driver above is busy in its tick: a second one answers it.
+			using (DialogDriver pickers = new DialogDriver(delegate(Form form) { return AnswerPicker(form, null); }))
+			{
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					manager.ShowArticleRequest();
+					ArtRequestRegistryForm registry = main.MdiChildren.OfType<ArtRequestRegistryForm>().Single(f => f.Visible);
+					ToolStripButton newRequest = (ToolStripButton)registry.Controls.OfType<ToolStrip>().Single().Items["btnNewRequest"];
+					Assert.True(newRequest.Enabled);
+					newRequest.PerformClick();
+
+					Assert.True(filled);
+					Assert.Empty(messages);
+					DataGridView grid = (DataGridView)registry.Controls.Find("ctlArtRequest", true)[0];
+					Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => "Kefir".Equals(((ArtRequest)r.DataBoundItem).ArtName));
+					ArtRequest saved = Array.Find(ArtRequest.LoadToSend(session), r => r.ArtName == "Kefir");
+					Assert.Equal(555, saved.ArtCode);
+					Assert.Equal(1, saved.SAreaID);
+					Assert.Equal(1, saved.PrcLevelID);
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+		}
+
+		[Fact]
 		public void PrintInvoiceWritesNumberDateSupplierAndBothRows()
 		{
 			SellerDb.UseDatabase(SellerDb.DbName);

@@ -14,7 +14,7 @@ namespace DocManager.Tests
 	/// <summary>
 	/// A fresh Seller database from the shipped scripts (firm 1, sale area 1 with warehouse 1 and price
 	/// level 1, supplier 10, articles 100 Milk (pieces, pack 1000) and 101 Cheese (weight, pack 1010), user
-	/// Petrenko with password 1234 who may view and create invoices), a database of another system
+	/// Petrenko with password 1234 who may view and create invoices and article requests), a database of another system
 	/// (MPDBINFO APPL ScaleManager), and the program's DocManager.xml beside the test host.
 	/// </summary>
 	public class SellerDb : IDisposable
@@ -38,7 +38,7 @@ namespace DocManager.Tests
 				"INSERT INTO PACK (PACKID, ARTID, UNITID, PACKNAME, PACKDTYPE, ISDEFAULT) VALUES (1000, 100, 1, 'Milk 1 l', 1, 1), (1010, 101, 2, 'Cheese kg', 0, 1);" +
 				"INSERT INTO SAUSERPROFILE (SAUSERPROFILEID, SAUSERPROFILENAME) VALUES (1, 'Storekeeper');" +
 				"INSERT INTO SAUSER (SAUSERID, SAUSERNAME, SAUSERPASSWORD, SAUSERPROFILEID) VALUES (1, 'Petrenko', '1234', 1);" +
-				"INSERT INTO SAUSERPVG (SAUSERPROFILEID, SAUSERPVGKEY, SAUSERPVGVALUE) VALUES (1, 1001, 3);");
+				"INSERT INTO SAUSERPVG (SAUSERPROFILEID, SAUSERPVGKEY, SAUSERPVGVALUE) VALUES (1, 1001, 3), (1, 58, 3), (1, 61, 1);");
 			UseDatabase(DbName);
 		}
 
