@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.DocManager;
+using QuaneRen.MP2003.DocManager.Forms;
+using QuaneRen.MP2003.DocManager.Reports;
+using QuaneRen.MP2003.DocManager.Wrappers;
+using QuaneRen.MP2003.Documents;
+using QuaneRen.MP2003.Documents.Domain;
+using QuaneRen.MP2003.Documents.Services;
+using Xunit;
+
+namespace DocManager.Tests
+{
+	public class DocManagerTests : IClassFixture<SellerDb>
+	{
+		static bool IsMessageBox(Form form)
+		{
+			return form.GetType().Name.Contains("MessageBox");
+		}
+
+		/// <summary>The text a message box shows (Mono's MessageBoxForm keeps it in msgbox_text).</summary>
+		static string MessageText(Form box)
+		{
+			FieldInfo field = box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			return field == null ? box.Text : (string)field.GetValue(box);
+		}
+
+		/// <summary>A fresh form manager: an earlier test may have closed the main form of the last one.</summary>
+		static void NewFormManager()
+		{
+			typeof(FormManager).GetField("formManager", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		}
+
+		/// <summary>Runs Program.Main as the program does, the driver answering its windows.</summary>
+		static void RunProgram()
+		{
+			NewFormManager();
+			MethodInfo main = typeof(FormManager).Assembly.GetType("QuaneRen.MP2003.DocManager.Program")
+				.GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+			main.Invoke(null, null);
+		}
+
+		static void Click(Form form, string buttonName)
+		{
+			((Button)form.Controls.Find(buttonName, true)[0]).PerformClick();
+		}
+
+		static Session OpenSession()
+		{
+			Session session = ManagementService.GetUniqueInstance().OpenSession("1234", false);
+			typeof(FormManager).Assembly.GetType("QuaneRen.MP2003.DocManager.Program")
+				.GetField("userSession", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, session);
+			return session;
+		}
+
+		static Invoice CreateInvoice(Session session)
+		{
+			Invoice invoice = Invoice.Create(session);
+			invoice.SArea = SArea.Find(1, session);
+			invoice.Supplier = Company.Find(10, session);
+			invoice.Warehouse = Warehouse.Find(1, session);
+			GoodItem milk = invoice.CreateDocumentItem(Pack.FindByID(1000, session));
+			milk.PackQuantity = new Quantity(2, Quantity.QuantityTypes.Piece);
+			milk.PriceVAT = new Money(1200L);
+			GoodItem cheese = invoice.CreateDocumentItem(Pack.FindByID(1010, session));
+			cheese.PackQuantity = new Quantity(1.5m, Quantity.QuantityTypes.Weight);
+			cheese.PriceVAT = new Money(30000L);
+			invoice.Save();
+			return invoice;
+		}
+
+		[Fact]
+		public void LogonWithTheSauserPasswordOpensTheMainFormWithTheRegistry()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			string caption = null;
+			List<string> messages = new List<string>();
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (form is LogonForm)
+					{
+						form.Controls.Find("ctlPassword", true)[0].Text = "1234";
+						Click(form, "btnOK");
+						return true;
+					}
+					if (form.IsMdiContainer && form.MdiChildren.Length > 0 && form.MdiChildren[0].Visible)
+					{
+						caption = form.Text;
+						form.Close();
+						return true;
+					}
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					return false;
+				}))
+			{
+				RunProgram();
+			}
+
+			Assert.Empty(messages);
+			Assert.NotNull(caption);
+			Assert.Contains("Petrenko", caption);
+			Assert.Equal(1L, Convert.ToInt64(SellerDb.Scalar("SELECT COUNT(*) FROM STATIONACTIVITY")));
+		}
+
+		/// <summary>
+		/// Picks in a directory the first entry (in the article picker, the first pack found for the
+		/// article name given).
+		/// </summary>
+		static bool AnswerPicker(Form form, string articleName)
+		{
+			if (!(form is PickerForm))
+				return false;
+			if (form is ArticleForm)
+			{
+				form.Controls.Find("ctlFilter", true)[0].Text = articleName;
+				Click(form, "btnFind");
+			}
+			ListBox list = (ListBox)form.Controls.Find("ctlList", true)[0];
+			if (list.Items.Count == 0)
+			{
+				form.Close();
+				return true;
+			}
+			list.ClearSelected();
+			list.SelectedIndex = 0;
+			Click(form, "btnOK");
+			return true;
+		}
+
+		[Fact]
+		public void NewInvoiceFromItsFormIsSavedListedAndReopenedWithTheSameSums()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			string article = null;
+			List<string> messages = new List<string>();
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					return AnswerPicker(form, article);
+				}))
+			{
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					manager.CreateDocument(DocumentType.Invoice);
+					InvoiceForm form = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Click(form, "btnSelectSArea");
+					Click(form, "btnSelectCompany");
+					Click(form, "btnSelectWarehouse");
+					ToolStripButton newGood = (ToolStripButton)form.Controls.OfType<ToolStrip>().Single().Items["btnNewGood"];
+					article = "Milk";
+					newGood.PerformClick();
+					article = "Cheese";
+					newGood.PerformClick();
+
+					Invoice invoice = (Invoice)form.Document;
+					Assert.Equal("Dairy Farm", invoice.Supplier.CompanyName);
+					Assert.Equal("Main store", invoice.Warehouse.WarehouseName);
+					Assert.Equal(new string[] { "Milk", "Cheese" }, invoice.DocumentItems.Select(i => i.ArtName).ToArray());
+					invoice.DocumentItems[0].PackQuantity = new Quantity(2, Quantity.QuantityTypes.Piece);
+					invoice.DocumentItems[0].PriceVAT = new Money(1200L);
+					invoice.DocumentItems[1].PackQuantity = new Quantity(1.5m, Quantity.QuantityTypes.Weight);
+					invoice.DocumentItems[1].PriceVAT = new Money(30000L);
+					Click(form, "btnOK");
+					Assert.True(form.IsDisposed);
+
+					Assert.Equal(2L, Convert.ToInt64(SellerDb.Scalar("SELECT COUNT(*) FROM LOCALDOCITEMS WHERE DOCID = " + invoice.DocID)));
+					DocumentRegistryForm registry = main.MdiChildren.OfType<DocumentRegistryForm>().Single();
+					IDocumentRegistry listed = registry.Documents.Single(d => d.Document.DocID == invoice.DocID);
+					Assert.Equal("Dairy", listed.CompanyName);
+					Assert.Equal(new Money(47400L), listed.SumTotalVAT);
+
+					manager.ViewDocument(Document.Load(invoice.DocID, session));
+					InvoiceForm reopened = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Assert.Equal(new Money(47400L), ((Invoice)reopened.Document).SumTotalVAT);
+					Assert.Equal(new Money(39500L), ((Invoice)reopened.Document).SumTotal);
+					Assert.Contains("474.00", reopened.Controls.Find("lblSum", true)[0].Text);
+					Click(reopened, "btnCancel");
+					Assert.Empty(messages);
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+		}
+
+		[Fact]
+		public void ArticleRequestSavedInItsFormShowsInTheRequestRegistry()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			bool filled = false, okClicked = false;
+			List<string> messages = new List<string>();
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					if (form is ArtRequestForm && okClicked)
+					{
+						// Still open after OK: the form refused its data (its warning is in messages).
+						messages.Add("ArtRequestForm stayed open");
+						Click(form, "btnCancel");
+						return true;
+					}
+					if (form is ArtRequestForm && !filled)
+					{
+						// The sale area's picker opens inside: the flag keeps this from running again.
+						filled = true;
+						form.Controls.Find("ctlArtCode", true)[0].Text = "555";
+						form.Controls.Find("ctlArtName", true)[0].Text = "Kefir";
+						Control group = form.Controls.Find("ctlArtGrp", true)[0];
+						group.Text = "Dairy";
+						group.Tag = 1;
+						Click(form, "btnSArea");
+						Click(form, "btnOK");
+						okClicked = true;
+						return true;
+					}
+					return false;
+				}))
+			// The sale area's picker opens while the driver above is busy in its tick: a second one answers it.
+			using (DialogDriver pickers = new DialogDriver(delegate(Form form) { return AnswerPicker(form, null); }))
+			{
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					manager.ShowArticleRequest();
+					ArtRequestRegistryForm registry = main.MdiChildren.OfType<ArtRequestRegistryForm>().Single(f => f.Visible);
+					ToolStripButton newRequest = (ToolStripButton)registry.Controls.OfType<ToolStrip>().Single().Items["btnNewRequest"];
+					Assert.True(newRequest.Enabled);
+					newRequest.PerformClick();
+
+					Assert.True(filled);
+					Assert.Empty(messages);
+					DataGridView grid = (DataGridView)registry.Controls.Find("ctlArtRequest", true)[0];
+					Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => "Kefir".Equals(((ArtRequest)r.DataBoundItem).ArtName));
+					ArtRequest saved = Array.Find(ArtRequest.LoadToSend(session), r => r.ArtName == "Kefir");
+					Assert.Equal(555, saved.ArtCode);
+					Assert.Equal(1, saved.SAreaID);
+					Assert.Equal(1, saved.PrcLevelID);
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+		}
+
+		[Fact]
+		public void PrintInvoiceWritesNumberDateSupplierAndBothRows()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			string outDir = Path.Combine(Path.GetTempPath(), "qr_d2_fastreport");
+			if (Directory.Exists(outDir))
+				Directory.Delete(outDir, true);
+			Environment.SetEnvironmentVariable("FASTREPORT_OUT", outDir);
+			using (Session session = OpenSession())
+			using (Form parent = new Form())
+			{
+				Invoice invoice = CreateInvoice(session);
+				ReportsProvider.PrintInvoice(parent, invoice);
+
+				string[] files = Directory.GetFiles(outDir);
+				Assert.Single(files);
+				string text = File.ReadAllText(files[0]);
+				Assert.Contains("№ " + invoice.DocNumber + " от " + invoice.DocDate.ToString("dd.MM.yyyy"), text);
+				Assert.Contains("Поставщик: Dairy Farm", text);
+				Assert.Contains("100 Milk Milk 1 l", text);
+				Assert.Contains("101 Cheese Cheese kg", text);
+				Assert.Contains(invoice.SumTotalVAT.ToString(), text);
+			}
+		}
+
+		[Fact]
+		public void DatabaseOfAnotherSystemIsRefusedAndTheConnectionFormComesBack()
+		{
+			SellerDb.UseDatabase(SellerDb.OtherDbName);
+			List<string> messages = new List<string>();
+			List<string> seen = new List<string>();
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					if (form is ConnectionForm || form is LogonForm)
+					{
+						seen.Add(form.GetType().Name);
+						Click(form, "btnCancel");
+						return true;
+					}
+					return false;
+				}))
+			{
+				RunProgram();
+			}
+
+			Assert.Equal(new string[] { "База данных не является базой магазина" }, messages);
+			Assert.Equal(new string[] { "ConnectionForm" }, seen);
+		}
+	}
+}
