@@ -6,7 +6,7 @@ using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Entities;

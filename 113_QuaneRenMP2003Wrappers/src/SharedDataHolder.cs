@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 
 namespace QuaneRen.MP2003.Wrappers {
 	///<summary>SharedDataHolder. Thread-safe singleton. Синглетон для экземпляра DataHolder в обертках чека.</summary>

@@ -2,10 +2,9 @@ using System.Collections;
 
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 using QuaneRen.MP2003.DataProviders;
 
 namespace QuaneRen.MP2003.Wrappers {

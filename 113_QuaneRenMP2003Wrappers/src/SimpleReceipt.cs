@@ -6,7 +6,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.OnlineServices;
 using QuaneRen.MP2003.DataProviders;
@@ -123,7 +123,7 @@ namespace QuaneRen.MP2003.Wrappers {
                 return false;
             }
 
-            this.DomainCommon = new DomainCommon( SessID, SAreaID, SystemID, CashierID, cashierName, WorkdayID, this.PrintManager, this.ReceiptDataHolder, this.CashProfileID, false);
+            this.DomainCommon = new DomainCommon( SessID, SAreaID, SystemID, cashierID, cashierName, WorkdayID, this.PrintManager, this.ReceiptDataHolder, this.CashProfileID, false);
             DomainCommon.MessageEvent += new DomainCommon.MessageEventHandler(OnDomainMessageEvent);
 
             receipt = new QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt(this.DomainCommon, Receipt.ReceiptType.NoFiscal, 0, useExternalBankTerminal, SystemType);

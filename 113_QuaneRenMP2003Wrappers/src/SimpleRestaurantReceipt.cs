@@ -8,7 +8,7 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.Devices.Printers;
 using QuaneRen.MP2003.CashDesk.Globals;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.OnlineServices;
@@ -127,7 +127,7 @@ namespace QuaneRen.MP2003.Wrappers {
                 }
             }
 
-            this.DomainCommon = new DomainCommon( SessID, SAreaID, SystemID, CashierID, cashierName, WorkdayID, this.PrintManager, this.ReceiptDataHolder, this.CashProfileID, true);
+            this.DomainCommon = new DomainCommon( SessID, SAreaID, SystemID, cashierID, cashierName, WorkdayID, this.PrintManager, this.ReceiptDataHolder, this.CashProfileID, true);
             DomainCommon.MessageEvent += new DomainCommon.MessageEventHandler(OnDomainMessageEvent);
 
             receipt = new RestaurantReceipt(this.DomainCommon, new EmptyRestaurantReceiptService(), Receipt.ReceiptType.NoFiscal, 0);

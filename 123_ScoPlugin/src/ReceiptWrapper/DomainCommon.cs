@@ -16,6 +16,7 @@ using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 using static QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
 using static QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService;
 using static QuaneRen.MP2003.CashDesk.Globals.CashProfile;
+using QuaneRen.MP2003.Wrappers;
 
 namespace ScoPlugin.ReceiptWrapper
 {

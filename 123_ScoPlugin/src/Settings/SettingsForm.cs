@@ -10,6 +10,7 @@ using ScoPlugin.ReceiptWrapper;
 using QuaneRen.Devices;
 using QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 using Newtonsoft.Json;
+using QuaneRen.MP2003.Wrappers;
 
 namespace ScoPlugin.Settings
 {

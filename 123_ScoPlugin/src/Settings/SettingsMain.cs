@@ -12,6 +12,7 @@ using ScoPlugin.Common;
 using Newtonsoft.Json;
 using MDSICheckCfg = QuaneRen.MP2003.Globals.SyncConst.MDSICheckCfg;
 using MDSCfg = QuaneRen.MP2003.Globals.SyncConst.MDSCfg;
+using QuaneRen.MP2003.Wrappers;
 
 namespace ScoPlugin.Settings
 {
