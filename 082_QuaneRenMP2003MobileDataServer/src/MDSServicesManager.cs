@@ -5,19 +5,17 @@ using QuaneRen.MP2003.MobileDataServer.Settings;
 using QuaneRen.MP2003.MobileDataServer.Services;
 using QuaneRen.MP2003.MobileDataServer.Service;
 using QuaneRen.MP2003.MobileDataServer.Devices;
-using QuaneRen.MP2003.MobileDataServer.Options;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.MobileDataServer.ServiceEvents;
 using QuaneRen.MP2003.MobileDataServer.Settings.Clients;
 using QuaneRen.MP2003.MobileDataServer.Settings.Plugins;
 using System.Collections.ObjectModel;
 using QuaneRen.MP2003.MobileDataServer.Settings.Connections;
-using QuaneRen.MP2003.MobileDataServer.Services.Devices;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.SyncService;
 using QuaneRen.MP2003.MobileDataServer.ProxyManager;
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceManager;
-using QuaneRen.MP2003.MobileDataServer.ProxyManager.SessionClientIDList;
+using static QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceManager;
+using static QuaneRen.MP2003.MobileDataServer.ProxyManager.SessionClientIDList;
 using QuaneRen.MP2003.ProcessingCashDesk.Service;
 
 namespace QuaneRen.MP2003.MobileDataServer

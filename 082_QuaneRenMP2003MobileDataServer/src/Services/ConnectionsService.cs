@@ -7,7 +7,7 @@ using QuaneRen.MP2003.MobileDataServer.Settings.Connections;
 using QuaneRen.MP2003.MobileDataServer.ProxyManager;
 using QuaneRen.MP2003.MobileDataServer.Service;
 using System.Collections.ObjectModel;
-using QuaneRen.MP2003.MobileDataServer.ProxyManager.SessionClientIDList;
+using static QuaneRen.MP2003.MobileDataServer.ProxyManager.SessionClientIDList;
 
 namespace QuaneRen.MP2003.MobileDataServer.Services
 {
@@ -17,7 +17,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Services
 
         internal ConnectionsService()
         {
-            this.sessionManager = new SessionManager(ProxyManager.SessionManagerModeEnum.All);
+            this.sessionManager = new SessionManager(ProxyManager.SessionManagerModeEnum.eMobileDataServer);
         }
 
         internal void Start(ReadOnlyCollection<BaseConnectionSettings> tempConnections,int systemId)
@@ -96,7 +96,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Services
             if (connection == null)
                 throw new ArgumentNullException("connection");
 
-            if (connection.DeviceConnectionState == ConnectionState.Enabled)
+            if (connection.DeviceConnectionState == DeviceConnectionState.Started)
                 throw new MDSException(CultureStrings.DeviceConnectionStarted);
 
             this.sessionManager.DeviceManager.Remove(connection.DeviceServer); 
@@ -109,7 +109,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Services
 
             try
             {
-                if (connection.DeviceConnectionState == ConnectionState.Enabled && connection.StopDeviceConnection())
+                if (connection.DeviceConnectionState == DeviceConnectionState.Started && connection.StopDeviceConnection())
                     connection.DeviceServer.Stop();
             }
             catch(Exception e)

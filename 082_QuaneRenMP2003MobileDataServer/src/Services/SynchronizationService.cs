@@ -245,7 +245,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Services
                 {
                     licUpdateType = LicUpdatedEventArgs.UpdateType.ChangeServerLic;
                     Log.Write(CultureStrings.LicModeUseListNotSupported, Log.MessageType.Error,
-                                            MPLogInfoHolder.GetLogInfo(LogEventCodes.WrnCommon.LicModeUseListNotSupported));
+                                            MPLogInfoHolder.GetLogInfo(LogEventCodes.WrnCommon(RoleType.SaveExchange)));
                 }
 
                 foreach (Plugin item in installedPlugins)

@@ -4,7 +4,6 @@ using QuaneRen.MP2003.Globals;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DBManager.Updater;
 using QuaneRen.MP2003.MobileDataServer.Services;
-using QuaneRen.MP2003.DataProviders.DBInfo;
 
 namespace QuaneRen.MP2003.MobileDataServer.Settings
 {

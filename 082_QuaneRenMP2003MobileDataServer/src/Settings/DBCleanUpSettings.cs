@@ -1,7 +1,6 @@
 using System;
 
 using QuaneRen.Globals;
-using QuaneRen.MP2003.MobileDataServer.Localization;
 using QuaneRen.MP2003.Globals;
 
 using System.Data;
@@ -110,12 +109,12 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings {
         internal override void SaveSettings(DataTable dt, SettingsGroup group) {
             // Both date and time go through the same log date format; only the part each field
             // needs is meaningful.
-            SetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.StartDate, DateTimeHelper.ToLogDate(DayStartFrom));
-            SetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.StartTime, DateTimeHelper.ToLogDate(StartAtTime));
-            SetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.StartDay, StartAtDay.ToString());
-            SetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.Period, PeriodValue.ToString());
-            SetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.PeriodType, ((Int32)PeriodType).ToString());
-            SetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.ArchiveDays, ArchiveDays.ToString());
+            SetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.DayStartFrom, DateTimeHelper.ToLogDate(DayStartFrom));
+            SetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.StartAtTime, DateTimeHelper.ToLogDate(StartAtTime));
+            SetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.StartAtDay, StartAtDay.ToString());
+            SetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.PeriodValue, PeriodValue.ToString());
+            SetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.PeriodType, ((Int32)PeriodType).ToString());
+            SetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.ArchiveDays, ArchiveDays.ToString());
         }
         /// <summary>
         /// Load settings from DB
@@ -124,13 +123,13 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings {
             // Any parse or range failure, including a byte overflow or a zero period, ends up as
             // the single WrongSchedulerData error and the original exception is only logged.
             try {
-                DayStartFrom = DateTimeHelper.LogToDate(GetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.StartDate));
-                StartAtTime = DateTimeHelper.LogToDate(GetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.StartTime));
-                StartAtDay = Byte.Parse(GetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.StartDay));
-                PeriodValue = Byte.Parse(GetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.Period));
+                DayStartFrom = DateTimeHelper.LogToDate(GetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.DayStartFrom));
+                StartAtTime = DateTimeHelper.LogToDate(GetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.StartAtTime));
+                StartAtDay = Byte.Parse(GetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.StartAtDay));
+                PeriodValue = Byte.Parse(GetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.PeriodValue));
                 // The cast accepts any integer, even one that is not a defined PeriodType member.
-                PeriodType = (MP2003.Globals.PeriodType)Int32.Parse(GetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.PeriodType));
-                ArchiveDays = Int32.Parse(GetValue(dt, (Int32)group, (Int32)DBCleanUpSettingsKeys.ArchiveDays));
+                PeriodType = (MP2003.Globals.PeriodType)Int32.Parse(GetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.PeriodType));
+                ArchiveDays = Int32.Parse(GetValue(dt, (Int32)group, (Int32)SchedulerRecordKeys.ArchiveDays));
             } catch (Exception exc) {
                 Log.Write(exc, Log.MessageType.Error, MPLogInfoHolder.GetLogInfo(Globals.LogEventCodes.PDTServer.General));
                 throw new MDSException(CultureStrings.WrongSchedulerData);

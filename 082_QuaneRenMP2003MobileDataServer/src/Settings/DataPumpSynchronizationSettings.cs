@@ -3,7 +3,6 @@ using System.Text;
 
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.MobileDataServer.Localization;
 using SyncCFG = QuaneRen.MP2003.Globals.SyncConst.DataPumpConfig;
 using PumpProfileCFG = QuaneRen.MP2003.Globals.SyncConst.PumpProfile;
 

@@ -8,7 +8,6 @@ using System.Text;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MobileDataServer.Localization;
 
 
 namespace QuaneRen.MP2003.MobileDataServer.Settings {
@@ -186,12 +185,12 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings {
         /// Save settings to DB
         /// </summary>
         internal override void SaveSettings(DataTable dt, SettingsGroup group) {
-            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.SystemTitle, systemTitle);
-            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.SystemID, systemId.ToString());
-            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.UsedSAreaIDs, GetUsedSAreasString(usedSAreaIds));
-            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.StartupDelay, startupDelay.ToString());
-            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.LockPassword, lockPassword);
-            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.LogMaxSize, logMaxSize.ToString());
+            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.SystemTitleKey, systemTitle);
+            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.SystemIdKey, systemId.ToString());
+            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.UsedSAreaIdsKey, GetUsedSAreasString(usedSAreaIds));
+            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.StartupDelayKey, startupDelay.ToString());
+            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.LockPasswordKey, lockPassword);
+            SetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.LogMaxSizeKey, logMaxSize.ToString());
             // The startup delay is also written to the file settings at once, apart from the
             // table.
             FileSettings.SetParameter(DBConst.waitBeforeConnect, StartupDelay);
@@ -203,19 +202,19 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings {
         internal override void LoadSettings(DataTable dt, SettingsGroup group) {
             // Fields are assigned directly here, so the property range checks are not applied to
             // loaded values.
-            systemTitle = GetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.SystemTitle);
+            systemTitle = GetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.SystemTitleKey);
             try {
-                systemId = Int32.Parse(GetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.SystemID));
-                startupDelay = Int32.Parse(GetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.StartupDelay));
-                logMaxSize = Int32.Parse(GetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.LogMaxSize));
+                systemId = Int32.Parse(GetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.SystemIdKey));
+                startupDelay = Int32.Parse(GetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.StartupDelayKey));
+                logMaxSize = Int32.Parse(GetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.LogMaxSizeKey));
             } catch (Exception exc) {
                 Log.Write(exc, MPLogInfoHolder.GetLogInfo(Globals.LogEventCodes.PDTServer.General));
                 throw new MDSException(CultureStrings.ConfigTableMalformed, exc);
             }
-            ParseUsedSAreasString(GetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.UsedSAreaIDs), usedSAreaIds);
+            ParseUsedSAreasString(GetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.UsedSAreaIdsKey), usedSAreaIds);
             // Repeated loads keep appending, so the list of original areas may hold duplicates.
             originalSAreas.AddRange(usedSAreaIds);
-            lockPassword = GetValue(dt, (Int32)group, (Int32)GeneralSettingsKeys.LockPassword);
+            lockPassword = GetValue(dt, (Int32)group, (Int32)GeneralSettingsKey.LockPasswordKey);
         }
 
         /// <summary>

@@ -4,11 +4,9 @@ using System.Data;
 using System.Text;
 
 using QuaneRen.Globals;
-using QuaneRen.Globals.InformationProviders;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DBManager.Updater;
-using QuaneRen.MP2003.LicProviders;
 using QuaneRen.MP2003.MobileDataServer.Settings.Connections;
 using QuaneRen.MP2003.MobileDataServer.Settings.Clients;
 using QuaneRen.MP2003.MobileDataServer.Settings.Plugins;
@@ -191,7 +189,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings
             dbCleanUPSettings.LoadSettings(tbl, SettingsGroup.DBCleanUpSettings);
             synchronizationSettings.LoadSettings(tbl, SettingsGroup.SynchronizationSettings);
             
-            DataTable tblProfiles = dba.GetDir(selectAllPumpProfilesPrepQuery, false);
+            DataTable tblProfiles = ((IMPDataBase)dba).GetDir(selectAllPumpProfilesPrepQuery, false);
             if (tblProfiles == null)
                 throw new MDSException(CultureStrings.ConfigTableMalformed);
 
@@ -255,7 +253,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings
 
             PrepQuery loadPluginState = GetLoadPluginStatePrepQuery();
             loadPluginState.Parameters.SetValue(SyncConst.PDTPluginCfg.PluginID, pluginID);
-            DataTable res = dba.GetDir(loadPluginState, false);
+            DataTable res = ((IMPDataBase)dba).GetDir(loadPluginState, false);
             // A plugin with no stored row counts as inactive, as does a NULL IsActive value.
             if (res.Rows.Count == 0)
                 return false;
@@ -280,7 +278,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings
 
             // Checks for an existing row to choose between insert and update, since the table is
             // written by plugin ID.
-            DataTable exitsRes = dba.GetDir(query, false);
+            DataTable exitsRes = ((IMPDataBase)dba).GetDir(query, false);
             if (exitsRes.Rows.Count == 0)
                 updateQuery = GetInsertPluginStatePrepQuery();
             else

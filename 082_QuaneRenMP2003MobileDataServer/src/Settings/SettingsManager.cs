@@ -29,7 +29,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings
             }
             catch (Exception ex)
             {
-                Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer));
+                Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer.Error));
             }
 
             settings = new MDSSettings();

@@ -159,7 +159,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings
             }
             catch (FormatException fe)
             {
-                Log.Write(fe, Log.MessageType.Error, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer));
+                Log.Write(fe, Log.MessageType.Error, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer.Error));
                 throw new MDSException(CultureStrings.ConfigTableMalformed, fe);
             }
 

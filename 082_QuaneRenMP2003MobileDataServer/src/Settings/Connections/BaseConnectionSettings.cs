@@ -179,9 +179,9 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings.Connections
         {
             switch (deviceType)
             {
-                case DeviceClient.DeviceTypeEnum.Socket:
+                case DeviceClient.DeviceTypeEnum.eSocket:
                     return new SocketConnectionSettings(DefaultConnectionID);
-                case DeviceClient.DeviceTypeEnum.IrDA:
+                case DeviceClient.DeviceTypeEnum.eIrda:
                     return new IrDAConnectionSettings(DefaultConnectionID);
                 default:
                     throw new ArgumentOutOfRangeException("deviceType");

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceClient;
+using static QuaneRen.MP2003.MobileDataServer.Devices.IO.Device.DeviceClient;
 
 namespace QuaneRen.MP2003.MobileDataServer.Settings.Connections
 {
@@ -27,9 +27,9 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings.Connections
         {
             switch (deviceType)
             {
-                case DeviceTypeEnum.Socket:
+                case DeviceTypeEnum.eSocket:
                     return CultureStrings.SocketConnectionName;
-                case DeviceTypeEnum.IrDA:
+                case DeviceTypeEnum.eIrda:
                     return CultureStrings.IrDAConnectionName;
                 default:
                     throw new NotImplementedException();

@@ -1,5 +1,5 @@
 using System;
-using QuaneRen.MP2003.MobileDataServer.Consts.Globals;
+using static QuaneRen.MP2003.MobileDataServer.Consts.Globals;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device;
 using
     QuaneRen.MP2003.MobileDataServer.Devices.IO.IrDADevice;
@@ -15,7 +15,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings.Connections
         private IrDAServer server;
 
         public IrDAConnectionSettings(int connectionID)
-            : base(connectionID, DeviceClient.DeviceTypeEnum.IrDA)
+            : base(connectionID, DeviceClient.DeviceTypeEnum.eIrda)
         {
             server = new IrDAServer(string.Empty);              // Создаем сервер IrDA
             // Goes through the setter, so the server name is set and a new object starts as

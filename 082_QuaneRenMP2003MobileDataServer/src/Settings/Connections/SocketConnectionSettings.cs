@@ -1,5 +1,5 @@
 using System;
-using QuaneRen.MP2003.MobileDataServer.Consts.Globals;
+using static QuaneRen.MP2003.MobileDataServer.Consts.Globals;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device;
 using
     QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice;
@@ -15,7 +15,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings.Connections
         private SocketServer server;
 
         public SocketConnectionSettings(int connectionID)
-            : base(connectionID, DeviceClient.DeviceTypeEnum.Socket)
+            : base(connectionID, DeviceClient.DeviceTypeEnum.eSocket)
         {
             server = new SocketServer(0);
         }

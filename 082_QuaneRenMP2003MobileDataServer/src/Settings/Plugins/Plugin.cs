@@ -119,7 +119,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings.Plugins
             }
             catch (Exception ex)
             {
-                Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer));
+                Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer.Error));
                 // Writes the field directly, skipping the lock that the State setter takes.
                 state = PluginState.ErrorStoped;
                 message = ex.Message;
@@ -143,7 +143,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings.Plugins
                 }
                 catch (Exception ex)
                 {
-                    Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer));
+                    Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer.Error));
                 }
             }
             finally

@@ -5,7 +5,7 @@ namespace QuaneRen.MP2003.Globals
 	/// <summary>
 	/// Расчет времени следующего запуска периодической операции по расписанию.
 	/// </summary>
-	internal static class SchedulerCalculator
+	public static class SchedulerCalculator
 	{
 		/// <summary>
 		/// Первое время запуска позже текущего: от даты DayStartFrom во время суток StartAtTime,
