@@ -68,6 +68,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Host
 					return;
 				Thread.Sleep(100);
 			}
+			int count = 0;
 			foreach (Client client in settingsManager.Settings.ClientList.Clients)
 			{
 				if (client.Blocked)
@@ -75,12 +76,14 @@ namespace QuaneRen.MP2003.MobileDataServer.Host
 				try
 				{
 					manager.ExecuteClientAction(MDSClientAction.Add, client);
+					count++;
 				}
 				catch (Exception ex)
 				{
 					Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer.Error));
 				}
 			}
+			Log.Write("Известных терминалов: " + count, Log.MessageType.System, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTServer.Info));
 		}
 	}
 }
