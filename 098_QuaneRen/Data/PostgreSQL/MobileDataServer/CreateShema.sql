@@ -116,7 +116,7 @@ INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('RSORDERNUM', 'R
 /* Mobile data server core (082): what the database is (DBUpdater reads APPL, a SystemType name), the server's settings
    (MDSCFG: CFGKEY = group * 10 + key; groups 0 general, 1 archive clean-up, 3 synchronization), its PDT listeners
    (MDSCONNECTION: CONNECTIONTYPE 0 socket, 1 IrDA; CONNECTIONPARAMETER "address:port"; CONNECTIONSTATE 1 stopped, 2 blocked),
-   its known PDTs (MDSCLIENT: CLIENTSTATE 1 blocked), the plug-ins' on/off state (PDTPLUGINCFG), the pump profiles of its
+   its known PDTs (MDSCLIENT: a sales area above 0; CLIENTSTATE 1 blocked), the plug-ins' on/off state (PDTPLUGINCFG), the pump profiles of its
    synchronization (PUMPPROFILE, DATAPUMPCONFIG) and the working places counted for the licence (STATIONACTIVITY). */
 CREATE TABLE IF NOT EXISTS MPDBINFO (
 	INFOKEY varchar(32) PRIMARY KEY,
@@ -140,7 +140,7 @@ CREATE TABLE MDSCONNECTION (
 CREATE TABLE MDSCLIENT (
 	MDSCLIENTID varchar(20) PRIMARY KEY,
 	CLIENTNAME varchar(255),
-	CLIENTSAREAID integer NOT NULL DEFAULT 0,
+	CLIENTSAREAID integer NOT NULL,
 	CLIENTSTATE integer NOT NULL DEFAULT 0
 );
 CREATE TABLE PDTPLUGINCFG (
