@@ -8,8 +8,8 @@ using QuaneRen.CashDesk.WebService.Environment.Mapping;
 using QuaneRen.CashDesk.WebService.Messaging;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Article;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
 
