@@ -2,6 +2,7 @@ using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.Entities;
+using CustomDiscount.MilkDelivery;
 
 namespace CustomDiscount.FenneLin
 {

@@ -1,5 +1,4 @@
 using QuaneRen.Globals;
-using QuaneRen.Globals.SyncConst;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;

@@ -1,5 +1,4 @@
 using QuaneRen.Globals;
-using QuaneRen.Globals.SyncConst;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
@@ -71,7 +70,7 @@ namespace CustomDiscount.MilkDelivery
         /// </summary>
         public void LoadOldReceiptItems(Receipt receipt)
         {
-            if (receipt.Type == Receipt.ReceiptType.Sales)
+            if (receipt.Type == Receipt.ReceiptType.Sale)
             {
                 // Every pass on a sale also retries queued receipts, so each pass may make several
                 // blocking requests, each up to the timeout.
@@ -279,7 +278,7 @@ namespace CustomDiscount.MilkDelivery
 
                     string salesTime = string.Empty;
                     // Sent sales type: 0 for a sale, 1 for a refund, 2 for any other receipt type.
-                    int salesType = (receipt.Type == Receipt.ReceiptType.Sales ? 0 : (receipt.Type == Receipt.ReceiptType.Refund ? 1 : 2));
+                    int salesType = (receipt.Type == Receipt.ReceiptType.Sale ? 0 : (receipt.Type == Receipt.ReceiptType.Refund ? 1 : 2));
                     string item = salesType.ToString();
                     string uncNumber = receipt.ReceiptBarcode;
                     int cashDeskIdInt = receipt.CurrentCashDeskId;
@@ -289,7 +288,7 @@ namespace CustomDiscount.MilkDelivery
                     string articles = string.Empty;
                     string fileName;
 
-                    if (receipt.Type == Receipt.ReceiptType.Sales)
+                    if (receipt.Type == Receipt.ReceiptType.Sale)
                     {
                         salesTime = receipt.SalesTime;
 

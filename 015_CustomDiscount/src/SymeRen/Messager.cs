@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Discounts;
 using QuaneRen.MP2003.Entities;
 using Timer = System.Timers.Timer;
 

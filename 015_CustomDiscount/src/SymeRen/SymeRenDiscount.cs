@@ -10,6 +10,7 @@ using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.Globals.CashDesk;
 using Newtonsoft.Json;
+using CashProfile = QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 
 namespace CustomDiscount.SymeRen
 {
@@ -142,17 +143,17 @@ namespace CustomDiscount.SymeRen
                 // several lines with the same barcode draw from one coupon count.
                 var useCupons = new Dictionary<int, selectedCoupon>();
 
-                // Only non-cancelled, non-addition items advance the position. This index is later
-                // used to read receipt.ReceiptItems, so it matches the array index only while no
-                // cancelled item precedes it.
-                int position = 0;
-                foreach (var receiptItem in receipt.ReceiptItems)
+                // The position is the item's index in receipt.ReceiptItems, which is what later
+                // reads of useCupons index.
+                Receipt.ReceiptItem[] items = receipt.ReceiptItems;
+                for (int position = 0; position < items.Length; position++)
                 {
+                    var receiptItem = items[position];
                     if (receiptItem.IsCancel)
                         continue;
 
                     if(!receiptItem.IsAddition) 
-                        CalcReceiptDiscount(receipt, receiptItem, useCupons, position++);
+                        CalcReceiptDiscount(receipt, receiptItem, useCupons, position);
                 }
             }
             catch (MPDomainException)

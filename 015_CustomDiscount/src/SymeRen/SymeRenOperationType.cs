@@ -27,6 +27,10 @@ namespace CustomDiscount.SymeRen
 		/// <summary>
 		/// Успех
 		/// </summary>
-		Succsess
+		Succsess,
+		/// <summary>
+		/// Клиент не найден
+		/// </summary>
+		NoClient
 	}
 }

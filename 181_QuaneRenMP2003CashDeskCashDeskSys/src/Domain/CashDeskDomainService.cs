@@ -35,6 +35,16 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				get { return currentReceipt; }
 			}
 
+			/// <summary>Слот текущего чека (0 - нет открытого).</summary>
+			public int CurrentSlotNumber
+			{
+				get
+				{
+					Receipt receipt = currentReceipt;
+					return receipt != null ? receipt.Slot : 0;
+				}
+			}
+
 			public Receipt this[int slot]
 			{
 				get

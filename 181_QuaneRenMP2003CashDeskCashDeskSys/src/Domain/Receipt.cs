@@ -161,6 +161,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 			public string BarcExtData { get; set; }
 
+			/// <summary>Штрихкод упаковки товара строки.</summary>
+			public string BarCode
+			{
+				get { return CurrentPackage != null ? CurrentPackage.Barcode : null; }
+			}
+
 			public string DiscOfferOnlineCupon { get; set; }
 
 			public string DiscOnlineCupon { get; set; }
@@ -363,6 +369,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		/// <summary>Оплата идёт (окно оплаты открыто).</summary>
 		public bool IsPaymentMode { get; private set; }
+
+		/// <summary>Чек напечатан на основном принтере.</summary>
+		public bool IsPrinted { get; private set; }
 
 		public bool IsOpen
 		{
@@ -772,6 +781,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			parameters.Add(CashDeskEventInfo.Receipt, this);
 			EventCenter.SendEvent(CashDeskEvents.PrintReceipt, parameters);
 			Print();
+			IsPrinted = true;
 
 			DateTime closeTime = DateTime.Now;
 			salesExtData[SalesExtKeys.SalesTime] = Const.DateTimeToString(closeTime);
