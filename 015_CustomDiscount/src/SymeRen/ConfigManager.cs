@@ -12,7 +12,7 @@ namespace CustomDiscount.SymeRen
         private static readonly Configuration Config;
         static ConfigManager()
         {
-            Config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.BaseDirectory + "SymeRenDiscount.dll.config" }, ConfigurationUserLevel.None);
+            Config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SymeRenDiscount.dll.config") }, ConfigurationUserLevel.None);
         }
 
         public static string PorxyIp

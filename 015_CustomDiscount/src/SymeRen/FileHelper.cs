@@ -14,7 +14,7 @@ namespace CustomDiscount.SymeRen
 
         static FileHelper()
         {
-            BasePathXmlStore = AppDomain.CurrentDomain.BaseDirectory + "XmlStore" +
+            BasePathXmlStore = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XmlStore") +
                                Path.DirectorySeparatorChar;
 
             if (!Directory.Exists(BasePathXmlStore))

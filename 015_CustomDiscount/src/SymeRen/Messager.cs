@@ -47,10 +47,7 @@ namespace CustomDiscount.SymeRen
             // Parse throws on a malformed address. Callers catch that as a general exception.
             var endPoint = new IPEndPoint(IPAddress.Parse(ConfigManager.PorxyIp), ConfigManager.PortNumber);
             Socket senderSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            // Connect blocks until it succeeds or throws a SocketException. The BeginConnect wait
-            // after it only starts once this call has returned.
-            senderSocket.Connect(endPoint);
-
+            // The connection waits at most ReceiveTimeout.
             IAsyncResult ar = senderSocket.BeginConnect(endPoint, null, null);
             
             // A failed wait throws on the first pass, so this loop never repeats.
@@ -58,6 +55,7 @@ namespace CustomDiscount.SymeRen
             {
                 throw new Exception("Timeout error!");
             }
+            senderSocket.EndConnect(ar);
             return senderSocket;
         }
 

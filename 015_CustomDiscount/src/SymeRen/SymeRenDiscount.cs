@@ -81,7 +81,7 @@ namespace CustomDiscount.SymeRen
 
         public SymeRenDiscount()
         {
-            if (System.IO.File.Exists(AppDomain.CurrentDomain.BaseDirectory + "SymeRenDiscount.dll.config"))
+            if (System.IO.File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SymeRenDiscount.dll.config")))
             {
                 _isOnlineDiscountEnabled = true;
 
