@@ -266,7 +266,7 @@ namespace Integral
 
         public void CreateClientWithdraw(Money summa)
         {
-            throw new DeviceException("Операция выдачи наличных поддерживается!");
+            throw new DeviceException("Операция выдачи наличных не поддерживается!");
         }
 
         public void Stop()
