@@ -1,4 +1,3 @@
-using CashDeskDriver;
 
 namespace EvnoDor.ReportInfo
 {

@@ -1,5 +1,4 @@
 using EvnoDor;
-using CashDeskDriver;
 
 namespace EvnoDor.ReportInfo
 {

@@ -1,0 +1,9 @@
+namespace TitanPlus.JSONEntitys.CheckEntity
+{
+    /// <summary>
+    /// Значение записи чека (S, D, P, IO, C ...), которое отдаёт CheckRow.Value
+    /// </summary>
+    public interface ICheckRowValue
+    {
+    }
+}
