@@ -1,9 +1,9 @@
-using Midarex.Enum;
-using Midarex.Model.Response;
+using MidaRex.Enum;
+using MidaRex.Model.Response;
 using System;
 using System.Runtime.Serialization;
 
-namespace Midarex
+namespace MidaRex
 {
     /// <summary>
     /// Исключение во время работы с сервисом

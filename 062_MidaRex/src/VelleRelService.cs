@@ -1,9 +1,9 @@
-namespace Midarex
+namespace MidaRex
 {
     using Dto;
-    using Midarex.Enum;
-    using Midarex.Model.Request;
-    using Midarex.Model.Response;
+    using MidaRex.Enum;
+    using MidaRex.Model.Request;
+    using MidaRex.Model.Response;
     using Newtonsoft.Json;
     using System;
     using System.Collections.Generic;
@@ -100,7 +100,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.app",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action", "version" } }
@@ -137,7 +137,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.app",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action", "pause_receipts_sending" } }
@@ -172,7 +172,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.app",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action", "resume_receipts_sending" } }
@@ -338,7 +338,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<EscPosDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.printers",
                     ReplyAddress = _replyAddress,
                 };
@@ -425,7 +425,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action", "get_tokens" } }
@@ -484,7 +484,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress
                 };
@@ -541,7 +541,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<string>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Data = currency.ToString(),
@@ -586,7 +586,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<string>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action",  "get_cash_in_token"}, { "token", _serial } }
@@ -639,7 +639,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action",  "next_cheque_number"}, { "token", _serial } }
@@ -681,7 +681,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action",  "get_stored_documents"}, { "token", _serial } }
@@ -721,7 +721,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action",  "get_oldest_document"}, { "token", _serial } }
@@ -768,7 +768,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action",  "get_token_state"}, { "token", _serial } }
@@ -832,7 +832,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action",  "update_status"}, { "token", _serial } }
@@ -886,7 +886,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<string>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Data = currency.ToString(),
@@ -926,7 +926,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action",  "get_status"}, { "token", _serial } }
@@ -963,7 +963,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<string>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Data = name,
@@ -1001,7 +1001,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<ushort?>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Data = shiftNumber,
@@ -1046,7 +1046,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<ReceiptRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Data = new ReceiptRequestDto
@@ -1149,7 +1149,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<PinDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.authority",
                     ReplyAddress = _replyAddress,
                     Data = new PinDto { Pin = pin }
@@ -1186,7 +1186,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.authority",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action", "logout" }, { "token", _serial } }
@@ -1223,7 +1223,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<ChangePinDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.authority",
                     ReplyAddress = _replyAddress,
                     Data = new ChangePinDto { Pin = newPin, Puk = puk },
@@ -1259,7 +1259,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<object>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.shift",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action", "openShift" }, { "token", _serial } }
@@ -1296,7 +1296,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<PrintXReportRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.shift",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1351,7 +1351,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<string>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token",
                     ReplyAddress = _replyAddress,
                     Headers = { { "action",  "get_cash_in_token"}, { "token", _serial } }
@@ -1408,7 +1408,7 @@ namespace Midarex
                     {
                         var msgDto = new MessageDto<NewSumChequeRequestDto>
                         {
-                            Type = Midarex.Enum.MessageType.send,
+                            Type = MidaRex.Enum.MessageType.send,
                             Address = "ik.service.token.withdraw",
                             ReplyAddress = _replyAddress,
                             Data = Converter.Convert(newDwSumReqInfo),
@@ -1450,7 +1450,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<CloseShiftDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.shift",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1497,7 +1497,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<ZReportCopyRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.shift",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1550,7 +1550,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<NewSumChequeRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.deposit",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1597,7 +1597,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<NewSumChequeRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.withdraw",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1642,7 +1642,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<NewSumChequeRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.withdraw",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1687,7 +1687,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<SaleRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.sales.retail",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1735,7 +1735,7 @@ namespace Midarex
             {
                 var msgDto = new MessageDto<NewRollbackRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.rollback",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1789,7 +1789,7 @@ namespace Midarex
 
                 var msgDto = new MessageDto<NewMoneyBackRequestDto>
                 {
-                    Type = Midarex.Enum.MessageType.send,
+                    Type = MidaRex.Enum.MessageType.send,
                     Address = "ik.service.token.moneyback",
                     ReplyAddress = _replyAddress,
                     Data = Converter.Convert(reqInfo),
@@ -1837,7 +1837,7 @@ namespace Midarex
                 throw new Exception("Ответ принадлежит другому устройству!");
             }
 
-            if (message?.Type == Midarex.Enum.MessageType.error)
+            if (message?.Type == MidaRex.Enum.MessageType.error)
             {
                 var errorDto = JsonConvert.DeserializeObject<MessageDto<ErrorDto>>(strMessage);
                 var exceptionType = ExceptionType.Unknown;

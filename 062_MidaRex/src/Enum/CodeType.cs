@@ -15,6 +15,9 @@ namespace MidaRex.Enum
         /// <summary>
         /// Сканирование кода маркировки
         /// </summary>
-        scan
+        scan,
+        eanUpc8,
+        eanUpc13,
+        custom
     }
 }

@@ -518,5 +518,14 @@ namespace MidaRex.Enum
         TORD_NOT_FOUND = 804,
 
         #endregion
+
+        #region Драйвер кассы
+
+        /// <summary>
+        /// Смена не найдена на сервере (открытие смены её не находит)
+        /// </summary>
+        SmenaNotFoundServer = 900,
+
+        #endregion
     }
 }

@@ -1,0 +1,9 @@
+namespace MidaRex.Dto
+{
+    /// <summary>
+    /// Чек выдачи наличных клиенту
+    /// </summary>
+    public class ClientWithdrawDto : DepositDto
+    {
+    }
+}
