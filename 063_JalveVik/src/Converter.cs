@@ -28,6 +28,8 @@ namespace JalveVik
                     return ExceptionType.Avtpcr_shift_closed;
                 case "tokens.manager.missing":
                     return ExceptionType.Tokens_manager_missing;
+                case "$.avtpcr.shift.exceed":
+                    return ExceptionType.ShiftExceed;
                 case "tsrv.storage.entry-not-found":
                     return ExceptionType.Tsrv_storage_entry_not_found;
                 default:

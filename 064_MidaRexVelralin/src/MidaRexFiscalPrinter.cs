@@ -1695,7 +1695,7 @@ namespace MidaRexVelralin
                                         _textReceipt.Add(new LineReqInfo(LineType.General) { Line1 = "      СКИДКА", Line2 = "" + (salesGoods.SalesDisc * -1).ToString(_moneyFormat) });
 
                                     }
-                                    _textReceipt.Add(new LineReqInfo(LineType.General) { Text = "      СУММА", Line2 = "" + (salesGoods.SalesSum * -1).ToString(_moneyFormat) });
+                                    _textReceipt.Add(new LineReqInfo(LineType.General) { Line1 = "      СУММА", Line2 = "" + (salesGoods.SalesSum * -1).ToString(_moneyFormat) });
 
                                     totalSalesSum -= salesGoods.SalesSum;
                                 }

@@ -114,7 +114,7 @@ namespace DorraLio
 								{
 									_textReceipt.Add(new LineEscPosReqInfo(LineEscPosType.Text) { Line1 = "      СКИДКА", Line2 = (goods.SalesDisc * -1).ToString(_moneyFormat) });
 								}
-								_textReceipt.Add(new LineEscPosReqInfo(LineEscPosType.Text) { Text = "      СУММА", Line2 = (goods.SalesSum * -1).ToString(_moneyFormat) });
+								_textReceipt.Add(new LineEscPosReqInfo(LineEscPosType.Text) { Line1 = "      СУММА", Line2 = (goods.SalesSum * -1).ToString(_moneyFormat) });
 								outSum -= goods.SalesSum;
 							}
 

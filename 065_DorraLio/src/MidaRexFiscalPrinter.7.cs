@@ -36,8 +36,8 @@ namespace DorraLio
                     {
                         Cashier = order.Waiter,
                         OrderId = order.OrderNum,
-                        Table = (uint)order.PlaceNum,
-                        Place = (uint)order.TableNum,
+                        Table = (uint)order.TableNum,
+                        Place = (uint)order.PlaceNum,
                         Items = new List<JalveVik.Model.Request.ReceiptItemReqInfo>()
                     };
 

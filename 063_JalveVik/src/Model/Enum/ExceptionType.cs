@@ -12,5 +12,6 @@ namespace JalveVik.Model.Enum
         Avtpcr_shift_closed = 2,
         Tokens_manager_missing = 3,
         Tsrv_storage_entry_not_found = 4,
+        ShiftExceed = 5,
     }
 }

@@ -1,0 +1,11 @@
+namespace JalveVik.Dto
+{
+    class NewRollbackDto
+    {
+        [Newtonsoft.Json.JsonPropertyAttribute("header")]
+        public TokenChequeHeaderDto Header { get; set; }
+
+        [Newtonsoft.Json.JsonPropertyAttribute("target_num")]
+        public int TargetNum { get; set; }
+    }
+}
