@@ -278,7 +278,8 @@ namespace FenvaVio.Enums
     {
         OpenCashDrawer = 0,
         NotOpenCashDrawer = 1,
-        NotCutPaper = 2
+        NotCutPaper = 2,
+        NoCheck = 3
     }
 
     internal enum Commands
