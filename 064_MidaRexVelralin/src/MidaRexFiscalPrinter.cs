@@ -20,6 +20,7 @@ using QuaneRen.Globals.Units;
 using Log = QuaneRen.Globals.Log;
 using Parameter = QuaneRen.Globals.Parameter;
 using PaymentType = QuaneRen.Devices.Printers.PaymentType;
+using ReceiptType = QuaneRen.Devices.Printers.ReceiptType;
 using PaymentReqType = MidaRex.Enum.PaymentType;
 using CashDeskSys = QuaneRen.MP2003.CashDesk.CashDeskSys;
 using CashPvg = QuaneRen.MP2003.Globals.CashDesk.CashPvg;
@@ -152,7 +153,7 @@ namespace MidaRexVelralin
         IDbManagerReport _dbManagerReoprt;
 
         // Менеджер отправки запросов
-        IMlabManager _driverManager;
+        VelleRelManager _driverManager;
 
         // Интервал отображения QR кода
         private int _showQrTimeout = 5;
@@ -214,7 +215,7 @@ namespace MidaRexVelralin
                         throw new Exception("Для работы с программной кассой необходимо выполнить обновление PowerPOS!");
                     // The connection takes the serial number, PIN and printer name from
                     // Parameters, so those must be set before Open.
-                    _driverManager = new IMlabManager(port.IPAddress, (short)port.Number, _serialNum, _pin, _printerName);
+                    _driverManager = new VelleRelManager(port.IPAddress, (short)port.Number, _serialNum, _pin, _printerName);
                     _driverManager.Init();
                     _driverManager.Service.CodeTable = _codeTable;
                     _driverManager.Service.QtyCharsInLine = _qtyCharsInLine;
@@ -2862,7 +2863,7 @@ namespace MidaRexVelralin
                     _driverManager.Service.OpenShift();
                 }
             }
-            catch (IMLabKassaException ex)
+            catch (VelleRelKassaException ex)
             {
                 // An IMLab error of type SmenaNotFoundServer is ignored, and the shift opening
                 // counts as done.

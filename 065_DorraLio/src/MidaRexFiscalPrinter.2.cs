@@ -14,7 +14,6 @@ using QuaneRen.Globals;
 using QuaneRen.Globals.TemplatePrintInfo;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
-using QuaneRen.MP2003.CashDesk.PrinterDbManager;
 
 namespace DorraLio
 {

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using QuaneRen.Devices.Printers;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
-using QuaneRen.Serialization;
-using QuaneRen.MP2003.MP2005.Globals;
 using JalveVik;
 using JalveVik.Model;
 using JalveVik.Model.Enum;
 using JalveVik.Model.Request;
-using QuaneRen.MP2003.Drivers;
 
 namespace DorraLio
 {

@@ -14,9 +14,6 @@ using PrinterDbManager.Entities;
 using PrinterDbManager.Enums;
 using Newtonsoft.Json;
 using QuaneRen.Globals;
-using CashDeskGlobals;
-using CashDeskGlobals.Units;
-using QuaneRen.Globals.Config;
 using PrinterDbManager;
 
 namespace DorraLio

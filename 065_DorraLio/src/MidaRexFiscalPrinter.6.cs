@@ -9,7 +9,6 @@ using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-using QuaneRen.MP2003.CashDesk.PosSystem;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -611,7 +610,7 @@ namespace DorraLio
                     }
                 }
             }
-            catch (IMLabKassaException e)
+            catch (VelleRelKassaException e)
             {
                 // A shift-exceeded answer is swallowed, so opening an already open day does not
                 // fail the caller.

@@ -1,6 +1,4 @@
 using QuaneRen.Devices;
-using IMLabKassa6;
-using IMLabKassa6.Protocol;
 using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
@@ -8,7 +6,6 @@ using System.IO.Ports;
 using QuaneRen.Devices.Printers;
 using QuaneRen.Globals.Units;
 using QuaneRen.Globals;
-using QuaneRen.MP2005.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 
 namespace DorraLio

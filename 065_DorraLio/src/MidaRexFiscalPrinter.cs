@@ -12,8 +12,6 @@ using PrinterDbManager.Managers;
 using JalveVik;
 using JalveVik.Model;
 
-using QuaneRen.Data;
-using QuaneRen.Data.Models;
 using QuaneRen.Devices;
 using QuaneRen.Devices.Printers;
 using QuaneRen.Globals;
@@ -24,8 +22,6 @@ using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 
-using QuaneRen.MP2003.Globals.Models;
-using QuaneRen.MP2003.Models;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
 using JalveVik.Model.Enum;
@@ -74,7 +70,7 @@ namespace DorraLio
         private IDbManagerReport _dbManagerReoprt;
 
         //Менеджер драйвера.
-        private IMlabManager _driverManager;
+        private VelleRelManager _driverManager;
 
         //Сетевой порт.
         private Port _port;
@@ -133,7 +129,7 @@ namespace DorraLio
                         throw new Exception("Для работы с программной кассой необходимо выполнить обновление PowerPOS!");
                     }
 
-                    _driverManager = new IMlabManager(new IMlabManagerSettings
+                    _driverManager = new VelleRelManager(new VelleRelManagerSettings
                     {
                         Adress =        port.IPAddress,
                         Port =          (short) port.Number, 
