@@ -148,6 +148,50 @@ namespace FiscalRegisters.Tests
 		}
 
 		[Fact]
+		public void V1CashInRefundAnnulmentAndCopy()
+		{
+			using (TsrvServer register = StartRegister(true))
+			{
+				V1.VelleRelManager manager = new V1.VelleRelManager("127.0.0.1", (short)register.Port, register.Serial, register.Pin, null);
+				manager.Init();
+				var service = manager.Service;
+
+				// cash out of an empty drawer is refused
+				var empty = Assert.Throws<V1.VelleRelKassaException>(() => service.CreateWithdraw(new V1Req.NewDWSumReqInfo { Unc = "W0", Cashier = "Кассир", Currency = V1Enum.CurrencyType.BYN, Sum = 5m }));
+				Assert.Equal(V1Enum.ExceptionType.AVQFR_NEGATIVE_SHIFT_BALANCE, empty.ExceptionType);
+				Assert.Equal(20m, service.CreateDeposit(new V1Req.NewDWSumReqInfo { Unc = "D1", Cashier = "Кассир", Currency = V1Enum.CurrencyType.BYN, Sum = 20m }).Sum);
+
+				var sale = service.CreateSale(V1Sale("S1"));
+				Assert.Equal(23.90m, register.Cash("BYN"));
+				var rollback = service.CreateRollback(new V1Req.NewRollbackReqInfo { Unc = "R1", Cashier = "Кассир", Currency = V1Enum.CurrencyType.BYN });
+				Assert.Equal((int)sale.Header.Number, rollback.TargetNum);
+				Assert.Equal(3.90m, rollback.CashSum);
+				Assert.Equal(20m, register.Cash("BYN"));
+
+				var refund = service.CreateMoneyBack(new V1Req.NewMoneyBackReqInfo
+				{
+					Unc = "M1", Cashier = "Кассир", Currency = V1Enum.CurrencyType.BYN,
+					Items = new List<V1Req.ReceiptItemReqInfo> { V1Sale("x").Items[0] },
+					Payments = new List<V1Req.ReceiptPaymentReqInfo> { new V1Req.ReceiptPaymentReqInfo { PaymentType = V1Enum.PaymentType.cash, Name = "Наличные", Value = 3m } }
+				});
+				Assert.Equal(3m, refund.CashSum);
+				Assert.Equal(17m, register.Cash("BYN"));
+				Assert.Equal(12m, service.CreateWithdraw(new V1Req.NewDWSumReqInfo { Unc = "W1", Cashier = "Кассир", Currency = V1Enum.CurrencyType.BYN, Sum = 12m }).Sum);
+
+				var copy = service.GetCopyReceipt(new V1Req.CopyReceiptReqInfo { ReceiptNumber = sale.Header.Number });
+				Assert.Equal(V1Enum.ReceiptType.sale, copy.ReceiptType);
+				Assert.Equal(5.90m, ((V1.Model.Response.ReceiptSaleRespInfo)copy.Receipt).TotalSum);
+
+				var x = service.GetXReport(new V1Req.XReportReqInfo());
+				var byn = x.CurrencyItems[V1Enum.CurrencyType.BYN];
+				Assert.Equal(1, byn.Rollbacks.Count);
+				Assert.Equal(3m, byn.MoneyBacks.Cash);
+				Assert.Equal(20m, byn.Deposits.Sum);
+				Assert.Equal(-3m, x.TotalIncome[V1Enum.CurrencyType.BYN]);   // the sale was annulled
+			}
+		}
+
+		[Fact]
 		public void V1WrongPinIsRefusedAndV2OfflineRegisterFails()
 		{
 			using (TsrvServer register = StartRegister(true))
