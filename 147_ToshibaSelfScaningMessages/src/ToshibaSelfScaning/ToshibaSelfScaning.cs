@@ -346,8 +346,8 @@ namespace ToshibaSelfScaning
             QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService service = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService.GetUniqueInstance();
             var requestMessage = new Messages.Request.ClaimRequest()
             {
-                OperatorId = service.CurrentCashierId.ToString(),
-                OperatorName = service.CurrentCashierName,
+                OperatorId = service.DomainCommon.CurrentCashierId.ToString(),
+                OperatorName = service.DomainCommon.CurrentCashierName,
                 PosTransactionId = 1,
                 TillId = service.CurrentCashProfile.CashDeskId.ToString(),
                 ProfitCenterId = service.CurrentCashProfile.SareaId.ToString(),
