@@ -106,5 +106,34 @@ namespace FiscalRegisters.Tests
 				}
 			}
 		}
+
+		[PtyFact]
+		public void FindReceiptReadsTheJournalForTheReceiptsUnc()
+		{
+			using (PriviviaDevice device = new PriviviaDevice())
+			{
+				Privivia01Manager manager = new Privivia01Manager();
+				manager.Connect(device.PortName, 115200);
+				try
+				{
+					manager.OpenWorkDay();
+					manager.BeginReceipt(ReceiptType.Registration, 0, "U77");
+					manager.ReceiptItem("Хлеб", 1, 1.5, TaxType.Tax1, BarCodeType.Barcode, "4810001000012");
+					manager.AddPayment(new Payment { Coment = "Наличные", Sum = 2, TypePayment = PaymentType.PayCash });
+					string uid;
+					int number = manager.EndReceipt(out uid);
+
+					string found;
+					Assert.Equal(number, manager.FindReceipt(ReceiptType.Registration, "U77", out found));
+					Assert.Equal(uid, found.Trim());   // the journal's lines end in CR LF; on Linux the split leaves the CR
+					Assert.Equal(-1, manager.FindReceipt(ReceiptType.Refund, "U77", out found));
+					Assert.Equal(-1, manager.FindReceipt(ReceiptType.Registration, "U78", out found));
+				}
+				finally
+				{
+					manager.Disconnect();
+				}
+			}
+		}
 	}
 }
