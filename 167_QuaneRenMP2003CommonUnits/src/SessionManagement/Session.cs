@@ -37,6 +37,18 @@ namespace QuaneRen.MP2003.CommonUnits.SessionManagement
 			}
 		}
 
+		/// <summary>
+		/// Регистрирует фабрику шлюза для интерфейса gatewayInterface.
+		/// </summary>
+		public void RegisterGateway(Type gatewayInterface, Func<object> factory)
+		{
+			lock (gateways)
+			{
+				factories[gatewayInterface] = factory;
+				gateways.Remove(gatewayInterface);
+			}
+		}
+
 		public T GetGateway<T>() where T : class
 		{
 			if (closed)

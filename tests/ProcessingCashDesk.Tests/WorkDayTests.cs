@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.CommonUnits.Permissions;
+using QuaneRen.MP2003.Entities;
+using QuaneRen.MP2003.ProcessingCashDesk.DBAccess;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;
+using QuaneRen.MP2003.ProcessingCashDesk.Exceptions;
+using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
+using QuaneRen.MP2003.ProcessingCashDesk.Service;
+using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
+using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
+using Xunit;
+
+namespace ProcessingCashDesk.Tests
+{
+	/// <summary>
+	/// The work day and the cashier's session as 095's WorkDayController and 148's WorkdayManager drive them: through
+	/// the session's gateways and WorkDayService, on the till's tables.
+	/// </summary>
+	public class WorkDayTests
+	{
+		const int SArea = 2;
+		const int System = 3;
+
+		static readonly Cashier Ann = new Cashier(5, "Ann", false, false, "1", 0);
+
+		[Fact]
+		public void TheWorkDayOpensThroughWorkDayServiceAndClosesIntoWorkDayEnd()
+		{
+			TillDatabase db = new TillDatabase("workday");
+			PCashSession session = Open(db);
+
+			WorkDay day = WorkDayService.OpenWorkDay(System, SArea, Ann.CashierID,
+				session.GetGateway<IWorkDayGateway>(), session.GetGateway<ICashReqGateway>(), session.GetGateway<IRPArtDirGateway>());
+
+			Assert.Equal(1, day.WorkDayID);
+			Assert.Equal(new List<object> { 1 }, db.Column("select WORKDAYID from WORKDAY where SAREAID=2 and SYSTEMID=3"));
+			WorkDay loaded = session.GetGateway<IWorkDayGateway>().LoadLast();
+			Assert.Equal(1, loaded.WorkDayID);
+			Assert.False(loaded.IsClosed);
+			Assert.True((DateTime.Now - loaded.WorkDayStart).TotalMinutes < 1);
+
+			// A day still open is not opened again.
+			Assert.Throws<MPWorkDayException>(() => WorkDayService.OpenWorkDay(System, SArea, Ann.CashierID,
+				session.GetGateway<IWorkDayGateway>(), session.GetGateway<ICashReqGateway>(), session.GetGateway<IRPArtDirGateway>()));
+
+			session.GetGateway<IWorkDayEndGateway>().Save(loaded.Close(Ann));
+
+			Assert.Equal(new List<object> { 5 }, db.Column("select CASHIERID from WORKDAYEND where WORKDAYID=1"));
+			Assert.True(session.GetGateway<IWorkDayGateway>().LoadLast().IsClosed);
+
+			WorkDay next = WorkDayService.OpenWorkDay(System, SArea, Ann.CashierID,
+				session.GetGateway<IWorkDayGateway>(), session.GetGateway<ICashReqGateway>(), session.GetGateway<IRPArtDirGateway>());
+			Assert.Equal(2, next.WorkDayID);
+			SessionManager.Instance.CloseSession();
+		}
+
+		[Fact]
+		public void ASessionOpensInTheDayAndClosesIntoSessEnd()
+		{
+			TillDatabase db = new TillDatabase("session");
+			PCashSession session = Open(db);
+			WorkDayManager manager = WorkDayManager.GetUniqueInstance();
+			manager.WorkDay = WorkDayService.OpenWorkDay(System, SArea, Ann.CashierID,
+				session.GetGateway<IWorkDayGateway>(), session.GetGateway<ICashReqGateway>(), session.GetGateway<IRPArtDirGateway>());
+			manager.Session = null;
+			Assert.True(manager.IsWorkDayOpen);
+			Assert.False(manager.IsSessionOpen);
+
+			Sess sess = session.GetGateway<ISessGateway>().CreateNew(manager.WorkDay);
+			sess.SessionStart = DateTime.Now;
+			sess.SessCashIn = new Money(150m);
+			sess.SessCashInit = new Money(0);
+			sess.CashierID = SessionManager.Instance.CurrentSession.Cashier.CashierID;
+			session.GetGateway<ISessGateway>().Save(sess);
+			manager.Session = sess;
+
+			Assert.True(manager.IsSessionOpen);
+			Sess loaded = session.GetGateway<ISessGateway>().LoadLast(manager.WorkDay);
+			Assert.Equal(sess.SessID, loaded.SessID);
+			Assert.Equal(5, loaded.CashierID);
+			Assert.Equal(new Money(150m), loaded.SessCashIn);
+			Assert.False(loaded.IsClosed);
+			Assert.Equal(new List<object> { 1 }, db.Column("select WORKDAYID from SESS where SESSID=" + sess.SessID));
+
+			session.GetGateway<ISessEndGateway>().Save(manager.Session.Close(Ann, new Money(0), new Money(0)));
+
+			Assert.False(manager.IsSessionOpen);
+			Assert.True(session.GetGateway<ISessGateway>().LoadLast(manager.WorkDay).IsClosed);
+			Assert.Single(db.Column("select SESSEND from SESSEND where SESSID=" + sess.SessID));
+
+			// The next session of the day gets the next number.
+			Assert.True(session.GetGateway<ISessGateway>().CreateNew(manager.WorkDay).SessID > sess.SessID);
+			manager.WorkDay = null;
+			manager.Session = null;
+			SessionManager.Instance.CloseSession();
+		}
+
+		[Fact]
+		public void TheDayNumberFollowsDaysTheCounterHasNotSeen()
+		{
+			// A closed day 7 came by synchronization; the till's counter is still empty.
+			TillDatabase db = new TillDatabase("daynumber",
+				"insert into WORKDAY (SAREAID, SYSTEMID, WORKDAYID, WORKDAYSTART) values (2, 3, 7, '20260101080000')",
+				"insert into WORKDAYEND (SAREAID, SYSTEMID, WORKDAYID, WORKDAYEND) values (2, 3, 7, '20260101200000')");
+			var manager = db.ContextManager();
+			IPermissionChecker checker = new AllowAllPermissionChecker();
+
+			WorkDay day = WorkDayService.OpenWorkDay(System, SArea, 0, new WorkDayGateway(manager, checker),
+				new CashReqGateway(manager, checker), new RPArtDirGateway(manager, checker));
+
+			Assert.Equal(8, day.WorkDayID);
+			Assert.Equal(new List<object> { 8 }, db.Column("select REQVALUE from CASHREQ where SAREAID=2 and SYSTEMID=3"));
+		}
+
+		static PCashSession Open(TillDatabase db)
+		{
+			SessionManager.Instance.ContextManager = db.ContextManager();
+			SessionManager.Instance.SAreaID = SArea;
+			SessionManager.Instance.SystemID = System;
+			return SessionManager.Instance.OpenSession(Ann, new AllowAllPermissionChecker());
+		}
+	}
+}
