@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.Entities;
+using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCashDesk.DBAccess;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;
 using QuaneRen.MP2003.ProcessingCashDesk.Exceptions;
@@ -112,6 +114,27 @@ namespace ProcessingCashDesk.Tests
 
 			Assert.Equal(8, day.WorkDayID);
 			Assert.Equal(new List<object> { 8 }, db.Column("select REQVALUE from CASHREQ where SAREAID=2 and SYSTEMID=3"));
+		}
+
+		[Fact]
+		public void ACashiersSessionHasTheRightsOfTheCashiersGroupOnly()
+		{
+			// No gateway is asked for: a context manager that never connects is enough.
+			SessionManager.Instance.ContextManager = new DbContextManager(new DbDataProvider(), new DbPrimaryKeyHolder(null), false);
+			Dictionary<CashierPermissions, bool> rights = new Dictionary<CashierPermissions, bool>();
+			rights[CashierPermissions.BeginSession] = true;
+			rights[CashierPermissions.EndWorkDay] = false;
+			Cashier bob = new Cashier(6, "Bob", false, false, "2", new int[] { SArea }, new CashierGroup(1, "Кассиры", false, rights));
+
+			PCashSession session = SessionManager.Instance.OpenSession(bob, null);
+
+			Assert.True(session.PermissionChecker.Check(CashDeskPermissions.GetPermission(CashierPermissions.BeginSession)));
+			Assert.False(session.PermissionChecker.Check(CashDeskPermissions.GetPermission(CashierPermissions.EndWorkDay)));
+			Assert.False(session.PermissionChecker.Check(CashDeskPermissions.GetPermission(CashierPermissions.ApplicationExit)));
+			Assert.Equal("Bob", session.User.Name);
+			SessionManager.Instance.CloseSession();
+			Assert.True(session.IsClosed);
+			Assert.Null(SessionManager.Instance.CurrentSession);
 		}
 
 		static PCashSession Open(TillDatabase db)

@@ -147,7 +147,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.SessionManagement
 			{
 				CloseSession();
 				lastSessID++;
-				session = new PCashSession(lastSessID, cashier, permissionChecker ?? new AllowAllPermissionChecker());
+				// Без проверяющего права проверяются по группе кассира.
+				session = new PCashSession(lastSessID, cashier, permissionChecker ?? new CashierPermissionChecker(cashier));
 				RegisterGateways(session);
 				currentSession = session;
 			}
