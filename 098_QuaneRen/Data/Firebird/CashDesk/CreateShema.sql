@@ -296,7 +296,10 @@ COMMIT;
 
 /* Processing cash desk (270): the close of a work day and of a session (SyncConst WORKDAYEND, SESSEND), the
    session's cash-in sums, Z reports (ZREP), cash in/out (CASHIO), the till's number counters (CASHREQ, REQKEY =
-   CashReqKey), the receipt's system articles (RPARTDIR) and the slots keeping unfinished action documents (CASHSLOT). */
+   CashReqKey), the receipt's system articles (RPARTDIR) and the slots keeping unfinished action documents (CASHSLOT);
+   a local profile may start the till in place of the shell (ASEXPLORER). LOCALSUBSYSTEM holds its subsystems
+   from 101 on (DeviceSubsystems). */
+ALTER TABLE LOCALPROFILE ADD ASEXPLORER integer DEFAULT 0 NOT NULL;
 ALTER TABLE SESS ADD SESSCASHINIT numeric(15,2);
 ALTER TABLE SESS ADD SESSCASHIN numeric(15,2);
 CREATE TABLE WORKDAYEND (
