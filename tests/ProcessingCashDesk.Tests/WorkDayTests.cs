@@ -10,6 +10,7 @@ using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;
 using QuaneRen.MP2003.ProcessingCashDesk.Exceptions;
 using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 using QuaneRen.MP2003.ProcessingCashDesk.Service;
+using QuaneRen.MP2003.ProcessingCashDesk.Services;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
 using Xunit;
@@ -114,6 +115,32 @@ namespace ProcessingCashDesk.Tests
 
 			Assert.Equal(8, day.WorkDayID);
 			Assert.Equal(new List<object> { 8 }, db.Column("select REQVALUE from CASHREQ where SAREAID=2 and SYSTEMID=3"));
+		}
+
+		[Fact]
+		public void OpeningADayCleansClosedDaysOlderThanTheProfileKeeps()
+		{
+			string today = DateTime.Now.ToString("yyyyMMdd") + "080000";
+			TillDatabase db = new TillDatabase("clean",
+				"insert into WORKDAY (SAREAID, SYSTEMID, WORKDAYID, WORKDAYSTART) values (2, 3, 1, '20200101080000')",
+				"insert into WORKDAYEND (SAREAID, SYSTEMID, WORKDAYID, WORKDAYEND) values (2, 3, 1, '20200101200000')",
+				"insert into SESS (SAREAID, SYSTEMID, SESSID, SESSSTART, WORKDAYID) values (2, 3, 1, '20200101080000', 1)",
+				"insert into SESSEND (SAREAID, SYSTEMID, SESSID, SESSEND) values (2, 3, 1, '20200101190000')",
+				"insert into SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG) values (2, 3, 1, 1, 0)",
+				"insert into WORKDAY (SAREAID, SYSTEMID, WORKDAYID, WORKDAYSTART) values (2, 3, 2, '" + today + "')",
+				"insert into SESS (SAREAID, SYSTEMID, SESSID, SESSSTART, WORKDAYID) values (2, 3, 2, '" + today + "', 2)",
+				"insert into SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG) values (2, 3, 2, 1, 0)");
+			DataBaseService service = DataBaseService.GetUniqueInstance();
+			service.Execute(db.ConParam(), 0);
+
+			Assert.Equal(1, service.CleanDataBase(5));
+
+			Assert.Equal(new List<object> { 2 }, db.Column("select WORKDAYID from WORKDAY"));
+			Assert.Equal(new List<object> { 2 }, db.Column("select SESSID from SESS"));
+			Assert.Equal(new List<object> { 2 }, db.Column("select SESSID from SALES"));
+			Assert.Empty(db.Column("select SESSID from SESSEND"));
+			Assert.Empty(db.Column("select WORKDAYID from WORKDAYEND"));
+			service.Close();
 		}
 
 		[Fact]
