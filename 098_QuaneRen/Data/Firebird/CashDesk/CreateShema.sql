@@ -366,4 +366,12 @@ CREATE TABLE CASHSLOT (
 	SLOTDATA blob sub_type 0,
 	PRIMARY KEY (SLOTNUM)
 );
+/* The packs' units (056's PackGateway reads them with the packs of an article). */
+CREATE TABLE UNIT (
+	UNITID integer NOT NULL PRIMARY KEY,
+	UNITNAME varchar(40),
+	UNITFULLNAME varchar(100),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
 COMMIT;
