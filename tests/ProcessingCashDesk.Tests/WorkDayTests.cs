@@ -7,6 +7,7 @@ using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCashDesk.DBAccess;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.Exceptions;
 using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 using QuaneRen.MP2003.ProcessingCashDesk.Service;
@@ -115,6 +116,15 @@ namespace ProcessingCashDesk.Tests
 
 			Assert.Equal(8, day.WorkDayID);
 			Assert.Equal(new List<object> { 8 }, db.Column("select REQVALUE from CASHREQ where SAREAID=2 and SYSTEMID=3"));
+
+			// A gateway made without a till reads the current profile's sales area and till.
+			LocalProfile local = new LocalProfile(1, null);
+			local.SareaId = SArea;
+			local.CashDeskId = System;
+			PCashProfile.InitUniqueInstance(new PCashProfile(1, "", new CashParameters(null, null, null), new CashColors(null),
+				new CashFastKeys(null), new LocalProfile[] { local }, 1));
+			Assert.Equal(8, new WorkDayGateway(manager, checker).LoadLast().WorkDayID);
+			PCashProfile.InitUniqueInstance(null);
 		}
 
 		[Fact]

@@ -4,6 +4,7 @@ using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.DBAccess
@@ -31,9 +32,20 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DBAccess
 			this.systemID = systemID;
 		}
 
+		/// <summary>
+		/// Последний день кассы шлюза; шлюз без кассы берёт область и кассу текущего профиля (PCashProfile).
+		/// </summary>
 		public WorkDay LoadLast()
 		{
-			return LoadLast(sareaID, systemID);
+			int sarea = sareaID;
+			int system = systemID;
+			PCashProfile profile = PCashProfile.UniqueInstance;
+			if (sarea == 0 && system == 0 && profile != null)
+			{
+				sarea = profile.SareaId;
+				system = profile.CashDeskId;
+			}
+			return LoadLast(sarea, system);
 		}
 
 		public WorkDay LoadLast(int sareaID, int systemID)
