@@ -293,3 +293,85 @@ CREATE TABLE SALESEXT (
 	PRIMARY KEY (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESEXTKEY)
 );
 COMMIT;
+
+/* Processing cash desk (270): the close of a work day and of a session (SyncConst WORKDAYEND, SESSEND), the
+   session's cash-in sums, Z reports (ZREP), cash in/out (CASHIO), the till's number counters (CASHREQ, REQKEY =
+   CashReqKey), the receipt's system articles (RPARTDIR) and the slots keeping unfinished action documents (CASHSLOT);
+   a local profile may start the till in place of the shell (ASEXPLORER). LOCALSUBSYSTEM holds its subsystems
+   from 101 on (DeviceSubsystems). */
+ALTER TABLE LOCALPROFILE ADD ASEXPLORER integer DEFAULT 0 NOT NULL;
+ALTER TABLE SESS ADD SESSCASHINIT numeric(15,2);
+ALTER TABLE SESS ADD SESSCASHIN numeric(15,2);
+CREATE TABLE WORKDAYEND (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	WORKDAYID integer NOT NULL,
+	WORKDAYEND varchar(14),
+	CASHIERID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, WORKDAYID)
+);
+CREATE TABLE SESSEND (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	SESSID integer NOT NULL,
+	SESSEND varchar(14),
+	CASHIERID integer,
+	SESSCASHOUT numeric(15,2),
+	SESSCASHREST numeric(15,2),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, SESSID)
+);
+CREATE TABLE ZREP (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	WORKDAYID integer NOT NULL,
+	ZREPTIME varchar(14) NOT NULL,
+	CASHIERID integer,
+	ZREPFISCNUM varchar(40),
+	ZREPFPSN varchar(40),
+	ZREPSALES varchar(255),
+	ZREPREFS varchar(255),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, WORKDAYID, ZREPTIME)
+);
+CREATE TABLE CASHIO (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	SESSID integer NOT NULL,
+	CASHIOTIME varchar(14) NOT NULL,
+	CASHIOSUM numeric(15,2),
+	CASHIERID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, SESSID, CASHIOTIME)
+);
+CREATE TABLE CASHREQ (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	REQKEY integer NOT NULL,
+	REQVALUE integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (SAREAID, SYSTEMID, REQKEY)
+);
+CREATE TABLE RPARTDIR (
+	ARTKEY varchar(64) NOT NULL,
+	ARTNUM integer NOT NULL,
+	PRIMARY KEY (ARTKEY)
+);
+CREATE TABLE CASHSLOT (
+	SLOTNUM integer NOT NULL,
+	SLOTDATA blob sub_type 0,
+	PRIMARY KEY (SLOTNUM)
+);
+/* The packs' units (056's PackGateway reads them with the packs of an article). */
+CREATE TABLE UNIT (
+	UNITID integer NOT NULL PRIMARY KEY,
+	UNITNAME varchar(40),
+	UNITFULLNAME varchar(100),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+COMMIT;
