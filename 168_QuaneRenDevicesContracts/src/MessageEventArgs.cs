@@ -28,5 +28,15 @@ namespace QuaneRen.Devices
 			get { return isForClient; }
 			set { isForClient = value; }
 		}
+
+		/// <summary>
+		/// Картинка к сообщению (QR-код оплаты и т.п.); null - нет.
+		/// </summary>
+		public System.Drawing.Image Image { get; set; }
+
+		/// <summary>
+		/// Код к сообщению (например, текст QR-кода); null - нет.
+		/// </summary>
+		public string Code { get; set; }
 	}
 }

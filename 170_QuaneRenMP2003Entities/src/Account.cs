@@ -71,6 +71,14 @@ namespace QuaneRen.MP2003.Entities
 		}
 
 		/// <summary>
+		/// Название типа счета; без типа - null.
+		/// </summary>
+		public string AccountTypeName
+		{
+			get { return AccountType == null ? null : AccountType.AccountTypeName; }
+		}
+
+		/// <summary>
 		/// Валюта счета; без загрузчика - null.
 		/// </summary>
 		public Currency Currency

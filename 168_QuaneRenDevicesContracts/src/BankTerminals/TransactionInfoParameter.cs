@@ -57,5 +57,10 @@ namespace QuaneRen.Devices.BankTerminals
 			get { return value; }
 			set { this.value = value; }
 		}
+
+		/// <summary>
+		/// Подпись поля ввода, которую драйвер может сменить между вводами; пусто - Name.
+		/// </summary>
+		public string Description { get; set; }
 	}
 }
