@@ -9,8 +9,9 @@ using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.Globals.CashDesk;
-using LorvoLix.BaseTypes;
-using LorvoLix.ProcessingResponse;
+using AlnoTec;
+using AlnoTec.BaseTypes;
+using AlnoTec.ProcessingResponse;
 
 namespace LorvoLix
 {
@@ -85,7 +86,7 @@ namespace LorvoLix
 
             // A new bank object is made on every Open; Close must precede a second Open or the old
             // one stays undisposed.
-            _bank = new BankProcessingCenter(new Configuration.TrposConfigurationInfo
+            _bank = new BankProcessingCenter(new AlnoTec.Configuration.TrposConfigurationInfo
                                                  {
                                                      EcrNumber = EcrNumber,
                                                      IpAddress = port.IPAddress,

@@ -8,7 +8,7 @@ namespace LorvoLix
     /// </summary>
     internal class CounterEcrRecNumber
     {
-        private readonly DataBase.IDbManager _dbManager; 
+        private readonly AlnoTec.DataBase.IDbManager _dbManager; 
         internal CounterEcrRecNumber()
         {
             // dbTypeCashDesk wins over dbType; any value other than MS SQL 2000 falls back to
@@ -18,10 +18,10 @@ namespace LorvoLix
                 switch (FileSettings.GetString("dbTypeCashDesk"))
                 {
                     case "dbMSSqlServer2000":
-                        _dbManager = new DataBase.MsSqlDbManager();
+                        _dbManager = new AlnoTec.DataBase.MsSqlDbManager();
                         break;
                     default:
-                        _dbManager = new DataBase.FbDbManager();
+                        _dbManager = new AlnoTec.DataBase.FbDbManager();
                         break;
                 }
                 return;
@@ -34,13 +34,13 @@ namespace LorvoLix
                 switch (FileSettings.GetString("dbType"))
                 {
                     case "dbMSSqlServer2000":
-                        _dbManager = new DataBase.MsSqlDbManager();
+                        _dbManager = new AlnoTec.DataBase.MsSqlDbManager();
                         break;
                     case "dbPostgre":
-                        _dbManager = new DataBase.PgSqlDbManager();
+                        _dbManager = new AlnoTec.DataBase.PgSqlDbManager();
                         break;
                     case "dbFirebird":
-                        _dbManager = new DataBase.FbDbManager();
+                        _dbManager = new AlnoTec.DataBase.FbDbManager();
                         break;
                 }
             }

@@ -8,7 +8,7 @@ using AlnoTec.Builders;
 namespace AlnoTec
 {
     /// <summary>Интерфейс работы с эквайринговым терминалом</summary>
-    public class BankProcessingCenter : IBank, IDisposable
+    public partial class BankProcessingCenter : IBank, IDisposable
     {
         #region Fields
 

@@ -14,6 +14,11 @@ namespace AlnoTec.BaseTypes
 
         TransactionResult Return(int summ, string nationalCurrency);
 
+        /// <summary>
+        /// Выдача наличных по карте.
+        /// </summary>
+        TransactionResult ClientWithdraw(int summ, string nationalCurrency);
+
         SessionResult SessionClose();
 
         SessionResult SessionReport(SessionReportTypeEnum reportType);

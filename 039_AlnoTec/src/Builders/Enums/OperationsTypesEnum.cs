@@ -12,6 +12,7 @@ namespace AlnoTec.Builders.Enums
         Settlement,
         PinpadTest,
         ReadJournal,
-        Report
+        Report,
+        CashWithdrawal
     }
 }
