@@ -425,6 +425,9 @@ namespace AlriLia
                         case (int) SettingsParameter.VirtualPrinterPort:
                             _virtualPrinterPort = parameter.IntValue;
                             break;
+                        case (int) SettingsParameter.VirtualPrinterTimeout:
+                            _virtualPrinterTimeout = parameter.IntValue;
+                            break;
                         case (int)SettingsParameter.Master:
                             // Any value other than No turns these flags on. DiscountBlock is the
                             // opposite: it needs an exact Yes.

@@ -5,6 +5,7 @@ using AlriLia.BaseTypes;
 using AlriLia.Configuration;
 using AlriLia.Events;
 using AlriLia.Exceptions;
+using UdpMessge = AlriLia.BaseTypes.UdpMessge;
 
 namespace AlriLia
 {
@@ -96,7 +97,7 @@ namespace AlriLia
         /// <param name="message">Сообщение.</param>
         /// <returns>Полученное с терминала сообщение.</returns>
         public byte[] SendAndReceiveMessage
-            (byte[] un, byte[] message)
+            (byte[] un, byte[] message = null)
         {
             ExternalMessage = null;
 

@@ -12,7 +12,7 @@ namespace AlriLia.BaseTypes
         /// </summary>
         /// <param name="hexString">Строка</param>
         /// <returns>Массив байт</returns>
-        public static byte[] ToByteArray(string hexString)
+        public static byte[] ToByteArray(this string hexString)
         {
             // An odd-length string loses its last character. For example "ABC" becomes one byte.
             var byteArray = new byte[hexString.Length / 2];
@@ -35,7 +35,7 @@ namespace AlriLia.BaseTypes
         /// <param name="offset">Смещение</param>
         /// <param name="length">Длина в байтах</param>
         /// <returns></returns>
-        public static T[] SubArray<T>(T[] array, int offset, int length)
+        public static T[] SubArray<T>(this T[] array, int offset, int length)
         {
             T[] result = new T[length];
             // Throws ArgumentException when offset plus length runs past the end of the source

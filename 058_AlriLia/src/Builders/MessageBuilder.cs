@@ -108,7 +108,7 @@ namespace AlriLia.Builders
         /// <param name="currency"></param>
         /// <param name="userParam"></param>
         /// <returns></returns>
-        public static byte[] BuildMessage(OperationsTypesEnum opType, int summ, string currency, string userParam)
+        public static byte[] BuildMessage(OperationsTypesEnum opType, int summ, string currency, string userParam = null)
         {
             byte[] body;
             switch (opType)
