@@ -12,6 +12,7 @@ using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.Globals.CashDesk;
 using OplatiBank.Dto;
+using ScoPlugin.ReceiptWrapper;
 using ZXing;
 using ZXing.QrCode;
 
