@@ -1,7 +1,7 @@
 // Stand-in for the card processing host (the "ppServer" of 039 MarkoPlus and 002 BPC): a TCP server on
 // 127.0.0.1 that reads one request per connection in 039's TLV layout (AlnoTec.Builders.MessageTags), answers it
 // and closes. It approves sales, refunds and cash withdrawals with an auth code of its own and the receipt number
-// sent, echoing the amount, with a slip in two parts (client and merchant copy, each ended by a line "ESC i");
+// sent, echoing the amount, with a slip in two parts (cashier and client copy, each ended by a line "ESC i");
 // it cancels a sale it holds by its receipt number (RCode); settlement and reports come from its batch.
 //   mono TrposHost.exe [PORT]     (0 or none: a free port) prints "PORT n", then one line per operation.
 // Commands on stdin: "decline [CODE]" declines the next operation, "autocancel" makes the next sale, refund or
@@ -317,7 +317,7 @@ namespace TrposHost
 						batch.Add(o);
 						Approve(body, o.RecNumber, amount, o.AuthCode, o.Pan);
 						string title = op == Sale ? "ОПЛАТА" : op == Refund ? "ВОЗВРАТ" : "ВЫДАЧА НАЛИЧНЫХ";
-						Put(body, TCheck, SlipEncoding.GetBytes(Slip(ecr, o, title, "КОПИЯ КЛИЕНТА") + Slip(ecr, o, title, "КОПИЯ КАССИРА")));
+						Put(body, TCheck, SlipEncoding.GetBytes(Slip(ecr, o, title, "КОПИЯ КАССИРА") + Slip(ecr, o, title, "КОПИЯ КЛИЕНТА")));
 						Console.WriteLine((op == Sale ? "SALE " : op == Refund ? "REFUND " : "WITHDRAW ") + rec + " " + amount + " " + o.AuthCode);
 						byte[] reply = Frame(body);
 						journal[rec] = reply;
@@ -340,7 +340,7 @@ namespace TrposHost
 						Operation c = new Operation { Code = Cancel, RecNumber = rec, Amount = sale.Amount, Pan = sale.Pan, AuthCode = sale.AuthCode };
 						batch.Add(c);
 						Approve(body, rec, sale.Amount, sale.AuthCode, sale.Pan);
-						Put(body, TCheck, SlipEncoding.GetBytes(Slip(ecr, c, "ОТМЕНА", "КОПИЯ КЛИЕНТА") + Slip(ecr, c, "ОТМЕНА", "КОПИЯ КАССИРА")));
+						Put(body, TCheck, SlipEncoding.GetBytes(Slip(ecr, c, "ОТМЕНА", "КОПИЯ КАССИРА") + Slip(ecr, c, "ОТМЕНА", "КОПИЯ КЛИЕНТА")));
 						Console.WriteLine("CANCEL " + rec + " " + sale.Amount);
 						return Frame(body);
 					}
