@@ -311,7 +311,7 @@ namespace GarvaNix
                          {
                              OperationType = OperationType.DayReport,
                              Scenary = ScenaryType.Simple,
-                             DetailReport = reportType == ReportType.Long ? DetailReportType.ReportWithCardInfo : DetailReportType.ShortReport
+                             DetailReport = reportType == ReportType.FullReport ? DetailReportType.ChequeFull : DetailReportType.ChequeTotals
                          };
 
             ResultOperation resultOperation = bankOperations.ExecuteBankOperation(op);
