@@ -151,7 +151,7 @@ namespace BankTerminals.Tests
 				string qr = service.WaitFor("DEMAND 2 ").Substring("DEMAND 2 ".Length);
 				service.Send("ready");
 				service.Send("confirm " + PaymentId(service));
-				Assert.Equal("", dynamicQr.Result.CardNumber);
+				Assert.Equal(qr, dynamicQr.Result.CardNumber);
 				lock (status)
 					Assert.Contains(status, e => e.Image != null && e.Code == qr);
 
