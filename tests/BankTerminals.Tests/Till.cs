@@ -26,10 +26,13 @@ namespace BankTerminals.Tests
 		public static readonly string File = Folder + "qr_b1_till.fdb";
 
 		static readonly Lazy<bool> Made = new Lazy<bool>(Make);
+		static readonly string Settings = Path.Combine(Path.GetTempPath(), "qr_b1_bankterminals_" + Guid.NewGuid().ToString("N") + ".xml");
 
+		/// <summary>The till is there and its settings file is the program's (a server started in the tests reads its own).</summary>
 		public static void Ensure()
 		{
 			bool made = Made.Value;
+			FileSettings.Init(Settings);
 		}
 
 		static bool Make()
@@ -52,8 +55,7 @@ namespace BankTerminals.Tests
 				}
 			}
 
-			string settings = Path.Combine(Path.GetTempPath(), "qr_b1_bankterminals_" + Guid.NewGuid().ToString("N") + ".xml");
-			FileSettings.Init(settings);
+			FileSettings.Init(Settings);
 			FileSettings.SetParameter("dbType", "dbFirebird");
 			FileSettings.SetParameter("srvLocation", "127.0.0.1");
 			FileSettings.SetParameter("dbName", "127.0.0.1/30503:" + File);
