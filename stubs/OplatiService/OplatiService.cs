@@ -162,7 +162,7 @@ namespace OplatiService
 				}
 				catch (Exception e)
 				{
-					Console.WriteLine("ERROR " + e.Message);
+					Console.WriteLine("ERROR " + e);
 					try { Reply(ctx, 500, Error(500, e.Message), null); }
 					catch (Exception) { }
 				}
