@@ -266,7 +266,7 @@ namespace AlnoTec
                 // type, including returns and cancels, before the terminal is contacted.
                 if (_isBlockDiscount)
                 {
-                    QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.ISlotManager receipt = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService.GetUniqueInstance().Slots;
+                    QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService.ReceiptSlots receipt = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService.GetUniqueInstance().Slots;
                     // If Slots is null the check is skipped and the payment goes ahead.
                     if (receipt?.CurrentReceipt.TotalDiscount.DecimalAmount > 0)
                     {
