@@ -285,6 +285,8 @@ namespace TrposHost
 					Put(body, TStatus, "3");
 					Put(body, THostCode, "AC");
 					Put(body, THostText, "AUTOCANCEL REQUIRED");
+					if (amount > 0)
+						Put(body, TAmount, amount.ToString(CultureInfo.InvariantCulture));
 					Console.WriteLine("AUTOCANCEL-REQUIRED " + op + " " + rec);
 					return Frame(body);
 				}

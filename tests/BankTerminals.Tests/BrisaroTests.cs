@@ -66,7 +66,8 @@ namespace BankTerminals.Tests
 					Assert.Contains("Отказано", denied.Message);
 
 					Assert.Equal("0|Смена по банку закрыта успешно.", driver.ExecuteUserCommand(4, null));
-					Assert.Equal("CLOSEDAY 3", terminal.WaitFor("CLOSEDAY"));
+					// the sale and the refund (the cancelled sale stays in the batch, the denied one never entered it)
+					Assert.Equal("CLOSEDAY 2", terminal.WaitFor("CLOSEDAY"));
 				}
 				finally
 				{

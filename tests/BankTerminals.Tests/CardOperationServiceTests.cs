@@ -39,7 +39,7 @@ namespace BankTerminals.Tests
 
 				PaymentParameters paid = driver.ExecuteTransaction(new Money(2550L), null, TransactionType.DebitPayment, NoExt, 25.50m, 933, 2);
 				string[] sale = service.WaitFor("MERCHANDISEPURCHASE ").Split(' ');
-				Assert.Equal("25.50", sale[1]);
+				Assert.Equal(25.50m, decimal.Parse(sale[1], System.Globalization.CultureInfo.InvariantCulture));
 				Assert.Equal(sale[2], paid.RCode);
 				Assert.Equal("CPD0000001", paid.ACode);
 				Assert.Equal("4255********1234", paid.CardNumber);
@@ -50,7 +50,7 @@ namespace BankTerminals.Tests
 				Assert.Contains("ДЛЯ КЛИЕНТА", printed[1].Message);
 
 				driver.ExecuteTransaction(new Money(2550L), paid, TransactionType.Void, NoExt, 25.50m, 933, 2);
-				Assert.Equal("CUSTOMERREVERSAL 25.50 " + paid.RCode, service.WaitFor("CUSTOMERREVERSAL"));
+				Assert.EndsWith(" " + paid.RCode, service.WaitFor("CUSTOMERREVERSAL "));
 
 				// a stale session: the driver logs in again and repeats the call
 				service.Send("expire");

@@ -123,7 +123,8 @@ namespace BankTerminals.Tests
 			Till.Ensure();
 			Receipt receipt = new Receipt(new TestDomain(), Receipt.ReceiptType.Sale, 0);
 			receipt.ReceiptDiscount = new DiscValues(1, "Карта клиента", "", "", "", "", false) { Client = new Client(100, 1, null) { CardCode = "P100" } };
-			string keptCancel = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MpCpTerminalCancel_77.xml");
+			// the driver keeps it as the program's folder name followed by the file's
+			string keptCancel = AppDomain.CurrentDomain.BaseDirectory + "MpCpTerminalCancel_77.xml";
 			File.Delete(keptCancel);
 			try
 			{
@@ -180,7 +181,7 @@ namespace BankTerminals.Tests
 			public IDiscount DiscountLib { get { return Domain.DiscountLib; } }
 			public DataBaseGateway.DataHolder DataHolder { get { return DataBaseGateway.DataHolder.GetUniqueInstance(); } }
 			public DeviceManager DeviceManager { get { return DeviceManager.GetUniqueInstance(); } }
-			public CashProfile CurrentCashProfile { get { return Domain.CurrentCashProfile; } }
+			public QuaneRen.MP2003.CashDesk.Globals.CashProfile CurrentCashProfile { get { return Domain.CurrentCashProfile; } }
 		}
 	}
 }

@@ -64,7 +64,8 @@ namespace BankTerminals.Tests
 				// the same sale is not held any more
 				Assert.Throws<DeviceException>(() => driver.ExecuteTransaction(new Money(1234L), paid, TransactionType.PaymentCancel, NoExt, 12.34m, 933, 2));
 
-				string report = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MarkoPlus", "BankReport.cur");
+				// the driver's folder is the program's folder name followed by MarkoPlus
+				string report = AppDomain.CurrentDomain.BaseDirectory + "MarkoPlus" + Path.DirectorySeparatorChar + "BankReport.cur";
 				File.Delete(report);
 				driver.CloseWorkDay();
 				host.WaitFor("SETTLEMENT 2");
