@@ -106,74 +106,83 @@ namespace BankTerminals.Tests
 			using (StandInProcess service = new StandInProcess("OplatiService.exe", "0", RegNum))
 			{
 				int port = service.Port();
-
-				// a QR code from the buyer's phone, read by the till's scanner
-				IBankTerminal driver = Driver(port, "QR на телефоне");
-				List<MessageEventArgs> status = new List<MessageEventArgs>();
-				ManualResetEvent scanAsked = new ManualResetEvent(false);
-				driver.StatusMessage += delegate(object sender, MessageEventArgs e)
+				Till.Ensure();
+				QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt receipt = Till.OpenReceipt();
+				try
 				{
-					lock (status) status.Add(e);
-					if (e.Message.StartsWith("Отсканируйте QR-код"))
-						scanAsked.Set();
-				};
-				driver.Init(1, 5, 933, 1);
-				driver.Open(new Port(PortType.Virtual, 1));
-				Task<PaymentParameters> phone = Pay(driver, 1500);
-				Assert.True(scanAsked.WaitOne(10000));
-				driver.VirtualPort("PHONE-QR-4711");
-				string id = PaymentId(service);
-				Thread.Sleep(1500);
-				Assert.False(phone.IsCompleted);
-				service.Send("confirm " + id);
-				PaymentParameters paid = phone.Result;
-				Assert.Equal(id, paid.ACode);
-				Assert.Equal("PHONE-QR-4711", paid.CardNumber);
-				Assert.Matches("^[0-9a-f]{32}$", paid.RCode);
-				Assert.False(string.IsNullOrEmpty(StoredToken()));
 
-				// the static code of the till: the buyer types the PIN shown, then declines in the app
-				driver = Driver(port, "QR стат. на кассе");
-				driver.Init(1, 5, 933, 1);
-				Task<PaymentParameters> pin = Pay(driver, 700);
-				service.WaitFor("DEMAND 1 ");
-				service.Send("ready");
-				service.Send("decline " + PaymentId(service));
-				AggregateException declined = Assert.Throws<AggregateException>(() => pin.Result);
-				Assert.Equal("Покупатель отказался от платежа!", declined.InnerException.Message);
+					// a QR code from the buyer's phone, read by the till's scanner
+					IBankTerminal driver = Driver(port, "QR на телефоне");
+					List<MessageEventArgs> status = new List<MessageEventArgs>();
+					ManualResetEvent scanAsked = new ManualResetEvent(false);
+					driver.StatusMessage += delegate(object sender, MessageEventArgs e)
+					{
+						lock (status) status.Add(e);
+						if (e.Message.StartsWith("Отсканируйте QR-код"))
+							scanAsked.Set();
+					};
+					driver.Init(1, 5, 933, 1);
+					driver.Open(new Port(PortType.Virtual, 1));
+					Task<PaymentParameters> phone = Pay(driver, 1500);
+					Assert.True(scanAsked.WaitOne(10000));
+					driver.VirtualPort("PHONE-QR-4711");
+					string id = PaymentId(service);
+					Thread.Sleep(1500);
+					Assert.False(phone.IsCompleted);
+					service.Send("confirm " + id);
+					PaymentParameters paid = phone.Result;
+					Assert.Equal(id, paid.ACode);
+					Assert.Equal("PHONE-QR-4711", paid.CardNumber);
+					Assert.Matches("^[0-9a-f]{32}$", paid.RCode);
+					Assert.False(string.IsNullOrEmpty(StoredToken()));
 
-				// the dynamic code shown to the buyer as a picture
-				driver = Driver(port, "QR дин. на кассе");
-				status.Clear();
-				driver.StatusMessage += delegate(object sender, MessageEventArgs e) { lock (status) status.Add(e); };
-				driver.Init(1, 5, 933, 1);
-				Task<PaymentParameters> dynamicQr = Pay(driver, 2000);
-				string qr = service.WaitFor("DEMAND 2 ").Substring("DEMAND 2 ".Length);
-				service.Send("ready");
-				service.Send("confirm " + PaymentId(service));
-				Assert.Equal(qr, dynamicQr.Result.CardNumber);
-				lock (status)
-					Assert.Contains(status, e => e.Image != null && e.Code == qr);
+					// the static code of the till: the buyer types the PIN shown, then declines in the app
+					driver = Driver(port, "QR стат. на кассе");
+					driver.Init(1, 5, 933, 1);
+					Task<PaymentParameters> pin = Pay(driver, 700);
+					service.WaitFor("DEMAND 1 ");
+					service.Send("ready");
+					service.Send("decline " + PaymentId(service));
+					AggregateException declined = Assert.Throws<AggregateException>(() => pin.Result);
+					Assert.Equal("Покупатель отказался от платежа!", declined.InnerException.Message);
 
-				// a refund of the phone payment by its ACode
-				PaymentParameters refunded = driver.ExecuteTransaction(new Money(1500L), paid, TransactionType.Refund, NoExt, 15m, 933, 2);
-				string[] reversal = service.WaitFor("REVERSAL ").Split(' ');
-				Assert.Equal(reversal[1], refunded.ACode);
-				Assert.Equal(id, reversal[2]);
+					// the dynamic code shown to the buyer as a picture
+					driver = Driver(port, "QR дин. на кассе");
+					status.Clear();
+					driver.StatusMessage += delegate(object sender, MessageEventArgs e) { lock (status) status.Add(e); };
+					driver.Init(1, 5, 933, 1);
+					Task<PaymentParameters> dynamicQr = Pay(driver, 2000);
+					string qr = service.WaitFor("DEMAND 2 ").Substring("DEMAND 2 ".Length);
+					service.Send("ready");
+					service.Send("confirm " + PaymentId(service));
+					Assert.Equal(qr, dynamicQr.Result.CardNumber);
+					lock (status)
+						Assert.Contains(status, e => e.Image != null && e.Code == qr);
 
-				// a dropped token: a new one is taken and the check goes on
-				service.Send("expire");
-				service.WaitFor("OK expire");
-				Assert.Equal("0|Связь стабильная.", driver.ExecuteUserCommand(3, null));
-				service.WaitFor("TOKEN");
+					// a refund of the phone payment by its ACode
+					PaymentParameters refunded = driver.ExecuteTransaction(new Money(1500L), paid, TransactionType.Refund, NoExt, 15m, 933, 2);
+					string[] reversal = service.WaitFor("REVERSAL ").Split(' ');
+					Assert.Equal(reversal[1], refunded.ACode);
+					Assert.Equal(id, reversal[2]);
 
-				List<MessageEventArgs> printed = new List<MessageEventArgs>();
-				driver.PrintMessage += delegate(object sender, MessageEventArgs e) { printed.Add(e); };
-				Assert.Equal("", driver.ExecuteUserCommand(2, null));
-				string report = Assert.Single(printed).Message;
-				Assert.Matches("ОПЛАТА +35[.,]00", report);
-				Assert.Matches("ВОЗВРАТ +15[.,]00", report);
-				Assert.Matches("ИТОГО +20[.,]00", report);
+					// a dropped token: a new one is taken and the check goes on
+					service.Send("expire");
+					service.WaitFor("OK expire");
+					Assert.Equal("0|Связь стабильная.", driver.ExecuteUserCommand(3, null));
+					service.WaitFor("TOKEN");
+
+					List<MessageEventArgs> printed = new List<MessageEventArgs>();
+					driver.PrintMessage += delegate(object sender, MessageEventArgs e) { printed.Add(e); };
+					Assert.Equal("", driver.ExecuteUserCommand(2, null));
+					string report = Assert.Single(printed).Message;
+					Assert.Matches("ОПЛАТА +35[.,]00", report);
+					Assert.Matches("ВОЗВРАТ +15[.,]00", report);
+					Assert.Matches("ИТОГО +20[.,]00", report);
+				}
+				finally
+				{
+					receipt.CancelReceipt();
+				}
 			}
 		}
 	}

@@ -121,7 +121,7 @@ namespace BankTerminals.Tests
 		public void BonusPaymentRefundAccountsAndAKeptCancelSentAtTheNextInit()
 		{
 			Till.Ensure();
-			Receipt receipt = new Receipt(new TestDomain(), Receipt.ReceiptType.Sale, 0);
+			Receipt receipt = Till.OpenReceipt();
 			receipt.ReceiptDiscount = new DiscValues(1, "Карта клиента", "", "", "", "", false) { Client = new Client(100, 1, null) { CardCode = "P100" } };
 			// the driver keeps it as the program's folder name followed by the file's
 			string keptCancel = AppDomain.CurrentDomain.BaseDirectory + "MpCpTerminalCancel_77.xml";
@@ -160,28 +160,6 @@ namespace BankTerminals.Tests
 				receipt.CancelReceipt();
 				File.Delete(keptCancel);
 			}
-		}
-
-		/// <summary>The interface the receipt runs in.</summary>
-		class TestDomain : IDomainCommon
-		{
-			CashDeskDomainService Domain { get { return CashDeskDomainService.GetUniqueInstance(); } }
-			public int CurrentCashierId { get { return 0; } }
-			public string CurrentCashierName { get { return string.Empty; } }
-			public bool CheckPermission(CashierPermissions pvg) { return true; }
-			public bool CheckPermissionNotRisePermissions(CashierPermissions pvg) { return true; }
-			public bool ShowDomainMessage(MessageType msgType, string message) { return false; }
-			public bool ShowDomainMessage(MessageType msgType, bool useStackMsg, string message) { return false; }
-			public void CloseAllMessageForm() { }
-			public void RunDomainAction(DomainActions action) { }
-			public object[] RunDomainAction(DomainActions action, object extData) { return null; }
-			public void ShowWait(string message) { }
-			public void HideWait() { }
-			public SessionInfo SessionInfo { get { return Domain.SessionInfo; } }
-			public IDiscount DiscountLib { get { return Domain.DiscountLib; } }
-			public DataBaseGateway.DataHolder DataHolder { get { return DataBaseGateway.DataHolder.GetUniqueInstance(); } }
-			public DeviceManager DeviceManager { get { return DeviceManager.GetUniqueInstance(); } }
-			public QuaneRen.MP2003.CashDesk.Globals.CashProfile CurrentCashProfile { get { return Domain.CurrentCashProfile; } }
 		}
 	}
 }

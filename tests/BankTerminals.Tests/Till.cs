@@ -87,6 +87,12 @@ namespace BankTerminals.Tests
 			return b.ConnectionString;
 		}
 
+		/// <summary>A new sale receipt of the till, its current one (the drivers read it while they pay).</summary>
+		public static Receipt OpenReceipt()
+		{
+			return new Receipt(new TestDomain(), Receipt.ReceiptType.Sale, 0);
+		}
+
 		/// <summary>A single value the till's database answers.</summary>
 		public static object Scalar(string sql)
 		{
