@@ -1,6 +1,4 @@
 using QuaneRen.Devices;
-using IMLabKassa6;
-using IMLabKassa6.Protocol;
 using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
@@ -8,7 +6,6 @@ using System.IO.Ports;
 using QuaneRen.Devices.Printers;
 using QuaneRen.Globals.Units;
 using QuaneRen.Globals;
-using QuaneRen.MP2005.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 
 namespace DorraLio
@@ -36,8 +33,8 @@ namespace DorraLio
                     {
                         Cashier = order.Waiter,
                         OrderId = order.OrderNum,
-                        Table = (uint)order.PlaceNum,
-                        Place = (uint)order.TableNum,
+                        Table = (uint)order.TableNum,
+                        Place = (uint)order.PlaceNum,
                         Items = new List<JalveVik.Model.Request.ReceiptItemReqInfo>()
                     };
 

@@ -68,6 +68,18 @@ namespace QuaneRen.MP2003.Documents.Domain
 			}
 		}
 
+		/// <summary>Тип количества упаковки позиции.</summary>
+		public Quantity.QuantityTypes PackDType
+		{
+			get { return quantityType; }
+		}
+
+		/// <summary>Дробность количества позиции.</summary>
+		public Quantity.PartialTypes QuantMask
+		{
+			get { return PackQuantity.PartialType; }
+		}
+
 		/// <summary>Позиция без упаковки из справочника.</summary>
 		public bool IsUnknown
 		{
@@ -316,8 +328,11 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return items[index]; }
 		}
 
+		/// <summary>Добавляет позицию; позиция, уже добавленная CreateDocumentItem, второй раз не входит.</summary>
 		public void Add(T item)
 		{
+			if (items.Contains(item))
+				return;
 			items.Add(item);
 			Changed();
 		}
