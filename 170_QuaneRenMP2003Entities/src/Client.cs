@@ -51,11 +51,6 @@ namespace QuaneRen.MP2003.Entities
 		public string Phone { get; set; }
 
 		/// <summary>
-		/// Код карты, по которой клиент найден (на кассе - карта чека); null - не по карте.
-		/// </summary>
-		public string CardCode { get; set; }
-
-		/// <summary>
 		/// Клиент создан, но еще не сохранен.
 		/// </summary>
 		public bool IsNew { get; set; }
