@@ -95,6 +95,40 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 				}
 			}
 
+			/// <summary>Строка row индикаторов.</summary>
+			public void ShowMessage(string message, int row)
+			{
+				foreach (IIndicator indicator in indicators)
+				{
+					Run(delegate { indicator.ShowMessage(message, row); }, indicator);
+				}
+			}
+
+			/// <summary>Строка row индикаторов: caption слева, value справа (по длине строки индикатора).</summary>
+			public void ShowMessage(string caption, string value, int row)
+			{
+				foreach (IIndicator indicator in indicators)
+				{
+					string left = caption ?? string.Empty;
+					string right = value ?? string.Empty;
+					int spaces = Math.Max(1, indicator.RowLength - left.Length - right.Length);
+					string line = left + new string(' ', spaces) + right;
+					Run(delegate { indicator.ShowMessage(line, row); }, indicator);
+				}
+			}
+
+			/// <summary>QR-код qr с сообщением на дополнительных дисплеях.</summary>
+			public void ShowQrMessage(string qr, string message)
+			{
+				foreach (IIndicator indicator in indicators)
+				{
+					if (indicator.IsAddDisplay)
+					{
+						Run(delegate { indicator.ShowAddDisplayQr(qr, message); }, indicator);
+					}
+				}
+			}
+
 			public void Clear()
 			{
 				foreach (IIndicator indicator in indicators)

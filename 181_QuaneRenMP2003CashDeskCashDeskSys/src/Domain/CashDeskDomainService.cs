@@ -169,6 +169,26 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		private SessionInfo lastSession;
 
+		/// <summary>Рабочий день смены кассы (смен ещё нет - 0).</summary>
+		public int WorkDayId
+		{
+			get
+			{
+				SessionInfo session = SessionInfo;
+				return session != null ? session.WorkDayId : 0;
+			}
+		}
+
+		/// <summary>Номер следующего Z-отчёта основного принтера (принтера нет - MPCashDeskException).</summary>
+		public string NextZRepNum
+		{
+			get
+			{
+				DeviceManager devices = domainCommon != null && domainCommon.DeviceManager != null ? domainCommon.DeviceManager : DeviceManager.GetUniqueInstance();
+				return devices.PrintManager.PrimaryPrinter.NextZRepNum;
+			}
+		}
+
 		internal void SetSession(SessionInfo session)
 		{
 			lastSession = session;

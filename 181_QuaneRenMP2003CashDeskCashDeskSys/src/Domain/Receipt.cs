@@ -20,7 +20,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// остаётся в RestSum. Ошибки ввода сообщаются интерфейсу (IDomainCommon.ShowDomainMessage), чек
 	/// при этом не меняется.
 	/// </summary>
-	public class Receipt
+	public class Receipt : IReceiptPrint
 	{
 		/// <summary>
 		/// Вид чека.
@@ -82,6 +82,21 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			public string ArticleName
 			{
 				get { return article.ArticleName; }
+			}
+
+			/// <summary>Краткое название товара (нет - полное).</summary>
+			public string ShortArticleName
+			{
+				get { return string.IsNullOrEmpty(article.ShortName) ? article.ArticleName : article.ShortName; }
+			}
+
+			/// <summary>Номер строки в чеке (с 1, по порядку ввода).</summary>
+			public int ItemId { get; internal set; }
+
+			/// <summary>Услуга, а не товар: свойство упаковки KKMPrintType - предмет расчёта 4 (услуга).</summary>
+			public bool IsService
+			{
+				get { return CurrentPackage != null && CurrentPackage.GetNumberProperty(SyncConst.NumProperty.PropertyKey.KKMPrintType) == 4; }
 			}
 
 			public Quantity Count
@@ -255,6 +270,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		private readonly Dictionary<Guid, object> receiptEnvironment = new Dictionary<Guid, object>();
 		private readonly Dictionary<SalesExtKeys, string> salesExtData = new Dictionary<SalesExtKeys, string>();
 		private readonly List<string> coupons = new List<string>();
+		private readonly List<string> bankTerminalClientSlips = new List<string>();
 		private Money restSum;
 		private bool isClosed;
 		private bool isCanceled;
@@ -425,6 +441,43 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					}
 				}
 				return sum;
+			}
+		}
+
+		/// <summary>Скидка чека: сумма скидок живых строк.</summary>
+		public Money TotalDiscount
+		{
+			get
+			{
+				Money sum = new Money(0);
+				foreach (ReceiptItem item in receiptItems)
+				{
+					if (!item.IsCancel)
+					{
+						sum += item.TotalDiscountSum;
+					}
+				}
+				return sum;
+			}
+		}
+
+		/// <summary>Слипы банковского терминала для покупателя за оплаты чека (отмена оплаты их снимает).</summary>
+		public List<string> BankTerminalClientSlips
+		{
+			get { return bankTerminalClientSlips; }
+		}
+
+		/// <summary>Кассир чека - вошедший кассир (никто не вошёл - пустая строка).</summary>
+		public string CashierName
+		{
+			get
+			{
+				if (domainCommon != null)
+				{
+					return domainCommon.CurrentCashierName ?? string.Empty;
+				}
+				Cashier cashier = CashDeskDomainService.GetUniqueInstance().CurrentCashier;
+				return cashier != null ? cashier.CashierName : string.Empty;
 			}
 		}
 
@@ -659,6 +712,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					return Error(string.Format(CashDeskStings.GetString(CashDeskStings.SaleNotAllowed), article.ArticleName, canSale.SalePolicyName), showMessage);
 				}
 			}
+			item.ItemId = receiptItems.Count + 1;
 			receiptItems.Add(item);
 			CurrentReceiptItem = item;
 			Recalc();
@@ -950,7 +1004,77 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			EventCenter.SendEvent(CashDeskEvents.CancelReceipt, parameters);
 		}
 
+		/// <summary>Бонусная оплата (бонусами или бонусной картой).</summary>
+		public bool IsBonusPaymentType(CashDeskPaymentType paymentType)
+		{
+			return paymentType == CashDeskPaymentType.Bonus || paymentType == CashDeskPaymentType.BONUSCARD;
+		}
+
+		/// <summary>Дополнительный вид оплаты (прочие оплаты, названия которых задаёт профиль: Ext1-Ext3).</summary>
+		public bool IsAdditionalPaymentType(CashDeskPaymentType paymentType)
+		{
+			return paymentType == CashDeskPaymentType.CashOther1 || paymentType == CashDeskPaymentType.CashOther3 || paymentType == CashDeskPaymentType.OTHER;
+		}
+
+		/// <summary>Название вида оплаты из профиля кассы; не задано - имя вида.</summary>
+		public string GetPaymentName(CashDeskPaymentType paymentType)
+		{
+			CashSPvg key;
+			switch (paymentType)
+			{
+				case CashDeskPaymentType.Cash:
+				case CashDeskPaymentType.CASH:
+					key = CashSPvg.CashPaymentName;
+					break;
+				case CashDeskPaymentType.Card:
+				case CashDeskPaymentType.CARD:
+					key = CashSPvg.CardPaymentName;
+					break;
+				case CashDeskPaymentType.Bonus:
+				case CashDeskPaymentType.BONUSCARD:
+					key = CashSPvg.CashDeskMPBonusPaymentName;
+					break;
+				case CashDeskPaymentType.Credit:
+					key = CashSPvg.CreditPaymentName;
+					break;
+				case CashDeskPaymentType.ElectronPayment:
+					key = CashSPvg.ElectronPaymentName;
+					break;
+				case CashDeskPaymentType.CashOther1:
+					key = CashSPvg.Ext1PaymentName;
+					break;
+				case CashDeskPaymentType.OTHER:
+					key = CashSPvg.Ext2PaymentName;
+					break;
+				case CashDeskPaymentType.CashOther3:
+					key = CashSPvg.Ext3PaymentName;
+					break;
+				default:
+					return paymentType.ToString();
+			}
+			string name = CurrentCashProfile.Parameters.GetStringParameter(key);
+			return string.IsNullOrEmpty(name) ? paymentType.ToString() : name;
+		}
+
 		#endregion
+
+		/// <summary>
+		/// Чек на индикаторах покупателя: текущая строка (название, стоимость) и сумма чека.
+		/// </summary>
+		public void ShowIndicatorInfo()
+		{
+			DeviceManager devices = domainCommon != null && domainCommon.DeviceManager != null ? domainCommon.DeviceManager : DeviceManager.GetUniqueInstance();
+			ReceiptItem item = CurrentReceiptItem;
+			if (item != null && !item.IsCancel)
+			{
+				devices.IndicatorManager.ShowMessage(item.ShortArticleName, item.TotalCost.ToString(), 0);
+			}
+			else
+			{
+				devices.IndicatorManager.ShowMessage(string.Empty, 0);
+			}
+			devices.IndicatorManager.ShowMessage("Итого", ReceiptSum.ToString(), 1);
+		}
 
 		private bool Error(string message, bool showMessage)
 		{

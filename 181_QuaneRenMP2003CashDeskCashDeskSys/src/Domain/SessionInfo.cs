@@ -10,14 +10,24 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// </summary>
 	public class SessionInfo
 	{
-		private SessionInfo(int sessionId, int workDayId, DateTime sessionStart)
+		private SessionInfo(int systemId, int sessionId, int workDayId, DateTime sessionStart)
 		{
+			SystemId = systemId;
 			SessionId = sessionId;
 			WorkDayId = workDayId;
 			SessionStart = sessionStart;
 		}
 
+		/// <summary>Касса смены (SYSTEMID).</summary>
+		public int SystemId { get; private set; }
+
 		public int SessionId { get; private set; }
+
+		/// <summary>Номер смены (SESSID) - то же, что SessionId.</summary>
+		public int SessId
+		{
+			get { return SessionId; }
+		}
 
 		public int WorkDayId { get; private set; }
 
@@ -33,7 +43,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			if (last.Rows.Count > 0)
 			{
 				DataRow row = last.Rows[0];
-				return new SessionInfo(Convert.ToInt32(row["SESSID"]), DomainDb.Int(row["WORKDAYID"]), Const.StringToDateTime(Convert.ToString(row["SESSSTART"])));
+				return new SessionInfo(profile.CashDeskId, Convert.ToInt32(row["SESSID"]), DomainDb.Int(row["WORKDAYID"]), Const.StringToDateTime(Convert.ToString(row["SESSSTART"])));
 			}
 			DateTime now = DateTime.Now;
 			string start = Const.DateTimeToString(now);
@@ -51,7 +61,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			s.Add(new QueryParam("SESS", "SESSSTART", "START", start));
 			s.Add(new QueryParam("SESS", "CASHIERID", "CASHIER", cashierId));
 			db.ExecuteNonQuery(new PrepQuery("INSERT INTO SESS (SAREAID, SYSTEMID, SESSID, WORKDAYID, SESSSTART, CASHIERID) VALUES (:SAREA, :SYS, :SESS, :WD, :START, :CASHIER)", s));
-			return new SessionInfo(sessionId, workDayId, Const.StringToDateTime(start));
+			return new SessionInfo(profile.CashDeskId, sessionId, workDayId, Const.StringToDateTime(start));
 		}
 
 		private static QueryParamCollection Keys(CashProfile profile)
