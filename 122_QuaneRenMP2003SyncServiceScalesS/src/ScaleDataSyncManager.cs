@@ -543,6 +543,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
 
                     // Отправляем команды на выгрузку
                     foreach (ScaleSyncCmdItem scaleSyncCmdItem in scalesList) {
+                        SyncItem syncItem;
                         lock (syncItemsList) {
                             if (!syncItemsList.ContainsKey(scaleSyncCmdItem.scaleID)) {
                                 infoMsg = string.Format(CultureStrings.ScalesNotFound, scaleSyncCmdItem.scaleID);
@@ -551,7 +552,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
                                 // still processed.
                                 continue;
                             }
-                            SyncItem syncItem = (SyncItem) syncItemsList[scaleSyncCmdItem.scaleID];
+                            syncItem = (SyncItem) syncItemsList[scaleSyncCmdItem.scaleID];
 
                             if (!syncItem.ScaleDataSync.Scale.IsActive) continue;
 
@@ -559,22 +560,26 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
                             if (!scaleSyncCmdItem.clearBefore && syncItem.ScaleDataSync.IsRunning) continue;
 
                             syncItem.SyncCycle = true;
-                            syncItem.HasSyncCmd = true;
                             syncItem.InfoMsg = CultureStrings.WaitingForSyncPermition;
 
-                            // For clearBefore, the scale is stopped and waited for while
-                            // syncItemsList is held. StopScale re-enters the same monitor, so the
-                            // worker's polling blocks until the stop completes.
-                            if (!scaleSyncCmdItem.clearBefore) continue;
+                            if (!scaleSyncCmdItem.clearBefore) {
+                                syncItem.HasSyncCmd = true;
+                                continue;
+                            }
+                        }
+                        // For clearBefore, the scale is stopped outside syncItemsList: its thread
+                        // reports the stop through handlers that take it. The command is set only
+                        // after the status, so the worker can't restart the scale before.
+                        if (syncItem.ScaleDataSync.IsRunning) StopScale(scaleSyncCmdItem.scaleID);
 
-                            if (syncItem.ScaleDataSync.IsRunning) StopScale(scaleSyncCmdItem.scaleID);
-
+                        lock (syncItemsList) {
                             updateQuery.Parameters.SetValue(SyncConst.Scale.ScaleID, scaleSyncCmdItem.scaleID);
                             executer.ExecuteNonQuery(updateQuery);
                             // The in-memory status is kept in line with the database row, so the
                             // following run sees MasterListOnly.
                             syncItem.ScaleDataSync.Scale.ScaleStatus = ScaleStatus.MasterListOnly;
                             infoMsg = string.Format(CultureStrings.ScaleManualClearCmd, syncItem.ScaleDataSync.Scale.ScaleName);
+                            syncItem.HasSyncCmd = true;
                         }
                         // The last infoMsg is logged again for every command item, including
                         // skipped ones.

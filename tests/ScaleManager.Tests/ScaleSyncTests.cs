@@ -157,6 +157,8 @@ namespace ScaleManager.Tests
 			scale.IsActive = true;
 			scale.Save();
 
+			// 122 mails to SmtpServer, a host name without a port (SmtpClient(host)): the listener takes port 25,
+			// which needs root (the tests run as root); no other test of the tree listens there
 			using (netDumbster.smtp.SimpleSmtpServer smtp = netDumbster.smtp.SimpleSmtpServer.Start(25))
 			{
 				ScaleMailMessageParams mail = new ScaleMailMessageParams();
