@@ -82,6 +82,7 @@ namespace QuaneRen.MP2003.Mask
 			internal DataColumn DescriptionColumn;
 			internal DataColumn FixedColumn;
 			internal DataColumn BackDirNameColumn;
+			internal DataColumn SalesColumn;
 
 			public FrontDirsDataTable() : base("FrontDirs")
 			{
@@ -89,7 +90,10 @@ namespace QuaneRen.MP2003.Mask
 				DescriptionColumn = Columns.Add("Description", typeof(string));
 				FixedColumn = Columns.Add("Fixed", typeof(bool));
 				BackDirNameColumn = Columns.Add("BackDirName", typeof(string));
+				// Справочник продаж (выгружается в бэк); редактор делит справочники по нему (Sales = 0/1).
+				SalesColumn = Columns.Add("Sales", typeof(bool));
 				FrontDirNameColumn.AllowDBNull = false;
+				SalesColumn.DefaultValue = false;
 				PrimaryKey = new DataColumn[] { FrontDirNameColumn };
 			}
 
@@ -161,8 +165,15 @@ namespace QuaneRen.MP2003.Mask
 				set { this[table.BackDirNameColumn] = value; }
 			}
 
+			public bool Sales
+			{
+				get { return (bool)this[table.SalesColumn]; }
+				set { this[table.SalesColumn] = value; }
+			}
+
 			public bool IsDescriptionNull() { return IsNull(table.DescriptionColumn); }
 			public bool IsFixedNull() { return IsNull(table.FixedColumn); }
+			public bool IsSalesNull() { return IsNull(table.SalesColumn); }
 			public bool IsBackDirNameNull() { return IsNull(table.BackDirNameColumn); }
 			public void SetBackDirNameNull() { this[table.BackDirNameColumn] = DBNull.Value; }
 

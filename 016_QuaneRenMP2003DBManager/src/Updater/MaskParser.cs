@@ -150,6 +150,7 @@ namespace QuaneRen.MP2003.Mask
 					dir = mask.FrontDirs.AddFrontDirsRow(srcDir.FrontDirName,
 						srcDir.IsDescriptionNull() ? null : srcDir.Description,
 						!srcDir.IsFixedNull() && srcDir.Fixed, null);
+					dir.Sales = !srcDir.IsSalesNull() && srcDir.Sales;
 					report.Add(string.Format("Добавлен справочник {0}", srcDir.FrontDirName));
 				}
 				foreach (MaskDataset.FrontFieldsRow srcField in srcDir.GetFrontFieldsRows())
