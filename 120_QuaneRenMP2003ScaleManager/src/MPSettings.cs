@@ -2514,7 +2514,7 @@ namespace QuaneRen.MP2003.ScaleManager
     {
       IMPDbCommandExecuter execCmd = (IMPDbCommandExecuter)baseMediator;
       string ins = string.Format(
-        "update {1} set {2}={0}{2} where {3}={4}",
+        "update {1} set {2}={0}{2} where {3}='{4}'",
         QueryParam.ParamsPref,
         SyncConst.ScaleMgrConfig.TableName,
         SyncConst.ScaleMgrConfig.Value,
