@@ -7,27 +7,12 @@ using System.Diagnostics;
 using System.Globalization;
 
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.ServerSettings;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.MP2003.Globals.LicManager;
-using QuaneRen.MP2003.Globals.MPApp;
-using QuaneRen.MP2003.Globals.MDSGlobals;
-using QuaneRen.MP2003.Globals.ServerBase;
-using QuaneRen.MP2003.Globals.ApiDefinition;
-using QuaneRen.MP2003.Globals.XmlHelper;
-using QuaneRen.MP2003.Globals.ProgressWatcher;
 
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.DataGateways;
-using QuaneRen.MP2003.DataDomains;
-using QuaneRen.MP2003.BaseMediator;
-using QuaneRen.MP2003.Documents.Data;
 using QuaneRen.MP2003.Documents.Domain;
 using QuaneRen.MP2003.MobileDataServer;
-using QuaneRen.MP2003.MobileDataServer.Service.LibraryServices;
-using QuaneRen.MP2003.MobileDataServer.Service.LibraryServices.Progress;
-using QuaneRen.MP2003.MobileDataServer.Service.LibraryServices.DataProviders;
-using QuaneRen.MP2003.MobileDataServer.Service.LibraryServices.DataProviders.XmlHelpers;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Documents
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 
 using QuaneRen.Globals;
-using QuaneRen.MP2003.Common;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Documents;
 using QuaneRen.MP2003.Documents.Domain;
