@@ -32,14 +32,15 @@ namespace QuaneRen.MP2003.DataProviders
 
 		public DataTable ReadRecords(int maxRecCount, out bool isEof)
 		{
+			// Zero reads nothing: the caller gets the table's columns only, and the stream stays where it was.
 			DataTable result = this.table.Clone();
 			int rowCount = this.table.Rows.Count;
-			while (this.position < rowCount && (maxRecCount <= 0 || result.Rows.Count < maxRecCount))
+			while (this.position < rowCount && result.Rows.Count < maxRecCount)
 			{
 				result.ImportRow(this.table.Rows[this.position]);
 				this.position++;
 			}
-			isEof = this.position >= rowCount;
+			isEof = maxRecCount > 0 && this.position >= rowCount;
 			return result;
 		}
 
