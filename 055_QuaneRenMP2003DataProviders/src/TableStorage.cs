@@ -17,12 +17,13 @@ namespace QuaneRen.MP2003.DataProviders
 		}
 
 		/// <summary>
-		/// Opens the read stream at the first row.
+		/// Opens the read stream at the first row; returns this storage as the stream to read.
 		/// </summary>
-		public void OpenReadStream()
+		public ITableReadStream OpenReadStream()
 		{
 			this.position = 0;
 			this.isOpened = true;
+			return this;
 		}
 
 		public void FinishReading()

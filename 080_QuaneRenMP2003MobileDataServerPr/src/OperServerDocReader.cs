@@ -11,7 +11,6 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy.DocServiceProxy
 	using QuaneRen.Parsers.Binary.PacketBuilder.CommonDataPacket;
 	using QuaneRen.Parsers.Binary.PacketBuilder.TableData;
 
-	using MP2005Globals;
 
 	// этот класс читает потоки результирующих наборов
 	// при этом общее время их жизни но ограничено
@@ -804,7 +803,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy.DocServiceProxy
 		{
 			bool readEOF = false;
 			// прочитаем таблицу данных
-			DataTable readData = tableReadStream.ReadRecords(0, ref readEOF);
+			DataTable readData = tableReadStream.ReadRecords(0, out readEOF);
 
 			// определим кодировку пакета
 			TableParser parser = new TableParser(new TableDataParser(DataCommonPackParser.Size).GetEncodingType(packet));
@@ -819,7 +818,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy.DocServiceProxy
 		{
 			bool readEOF = false;
 			// прочитаем таблицу данных
-			DataTable readData = tableReadStream.ReadRecords(packetRecCount, ref readEOF);
+			DataTable readData = tableReadStream.ReadRecords(packetRecCount, out readEOF);
 
 			// построим пакет
 			byte[] result = 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using QuaneRen.Globals;
-using QuaneRen.Windows.FileSessionStorage;
 using QuaneRen.Parsers.Binary;
 using QuaneRen.Parsers.Binary.FieldTypes.BaseTypes;
 using QuaneRen.Parsers.Binary.FieldTypes.DataPacketTypes;
@@ -13,7 +12,6 @@ using QuaneRen.Parsers.Binary.PacketBuilder.TableData;
 using QuaneRen.MP2003.MobileDataServer.Service.Common;
 using QuaneRen.MP2003.MobileDataServer.Service.Documents;
 using QuaneRen.MP2003.MobileDataServer.Service.Documents.Gateways;
-using QuaneRen.MP2003.MobileDataServer.Proxy.MPClient.OperationHelpers;
 
 using QuaneRen.MP2003.Globals;
 

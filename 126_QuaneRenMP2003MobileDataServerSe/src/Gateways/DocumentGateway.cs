@@ -273,7 +273,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Documents.Gateways
 		public ITableReadStream GetDocCompany(int[] docIDList)
 		{
 			CheckDisposed();
-			CompanyGateway gateway = new CompanyGateway(DataProvider);
+			QuaneRen.MP2003.Documents.Gateways.CompanyGateway gateway = new QuaneRen.MP2003.Documents.Gateways.CompanyGateway(DataProvider);
 			DataTable totalHeaderTable =
 				new DocumentDataSet.LOCALDOCHEADERDataTable();
 			DataTable totalDataTable = new CompanyDataSet.COMPANYDataTable();
