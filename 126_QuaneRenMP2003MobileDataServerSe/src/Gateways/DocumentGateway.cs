@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 
 using QuaneRen.Globals;
-using QuaneRen.MP2003.Common;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Documents;
 using QuaneRen.MP2003.Documents.Domain;
@@ -274,7 +273,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Documents.Gateways
 		public ITableReadStream GetDocCompany(int[] docIDList)
 		{
 			CheckDisposed();
-			CompanyGateway gateway = new CompanyGateway(DataProvider);
+			QuaneRen.MP2003.Documents.Gateways.CompanyGateway gateway = new QuaneRen.MP2003.Documents.Gateways.CompanyGateway(DataProvider);
 			DataTable totalHeaderTable =
 				new DocumentDataSet.LOCALDOCHEADERDataTable();
 			DataTable totalDataTable = new CompanyDataSet.COMPANYDataTable();
