@@ -8,7 +8,7 @@ namespace QuaneRen.MP2003.Entities
 	/// догружаются через IPackLoader при первом обращении, если не заданы заранее.
 	/// </summary>
 	[Serializable]
-	public class Pack : DbEntity
+	public partial class Pack : DbEntity
 	{
 		[NonSerialized]
 		private IPackLoader packLoader;

@@ -51,8 +51,7 @@ namespace QuaneRen.MP2003.TSServer.DeviceDbAccess
 			// columns load as empty text rather than failing.
 			string devName = row[SyncConst.TSDevice.DeviceName].ToString();
 			string devTypeStr = row[SyncConst.TSDevice.DeviceType].ToString();
-			// The stored type text must exactly and case-sensitively match an enum name, or the
-			// row fails with ArgumentOutOfRangeException.
+			// The stored type text must name a DeviceType kind, or the row fails with ArgumentException.
 			DeviceType devType = GetDeviceTypeByString(devTypeStr);
 			// Group mask and port number are read with Convert.ToInt32, so a null in either column
 			// throws.
@@ -155,8 +154,7 @@ namespace QuaneRen.MP2003.TSServer.DeviceDbAccess
 		}
 
 		/// <summary>
-		/// Like the port lookup, a DeviceType member missing from this list makes its devices
-		/// unloadable even though the enum knows it.
+		/// Reads the stored kind name (case-insensitive) as a DeviceType.
 		/// </summary>
 		private DeviceType GetDeviceTypeByString(string deviceTypeString)
 		{
@@ -164,76 +162,9 @@ namespace QuaneRen.MP2003.TSServer.DeviceDbAccess
 				throw new ArgumentNullException("deviceTypeString");
 			}
 
-			if (deviceTypeString == DeviceType.Apex900.ToString())
-			{
-				return DeviceType.Apex900;
-			}
-			if (deviceTypeString == DeviceType.AST820.ToString())
-			{
-				return DeviceType.AST820;
-			}
-			if (deviceTypeString == DeviceType.Color.ToString())
-			{
-				return DeviceType.Color;
-			}
-			if (deviceTypeString == DeviceType.ColorVP.ToString())
-			{
-				return DeviceType.ColorVP;
-			}
-			if (deviceTypeString == DeviceType.GalasyA.ToString())
-			{
-				return DeviceType.GalasyA;
-			}
-			if (deviceTypeString == DeviceType.Hermes60.ToString())
-			{
-				return DeviceType.Hermes60;
-			}
-			if (deviceTypeString == DeviceType.kyo337.ToString())
-			{
-				return DeviceType.kyo337;
-			}
-			if (deviceTypeString == DeviceType.MaplekCH.ToString())
-			{
-				return DeviceType.MaplekCH;
-			}
-			if (deviceTypeString == DeviceType.ST0120.ToString())
-			{
-				return DeviceType.ST0120;
-			}
-			if (deviceTypeString == DeviceType.ST0120VP.ToString())
-			{
-				return DeviceType.ST0120VP;
-			}
-			if (deviceTypeString == DeviceType.USB1.ToString())
-			{
-				return DeviceType.USB1;
-			}
-			if (deviceTypeString == DeviceType.USB2.ToString())
-			{
-				return DeviceType.USB2;
-			}
-			if (deviceTypeString == DeviceType.Unknown.ToString())
-			{
-				return DeviceType.Unknown;
-			}
-			if (deviceTypeString == DeviceType.VendotaL.ToString())
-			{
-				return DeviceType.VendotaL;
-			}
-			if (deviceTypeString == DeviceType.Vendota8.ToString())
-			{
-				return DeviceType.Vendota8;
-			}
-			if (deviceTypeString == DeviceType.Vendota8M.ToString())
-			{
-				return DeviceType.Vendota8M;
-			}
-			if (deviceTypeString == DeviceType.Virtual.ToString())
-			{
-				return DeviceType.Virtual;
-			}
-
-			throw new ArgumentOutOfRangeException();
+			// DEVICETYPE holds the kind name of QuaneRen.Devices.DeviceType (Action, Output, BankTerminal ...),
+			// as 148 reads it; an unknown name throws ArgumentException.
+			return (DeviceType)Enum.Parse(typeof(DeviceType), deviceTypeString, true);
 		}
 
 		private StoredParameter GerParameterFromRow(DataRow row)

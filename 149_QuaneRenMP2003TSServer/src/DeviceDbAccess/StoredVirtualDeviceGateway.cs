@@ -6,7 +6,6 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.Entities;
 using QuaneRen.MP2003.TSServer.DeviceSupport;
 
 namespace QuaneRen.MP2003.TSServer.DeviceDbAccess

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.Entities;
-using QuaneRen.MP2003.TSServer.DeviceSupport.Events;
+using QuaneRen.MP2003.TSServer.Globals;
 using QuaneRen.MP2003.DeviceSupport.Entities;
 
 namespace QuaneRen.MP2003.TSServer.DeviceSupport

@@ -1,9 +1,6 @@
 using System;
 
 using QuaneRen.MP2003.DeviceSupport.Entities;
-using QuaneRen.MP2003.MainEntities.SyncEntities;
-using QuaneRen.MP2003.ServerDAL;
-using QuaneRen.MP2005.Devices;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Entities;
 

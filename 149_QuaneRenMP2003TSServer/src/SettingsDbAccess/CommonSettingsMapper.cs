@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MP2005Globals;
 using QuaneRen.MP2003.TSServer.Settings;
 
 namespace QuaneRen.MP2003.TSServer.SettingsDbAccess

@@ -2,7 +2,7 @@ using System;
 
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MP2005Globals;
+using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.TSServer.Settings;
 
 namespace QuaneRen.MP2003.TSServer.SettingsDbAccess
@@ -22,26 +22,9 @@ namespace QuaneRen.MP2003.TSServer.SettingsDbAccess
 			DBType dbType;
 			// When the key is absent, the value falls back to the kMSSQL name.
 			String dbTypeSt = FileSettings.GetString(DBConst.dbType, DBType.kMSSQL.ToString());
-			// Matches only exact enum names, case-sensitively. Any other text throws
-			// InvalidOperationException, with no fallback.
-			if (dbTypeSt == DBType.kNone.ToString())
-				dbType = DBType.kNone;
-			else if (dbTypeSt == DBType.kMSSQLx509.ToString())
-				dbType = DBType.kMSSQLx509;
-			else if (dbTypeSt == DBType.kMSSQLxml.ToString())
-				dbType = DBType.kMSSQLxml;
-			else if (dbTypeSt == DBType.kSPMSSQL.ToString())
-				dbType = DBType.kSPMSSQL;
-			else if (dbTypeSt == DBType.kSPMSSQLx509.ToString())
-				dbType = DBType.kSPMSSQLx509;
-			else if (dbTypeSt == DBType.kMSSQL.ToString())
-				dbType = DBType.kMSSQL;
-			else if (dbTypeSt == DBType.kOraclex509.ToString())
-				dbType = DBType.kOraclex509;
-			else if (dbTypeSt == DBType.kOracle.ToString())
-				dbType = DBType.kOracle;
-			else
-				throw new InvalidOperationException();
+			// Any DBType name, case-insensitively (PostgreDB, PostgreSQL, kMSSQL ...), as 108 reads it;
+			// other text throws ArgumentException.
+			dbType = ConnectionParametersHelper.GetDbTypeFromString(dbTypeSt);
 			
 			DBParam dbParam = new DBParam
 				{

@@ -3,7 +3,6 @@ using System.Data;
 
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MP2005Globals;
 using QuaneRen.MP2003.TSServer.Settings;
 
 namespace QuaneRen.MP2003.TSServer.SettingsDbAccess

@@ -4,8 +4,6 @@ using System.Data;
 
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MP2005Globals;
-using QuaneRen.MP2003.MP2005Globals.FrontOffice;
 using QuaneRen.MP2003.TSServer.Settings;
 
 namespace QuaneRen.MP2003.TSServer.SettingsDbAccess

@@ -3,36 +3,36 @@ namespace QuaneRen.MP2003.Globals
 	public static partial class SyncConst
 	{
 		/// <summary>
-		/// Таблица TSSERVERCFG: имя таблицы и имена её полей.
+		/// Таблица TSSERVERCFG: имя таблицы, поля KEY/VALUE и целые ключи настроек (как у PCSERVERCFG).
 		/// </summary>
 		public static class TSServerCfg
 		{
 			public const string TableName = "TSSERVERCFG";
-			public const string AppName = "APPNAME";
-			public const string CardCodeTimeout = "CARDCODETIMEOUT";
-			public const string CashdeskProfileID = "CASHDESKPROFILEID";
-			public const string ClearLogDayStartFrom = "CLEARLOGDAYSTARTFROM";
-			public const string ClearLogPeriodType = "CLEARLOGPERIODTYPE";
-			public const string ClearLogPeriodVal = "CLEARLOGPERIODVAL";
-			public const string ClearLogStartAtDay = "CLEARLOGSTARTATDAY";
-			public const string ClearLogStartAtTime = "CLEARLOGSTARTATTIME";
-			public const string DataPumpProfileID = "DATAPUMPPROFILEID";
-			public const string FileLogSize = "FILELOGSIZE";
+			public const int AppName = 1;
+			public const int CardCodeTimeout = 2;
+			public const int CashdeskProfileID = 3;
+			public const int ClearLogDayStartFrom = 4;
+			public const int ClearLogPeriodType = 5;
+			public const int ClearLogPeriodVal = 6;
+			public const int ClearLogStartAtDay = 7;
+			public const int ClearLogStartAtTime = 8;
+			public const int DataPumpProfileID = 9;
+			public const int FileLogSize = 10;
 			public const string Key = "KEY";
-			public const string LogDays = "LOGDAYS";
-			public const string PrinterPoolSize = "PRINTERPOOLSIZE";
-			public const string PumpDSLocation = "PUMPDSLOCATION";
-			public const string RequestPoolSize = "REQUESTPOOLSIZE";
-			public const string RunOnStartup = "RUNONSTARTUP";
-			public const string SystemID = "SYSTEMID";
-			public const string U3DataBlockTime = "U3DATABLOCKTIME";
-			public const string U3KeepAliveInterval = "U3KEEPALIVEINTERVAL";
-			public const string U3PingTime = "U3PINGTIME";
-			public const string U3Port = "U3PORT";
-			public const string UseDataPump = "USEDATAPUMP";
+			public const int LogDays = 11;
+			public const int PrinterPoolSize = 12;
+			public const int PumpDSLocation = 13;
+			public const int RequestPoolSize = 14;
+			public const int RunOnStartup = 15;
+			public const int SystemID = 16;
+			public const int U3DataBlockTime = 17;
+			public const int U3KeepAliveInterval = 18;
+			public const int U3PingTime = 19;
+			public const int U3Port = 20;
+			public const int UseDataPump = 21;
 			public const string Value = "VALUE";
-			public const string WaitBeforeConnect = "WAITBEFORECONNECT";
-			public const string WorkDayOpenTime = "WORKDAYOPENTIME";
+			public const int WaitBeforeConnect = 22;
+			public const int WorkDayOpenTime = 23;
 		}
 	}
 }
