@@ -21,6 +21,26 @@ namespace QuaneRen.MP2003.TSServer
 		/// Error.
 		/// </summary>
 		Error,
+
+		/// <summary>
+		/// Message, by the name the console (152) uses.
+		/// </summary>
+		Info = Message,
+
+		/// <summary>
+		/// Client event (codes 700-899, journal 150000-152000), as 151's EventMapper names the origin.
+		/// </summary>
+		Client = 3,
+
+		/// <summary>
+		/// Server event (codes 1100-1299, journal 154001-155999).
+		/// </summary>
+		Server = 4,
+
+		/// <summary>
+		/// Common event (codes 900-1099, journal 152001-154000).
+		/// </summary>
+		Common = 5,
 	}
 
 	/// <summary>
