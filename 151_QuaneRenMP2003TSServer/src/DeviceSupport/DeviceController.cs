@@ -10,7 +10,6 @@ using QuaneRen.MP2003.TSServer.DeviceDbAccess;
 using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.DeviceSupport.Support;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Interaction;
 using QuaneRen.MP2003.TSServer.Globals;
 
 namespace QuaneRen.MP2003.TSServer.DeviceSupport
@@ -551,7 +550,7 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
             Pack pack = this.packGateway.LoadById(storedDevice.PackID);
             BaseArticle article;
             if (pack != null)
-                article = this.storedVirtualDeviceGateway.GetArticle(pack.ArticleId);
+                article = this.storedVirtualDeviceGateway.GetArticle(pack.ArtId);
             else
                 article = null;
             

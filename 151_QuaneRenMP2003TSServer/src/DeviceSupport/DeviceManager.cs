@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 
 using QuaneRen.MP2003.DeviceSupport.Entities;
-using QuaneRen.MP2003.TSServer.Entities;
-using QuaneRen.MP2003.TSServer.Globals.Exceptions;
-using QuaneRen.MP2003.TSServer.Globals.Exceptions.Resources;
 using IntegrityException = QuaneRen.MP2003.TSServer.Globals.IntegrityException;
 using Log = QuaneRen.Globals.Log;
 
