@@ -383,6 +383,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		public string TmpOnlineCupon { get; set; }
 
+		/// <summary>Чек печатается ссылкой (QR) на него: фискальный принтер ПКС выводит ссылку покупателю.</summary>
+		public bool IsPrintToQrLink { get; set; }
+
+		/// <summary>Электронная почта покупателя, на которую ПКС отправляет чек (пусто - не отправлять).</summary>
+		public string ClientEmail { get; set; }
+
 		/// <summary>Оплата идёт (окно оплаты открыто).</summary>
 		public bool IsPaymentMode { get; private set; }
 
