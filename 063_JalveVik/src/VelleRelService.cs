@@ -373,7 +373,10 @@ namespace JalveVik
         /// </summary>
         public FiscalReceiptRespInfo PayOrder(PayOrderReqInfo reqInfo)
         {
-            var msg = Send("ik.service.token.orders", "pay_order", Converter.Convert(reqInfo), GetPrinterHeader(null, reqInfo.PrintType));
+            var headers = GetPrinterHeader(null, reqInfo.PrintType);
+            if (reqInfo.IsPrintQr && reqInfo.PrintType != PrintType.NotPrint)
+                headers["printer.style"] = "qr";
+            var msg = Send("ik.service.token.orders", "pay_order", Converter.Convert(reqInfo), headers);
             var receipt = JsonConvert.DeserializeObject<MessageDto<FiscalInfoDto>>(msg).Data;
             if (reqInfo.PrintType != PrintType.NotPrint)
                 SendEscPos(GetPrinterFooter(null));
@@ -473,7 +476,11 @@ namespace JalveVik
 
         private FiscalReceiptRespInfo SendReceipt<TData>(string address, string action, TData data, BaseDocReqInfo reqInfo)
         {
-            var msg = Send(address, action, data, GetPrinterHeader(reqInfo.HeadersEscPos, reqInfo.PrintType));
+            var headers = GetPrinterHeader(reqInfo.HeadersEscPos, reqInfo.PrintType);
+            var sale = reqInfo as NewSaleReqInfo;
+            if (sale != null && sale.IsPrintQr && reqInfo.PrintType != PrintType.NotPrint)
+                headers["printer.style"] = "qr";
+            var msg = Send(address, action, data, headers);
             var receipt = JsonConvert.DeserializeObject<MessageDto<FiscalInfoDto>>(msg).Data;
             if (reqInfo.PrintType != PrintType.NotPrint)
                 SendEscPos(GetPrinterFooter(reqInfo.FooterEscPos));

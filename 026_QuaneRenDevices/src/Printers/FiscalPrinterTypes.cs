@@ -28,7 +28,12 @@ namespace QuaneRen.Devices.Printers
 			/// <summary>
 			/// Внешний налог.
 			/// </summary>
-			OverTaxType
+			OverTaxType,
+			/// <summary>
+			/// Налог, включённый в цену (так его называют драйверы программной кассы 064 и 065).
+			/// </summary>
+			None = InTaxType,
+			Profitable = InTaxType
 		}
 
 		private Percent rate;

@@ -7,18 +7,18 @@ namespace MidaRex.Dto
     public class CommentDto
     {
         [JsonProperty("type")]
-        [JsonConverter(typeof(StringEnumConverter))]
+        [JsonConverter(typeof(ServiceEnumConverter))]
         public CommentType Type { get; set; }
 
         [JsonProperty("content")]
         public string Content { get; set; }
 
         [JsonProperty("align", NullValueHandling = NullValueHandling.Ignore)]
-        [JsonConverter(typeof(StringEnumConverter))]
+        [JsonConverter(typeof(ServiceEnumConverter))]
         public AlignCommentType? Align { get; set; }
 
         [JsonProperty("kind", NullValueHandling = NullValueHandling.Ignore)]
-        [JsonConverter(typeof(StringEnumConverter))]
+        [JsonConverter(typeof(ServiceEnumConverter))]
         public BarCode1dType? Kind { get; set; }
 
         [JsonProperty("size", NullValueHandling = NullValueHandling.Ignore)]

@@ -17,6 +17,7 @@ namespace MidaRex.Dto
         public string Name { get; set; }
 
         [JsonProperty("code")]
+        [JsonConverter(typeof(ServiceEnumConverter))]
         public Dictionary<CodeType, object> Code { get; set; }
 
         [JsonProperty("price")]
@@ -32,8 +33,8 @@ namespace MidaRex.Dto
         public string Markup { get; set; }
 
         [JsonProperty("tax_rate")]
-        [JsonConverter(typeof(StringEnumConverter))]
-        public TaxRateType TaxRate { get; set; }
+        [JsonConverter(typeof(ServiceEnumConverter))]
+        public TaxRateType? TaxRate { get; set; }
 
         [JsonProperty("section", NullValueHandling = NullValueHandling.Ignore)]
         public ItemSectionDto Section { get; set; }

@@ -11,7 +11,7 @@ namespace MidaRex.Dto
     public class PaymentDto
     {
         [JsonProperty("payment_type")]
-        [JsonConverter(typeof(StringEnumConverter))]
+        [JsonConverter(typeof(ServiceEnumConverter))]
         public PaymentType PaymentType { get; set; }
 
         [JsonProperty("name")]

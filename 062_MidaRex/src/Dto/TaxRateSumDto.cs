@@ -13,7 +13,7 @@ namespace MidaRex.Dto
         public string Sum { get; set; }
 
         [JsonProperty("tax_rate")]
-        [JsonConverter(typeof(StringEnumConverter))]
+        [JsonConverter(typeof(ServiceEnumConverter))]
         public TaxRateType TaxRateType { get; set; }
     }
 }

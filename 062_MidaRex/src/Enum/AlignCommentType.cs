@@ -7,6 +7,8 @@ namespace MidaRex.Enum
     {
         LEFT,
         RIGHT,
-        CENTER
+        CENTER,
+        // The driver's (064) name; on the wire each value keeps its first name (ServiceEnumConverter)
+        Center = CENTER
     }
 }

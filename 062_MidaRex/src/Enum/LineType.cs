@@ -10,6 +10,10 @@ namespace MidaRex.Enum
         QrCode,
         Code128,
         EscPos,
-        Image
+        Image,
+        // Names the drivers (064) use for the same kinds: a plain or two-column line, a centred line, a Code 128 barcode
+        General = Text,
+        Formatted = TextCenter,
+        Barcode = Code128
     }
 }

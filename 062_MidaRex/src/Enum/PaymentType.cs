@@ -7,6 +7,10 @@ namespace MidaRex.Enum
     {
         cash = 0,
         cashless = 1,
-        other = 2
+        other = 2,
+        // The driver's (064) names; on the wire each value keeps its first name (ServiceEnumConverter)
+        Cash = cash,
+        Card = cashless,
+        Action = other
     }
 }

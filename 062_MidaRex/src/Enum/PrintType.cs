@@ -7,6 +7,10 @@ namespace MidaRex.Enum
     {
         NotPrint = 0,
         Print = 1,
-        QrPrint = 2
+        QrPrint = 2,
+        // Names the driver (064) uses: read without printing, print, print and return the receipt link
+        Preview = NotPrint,
+        AllowPrint = Print,
+        PrintAndReturnLink = QrPrint
     }
 }

@@ -8,6 +8,10 @@ namespace MidaRex.Enum
         gtin,
         ukz,
         si,
-        unknown
+        unknown,
+        // The driver's (064) names; on the wire each value keeps its first name (ServiceEnumConverter)
+        Gtin = gtin,
+        Ukz = ukz,
+        Si = si
     }
 }

@@ -7,6 +7,8 @@ namespace MidaRex.Enum
     {
         unknown = 0,
         blocked = 1,
-        active = 2
+        active = 2,
+        // The driver's (064) name for a token that works
+        SkoConnected = active
     }
 }

@@ -34,6 +34,12 @@ namespace PrinterDbManager.Enums
         /// <summary>
         /// Отчет по сумме коррекций заказов в X-отчетах РНМ (на кухне)
         /// </summary>
-        OrderCorrectionSum = 204
+        OrderCorrectionSum = 204,
+        // Имена отчётов в драйверах программной кассы 064 и 065
+        SalesGoods = GoodsReport,
+        CheckReport = GoodsReport,
+        Cashiers = CashierReport,
+        SalesDepartment = SectionReport,
+        DepartmentReport = SectionReport
     }
 }

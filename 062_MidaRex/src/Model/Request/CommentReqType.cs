@@ -6,6 +6,8 @@ namespace MidaRex.Model.Request
 	public enum CommentReqType
 	{
 		Text,
-		Barcode
+		Barcode,
+		// The driver's (064) name for a text comment
+		Useful = Text
 	}
 }

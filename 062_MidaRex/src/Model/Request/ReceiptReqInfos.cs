@@ -75,7 +75,7 @@ namespace MidaRex.Model.Request
 		public decimal Quantity { get; set; }
 		public decimal? Discount { get; set; }
 		public decimal? Markup { get; set; }
-		public TaxRateType TaxRate { get; set; }
+		public TaxRateType? TaxRate { get; set; }
 		public uint? SectionId { get; set; }
 		public string SectionName { get; set; }
 	}

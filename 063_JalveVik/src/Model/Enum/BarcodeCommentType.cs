@@ -10,6 +10,8 @@ namespace JalveVik.Model.Enum
         Code128 = 0,
         Ean13 = 1,
         Code39 = 2,
-        Qr = 3
+        Qr = 3,
+        // The driver's (065) name
+        EAN13 = Ean13
     }
 }

@@ -12,5 +12,13 @@ namespace JalveVik.Model.Enum
         Service = 2,
         Prepayment = 3,
         Scan = 4,
+        // The driver's (065) names: a plain item; weighed and UKZ items and Sb send their code as a GTIN; alcohol and
+        // collective items go as plain items; marked items as scans
+        Undefined = Code,
+        Weight = Gtin,
+        Sb = Gtin,
+        Alco = Code,
+        Collective = Code,
+        ScanCode = Scan
     }
 }

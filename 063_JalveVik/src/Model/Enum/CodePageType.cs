@@ -9,5 +9,8 @@ namespace JalveVik.Model.Enum
     {
         Cp866 = 0,
         Cp1251 = 1,
+        // The driver's (065) names
+        CP_866 = Cp866,
+        CP_1251 = Cp1251
     }
 }

@@ -9,5 +9,12 @@ namespace JalveVik.Model.Enum
     {
         Text = 0,
         Barcode = 1,
+        // The driver's (065) names for a text comment
+        text = Text,
+        Comment = Text,
+        Common = Text,
+        NoFormattedText = Text,
+        SimpleText = Text,
+        BeforeHeader = Text
     }
 }

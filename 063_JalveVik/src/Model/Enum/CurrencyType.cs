@@ -26,5 +26,7 @@ namespace JalveVik.Model.Enum
         TMT = 16,
         UZS = 17,
         AZN = 18,
+        // The driver's (065) name of the manat (ISO 944)
+        AZM = AZN
     }
 }

@@ -11,5 +11,11 @@ namespace JalveVik.Model.Enum
         Airport = 1,
         Railway = 2,
         Crossing = 3,
+        // The driver's (065) names: diplomatic (complex) shop, airport, railway, land crossing
+        DutyFree = Diplomat,
+        Complex = Diplomat,
+        Avia = Airport,
+        Railways = Railway,
+        Overland = Crossing
     }
 }

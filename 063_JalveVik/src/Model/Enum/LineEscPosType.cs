@@ -12,6 +12,12 @@ namespace JalveVik.Model.Enum
         QrCode = 2,
         Code128 = 3,
         EscPos = 4,
-        Image = 5
+        Image = 5,
+        // The driver's (065) names: a heading centred between fill symbols, two columns, a Code 128 barcode, plain lines
+        Monolite = TextCenter,
+        TwoColIdeal = Text,
+        BarcodeCode128 = Code128,
+        text = Text,
+        comment = Text
     }
 }

@@ -10,5 +10,8 @@ namespace JalveVik.Model.Enum
         Default = 0,
         Restaurant = 1,
         Dfs = 3,
+        // The driver's (065) names: a plain shift, a shift with currency rates
+        Open = Default,
+        OpenMultyCurrency = Dfs
     }
 }

@@ -8,6 +8,12 @@ namespace JalveVik.Model.Enum
     public enum PrintType
     {
         NotPrint = 0,
-        Print = 1
+        Print = 1,
+        // Names the driver (065) uses: printed X report, Z report with comments, receipt copy, receipt printed with its QR link; JSON only
+        Fiscal = Print,
+        Commented = Print,
+        Laser = Print,
+        all = Print,
+        jsonOnly = NotPrint
     }
 }

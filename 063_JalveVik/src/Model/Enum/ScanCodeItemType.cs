@@ -11,5 +11,9 @@ namespace JalveVik.Model.Enum
         Ukz = 1,
         Si = 2,
         Unknown = 3,
+        // The driver's (065) names: the marked item's GTIN, its SI code
+        Code = Gtin,
+        Sicc = Si,
+        Serial = Si
     }
 }

@@ -10,5 +10,7 @@ namespace JalveVik.Model.Enum
         Unknown = 0,
         Blocked = 1,
         Active = 2,
+        // The driver's (065) name for a token that works
+        Connect = Active
     }
 }

@@ -32,6 +32,8 @@ namespace JalveVik.Model.Request
     /// </summary>
     public class NewSaleReqInfo : BaseDocReqInfo
     {
+        // Печать чека со ссылкой (QR) на него
+        public bool IsPrintQr { get; set; }
         public List<ReceiptItemReqInfo> Items { get; set; }
         public List<ReceiptPaymentReqInfo> Payments { get; set; }
         public List<ReceiptChangeReqInfo> Changes { get; set; }
@@ -174,6 +176,8 @@ namespace JalveVik.Model.Request
     /// </summary>
     public class PayOrderReqInfo
     {
+        // Печать чека со ссылкой (QR) на него
+        public bool IsPrintQr { get; set; }
         public string OrderId { get; set; }
         public string Unc { get; set; }
         public PrintType PrintType { get; set; } = PrintType.Print;
