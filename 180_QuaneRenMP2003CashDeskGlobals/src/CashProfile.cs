@@ -552,6 +552,28 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 				get { return ToRegex(GetStringParameter(CashSPvg.RegexUKZ)); }
 			}
 
+			/// <summary>Валюты (коды), курс которых задан за 10 единиц (CashSPvg.RatePer10: коды через любой разделитель).</summary>
+			public List<int> CurrencyPer10
+			{
+				get { return ToIds(GetStringParameter(CashSPvg.RatePer10)); }
+			}
+
+			/// <summary>Валюты (коды), курс которых задан за 100 единиц (CashSPvg.RatePer100).</summary>
+			public List<int> CurrencyPer100
+			{
+				get { return ToIds(GetStringParameter(CashSPvg.RatePer100)); }
+			}
+
+			private static List<int> ToIds(string list)
+			{
+				List<int> ids = new List<int>();
+				foreach (Match match in Regex.Matches(list, "[0-9]+"))
+				{
+					ids.Add(int.Parse(match.Value));
+				}
+				return ids;
+			}
+
 			private static Regex ToRegex(string pattern)
 			{
 				return string.IsNullOrEmpty(pattern) ? null : new Regex(pattern);

@@ -139,6 +139,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			get { return slots; }
 		}
 
+		/// <summary>Ресторан кассы (null - касса работает без ресторана).</summary>
+		public RestaurantService Restaurant { get; set; }
+
 		/// <summary>Интерфейс, в котором работает домен (null - не задан).</summary>
 		public IDomainCommon DomainCommon
 		{
