@@ -10,6 +10,7 @@ using JalveVik.Model.Enum;
 using JalveVik.Model.Request;
 using JalveVik.Model.Response;
 using QuaneRen.Devices.Printers;
+using PaymentType = QuaneRen.Devices.Printers.PaymentType;
 using QuaneRen.Globals;
 using QuaneRen.Globals.TemplatePrintInfo;
 using QuaneRen.Globals.Units;
@@ -311,7 +312,7 @@ namespace DorraLio
                 BeginTextDoc();
 
                 template.IsTape = true;
-                template.PrinterType = TemplatePrintInfo.PrinterType.Fiscal;
+                template.PrinterType = QuaneRen.Globals.TemplatePrintInfo.PrinterType.Fiscal;
                 // A height of zero leaves the page length unbounded for tape output. The width
                 // follows the printer's text line length.
                 template.PageSize = new Size(_features.TextDocLineLength, 0);

@@ -5,6 +5,7 @@ using System.Text;
 using System.Collections;
 using QuaneRen.Globals.Units;
 using QuaneRen.Devices.Printers;
+using PaymentType = QuaneRen.Devices.Printers.PaymentType;
 using JalveVik.Model.Request;
 using JalveVik.Model.Response;
 using System.Threading;

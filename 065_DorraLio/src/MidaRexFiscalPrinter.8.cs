@@ -9,6 +9,7 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.Devices.Printers;
+using PaymentType = QuaneRen.Devices.Printers.PaymentType;
 
 namespace DorraLio
 {

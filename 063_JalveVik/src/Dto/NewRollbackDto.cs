@@ -6,6 +6,6 @@ namespace JalveVik.Dto
         public TokenChequeHeaderDto Header { get; set; }
 
         [Newtonsoft.Json.JsonPropertyAttribute("target_num")]
-        public int TargetNum { get; set; }
+        public uint TargetNum { get; set; }
     }
 }

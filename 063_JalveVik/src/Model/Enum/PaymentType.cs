@@ -10,5 +10,7 @@ namespace JalveVik.Model.Enum
         Cash = 0,
         Cashless = 1,
         Other = 2,
+        // The driver's (065) name for the card (cashless) payment
+        Card = Cashless
     }
 }

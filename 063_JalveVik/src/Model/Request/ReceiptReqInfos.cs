@@ -50,7 +50,7 @@ namespace JalveVik.Model.Request
     public class NewRollbackReqInfo : BaseDocReqInfo
     {
         // Номер аннулируемого чека
-        public int TargetNum { get; set; }
+        public uint TargetNum { get; set; }
     }
 
     /// <summary>
