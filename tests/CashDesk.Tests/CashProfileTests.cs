@@ -11,7 +11,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 15, job 1: the cash profile read from a till's database made by the script.
+	/// Issue 15, job 1: the cash profile read from a till's database made by the script (the gateway on each DBMS).
 	/// </summary>
 	public class CashProfileTests
 	{
@@ -30,7 +30,21 @@ namespace CashDesk.Tests
 				+ profile + ", " + (int)key + ", '" + value + "')";
 		}
 
-		static readonly Lazy<CashDeskDatabase> Till = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_c1_cashdesk",
+		static readonly System.Collections.Generic.Dictionary<Dbms, CashDeskDatabase> Tills = new System.Collections.Generic.Dictionary<Dbms, CashDeskDatabase>();
+
+		static CashDeskDatabase Till(Dbms dbms)
+		{
+			CashDeskDatabase till;
+			if (!Tills.TryGetValue(dbms, out till))
+			{
+				Tills[dbms] = till = NewTill(dbms);
+			}
+			return till;
+		}
+
+		static CashDeskDatabase NewTill(Dbms dbms)
+		{
+			return new CashDeskDatabase(dbms, dbms == Dbms.Firebird ? "qr_c1_cashdesk" : "qr_till_profile",
 			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Касса зала')",
 			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (2, 'Касса склада')",
 			Pvg(1, CashPvg.UsePaymentCash, 1, 0),
@@ -46,13 +60,17 @@ namespace CashDesk.Tests
 			"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) "
 				+ "VALUES (1, 2, " + (int)DeviceType.ExtDisplay + ", 'Стандартный дисплей', " + (int)PortType.COM + ", 0, '/dev/pts/9')",
 			"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.Printer + ", 1)",
-			"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.ExtDisplay + ", 2)"));
+			"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.ExtDisplay + ", 2)");
+		}
 
-		[Fact]
-		public void LoadSettingsReadsTheOnlineParametersAndTheDevicesOfASubsystem()
+		[Theory]
+		[InlineData(Dbms.Firebird)]
+		[InlineData(Dbms.PostgreSQL)]
+		[InlineData(Dbms.MySql)]
+		public void LoadSettingsReadsTheOnlineParametersAndTheDevicesOfASubsystem(Dbms dbms)
 		{
 			DataBaseGateway.DataHolder holder = DataBaseGateway.DataHolder.GetUniqueInstance();
-			holder.Connect(Till.Value.ConParam());
+			holder.Connect(Till(dbms).ConParam());
 			try
 			{
 				CashProfile profile = CashDeskDomainService.GetUniqueInstance().CurrentCashProfile;

@@ -28,7 +28,21 @@ namespace CashDesk.Tests
 		const string Barcode = "4600000000017";
 		const string Pair = "4600000000024";
 
-		static readonly Lazy<CashDeskDatabase> Till = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_c2_cashdesk_sale",
+		static readonly Dictionary<Dbms, CashDeskDatabase> Tills = new Dictionary<Dbms, CashDeskDatabase>();
+
+		static CashDeskDatabase Till(Dbms dbms)
+		{
+			CashDeskDatabase till;
+			if (!Tills.TryGetValue(dbms, out till))
+			{
+				Tills[dbms] = till = NewTill(dbms);
+			}
+			return till;
+		}
+
+		static CashDeskDatabase NewTill(Dbms dbms)
+		{
+			return new CashDeskDatabase(dbms, dbms == Dbms.Firebird ? "qr_c2_cashdesk_sale" : "qr_till_sale",
 			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Касса зала')",
 			"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.DiscountName + ", 'Стандартная скидка')",
 			"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, CASHPROFILEID, GUINAME) "
@@ -53,7 +67,8 @@ namespace CashDesk.Tests
 			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (7, 'Прошедшая', '20%', '', '', '20200101-20201231', 0)",
 			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (3, 300, 'Сыр', 'Сыр', 1, 7)",
 			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (30, 3, 'шт.', 1, 1)",
-			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (30, 1, 100.00, 0)"));
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (30, 1, 100.00, 0)");
+		}
 
 		/// <summary>The interface the domain runs in: it keeps the messages it is shown.</summary>
 		class TestDomain : IDomainCommon
@@ -87,8 +102,13 @@ namespace CashDesk.Tests
 
 		static TestDomain Start()
 		{
+			return Start(Dbms.Firebird);
+		}
+
+		static TestDomain Start(Dbms dbms)
+		{
 			DataBaseGateway.DataHolder holder = DataBaseGateway.DataHolder.GetUniqueInstance();
-			holder.Connect(Till.Value.ConParam());
+			holder.Connect(Till(dbms).ConParam());
 			CashProfile profile = CashDeskDomainService.GetUniqueInstance().CurrentCashProfile;
 			profile.LoadSettings(holder.LocalDB);
 			DeviceManager.GetUniqueInstance().Init(profile);
@@ -96,10 +116,13 @@ namespace CashDesk.Tests
 			return new TestDomain(holder);
 		}
 
-		[Fact]
-		public void ASaleByBarcodeGetsItsOfferDiscountAndClosesWithChangePrintedAndWritten()
+		[Theory]
+		[InlineData(Dbms.Firebird)]
+		[InlineData(Dbms.PostgreSQL)]
+		[InlineData(Dbms.MySql)]
+		public void ASaleByBarcodeGetsItsOfferDiscountAndClosesWithChangePrintedAndWritten(Dbms dbms)
 		{
-			TestDomain ui = Start();
+			TestDomain ui = Start(dbms);
 			try
 			{
 				Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 0);
