@@ -19,7 +19,7 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 	/// Он называет онлайн-профиль (CASHPROFILE), параметры которого (CASHPROFILEPVG/SPVG)
 	/// приходят с сервера.
 	/// </summary>
-	public class CashProfile
+	public partial class CashProfile
 	{
 		#region Nested types
 

@@ -16,7 +16,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 	/// с параметрами из профиля. Основной принтер - первый фискальный принтер подсистемы принтеров,
 	/// индикаторы - дисплеи подсистемы дисплеев.
 	/// </summary>
-	public class DeviceManager
+	public partial class DeviceManager
 	{
 		/// <summary>
 		/// Принтеры кассы.
@@ -251,6 +251,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 					continue;
 				}
 				IDevice driver = CreateDriver(profile, device);
+				InitBankTerminal(profile, device, driver);
 				OpenDriver(driver, device);
 				opened.Add(driver);
 				if (Array.IndexOf(printers, device) >= 0 && driver is IFiscalPrinter)
@@ -324,6 +325,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 			remoteDevices.Clear();
 			printManager.Clear();
 			indicatorManager.Remove();
+			BankTerminalHolder.Clear();
 		}
 	}
 }

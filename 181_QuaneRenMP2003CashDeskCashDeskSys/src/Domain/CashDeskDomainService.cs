@@ -14,7 +14,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Доменная служба кассы: текущий профиль кассы, который читают драйверы и модули, и вошедший кассир.
 	/// </summary>
-	public class CashDeskDomainService
+	public partial class CashDeskDomainService
 	{
 		private static readonly CashDeskDomainService uniqueInstance = new CashDeskDomainService();
 

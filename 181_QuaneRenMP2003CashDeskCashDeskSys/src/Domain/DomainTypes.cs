@@ -18,7 +18,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		Error,
 		Question,
 		WarningQuestion,
-		ErrorQuestion
+		ErrorQuestion,
+		/// <summary>Описание операции (как Info).</summary>
+		TransactionDesc = Info,
+		/// <summary>Описание ошибки (как Error).</summary>
+		ErrorDesc = Error
 	}
 
 	/// <summary>
@@ -32,7 +36,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		ClosePaymentWindow,
 		ReceiptClosed,
 		ReceiptCanceled,
-		OpenDrawer
+		OpenDrawer,
+		/// <summary>Фокус получил второй экран (покупателя): вернуть его окну кассы.</summary>
+		FocusAddScreen
 	}
 
 	/// <summary>
