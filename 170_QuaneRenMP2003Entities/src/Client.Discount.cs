@@ -21,6 +21,11 @@ namespace QuaneRen.MP2003.Entities
 		public int ClientGroupId
 		{
 			get { return ClientGroupID; }
+			set
+			{
+				ClientGroupID = value;
+				clientGroup = null;
+			}
 		}
 
 		/// <summary>Накопленная сумма покупок клиента.</summary>

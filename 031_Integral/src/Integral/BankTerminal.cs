@@ -378,7 +378,7 @@ namespace Integral
                         }
 
                         // A new COM object is created for each operation and released in finally.
-                        object oApi = Activator.CreateInstance(Type.GetTypeFromProgID("ESB.AcsCard"));
+                        object oApi = Activator.CreateInstance(ProgIdTypes.GetTypeFromProgID("ESB.AcsCard"));
 
                         try
                         {
@@ -455,7 +455,7 @@ namespace Integral
                         {
                             OnStatusMessage("Возврат оплаты по пропуску.");
 
-                            object oApi = Activator.CreateInstance(Type.GetTypeFromProgID("ESB.AcsCard"));
+                            object oApi = Activator.CreateInstance(ProgIdTypes.GetTypeFromProgID("ESB.AcsCard"));
 
                             try
                             {
@@ -620,7 +620,7 @@ namespace Integral
                     listFile.AddRange(files);
                     listFile.Sort(new FileInfoComparer());
                     
-                    oApi = Activator.CreateInstance(Type.GetTypeFromProgID("ESB.AcsCard"));
+                    oApi = Activator.CreateInstance(ProgIdTypes.GetTypeFromProgID("ESB.AcsCard"));
                     IAcsCardPay acsCardPay = (IAcsCardPay) oApi;
 
                     foreach (var fileInfo in listFile)

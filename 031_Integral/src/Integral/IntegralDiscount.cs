@@ -94,7 +94,7 @@ namespace Integral
                 isLoadServer = true;
                 try
                 {
-                    object oApi = Activator.CreateInstance(Type.GetTypeFromProgID("ESB.AcsCard"));
+                    object oApi = Activator.CreateInstance(ProgIdTypes.GetTypeFromProgID("ESB.AcsCard"));
                     _cardServer = (IAcsCardInfo)oApi;
                 }
                 catch (Exception e)
