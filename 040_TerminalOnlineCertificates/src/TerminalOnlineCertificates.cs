@@ -507,7 +507,7 @@ namespace TerminalOnlineCertificates
 			case TransactionType.BonusCancellation:
 			{
 				Receipt nullLabelReceipt = CashDeskDomainService.GetUniqueInstance().Market.NulabelReceipt;
-				if (nullLabelReceipt != null && nullLabelReceipt.Type == Receipt.ReceiptType.NullLabel)
+				if (nullLabelReceipt != null && nullLabelReceipt.Type == Receipt.ReceiptType.Nulabel)
 				{
 					string annulText = $"Аннулирование{'\u001a'}";
 					receiptNumber = nullLabelReceipt.SystemNumber;
@@ -571,7 +571,7 @@ namespace TerminalOnlineCertificates
 				if (paymentParameters.TransactionType == TransactionType.DepositCancellation || paymentParameters.TransactionType == TransactionType.DepositWithAdditionalAmountCancellation || paymentParameters.TransactionType == TransactionType.BonusCancellation)
 				{
 					Receipt annulledReceipt = CashDeskDomainService.GetUniqueInstance().Market.NulabelReceipt;
-					if (annulledReceipt != null && annulledReceipt.Type == Receipt.ReceiptType.NullLabel)
+					if (annulledReceipt != null && annulledReceipt.Type == Receipt.ReceiptType.Nulabel)
 					{
 						int systemNumber = annulledReceipt.SystemNumber;
 						string cancelAnnulText = $"Отмена аннулирования{'\u001a'}";

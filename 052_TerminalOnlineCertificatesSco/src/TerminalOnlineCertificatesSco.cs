@@ -943,7 +943,7 @@ namespace TerminalOnlineCertificatesSco
                     // than DeviceException is used for this case, so the caller can treat it
                     // differently.
                     if (CashDeskDomainService.GetUniqueInstance().Market.RefundReceipt != null
-                        && CashDeskDomainService.GetUniqueInstance().Market.RefundReceipt.Type == Receipt.ReceiptType.SalesRefund)
+                        && CashDeskDomainService.GetUniqueInstance().Market.RefundReceipt.Type == Receipt.ReceiptType.Refund)
                     {
                         throw new DeviceWarning("Возврат оплаты онлайн сертификатом не поддерживается.");
                     }
@@ -1019,7 +1019,7 @@ namespace TerminalOnlineCertificatesSco
                         }
 
                         if (CashDeskDomainService.GetUniqueInstance().Market.RefundReceipt != null
-                            && CashDeskDomainService.GetUniqueInstance().Market.RefundReceipt.Type == Receipt.ReceiptType.SalesRefund)
+                            && CashDeskDomainService.GetUniqueInstance().Market.RefundReceipt.Type == Receipt.ReceiptType.Refund)
                         {
                             throw new DeviceWarning("Возврат оплаты онлайн сертификатом не поддерживается.");
                         }

@@ -14,7 +14,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Доменная служба кассы: текущий профиль кассы, который читают драйверы и модули, и вошедший кассир.
 	/// </summary>
-	public class CashDeskDomainService
+	public partial class CashDeskDomainService
 	{
 		private static readonly CashDeskDomainService uniqueInstance = new CashDeskDomainService();
 
@@ -23,7 +23,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>
 		/// Слоты кассы: чеки, открытые в них, и текущий.
 		/// </summary>
-		public class ReceiptSlots
+		public partial class ReceiptSlots
 		{
 			private readonly Dictionary<int, Receipt> receipts = new Dictionary<int, Receipt>();
 			private readonly object sync = new object();
@@ -63,6 +63,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				{
 					receipts[slot] = receipt;
 					currentReceipt = receipt;
+					SetMarketReceipt(receipt);
 				}
 			}
 
@@ -78,6 +79,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					{
 						currentReceipt = null;
 					}
+					RemoveMarketReceipt(receipt);
 				}
 			}
 		}

@@ -17,6 +17,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		Warning,
 		Error,
 		Question,
+		YesNoQuestion = Question,
 		WarningQuestion,
 		ErrorQuestion
 	}

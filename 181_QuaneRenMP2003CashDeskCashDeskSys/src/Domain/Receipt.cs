@@ -20,7 +20,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// остаётся в RestSum. Ошибки ввода сообщаются интерфейсу (IDomainCommon.ShowDomainMessage), чек
 	/// при этом не меняется.
 	/// </summary>
-	public class Receipt : IReceiptPrint
+	public partial class Receipt : IReceiptPrint
 	{
 		/// <summary>
 		/// Вид чека.

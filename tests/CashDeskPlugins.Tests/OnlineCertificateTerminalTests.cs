@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using QuaneRen.Devices;
+using QuaneRen.Devices.BankTerminals;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using QuaneRen.MP2003.Globals.CashDesk;
+using Xunit;
+
+namespace CashDeskPlugins.Tests
+{
+	/// <summary>
+	/// Issue 19, job 7: the online-certificate terminals found by the till as bank terminals, 040 at the till and 052 at
+	/// the self-checkout, over HTTP to the web gate's SQL functions plug-in (CertificateGate): certificates pay a
+	/// receipt, an annulment receipt records a negative payment, its cancel deletes it.
+	/// </summary>
+	[Collection("certificates")]
+	public class OnlineCertificateTerminalTests
+	{
+		const string Bread = "4600000000031";
+		const int Byn = 933;
+		static readonly TransactionInfoParameter[] NoExt = new TransactionInfoParameter[0];
+
+		static readonly Lazy<CashDeskDatabase> Database = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_pay_certterm", Till.Rows(
+			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (1, 100, 'Торт', 'Торт', 1, NULL)",
+			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'шт.', 1, 1)",
+			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Bread + "', 10)",
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 400.00, 0)")));
+
+		readonly CertificateGate gate;
+
+		public OnlineCertificateTerminalTests(CertificateGate gate)
+		{
+			this.gate = gate;
+		}
+
+		static Receipt Sell(Till till, int count)
+		{
+			Receipt receipt = new Receipt(till, Receipt.ReceiptType.Sale, 0);
+			for (int i = 0; i < count; i++)
+				Assert.True(receipt.AddReceiptItem(Bread, null, ArticleInputType.Scanner, false, true));
+			return receipt;
+		}
+
+		/// <summary>The till's session: its first receipt of the day paid in cash.</summary>
+		static void OpenSession(Till till)
+		{
+			Receipt first = Sell(till, 1);
+			Assert.True(first.Payment(new Money(40000), null, null, null));
+			Assert.True(first.IsClosed);
+		}
+
+		IBankTerminal Terminal(string name)
+		{
+			IBankTerminal driver = (IBankTerminal)DeviceInfo.GetDriver(DeviceType.BankTerminal, name);
+			driver.Init(7, 3, Byn, 1);
+			driver.Open(new Port(PortType.WiFi, gate.Port, "127.0.0.1"));
+			return driver;
+		}
+
+		static object Payment(string column, string paymentId)
+		{
+			return CertificateGate.Scalar("SELECT " + column + " FROM CERTPAYMENT WHERE PAYMENTID = " + int.Parse(paymentId));
+		}
+
+		[Fact]
+		public void TwoCertificatesPayOneReceiptAndAnAnnulmentIsRecordedThenCancelled()
+		{
+			Till till = Till.Start(Database.Value);
+			try
+			{
+				OpenSession(till);
+				IBankTerminal driver = Terminal("7ED25E93-8458-4F43-8CB6-4AF7F1764FC6");
+				List<string> printed = new List<string>();
+				driver.PrintMessage += delegate(object sender, MessageEventArgs e) { printed.Add(e.Message); };
+
+				Receipt receipt = Sell(till, 2);
+				TransactionInfoParameter[] ext = driver.GetExtendedParameters(TransactionType.Deposit);
+				ext[0].Value = "CERT-A";
+				DeviceWarning next = Assert.Throws<DeviceWarning>(() => driver.CheckExtendedParameters(ext, TransactionType.Deposit));
+				Assert.StartsWith("Введите следующий сертификат.", next.Message);
+				Assert.Equal("Сертификат №2", ext[0].Description);
+				ext[0].Value = "CERT-A";
+				Assert.Equal("По данному номеру сертификат уже загружен!",
+					Assert.Throws<DeviceException>(() => driver.CheckExtendedParameters(ext, TransactionType.Deposit)).Message);
+				ext[0].Value = "CERT-X";
+				Assert.Equal("Данный сертификат не может быть использован!",
+					Assert.Throws<DeviceException>(() => driver.CheckExtendedParameters(ext, TransactionType.Deposit)).Message);
+				ext[0].Value = "CERT-B";
+				driver.CheckExtendedParameters(ext, TransactionType.Deposit);
+
+				PaymentParameters paid = driver.ExecuteTransaction(new Money(80000), null, TransactionType.Deposit, ext, 800m, Byn, 2);
+				Assert.Equal(2, paid.ChildPaymentParameters.Count);
+				PaymentParameters a = paid.ChildPaymentParameters.Find(p => p.RCode == "CERT-A");
+				PaymentParameters b = paid.ChildPaymentParameters.Find(p => p.RCode == "CERT-B");
+				Assert.Equal(50000, Payment("PAYSUM", a.ACode));
+				Assert.Equal(30000, Payment("PAYSUM", b.ACode));
+				Assert.Equal(receipt.SystemNumber, Payment("SRECNUM", b.ACode));
+				Assert.Contains(printed, m => m.StartsWith("Оплата\u001aCERT-"));
+				Assert.True(receipt.Payment(new Money(80000), null, paid, null));
+				Assert.True(receipt.IsClosed);
+
+				Receipt nulabel = new Receipt(till, Receipt.ReceiptType.Nulabel, 0);
+				nulabel.RefundReasonSystemReceipt = receipt.SystemNumber;
+				try
+				{
+					// a sum other than the one paid is refused before anything is written
+					Assert.Throws<DeviceException>(() => driver.ExecuteTransaction(new Money(20000), b, TransactionType.DepositCancellation, NoExt, 200m, Byn, 2));
+					PaymentParameters annulled = driver.ExecuteTransaction(b.Summa, b, TransactionType.DepositCancellation, NoExt, 300m, Byn, 2);
+					Assert.Equal(-30000, Payment("PAYSUM", annulled.ACode));
+					Assert.Equal(nulabel.SystemNumber, Payment("SRECNUM", annulled.ACode));
+					Assert.Equal(2L, CertificateGate.Scalar("SELECT COUNT(*) FROM CERTPAYMENT WHERE CERTKEY = 'CERT-B'"));
+
+					driver.ExecuteTransaction(b.Summa, annulled, TransactionType.RefundDeposit, NoExt, 300m, Byn, 2);
+					Assert.Null(Payment("PAYSUM", annulled.ACode));
+					Assert.Equal(30000, Payment("PAYSUM", b.ACode));
+				}
+				finally
+				{
+					nulabel.CancelReceipt();
+				}
+				driver.Close();
+			}
+			finally
+			{
+				till.Stop();
+			}
+		}
+
+		[Fact]
+		public void SelfCheckoutPaysByAScannedCertificateAnnulsAndCancelsTheAnnulment()
+		{
+			Till till = Till.Start(Database.Value);
+			try
+			{
+				OpenSession(till);
+				IBankTerminal driver = Terminal("7ED25E93-8458-4F43-8CB6-4AF7F1764F16");
+				driver.StatusMessage += delegate(object sender, MessageEventArgs e)
+				{
+					if (e.Message == "Отсканируйте сертификат!")
+						driver.VirtualPort("CERT-C");
+				};
+				Assert.Equal(new Money(40000), driver.GetAccountsInfo("CERT-C")[0].AccountSumma);
+
+				Receipt receipt = Sell(till, 2);
+				Assert.Equal("На сертификате недостаточно средств!",
+					Assert.Throws<DeviceException>(() => driver.ExecuteTransaction(new Money(80000), null, TransactionType.Pay, NoExt, 800m, Byn, 2)).Message);
+				PaymentParameters paid = driver.ExecuteTransaction(new Money(30000), null, TransactionType.Pay, NoExt, 300m, Byn, 2);
+				Assert.Equal("CERT-C", paid.RCode);
+				Assert.Equal(30000, Payment("PAYSUM", paid.ACode));
+				Assert.Equal(new Money(10000), driver.GetAccountsInfo("CERT-C")[0].AccountSumma);
+				Assert.True(receipt.Payment(new Money(80000), null, paid, null));
+
+				Receipt nulabel = new Receipt(till, Receipt.ReceiptType.Nulabel, 0);
+				nulabel.RefundReasonSystemReceipt = receipt.SystemNumber;
+				try
+				{
+					PaymentParameters annulled = driver.ExecuteTransaction(paid.Summa, paid, TransactionType.PartialCancel, NoExt, 300m, Byn, 2);
+					Assert.Equal(-30000, Payment("PAYSUM", annulled.ACode));
+					Assert.Equal(new Money(40000), driver.GetAccountsInfo("CERT-C")[0].AccountSumma);
+
+					driver.ExecuteTransaction(paid.Summa, annulled, TransactionType.CompleatCancel, NoExt, 300m, Byn, 2);
+					Assert.Null(Payment("PAYSUM", annulled.ACode));
+					Assert.Equal(new Money(10000), driver.GetAccountsInfo("CERT-C")[0].AccountSumma);
+				}
+				finally
+				{
+					nulabel.CancelReceipt();
+				}
+				driver.Close();
+			}
+			finally
+			{
+				till.Stop();
+			}
+		}
+	}
+}
