@@ -7,7 +7,7 @@ namespace QuaneRen.MP2003.Globals
 	/// Параметры журнала текущей программы (система, точка продаж, кассир, тип системы)
 	/// и построение по ним данных записи журнала в базу для кода события.
 	/// </summary>
-	public sealed class MPLogInfoHolder
+	public sealed partial class MPLogInfoHolder
 	{
 		private static MPLogInfo logParam = new MPLogInfo();
 		private static readonly object sync = new object();

@@ -125,5 +125,17 @@ namespace QuaneRen.MP2003.Documents
         return ResourceManager.GetString("FieldSupplier", resourceCulture);
       }
     }
+    
+    internal static string InvalidDocumentType {
+      get {
+        return ResourceManager.GetString("InvalidDocumentType", resourceCulture);
+      }
+    }
+    
+    internal static string InvalidDocumentState {
+      get {
+        return ResourceManager.GetString("InvalidDocumentState", resourceCulture);
+      }
+    }
   }
 }

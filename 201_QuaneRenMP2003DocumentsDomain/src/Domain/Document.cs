@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Documents.Gateways;
 using QuaneRen.MP2003.Documents.Services;
 
@@ -257,6 +258,30 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return blockStation; }
 		}
 
+		/// <summary>Рабочее место, с которого документ заблокирован; "" - не заблокирован.</summary>
+		public string BlockingMashineName
+		{
+			get { return blockStation ?? ""; }
+		}
+
+		/// <summary>
+		/// Снимает блокировку документа, чья бы она ни была (пользователь с правом править
+		/// документы, заблокированные другими).
+		/// </summary>
+		public void ReleaseBlockForce()
+		{
+			QueryParamCollection paramList = new QueryParamCollection();
+			string sql = string.Format("update {1} set {3}=null, {4}=null where {2}={0}{2}",
+				QueryParam.ParamsPref, SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.DocID,
+				SyncConst.LocalDoc.BlockSAUserID, SyncConst.LocalDoc.BlockStation);
+			paramList.Add(new QueryParam(SyncConst.LocalDoc.TableName, SyncConst.LocalDoc.DocID, SyncConst.LocalDoc.DocID));
+			PrepQuery query = new PrepQuery(sql, paramList);
+			query.Parameters.SetValue(SyncConst.LocalDoc.DocID, docID);
+			session.DataProvider.ExecuteNonQuery(query);
+			blockSAUserID = null;
+			blockStation = null;
+		}
+
 		/// <summary>Блокирует сохранённый документ за пользователем сеанса на этом компьютере.</summary>
 		public bool TryBlock()
 		{
@@ -453,6 +478,14 @@ namespace QuaneRen.MP2003.Documents.Domain
 			if (dataSet.LOCALDOC.Count == 0)
 				throw new NotFoundException(string.Format(CultureStrings.DocNotFound, docID));
 			return FromRow(dataSet.LOCALDOC[0], dataSet, session);
+		}
+
+		/// <summary>
+		/// Документ по номеру (DOCID), с позициями, если loadItems; нет такого - NotFoundException.
+		/// </summary>
+		public static Document LoadDocument(int docID, bool loadItems, Session session)
+		{
+			return Load(docID, loadItems, session);
 		}
 
 		/// <summary>

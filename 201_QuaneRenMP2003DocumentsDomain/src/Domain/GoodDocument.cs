@@ -38,6 +38,29 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return newItem;
 		}
 
+		/// <summary>
+		/// Позиция из строки LOCALDOCITEMS (её прислал терминал): наименования берутся из упаковки
+		/// справочника, если она есть. В документ не добавляется - её добавляют в DocumentItems.
+		/// </summary>
+		public GoodItem CreateDocumentItem(DocumentDataSet.LOCALDOCITEMSRow row)
+		{
+			int num;
+			if (row.IsNull(DocumentGateway.ItemNumField))
+			{
+				num = 0;
+				foreach (GoodItem item in documentItems)
+					num = Math.Max(num, item.DocItemNum);
+				num++;
+				row.ITEMNUM = num;
+			}
+			Pack pack = row.IsPACKIDNull() ? null : Pack.FindByID(row.PACKID, Session);
+			GoodItem newItem = new GoodItem(this, row.ITEMNUM);
+			newItem.Read(row, pack == null ? Quantity.QuantityTypes.Piece : pack.QuantityType);
+			if (pack != null)
+				newItem.FillFromPack(pack);
+			return newItem;
+		}
+
 		/// <summary>Позиции можно добавлять и удалять (документ открыт, и это не запрещено).</summary>
 		public bool CanModifyDocGoodsList
 		{
@@ -71,6 +94,15 @@ namespace QuaneRen.MP2003.Documents.Domain
 		{
 			foreach (GoodItem item in documentItems)
 				if (!item.IsUnknown && item.PackID == pack.PackID)
+					return true;
+			return false;
+		}
+
+		/// <summary>Есть известная позиция с упаковкой этого номера (PACKID).</summary>
+		public bool HasPack(int packID)
+		{
+			foreach (GoodItem item in documentItems)
+				if (!item.IsUnknown && item.PackID == packID)
 					return true;
 			return false;
 		}

@@ -93,6 +93,40 @@ namespace QuaneRen.MP2003.Documents.Domain
 			Changed();
 		}
 
+		/// <summary>
+		/// Ищет в справочнике упаковку неизвестной позиции - по штрихкоду, затем по коду товара
+		/// (его упаковка по умолчанию) - и ставит её на место; не нашлась - позиция остаётся
+		/// неизвестной. Количества - в виде количества найденной упаковки.
+		/// </summary>
+		public void ReplaceUnknown()
+		{
+			if (!IsUnknown || document == null || document.Session == null)
+				return;
+			Pack found = null;
+			if (barcode.Length > 0)
+			{
+				KeyValuePair<Pack, Quantity>[] packs = Pack.FindQuantityByBarcode(barcode, document.Session);
+				if (packs.Length > 0)
+					found = packs[0].Key;
+			}
+			if (found == null && artCode != 0)
+			{
+				Art art = Art.FindByCode(artCode, document.Session);
+				if (art != null)
+				{
+					foreach (Pack artPack in art.LoadPacks())
+						if (found == null || artPack.IsDefault)
+							found = artPack;
+				}
+			}
+			if (found == null)
+				return;
+			packQuantity = new Quantity(packQuantity.Amount, found.QuantityType);
+			if (packExpectedQuantity.HasValue)
+				packExpectedQuantity = new Quantity(packExpectedQuantity.Value.Amount, found.QuantityType);
+			ReplaceUnknown(found);
+		}
+
 		public int ArtID
 		{
 			get { return artID.HasValue ? artID.Value : 0; }
@@ -252,6 +286,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 				artCode = art.ArtCode;
 				artName = art.ArtName;
 			}
+		}
+
+		/// <summary>Упаковка, товар и их наименования - из справочника (количество и цены остаются).</summary>
+		internal void FillFromPack(Pack itemPack)
+		{
+			SetPack(itemPack);
 		}
 
 		/// <summary>Позиция из строки LOCALDOCITEMS.</summary>

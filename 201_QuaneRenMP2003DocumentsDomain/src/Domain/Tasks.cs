@@ -81,6 +81,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return taskDocument; }
 		}
 
+		/// <summary>Номер (DOCID) документа задания.</summary>
+		public int TaskDocumentID
+		{
+			get { return taskDocument.DocID; }
+		}
+
 		public TaskStatus Status
 		{
 			get { return status; }
@@ -112,6 +118,33 @@ namespace QuaneRen.MP2003.Documents.Domain
 		public static Task Create(ITaskProvider taskProvider, User taskUser, Session session)
 		{
 			TaskDocument document = TaskDocument.Create(session, taskProvider);
+			Task task = new Task(session, document, taskUser.UserID, TaskStatus.New);
+			task.Save();
+			return task;
+		}
+
+		/// <summary>
+		/// Новое задание пользователю по документу; с fillItems в задание входят товары документа
+		/// (их количество по документу - ожидаемое, посчитанное - пока нулевое, цены - документа).
+		/// </summary>
+		public static Task Create(ITaskProvider taskProvider, bool fillItems, User taskUser, Session session)
+		{
+			TaskDocument document = TaskDocument.Create(session, taskProvider);
+			if (fillItems)
+			{
+				GoodDocument source = Document.Load(taskProvider.DocID, true, session) as GoodDocument;
+				if (source != null)
+				{
+					foreach (GoodItem item in source.DocumentItems)
+					{
+						if (item.IsUnknown || item.Pack == null)
+							continue;
+						GoodItem taskItem = document.CreateDocumentItem(item.Pack);
+						taskItem.PackExpectedQuantity = item.PackQuantity;
+						taskItem.PriceVAT = item.PriceVAT;
+					}
+				}
+			}
 			Task task = new Task(session, document, taskUser.UserID, TaskStatus.New);
 			task.Save();
 			return task;
