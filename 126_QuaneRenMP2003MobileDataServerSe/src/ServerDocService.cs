@@ -64,6 +64,30 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Documents
 			}
 		}
 		
+		internal static string DocRequestImported
+		{
+			get
+			{
+				return ResourceManager.GetString("DocRequestImported", resourceCulture);
+			}
+		}
+		
+		internal static string DocRequestNotFound
+		{
+			get
+			{
+				return ResourceManager.GetString("DocRequestNotFound", resourceCulture);
+			}
+		}
+		
+		internal static string DocRequestPackNotFound
+		{
+			get
+			{
+				return ResourceManager.GetString("DocRequestPackNotFound", resourceCulture);
+			}
+		}
+		
 		internal static string DocIsNotTaskProvider
 		{
 			get
