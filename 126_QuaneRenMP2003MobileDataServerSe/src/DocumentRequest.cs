@@ -43,8 +43,10 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Documents
 						continue;
 					try
 					{
+						// Ключ резервируется вне транзакции (внутри неё база его не выдаёт).
+						int newDocID = new QuaneRen.MP2003.Documents.Gateways.DocumentGateway(dataProvider).GetNextDocID();
 						dataProvider.BeginTransaction();
-						int newDocID = ImportDocRequest(dataProvider, request.DOCID, request.SAREAID);
+						ImportDocRequest(dataProvider, request.DOCID, request.SAREAID, newDocID);
 						requestGateway.SetUpdateNum(request.DOCID, request.SAREAID, ImportedUpdateNum);
 						requestGateway.DeleteProblemDoc(request.DOCID, request.SAREAID);
 						dataProvider.Commit();
@@ -66,8 +68,8 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Documents
 			}
 		}
 
-		/// <summary>Документ по заказу; возвращает его номер (DOCID).</summary>
-		private static int ImportDocRequest(DataProvider dataProvider, int docID, int sareaID)
+		/// <summary>Документ по заказу под номером newDocID (DOCID).</summary>
+		private static void ImportDocRequest(DataProvider dataProvider, int docID, int sareaID, int newDocID)
 		{
 			DocumentDataSet requestSet = new DocumentDataSet();
 			new DocRequestGateway(dataProvider).LoadDocument(docID, sareaID, requestSet, true);
@@ -78,7 +80,6 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Documents
 
 			QuaneRen.MP2003.Documents.Gateways.DocumentGateway docGateway =
 				new QuaneRen.MP2003.Documents.Gateways.DocumentGateway(dataProvider);
-			int newDocID = docGateway.GetNextDocID();
 			DocumentDataSet docSet = new DocumentDataSet();
 
 			DocumentDataSet.LOCALDOCRow docRow = docSet.LOCALDOC.NewLOCALDOCRow();
@@ -119,7 +120,6 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Documents
 			AddHeader(docSet, newDocID, DocumentHeaderKey.SumTotalVAT, (int)sumTotalVAT.Amount);
 
 			docGateway.SaveDocument(docSet);
-			return newDocID;
 		}
 
 		/// <summary>
