@@ -93,5 +93,10 @@ namespace QuaneRen.Devices.BankTerminals
 		{
 			get { return paymentEnvironment; }
 		}
+
+		/// <summary>
+		/// Строки операции для печати в чеке (null - нечего печатать).
+		/// </summary>
+		public string[] DataForPrint { get; set; }
 	}
 }
