@@ -23,5 +23,13 @@ namespace QuaneRen.MP2003.Entities
 		public int AccountKindValue { get; set; }
 
 		public Money MaxCredit { get; set; }
+
+		/// <summary>
+		/// Кредитный (активный) тип счета: ACCOUNTTYPEVALUE 3.
+		/// </summary>
+		public bool IsTypeCredit
+		{
+			get { return AccountTypeValue == 3; }
+		}
 	}
 }

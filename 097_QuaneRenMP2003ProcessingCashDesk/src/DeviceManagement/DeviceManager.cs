@@ -376,7 +376,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement
             inputDevices.Clear();
 
             //подгружаем устройства из конфигурационного файла
-            autorizationDevices.AddRange(devices.GetDevices(DeviceSubsystems.Сashier));
+            autorizationDevices.AddRange(devices.GetDevices(DeviceSubsystems.Cashier));
             articleDevices.AddRange(devices.GetDevices(DeviceSubsystems.Article));
             scaleDevices.AddRange(devices.GetDevices(DeviceSubsystems.Scale));
             bankTerminalDevices.AddRange(devices.GetDevices(DeviceSubsystems.BankTerminal));

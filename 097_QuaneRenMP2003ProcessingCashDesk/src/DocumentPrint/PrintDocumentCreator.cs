@@ -5,7 +5,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DocumentPrint
     using QuaneRen.Devices.Printers;
     using QuaneRen.Globals.Units;
     using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-    using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
+    using OfflineReceiptItem = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.OfflineReceiptItem;
+    using ReceiptType = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.ReceiptType;
     using QuaneRen.MP2003.CommonUnits.Permissions;
     using QuaneRen.MP2003.Entities;
     using QuaneRen.MP2003.Globals;
@@ -721,7 +722,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DocumentPrint
 
             int packId;
             // A package id that is not an integer is skipped, and PackId keeps its default value.
-            if (int.TryParse(item.PackId, out packId))
+            if (int.TryParse(item.PackId.ToString(), out packId))
             {
                 newReceiptItem.PackId = packId;
             }

@@ -9,6 +9,7 @@ using QuaneRen.MP2003.MPLog;
 using QuaneRen.MP2003.SyncService.DataSyncClient;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.ProcessingCashDesk.Globals;
+using QuaneRen.MP2003.CashDesk.Globals.UserInterface;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Services
 {

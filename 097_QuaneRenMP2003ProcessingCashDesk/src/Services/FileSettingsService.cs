@@ -13,7 +13,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Services
 		/// </summary>
 		public static void Execute()
 		{
-			string fileSettingPath = Globals.EnvironmentFactory.Instance().SysEnvironmentFactory.SettingsPath +
+			string fileSettingPath = MP2003.Globals.EnvironmentFactory.Instance().SysEnvironmentFactory.SettingsPath +
 					System.AppDomain.CurrentDomain.FriendlyName + ".xml";
 
 			FileSettings.Init(fileSettingPath);

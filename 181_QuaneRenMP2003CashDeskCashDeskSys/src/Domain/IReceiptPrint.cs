@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using QuaneRen.Devices.Printers;
 
 namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 {
@@ -8,5 +9,41 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	public interface IReceiptPrint
 	{
 		List<string> BankTerminalClientSlips { get; }
+
+		// То, что касса процессинга берёт из чека для документов печати (097 PrintDocumentCreator):
+		// первичный - фискальный чек, вторичный - его копия на втором принтере.
+		Receipt.ReceiptType Type { get; }
+
+		int SystemNumber { get; }
+
+		string ReceiptBarcode { get; }
+
+		string Comment { get; }
+
+		string RefundReasonReceipt { get; }
+
+		bool IsPrintPrimary { get; }
+
+		bool PrimaryReceiptPrinted { get; }
+
+		string[] BottomReceiptCommentForPrimary { get; }
+
+		Receipt.ReceiptItem[] ReceiptItemsForPrimary { get; }
+
+		Receipt.OfflineReceiptItem[] RefundReceiptItemsForPrimary { get; }
+
+		PrinterPayment PrinterPaymentForPrimary { get; }
+
+		bool IsPrintSecondary { get; }
+
+		bool SecondaryReceiptPrinted { get; }
+
+		string[] BottomReceiptCommentForSecondary { get; }
+
+		Receipt.ReceiptItem[] ReceiptItemsForSecondary { get; }
+
+		Receipt.OfflineReceiptItem[] RefundReceiptItemsForSecondary { get; }
+
+		PrinterPayment PrinterPaymentForSecondary { get; }
 	}
 }

@@ -20,7 +20,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// остаётся в RestSum. Ошибки ввода сообщаются интерфейсу (IDomainCommon.ShowDomainMessage), чек
 	/// при этом не меняется.
 	/// </summary>
-	public class Receipt : IReceiptPrint
+	public partial class Receipt : IReceiptPrint
 	{
 		/// <summary>
 		/// Вид чека.
@@ -29,13 +29,15 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		{
 			Sale,
 			Refund,
-			Nulabel
+			Nulabel,
+			SalesReceipt = Sale,
+			RefundReceipt = Refund
 		}
 
 		/// <summary>
 		/// Строка чека.
 		/// </summary>
-		public class ReceiptItem
+		public partial class ReceiptItem
 		{
 			private readonly Receipt receipt;
 			private readonly Article article;
@@ -236,7 +238,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// ввёл кассир.
 		/// </summary>
 		[Serializable]
-		public class OfflineReceiptItem
+		public partial class OfflineReceiptItem
 		{
 			public OfflineReceiptItem(int articleCode, int packId, Money price, Quantity selectedCount)
 			{
@@ -260,7 +262,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
-		private readonly IDomainCommon domainCommon;
+		private IDomainCommon domainCommon;
 		private readonly ReceiptType receiptType;
 		private readonly int slot;
 		private readonly SystemType systemType;

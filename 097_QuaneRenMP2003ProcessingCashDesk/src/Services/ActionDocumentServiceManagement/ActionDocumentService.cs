@@ -6,7 +6,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.ProcessingCashDesk.CashDeskSys.Domain;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement
 {

@@ -1,0 +1,12 @@
+namespace QuaneRen.Globals.Devices.Indicators
+{
+	/// <summary>
+	/// Выравнивание строки на индикаторе покупателя.
+	/// </summary>
+	public enum Alignment
+	{
+		Left,
+		Center,
+		Right
+	}
+}
