@@ -40,7 +40,7 @@ namespace QuaneRen.MP2003.TSServer.Service
             // DeviceWrapper uses.
             lock (TypedDevice)
             {
-                return TypedDevice.ExecuteTransaction(summa, paymentParameters, transactionType, extParameters);
+                return TypedDevice.ExecuteTransaction(summa, paymentParameters, transactionType, extParameters, summa.DecimalAmount / 100, 0, 2);
             }
         }
 

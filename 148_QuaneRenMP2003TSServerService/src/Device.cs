@@ -1,6 +1,8 @@
 using System;
 
 using QuaneRen.Devices;
+using QuaneRen.Devices.BankTerminals;
+using QuaneRen.Devices.IO;
 
 
 namespace QuaneRen.MP2003.TSServer.Service
@@ -59,6 +61,24 @@ namespace QuaneRen.MP2003.TSServer.Service
         public IDevice Driver
         {
             get { return device; }
+        }
+
+        /// <summary>
+        /// Открывает драйвер на его порту; банковский терминал сначала получает точку, кассу и
+        /// валюту профиля.
+        /// </summary>
+        public void Open()
+        {
+            lock (device)
+            {
+                IBankTerminal bankTerminal = device as IBankTerminal;
+                if (bankTerminal != null)
+                {
+                    bankTerminal.Init(profile.SareaID, profile.SystemID, profile.CurrencyID, deviceID);
+                }
+
+                device.Open(port);
+            }
         }
 
         public void Close()

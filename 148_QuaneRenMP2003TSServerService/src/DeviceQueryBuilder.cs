@@ -1,6 +1,5 @@
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.Language;
 
 namespace QuaneRen.MP2003.TSServer.Service
 {

@@ -491,15 +491,19 @@ namespace QuaneRen.MP2003.TSServer.Service
             //
             IDevice iDevice;
             // When driverList holds the name, CreateInstance builds the driver from the stored
-            // type. Add then throws ArgumentException, because Add rejects a key that is already
-            // present.
+            // type; otherwise the driver is looked up and its type kept for the next time.
             if (driverList.ContainsKey(deviceName))
             {
                 iDevice = (IDevice)Activator.CreateInstance(driverList[deviceName]);
-                driverList.Add(deviceName, iDevice.GetType());
             }
             else
-                iDevice = QuaneRen.Devices.DeviceInfo.GetDevice(deviceType, deviceName).DeviceDriver;
+            {
+                QuaneRen.Devices.DeviceInfo deviceInfo = QuaneRen.Devices.DeviceInfo.GetDevice(deviceType, deviceName);
+                if (deviceInfo == null)
+                    throw new TSException(String.Format(CultureStrings.DriverNotFound, deviceName), (int)LogEventCodes.TSServer.UpdateBadKeyDriver);
+                iDevice = deviceInfo.DeviceDriver;
+                driverList.Add(deviceName, iDevice.GetType());
+            }
 
             /*
              * поскольку порты создаются в сервере, необходимо

@@ -3,7 +3,6 @@ using System.Threading;
 using QuaneRen.Devices;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.Language;
 
 namespace QuaneRen.MP2003.TSServer.Service
 {

@@ -6,7 +6,6 @@ using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DbAccess;
 using QuaneRen.MP2003.Entities;
-using QuaneRen.MP2003.Globals.Loaders;
 using QuaneRen.MP2003.ProcessingCashDesk.DBAccess;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 

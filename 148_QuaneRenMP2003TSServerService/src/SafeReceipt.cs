@@ -44,7 +44,7 @@ namespace QuaneRen.MP2003.TSServer.Service
 			}
 		}
 
-		public CashDesk.CashDeskPaymentType PaymentType
+		public QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType PaymentType
 		{
 			get
 			{
@@ -52,7 +52,7 @@ namespace QuaneRen.MP2003.TSServer.Service
 			}
 		}
 
-		public bool SetPaymentType(CashDesk.CashDeskPaymentType paymentType)
+		public bool SetPaymentType(QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType paymentType)
 		{
 			try
 			{
