@@ -10,7 +10,7 @@ namespace QuaneRen.MP2003.DbAccess
     /// <summary>
     /// Loads articles; their packs are loaded on demand through the IArticleLoader member below.
     /// </summary>
-    public class ArticleGateway : BaseDbGateway, IArticleLoader
+    public partial class ArticleGateway : BaseDbGateway, IArticleLoader
     {
         private ArticleDbExecutor articleDbExecutor;
         private PackGateway packGateway;

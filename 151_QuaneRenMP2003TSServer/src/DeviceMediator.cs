@@ -79,16 +79,16 @@ namespace QuaneRen.MP2003.TSServer {
         /// handling exists to update.
         /// </summary>
         void controller_OnDevicesChanged(object sender, DeviceEventArgs e) {
-            if (!TSServer.Instance.IsRunning) return;
+            if (!Service.TSServer.Instance.IsRunning) return;
             foreach (StoredDevice device in e.Devices) {
-                TSServer.Instance.DeviceManager.ReloadDevice(device.DbId);
+                Service.TSServer.Instance.DeviceManager.ReloadDevice(device.DbId);
             }
         }
 
         void controller_OnDevicesDeleted(object sender, DeviceEventArgs e) {
-            if (!TSServer.Instance.IsRunning) return;
+            if (!Service.TSServer.Instance.IsRunning) return;
             foreach (StoredDevice device in e.Devices) {
-                TSServer.Instance.DeviceManager.DeleteDevice(device.DbId);
+                Service.TSServer.Instance.DeviceManager.DeleteDevice(device.DbId);
             }
         }
 
@@ -97,8 +97,8 @@ namespace QuaneRen.MP2003.TSServer {
         /// because the license count must still be posted while the server is stopped.
         /// </summary>
         void controller_OnVirtualDeviceAdded(object sender, VirtualDeviceEventArgs e) {
-            if (TSServer.Instance.IsRunning) {
-                TSServer.Instance.DeviceManager.ReloadVirtualDevice(e.DeviceId);
+            if (Service.TSServer.Instance.IsRunning) {
+                Service.TSServer.Instance.DeviceManager.ReloadVirtualDevice(e.DeviceId);
             }
 
             // The count is posted only while the data pump is running; when it is not, the current
@@ -117,22 +117,22 @@ namespace QuaneRen.MP2003.TSServer {
         /// update.
         /// </summary>
         void controller_OnVirtualDeviceChanged(object sender, VirtualDeviceEventArgs e) {
-            if (!TSServer.Instance.IsRunning) return;
-            TSServer.Instance.DeviceManager.ReloadVirtualDevice(e.DeviceId);
+            if (!Service.TSServer.Instance.IsRunning) return;
+            Service.TSServer.Instance.DeviceManager.ReloadVirtualDevice(e.DeviceId);
         }
         /// <summary>
         /// As with adding, the running device is removed first, then the new count is posted when
         /// the pump is running.
         /// </summary>
         void controller_OnVirtualDeviceDeleted(object sender, VirtualDeviceEventArgs e) {
-            if (TSServer.Instance.IsRunning) {
-                TSServer.Instance.DeviceManager.DeleteVirtualDevice(e.DeviceId);
+            if (Service.TSServer.Instance.IsRunning) {
+                Service.TSServer.Instance.DeviceManager.DeleteVirtualDevice(e.DeviceId);
             }
 
             if (((IMPDataPump)dataServerClient).IsRunning) {
                 Hashtable command = new Hashtable();
-                Hashtable licCount = new Hashtable();
-                licCount[DataServerLicProvider.ParamKey.PumpTSDevice] = eventSource.GetVirtualDeviceCount();
+                Dictionary<int, int> licCount = new Dictionary<int,int>();
+                licCount[(int)DataServerLicProvider.ParamKey.PumpTSDevice] = eventSource.GetVirtualDeviceCount();
                 command[SyncCommands.LicenseInfo] = licCount;
                 dataServerClient.PostCommand(command);
             }

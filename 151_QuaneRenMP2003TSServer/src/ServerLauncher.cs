@@ -2,10 +2,7 @@ using System;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
-using QuaneRen.MP2003.ProcessingCenter.DataAccessManagement;
-using QuaneRen.MP2003.ProcessingCenter.Exceptions;
 using QuaneRen.Globals;
-using QuaneRen.MP2003.ProcessingCenter.SqlAccess;
 using QuaneRen.MP2003.ProcessingCenter.RemoteServiceBase;
 
 namespace QuaneRen.MP2003.TSServer

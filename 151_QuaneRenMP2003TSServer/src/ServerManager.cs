@@ -10,7 +10,6 @@ namespace QuaneRen.MP2003.TSServer
     using CommonUnits.DataAccess;
     using DBManager.Updater;
     using DeviceSupport;
-    using DataBaseManager;
     using Entities;
     using EventLoading;
     using Globals;

@@ -3,7 +3,6 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels.Ipc;
 using QuaneRen.MP2003.TSServer.DeviceSupport;
 using QuaneRen.MP2003.ProcessingCenter.RemoteServiceBase;
-using QuaneRen.MP2003.DbAccess.License;
 using QuaneRen.MP2003.Globals;
 using Log = QuaneRen.Globals.Log;
 using QuaneRen.MP2003.Entities;

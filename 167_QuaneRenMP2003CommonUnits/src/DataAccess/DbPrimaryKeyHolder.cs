@@ -39,5 +39,22 @@ namespace QuaneRen.MP2003.CommonUnits.DataAccess
 				dataBase.Close();
 			}
 		}
+
+		/// <summary>
+		/// Выравнивает PKHOLDER по наибольшим ключам таблиц.
+		/// </summary>
+		public void SyncKeys()
+		{
+			MPBaseMediator dataBase = new MPBaseMediator();
+			try
+			{
+				dataBase.Open(connectionParameters, true, false);
+				dataBase.SyncKeys();
+			}
+			finally
+			{
+				dataBase.Close();
+			}
+		}
 	}
 }
