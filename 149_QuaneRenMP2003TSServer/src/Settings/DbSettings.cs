@@ -162,12 +162,12 @@ namespace QuaneRen.MP2003.TSServer.Settings
 		/// <summary>
 		/// Sets journal DB connection parameters.
 		/// </summary>
-		public DBParam DbParam;
+		public DBParam DbParam = new DBParam();
 
 		/// <summary>
 		/// Sets the journal DB scheduler parameters.
 		/// </summary>
-		public ScheduleParam SchedulerParam;
+		public ScheduleParam SchedulerParam = new ScheduleParam();
 
 		private string dbVersion;
 		private int journalRecordsLifePeriod;
