@@ -1,2 +1,10 @@
 /* Keys that ReservePK hands out, per directory and key field. */
 INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('UNIT', 'UNITID', 0);
+/* What the database is: the SA manager's, version 4.21. */
+INSERT INTO MPDBINFO (INFOKEY, INFOVAL) VALUES ('APPL', 'mp2500sa'), ('VER', '4.21');
+INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('FIRM', 'FIRMID', 0), ('COMPANY', 'COMPANYID', 0),
+	('COMPANYGRP', 'COMPANYGRPID', 0), ('CURRENCY', 'CURRENCYID', 0), ('CLNT', 'CLNTID', 0);
+/* The administrator's profile, with every right on every screen (PermissionObject 1..100), and its user. */
+INSERT INTO SAUSERPROFILE (SAUSERPROFILEID, SAUSERPROFILENAME) VALUES (1, 'Администраторы');
+INSERT INTO SAUSERPVG (SAUSERPROFILEID, SAUSERPVGKEY, SAUSERPVGVALUE) SELECT 1, k, 15 FROM generate_series(1, 100) AS k;
+INSERT INTO SAUSER (SAUSERID, SAUSERNAME, SAUSERPASSWORD, SAUSERPROFILEID) VALUES (1, 'Администратор', 'admin', 1);

@@ -1,0 +1,12 @@
+namespace QuaneRen.MP2003.SAManager.Domain
+{
+	/// <summary>
+	/// Что делает окно редактирования записи: добавляет новую или изменяет существующую.
+	/// </summary>
+	public enum UserActionType
+	{
+		New = 0,
+		AddNew = New,
+		Modify = 1
+	}
+}
