@@ -14,6 +14,7 @@ using QuaneRen.MP2003.SAManager.Domain.BaseFunctionality;
 using QuaneRen.MP2003.DBManager.Updater;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement;
+#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusManagement;
@@ -28,13 +29,20 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.PaymentSchemeManagement.Presenter
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.PaymentSchemeManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.SaleOfferManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.WarehouseManagement;
+#endif
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement;
+#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.AccountTypeManagement;
+#endif
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CompanyManagement;
+#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscOfferManagement;
+#endif
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
+using UserPermission = QuaneRen.MP2003.Globals.UserPermission;
+using InfoEventArgs = QuaneRen.MP2003.SAManager.Domain.InfoEventArgs;
 
 namespace QuaneRen.MP2003.SAManager.GUI
 {
@@ -560,6 +568,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
         {
             this.shownSareaId = sareaId;
 
+#if SAM_ALL_SCREENS
             NomenclatureForm nomenclatureForm = (NomenclatureForm)this.FindForm(Consts.Forms.Tags.NomenclatureForm);
             if (nomenclatureForm != null)
             {
@@ -589,6 +598,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 hallForm.SetSareaId(sareaId);
             }
+#endif
 
             foreach (var view in this.viewPresenters.Keys)
             {
@@ -1087,37 +1097,47 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// </summary>
         private void nomenclatureForm_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             NomenclatureForm nomenclatureForm = sender as NomenclatureForm;
             nomenclatureForm.Closed -= new EventHandler(nomenclatureForm_Closed);
             this.DisableComboboxes();
+#endif
         }
 
         private void sDeptForm_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             SDeptForm sdeptForm = sender as SDeptForm;
             sdeptForm.Closed -= new EventHandler(sDeptForm_Closed);
             this.DisableComboboxes();
+#endif
         }
 
         private void prnGrpForm_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             PrnGrpForm prnGrpForm = sender as PrnGrpForm;
             prnGrpForm.Closed -= new EventHandler(prnGrpForm_Closed);
             this.DisableComboboxes();
+#endif
         }
 
         private void extGrpForm_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             ExtGrpForm extGrpForm = sender as ExtGrpForm;
             extGrpForm.Closed -= new EventHandler(extGrpForm_Closed);
             this.DisableComboboxes();
+#endif
         }
 
         private void hallForm_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             HallForm hallForm = sender as HallForm;
             hallForm.Closed -= new EventHandler(hallForm_Closed);
             this.DisableComboboxes();
+#endif
         }
 
         /// <summary>
@@ -1126,58 +1146,74 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// </summary>
         private void tarifTimeView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             TarifTimeView view = (TarifTimeView)sender;
             view.Closed -= new EventHandler(this.tarifTimeView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void tarifSchemeView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             TarifSchemeView view = (TarifSchemeView)sender;
             view.Closed -= new EventHandler(this.tarifSchemeView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void bonusView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             BonusView view = (BonusView)sender;
             view.Closed -= new EventHandler(this.bonusView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void bonusOfferView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             BonusOfferView view = (BonusOfferView)sender;
             view.Closed -= new EventHandler(this.bonusOfferView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void discOfferView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             DiscOfferView view = (DiscOfferView)sender;
             view.Closed -= new EventHandler(this.discOfferView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void discView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             DiscView view = (DiscView)sender;
             view.Closed -= new EventHandler(this.discView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void saleOfferView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             SaleOfferView view = (SaleOfferView)sender;
             view.Closed -= new EventHandler(this.saleOfferView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void warehouseView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             WarehouseView view = (WarehouseView)sender;
             view.Closed -= new EventHandler(this.warehouseView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void currencyView_Closed(object sender, EventArgs e)
@@ -1196,30 +1232,38 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void accountTypeView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             AccountTypeView view = (AccountTypeView)sender;
             view.Closed -= new EventHandler(this.accountTypeView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void paymentSchemeView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             PaymentSchemeView view = (PaymentSchemeView)sender;
             view.Closed -= new EventHandler(this.paymentSchemeView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void loyaltyClubView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             LoyaltyClubView view = (LoyaltyClubView)sender;
             view.Closed -= new EventHandler(this.loyaltyClubView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void clientFormView_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             ClientFormView view = sender as ClientFormView;
             view.Closed -= new EventHandler(this.clientFormView_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
         #endregion
 
@@ -1359,6 +1403,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void sAreaMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SareaFrom);
             if (openedForm == null)
             {
@@ -1371,10 +1416,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void prcLevelMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrcLevelForm);
             if (openedForm == null)
             {
@@ -1387,10 +1437,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void nomenclatureMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.NomenclatureForm);
             if (openedForm == null)
             {
@@ -1408,10 +1463,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void taxGrpMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TaxGrpForm);
             if (openedForm == null)
             {
@@ -1424,10 +1484,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void unitMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.UnitForm);
             if (openedForm == null)
             {
@@ -1440,10 +1505,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void tareMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TareForm);
             if (openedForm == null)
             {
@@ -1456,10 +1526,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void barcMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.BarcForm);
             if (openedForm == null)
             {
@@ -1472,10 +1547,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void sDeptMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SDeptForm);
             if (openedForm == null)
             {
@@ -1492,10 +1572,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void modGrpMenuItem_Click(object sender, EventArgs e) 
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ModGrpForm);
             if (openedForm == null)
             {
@@ -1508,10 +1593,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void printersMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnForm);
             if (openedForm == null)
             {
@@ -1524,10 +1614,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void printerGroupsMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnGrpForm);
             if (openedForm == null)
             {
@@ -1542,10 +1637,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void extGrpMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ExtGrpForm);
             if (openedForm == null)
             {
@@ -1561,9 +1661,14 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
         private void txtBinMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TxtBinForm);
             if (openedForm == null)
             {
@@ -1576,10 +1681,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void hallMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.HallForm);
             if (openedForm == null)
             {
@@ -1595,10 +1705,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void printerSchemesMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnSchemeForm);
             if (openedForm == null)
             {
@@ -1611,10 +1726,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void trfTimeMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TrfTime);
             if (openedForm == null)
             {
@@ -1633,10 +1753,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void trfSchemeMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TrfScheme);
             if (openedForm == null)
             {
@@ -1652,6 +1777,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void currencyMenuItem_Click(object sender, EventArgs e)
@@ -1675,6 +1804,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void warehouseMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.Warehouse);
             if (openedForm == null)
             {
@@ -1690,10 +1820,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void accountTypeMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.AccountType);
             if (openedForm == null)
             {
@@ -1709,10 +1844,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void paymentTypeMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PaymentScheme);
             if (openedForm == null)
             {
@@ -1728,10 +1868,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void loyaltyClubMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.LoyaltyClub);
             if (openedForm == null)
             {
@@ -1747,6 +1892,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void companyMenuItem_Click(object sender, EventArgs e)
@@ -1776,6 +1925,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clntMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClntForm);
             if (openedForm == null)
             {
@@ -1792,10 +1942,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void dCardMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.DCardForm);
             if (openedForm == null)
             {
@@ -1808,10 +1963,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void offerMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.OfferForm);
             if (openedForm == null)
             {
@@ -1824,10 +1984,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void clntGrpMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClntGrpForm);
             if (openedForm == null)
             {
@@ -1840,10 +2005,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void discMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.Disc);
             if (openedForm == null)
             {
@@ -1859,10 +2029,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void discOfferMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.DiscOffer);
             if (openedForm == null)
             {
@@ -1878,10 +2053,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void bonusMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.Bonus);
             if (openedForm == null)
             {
@@ -1897,10 +2077,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void bonusOfferMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.BonusOffer);
             if (openedForm == null)
             {
@@ -1916,10 +2101,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void clntFormMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClientForm);
             if (openedForm == null)
             {
@@ -1935,6 +2125,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void clientDistributeMenuItem_Click(object sender, EventArgs e)
@@ -1965,6 +2159,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saleOfferMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaleOffer);
             if (openedForm == null)
             {
@@ -1980,10 +2175,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void propertyGrpMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PropertyGrpForm);
             if (openedForm == null)
             {
@@ -1996,10 +2196,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void stringsMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.StringsForm);
             if (openedForm == null)
             {
@@ -2012,10 +2217,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void binaryDataMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.BinaryData);
             if (openedForm == null)
             {
@@ -2028,10 +2238,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void numbersMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.NumbersForm);
             if (openedForm == null)
             {
@@ -2044,10 +2259,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void saUserMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaUserForm);
             if (openedForm == null)
             {
@@ -2060,10 +2280,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void cashierMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.CashierForm);
             if (openedForm == null)
             {
@@ -2076,10 +2301,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void saUserProfileMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaUserProfileForm);
             if (openedForm == null)
             {
@@ -2092,10 +2322,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void cashierGrpMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.CashierGrp);
             if (openedForm == null)
             {
@@ -2108,10 +2343,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void cashProfileMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.CashProfileForm);
             if (openedForm == null)
             {
@@ -2124,10 +2364,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void artHotKeyMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ArtHotKeyForm);
             if (openedForm == null)
             {
@@ -2140,10 +2385,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void artHotKeySetMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ArtHotKeySetForm);
             if (openedForm == null)
             {
@@ -2156,6 +2406,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void settingsMenuItem_Click(object sender, EventArgs e)
@@ -2252,6 +2506,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void msgSubCondMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.MsgSubCond);
             if (openedForm == null)
             {
@@ -2267,17 +2522,24 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void msgSubCond_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             MsgSubCondView view = (MsgSubCondView)sender;
             view.Closed -= new EventHandler(this.msgSubCond_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         private void msgSubMenuItem_Click(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.MsgSub);
             if (openedForm == null)
             {
@@ -2293,13 +2555,19 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
+#else
+            // The screen is not in this build (see the project file).
+            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
+#endif
         }
 
         private void msgSub_Closed(object sender, EventArgs e)
         {
+#if SAM_ALL_SCREENS
             MsgSubView view = (MsgSubView)sender;
             view.Closed -= new EventHandler(this.msgSub_Closed);
             this.UnrgisterPresenter(view);
+#endif
         }
 
         /// <summary>

@@ -26,5 +26,13 @@ namespace QuaneRen.MP2003.SAManager.GUI
             // culture.
             return _resourceManager.GetString(key.ToString(), _cultureInfo);
         }
+
+        /// <summary>
+        /// Named keys ("MessageConnectToDataBaseServer") are looked up as they are spelled.
+        /// </summary>
+        public static string GetString(string key)
+        {
+            return _resourceManager.GetString(key, _cultureInfo);
+        }
     }
 }

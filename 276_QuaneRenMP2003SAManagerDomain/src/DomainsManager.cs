@@ -215,6 +215,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new FirmFormDomain(); }
 		}
 
+		public IDiscFormDomain DiscFormDomain
+		{
+			get { return new DiscFormDomain(); }
+		}
+
 		public ISettingsFormDomain SettingsFormDomain
 		{
 			get { return new SettingsFormDomain(); }

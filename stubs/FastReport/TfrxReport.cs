@@ -114,7 +114,7 @@ namespace FastReport
 	/// ShowReport prepares the report and writes its text to a file of its own in $FASTREPORT_OUT
 	/// (by default the FastReport folder in the temp folder).
 	/// </summary>
-	public class TfrxReportClass : TfrxReport
+	public partial class TfrxReportClass : TfrxReport
 	{
 		public const string ConnectionsKey = "SOFTWARE\\Fast Reports\\Connections";
 		private const string OutputVariable = "FASTREPORT_OUT";

@@ -7,14 +7,14 @@ namespace QuaneRen.MP2003.SAManager.Domain.BaseFunctionality
 	/// </summary>
 	public class DelegateCallerInfo
 	{
-		private readonly string stackTrace;
+		private readonly StackTrace stackTrace;
 
 		public DelegateCallerInfo()
 		{
-			stackTrace = new StackTrace(1, false).ToString();
+			stackTrace = new StackTrace(1, false);
 		}
 
-		public string StackTrace
+		public StackTrace StackTrace
 		{
 			get { return stackTrace; }
 		}

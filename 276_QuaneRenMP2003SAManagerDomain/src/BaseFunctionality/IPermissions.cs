@@ -1,4 +1,4 @@
-namespace QuaneRen.MP2003.SAManager.Domain.BaseFunctionality
+namespace QuaneRen.MP2003.SAManager.Domain
 {
 	/// <summary>
 	/// Права текущего пользователя на один объект (окно, справочник).

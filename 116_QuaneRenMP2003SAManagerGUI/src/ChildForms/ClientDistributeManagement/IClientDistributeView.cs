@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using FastReport;
 using QuaneRen.MP2003.SAManager.Domain.BaseFunctionality;
 using QuaneRen.MP2003.SAManager.Domain.Objects;
-using QuaneRen.MP2003.SAManager.Domain.Objects.Dtos;
-using QuaneRen.MP2003.SAManager.Domain.Services;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement
 {

@@ -16,7 +16,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement
         #region Private fields
 
         private BindingSource currencyBindingSource;
-        private DataGridTableStyle dataGridTableStyle1;
+        private System.Windows.Forms.DataGridTableStyle dataGridTableStyle1;
         private EnchancedColoredTextBoxColumn enchancedColoredTextBoxColumn2;
         private EnchancedColoredTextBoxColumn enchancedColoredTextBoxColumn3;
         private EnchancedColoredTextBoxColumn enchancedColoredTextBoxColumn4;

@@ -4,7 +4,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Delegates.Views;
     using Domain.BaseFunctionality;
 
     public class ShowTemplateView : BaseView, IShowTemplateView

@@ -1,0 +1,64 @@
+using System;
+using System.Windows.Forms;
+using QuaneRen.MP2003.SAManager.Domain.BaseFunctionality;
+
+namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views
+{
+    /// <summary>
+    /// Основа окон с презентером: при первом показе сообщает Sart, ход операций показывает
+    /// окном Splash, действия из других потоков выполняет в своём.
+    /// </summary>
+    public class BaseView : Form, IBaseView
+    {
+        private readonly Splash splash;
+
+        public BaseView()
+        {
+            splash = new Splash(this);
+        }
+
+        public event EventHandler Sart;
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            EventHandler handler = Sart;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
+        public void StartProgress()
+        {
+            if (IsHandleCreated && !IsDisposed)
+                splash.Show();
+        }
+
+        public void StopProgress()
+        {
+            if (IsHandleCreated && !IsDisposed)
+                splash.Hide();
+        }
+
+        public void SetText(string text)
+        {
+            splash.SetText(text);
+        }
+
+        /// <summary>Выполняет действие в потоке окна и ждёт его конца.</summary>
+        public void DoOperationTheViewThread(MethodInvoker method)
+        {
+            if (IsDisposed)
+                return;
+            if (InvokeRequired)
+                Invoke(method);
+            else
+                method();
+        }
+
+        /// <summary>Сообщение пользователю поверх окна.</summary>
+        public void ShowMessage(string message)
+        {
+            DoOperationTheViewThread(delegate { SAMessage.ShowInformation(this, message); });
+        }
+    }
+}
