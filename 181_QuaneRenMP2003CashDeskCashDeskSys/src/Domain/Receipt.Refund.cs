@@ -6,9 +6,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	{
 		private Money? sumPaymentInProcess;
 
-		/// <summary>Чек возврата или аннулирования: номер чека-основания, который дал принтер.</summary>
-		public string RefundReasonReceipt { get; set; }
-
 		/// <summary>Чек возврата или аннулирования: номер чека-основания на кассе (SALESNUM).</summary>
 		public int RefundReasonSystemReceipt { get; set; }
 
