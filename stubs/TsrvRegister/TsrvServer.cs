@@ -44,6 +44,14 @@ namespace TsrvRegister
 		/// <summary>Where it reports what it prints and registers (the console in the program).</summary>
 		public Action<string> Output;
 
+		/// <summary>How many /tsrv messages it has received.</summary>
+		public int Requests
+		{
+			get { lock (sync) return requests; }
+		}
+
+		private int requests;
+
 		public TsrvServer(IPAddress address, int port, bool v1Errors)
 		{
 			v1 = v1Errors;
@@ -211,7 +219,10 @@ namespace TsrvRegister
 			{
 				JToken data;
 				lock (sync)
+				{
+					requests++;
 					data = Dispatch(action, (string)request["address"] ?? string.Empty, headers, request["data"]);
+				}
 				answer["type"] = "send";
 				answer["data"] = data ?? JValue.CreateNull();
 			}
@@ -225,6 +236,7 @@ namespace TsrvRegister
 
 		private JToken Dispatch(string action, string address, JObject headers, JToken data)
 		{
+			currentHeaders = headers;
 			if (address.StartsWith("ik.service.token"))
 			{
 				if ((string)headers["token"] != Serial)
@@ -793,6 +805,13 @@ namespace TsrvRegister
 				foreach (JObject item in items)
 					PrintLine((string)item["item"]["name"] + " " + (string)item["item"]["quantity"] + " x " + (string)item["item"]["price"] + " = " + (string)item["values"]["sum"]);
 			PrintLine("ИТОГО " + Money(doc.Sum));
+			// printer.style "qr": the receipt goes out with its link as a QR code
+			if (currentHeaders != null && (string)currentHeaders["printer.style"] == "qr" && doc.Json != null)
+			{
+				string link = (string)doc.Json["repr"]["link"];
+				printed.Add("QR " + link);
+				Report("QR " + link);
+			}
 		}
 
 		/// <summary>Prints ESC/POS: text lines by LF in the code page of the headers, QR codes, barcodes, the cut.</summary>

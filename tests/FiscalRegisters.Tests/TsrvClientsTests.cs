@@ -21,7 +21,7 @@ namespace FiscalRegisters.Tests
 		/// The clients take the port as a short, so the register listens on a free port below 32768 (the kernel's
 		/// ephemeral ports, which port 0 gives, are above it).
 		/// </summary>
-		private static TsrvServer StartRegister(bool v1)
+		internal static TsrvServer StartRegister(bool v1)
 		{
 			for (int attempt = 0; ; attempt++)
 			{
