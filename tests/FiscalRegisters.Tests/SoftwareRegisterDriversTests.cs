@@ -74,7 +74,7 @@ namespace FiscalRegisters.Tests
 			using (TsrvServer register = TsrvClientsTests.StartRegister(v1))
 			{
 				IFiscalPrinter printer = OpenDriver(driver, register);
-				Assert.True(printer.IsOpened || v1);
+				Assert.True(printer.IsOpened);
 
 				// the till's current receipt asks for its link
 				Receipt current = new Receipt(null, Receipt.ReceiptType.Sale, 1) { IsPrintToQrLink = true };
