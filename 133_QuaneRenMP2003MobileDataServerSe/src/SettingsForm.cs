@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 using QuaneRen.Globals.Forms;
-using QuaneRen.MP2003.DataProviders.DataProviderExceptions;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.MobileDataServer.Service.Receipt.CashProfiles;
 using QuaneRen.MP2003.Wrappers;
@@ -80,7 +79,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt
             if (cashProfile == null)
                 receiptCalculationSettings.CashProfileID = null;
             else
-                receiptCalculationSettings.CashProfileID = cashProfile.ProfileID;
+                receiptCalculationSettings.CashProfileID = cashProfile.ProfileId;
 
             receiptCalculationSettings.ScrSaverShow = checkBoxReceiptShowScrSaver.Checked.ToString();
             // With the slideshow switched off, the path, time, interval and scanner flag are not
@@ -119,7 +118,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt
             CashProfileInfo currentProfile = (CashProfileInfo)textBoxCashProfile.Tag;
             int? currentProfileID = null;
             if (currentProfile != null)
-                currentProfileID = currentProfile.ProfileID;
+                currentProfileID = currentProfile.ProfileId;
 
             CashProfileForm form = new CashProfileForm();
             // Only OK changes the selection. Tag is what gets saved; Text is only for display.

@@ -4,8 +4,6 @@ using System.Data;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MobileDataServer.Service.Settings;
-using QuaneRen.MP2003.SyncMediators;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt
 {

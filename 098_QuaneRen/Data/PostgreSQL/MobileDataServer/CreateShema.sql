@@ -248,3 +248,10 @@ CREATE TABLE IF NOT EXISTS LOCALDOC (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (DOCID)
 );
+/* The receipt service (133): the kiosks' settings by key (CashProfileIDKey, ScrSaverDirPath, ScrSaverTime in minutes,
+   ScrSaverInterval in seconds, ScrSaverShow, TurnOffScaner), read by 081's kiosk operations. */
+CREATE TABLE IF NOT EXISTS MDSRECEIPTSETT (
+	CFGKEY varchar(64) NOT NULL,
+	CFGVALUE varchar(255),
+	PRIMARY KEY (CFGKEY)
+);
