@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using QuaneRen.MP2003.CashDesk.Globals.Forms;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
 
 namespace BankTerminalUserForm
 {
@@ -131,7 +131,7 @@ namespace BankTerminalUserForm
 			// btnReport6
 			// 
 			this.btnReport6.Cursor = System.Windows.Forms.Cursors.Hand;
-			resources.ApplyResources(this.btnReport6, "btnReport4");
+			resources.ApplyResources(this.btnReport6, "btnReport6");
 			this.btnReport6.Name = "btnReport6";
 			this.btnReport6.TabStop = false;
 			this.btnReport6.Click += new System.EventHandler(this.btnReport6_Click);
@@ -206,7 +206,7 @@ namespace BankTerminalUserForm
 			// 
 			// panel15
 			// 
-			resources.ApplyResources(this.panel15, "panel8");
+			resources.ApplyResources(this.panel15, "panel15");
 			this.panel15.Name = "panel15";
 			// 
 			// panel11

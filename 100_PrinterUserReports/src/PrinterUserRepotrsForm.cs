@@ -8,11 +8,10 @@ using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskGUI;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-using QuaneRen.MP2003.CashDesk.Globals.CashProfile;
+using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.CashDesk.Globals.Forms;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.Devices;
 
 namespace PrinterUserReports
 {
@@ -176,7 +175,7 @@ namespace PrinterUserReports
 			// _btnReportReprint
 			// 
 			this._btnReportReprint.Cursor = System.Windows.Forms.Cursors.Hand;
-			resources.ApplyResources(this._btnReportReprint, "_btnRefundSumDepartment");
+			resources.ApplyResources(this._btnReportReprint, "_btnReportReprint");
 			this._btnReportReprint.Name = "_btnReportReprint";
 			this._btnReportReprint.TabStop = false;
 			this._btnReportReprint.Click += new System.EventHandler(this.BtnReprintClick);

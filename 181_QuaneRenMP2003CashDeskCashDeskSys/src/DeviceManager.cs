@@ -55,6 +55,14 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 					return printers[0];
 				}
 			}
+
+			/// <summary>
+			/// Отчёт основного принтера по его номеру (IFiscalPrinter.PrintExtReport).
+			/// </summary>
+			public void PrintUserReport(int reportId, object[] parameters)
+			{
+				PrimaryPrinter.PrintExtReport(reportId, parameters);
+			}
 		}
 
 		/// <summary>

@@ -38,7 +38,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		private readonly Dictionary<Keys, FastKey> fastKeys = new Dictionary<Keys, FastKey>();
 
 		/// <summary>Текущие быстрые клавиши формы.</summary>
-		public FastKey[] FastKeys
+		public FastKey[] CurrentFastKeys
 		{
 			get { return new List<FastKey>(fastKeys.Values).ToArray(); }
 		}
