@@ -19,7 +19,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 	/// оплата наличными со сдачей, закрытие чека. Команды - на клавишах (ExecuteKey).
 	/// Домен кассы работает в нём (IDomainCommon): его сообщения показывает MessageForm.
 	/// </summary>
-	public class SaleForm : LocalizableForm, IDomainCommon
+	public partial class SaleForm : LocalizableForm, IDomainCommon
 	{
 		private Label headerLabel;
 		private ListView itemsList;
@@ -104,7 +104,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 
 			keysLabel.Location = new Point(8, 80);
 			keysLabel.Size = new Size(784, 24);
-			keysLabel.Text = "Enter - ввод   F3 (*) - количество   F5 - наличные   F9 - настройки   F10 - выход   Esc - очистить";
+			keysLabel.Text = "Enter - ввод   F3 (*) - количество   F5 - наличные   F6 - второй экран   F7 - отчеты принтера   F8 - банк. терминал   F9 - настройки   F10 - выход   Esc - очистить";
 
 			bottomPanel.Controls.Add(promptLabel);
 			bottomPanel.Controls.Add(inputBox);
@@ -205,6 +205,15 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				case Keys.F5:
 					PayCash(inputBox.Text.Trim());
 					inputBox.Clear();
+					break;
+				case Keys.F6:
+					ShowAdditionalScreen();
+					break;
+				case Keys.F7:
+					OpenPrinterReports();
+					break;
+				case Keys.F8:
+					OpenBankTerminalForm();
 					break;
 				case Keys.F9:
 					EventHandler handler = SettingsRequested;
@@ -355,6 +364,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				}
 			}
 			itemsList.EndUpdate();
+			ShowReceiptOnAdditionalScreen();
 
 			if (receipt == null)
 			{
@@ -513,6 +523,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				case DomainActions.ReceiptClosed:
 				case DomainActions.ReceiptCanceled:
 					RefreshState();
+					break;
+				case DomainActions.FocusAddScreen:
+					Activate();
 					break;
 			}
 			return null;

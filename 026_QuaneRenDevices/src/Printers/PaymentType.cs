@@ -12,6 +12,9 @@ namespace QuaneRen.Devices.Printers
 		Ext1,
 		Ext2,
 		Ext3,
+		// 001 (второй экран): чек и внешняя карта
+		Cheque = Check,
+		ExtCard = Ext1,
 		// Имена тех же семи видов оплаты в драйверах программной кассы: 064 (Cashless - основная безналичная оплата)
 		Cashless = Check,
 		NonFiscalCash = Credit,
