@@ -1,0 +1,162 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using QuaneRen.Devices;
+using QuaneRen.Globals.Print;
+using QuaneRen.MP2003.CashDesk.CashDeskGUI;
+using QuaneRen.MP2003.CashDesk.CashDeskSys;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using QuaneRen.MP2003.CashDesk.Globals;
+using QuaneRen.MP2003.CashDesk.Globals.UserInterface;
+using QuaneRen.MP2003.DataProviders;
+using QuaneRen.MP2003.Globals.CashDesk;
+using Xunit;
+
+namespace CashDesk.Tests
+{
+	/// <summary>
+	/// Issue 21, job 6 (under Xvfb): the Simple GUI's child forms on their keys: 100's printer reports (F7) print the
+	/// goods report for a period on 038, 009's terminal commands (F8) show the short report of 002's BPC terminal on
+	/// stubs/TrposHost, 001's second screen (F6) shows the receipt.
+	/// </summary>
+	public class ChildFormTests
+	{
+		/// <summary>The GUI as 033 starts it on a till whose profile adds rows (the README's sample and more).</summary>
+		static SaleForm StartGui(string name, params string[] rows)
+		{
+			CashDeskDatabase till = TillDatabase.Create(name, rows);
+			TillDatabase.UseSettings(till);
+			IMPDataBase db = till.Open();
+			CashProfile.GetUniqueInstance().LoadSettings(db);
+			db.Close();
+			IUserInterface gui = new SimpleUserInterface();
+			gui.InitGUI();
+			gui.Start();
+			SaleForm form = (SaleForm)gui.MainGUIForm;
+			form.Show();
+			form.InputText = "1";
+			Assert.True(form.ExecuteKey(Keys.Enter));
+			return form;
+		}
+
+		static void Stop(SaleForm form)
+		{
+			CashDeskDomainService.GetUniqueInstance().Logout();
+			DeviceManager.GetUniqueInstance().Close();
+			form.Dispose();
+		}
+
+		static T Shown<T>() where T : Form
+		{
+			Application.DoEvents();
+			return Application.OpenForms.OfType<T>().Last(f => f.Visible);
+		}
+
+		/// <summary>Pumps the window messages until done or 15 s.</summary>
+		static void WaitFor(Func<bool> done)
+		{
+			DateTime end = DateTime.UtcNow.AddSeconds(15);
+			while (!done() && DateTime.UtcNow < end)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			Assert.True(done());
+		}
+
+		[Fact]
+		public void F7OpensThePrinterReportsAndTheGoodsReportForAPeriodPrintsOn038()
+		{
+			SaleForm form = StartGui("qr_till_forms_reports");
+			try
+			{
+				using (MessageCatcher messages = new MessageCatcher())
+				{
+					ChildBaseForm reports = form.OpenPrinterReports();
+					Assert.Equal("PrinterUserRepotrsForm", reports.Name);
+					Assert.True(reports.Visible);
+					// 038 reads no receipt copies and is not IMLabKassa: no receipt view, no reprint
+					Assert.DoesNotContain(reports.CurrentFastKeys, k => k.Key == Keys.D4 || k.Key == Keys.D6);
+
+					Assert.True(reports.PressFastKey(Keys.D1));
+					ExtReportParamForm period = Shown<ExtReportParamForm>();
+					Assert.Equal(ExtReportType.ReportGoods, period.ReportType);
+					// an end before the start is refused, the form stays
+					period.BeginDate = DateTime.Today;
+					period.EndDate = DateTime.Today.AddDays(-1);
+					Assert.True(period.PressFastKey(Keys.Enter));
+					WaitFor(() => messages.Texts.Count == 1);
+					Assert.True(period.Visible);
+
+					period.EndDate = DateTime.Today.AddHours(20);
+					Assert.True(period.PressFastKey(Keys.Enter));
+					Application.DoEvents();
+					Assert.False(period.Visible);
+					Assert.Single(messages.Texts);
+
+					Assert.True(reports.PressFastKey(Keys.Left));
+					Assert.False(reports.Visible);
+				}
+			}
+			finally
+			{
+				Stop(form);
+			}
+		}
+
+		[Fact]
+		public void F8OpensTheTerminalCommandsAndD1ShowsTheCardTerminalsShortReport()
+		{
+			using (StandInProcess host = new StandInProcess("TrposHost.exe", "0"))
+			{
+				string port = host.WaitFor("PORT ").Substring(5);
+				SaleForm form = StartGui("qr_till_forms_terminal",
+					"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 2, "
+						+ (int)DeviceType.BankTerminal + ", 'BPC', " + (int)PortType.TCPIPPort + ", " + port + ", '127.0.0.1')",
+					"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.Pinpad + ", 2)");
+				try
+				{
+					Assert.Equal("BPC", CashDeskDomainService.GetUniqueInstance().GetBankTerminal().Device.DeviceName);
+					using (MessageCatcher messages = new MessageCatcher())
+					{
+						ChildBaseForm terminal = form.OpenBankTerminalForm();
+						Assert.Equal("BankTerminalUserForm", terminal.Name);
+						Assert.True(terminal.PressFastKey(Keys.D1));
+						WaitFor(() => messages.Texts.Count > 0);
+						Assert.Equal("REPORT 0 0", host.WaitFor("REPORT"));
+						Assert.Contains("КРАТКИЙ ОТЧЕТ", Assert.Single(messages.Texts));
+						Assert.True(terminal.PressFastKey(Keys.Left));
+						Assert.False(terminal.Visible);
+					}
+				}
+				finally
+				{
+					Stop(form);
+				}
+			}
+		}
+
+		[Fact]
+		public void F6ShowsTheReceiptOnTheSecondScreen()
+		{
+			SaleForm form = StartGui("qr_till_forms_screen");
+			try
+			{
+				Assert.True(form.ExecuteKey(Keys.F6));
+				AdditionalScreen.AdditionalForm screen = form.AdditionalScreen;
+				Assert.True(screen.Visible);
+				form.InputText = TillDatabase.Barcode;
+				Assert.True(form.ExecuteKey(Keys.Enter));
+				Application.DoEvents();
+				string shown = string.Join("\n", screen.Controls.Find("tbReceiptInfo", true).Concat(screen.Controls.Find("tbReceiptTotals", true)).Select(c => c.Text));
+				Assert.Contains("Молоко", shown);
+				Assert.Contains(form.Receipt.ReceiptSum.ToString(), shown);
+				form.Receipt.CancelReceipt();
+			}
+			finally
+			{
+				Stop(form);
+			}
+		}
+	}
+}
