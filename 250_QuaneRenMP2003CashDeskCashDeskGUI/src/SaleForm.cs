@@ -140,6 +140,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			Text = CurrentCashProfile.CashDeskName;
 			RefreshState();
 			ActiveControl = inputBox;
+			// второй монитор - экран покупателя (001)
+			if (Screen.AllScreens.Length > 1)
+			{
+				ShowAdditionalScreen();
+			}
 		}
 
 		#region Команды
