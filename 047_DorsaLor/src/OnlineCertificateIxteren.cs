@@ -6,9 +6,7 @@ using DorsaLor.Models;
 using DorsaLor.Services;
 using DorsaLor.Services.Utilities;
 using QuaneRen.Globals.Units;
-using QuaneRen.Globals.Utils;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-using QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 using QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices;
 using DorsaLor.Enums;
 

@@ -1,6 +1,6 @@
 using DorsaLor.Services.Remote;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-using QuaneRen.MP2003.CashDesk.Globals.CashProfile;
+using CashParameters = QuaneRen.MP2003.CashDesk.Globals.CashProfile.ProfileParameters;
 using QuaneRen.MP2003.Globals.CashDesk;
 using DorsaLor.Services.Storage;
 using QuaneRen.Globals;

@@ -14,7 +14,9 @@ namespace QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices
 		DefaultValue,
 		DefaultMinValue,
 		CurrentServiceArticle,
-		SyncHandlerManualObject
+		SyncHandlerManualObject,
+		/// <summary>Последний товар чека (товар онлайн-сервиса).</summary>
+		LastArticle
 	}
 
 	/// <summary>

@@ -43,6 +43,19 @@ namespace QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices
 		{
 		}
 
+		/// <summary>
+		/// Параметр формы: required - обязателен, enabled - выводится на форму для ввода, isText - текст
+		/// (false - число, null - текст).
+		/// </summary>
+		public OnlineArticleTransactionParameter(int id, string description, bool required, bool enabled, bool? isText)
+			: this(id, description, false, required, enabled)
+		{
+			if (isText == false)
+			{
+				dataType = ParameterDataType.Int;
+			}
+		}
+
 		/// <summary>Идентификатор параметра.</summary>
 		public int Id { get { return id; } }
 

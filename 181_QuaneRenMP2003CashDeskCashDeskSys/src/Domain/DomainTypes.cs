@@ -19,7 +19,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		Question,
 		YesNoQuestion = Question,
 		WarningQuestion,
-		ErrorQuestion
+		ErrorQuestion,
+		/// <summary>Сообщение кассиру, повторяемое покупателю.</summary>
+		Duplicate
 	}
 
 	/// <summary>

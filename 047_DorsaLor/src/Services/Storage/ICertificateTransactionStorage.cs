@@ -1,7 +1,6 @@
 using DorsaLor.Constants;
 using DorsaLor.Enums;
 using DorsaLor.Models;
-using CashDeskSys;
 using System;
 using System.Collections.Generic;
 using System.Linq;
