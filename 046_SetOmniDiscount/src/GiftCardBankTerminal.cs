@@ -116,7 +116,7 @@ namespace SetOmniDiscount {
                                 // the code breaks out of the switch and ends with "operation not
                                 // supported".
                                 Receipt receipt = CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt;
-                                if (receipt != null && receipt.IsOpen && receipt.Type == Receipt.ReceiptType.Sell)
+                                if (receipt != null && receipt.IsOpen && receipt.Type == Receipt.ReceiptType.Sale)
                                 {
                                     OnStatusMessage("Введите подарочный сертификат!");
                                     string cardNumber = string.Empty;
@@ -243,7 +243,7 @@ namespace SetOmniDiscount {
                                     paymentParameters.TransactionType == TransactionType.GuaranteeAndCash)
                                 {
                                     Receipt receipt = CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt;
-                                    if (receipt != null && receipt.IsOpen && receipt.Type == Receipt.ReceiptType.Sell)
+                                    if (receipt != null && receipt.IsOpen && receipt.Type == Receipt.ReceiptType.Sale)
                                     {
                                         // Partial cancellation is refused. The cashier is sent to
                                         // a regular cash desk for a cash refund.

@@ -64,8 +64,8 @@ namespace SetOmniDiscount {
             // key, joined with newlines. It returns an empty array if the event is not subscribed,
             // there is no receipt, or nothing is stored.
             List<MessageInfo> result = new List<MessageInfo>();
-            if (new List<CashDeskEvents>(events).Contains(eventCode) && parameters.Contains(CashDeskEventInfo.ReceiptObject)) {
-                Receipt receipt = parameters[CashDeskEventInfo.ReceiptObject] as Receipt;
+            if (new List<CashDeskEvents>(events).Contains(eventCode) && parameters.Contains(CashDeskEventInfo.Receipt)) {
+                Receipt receipt = parameters[CashDeskEventInfo.Receipt] as Receipt;
                 if (receipt != null) {
                     if (receipt.ReceiptEnvironment.ContainsKey(SetOmniHelper.SetOmniClientMessages)) {
                         // The receipt environment entry under this key has to be a List<string>.

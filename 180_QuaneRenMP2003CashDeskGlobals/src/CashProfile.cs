@@ -462,11 +462,25 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 		{
 			private Dictionary<CashPvg, int> pvg = new Dictionary<CashPvg, int>();
 			private Dictionary<CashSPvg, string> spvg = new Dictionary<CashSPvg, string>();
+			private Dictionary<CashBPvg, byte[]> bpvg = new Dictionary<CashBPvg, byte[]>();
 
 			internal void Load(Dictionary<CashPvg, int> pvg, Dictionary<CashSPvg, string> spvg)
 			{
 				this.pvg = pvg;
 				this.spvg = spvg;
+				this.bpvg = new Dictionary<CashBPvg, byte[]>();
+			}
+
+			internal void LoadBinary(Dictionary<CashBPvg, byte[]> bpvg)
+			{
+				this.bpvg = bpvg;
+			}
+
+			/// <summary>Двоичный параметр (CASHPROFILEBPVG) или null, если не задан.</summary>
+			public byte[] GetBinaryParameter(CashBPvg key)
+			{
+				byte[] value;
+				return bpvg.TryGetValue(key, out value) ? value : null;
 			}
 
 			/// <summary>Логический параметр: задан и не 0.</summary>
@@ -736,6 +750,18 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 				spvg[(CashSPvg)ToInt(row[L.CashProfileSPvg.CashProfileSPvgKey])] = ToStr(row[L.CashProfileSPvg.CashProfileSPvgValue]);
 			}
 			parameters.Load(pvg, spvg);
+
+			QueryParamCollection bpvgParams = new QueryParamCollection();
+			bpvgParams.Add(new QueryParam(L.CashProfileBPvg.TableName, L.CashProfileBPvg.CashProfileId, "PROFILEID", cashProfileId));
+			DataTable bpvgTable = db.GetDir(new PrepQuery(
+				"SELECT " + L.CashProfileBPvg.CashProfileBPvgKey + ", " + L.CashProfileBPvg.CashProfileBPvgValue + " FROM " + L.CashProfileBPvg.TableName
+				+ " WHERE " + L.CashProfileBPvg.CashProfileId + " = :PROFILEID AND " + L.CashProfileBPvg.DelFlag + " = 0", bpvgParams), false);
+			Dictionary<CashBPvg, byte[]> bpvg = new Dictionary<CashBPvg, byte[]>();
+			foreach (DataRow row in bpvgTable.Rows)
+			{
+				bpvg[(CashBPvg)ToInt(row[L.CashProfileBPvg.CashProfileBPvgKey])] = row[L.CashProfileBPvg.CashProfileBPvgValue] as byte[];
+			}
+			parameters.LoadBinary(bpvg);
 		}
 
 		/// <summary>

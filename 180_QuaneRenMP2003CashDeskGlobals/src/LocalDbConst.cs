@@ -86,5 +86,14 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 			public const string CashProfileSPvgValue = "CASHPROFILESPVGVALUE";
 			public const string DelFlag = "DELFLAG";
 		}
+
+		public static class CashProfileBPvg
+		{
+			public const string TableName = "CASHPROFILEBPVG";
+			public const string CashProfileId = "CASHPROFILEID";
+			public const string CashProfileBPvgKey = "CASHPROFILEBPVGKEY";
+			public const string CashProfileBPvgValue = "CASHPROFILEBPVGVALUE";
+			public const string DelFlag = "DELFLAG";
+		}
 	}
 }

@@ -93,5 +93,13 @@ namespace QuaneRen.Devices.BankTerminals
 		{
 			get { return paymentEnvironment; }
 		}
+
+		/// <summary>Бонусы, списанные операцией по строкам чека (ItemId - сумма).</summary>
+		public Dictionary<int, Money> BonusSumItems
+		{
+			get { return bonusSumItems; }
+		}
+
+		private readonly Dictionary<int, Money> bonusSumItems = new Dictionary<int, Money>();
 	}
 }

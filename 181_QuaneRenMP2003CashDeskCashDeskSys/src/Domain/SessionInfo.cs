@@ -33,6 +33,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		public DateTime SessionStart { get; private set; }
 
+		/// <summary>Торговая точка смены (SAREAID).</summary>
+		public int SareaId { get; private set; }
+
 		/// <summary>
 		/// Последняя смена кассы профиля; нет - новая смена (и рабочий день), записанная в БД.
 		/// </summary>
@@ -43,7 +46,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			if (last.Rows.Count > 0)
 			{
 				DataRow row = last.Rows[0];
-				return new SessionInfo(profile.CashDeskId, Convert.ToInt32(row["SESSID"]), DomainDb.Int(row["WORKDAYID"]), Const.StringToDateTime(Convert.ToString(row["SESSSTART"])));
+				return new SessionInfo(profile.CashDeskId, Convert.ToInt32(row["SESSID"]), DomainDb.Int(row["WORKDAYID"]), Const.StringToDateTime(Convert.ToString(row["SESSSTART"]))) { SareaId = profile.SareaId };
 			}
 			DateTime now = DateTime.Now;
 			string start = Const.DateTimeToString(now);
@@ -61,7 +64,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			s.Add(new QueryParam("SESS", "SESSSTART", "START", start));
 			s.Add(new QueryParam("SESS", "CASHIERID", "CASHIER", cashierId));
 			db.ExecuteNonQuery(new PrepQuery("INSERT INTO SESS (SAREAID, SYSTEMID, SESSID, WORKDAYID, SESSSTART, CASHIERID) VALUES (:SAREA, :SYS, :SESS, :WD, :START, :CASHIER)", s));
-			return new SessionInfo(profile.CashDeskId, sessionId, workDayId, Const.StringToDateTime(start));
+			return new SessionInfo(profile.CashDeskId, sessionId, workDayId, Const.StringToDateTime(start)) { SareaId = profile.SareaId };
 		}
 
 		private static QueryParamCollection Keys(CashProfile profile)

@@ -24,8 +24,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.MessageService
 		/// <summary>Текст (маска) сообщения.</summary>
 		public string Text { get; set; }
 
-		/// <summary>Разбор условия (без срока действия); ошибка - MPException.</summary>
-		public abstract void Parse(string condition);
+		/// <summary>Разбор условия (без срока действия); ошибка - MPException. Без своего условия - ничего.</summary>
+		public virtual void Parse(string condition)
+		{
+		}
 
 		/// <summary>
 		/// Снимает с условия срок действия и запоминает его.
