@@ -21,7 +21,8 @@ namespace CashDeskPlugins.Tests
 	/// The certificate service as the online-certificate terminals (040, 052) reach it: the web gate core (158) started
 	/// in-process as 137 starts it, on a free 127.0.0.1 port, with its SQL functions plug-in (159) turned on; a
 	/// MobileDataServer database qr_pay_webgate on PostgreSQL (127.0.0.1:54329) holds the plug-in's tables, the
-	/// certificates (Certificates.sql) and the functions GetCertificate, Payment, GetPayment, DeletePayment, saved
+	/// certificates (Certificates.sql) and the functions GetCertificate, Payment, GetPayment, DeletePayment (040, 052),
+	/// ValidateCertificate, SaleCertificate, CancelSaleCertificate (044), saved
 	/// through the plug-in's gateways as its settings dialog saves them.
 	/// </summary>
 	public sealed class CertificateGate : IDisposable
@@ -86,7 +87,7 @@ namespace CashDeskPlugins.Tests
 			factory.GroupGateway.SetGroup(group);
 
 			SaveFunction(group, "GetCertificate",
-				"SELECT CASE WHEN c.LOCKED = 1 THEN -1 ELSE c.CERTSUM - COALESCE((SELECT SUM(p.PAYSUM) FROM CERTPAYMENT p WHERE p.CERTKEY = c.CERTKEY), 0) END AS sum "
+				"SELECT CASE WHEN c.LOCKED = 1 OR c.SOLD = 0 THEN -1 ELSE c.CERTSUM - COALESCE((SELECT SUM(p.PAYSUM) FROM CERTPAYMENT p WHERE p.CERTKEY = c.CERTKEY), 0) END AS sum "
 				+ "FROM CERTIFICATE c WHERE c.CERTKEY = :cert_key", SQLQueryType.SQLSelect,
 				"cert_key", "CERTIFICATE", "CERTKEY");
 			SaveFunction(group, "Payment",
@@ -101,6 +102,14 @@ namespace CashDeskPlugins.Tests
 				"payment_id", "CERTPAYMENT", "PAYMENTID");
 			SaveFunction(group, "DeletePayment", "DELETE FROM CERTPAYMENT WHERE PAYMENTID = :payment_id", SQLQueryType.SQLNonQuery,
 				"payment_id", "CERTPAYMENT", "PAYMENTID");
+			// 044's online certificate: its price while not sold, its sale and the cancel of a sale not yet paid with (1 - done)
+			SaveFunction(group, "ValidateCertificate", "SELECT CERTSUM FROM CERTIFICATE WHERE CERTKEY = :cert_key AND SOLD = 0 AND LOCKED = 0",
+				SQLQueryType.SQLScalar, "cert_key", "CERTIFICATE", "CERTKEY");
+			SaveFunction(group, "SaleCertificate", "UPDATE CERTIFICATE SET SOLD = 1 WHERE CERTKEY = :cert_key AND SOLD = 0 RETURNING 1",
+				SQLQueryType.SQLScalar, "cert_key", "CERTIFICATE", "CERTKEY");
+			SaveFunction(group, "CancelSaleCertificate", "UPDATE CERTIFICATE SET SOLD = 0 WHERE CERTKEY = :cert_key AND SOLD = 1 "
+				+ "AND NOT EXISTS (SELECT 1 FROM CERTPAYMENT p WHERE p.CERTKEY = CERTIFICATE.CERTKEY) RETURNING 1",
+				SQLQueryType.SQLScalar, "cert_key", "CERTIFICATE", "CERTKEY");
 		}
 
 		/// <summary>A function turned on, its parameters by name, table and field, three at a time.</summary>

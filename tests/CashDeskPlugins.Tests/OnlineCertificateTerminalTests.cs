@@ -4,6 +4,8 @@ using QuaneRen.Devices;
 using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
+using QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices;
 using QuaneRen.MP2003.Globals.CashDesk;
 using Xunit;
 
@@ -12,7 +14,8 @@ namespace CashDeskPlugins.Tests
 	/// <summary>
 	/// Issue 19, job 7: the online-certificate terminals found by the till as bank terminals, 040 at the till and 052 at
 	/// the self-checkout, over HTTP to the web gate's SQL functions plug-in (CertificateGate): certificates pay a
-	/// receipt, an annulment receipt records a negative payment, its cancel deletes it.
+	/// receipt, an annulment receipt records a negative payment, its cancel deletes it. Issue 21, job 5 (044): an online
+	/// certificate sold through the same plug-in.
 	/// </summary>
 	[Collection("certificates")]
 	public class OnlineCertificateTerminalTests
@@ -120,6 +123,34 @@ namespace CashDeskPlugins.Tests
 					nulabel.CancelReceipt();
 				}
 				driver.Close();
+			}
+			finally
+			{
+				till.Stop();
+			}
+		}
+
+		[Fact]
+		public void AnOnlineCertificateIsValidatedSoldAndItsSaleCancelled()
+		{
+			Till till = Till.Start(new CashDeskDatabase("qr_pay_cert044", Till.Rows(
+				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.WEXServerPath
+					+ ", '127.0.0.1:" + gate.Port + "')")));
+			try
+			{
+				IOnlineArticleService service = new OnlineCertificate.OnlineCertificate();
+				OnlineArticleTransactionInfo info = service.GetTransactionInfo("ActivateOnlineCertificate");
+				info.Parameters[0].Value = "CERT-S";
+				service.CheckTransactionInfo(info);
+				Assert.Equal(new Money(150000), info.ExtParameters[ExtParameterKey.Price]);
+				OnlineArticleTransactionResult sold = service.RunTransaction(info);
+				Assert.Equal((short)1, CertificateGate.Scalar("SELECT SOLD FROM CERTIFICATE WHERE CERTKEY = 'CERT-S'"));
+				// a sold certificate is neither valid for sale nor sold again
+				Assert.Throws<MPCashDeskException>(() => service.CheckTransactionInfo(info));
+				Assert.Equal("Не удалось произвести оплату сертификата", Assert.Throws<MPCashDeskException>(() => service.RunTransaction(info)).Message);
+
+				service.CancelTransaction(sold);
+				Assert.Equal((short)0, CertificateGate.Scalar("SELECT SOLD FROM CERTIFICATE WHERE CERTKEY = 'CERT-S'"));
 			}
 			finally
 			{
