@@ -98,5 +98,13 @@ namespace QuaneRen.Devices.BankTerminals
 		/// Строки операции для печати в чеке (null - нечего печатать).
 		/// </summary>
 		public string[] DataForPrint { get; set; }
+
+		/// <summary>Бонусы, списанные операцией по строкам чека (ItemId - сумма).</summary>
+		public Dictionary<int, Money> BonusSumItems
+		{
+			get { return bonusSumItems; }
+		}
+
+		private readonly Dictionary<int, Money> bonusSumItems = new Dictionary<int, Money>();
 	}
 }

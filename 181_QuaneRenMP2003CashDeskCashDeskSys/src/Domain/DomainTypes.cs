@@ -23,7 +23,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>Описание операции (как Info).</summary>
 		TransactionDesc = Info,
 		/// <summary>Описание ошибки (как Error).</summary>
-		ErrorDesc = Error
+		ErrorDesc = Error,
+		/// <summary>Сообщение кассиру, повторяемое покупателю.</summary>
+		Duplicate
 	}
 
 	/// <summary>
