@@ -20,12 +20,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		YesNoQuestion = Question,
 		WarningQuestion,
 		ErrorQuestion,
+		/// <summary>Сообщение кассиру, повторяемое покупателю.</summary>
+		Duplicate,
 		/// <summary>Описание операции (как Info).</summary>
 		TransactionDesc = Info,
 		/// <summary>Описание ошибки (как Error).</summary>
-		ErrorDesc = Error,
-		/// <summary>Сообщение кассиру, повторяемое покупателю.</summary>
-		Duplicate
+		ErrorDesc = Error
 	}
 
 	/// <summary>
