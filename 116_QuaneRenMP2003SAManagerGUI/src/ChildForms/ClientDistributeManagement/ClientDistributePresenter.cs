@@ -143,6 +143,11 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement
             return string.Format("Provider=LCPI.IBProvider.3.Free;Password={0};Persist Security Info=True;User ID={1};Data Source=CashDesk;Location={2}:{3};ctype=\"\";auto_commit=True{4};dbclient_library=\"\"",
                                 FileSettings.GetString(DBConst.psw), FileSettings.GetString(DBConst.login), FileSettings.GetString(DBConst.srvLocation), FileSettings.GetString(DBConst.dbName),
                                 c_charCharset ? ";ctype=UNICODE_FSS" : "");
+          // The report engine here runs its queries through Npgsql: host and port from srvLocation ("host:port").
+          case DBType.PostgreSQL:
+            string[] location = FileSettings.GetString(DBConst.srvLocation).Split(':');
+            return string.Format("Host={0};Port={1};Database={2};Username={3};Password={4}", location[0],
+                                location.Length > 1 ? location[1] : "5432", FileSettings.GetString(DBConst.dbName), FileSettings.GetString(DBConst.login), FileSettings.GetString(DBConst.psw));
           // Any other database type yields no connection string.
           default:
             return null;
@@ -273,7 +278,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement
           message.From = new MailAddress(from, senderName);
 
           // Сообщаем, что будем авторизироваться на почтовом сервере средствами системы авторизации Windows.
-          emailSender.UseDefaultCredentials = true;
+          // Mono has no Windows logon to offer (its setter throws NotImplementedException): there the letter goes without it.
+          try { emailSender.UseDefaultCredentials = true; } catch (NotImplementedException) { }
 
           emailSender.Send(message);
 
