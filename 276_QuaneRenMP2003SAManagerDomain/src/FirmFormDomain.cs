@@ -153,11 +153,12 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		private void Load(bool deleted)
 		{
 			Inform("Загрузка данных...");
-			RaiseSourceUpdatingWasStarted();
 			DataTable table = SADataBase.Select(
 				"SELECT FIRMID, FIRMNAME FROM FIRM WHERE DELFLAG = :DELFLAG ORDER BY FIRMNAME, FIRMID",
 				SADataBase.P("FIRM", "DELFLAG", deleted ? 1 : 0));
 			table.TableName = "FIRM";
+			// Источник заменяется сразу после запроса: окно отвязывает от него таблицу лишь на этот миг.
+			RaiseSourceUpdatingWasStarted();
 			source = table;
 			deletedAreLoaded = deleted;
 			RaiseSourceUpdatingWasFinished();

@@ -101,9 +101,10 @@ namespace QuaneRen.MP2003.SAManager.Domain
 
 		public void LoadData()
 		{
-			RaiseSourceUpdatingWasStarted();
 			DataTable table = SADataBase.Select("SELECT FIRMID, FIRMNAME FROM FIRM WHERE DELFLAG = 0 ORDER BY FIRMNAME, FIRMID");
 			table.TableName = "FIRM";
+			// Источник заменяется сразу после запроса: окно отвязывает от него таблицу лишь на этот миг.
+			RaiseSourceUpdatingWasStarted();
 			source = table;
 			RaiseSourceUpdatingWasFinished();
 		}
@@ -147,11 +148,12 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		/// <summary>Действующие точки продаж фирмы; firmId -1 (фирма не выбрана) — ни одной.</summary>
 		public void LoadData(int firmId)
 		{
-			RaiseSourceUpdatingWasStarted();
 			DataTable table = SADataBase.Select(
 				"SELECT SAREAID, SAREANAME FROM SAREA WHERE FIRMID = :FIRMID AND DELFLAG = 0 ORDER BY SAREANAME, SAREAID",
 				SADataBase.P("SAREA", "FIRMID", firmId));
 			table.TableName = "SAREA";
+			// Источник заменяется сразу после запроса: окно отвязывает от него таблицу лишь на этот миг.
+			RaiseSourceUpdatingWasStarted();
 			source = table;
 			RaiseSourceUpdatingWasFinished();
 		}

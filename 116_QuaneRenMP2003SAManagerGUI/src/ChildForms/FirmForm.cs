@@ -58,6 +58,9 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
                 new InfoEventHandler( this.firmDomain_NeedToUpdateDBOperationInformation );
 
             this.showFirmDomain = this.firmDomain.IShow;
+            // Mono's DataGrid.OnLeave ends the edit of its list and fails without one: the grid shows the domain's
+            // (still empty) source until the first load rebinds it.
+            this.firmDataGrid.DataSource = this.showFirmDomain.Source;
 
             this.deletedRecordsAreShown = false;
 
