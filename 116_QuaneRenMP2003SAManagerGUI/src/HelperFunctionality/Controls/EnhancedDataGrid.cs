@@ -24,6 +24,18 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls
         /// <summary>  
         /// The editor of the TableStyles collection of the DataGrid  
         /// </summary>  
+        // Mono's DataGrid starts editing the current cell on Enter and ends the edit of its list on Leave; a grid
+        // without rows (or without a list) fails there, when there is nothing to edit.
+        protected override void OnEnter(EventArgs e)
+        {
+            try { base.OnEnter(e); } catch (IndexOutOfRangeException) { } catch (NullReferenceException) { }
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            try { base.OnLeave(e); } catch (IndexOutOfRangeException) { } catch (NullReferenceException) { }
+        }
+
         private class TableStylesCollectionEditor : CollectionEditor
         {
             public TableStylesCollectionEditor(Type type)
