@@ -153,9 +153,16 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views
             grpContextMenu = new ContextMenu(new MenuItem[] { addGrpMenuItem, modifyGrpMenuItem, deleteGrpMenuItem, restoreGrpMenuItem,
                 new MenuItem("-"), showHideDeletedGrpMenuItem });
 
-            gtvGroups.Location = new Point(8, 16);
-            gtvGroups.Size = new Size(229, 296);
-            gtvGroups.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+            // The tree fills a panel at the left; the group buttons sit in a row under it.
+            Panel groupsPanel = new Panel();
+            groupsPanel.Location = new Point(8, 16);
+            groupsPanel.Size = new Size(229, 321);
+            groupsPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+            Panel grpButtonsPanel = new Panel();
+            grpButtonsPanel.Dock = DockStyle.Bottom;
+            grpButtonsPanel.Height = 26;
+
+            gtvGroups.Dock = DockStyle.Fill;
             gtvGroups.ContextMenu = grpContextMenu;
             gtvGroups.AfterSelect += gtvGroups_AfterSelect;
 
@@ -163,10 +170,11 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views
             for (int i = 0; i < grpButtons.Length; i++)
             {
                 grpButtons[i].Size = new Size(45, 22);
-                grpButtons[i].Location = new Point(8 + i * 46, 314);
-                grpButtons[i].Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-                infoGroupBox.Controls.Add(grpButtons[i]);
+                grpButtons[i].Location = new Point(i * 46, 3);
+                grpButtonsPanel.Controls.Add(grpButtons[i]);
             }
+            groupsPanel.Controls.Add(gtvGroups);
+            groupsPanel.Controls.Add(grpButtonsPanel);
 
             dgItems.Location = new Point(240, 16);
             dgItems.Size = new Size(570, 321);
@@ -179,7 +187,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views
             infoGroupBox.Location = new Point(4, 0);
             infoGroupBox.Size = new Size(809, 340);
             infoGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            infoGroupBox.Controls.Add(gtvGroups);
+            infoGroupBox.Controls.Add(groupsPanel);
             infoGroupBox.Controls.Add(dgItems);
 
             Button[] itemButtons = { addButton, modifyButton, deleteButton, showHideDeletedRecordsButton, restoreButton };
