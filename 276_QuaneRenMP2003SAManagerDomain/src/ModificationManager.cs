@@ -64,7 +64,8 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		/// <summary>
 		/// Вносит изменённых контрагентов в список одной группы: изменённые заменяются, удалённые и
 		/// восстановленные убираются (список показывает записи одного вида), новые той же группы
-		/// добавляются. true, если список изменился.
+		/// добавляются. Пустой список считается списком действующих записей группы, в которую
+		/// добавляли (окно контрагентов одно). true, если список изменился.
 		/// </summary>
 		public static bool UpdateList(List<Company> companies)
 		{
@@ -92,9 +93,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 						companies.RemoveAt(index);
 					changed = true;
 				}
-				else if (belongs && companies.Count > 0)
+				else if (belongs || (companies.Count == 0 && !change.IsDeleted))
 				{
 					companies.Add(change);
+					listIsDeleted = companies[0].IsDeleted;
+					groupId = companies[0].ParentGroup != null ? companies[0].ParentGroup.Id : (int?)null;
 					changed = true;
 				}
 			}
