@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using FastReport;
@@ -14,7 +13,8 @@ namespace SAManager.Tests
 	/// <summary>
 	/// Job 4: the mail-out presenter as ParentForm opens it, with a view that does what ClientDistributeView does
 	/// (the chosen list loaded into the report the presenter makes), the shipped client list (Reports/SAManager/
-	/// Distribute/Клиенты.fr3 of the FastReport stand-in) and a netDumbster SMTP server on 127.0.0.1:25.
+	/// Distribute/Клиенты.fr3 of the FastReport stand-in) and a netDumbster SMTP server on 127.0.0.1, on the port
+	/// App.config gives SmtpClient.
 	/// </summary>
 	[Collection("SAManager")]
 	public class MailOutTests
@@ -41,8 +41,8 @@ namespace SAManager.Tests
 			view.Start();
 			view.WaitFor(() => view.Stops >= 1);
 
-			// The port of SmtpClient(host); another test assembly may hold it a moment.
-			using (netDumbster.smtp.SimpleSmtpServer smtp = StartSmtp())
+			// SmtpClient(host) takes the port of the test assembly's configuration (App.config).
+			using (netDumbster.smtp.SimpleSmtpServer smtp = netDumbster.smtp.SimpleSmtpServer.Start(SmtpPort))
 			{
 				view.RaiseShowReport();
 				Assert.NotNull(view.Report);
@@ -63,23 +63,7 @@ namespace SAManager.Tests
 			}
 		}
 
-		private static netDumbster.smtp.SimpleSmtpServer StartSmtp()
-		{
-			DateTime until = DateTime.Now.AddSeconds(60);
-			while (true)
-			{
-				try
-				{
-					return netDumbster.smtp.SimpleSmtpServer.Start(25);
-				}
-				catch (SocketException)
-				{
-					if (DateTime.Now > until)
-						throw;
-					Thread.Sleep(500);
-				}
-			}
-		}
+		private const int SmtpPort = 25325;
 
 		private static string ReportFile()
 		{
