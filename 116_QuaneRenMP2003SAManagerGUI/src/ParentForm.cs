@@ -28,8 +28,8 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.MessageSubsystemManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.PaymentSchemeManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.PaymentSchemeManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.SaleOfferManagement;
-using QuaneRen.MP2003.SAManager.GUI.ChildForms.WarehouseManagement;
 #endif
+using QuaneRen.MP2003.SAManager.GUI.ChildForms.WarehouseManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement;
 #if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.AccountTypeManagement;
@@ -1209,11 +1209,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void warehouseView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             WarehouseView view = (WarehouseView)sender;
             view.Closed -= new EventHandler(this.warehouseView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void currencyView_Closed(object sender, EventArgs e)
@@ -1804,7 +1802,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void warehouseMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.Warehouse);
             if (openedForm == null)
             {
@@ -1820,10 +1817,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void accountTypeMenuItem_Click(object sender, EventArgs e)

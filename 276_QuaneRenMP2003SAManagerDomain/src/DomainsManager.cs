@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{

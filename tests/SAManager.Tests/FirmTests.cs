@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using QuaneRen.MP2003.SAManager.Domain;
+using QuaneRen.MP2003.SAManager.Domain.Gates;
 using QuaneRen.MP2003.SAManager.Domain.Objects;
 using Xunit;
 
@@ -76,6 +77,29 @@ namespace SAManager.Tests
 			main.IFirmDomain.IDelete.Delete(firmId);
 			Assert.Throws<ServerPolicyException>(() => main.Save());
 			Assert.Equal(0, fixture.Scalar("SELECT DELFLAG FROM FIRM WHERE FIRMID = " + firmId));
+		}
+
+		/// <summary>A warehouse given to a firm leaves the free list, and stays while the firm is there.</summary>
+		[Fact]
+		public void FirmsWarehouseIsItsOwnAndStays()
+		{
+			WarehouseGate gate = new WarehouseGate();
+			Warehouse warehouse = new Warehouse();
+			warehouse.Name = "Склад 1";
+			gate.Add(warehouse);
+
+			IUpdateFirmFormDomain update = fixture.Manager.FirmFormDomain.IUpdateFirmFormDomain;
+			update.IFirmDomain.IShow.AddNew();
+			Assert.Contains(warehouse, update.IFirmDomain.IShow.WarehouseSource);
+			update.IFirmDomain.IAdd.Add("Лютик", null, null, null, null, null, null, null, null, null, null,
+				new List<Warehouse> { warehouse });
+			update.Save();
+			int firmId = update.IFirmDomain.GetFirmInfo("Лютик").FirmId;
+
+			update.IFirmDomain.IShow.LoadRecordIntoDataSet(firmId);
+			Assert.Equal(new[] { warehouse }, update.IFirmDomain.IShow.Source.Warehouses.ToArray());
+			Assert.DoesNotContain(warehouse, update.IFirmDomain.IShow.WarehouseSource);
+			Assert.Throws<ServerPolicyException>(() => gate.Delete(warehouse));
 		}
 
 		private static List<int> Ids(DataTable table, string column)

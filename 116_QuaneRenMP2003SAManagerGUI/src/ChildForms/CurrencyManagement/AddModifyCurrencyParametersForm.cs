@@ -78,13 +78,13 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement
             tbId = new TextBox();
             tbName = new TextBox();
             tbRate = new TextBox();
-            infoGroupBox.SuspendLayout();
+            panel2.SuspendLayout();
             SuspendLayout();
             AddRow("Код:", tbId, "tbId", 20);
             AddRow("Наименование:", tbName, "tbName", 48);
             AddRow("Курс:", tbRate, "tbRate", 76);
             ClientSize = new Size(360, 150);
-            infoGroupBox.ResumeLayout(false);
+            panel2.ResumeLayout(false);
             ResumeLayout(false);
         }
 
@@ -97,8 +97,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement
             textBox.Name = name;
             textBox.Location = new Point(116, y);
             textBox.Size = new Size(226, 20);
-            infoGroupBox.Controls.Add(label);
-            infoGroupBox.Controls.Add(textBox);
+            panel2.Controls.Add(label);
+            panel2.Controls.Add(textBox);
         }
     }
 }
