@@ -29,8 +29,8 @@ namespace QuaneRen.MP2003.Mask
                 FileSettings.SetParameter("LastMask", AppDomain.CurrentDomain.BaseDirectory + "DefaultMask.msk");
             }
             InitGrid();
-            Init();
-            splash.Close();
+            // Mono's DataGrid takes a current row only once its window exists: the mask is opened on Load.
+            Load += delegate { try { Init(); } catch (AppExitException) { Close(); } finally { splash.Close(); } };
         }
 
         /// <summary>
@@ -283,6 +283,8 @@ namespace QuaneRen.MP2003.Mask
             mask = maskParser.Mask;
             // Mono's related binding sources ask their parent for its current row while the
             // parent changes lists; they are let go and bound again around the change.
+            DataGrid[] grids = { frontArticleGrid, frontArticleFieldsGrid, backSalesGrid, backSalesFieldsGrid, backDirsGrid, backFieldsGrid };
+            object[] gridSources = Array.ConvertAll(grids, delegate(DataGrid grid) { object source = grid.DataSource; grid.DataSource = null; return source; });
             frontDirsFrontFieldsBindingSource.DataSource = null;
             backSalesDirsBackFieldsBindingSource.DataSource = null;
             backDirsBackFieldsBindingSource.DataSource = null;
@@ -299,6 +301,7 @@ namespace QuaneRen.MP2003.Mask
             backSalesDirsBackFieldsBindingSource.DataMember = "BackDirsBackFields";
             backDirsBackFieldsBindingSource.DataSource = backDirsBindingSource;
             backDirsBackFieldsBindingSource.DataMember = "BackDirsBackFields";
+            for (int i = 0; i < grids.Length; i++) grids[i].DataSource = gridSources[i];
 
             SetFixedButton.Enabled = isFixed.Checked;
             backDirForFront.Enabled = !isFixed.Checked;
@@ -391,14 +394,14 @@ namespace QuaneRen.MP2003.Mask
         /// </summary>
         private void ApplyChange()
         {
-            frontArticleGrid.EndEdit(null, frontArticleGrid.CurrentRowIndex, false);
-            frontArticleGrid.CurrentRowIndex = frontArticleGrid.CurrentRowIndex;
+            frontArticleGrid.EndEdit(frontArticleGrid.TableStyles[0].GridColumnStyles[0], frontArticleGrid.CurrentRowIndex, false);
+            if (frontArticleGrid.IsHandleCreated && articleDirsBindingSource.Count > 0) frontArticleGrid.CurrentRowIndex = frontArticleGrid.CurrentRowIndex;
 
-            backSalesGrid.EndEdit(null, backSalesGrid.CurrentRowIndex, false);
-            backSalesGrid.CurrentRowIndex = backSalesGrid.CurrentRowIndex;
+            backSalesGrid.EndEdit(backSalesGrid.TableStyles[0].GridColumnStyles[0], backSalesGrid.CurrentRowIndex, false);
+            if (backSalesGrid.IsHandleCreated && backSalesDirsBindingSource.Count > 0) backSalesGrid.CurrentRowIndex = backSalesGrid.CurrentRowIndex;
 
-            backDirsGrid.EndEdit(null, backDirsGrid.CurrentRowIndex, false);
-            backDirsGrid.CurrentRowIndex = backDirsGrid.CurrentRowIndex;
+            backDirsGrid.EndEdit(backDirsGrid.TableStyles[0].GridColumnStyles[0], backDirsGrid.CurrentRowIndex, false);
+            if (backDirsGrid.IsHandleCreated && backDirsBindingSource.Count > 0) backDirsGrid.CurrentRowIndex = backDirsGrid.CurrentRowIndex;
         }
 
         private void CheckMask()
