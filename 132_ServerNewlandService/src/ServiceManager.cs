@@ -181,12 +181,13 @@ namespace ServerNewlandService
         private void OnAcceptTcpClient(IAsyncResult result)
         {
           string stationId = string.Empty;
+          TcpClient client = null;
           try
           {
             if (!_isStoped)
             {
               TcpListener listener = (TcpListener)result.AsyncState;
-              TcpClient client = listener.EndAcceptTcpClient(result);
+              client = listener.EndAcceptTcpClient(result);
               listener.BeginAcceptTcpClient(OnAcceptTcpClient, Server);
               NetworkStream stream = client.GetStream();
               stationId = ((System.Net.IPEndPoint)client.Client.RemoteEndPoint).Address.ToString();
@@ -204,7 +205,7 @@ namespace ServerNewlandService
                   catch (Exception)
                   {}
                 }
-                _clients.Add(stationId, client); 
+                _clients[stationId] = client; // a station that reconnects replaces its old connection
               }
 
 
@@ -236,6 +237,7 @@ namespace ServerNewlandService
                 else
                 {
                   stream.Write(new byte[0], 0, 0);
+                  break; // 0 bytes: the peer has closed
                 }
                 Thread.Sleep(50);
               }
@@ -253,7 +255,7 @@ namespace ServerNewlandService
           {
             if (!string.IsNullOrEmpty(stationId))
             {
-              if (_clients.ContainsKey(stationId) && !_isStoped)
+              if (_clients.ContainsKey(stationId) && _clients[stationId] == client && !_isStoped)
               { 
                 try
                 {

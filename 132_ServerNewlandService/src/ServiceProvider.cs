@@ -1,6 +1,5 @@
 namespace ServerNewlandService
 {
-    using QuaneRen.Globals.Imaging;
     using QuaneRen.MP2003.MobileDataServer.Service;
     using QuaneRen.MP2003.Globals;
     using QuaneRen.Globals;
