@@ -12,7 +12,6 @@ using QuaneRen.Devices;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Threads;
 using QuaneRen.Globals.Units;
-using QuaneRen.Globals.Xml;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Documents.Domain;
 using QuaneRen.MP2003.Documents.Services;
@@ -148,12 +147,13 @@ namespace ServerAndroidScannerService
         private void OnAcceptTcpClient(IAsyncResult result)
         {
             string stationId = string.Empty;
+            TcpClient client = null;
             try
             {
                 if (!_isStoped)
                 {
                     TcpListener listener = (TcpListener)result.AsyncState;
-                    TcpClient client = listener.EndAcceptTcpClient(result);
+                    client = listener.EndAcceptTcpClient(result);
                     listener.BeginAcceptTcpClient(OnAcceptTcpClient, Server);
 
                     NetworkStream stream = client.GetStream();
@@ -174,7 +174,7 @@ namespace ServerAndroidScannerService
                             }
                         }
                             
-                        _clients.Add(stationId, client);
+                        _clients[stationId] = client; // a station that reconnects replaces its old connection
                     }
 
                     Console.WriteLine("Start thread");
@@ -228,7 +228,7 @@ namespace ServerAndroidScannerService
             {
                 if (!string.IsNullOrEmpty(stationId))
                 {
-                    if (_clients.ContainsKey(stationId) && !_isStoped)
+                    if (_clients.ContainsKey(stationId) && _clients[stationId] == client && !_isStoped)
                     {
                         try
                         {

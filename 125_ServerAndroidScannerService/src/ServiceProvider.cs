@@ -1,16 +1,9 @@
-using QuaneRen.MDS.StdDomains.MDS.HelpData;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.Globals.InforceGlobals;
-using QuaneRen.MP2003.MPAppServer5.Security;
-using QuaneRen.MP2003.MobileDataServer.Domain;
-using MP2003GlobalsResources = QuaneRen.MP2003.Globals.Resources;
-using QuaneRen.MP2003.MPGlobals.LockedSites;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using ServerAndroidScannerService.Commands;
 using ServerAndroidScannerService.Dtos;
-using QuaneRen.Globals.Collections;
 using ServerAndroidScannerService.Enums;
 using System.Net.Sockets;
 using QuaneRen.MP2003.MobileDataServer.Service;

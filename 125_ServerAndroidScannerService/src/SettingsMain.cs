@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Data;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MobileDataServer.Domain;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.Globals;
 using SystemTables = QuaneRen.MP2003.Globals.SyncConst.MDSICheckCfg;
-using static System.Convert;
 
 namespace ServerAndroidScannerService
 {
@@ -139,7 +137,7 @@ namespace ServerAndroidScannerService
             else
                 row[SystemTables.Value] = "";
 
-            row = dirSettings.Rows.Find(SystemTables.NewLandIsCheckDigit);
+            row = dirSettings.Rows.Find(SystemTables.AndroidScanIsCheckDigit);
             if (row == null)
             {
                 row = dirSettings.NewRow();

@@ -1,7 +1,5 @@
 namespace ServerAndroidScannerService.Dtos
 {
-    using QuaneRen.Globals.Collections;
-
     public class ProductDto : MediaDto
 	{
 		public string Name;
