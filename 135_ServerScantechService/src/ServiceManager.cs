@@ -15,6 +15,7 @@ using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.MobileDataServer.Service;
 using QuaneRen.MP2003.Wrappers;
 using Session = QuaneRen.MP2003.Documents.Services.Session;
+using CashDesk = QuaneRen.MP2003.Globals.CashDesk;
 
 namespace ServerScantechService
 {
@@ -252,7 +253,10 @@ namespace ServerScantechService
 						dataStream.Write(response, 0, response.Length);
 					}
 					else
+					{
 						dataStream.Write(new byte[0], 0, 0);
+						break; // 0 bytes: the peer has closed
+					}
 
 					Thread.Sleep(50);
 				}

@@ -1,6 +1,5 @@
-using QuaneRen.Globals.LicManager;
+using QuaneRen.MP2003.Globals.LicManager;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.Devices;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.MP2003.MobileDataServer.Service;
