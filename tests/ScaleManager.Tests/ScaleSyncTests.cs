@@ -21,6 +21,7 @@ namespace ScaleManager.Tests
 	/// 122's sync, headless: goods of a department in the local database (made from the ScaleManager scripts) reach
 	/// a Massa-K VPM scale (the stand-in) through SyncManager, the parser and the scale's sync thread (job 3).
 	/// </summary>
+	[Collection("FileSettings")]
 	public class ScaleSyncTests
 	{
 		static Hashtable Connection(string dbName)
