@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
-using OnlineService = QuaneRen.MP2003.Globals.OnlineServices;
 using QuaneRen.MP2003.Globals;
 
 namespace QuaneRen.MP2003.OnlineServices
@@ -66,5 +65,107 @@ namespace QuaneRen.MP2003.OnlineServices
 		private delegate void ReleaseBlockSrv(int cashDeskId, int hallId, int placeId);
 		private delegate int SaveOrderSrv(int cashDeskId, Order order, bool releaseBlock);
 		private delegate void ReleaseBlockSrv2(int hallId, int placeId);
+
+		/// <summary>
+		/// Saves the desk's order of a place; returns its number (a new one for number 0).
+		/// </summary>
+		public int SaveOrder(int cashDeskId, Order order, bool releaseBlock)
+		{
+			try
+			{
+				SaveOrderSrv srv = new SaveOrderSrv(Server.SaveOrder);
+				IAsyncResult ar = srv.BeginInvoke(cashDeskId, order, releaseBlock, null, null);
+				SleepComplete(ar);
+				return srv.EndInvoke(ar);
+			}
+			catch (Exception e)
+			{
+				Log.Write(e, this);
+				throw new MPException(e.Message, e);
+			}
+		}
+
+		public void DeleteOrder(int cashDeskId, Order order)
+		{
+			try
+			{
+				DeleteOrderSrv srv = new DeleteOrderSrv(Server.DeleteOrder);
+				IAsyncResult ar = srv.BeginInvoke(cashDeskId, order, null, null);
+				SleepComplete(ar);
+				srv.EndInvoke(ar);
+			}
+			catch (Exception e)
+			{
+				Log.Write(e, this);
+				throw new MPException(e.Message, e);
+			}
+		}
+
+		public Order GetOrder(int cashDeskId, int hallId, int placeId, int orderNumber)
+		{
+			try
+			{
+				GetOrderSrv srv = new GetOrderSrv(Server.GetOrder);
+				IAsyncResult ar = srv.BeginInvoke(cashDeskId, hallId, placeId, orderNumber, null, null);
+				SleepComplete(ar);
+				return srv.EndInvoke(ar);
+			}
+			catch (Exception e)
+			{
+				Log.Write(e, this);
+				throw new MPException(e.Message, e);
+			}
+		}
+
+		public Order[] GetOrders(int cashDeskId, int hallId, int placeId)
+		{
+			try
+			{
+				GetOrdersSrv srv = new GetOrdersSrv(Server.GetOrders);
+				IAsyncResult ar = srv.BeginInvoke(cashDeskId, hallId, placeId, null, null);
+				SleepComplete(ar);
+				return srv.EndInvoke(ar);
+			}
+			catch (Exception e)
+			{
+				Log.Write(e, this);
+				throw new MPException(e.Message, e);
+			}
+		}
+
+		public Dictionary<int, PlaceStatus> GetPlacesStatus(int cashDeskId, int hallId)
+		{
+			try
+			{
+				GetPlacesStatusSrv srv = new GetPlacesStatusSrv(Server.GetPlacesStatus);
+				IAsyncResult ar = srv.BeginInvoke(cashDeskId, hallId, null, null);
+				SleepComplete(ar);
+				return srv.EndInvoke(ar);
+			}
+			catch (Exception e)
+			{
+				Log.Write(e, this);
+				throw new MPException(e.Message, e);
+			}
+		}
+
+		/// <summary>
+		/// Releases the desk's lock of a place.
+		/// </summary>
+		public void ReleaseBlock(int cashDeskId, int hallId, int placeId)
+		{
+			try
+			{
+				ReleaseBlockSrv srv = new ReleaseBlockSrv(Server.ReleaseBlock);
+				IAsyncResult ar = srv.BeginInvoke(cashDeskId, hallId, placeId, null, null);
+				SleepComplete(ar);
+				srv.EndInvoke(ar);
+			}
+			catch (Exception e)
+			{
+				Log.Write(e, this);
+				throw new MPException(e.Message, e);
+			}
+		}
 	}
 }
