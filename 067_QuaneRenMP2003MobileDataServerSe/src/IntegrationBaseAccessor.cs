@@ -2,7 +2,6 @@ using System.Data;
 
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.MPEventLogger;
 namespace QuaneRen.MP2003.MobileDataServer.Service.Integration
 {
     /// <summary>
@@ -106,7 +105,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Integration
             // Reads one record at a time; Row keeps the previous record when the end is reached,
             // so check the return value before using it.
             bool isEoF = true;
-            DataTable dt = baseAccessor.ReadRecords(1,ref isEoF);
+            DataTable dt = baseAccessor.ReadRecords(1, out isEoF);
             if (isEoF)
             {
                 return false;

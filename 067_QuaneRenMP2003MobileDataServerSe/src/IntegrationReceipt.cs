@@ -257,7 +257,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Integration
 
             QueryParamCollection qpc = new QueryParamCollection();
             qpc.Add(new QueryParam(tbPack, fPackPrice, fPackPrice, price));
-            qpc.Add(new QueryParam(tbPack, fPackPrice, fPackId, packid));
+            qpc.Add(new QueryParam(tbPack, fPackId, fPackId, packid));
             PrepQuery pq = new PrepQuery(q, qpc);
             baseAccessor.ExecuteNonQuery(pq);
         }

@@ -4,7 +4,6 @@ using System.Data;
 
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DataProviders;
-using QuaneRen.MP2003.Globals.MPEventLogger;
 using QuaneRen.MP2003.Globals;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Integration
