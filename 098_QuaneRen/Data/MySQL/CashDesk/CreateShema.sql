@@ -112,6 +112,15 @@ CREATE TABLE CASHPROFILESPVG (
 	PRIMARY KEY (CASHPROFILEID, CASHPROFILESPVGKEY)
 );
 
+CREATE TABLE CASHPROFILEBPVG (
+	CASHPROFILEID integer NOT NULL,
+	CASHPROFILEBPVGKEY integer NOT NULL,
+	CASHPROFILEBPVGVALUE longblob,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (CASHPROFILEID, CASHPROFILEBPVGKEY)
+);
+
 /* Cashiers, their groups and the groups' permissions (CASHIERPVGKEY is CashierPermissions, value 1 = allowed), and
    the sales areas a cashier under area control may work in; DataServer columns. CASHIERKEY is the cashier's
    password, read as text by 019's CashierMapper. */
