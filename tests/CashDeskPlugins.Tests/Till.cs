@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using QuaneRen.Devices;
+using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Globals;
@@ -42,6 +45,14 @@ namespace CashDeskPlugins.Tests
 
 		public static Till Start(CashDeskDatabase database)
 		{
+			// the till's settings file as 033 writes it at its first start: discounts in the folder read its DBMS
+			if (!FileSettings.IsInitialized)
+				FileSettings.Init(Path.Combine(Path.GetTempPath(), "qr_till_" + Guid.NewGuid().ToString("N") + ".xml"));
+			if (!FileSettings.IsParameterExist("dbTypeCashDesk"))
+				FileSettings.SetParameter("dbTypeCashDesk", "dbFirebird");
+			foreach (System.Collections.DictionaryEntry parameter in database.ConParam())
+				if (!FileSettings.IsParameterExist((string)parameter.Key))
+					FileSettings.SetParameter((string)parameter.Key, (string)parameter.Value);
 			DataBaseGateway.DataHolder holder = DataBaseGateway.DataHolder.GetUniqueInstance();
 			holder.Connect(database.ConParam());
 			CashProfile profile = CashDeskDomainService.GetUniqueInstance().CurrentCashProfile;
