@@ -7,7 +7,7 @@ namespace QuaneRen.MP2003.Entities
 	/// Кассир (запись таблицы CASHIER), его группа и торговые точки, где он может работать.
 	/// </summary>
 	[Serializable]
-	public class Cashier
+	public partial class Cashier
 	{
 		private List<int> sareas = new List<int>();
 

@@ -15,7 +15,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 		/// <summary>
 		/// Банковский терминал профиля: устройство и его открытый драйвер.
 		/// </summary>
-		public class BankTerminal
+		public partial class BankTerminal
 		{
 			internal BankTerminal(CashProfile.Device device, IBankTerminal driver)
 			{

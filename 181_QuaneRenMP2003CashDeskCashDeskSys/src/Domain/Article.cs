@@ -14,13 +14,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// или номеру упаковки, с ценой уровня цен (PACKPRC).
 	/// </summary>
 	[Serializable]
-	public class Article
+	public partial class Article
 	{
 		/// <summary>
 		/// Упаковка товара и её числовые свойства (NUMPROPERTY группы свойств упаковки).
 		/// </summary>
 		[Serializable]
-		public class Package
+		public partial class Package
 		{
 			private readonly Dictionary<int, decimal> numberProperties;
 			private readonly Dictionary<int, string> stringProperties;
@@ -165,6 +165,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			DataRow row = prices.Rows[0];
 			PriceLevelId = priceLevelId;
+			Pack.PriceLevelId = priceLevelId;
 			Price = DomainDb.ToMoney(row[SyncConst.PackPrc.PackPrice]);
 			MinPrice = DomainDb.ToMoney(row[SyncConst.PackPrc.PackMinPrice]);
 			BonusMinPrice = DomainDb.ToMoney(row[SyncConst.PackPrc.PackBonusMinPrice]);

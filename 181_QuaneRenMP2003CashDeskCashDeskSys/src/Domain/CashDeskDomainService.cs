@@ -350,6 +350,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				throw;
 			}
 			currentCashier = cashier;
+			CurrentCashProfile.Cashier = cashier;
 			Hashtable parameters = new Hashtable();
 			parameters.Add(CashDeskEventInfo.Cashier, cashier);
 			EventCenter.SendEvent(CashDeskEvents.APP_CashierLogin, parameters);
@@ -368,6 +369,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				parameters.Add(CashDeskEventInfo.Cashier, cashier);
 				EventCenter.SendEvent(CashDeskEvents.APP_CashierLogout, parameters);
 			}
+			CurrentCashProfile.Cashier = null;
 		}
 
 		/// <summary>

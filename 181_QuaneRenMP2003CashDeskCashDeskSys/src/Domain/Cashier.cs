@@ -16,7 +16,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// прочитанные из локальной БД через мапперы 019. Кассир, отключённый, из отключённой группы или
 	/// не допущенный к торговой точке (контроль точек, SAREACASHIER), не входит - MPDomainException.
 	/// </summary>
-	public class Cashier
+	public partial class Cashier
 	{
 		private readonly QuaneRen.MP2003.Entities.Cashier cashier;
 

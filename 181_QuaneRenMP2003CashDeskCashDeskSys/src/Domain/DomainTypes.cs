@@ -97,7 +97,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// Оплата чека: вид и сумма.
 	/// </summary>
 	[Serializable]
-	public class PaymentData
+	public partial class PaymentData
 	{
 		public PaymentData(CashDeskPaymentType paymentType, Money summa)
 		{
