@@ -2,6 +2,7 @@ using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
+using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.Globals.CashDesk;
 using System;
 using System.Collections;
@@ -9,6 +10,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Xml;
+using NumProperty = QuaneRen.MP2003.Globals.SyncConst.NumProperty;
 
 namespace CustomDiscount.MilkDelivery
 {
@@ -296,7 +298,7 @@ namespace CustomDiscount.MilkDelivery
                         {
                             if (!rItemForSend.IsCancel)
                             {
-                                int step = rItemForSend.CurrentPackage.GetNumberProperty(NumProperty.PropertyKey.QuantStep);
+                                int step = (int)rItemForSend.CurrentPackage.GetNumberProperty(NumProperty.PropertyKey.QuantStep);
 
                                 // A zero quantity step is taken as 1000.
                                 if (step == 0)
@@ -322,9 +324,9 @@ namespace CustomDiscount.MilkDelivery
                         salesTime = receipt.RefundReasonSalesTime;
                         foreach (Receipt.OfflineReceiptItem rItemForSend in receipt.RefundReceiptItems)
                         {
-                            int packId = int.Parse(rItemForSend.PackId);
+                            int packId = rItemForSend.PackId;
 
-                            int? step = rItemForSend.GetPackage(packId)?.GetNumberProperty(NumProperty.PropertyKey.QuantStep);
+                            int? step = (int?)rItemForSend.GetPackage(packId)?.GetNumberProperty(NumProperty.PropertyKey.QuantStep);
                             if (step == null || step == 0)
                             {
                                 step = 1000;
@@ -348,9 +350,9 @@ namespace CustomDiscount.MilkDelivery
                         salesTime = receipt.RefundReasonSalesTime;
                         foreach (Receipt.OfflineReceiptItem rItemForSend in receipt.RefundReceiptItems)
                         {
-                            int packId = int.Parse(rItemForSend.PackId);
+                            int packId = rItemForSend.PackId;
 
-                            int? step = rItemForSend.GetPackage(packId)?.GetNumberProperty(NumProperty.PropertyKey.QuantStep);
+                            int? step = (int?)rItemForSend.GetPackage(packId)?.GetNumberProperty(NumProperty.PropertyKey.QuantStep);
 
                             if (step == null || step == 0)
                             {

@@ -31,7 +31,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Refund,
 			Nulabel,
 			SalesReceipt = Sale,
-			RefundReceipt = Refund
+			RefundReceipt = Refund,
+			// имена модулей скидок: возврат, аннулирование закрытого чека (в том числе части его строк)
+			Back = Refund,
+			ClosingStorno = Nulabel,
+			PartialCancel = Nulabel
 		}
 
 		/// <summary>
