@@ -29,6 +29,12 @@ namespace QuaneRen.Devices.Printers
 		CashPayment = Check,
 		NonFiscal = Card,
 		PaymentCard = Credit,
-		NonCashFunds = Ext1
+		NonCashFunds = Ext1,
+		// оплаты картами, которые разбирает модуль скидок 015 (MeltaZa); касса их принтеру не передаёт: сумма 0
+		VisaCash = 7,
+		MasterCash,
+		AmexCash,
+		UserCash,
+		OtherCash
 	}
 }

@@ -374,4 +374,29 @@ CREATE TABLE UNIT (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* Clients and their discount cards (the domain finds a client by card: CashDeskDomainService.FindDiscountExt). */
+CREATE TABLE CLNT (
+	CLNTBIRTHDAY varchar(14),
+	CLNTGRPID integer,
+	CLNTID integer NOT NULL PRIMARY KEY,
+	CLNTNAME varchar(255),
+	COMPANYID integer,
+	ISLOCKED integer,
+	PRIMARYEMAIL varchar(255),
+	PRIMARYPHONE varchar(255),
+	PROPERTYGRPID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE DCARD (
+	CLNTID integer,
+	DCARDCODE varchar(255),
+	DCARDID varchar(64) NOT NULL PRIMARY KEY,
+	DCARDNAME varchar(255),
+	ISPAYMENT integer,
+	LOCKED integer,
+	PINCODE varchar(255),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
 COMMIT;
