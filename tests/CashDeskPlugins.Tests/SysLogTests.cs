@@ -10,24 +10,19 @@ using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.MPLog;
-using RemoteAdmin;
 using Xunit;
 
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
 	/// Issue 21, job 3 (027's part): the till's events go through the event center to ECCSysLog, which writes a
-	/// SYSLOG row of the till's database through MPDatabaseLog, as 033 sets it up; 028 still reaches the remote admin.
+	/// SYSLOG row of the till's database through MPDatabaseLog, as 033 sets it up (028's part: EventTests).
 	/// </summary>
 	public class SysLogTests
 	{
 		const string Milk = "4600000000017";
 
-		static readonly RemoteAdminService Service = new RemoteAdminService(0);
-
 		static readonly Lazy<CashDeskDatabase> Database = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_plug_syslog", Till.Rows(
-			"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (1, " + (int)CashPvg.RemoteAdminEnabled + ", 1)",
-			"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.RemoteAdminServicePath + ", '127.0.0.1:" + Service.Port + "')",
 			"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.DiscountName + ", 'Стандартная скидка')",
 			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (1, 100, 'Молоко', 'Молоко', 1, NULL)",
 			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1)",
@@ -98,12 +93,6 @@ namespace CashDeskPlugins.Tests
 			Assert.Equal(10, Convert.ToInt32(committed["CASHIERID"]));
 			// the logout is journalled before the profile forgets its cashier
 			Assert.Equal("10:Иванова:", Rows(CashDeskEvents.APP_CashierLogout).Single()["EVENTDATA"]);
-			// 028 beside it still sends the login to the remote admin
-			for (int i = 0; i < 100 && !Service.Events.Any(e => (int)e["Code"] == (int)CashDeskEvents.APP_CashierLogin); i++)
-			{
-				System.Threading.Thread.Sleep(100);
-			}
-			Assert.Contains(Service.Events, e => (int)e["Code"] == (int)CashDeskEvents.APP_CashierLogin);
 		}
 	}
 }
