@@ -48,7 +48,7 @@ namespace Caldavex.Integration.ClientSDK.Infrastructure
         /// ElementId, so writes through it change the response.
         /// </summary>
         IIntRef IAvailableAmountResponse30.ElementId => new IntRef(() => ElementId, val => ElementId = val);
-        ErrorClientSDK.Response.ErrorCode IAvailableAmountResponse30.ErrorCode => ErrorCode;
+        ClientSDK.ErrorCode IAvailableAmountResponse30.ErrorCode => ErrorCode;
         string IAvailableAmountResponse30.ErrorMessage => ErrorMessage;
         string IAvailableAmountResponse30.DeviceLogicalID => DeviceLogicalID;
         string IAvailableAmountResponse30.OperationID => OperationID;

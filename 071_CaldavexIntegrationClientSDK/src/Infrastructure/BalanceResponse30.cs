@@ -59,7 +59,7 @@ namespace Caldavex.Integration.ClientSDK.Infrastructure
         /// through it lands on the response.
         /// </summary>
         IIntRef IBalanceResponse30.ElementId => new IntRef(() => ElementId, val => ElementId = val);
-        ErrorClientSDK.Response.ErrorCode IBalanceResponse30.ErrorCode => ErrorCode;
+        ClientSDK.ErrorCode IBalanceResponse30.ErrorCode => ErrorCode;
         string IBalanceResponse30.ErrorMessage => ErrorMessage;
         string IBalanceResponse30.DeviceLogicalID => DeviceLogicalID;
         string IBalanceResponse30.OperationID => OperationID;

@@ -1,4 +1,3 @@
-using Caldavex.Integration.ClientSDK.ErrorClientSDK.Response;
 using Caldavex.Integration.ClientSDK.Response;
 using System;
 using System.Xml.Serialization;
@@ -26,7 +25,7 @@ namespace Caldavex.Integration.ClientSDK.Infrastructure
         /// ElementId.
         /// </summary>
         IIntRef ICancelPurchaseResponse30.ElementId => new IntRef(() => ElementId, val => ElementId = val);
-        ErrorClientSDK.Response.ErrorCode ICancelPurchaseResponse30.ErrorCode => ErrorCode;
+        ClientSDK.ErrorCode ICancelPurchaseResponse30.ErrorCode => ErrorCode;
         string ICancelPurchaseResponse30.ErrorMessage => ErrorMessage;
         string ICancelPurchaseResponse30.DeviceLogicalID => DeviceLogicalID;
         string ICancelPurchaseResponse30.OperationID => OperationID;
