@@ -33,6 +33,7 @@ namespace Caldavex.Integration.ClientSDK
         /// declared after 231. Do not renumber or reorder them for appearance.
         /// </summary>
         Ok = 0,
+        Successful = Ok,
         /// <summary>Системная ошибка</summary>
         [Description("Системная ошибка")]
         SystemError = 1,
