@@ -7,7 +7,7 @@ using QuaneRen.Devices;
 using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
-using QuaneRen.Globals.Units.Quantity;
+using static QuaneRen.Globals.Units.Quantity;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using ResponseChequeLine = Caldavex.Integration.ClientSDK.Infrastructure.ResponseChequeLine;
 namespace Caldavex
