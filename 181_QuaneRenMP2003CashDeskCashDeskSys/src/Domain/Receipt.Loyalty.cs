@@ -20,10 +20,23 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			get { return IsCanceled; }
 		}
 
-		/// <summary>Код клиента чека во внешней системе (Client.ExtDiscountId клиента скидки чека; нет клиента - null).</summary>
+		private string extDiscountId;
+
+		/// <summary>
+		/// Код клиента чека во внешней системе: заданный модулем скидок, иначе Client.ExtDiscountId клиента скидки чека
+		/// (нет клиента - null).
+		/// </summary>
 		public string ExtDiscountId
 		{
-			get { return ReceiptDiscount != null && ReceiptDiscount.Client != null ? ReceiptDiscount.Client.ExtDiscountId : null; }
+			get
+			{
+				if (extDiscountId != null)
+				{
+					return extDiscountId;
+				}
+				return ReceiptDiscount != null && ReceiptDiscount.Client != null ? ReceiptDiscount.Client.ExtDiscountId : null;
+			}
+			set { extDiscountId = value; }
 		}
 
 		/// <summary>Время продажи закрытого чека (SALESEXT, Const.DateTimeToString); не закрыт - пустая строка.</summary>
