@@ -914,7 +914,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				{
 					tag++;
 					QueryParamCollection qp = Keys(profile);
-					qp.Add(new QueryParam("SALES", "SALESTAG", "TAG", tag));
+					// строка товара: SALESTAG 0, её номер в чеке - SALESPOS (так их читают отчёты 099)
+					qp.Add(new QueryParam("SALES", "SALESTAG", "TAG", 0));
+					qp.Add(new QueryParam("SALES", "SALESPOS", "POS", tag));
 					qp.Add(new QueryParam("SALES", "SALESCODE", "CODE", item.ArticleCode));
 					qp.Add(new QueryParam("SALES", "PACKID", "PACK", item.CurrentPackage.PackId));
 					qp.Add(new QueryParam("SALES", "SALESCOUNT", "CNT", item.Count.Type == Quantity.QuantityTypes.Piece ? item.Count.Amount : item.Count.Amount / 1000m));
@@ -925,9 +927,16 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					qp.Add(new QueryParam("SALES", "SALESCANC", "CANC", item.IsCancel ? 1 : 0));
 					qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", receiptType == ReceiptType.Refund ? 1 : 0));
 					qp.Add(new QueryParam("SALES", "CASHIERID", "CASHIER", cashierId));
-					db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESCODE, PACKID, SALESCOUNT, "
-						+ "SALESPRICE, SALESSUM, SALESDISC, SALESTIME, SALESCANC, SALESREFUND, CASHIERID) VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :CODE, "
-						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER)", qp));
+					qp.Add(new QueryParam("SALES", "SALESBARC", "BARC", item.BarCode ?? string.Empty));
+					// количество уже в штуках или кг: делить его не на что
+					qp.Add(new QueryParam("SALES", "PACKCOUNT", "PACKCNT", 1));
+					qp.Add(new QueryParam("SALES", "SALESTYPE", "STYPE", (int)item.Count.Type));
+					qp.Add(new QueryParam("SALES", "FRECNUM", "FREC", string.IsNullOrEmpty(FiscalNumber) ? "0" : FiscalNumber));
+					qp.Add(new QueryParam("SALES", "SRECNUM", "SREC", SystemNumber));
+					db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESPOS, SALESCODE, PACKID, SALESCOUNT, "
+						+ "SALESPRICE, SALESSUM, SALESDISC, SALESTIME, SALESCANC, SALESREFUND, CASHIERID, SALESBARC, PACKCOUNT, SALESTYPE, FRECNUM, SRECNUM) "
+						+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :POS, :CODE, "
+						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER, :BARC, :PACKCNT, :STYPE, :FREC, :SREC)", qp));
 				}
 				foreach (KeyValuePair<SalesExtKeys, string> ext in salesExtData)
 				{

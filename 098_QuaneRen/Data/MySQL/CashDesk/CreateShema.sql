@@ -112,6 +112,15 @@ CREATE TABLE CASHPROFILESPVG (
 	PRIMARY KEY (CASHPROFILEID, CASHPROFILESPVGKEY)
 );
 
+CREATE TABLE CASHPROFILEBPVG (
+	CASHPROFILEID integer NOT NULL,
+	CASHPROFILEBPVGKEY integer NOT NULL,
+	CASHPROFILEBPVGVALUE mediumblob,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (CASHPROFILEID, CASHPROFILEBPVGKEY)
+);
+
 /* Cashiers, their groups and the groups' permissions (CASHIERPVGKEY is CashierPermissions, value 1 = allowed), and
    the sales areas a cashier under area control may work in; DataServer columns. CASHIERKEY is the cashier's
    password, read as text by 019's CashierMapper. */
@@ -278,9 +287,10 @@ CREATE TABLE SALES (
 	SALESCANC integer,
 	SALESREFUND integer,
 	CASHIERID integer,
+	SALESPOS integer DEFAULT 0 NOT NULL,
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL,
-	PRIMARY KEY (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG)
+	PRIMARY KEY (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESPOS)
 );
 CREATE TABLE SALESEXT (
 	SALESEXTKEY integer NOT NULL,
@@ -368,6 +378,47 @@ CREATE TABLE UNIT (
 	UNITID integer NOT NULL PRIMARY KEY,
 	UNITNAME varchar(40),
 	UNITFULLNAME varchar(100),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+
+/* What the software-register drivers' reports (099 PrinterDbManager, for 064/065) read from the till's tables: a
+   receipt's lines are SALESTAG 0 (1 payments, 2 the receipt), numbered by SALESPOS within the receipt; SALESBARC the
+   line's barcode, SALESTYPE the quantity's kind (1 pieces, 0 weight), PACKCOUNT what the count is divided by for
+   weight goods, FRECNUM the register's receipt number ('0' not printed), SRECNUM the till's own; CASHIOINP the cash
+   movement's kind (0 out, 1 in, 2 and 3 the department refunds); the cashier of a work day; ZREPID of a Z report.
+   The report counters (REPORTINFO: REPORTNUMBER of 099, REPORTNUMBERFIX of the bank terminals 039/002) and the
+   cancelled orders (ORDERCANCELINFO) of 099; the sales areas (SAREA), which 047's BKSCERTTRANSACTION refers to. */
+ALTER TABLE SALES ADD SALESBARC varchar(255);
+ALTER TABLE SALES ADD SALESTYPE integer;
+ALTER TABLE SALES ADD PACKCOUNT integer;
+ALTER TABLE SALES ADD FRECNUM varchar(40) DEFAULT '0';
+ALTER TABLE SALES ADD SRECNUM integer DEFAULT 0;
+ALTER TABLE CASHIO ADD CASHIOINP smallint;
+ALTER TABLE WORKDAY ADD CASHIERID integer;
+ALTER TABLE ZREP ADD ZREPID integer DEFAULT 0;
+CREATE TABLE REPORTINFO (
+	REPORTID integer NOT NULL,
+	REPORTNUMBER integer DEFAULT 0 NOT NULL,
+	REPORTNUMBERFIX integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE ORDERCANCELINFO (
+	ID integer NOT NULL,
+	AMOUNT integer NOT NULL,
+	NUM varchar(255) NOT NULL,
+	TAB varchar(255) NOT NULL,
+	PLACE varchar(255) NOT NULL
+);
+CREATE TABLE SAREA (
+	SAREAID integer NOT NULL PRIMARY KEY,
+	SAREANAME varchar(255),
+	SAREAADDR varchar(255),
+	FIRMID integer,
+	CASHPROFILEID integer,
+	CURRENCYID integer,
+	PRCLEVELID integer,
+	WAREHOUSEID integer,
+	ASKPINCODE integer,
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
