@@ -1,0 +1,194 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using FirebirdSql.Data.FirebirdClient;
+using QuaneRen.Devices;
+using QuaneRen.Devices.Printers;
+using QuaneRen.Globals;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.CashDesk.CashDeskSys;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.MessageService;
+using QuaneRen.MP2003.CashDesk.Globals;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.Globals.CashDesk;
+using QuaneRen.MP2003.Globals.CashDesk.MessageService;
+using TsrvRegister;
+using Xunit;
+
+// The till's singletons (profile, devices, settings file) are shared by the driver tests: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace FiscalRegisters.Tests
+{
+	/// <summary>
+	/// Issue 20, job 2: a sale closed through the till's domain on its Firebird database (098's script), printed on the
+	/// software register 065 that the till's profile names, then the register's extended reports 1-3 (goods, cashiers,
+	/// departments) that 065 builds through 099 from the till's SALES/SESS/CASHIER tables, their numbers kept in
+	/// REPORTINFO.
+	/// </summary>
+	public class ExtReportsTests
+	{
+		const string Barcode = "4600000000017";
+		const string DbFile = "/var/tmp/quaneren-fb/data/qr_fisc2_report.fdb";
+
+		/// <summary>The interface the domain runs in: the logged-in cashier, messages kept.</summary>
+		class TestDomain : IDomainCommon
+		{
+			public readonly List<string> Messages = new List<string>();
+			CashDeskDomainService Domain { get { return CashDeskDomainService.GetUniqueInstance(); } }
+			public int CurrentCashierId { get { return Domain.CurrentCashier.CashierId; } }
+			public string CurrentCashierName { get { return Domain.CurrentCashier.CashierName; } }
+			public bool CheckPermission(CashierPermissions pvg) { return Domain.CheckPermission(pvg); }
+			public bool CheckPermissionNotRisePermissions(CashierPermissions pvg) { return Domain.CheckPermission(pvg); }
+			public bool ShowDomainMessage(MessageType msgType, string message) { Messages.Add(message); return false; }
+			public bool ShowDomainMessage(MessageType msgType, bool useStackMsg, string message) { return ShowDomainMessage(msgType, message); }
+			public void CloseAllMessageForm() { }
+			public void RunDomainAction(DomainActions action) { }
+			public object[] RunDomainAction(DomainActions action, object extData) { return null; }
+			public void ShowWait(string message) { }
+			public void HideWait() { }
+			public SessionInfo SessionInfo { get { return Domain.SessionInfo; } }
+			public IDiscount DiscountLib { get { return Domain.DiscountLib; } }
+			public DataBaseGateway.DataHolder DataHolder { get { return DataBaseGateway.DataHolder.GetUniqueInstance(); } }
+			public DeviceManager DeviceManager { get { return DeviceManager.GetUniqueInstance(); } }
+			public CashProfile CurrentCashProfile { get { return Domain.CurrentCashProfile; } }
+		}
+
+		/// <summary>The till's database: profile with 065 on the register as its printer, a cashier, one article.</summary>
+		static void CreateTill(TsrvServer register)
+		{
+			FbConnectionStringBuilder b = new FbConnectionStringBuilder { DataSource = "127.0.0.1", Port = 30503, Database = DbFile, UserID = "SYSDBA", Password = "masterkey", Charset = "UTF8", Pooling = false };
+			FbConnection.CreateDatabase(b.ConnectionString, 4096, true, true);
+			List<string> statements = new List<string>();
+			string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scripts", "Firebird", "CreateShema.sql"), Encoding.UTF8);
+			StringBuilder sql = new StringBuilder();
+			for (int i = 0; i < script.Length; i++)
+			{
+				if (script[i] == '/' && i + 1 < script.Length && script[i + 1] == '*')
+				{
+					i = script.IndexOf("*/", i + 2, StringComparison.Ordinal) + 1;
+					continue;
+				}
+				sql.Append(script[i]);
+			}
+			statements.AddRange(sql.ToString().Split(';').Select(s => s.Trim()).Where(s => s.Length > 0 && !s.Equals("COMMIT", StringComparison.OrdinalIgnoreCase)));
+			statements.AddRange(new[]
+			{
+				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Касса')",
+				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, CASHPROFILEID, GUINAME) VALUES (1, 'Основной', 1, 1, 1, 'Касса 1', 1, 'Simple')",
+				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 1, "
+					+ (int)DeviceType.Printer + ", 'JalveVik', " + (int)PortType.Ethernet + ", " + register.Port + ", '127.0.0.1')",
+				"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 1, 1, '" + register.Serial + "')",
+				"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 1, 2, '" + register.Pin + "')",
+				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.Printer + ", 1)",
+				"INSERT INTO CASHIERGRP (CASHIERGRPID, CASHIERGRPNAME, CASHIERGRPDISABLED) VALUES (1, 'Кассиры', 0)",
+				"INSERT INTO CASHIER (CASHIERID, CASHIERGRPID, CASHIERNAME, CASHIERKEY, CASHIERDISABLED, CASHIERSAREACONTROL) VALUES (10, 1, 'Иванова', '111', 0, 0)",
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (1, 100, 'Молоко', 'Молоко', 1)",
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1)",
+				"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Barcode + "', 10)",
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 1.50, 0)"
+			});
+			using (FbConnection conn = new FbConnection(b.ConnectionString))
+			{
+				conn.Open();
+				foreach (string statement in statements)
+				{
+					using (FbCommand cmd = new FbCommand(statement, conn))
+					{
+						cmd.ExecuteNonQuery();
+					}
+				}
+			}
+		}
+
+		/// <summary>REPORTINFO's number of a report (none yet: null).</summary>
+		static object ReportNumber(int reportId)
+		{
+			using (FbConnection conn = new FbConnection("data source=127.0.0.1;port number=30503;initial catalog=" + DbFile + ";user id=SYSDBA;password=masterkey;pooling=false"))
+			{
+				conn.Open();
+				using (FbCommand cmd = new FbCommand("SELECT REPORTNUMBER FROM REPORTINFO WHERE REPORTID = " + reportId, conn))
+				{
+					return cmd.ExecuteScalar();
+				}
+			}
+		}
+
+		[Fact]
+		public void ExtReportsOfTheRegisterPrintTheTillsSaleAndCountTheirNumbers()
+		{
+			using (TsrvServer register = TsrvClientsTests.StartRegister(false))
+			{
+				CreateTill(register);
+				// the settings 033 writes: the till's database, where 065 reads its reports through 099
+				string settings = Path.Combine(Path.GetTempPath(), "qr_fisc2_settings.xml");
+				File.Delete(settings);
+				FileSettings.Init(settings);
+				FileSettings.SetParameter("dbTypeCashDesk", "dbFirebird");
+				FileSettings.SetParameter("srvLocation", "127.0.0.1");
+				FileSettings.SetParameter("dbName", "127.0.0.1/30503:" + DbFile);
+				FileSettings.SetParameter("login", "SYSDBA");
+				FileSettings.SetParameter("psw", "masterkey");
+
+				Hashtable con = new Hashtable();
+				con[DBConst.dbType] = DBType.Firebird.ToString();
+				con[DBConst.srvLocation] = "127.0.0.1";
+				con[DBConst.dbName] = "127.0.0.1/30503:" + DbFile;
+				con[DBConst.login] = "SYSDBA";
+				con[DBConst.psw] = "masterkey";
+				DataBaseGateway.DataHolder holder = DataBaseGateway.DataHolder.GetUniqueInstance();
+				holder.Connect(con);
+				CashDeskDomainService service = CashDeskDomainService.GetUniqueInstance();
+				service.CurrentCashProfile.LoadSettings(holder.LocalDB);
+				// 033's InitProfileInfo: the profile's printer is a software register
+				service.CurrentCashProfile.IsRunLicensePks = true;
+				DeviceManager.GetUniqueInstance().Init(service.CurrentCashProfile);
+				try
+				{
+					service.Login("111", null);
+					TestDomain ui = new TestDomain();
+					DateTime start = DateTime.Now.AddMinutes(-1);
+
+					Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 0);
+					Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+					Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+					receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
+					Assert.True(receipt.Payment(new Money(500), null, null, null));
+					Assert.Empty(ui.Messages);
+					Assert.True(receipt.IsClosed);
+					Assert.Equal("1", receipt.FiscalNumber);                 // the register's first receipt
+
+					IFiscalPrinter printer = DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter;
+					DateTime[] period = { start, DateTime.Now.AddMinutes(1) };
+					printer.PrintExtReport(1, period);
+					printer.PrintExtReport(1, period);
+					printer.PrintExtReport(2, period);
+					printer.PrintExtReport(3, period);
+
+					string[] printed = register.Printed;
+					Assert.Contains(printed, l => l.Contains("ОТЧЕТ ПО ТОВАРАМ №1"));
+					Assert.Contains(printed, l => l.Contains("ОТЧЕТ ПО ТОВАРАМ №2"));
+					// the sale's two lines, read back from SALES as one goods line: name and count, barcode
+					Assert.Contains(printed, l => l.StartsWith("LINE Молоко") && l.TrimEnd().EndsWith(" 2"));
+					Assert.Contains(printed, l => l.StartsWith("LINE " + Barcode));
+					Assert.Contains(printed, l => l.Contains("Иванова"));
+					Assert.Contains(printed, l => l.Contains("Без отдела"));
+					// the next numbers are kept: goods 3, cashiers 2, departments 2
+					Assert.Equal(3, Convert.ToInt32(ReportNumber(1)));
+					Assert.Equal(2, Convert.ToInt32(ReportNumber(2)));
+					Assert.Equal(2, Convert.ToInt32(ReportNumber(3)));
+				}
+				finally
+				{
+					service.Logout();
+					DeviceManager.GetUniqueInstance().Close();
+					FileSettings.Init(settings + ".none");
+				}
+			}
+		}
+	}
+}
