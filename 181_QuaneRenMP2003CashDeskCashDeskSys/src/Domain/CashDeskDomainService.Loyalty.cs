@@ -100,13 +100,4 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			return ((IMPBaseKeysHolder)DomainDb.Open(domainCommon)).ReservePK(table, field, 1)[0];
 		}
 	}
-
-	public partial class SessionInfo
-	{
-		/// <summary>Торговая точка смены (профиля кассы).</summary>
-		public int SareaId
-		{
-			get { return QuaneRen.MP2003.CashDesk.Globals.CashProfile.GetUniqueInstance().SareaId; }
-		}
-	}
 }

@@ -7,9 +7,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>Время открытия чека.</summary>
 		public DateTime OpenTime { get; private set; } = DateTime.Now;
 
-		/// <summary>Идентификатор чека во внешней системе лояльности.</summary>
-		public string ExtDiscountId { get; set; }
-
 		/// <summary>Незавершённая транзакция внешней системы лояльности по чеку (пусто - нет).</summary>
 		public string ExtDiscountTransId { get; set; }
 	}
