@@ -32,8 +32,7 @@ namespace CashDeskPlugins.Tests
 		static readonly BksCertificateServer Service = new BksCertificateServer(0, ApiKey);
 
 		static readonly Lazy<CashDeskDatabase> Database = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase(DbName, Till.Rows(
-			// the sales areas the till gets from its server (BKSCERTTRANSACTION refers to them; 098's till script has none)
-			"CREATE TABLE SAREA (SAREAID integer NOT NULL PRIMARY KEY)",
+			// the sales areas the till gets from its server (BKSCERTTRANSACTION refers to them)
 			"INSERT INTO SAREA (SAREAID) VALUES (7)",
 			Spvg(CashSPvg.DiscountName, IxterenDiscount.Name),
 			Spvg(CashSPvg.ChildDiscountName, "Стандартная скидка"),
