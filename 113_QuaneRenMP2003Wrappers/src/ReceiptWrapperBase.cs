@@ -12,6 +12,7 @@ using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
+using Article = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Article;
 
 namespace QuaneRen.MP2003.Wrappers {
 	public abstract class ReceiptWrapperBase {
@@ -776,8 +777,8 @@ namespace QuaneRen.MP2003.Wrappers {
 			res.RestForCanceledItemCount = item.RestForCanceledItemCount;
 			// A package without a minimum-age property gives 0, meaning no age restriction. A
 			// missing package also gives 0.
-			res.AgeRestriction = item.CurrentPackage?.GetNumberProperty(
-				SyncConst.NumProperty.PropertyKey.MinAge) ?? 0;
+			res.AgeRestriction = (int)(item.CurrentPackage?.GetNumberProperty(
+				SyncConst.NumProperty.PropertyKey.MinAge) ?? 0);
 			// Only a print type property equal to 1 marks an offline certificate. A missing
 			// package or property gives false.
 			res.IsOfflineCertificate = item.CurrentPackage?.GetNumberProperty(

@@ -1,17 +1,5 @@
 using System.Drawing;
-using QuaneRen.Internal.MP2003.DbClasses;
-using QuaneRen.MP2003.BusinessLogic.BusinessObjects;
-using QuaneRen.CashDesk.Globals;
-using Quaneren.Common.Util;
 using QuaneRen.Globals.Units;
-using QuaneRen.MP2003.BaseMediator.Globals;
-using QuaneRen.MP2003.BaseMediator.Tools;
-using QuaneRen.MP2003.BaseMediator;
-using QuaneRen.MP2003.BusinessLogic.BusinessObjects.Configs;
-using QuaneRen.MP2003.BusinessLogic.BusinessObjects.Documents;
-using QuaneRen.MP2003.BusinessLogic.BusinessObjects.Documents.Interfaces;
-using QuaneRen.MP2003.BusinessLogic.DataAccessObjects.Configs;
-using Quaneren.POSDrivers.Fiscal.Globals;
 
 namespace QuaneRen.MP2003.Wrappers
 {

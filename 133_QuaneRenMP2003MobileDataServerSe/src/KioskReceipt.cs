@@ -2,7 +2,6 @@ using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MobileDataServer.Service.Settings;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt
 {

@@ -14,7 +14,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// или номеру упаковки, с ценой уровня цен (PACKPRC).
 	/// </summary>
 	[Serializable]
-	public class Article
+	public partial class Article
 	{
 		/// <summary>
 		/// Упаковка товара и её числовые свойства (NUMPROPERTY группы свойств упаковки).

@@ -30,6 +30,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Sale,
 			Refund,
 			Nulabel,
+			/// <summary>Нефискальный чек (обёртки чека).</summary>
+			NoFiscal,
 			SalesReceipt = Sale,
 			RefundReceipt = Refund
 		}
@@ -356,7 +358,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			get { return receiptItems.FindAll(delegate(ReceiptItem i) { return !i.IsCancel; }).ToArray(); }
 		}
 
-		public ReceiptItem CurrentReceiptItem { get; private set; }
+		public ReceiptItem CurrentReceiptItem { get; set; }
 
 		/// <summary>Скидка чека (по карте клиента); null - нет.</summary>
 		public DiscValues ReceiptDiscount { get; set; }
