@@ -74,7 +74,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt
         
         public bool CancelReceipt()
         {
-            return receipt.CancelReceipt();
+            return !receipt.IsOpen || receipt.CancelReceipt();
         }
 
         
