@@ -16,5 +16,11 @@ namespace QuaneRen.MP2003.Wrappers
 
         public int ProfileId { get; }
         public string ProfileName { get; }
+
+        /// <summary>The same as ProfileId (the web gate's and the scanners' plug-ins name it so).</summary>
+        public int ProfileID
+        {
+            get { return ProfileId; }
+        }
     }
 }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using QuaneRen.Globals.Forms;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MobileDataServer.Service.Receipt.CashProfiles;
 using QuaneRen.MP2003.Wrappers;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt

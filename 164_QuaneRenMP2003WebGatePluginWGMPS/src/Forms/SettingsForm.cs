@@ -9,7 +9,7 @@ using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Domain;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Service;
-using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Repository;
+using QuaneRen.MP2003.DataProviders;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Forms
 {

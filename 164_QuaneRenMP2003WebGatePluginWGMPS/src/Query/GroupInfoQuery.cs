@@ -5,6 +5,7 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Service;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState;
+using QuaneRen.MP2003.DataProviders;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Query
 {

@@ -9,6 +9,7 @@ using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Service;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState;
+using QuaneRen.MP2003.DataProviders;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Query
 {

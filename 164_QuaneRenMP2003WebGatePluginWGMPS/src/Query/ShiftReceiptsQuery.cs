@@ -4,10 +4,8 @@ using System.Data;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MPOnlineService.DR;
 using QuaneRen.MP2003.WebGate;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Query;
-using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Globals;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Query
 {

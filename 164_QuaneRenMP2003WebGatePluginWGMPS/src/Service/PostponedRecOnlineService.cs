@@ -1,7 +1,6 @@
 using System;
 using QuaneRen.MP2003.WebGate;
 using System.Data;
-using QuaneRen.MP2003.DataProcessor;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.Globals;
 

@@ -1,13 +1,11 @@
 using System;
 using System.Data;
 using System.Text;
-using QuaneRen.MP2003.DataProcessor;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Domain;
-using QuaneRen.MP2003.Globals.WorkZone;
 using System.Collections.Specialized;
-using Framework;
 using QuaneRen.MP2003.WebGate.Plugin.WGMPState.Query;
 using QuaneRen.MP2003.WebGate;
+using QuaneRen.MP2003.DataProviders;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Service
 {
