@@ -167,7 +167,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState
         public void Dispose()
         {
             if(queryExecutor != null)
-                queryExecutor.Dispose();
+                QueryExecutor.Release();
 
             isInitialized = false;
             isDisposed = true;
