@@ -6,16 +6,14 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.CashDesk.Properties;
 using QuaneRen.Devices;
 
 
 namespace QuaneRen.MP2003.Wrappers
 {
 	/// <summary>
-	/// The profiles built in memory from a plug-in's device settings (123, 140, 155): they need a
-	/// CashProfileDataSet and CashProfile.LoadSettings(db, dataSet, ...), which the cash desk's
-	/// shared layer (180) does not hold yet, so this file stays out of the build.
+	/// The profiles built in memory from a plug-in's device settings (123, 140, 155): a CashProfileDataSet read by
+	/// CashProfile.LoadSettings(db, dataSet, ...).
 	/// </summary>
 	public partial class ReceiptProfileFactory
 	{

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
+using QuaneRen.Devices;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.DataProviders;
 using L = QuaneRen.MP2003.CashDesk.Globals.LocalDbConst;
@@ -47,6 +49,98 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 			}
 			LoadOnlineParameters(db, cashProfileId);
 			isOnlineProfileLoad = true;
+		}
+	
+		/// <summary>
+		/// Профиль из локального профиля localProfileId, собранного в памяти (dataSet): касса, её устройства с ролями
+		/// и параметрами (вид устройства WinPrinter - принтер Windows: защита, не драйвер); онлайн-профиль - номер в
+		/// GUINAME, его параметры - из CASHPROFILE db. saveSettings - локальный профиль записывается в локальную БД
+		/// db; loadHall - схема зала (профиль её не хранит). Онлайн-профиля нет - MPProfileException (LocalProfly).
+		/// </summary>
+		public void LoadSettings(IMPDataBase db, CashProfileDataSet dataSet, int localProfileId, bool saveSettings, bool loadHall)
+		{
+			CashProfileDataSet.LOCALCASHPROFILERow row = null;
+			foreach (CashProfileDataSet.LOCALCASHPROFILERow r in dataSet.LOCALCASHPROFILE.Rows)
+			{
+				if (r.LOCALCASHPROFILEID == localProfileId)
+				{
+					row = r;
+				}
+			}
+			if (row == null)
+			{
+				throw new MPProfileException(MPProfileException.ProfileExceptionType.LocalProfly,
+					CashDeskStings.GetString(CashDeskStings.LocalProfileNotFound));
+			}
+			int onlineProfileId;
+			if (!int.TryParse(row.GUINAME, out onlineProfileId))
+			{
+				onlineProfileId = -1;
+			}
+			LoadSettings(db, row.SAREAID, row.CASHDESKID, onlineProfileId);
+			LocalProfile local = Current;
+			local.profileId = localProfileId;
+			profileId = localProfileId;
+			local.profileName = row.LOCALCASHPROFILENAME;
+			local.cashDeskExtId = row.CASHDESKEXTID;
+			local.cashDeskName = row.CASHDESKNAME;
+			local.dataServerPath = row.DATASERVERNAME;
+			local.guiName = row.GUINAME;
+			local.trainingMode = row.TRAININGMODE != 0;
+			local.shotDownComp = row.SHOTDOWNCOMP != 0;
+
+			Dictionary<int, Device> byId = new Dictionary<int, Device>();
+			foreach (CashProfileDataSet.LOCALCASHDEVICERow d in dataSet.LOCALCASHDEVICE.Rows)
+			{
+				if (d.LOCALCASHPROFILEID != localProfileId)
+				{
+					continue;
+				}
+				DeviceType type;
+				if (d.DEVICETYPE == "WinPrinter")
+				{
+					type = DeviceType.Protection;
+				}
+				else if (!Enum.TryParse(d.DEVICETYPE, true, out type))
+				{
+					throw new MPProfileException(MPProfileException.ProfileExceptionType.LocalProfly,
+						string.Format(CashDeskStings.GetString(CashDeskStings.DriverNotFound), d.DEVICETYPE + " " + d.DEVICENAME));
+				}
+				PortType portType;
+				if (!Enum.TryParse(d.PORTTYPE, true, out portType))
+				{
+					portType = PortType.None;
+				}
+				Device device = new Device(d.LOCALCASHDEVICEID, type, d.DEVICENAME, new Port(portType, d.PORTNUMBER, d.PORTADDRESS));
+				local.devices.Add(device);
+				byId[device.IdDevice] = device;
+				local.subsystems.Add(new KeyValuePair<Const.Subsystems, int>(Const.Subsystems.CashDesk, device.IdDevice));
+				if (type == DeviceType.Protection)
+				{
+					local.subsystems.Add(new KeyValuePair<Const.Subsystems, int>(Const.Subsystems.Protection, device.IdDevice));
+				}
+			}
+			foreach (CashProfileDataSet.LOCALCASHSYSTYPERow r in dataSet.LOCALCASHSYSTYPE.Rows)
+			{
+				KeyValuePair<Const.Subsystems, int> printer = new KeyValuePair<Const.Subsystems, int>(Const.Subsystems.Printer, r.LOCALCASHDEVICEID);
+				if (byId.ContainsKey(r.LOCALCASHDEVICEID) && (r.LOCALCASHSYSTYPEID == "PrimaryPrinter" || r.LOCALCASHSYSTYPEID == "SecondaryPrinter")
+					&& !local.subsystems.Contains(printer))
+				{
+					local.subsystems.Add(printer);
+				}
+			}
+			foreach (CashProfileDataSet.LOCALCASHDEVICEPARAMRow p in dataSet.LOCALCASHDEVICEPARAM.Rows)
+			{
+				Device device;
+				if (byId.TryGetValue(p.LOCALCASHDEVICEID, out device))
+				{
+					device.ParameterValues[p.LOCALCASHDEVICEPARAMKEY] = p.LOCALCASHDEVICEPARAMVALUE;
+				}
+			}
+			if (saveSettings)
+			{
+				SaveSettings();
+			}
 		}
 	}
 }

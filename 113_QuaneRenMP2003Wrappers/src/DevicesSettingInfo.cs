@@ -1,6 +1,6 @@
 using QuaneRen.Devices;
 
-namespace ScoPlugin.ReceiptWrapper
+namespace QuaneRen.MP2003.Wrappers
 {
     /// <summary>
     /// Настройка устройства
