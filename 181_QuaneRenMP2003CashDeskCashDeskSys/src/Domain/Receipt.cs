@@ -992,13 +992,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		}
 
 		/// <summary>
-		/// Отмена чека: ничего не печатается и не пишется.
+		/// Отмена чека: ничего не печатается и не пишется. false - чек уже не открыт.
 		/// </summary>
-		public void CancelReceipt()
+		public bool CancelReceipt()
 		{
 			if (!IsOpen)
 			{
-				return;
+				return false;
 			}
 			isCanceled = true;
 			IsPaymentMode = false;
@@ -1012,6 +1012,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Hashtable parameters = new Hashtable();
 			parameters.Add(CashDeskEventInfo.Receipt, this);
 			EventCenter.SendEvent(CashDeskEvents.CancelReceipt, parameters);
+			return true;
 		}
 
 		/// <summary>Бонусная оплата (бонусами или бонусной картой).</summary>

@@ -6,7 +6,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Чек ресторана: чек кассы, оплачивающий заказ с номером OrderNumber.
 	/// </summary>
-	public class RestaurantReceipt : Receipt
+	public partial class RestaurantReceipt : Receipt
 	{
 		public RestaurantReceipt(IDomainCommon domainCommon, ReceiptType receiptType, int slot)
 			: base(domainCommon, receiptType, slot, false, SystemType.Restaurant)

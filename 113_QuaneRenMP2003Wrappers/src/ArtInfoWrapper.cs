@@ -1,4 +1,4 @@
-namespace ScoPlugin.ReceiptWrapper
+namespace QuaneRen.MP2003.Wrappers
 {
     /// <summary>
     /// Обертка для ArtInfo
