@@ -172,6 +172,10 @@ namespace MobileDataServerPlugins.Tests
 				// an unknown barcode: the domain's not-found text, the receipt unchanged
 				byte[] error = Exchange(DataPackParserReceipt.GetUniqueInstance().CreateCodePacket(ReceiptDataTypeEnum.eReceiptAddItem, "999", Encoding));
 				Assert.NotEqual((int)ReceiptDataTypeEnum.eReceiptItems, DataCommonPackParser.GetDataType(error).Value);
+				Assert.Contains("999", MessageDataPackParser.GetMessage(error));
+				// cancelling a code the receipt doesn't hold: the wrapper's not-found text
+				error = Exchange(DataPackParserReceipt.GetUniqueInstance().CreateCodePacket(ReceiptDataTypeEnum.eReceiptCancelItem, "777", Encoding));
+				Assert.Equal("Строка чека не найдена.", MessageDataPackParser.GetMessage(error));
 				items = Items(ReceiptDataTypeEnum.eReceiptAddItem, KioskReceiptFixture.Cheese);
 				Assert.Equal(3, items.Length);
 				Assert.Equal(241.00m, Sum(items[2], ReceiptFieldsEnum.eReceiptSum));
