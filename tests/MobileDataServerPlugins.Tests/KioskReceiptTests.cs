@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using Npgsql;
 using QuaneRen.Globals;
+using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.Device;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice;
@@ -16,6 +17,7 @@ using QuaneRen.Parsers.Binary.PacketBuilder.CommonDataPacket;
 using QuaneRen.Parsers.Binary.PacketBuilder.CommonPacket;
 using QuaneRen.Parsers.Binary.PacketBuilder.DataPacket;
 using QuaneRen.Parsers.Binary.PacketBuilder.TableData;
+using QuaneRen.MP2003.Wrappers;
 using Xunit;
 
 namespace MobileDataServerPlugins.Tests
@@ -184,6 +186,29 @@ namespace MobileDataServerPlugins.Tests
 			{
 				client.Close();
 			}
+		}
+
+		/// <summary>
+		/// Job 4's postponing keeps the basket as bytes (113's SerializeReceipt, as 128 stores it on the data server);
+		/// a receipt made from them has its lines and sum.
+		/// </summary>
+		[Fact]
+		public void BasketKeptAsBytesComesBackWithItsLines()
+		{
+			SimpleReceipt basket = new SimpleReceipt(0, 1, DocumentsFixture.SystemID, 0, "", 0, SystemType.KioskMDS, 1);
+			Assert.True(basket.Open());
+			Assert.True(basket.AddReceiptItem(KioskReceiptFixture.Cheese));
+			Assert.True(basket.AddReceiptItem(KioskReceiptFixture.Milk));
+			byte[] data = basket.SerializeReceipt();
+			basket.CancelReceipt();
+
+			SimpleReceipt restored = new SimpleReceipt(0, 1, DocumentsFixture.SystemID, 0, "", 0, data, null, SystemType.KioskMDS, 1);
+			Assert.Equal(2, restored.ItemsCount);
+			Assert.Equal(new Money(16550L), restored.ReceiptSum);
+			Assert.Equal("Молоко", restored.GetReceiptItems()[1].ArticleName);
+			Assert.True(restored.AddReceiptItem(KioskReceiptFixture.Milk));
+			Assert.Equal(new Money(21050L), restored.ReceiptSum);
+			restored.CancelReceipt();
 		}
 	}
 }

@@ -10,8 +10,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Чек, как с ним работают обёртки чека (113: киоск, веб-шлюз, самообслуживание): кассир и время
 	/// открытия, количество при вводе, дисконтная карта, причина отмены, режим просмотра строки,
-	/// модификаторы (добавки к строке).
+	/// модификаторы (добавки к строке). Чек сериализуется (отложенный чек, заказ): без интерфейса, который
+	/// он получает снова в InitAfterDeserialization.
 	/// </summary>
+	[Serializable]
 	public partial class Receipt
 	{
 		private readonly DateTime openTime = DateTime.Now;
@@ -146,6 +148,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			return true;
 		}
 
+		[Serializable]
 		public partial class ReceiptItem
 		{
 			/// <summary>Состояние тарификации строки (услуга с оплатой по времени).</summary>

@@ -264,6 +264,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
+		[NonSerialized]
 		private IDomainCommon domainCommon;
 		private readonly ReceiptType receiptType;
 		private readonly int slot;

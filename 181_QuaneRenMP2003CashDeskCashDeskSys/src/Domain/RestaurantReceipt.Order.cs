@@ -24,8 +24,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// Заказ ресторана: зал, стол, место, гости; строки, уже сохранённые в заказе и отправленные на печать
 	/// (кухня), модификаторы строк и тарификация по времени.
 	/// </summary>
+	[Serializable]
 	public partial class RestaurantReceipt
 	{
+		[NonSerialized]
 		private IRestaurantReceiptService restaurantService;
 
 		public RestaurantReceipt(IDomainCommon domainCommon, IRestaurantReceiptService restaurantService, ReceiptType receiptType, int slot)

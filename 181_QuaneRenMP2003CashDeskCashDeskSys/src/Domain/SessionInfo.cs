@@ -8,6 +8,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Смена кассы (SESS) в её рабочем дне (WORKDAY). Открывается первой продажей, если открытой нет.
 	/// </summary>
+	[Serializable]
 	public class SessionInfo
 	{
 		private SessionInfo(int systemId, int sessionId, int workDayId, DateTime sessionStart)
