@@ -30,6 +30,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Sale,
 			Refund,
 			Nulabel,
+			/// <summary>Нефискальный чек (обёртки чека).</summary>
+			NoFiscal,
 			SalesReceipt = Sale,
 			RefundReceipt = Refund,
 			// имена модулей скидок: возврат, аннулирование закрытого чека (в том числе части его строк)
@@ -266,6 +268,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
+		[NonSerialized]
 		private IDomainCommon domainCommon;
 		private readonly ReceiptType receiptType;
 		private readonly int slot;
@@ -360,7 +363,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			get { return receiptItems.FindAll(delegate(ReceiptItem i) { return !i.IsCancel; }).ToArray(); }
 		}
 
-		public ReceiptItem CurrentReceiptItem { get; private set; }
+		public ReceiptItem CurrentReceiptItem { get; set; }
 
 		/// <summary>Скидка чека (по карте клиента); null - нет.</summary>
 		public DiscValues ReceiptDiscount { get; set; }
@@ -1003,13 +1006,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		}
 
 		/// <summary>
-		/// Отмена чека: ничего не печатается и не пишется.
+		/// Отмена чека: ничего не печатается и не пишется. false - чек уже не открыт.
 		/// </summary>
-		public void CancelReceipt()
+		public bool CancelReceipt()
 		{
 			if (!IsOpen)
 			{
-				return;
+				return false;
 			}
 			isCanceled = true;
 			IsPaymentMode = false;
@@ -1023,6 +1026,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Hashtable parameters = new Hashtable();
 			parameters.Add(CashDeskEventInfo.Receipt, this);
 			EventCenter.SendEvent(CashDeskEvents.CancelReceipt, parameters);
+			return true;
 		}
 
 		/// <summary>Бонусная оплата (бонусами или бонусной картой).</summary>
