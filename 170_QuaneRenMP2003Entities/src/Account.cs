@@ -67,7 +67,22 @@ namespace QuaneRen.MP2003.Entities
 				}
 				return accountType;
 			}
-			set { accountType = value; }
+			set
+			{
+				accountType = value;
+				if (value != null)
+				{
+					AccountTypeID = value.AccountTypeID;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Тип счета (активный/пассивный) по его типу счета.
+		/// </summary>
+		public QuaneRen.MP2003.ProcessingCenter.AccountManagement.AccountTargetType AccountTypeValue
+		{
+			get { return (QuaneRen.MP2003.ProcessingCenter.AccountManagement.AccountTargetType)(AccountType != null ? AccountType.AccountTypeValue : 0); }
 		}
 
 		/// <summary>
@@ -91,7 +106,14 @@ namespace QuaneRen.MP2003.Entities
 				}
 				return currency;
 			}
-			set { currency = value; }
+			set
+			{
+				currency = value;
+				if (value != null)
+				{
+					CurrencyID = value.CurrencyID;
+				}
+			}
 		}
 
 		/// <summary>

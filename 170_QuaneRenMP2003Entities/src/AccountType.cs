@@ -31,5 +31,17 @@ namespace QuaneRen.MP2003.Entities
 		{
 			get { return AccountTypeValue == 3; }
 		}
+
+		/// <summary>
+		/// Безналичный текущий вид счета: ACCOUNTKIND 1.
+		/// </summary>
+		public bool IsKindCashless
+		{
+			get { return AccountKindValue == 1; }
+		}
+
+		public string AccountTypeDescription { get; set; }
+
+		public string AccountKindDescription { get; set; }
 	}
 }

@@ -65,6 +65,21 @@ namespace QuaneRen.MP2003.Entities
 		}
 
 		/// <summary>
+		/// Проверяет, что товар заполнен для продажи: есть название и упаковка; иначе MPEntityException.
+		/// </summary>
+		public void CheckFillData()
+		{
+			if (string.IsNullOrEmpty(name) && string.IsNullOrEmpty(shortName))
+			{
+				throw new MPEntityException(string.Format("Товар {0}: не задано название.", code));
+			}
+			if (Packs.Length == 0)
+			{
+				throw new MPEntityException(string.Format("Товар {0}: нет упаковки.", code));
+			}
+		}
+
+		/// <summary>
 		/// Упаковки товара; без загрузчика - пустой список.
 		/// </summary>
 		public Pack[] Packs

@@ -32,6 +32,22 @@ namespace QuaneRen.MP2003.Entities
 
 		public int CashierID { get; private set; }
 
+		/// <summary>
+		/// То же, что CashierID (так его называет касса процессинга).
+		/// </summary>
+		public int Id
+		{
+			get { return CashierID; }
+		}
+
+		/// <summary>
+		/// То же, что CashierName.
+		/// </summary>
+		public string Name
+		{
+			get { return CashierName; }
+		}
+
 		public string CashierName { get; private set; }
 
 		public bool IsProhibited { get; private set; }

@@ -1,8 +1,8 @@
 using System;
+using QuaneRen.Globals;
 using QuaneRen.MP2003.CommonUnits.ControllerManagement;
 using QuaneRen.MP2003.CommonUnits.EntityBase;
 using QuaneRen.MP2003.CommonUnits.SessionManagement;
-using QuaneRen.MP2003.ProcessingCashDesk.Controllers.CashierManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.DocumentPrint;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;

@@ -1,0 +1,27 @@
+namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
+{
+	public interface IOpenAccountPresenter : IGuiPresenter
+	{
+	}
+}
+
+namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm
+{
+	public interface IAboutFormPresenter : IGuiPresenter
+	{
+	}
+
+	public interface IHelpFormPresenter : IGuiPresenter
+	{
+	}
+}
+
+namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.PrintManagement
+{
+	/// <summary>
+	/// Окно вопроса об оплате при печати.
+	/// </summary>
+	public interface IPrintPresenter : IGuiPresenter
+	{
+	}
+}

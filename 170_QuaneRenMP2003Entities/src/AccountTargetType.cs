@@ -1,0 +1,31 @@
+using System;
+
+namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
+{
+	// Лежит здесь, а не в 037: тип счета (Account.AccountTypeValue) - свойство сущности счета.
+	/// <summary>
+	/// Тип счета (ACCOUNTTYPE.ACCOUNTTYPEVALUE): 3 - активный (кредитный: сумма счета - использованный
+	/// кредит до MaxCredit), 4 - пассивный (депозитный: сумма счета - остаток средств).
+	/// Номера 3 и 4 - ключи даты клиринга PCServerCfg.DateTimeClearAccountType3/4.
+	/// </summary>
+	[Serializable]
+	public enum AccountTargetType
+	{
+		Credit = 3,
+		PCServer = Credit,
+		PC = Credit,
+		ATT_ACTIVE = Credit,
+		Type_Activ = Credit,
+		Actual = Credit,
+		Stock = Credit,
+		UserAccount = Credit,
+		Expense = Credit,
+		Cash = Credit,
+		Debet = 4,
+		Deposit = Debet,
+		SC = Debet,
+		Passive = Debet,
+		Type_Property = Debet,
+		Current = Debet
+	}
+}
