@@ -11,7 +11,7 @@ using QuaneRen.MP2003.Globals;
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// A fresh Firebird database of the till (qr_pc_NAME) made by 098's script (Data/Firebird/CashDesk/CreateShema.sql,
+	/// A fresh Firebird database of the till (qr_pcd_NAME) made by 098's script (Data/Firebird/CashDesk/CreateShema.sql,
 	/// copied beside the tests), with sample rows a test gives; a context manager on it as the program makes one.
 	/// </summary>
 	public class TillDatabase
@@ -21,7 +21,7 @@ namespace ProcessingCashDesk.Tests
 
 		public TillDatabase(string name, params string[] rows)
 		{
-			file = Folder + "qr_pc_" + name + ".fdb";
+			file = Folder + "qr_pcd_" + name + ".fdb";
 			string cs = ConnectionString();
 			FbConnection.CreateDatabase(cs, 4096, true, true);
 			using (FbConnection conn = new FbConnection(cs))
