@@ -80,6 +80,24 @@ namespace QuaneRen.MP2003.Entities
 		}
 
 		/// <summary>
+		/// Основная упаковка товара (первая, если основная не отмечена); без упаковок - null.
+		/// </summary>
+		public Pack CurrentPack
+		{
+			get
+			{
+				foreach (Pack pack in Packs)
+				{
+					if (pack.IsDefault)
+					{
+						return pack;
+					}
+				}
+				return Packs.Length > 0 ? Packs[0] : null;
+			}
+		}
+
+		/// <summary>
 		/// Упаковки товара; без загрузчика - пустой список.
 		/// </summary>
 		public Pack[] Packs

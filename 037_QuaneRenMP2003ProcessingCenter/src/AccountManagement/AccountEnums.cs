@@ -112,17 +112,4 @@ namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 		AccountDescription = 9,
 		AccountDocSource = 10
 	}
-
-	/// <summary>
-	/// Тип группы клиентов (CLNTGRP.CLNTGRPTYPE)
-	/// </summary>
-	[Serializable]
-	public enum ClientGrpType
-	{
-		Person = 1,
-		Organization = 2,
-		FizExtended = 3,
-		Local = 4,
-		Anonymous = 5
-	}
 }

@@ -3,23 +3,19 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
     using System;
     using System.Collections;
 
-    using CommonUnits.CSV;
     using CommonUnits.ControllerManagement;
-    using CommonUnits.DelayedAction;
     using CommonUnits.EntityBase;
     using CommonUnits.DataAccess;
-    using CommonUnits.Sorting;
     using CommonUnits.SessionManagement;
     using ProcessingCashDesk.Entities;    
     using ProcessingCashDesk.Entities.ActionDocument;
     using ProcessingCashDesk.Gateways;
     using ProcessingCashDesk.Entities.DocumentPrint;
     using ProcessingCashDesk.DocumentPrint;
-    using Entities;
-    using Gateways;
-    using Globals;
-    using Globals.CashDesk;
-    using Globals.DocumentPrint;
+    using QuaneRen.MP2003.Entities;
+    using QuaneRen.MP2003.Gateways;
+    using QuaneRen.MP2003.Globals;
+    using QuaneRen.MP2003.Globals.CashDesk;
     using ProcessingCashDesk.Controllers.PrintManagement;
     using ProcessingCenter.AccountManagement;
     using ProcessingCenter.Service;
@@ -342,8 +338,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
         {
             ILocalRequestGateway localRequestGateway = Session.GetGateway<ILocalRequestGateway>();
             LocalRequest request = localRequestGateway.CreateNew(Profile.SareaId, Profile.CashDeskId);
-            request.TargetSystem = SystemType.LocalProcessing;
-            request.RequestType = RequestType.OpenAccount;
+            request.TargetSystem = (int)SystemType.LocalProcessing;
+            request.RequestType = (int)RequestType.OpenAccount;
             request.AddRequestItem(new RequestItem(RequestDataType.ClientID, account.ClientID));
             request.AddRequestItem(new RequestItem(RequestDataType.CurrencyID, account.CurrencyID));
             request.AddRequestItem(new RequestItem(RequestDataType.AccountTypeID, account.AccountTypeID));       

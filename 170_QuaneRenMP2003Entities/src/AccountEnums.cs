@@ -2,7 +2,8 @@ using System;
 
 namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 {
-	// Лежит здесь, а не в 037: тип счета (Account.AccountTypeValue) - свойство сущности счета.
+	// Лежат здесь, а не в 037: тип счета и тип группы клиентов - свойства сущностей (Account.AccountTypeValue,
+	// Client.ClientTypeValue).
 	/// <summary>
 	/// Тип счета (ACCOUNTTYPE.ACCOUNTTYPEVALUE): 3 - активный (кредитный: сумма счета - использованный
 	/// кредит до MaxCredit), 4 - пассивный (депозитный: сумма счета - остаток средств).
@@ -27,5 +28,18 @@ namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 		Passive = Debet,
 		Type_Property = Debet,
 		Current = Debet
+	}
+
+	/// <summary>
+	/// Тип группы клиентов (CLNTGRP.CLNTGRPTYPE)
+	/// </summary>
+	[Serializable]
+	public enum ClientGrpType
+	{
+		Person = 1,
+		Organization = 2,
+		FizExtended = 3,
+		Local = 4,
+		Anonymous = 5
 	}
 }
