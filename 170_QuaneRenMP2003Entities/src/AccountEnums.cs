@@ -13,20 +13,22 @@ namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 	public enum AccountTargetType
 	{
 		Credit = 3,
+		// Счёт с кредитным лимитом (095 CommonOpenLoopController открывает его как кредитный).
+		Type_Property = Credit,
 		PCServer = Credit,
 		PC = Credit,
 		ATT_ACTIVE = Credit,
-		Type_Activ = Credit,
 		Actual = Credit,
 		Stock = Credit,
 		UserAccount = Credit,
 		Expense = Credit,
 		Cash = Credit,
 		Debet = 4,
+		// Счёт с остатком (095 CommonOpenLoopController отправляет его начальную сумму).
+		Type_Activ = Debet,
 		Deposit = Debet,
 		SC = Debet,
 		Passive = Debet,
-		Type_Property = Debet,
 		Current = Debet
 	}
 

@@ -86,3 +86,16 @@ namespace ProcessingCashDesk.Tests
 		}
 	}
 }
+
+namespace ProcessingCashDesk.Tests
+{
+	public class CommonWindow : HeadlessPresenter, ICommonPresenter
+	{
+		public static CommonWindow Last;
+
+		public CommonWindow(object mainForm, CommonController controller)
+		{
+			Last = this;
+		}
+	}
+}

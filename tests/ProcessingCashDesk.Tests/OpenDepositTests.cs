@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using QuaneRen.Globals.Units;
+using QuaneRen.MP2003.Entities;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.ActionDocument;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
+using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
+using QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement;
+using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
+using QuaneRen.MP2003.ProcessingCenter.Service;
+using Xunit;
+
+namespace ProcessingCashDesk.Tests
+{
+	/// <summary>
+	/// Job 2 through 095's CommonOpenLoopController as the deposit opening runs it: the client's basic, bonus and
+	/// pawning accounts open in the running processing center, the basic one with its first deposit.
+	/// </summary>
+	[Collection("center")]
+	public class OpenDepositTests
+	{
+		readonly ProcessingCenter center;
+
+		public OpenDepositTests(ProcessingCenter center)
+		{
+			this.center = center;
+		}
+
+		/// <summary>
+		/// The till's database with its profile (account types 10/11/12, the center's address) and a session on it.
+		/// </summary>
+		PCashSession OpenTill(string name)
+		{
+			TillDatabase db = new TillDatabase(name,
+				"INSERT INTO CURRENCY (CURRENCYID, CURRENCYNAME, CURRENCYRATE) VALUES (1, 'RUB', 1)",
+				"INSERT INTO ACCOUNTTYPE (ACCOUNTTYPEID, ACCOUNTTYPENAME, ACCOUNTTYPEVALUE, ACCOUNTKINDVALUE, MAXCREDIT) VALUES (10, 'Deposit', 4, 1, 0)",
+				"INSERT INTO ACCOUNTTYPE (ACCOUNTTYPEID, ACCOUNTTYPENAME, ACCOUNTTYPEVALUE, ACCOUNTKINDVALUE, MAXCREDIT) VALUES (11, 'Bonus', 4, 2, 0)",
+				"INSERT INTO ACCOUNTTYPE (ACCOUNTTYPEID, ACCOUNTTYPENAME, ACCOUNTTYPEVALUE, ACCOUNTKINDVALUE, MAXCREDIT) VALUES (12, 'Pawning', 4, 1, 0)",
+				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (7, 'Счета')",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 161, 10)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 39, 11)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 253, 12)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 446, 30)",
+				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (7, 104, '" + center.Address + "')",
+				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, DATASERVERPATH, CASHPROFILEID) VALUES (2, 'Основной', 1, 2, 3, 'Касса 3', '', 7)");
+			SessionManager.Instance.ContextManager = db.ContextManager();
+			PCashSession session = SessionManager.Instance.OpenGuestSession();
+			LocalProfile[] locals = session.GetGateway<ILocalProfileGateway>().LoadProfiles();
+			PCashProfile profile = session.GetGateway<IPCashProfileGateway>().Load(7, locals, 2);
+			profile.SetExtParameters(1, null, null, null);
+			PCashProfile.InitUniqueInstance(profile);
+			ActionDocumentService.Init(session.GetGateway<ICashSlotGateway>());
+			return session;
+		}
+
+		[Fact]
+		public void ADepositOpenedAtTheTillReachesTheProcessingCenter()
+		{
+			PCashSession session = OpenTill("deposit");
+			OpenDepositActionDocument document = new OpenDepositActionDocument();
+			document.Client = new Client(100, 1, null, "Ivanov", null, false, 0, "", "", null);
+			document.Summa = new Money(500m);
+			document.BonusSum = new Money(20m);
+
+			new CommonOpenLoopController(session).OpenAccounts(document);
+
+			IAccountService center = AccountFactory.CreateRemoteService(this.center.Address, 30);
+			Money debit, credit;
+			center.GetAccountSum(100, 10, 1, out debit, out credit);
+			Assert.Equal(new Money(500m), credit);
+			center.GetAccountSum(100, 11, 1, out debit, out credit);
+			Assert.Equal(new Money(20m), credit);
+			// A pawning account of a center's client opens empty.
+			Assert.Equal(3, center.LoadAccounts(100, false).Length);
+			center.GetAccountSum(100, 12, 1, out debit, out credit);
+			Assert.Equal(new Money(0), credit);
+
+			// Each step was kept in the till's slot, so a restart would not open the accounts twice.
+			Assert.True(document.BasicAccountOpened && document.BonusAccountOpened && document.PawningAccountOpened);
+			Assert.False(document.IsCanCancel);
+			OpenDepositActionDocument kept = ActionDocumentService.UniqueInstance.OpenDepositActionDocument.Load(null);
+			Assert.True(kept.PawningAccountOpened);
+			Assert.Equal("Ivanov", kept.Client.ClientName);
+			Assert.Empty(CashierAnswers.Current.Errors);
+			SessionManager.Instance.CloseSession();
+		}
+	}
+}
