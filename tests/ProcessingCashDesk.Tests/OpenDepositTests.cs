@@ -11,6 +11,9 @@ using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 using QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
 using QuaneRen.MP2003.ProcessingCenter.Service;
+using IFiscalPrinter = QuaneRen.Devices.Printers.IFiscalPrinter;
+using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint;
 using Xunit;
 
 namespace ProcessingCashDesk.Tests
@@ -23,6 +26,7 @@ namespace ProcessingCashDesk.Tests
 	public class OpenDepositTests
 	{
 		readonly ProcessingCenter center;
+		TillDatabase Till;
 
 		public OpenDepositTests(ProcessingCenter center)
 		{
@@ -32,9 +36,9 @@ namespace ProcessingCashDesk.Tests
 		/// <summary>
 		/// The till's database with its profile (account types 10/11/12, the center's address) and a session on it.
 		/// </summary>
-		PCashSession OpenTill(string name)
+		PCashSession OpenTill(string name, params string[] more)
 		{
-			TillDatabase db = new TillDatabase(name,
+			System.Collections.Generic.List<string> rows = new System.Collections.Generic.List<string>(new string[] {
 				"INSERT INTO CURRENCY (CURRENCYID, CURRENCYNAME, CURRENCYRATE) VALUES (1, 'RUB', 1)",
 				"INSERT INTO ACCOUNTTYPE (ACCOUNTTYPEID, ACCOUNTTYPENAME, ACCOUNTTYPEVALUE, ACCOUNTKINDVALUE, MAXCREDIT) VALUES (10, 'Deposit', 4, 1, 0)",
 				"INSERT INTO ACCOUNTTYPE (ACCOUNTTYPEID, ACCOUNTTYPENAME, ACCOUNTTYPEVALUE, ACCOUNTKINDVALUE, MAXCREDIT) VALUES (11, 'Bonus', 4, 2, 0)",
@@ -45,9 +49,13 @@ namespace ProcessingCashDesk.Tests
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 253, 12)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 446, 30)",
 				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (7, 104, '" + center.Address + "')",
-				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, DATASERVERPATH, CASHPROFILEID) VALUES (2, 'Основной', 1, 2, 3, 'Касса 3', '', 7)");
+				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, DATASERVERPATH, CASHPROFILEID) VALUES (2, 'Основной', 1, 2, 3, 'Касса 3', '', 7)" });
+			rows.AddRange(more);
+			TillDatabase db = new TillDatabase(name, rows.ToArray());
+			Till = db;
 			SessionManager.Instance.ContextManager = db.ContextManager();
-			PCashSession session = SessionManager.Instance.OpenGuestSession();
+			PCashSession session = SessionManager.Instance.OpenSession(new QuaneRen.MP2003.Entities.Cashier(1, "Петрова", false, false, "111", 1),
+				new QuaneRen.MP2003.CommonUnits.Permissions.AllowAllPermissionChecker());
 			LocalProfile[] locals = session.GetGateway<ILocalProfileGateway>().LoadProfiles();
 			PCashProfile profile = session.GetGateway<IPCashProfileGateway>().Load(7, locals, 2);
 			profile.SetExtParameters(1, null, null, null);
@@ -86,6 +94,40 @@ namespace ProcessingCashDesk.Tests
 			Assert.Equal("Ivanov", kept.Client.ClientName);
 			Assert.Empty(CashierAnswers.Current.Errors);
 			SessionManager.Instance.CloseSession();
+		}
+
+		[Fact]
+		public void TheTopUpReceiptPrintsAndIsKeptInSales()
+		{
+			PCashSession session = OpenTill("topup",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 117, 900)",
+				"INSERT INTO UNIT (UNITID, UNITNAME) VALUES (1, 'шт')",
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, TAXGRPID) VALUES (9, 900, 'Пополнение счёта', 'Пополнение', 1, 1)",
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKQUANT, QUANTMASK, PACKSHELFLIFE, PACKDTYPE) VALUES (90, 9, 'шт', 1, 1, 1, 0, 0, 0)",
+				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 4, 1, 'BDA1C227-3FE0-4156-8929-00B5AF8CC025', 0, 1)",
+				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 105, 4)");
+			DeviceManager.GetUniqueInstance().Init(PCashProfile.UniqueInstance);
+			try
+			{
+				new CommonOpenLoopController(session).PrintChargeAccountDocument(new Money(500m),
+					new PaymentInfo(PaymentType.Cash, new Money(500m)), true);
+
+				// 038's emulator keeps the receipt it was last given: a fiscal sale under the document's number.
+				IFiscalPrinter printer = DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter;
+				string printedNumber;
+				string unc = printer.FindReceipt(QuaneRen.Devices.Printers.ReceiptType.Sale, null, out printedNumber);
+				Assert.Equal(Till.Column("SELECT SALESNUM FROM SALES")[0].ToString(), printedNumber);
+				Assert.StartsWith("00020003", unc);
+				Assert.Equal(500.00m, Convert.ToDecimal(Till.Column("SELECT SALESSUM FROM SALES WHERE SALESCODE = 900")[0]));
+				Assert.Equal(1, Convert.ToInt32(Till.Column("SELECT CASHIERID FROM SALES")[0]));
+				// The printer's line for the top-up article took the first system article number.
+				Assert.Equal(1, Convert.ToInt32(Till.Column("SELECT ARTNUM FROM RPARTDIR")[0]));
+			}
+			finally
+			{
+				DeviceManager.GetUniqueInstance().CloseDevices();
+				SessionManager.Instance.CloseSession();
+			}
 		}
 	}
 }
