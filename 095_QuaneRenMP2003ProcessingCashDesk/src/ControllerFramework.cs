@@ -2,13 +2,17 @@ using System;
 using System.Drawing;
 using QuaneRen.MP2003.CommonUnits.ImplementationManagment;
 using QuaneRen.MP2003.CommonUnits.SessionManagement;
-using QuaneRen.MP2003.CommonUnits.UserInterface;
 using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.OnlineServices;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers
 {
+	/// <summary>
+	/// Действие, выполняемое под окном ожидания.
+	/// </summary>
+	public delegate void WaitMethodInvoker();
+
 	/// <summary>
 	/// Представление контроллера: окно ожидания и сообщения.
 	/// </summary>

@@ -25,3 +25,27 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.PrintManagement
 	{
 	}
 }
+
+namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
+{
+	/// <summary>
+	/// Движение по счёту: пополнение, снятие, перемещение на другой счёт.
+	/// </summary>
+	public enum MovementType
+	{
+		Charge,
+		Withdraw,
+		Shifting
+	}
+
+	public interface IMovementAccountPresenter : IGuiPresenter
+	{
+	}
+}
+
+namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
+{
+	public interface ICloseDepositAccountPresenter : IGuiPresenter
+	{
+	}
+}

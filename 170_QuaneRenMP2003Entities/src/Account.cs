@@ -78,6 +78,14 @@ namespace QuaneRen.MP2003.Entities
 		}
 
 		/// <summary>
+		/// Вид счета по его типу счета.
+		/// </summary>
+		public QuaneRen.MP2003.ProcessingCenter.AccountManagement.AccountKind AccountKindValue
+		{
+			get { return (QuaneRen.MP2003.ProcessingCenter.AccountManagement.AccountKind)(AccountType != null ? AccountType.AccountKindValue : 0); }
+		}
+
+		/// <summary>
 		/// Тип счета (активный/пассивный) по его типу счета.
 		/// </summary>
 		public QuaneRen.MP2003.ProcessingCenter.AccountManagement.AccountTargetType AccountTypeValue

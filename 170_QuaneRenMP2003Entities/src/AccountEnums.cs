@@ -2,8 +2,8 @@ using System;
 
 namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 {
-	// Лежат здесь, а не в 037: тип счета и тип группы клиентов - свойства сущностей (Account.AccountTypeValue,
-	// Client.ClientTypeValue).
+	// Лежат здесь, а не в 037: тип и вид счета, тип группы клиентов - свойства сущностей (Account.AccountTypeValue,
+	// Account.AccountKindValue, Client.ClientTypeValue).
 	/// <summary>
 	/// Тип счета (ACCOUNTTYPE.ACCOUNTTYPEVALUE): 3 - активный (кредитный: сумма счета - использованный
 	/// кредит до MaxCredit), 4 - пассивный (депозитный: сумма счета - остаток средств).
@@ -43,5 +43,15 @@ namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 		FizExtended = 3,
 		Local = 4,
 		Anonymous = 5
+	}
+
+	/// <summary>
+	/// Вид счета (ACCOUNTTYPE.ACCOUNTKIND)
+	/// </summary>
+	[Serializable]
+	public enum AccountKind
+	{
+		CashlessCurrent = 1,
+		Bonus = 2
 	}
 }

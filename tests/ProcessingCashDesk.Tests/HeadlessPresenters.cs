@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using QuaneRen.MP2003.CommonUnits.UserInterface;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts;
 

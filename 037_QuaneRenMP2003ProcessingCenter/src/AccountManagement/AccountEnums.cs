@@ -50,16 +50,6 @@ namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 	}
 
 	/// <summary>
-	/// Вид счета (ACCOUNTTYPE.ACCOUNTKIND)
-	/// </summary>
-	[Serializable]
-	public enum AccountKind
-	{
-		CashlessCurrent = 1,
-		Bonus = 2
-	}
-
-	/// <summary>
 	/// Вид проводки (ACCOUNTTRANS.ACTIONTYPE)
 	/// </summary>
 	[Serializable]

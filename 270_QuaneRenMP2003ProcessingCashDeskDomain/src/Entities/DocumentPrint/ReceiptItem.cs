@@ -141,6 +141,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint
 		public Money ReceiptDiscountSum
 		{
 			get { return receiptDiscountSum; }
+			set { receiptDiscountSum = value; }
 		}
 
 		/// <summary>
