@@ -98,3 +98,20 @@ namespace ProcessingCashDesk.Tests
 		}
 	}
 }
+
+namespace ProcessingCashDesk.Tests
+{
+	public class MovementAccountWindow : HeadlessPresenter, IMovementAccountPresenter
+	{
+		public MovementAccountWindow(object mainForm, MovementAccountController controller)
+		{
+		}
+	}
+
+	public class CloseDepositAccountWindow : HeadlessPresenter, QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop.ICloseDepositAccountPresenter
+	{
+		public CloseDepositAccountWindow(object mainForm, QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop.CloseDepositAccountController controller)
+		{
+		}
+	}
+}

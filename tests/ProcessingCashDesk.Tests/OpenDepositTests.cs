@@ -3,6 +3,8 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Entities;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.ActionDocument;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;
@@ -122,6 +124,77 @@ namespace ProcessingCashDesk.Tests
 				Assert.Equal(1, Convert.ToInt32(Till.Column("SELECT CASHIERID FROM SALES")[0]));
 				// The printer's line for the top-up article took the first system article number.
 				Assert.Equal(1, Convert.ToInt32(Till.Column("SELECT ARTNUM FROM RPARTDIR")[0]));
+			}
+			finally
+			{
+				DeviceManager.GetUniqueInstance().CloseDevices();
+				SessionManager.Instance.CloseSession();
+			}
+		}
+
+		static Account AccountOfType(IAccountService center, int clientID, int accountTypeID)
+		{
+			return Array.Find(center.LoadAccounts(clientID, false), delegate(Account a) { return a.AccountTypeID == accountTypeID; });
+		}
+
+		/// <summary>
+		/// Job 3: the deposit is charged through 095's MovementAccountController, then closed through its
+		/// CloseDepositAccountController: the center's sums follow and the money paid back prints as a refund document.
+		/// </summary>
+		[Fact]
+		public void ADepositIsChargedThenClosedAndTheSumsFollow()
+		{
+			PCashSession session = OpenTill("close",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 117, 900)",
+				"INSERT INTO UNIT (UNITID, UNITNAME) VALUES (1, 'шт')",
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, TAXGRPID) VALUES (9, 900, 'Пополнение счёта', 'Пополнение', 1, 1)",
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKQUANT, QUANTMASK, PACKSHELFLIFE, PACKDTYPE) VALUES (90, 9, 'шт', 1, 1, 1, 0, 0, 0)",
+				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 4, 1, 'BDA1C227-3FE0-4156-8929-00B5AF8CC025', 0, 1)",
+				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 105, 4)");
+			DeviceManager.GetUniqueInstance().Init(PCashProfile.UniqueInstance);
+			try
+			{
+				CashierAnswers.Current.Reset(true);
+				Client client = new Client(101, 1, null, "Petrov", null, false, 0, "", "", null);
+				OpenDepositActionDocument opening = new OpenDepositActionDocument();
+				opening.Client = client;
+				opening.Summa = new Money(500m);
+				opening.BonusSum = new Money(20m);
+				new CommonOpenLoopController(session).OpenAccounts(opening);
+				ActionDocumentService.UniqueInstance.OpenDepositActionDocument.Delete();
+				IAccountService center = AccountFactory.CreateRemoteService(this.center.Address, 30);
+
+				MovementAccountController charge = new MovementAccountController(session);
+				charge.Show(AccountOfType(center, 101, 10), client, MovementType.Charge);
+				charge.ExecuteOperation(new Money(200m), null);
+
+				Money debit, credit;
+				center.GetAccountSum(101, 10, 1, out debit, out credit);
+				Assert.Equal(new Money(700m), credit);
+				Assert.Equal(new Money(700m), AccountOfType(center, 101, 10).AccountSum);
+
+				CloseDepositAccountController close = new CloseDepositAccountController(session);
+				close.BasicAccount = AccountOfType(center, 101, 10);
+				close.BonusAccount = AccountOfType(center, 101, 11);
+				close.PawningAccount = AccountOfType(center, 101, 12);
+				close.Show();
+				// A center's account pays the client its whole basic sum back.
+				Assert.Equal(new Money(700m), close.ChangeSum);
+				close.CloseAccounts();
+
+				Assert.Equal(FormResult.Ok, close.FormResult);
+				Assert.Equal(new Money(0), AccountOfType(center, 101, 10).AccountSum);
+				Assert.Equal(new Money(0), AccountOfType(center, 101, 11).AccountSum);
+				center.GetAccountSum(101, 10, 1, out debit, out credit);
+				Assert.Equal(new Money(700m), debit);
+				// The money paid back printed as a refund and is kept in SALES; nothing is left to resume.
+				string printedNumber;
+				DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter.FindReceipt(QuaneRen.Devices.Printers.ReceiptType.Refund, null, out printedNumber);
+				Assert.Equal(Till.Column("SELECT SALESNUM FROM SALES WHERE SALESREFUND = 1")[0].ToString(), printedNumber);
+				Assert.Equal(700.00m, Convert.ToDecimal(Till.Column("SELECT SALESSUM FROM SALES WHERE SALESREFUND = 1")[0]));
+				Assert.Null(ActionDocumentService.UniqueInstance.CloseDepositActionDocument.Load(null));
+				Assert.Empty(CashierAnswers.Current.Errors);
+				Assert.Empty(CashierAnswers.Current.Warnings);
 			}
 			finally
 			{

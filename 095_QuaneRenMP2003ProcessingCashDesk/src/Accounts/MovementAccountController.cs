@@ -531,7 +531,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 	                }
 
 					accountService = AccountFactory.CreateRemoteService
-						( Profile.Parameters[ CashSPvg.SPvgKSysIp ], socketTimout );
+						( Profile.Parameters[ CashSPvg.ProcServerUrl ], socketTimout );
                 }
 
                 return accountService;

@@ -254,7 +254,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
                     // When the timeout parameter is not set, a value of 5 is used. The remote
                     // service is created once and then reused.
                     int extTimeout = (this.Profile.Parameters.GetIntParameter(QuaneRen.MP2003.Globals.CashDesk.CashPvg.CashOpenLoopExtTimeOut) != null) ? this.Profile.Parameters.GetIntParameter(QuaneRen.MP2003.Globals.CashDesk.CashPvg.CashOpenLoopExtTimeOut).Value : 5;
-                    this.accountService = QuaneRen.MP2003.ProcessingCenter.Service.AccountFactory.CreateRemoteService(this.Profile.Parameters[QuaneRen.MP2003.Globals.CashDesk.CashSPvg.ServerInstance], extTimeout);
+                    this.accountService = QuaneRen.MP2003.ProcessingCenter.Service.AccountFactory.CreateRemoteService(this.Profile.Parameters[QuaneRen.MP2003.Globals.CashDesk.CashSPvg.ProcServerUrl], extTimeout);
                 }
                 return this.accountService;
             }
