@@ -14,6 +14,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm
 	public interface IHelpFormPresenter : IGuiPresenter
 	{
 	}
+
+	public interface IExitFormPresenter : IGuiPresenter
+	{
+	}
 }
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.PrintManagement

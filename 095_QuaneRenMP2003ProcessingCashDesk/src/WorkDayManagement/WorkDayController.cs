@@ -18,9 +18,7 @@ using QuaneRen.MP2003.Gateways;
 
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.Permissions;
 
-using QuaneRen.MP2003.CommonUnits.PermissionManagement;
 using QuaneRen.MP2003.CommonUnits.SessionManagement;
 
 using QuaneRen.MP2003.CashDesk.CashDeskSys;

@@ -392,4 +392,9 @@ CREATE TABLE ACCOUNTTYPE (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* What the sync client (088) keeps of the server's answer: the licence's end date (LICEXPIREDDATE) ... */
+CREATE TABLE CLIENTINFO (
+	"KEY" varchar(64) NOT NULL PRIMARY KEY,
+	"VALUE" varchar(255)
+);
 COMMIT;
