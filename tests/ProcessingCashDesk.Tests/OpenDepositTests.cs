@@ -28,7 +28,7 @@ namespace ProcessingCashDesk.Tests
 	public class OpenDepositTests
 	{
 		readonly ProcessingCenter center;
-		TillDatabase Till;
+		internal TillDatabase Till;
 
 		public OpenDepositTests(ProcessingCenter center)
 		{
@@ -38,7 +38,7 @@ namespace ProcessingCashDesk.Tests
 		/// <summary>
 		/// The till's database with its profile (account types 10/11/12, the center's address) and a session on it.
 		/// </summary>
-		PCashSession OpenTill(string name, params string[] more)
+		internal PCashSession OpenTill(string name, params string[] more)
 		{
 			System.Collections.Generic.List<string> rows = new System.Collections.Generic.List<string>(new string[] {
 				"INSERT INTO CURRENCY (CURRENCYID, CURRENCYNAME, CURRENCYRATE) VALUES (1, 'RUB', 1)",
