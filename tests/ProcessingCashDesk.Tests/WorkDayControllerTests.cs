@@ -40,7 +40,7 @@ namespace ProcessingCashDesk.Tests
 		public void ASessionOpensTheDayAndTheDayClosesWithItsZReport()
 		{
 			OpenDepositTests till = new OpenDepositTests(center);
-			PCashSession session = till.OpenTill("workday",
+			PCashSession session = till.OpenTill("daymenu",
 				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 4, 1, 'BDA1C227-3FE0-4156-8929-00B5AF8CC025', 0, 1)",
 				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 105, 4)");
 			DataBaseService.GetUniqueInstance().Execute(till.Till.ConParam(), 1);
