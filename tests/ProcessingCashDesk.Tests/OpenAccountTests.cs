@@ -58,3 +58,63 @@ namespace ProcessingCashDesk.Tests
 		}
 	}
 }
+
+namespace ProcessingCashDesk.Tests
+{
+	/// <summary>
+	/// Job 4's credit account through 095's OpenAccountController, the whole way to the processing center.
+	/// </summary>
+	[Collection("center")]
+	public class OpenCreditAccountTests
+	{
+		readonly ProcessingCenter center;
+
+		public OpenCreditAccountTests(ProcessingCenter center)
+		{
+			this.center = center;
+		}
+
+		[Fact]
+		public void ACreditAccountOpensInTheCenterWithItsLimit()
+		{
+			OpenDepositTests till = new OpenDepositTests(center);
+			QuaneRen.MP2003.ProcessingCashDesk.SessionManagement.PCashSession session = till.OpenTill("credit");
+			try
+			{
+				CashierAnswers.Current.Reset(true);
+				Client client = new Client(100, 1, null, "Ivanov", null, false, 0, "", "", null);
+				OpenAccountController controller = new OpenAccountController(session);
+				controller.Show(new Account(Guid.Empty, 0, client.ClientID, 0, false, null), client);
+				Assert.Equal(new[] { 10, 11, 12, 13 }, Array.ConvertAll(controller.AccountTypes, delegate(AccountType t) { return t.AccountTypeID; }));
+				ViewParams view = controller.GetViewParams(13, new Money(50m));
+				Assert.True(view.LimitValueEnabled);
+				Assert.False(view.SumValueEnabled);
+				Assert.Equal(new Money(1000m), view.LimitValue);
+
+				AccountParams entered = new AccountParams();
+				entered.CurrencyID = 1;
+				entered.AccountTypeID = 13;
+				entered.LimitValue = new Money(0);
+				controller.Save(entered);
+				Assert.Equal(new[] { "Кредитный лимит равен нулю" }, CashierAnswers.Current.Warnings.ToArray());
+
+				entered.LimitValue = view.LimitValue;
+				entered.Comment = "кредит 1000";
+				controller.Save(entered);
+
+				Assert.Equal(FormResult.Ok, controller.FormResult);
+				Assert.False(controller.CurrentAccount.IsNew);
+				QuaneRen.MP2003.ProcessingCenter.Service.IAccountService accounts =
+					QuaneRen.MP2003.ProcessingCenter.Service.AccountFactory.CreateRemoteService(center.Address, 30);
+				Account opened = Array.Find(accounts.LoadAccounts(100, false), delegate(Account a) { return a.AccountTypeID == 13; });
+				Assert.NotNull(opened);
+				Assert.Equal(new Money(1000m), opened.MaxCredit);
+				Assert.Equal("кредит 1000", opened.Comment);
+			}
+			finally
+			{
+				QuaneRen.MP2003.ProcessingCashDesk.SessionManagement.SessionManager.Instance.CloseSession();
+			}
+		}
+	}
+}
