@@ -45,6 +45,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 	public interface IMovementAccountPresenter : IGuiPresenter
 	{
 	}
+
+	public interface IFindAccountPresenter : IGuiPresenter
+	{
+	}
 }
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop

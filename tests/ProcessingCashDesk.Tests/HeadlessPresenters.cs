@@ -115,3 +115,13 @@ namespace ProcessingCashDesk.Tests
 		}
 	}
 }
+
+namespace ProcessingCashDesk.Tests
+{
+	public class FindAccountWindow : HeadlessPresenter, IFindAccountPresenter
+	{
+		public FindAccountWindow(object mainForm, FindAccountController controller)
+		{
+		}
+	}
+}

@@ -110,6 +110,14 @@ namespace ProcessingCashDesk.Tests
 				Assert.NotNull(opened);
 				Assert.Equal(new Money(1000m), opened.MaxCredit);
 				Assert.Equal("кредит 1000", opened.Comment);
+
+				// The client's accounts as the account list shows them.
+				FindAccountController find = new FindAccountController(session);
+				find.Show(client);
+				Account[] listed = find.LoadClientAccounts();
+				Assert.Contains(listed, delegate(Account a) { return a.AccountID == opened.AccountID && a.Comment == "кредит 1000"; });
+				find.SetSelectedAccount(listed[0]);
+				Assert.Same(listed[0], find.SelectedAccount);
 			}
 			finally
 			{

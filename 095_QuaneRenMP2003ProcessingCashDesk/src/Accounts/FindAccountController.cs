@@ -15,7 +15,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
         #region Fields
 
         private Account selectedAccount;
-        private Entities.Client client;
+        private QuaneRen.MP2003.Entities.Client client;
         #endregion
 
         #region Constructors
@@ -49,7 +49,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
         /// <summary>
         /// Отображает форму FindAccountController и контроллер и получает выборку Accounts с сервера
         /// </summary>
-        public void Show(Entities.Client client)
+        public void Show(QuaneRen.MP2003.Entities.Client client)
         {
             this.client = client;
             // The previous selection is cleared, so closing without a choice reports null.
@@ -110,7 +110,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
                     // Uses the same lazy creation and the same 5-second default timeout as
                     // AccountsController.
                     int timeout = Profile.Parameters.GetIntParameter(CashPvg.ReqTimeOutSecs) ?? 5;
-                    accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.ServerCName], timeout);
+                    accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.ProcServerUrl], timeout);
                 }
 
                 return accountService;
