@@ -57,3 +57,14 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 	{
 	}
 }
+
+namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Profile
+{
+	public interface IPCashProfilePresenter : IGuiPresenter
+	{
+		/// <summary>
+		/// Спрашивает пароль администратора; false - кассир отказался.
+		/// </summary>
+		bool ShowAdminPasswordView(out string password);
+	}
+}

@@ -10,6 +10,7 @@ using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 using QuaneRen.MP2003.ProcessingCashDesk.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
+using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 
