@@ -203,5 +203,43 @@ namespace ProcessingCashDesk.Tests
 				SessionManager.Instance.CloseSession();
 			}
 		}
+
+		/// <summary>
+		/// Job 5's restart: an opening interrupted after the basic account is found again in the till's slot and,
+		/// run again, opens only what is still missing.
+		/// </summary>
+		[Fact]
+		public void AnInterruptedOpeningResumesWithoutOpeningTwice()
+		{
+			PCashSession session = OpenTill("resume");
+			try
+			{
+				IAccountService center = AccountFactory.CreateRemoteService(this.center.Address, 30);
+				// Client 102's basic account is already there (opened in the run the restart cut short).
+				center.OpenAccount(10, 1, 102, "before the restart", false);
+				int before = center.LoadAccounts(102, false).Length;
+				OpenDepositActionDocument interrupted = new OpenDepositActionDocument();
+				interrupted.Client = new Client(102, 1, null, "Sidorov", null, false, 0, "", "", null);
+				interrupted.Summa = new Money(300m);
+				interrupted.BasicAccountOpened = true;
+				interrupted.IsCanCancel = false;
+				ActionDocumentService.UniqueInstance.OpenDepositActionDocument.Save(interrupted);
+
+				// The restart: the service reads its slots again.
+				ActionDocumentService.Init(session.GetGateway<ICashSlotGateway>());
+				OpenDepositActionDocument offered = ActionDocumentService.UniqueInstance.OpenDepositActionDocument.Load(null);
+				Assert.NotNull(offered);
+				Assert.True(offered.BasicAccountOpened);
+				new CommonOpenLoopController(session).OpenAccounts(offered);
+
+				// Bonus and pawning accounts only: the basic one is not opened a second time.
+				Assert.Equal(before + 2, center.LoadAccounts(102, false).Length);
+				Assert.True(ActionDocumentService.UniqueInstance.OpenDepositActionDocument.Load(null).PawningAccountOpened);
+			}
+			finally
+			{
+				SessionManager.Instance.CloseSession();
+			}
+		}
 	}
 }

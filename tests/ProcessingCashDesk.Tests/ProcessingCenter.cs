@@ -17,7 +17,7 @@ namespace ProcessingCashDesk.Tests
 	/// <summary>
 	/// The processing center the till talks to, started as 173 starts it, on a fresh ProcessingServer database
 	/// (qr_pcd_center) on 127.0.0.1: a root center with currency 1, client 100 and the account types the till's profile
-	/// names (10 deposit, 11 bonus, 12 pawning, 13 credit); clients 100 and 101.
+	/// names (10 deposit, 11 bonus, 12 pawning, 13 credit); clients 100, 101 and 102.
 	/// </summary>
 	public class ProcessingCenter : IDisposable
 	{
@@ -45,7 +45,7 @@ namespace ProcessingCashDesk.Tests
 				"INSERT INTO ACCOUNTTYPE (ACCOUNTTYPEID, ACCOUNTTYPENAME, ACCOUNTTYPEVALUE, ACCOUNTKINDVALUE, MAXCREDIT) VALUES " +
 				"(10, 'Deposit', 4, 1, 0), (11, 'Bonus', 4, 2, 0), (12, 'Pawning', 4, 1, 0), (13, 'Credit', 3, 1, 1000);" +
 				"INSERT INTO CLNTGRP (CLNTGRPID, CLNTGRPNAME, CLNTGRPTYPE) VALUES (1, 'Persons', 1);" +
-				"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (100, 1, 'Ivanov', 0), (101, 1, 'Petrov', 0);" +
+				"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (100, 1, 'Ivanov', 0), (101, 1, 'Petrov', 0), (102, 1, 'Sidorov', 0);" +
 				"INSERT INTO FIRM (FIRMID, FIRMNAME) VALUES (1, 'Shop');" +
 				"INSERT INTO SAREA (SAREAID, SAREANAME, FIRMID) VALUES (2, 'Hall', 1);");
 
