@@ -68,3 +68,42 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Profile
 		bool ShowAdminPasswordView(out string password);
 	}
 }
+
+namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Keyboards
+{
+	using QuaneRen.Globals.Units;
+
+	/// <summary>
+	/// Экранная клавиатура суммы: введённая сумма и подтверждение.
+	/// </summary>
+	public interface IMoneyKeyboardPresenter : IGuiPresenter
+	{
+		Money MoneyValue { get; }
+
+		bool IsOk { get; }
+	}
+
+	public interface INumberKeyboardPresenter : IGuiPresenter
+	{
+		int NumberValue { get; }
+
+		bool IsOk { get; }
+	}
+
+	public interface IQuantityKeyboardPresenter : IGuiPresenter
+	{
+		Quantity QuantityValue { get; }
+
+		bool IsOk { get; }
+	}
+
+	/// <summary>
+	/// Экранная буквенная клавиатура.
+	/// </summary>
+	public interface IKeyboardPresenter : IGuiPresenter
+	{
+		string StringValue { get; }
+
+		bool IsOk { get; }
+	}
+}
