@@ -107,3 +107,30 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Keyboards
 		bool IsOk { get; }
 	}
 }
+
+namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
+{
+	public interface ICardFormPresenter : IGuiPresenter
+	{
+	}
+
+	public interface IClientFormPresenter : IGuiPresenter
+	{
+	}
+
+	public interface IFindCardPresenter : IGuiPresenter
+	{
+	}
+
+	public interface IFindClientPresenter : IGuiPresenter
+	{
+	}
+
+	public interface IFormPresenter : IGuiPresenter
+	{
+	}
+
+	public interface IFormListPresenter : IGuiPresenter
+	{
+	}
+}

@@ -13,6 +13,7 @@ using CashDeskSys = QuaneRen.MP2003.CashDesk.CashDeskSys;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 {
+	using Client = QuaneRen.MP2003.Entities.Client;
 	/// <summary>
 	/// Drives one deposit, withdrawal or transfer screen for a single account; Show(account,
 	/// client, type) must be called before any other member.

@@ -15,6 +15,7 @@ using CashDeskSys = QuaneRen.MP2003.CashDesk.CashDeskSys;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 {
+	using Client = QuaneRen.MP2003.Entities.Client;
 	/// <summary>
 	/// Drives the screen for opening a new account for a client; Show(account, client) must come
 	/// first.

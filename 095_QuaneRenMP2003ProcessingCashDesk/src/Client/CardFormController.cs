@@ -9,6 +9,7 @@ using QuaneRen.MP2003.CommonUnits.UserInterface;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
 {
+    using Entities = QuaneRen.MP2003.Entities;
     /// <summary>
     /// Управляет действиями формы редактирования карты клиента.
     /// </summary>

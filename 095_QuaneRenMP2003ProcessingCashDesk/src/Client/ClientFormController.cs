@@ -11,6 +11,7 @@ using QuaneRen.MP2003.CommonUnits.Permissions;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
 {
+    using Entities = QuaneRen.MP2003.Entities;
     /// <summary>
     /// Управляет действиями формы редактирования нового клиента.
     /// </summary>

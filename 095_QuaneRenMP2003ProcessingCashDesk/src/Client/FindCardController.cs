@@ -4,6 +4,7 @@ using QuaneRen.MP2003.Gateways;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
 {
+    using Entities = QuaneRen.MP2003.Entities;
     /// <summary>
     /// Управляет действиями формы выбора карты клиента.
     /// </summary>

@@ -9,6 +9,7 @@ using QuaneRen.MP2003.ProcessingCenter.Service;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
 {
+    using Entities = QuaneRen.MP2003.Entities;
     /// <summary>
     /// Управляет действиями формы поиска клиента.
     /// </summary>

@@ -8,6 +8,7 @@ using QuaneRen.MP2003.Globals.CashDesk;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
 {
+    using Entities = QuaneRen.MP2003.Entities;
     /// <summary>
     /// Управляет действиями формы редактирования анкеты.
     /// </summary>
