@@ -450,5 +450,27 @@ CREATE TABLE SAREA (
 	ASKPINCODE integer,
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
+/* The processing cash desk (095-097): the currencies and account types of its accounts, replicated as the other
+   directories. */
+CREATE TABLE CURRENCY (
+	CURRENCYID integer NOT NULL PRIMARY KEY,
+	CURRENCYNAME varchar(40),
+	CURRENCYRATE numeric(15,4) DEFAULT 1 NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE ACCOUNTTYPE (
+	ACCOUNTTYPEID integer NOT NULL PRIMARY KEY,
+	ACCOUNTTYPENAME varchar(40),
+	ACCOUNTTYPEVALUE integer NOT NULL,
+	ACCOUNTKINDVALUE integer NOT NULL,
+	MAXCREDIT numeric(15,2) DEFAULT 0 NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+/* What the sync client (088) keeps of the server's answer: the licence's end date (LICEXPIREDDATE) ... */
+CREATE TABLE CLIENTINFO (
+	"KEY" varchar(64) NOT NULL PRIMARY KEY,
+	"VALUE" varchar(255)
 );
 COMMIT;
