@@ -24,6 +24,7 @@ using QuaneRen.MP2003.CommonUnits.SessionManagement;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 
 using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
+using PrintManager = QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement.PrintManager;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
 
 using QuaneRen.MP2003.ProcessingCashDesk.Services;
