@@ -378,32 +378,32 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
 			// devices set.
 			foreach (VirtualDevice virtualDevice in virtualDevices)
 			{
-				if (virtualDevice.InputDevice.Equals(device))
+				if (Equals(virtualDevice.InputDevice, device))
 				{
 					return true;
 				}
 
-				if (virtualDevice.ActionDevice.Equals(device))
+				if (Equals(virtualDevice.ActionDevice, device))
 				{
 					return true;
 				}
 
-				if (virtualDevice.OutputDevice.Equals(device))
+				if (Equals(virtualDevice.OutputDevice, device))
 				{
 					return true;
 				}
 
-				if (virtualDevice.PaymentDevice.Equals(device))
+				if (Equals(virtualDevice.PaymentDevice, device))
 				{
 					return true;
 				}
 
-				if (virtualDevice.ReceiptPrinter.Equals(device))
+				if (Equals(virtualDevice.ReceiptPrinter, device))
 				{
 					return true;
 				}
 
-				if (virtualDevice.TicketDevice.Equals(device))
+				if (Equals(virtualDevice.TicketDevice, device))
 				{
 					return true;
 				}
@@ -532,32 +532,32 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
 
                     VirtualDevice virtualDevice = virtualDevices[virtualDeviceIndex];
 
-                    if (virtualDevice.InputDevice.Equals(changedDevice))
+                    if (Equals(virtualDevice.InputDevice, changedDevice))
                     {
                         changedDevice.CloneTo(virtualDevice.InputDevice);
                     }
 
-                    if (virtualDevice.ActionDevice.Equals(changedDevice))
+                    if (Equals(virtualDevice.ActionDevice, changedDevice))
                     {
                         changedDevice.CloneTo(virtualDevice.ActionDevice);
                     }
 
-                    if (virtualDevice.OutputDevice.Equals(changedDevice))
+                    if (Equals(virtualDevice.OutputDevice, changedDevice))
                     {
                         changedDevice.CloneTo(virtualDevice.OutputDevice);
                     }
 
-                    if (virtualDevice.PaymentDevice.Equals(changedDevice))
+                    if (Equals(virtualDevice.PaymentDevice, changedDevice))
                     {
                         changedDevice.CloneTo(virtualDevice.PaymentDevice);
                     }
 
-                    if (virtualDevice.ReceiptPrinter.Equals(changedDevice))
+                    if (Equals(virtualDevice.ReceiptPrinter, changedDevice))
                     {
                         changedDevice.CloneTo(virtualDevice.ReceiptPrinter);
                     }
 
-                    if (virtualDevice.TicketDevice.Equals(changedDevice))
+                    if (Equals(virtualDevice.TicketDevice, changedDevice))
                     {
                         changedDevice.CloneTo(virtualDevice.TicketDevice);
                     }
@@ -572,6 +572,10 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
         /// <param name="virtualDevice">Виртуальное устройство.</param>
         private void SetInUseServedDevice(Device device, VirtualDevice virtualDevice)
         {
+            // An empty slot (no device) has nothing to mark.
+            if (device == null)
+                return;
+
             ServedDevice servedDevice;
 
             if (device.WasDriverLoaded)
@@ -604,6 +608,10 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
         /// <param name="device">Устройство.</param>
         private void SetNotInUseServedDevice(Device device)
         {
+            // An empty slot (no device) has nothing to mark.
+            if (device == null)
+                return;
+
             ServedDevice servedDevice;
 
             if (device.WasDriverLoaded)
