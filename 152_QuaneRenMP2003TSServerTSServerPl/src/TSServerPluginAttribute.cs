@@ -6,13 +6,13 @@ using QuaneRen.MP2003.TSServer.TSServerPlugin;
 
 namespace QuaneRen.MP2003.TSServer.TSServerPlugin {
 	/// <summary>
-	/// Marks the assembly as the plugin for SystemType.TSServer and supplies its name, description
+	/// Marks the assembly as the plugin for SystemType.TsServerManager and supplies its name, description
 	/// and images.
 	/// </summary>
 	sealed class TSServerPluginAttribute : PluginAssemblyAttribute {
 		#region Constructors
 
-		public TSServerPluginAttribute() : base(SystemType.TSServer) {}
+		public TSServerPluginAttribute() : base(SystemType.TsServerManager) {}
 
 		#endregion Constructors
 

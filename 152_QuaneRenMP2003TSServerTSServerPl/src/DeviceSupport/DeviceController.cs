@@ -119,13 +119,13 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.DeviceSupport
                 }
                 catch (RemoteServerTimeoutException)
                 {
-                    Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
+                    QuaneRen.Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
 
                     return false;
                 }
                 catch (Exception exception)
                 {
-                    Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
+                    QuaneRen.Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
 
                     return false;
                 }
@@ -148,13 +148,13 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.DeviceSupport
             }
             catch (RemoteServerTimeoutException)
             {
-                Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
+                QuaneRen.Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
 
                 return new List<ServedDevice>();
             }
             catch (Exception exception)
             {
-                Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
+                QuaneRen.Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
 
                 return new List<ServedDevice>();
             }
@@ -191,13 +191,13 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.DeviceSupport
             }
             catch (RemoteServerTimeoutException)
             {
-                Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
+                QuaneRen.Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
 
                 return false;
             }
             catch (Exception exception)
             {
-                Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
+                QuaneRen.Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
 
                 return false;
             }
@@ -252,13 +252,13 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.DeviceSupport
             }
             catch (RemoteServerTimeoutException)
             {
-                Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
+                QuaneRen.Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
 
                 return false;
             }
             catch (Exception exception)
             {
-                Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
+                QuaneRen.Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
 
                 return false;
             }
@@ -289,13 +289,13 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.DeviceSupport
             }
             catch (RemoteServerTimeoutException)
             {
-                Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
+                QuaneRen.Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
 
                 return false;
             }
             catch (Exception exception)
             {
-                Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
+                QuaneRen.Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
 
                 return false;
             }

@@ -4,11 +4,9 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using QuaneRen.Services;
 using QuaneRen.Globals.Forms;
 using QuaneRen.Globals;
 using QuaneRen.Devices;
-using QuaneRen.MP2005;
 using QuaneRen.MP2003.DeviceSupport.Entities;
 using QuaneRen.MP2003.TSServer.DeviceSupport;
 

@@ -4,7 +4,6 @@ using QuaneRen.Globals.Forms;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ManagmentConsole.ServiceManagerBase;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
-using QuaneRen.MP2003.ProcessingCenter.Shell;
 using QuaneRen.MP2003.TSServer.TSServerPlugin.ServerInteract;
 using QuaneRen.MP2003.TSServer.Settings;
 using System.Collections.Generic;

@@ -454,7 +454,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.SettingsManagment
 
         private void shedulerButton_Click(object sender, EventArgs e)
         {
-            using (ScheduleForm frm = new ScheduleForm(shellInterface))
+            using (ScheduleForm frm = new ScheduleForm())
             {
                 frm.Param = settingsContainer.DbSettings.SchedulerParam;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using QuaneRen.MP2003.TSServer.TSServerPlugin.SynchronizationDivisionUnits.Properties;
 
 
 namespace QuaneRen.MP2003.TSServer.TSServerPlugin.SynchronizationDivisionUnits

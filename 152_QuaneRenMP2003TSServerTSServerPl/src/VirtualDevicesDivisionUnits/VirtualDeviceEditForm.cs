@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.Globals.Forms;
 using QuaneRen.MP2003.DeviceSupport.Entities;
-using QuaneRen.MP2003.Globals.Pack;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
 using QuaneRen.MP2003.TSServer.DeviceSupport;
 
@@ -148,7 +147,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
             Device d;
             // The chooser gets the current slot device and the virtual device. The slot changes
             // only when it returns true, so cancelling keeps the old device.
-            if (editor.ChooseDevice(DeviceGroupType.Input, out d, device.InputDevice,device))
+            if (editor.ChooseDevice(DeviceGroupType.InputDevice, out d, device.InputDevice,device))
             {
                 device.InputDevice = d;
                 virtualDeviceBindingSource.DataSource = new BindingItem(device);
@@ -161,7 +160,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
         public void ChooseActionDevice(object sender, EventArgs e)
         {
             Device d;
-            if (editor.ChooseDevice(DeviceGroupType.Action, out d, device.ActionDevice,device))
+            if (editor.ChooseDevice(DeviceGroupType.ActionDevice, out d, device.ActionDevice,device))
             {
                 device.ActionDevice = d;
                 virtualDeviceBindingSource.DataSource = new BindingItem(device);
@@ -174,7 +173,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
         public void ChooseOutputDevice(object sender, EventArgs e)
         {
             Device d;
-            if (editor.ChooseDevice(DeviceGroupType.Output, out d, device.OutputDevice,device))
+            if (editor.ChooseDevice(DeviceGroupType.OutputDevice, out d, device.OutputDevice,device))
             {
                 device.OutputDevice = d;
                 virtualDeviceBindingSource.DataSource = new BindingItem(device);
@@ -187,7 +186,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
         public void ChoosePaymentDeviceDevice(object sender, EventArgs e)
         {
             Device d;
-            if (editor.ChooseDevice(DeviceGroupType.Payment, out d, device.PaymentDevice, device))
+            if (editor.ChooseDevice(DeviceGroupType.PaymentDevice, out d, device.PaymentDevice, device))
             {
                 device.PaymentDevice = d;
                 virtualDeviceBindingSource.DataSource = new BindingItem(device);
@@ -200,7 +199,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
         public void ChooseReceiptDevice(object sender, EventArgs e)
         {
             Device d;
-            if (editor.ChooseDevice(DeviceGroupType.Receipt, out d, device.ReceiptPrinter,device))
+            if (editor.ChooseDevice(DeviceGroupType.ReceiptPrinter, out d, device.ReceiptPrinter,device))
             {
                 device.ReceiptPrinter = d;
                 virtualDeviceBindingSource.DataSource = new BindingItem(device);
@@ -213,7 +212,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
         public void ChooseTicketDevice(object sender, EventArgs e)
         {
             Device d;
-            if (editor.ChooseDevice(DeviceGroupType.Ticket, out d, device.TicketDevice, device))
+            if (editor.ChooseDevice(DeviceGroupType.TicketPrinter, out d, device.TicketDevice, device))
             {
                 device.TicketDevice = d;
                 virtualDeviceBindingSource.DataSource = new BindingItem(device);
@@ -1214,7 +1213,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
             {
                 get
                 {
-                    return device.Pack == null ? string.Empty : device.Pack.Name;
+                    return device.Pack == null ? string.Empty : device.Pack.PackName;
                 }
             }
 

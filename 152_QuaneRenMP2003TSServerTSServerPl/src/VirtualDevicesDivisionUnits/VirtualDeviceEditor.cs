@@ -384,32 +384,32 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
                 throw new ArgumentNullException("virtualDevice");
             }
 
-            if( targetType == DeviceGroupType.ActionDevices && virtualDevice.ActionDevice != null ) {
+            if( targetType == DeviceGroupType.ActionDevice && virtualDevice.ActionDevice != null ) {
                 if( virtualDevice.ActionDevice.Equals(device) )
                     return true;
             }
 
-            if( targetType == DeviceGroupType.InputDevices && virtualDevice.InputDevice != null ) {
+            if( targetType == DeviceGroupType.InputDevice && virtualDevice.InputDevice != null ) {
                 if( virtualDevice.InputDevice.Equals(device) )
                     return true;
             }
 
-            if( targetType == DeviceGroupType.OutputDevices && virtualDevice.OutputDevice != null ) {
+            if( targetType == DeviceGroupType.OutputDevice && virtualDevice.OutputDevice != null ) {
                 if( virtualDevice.OutputDevice.Equals(device) )
                     return true;
             }
 
-            if( targetType == DeviceGroupType.PaymentDevices && virtualDevice.PaymentDevice != null ) {
+            if( targetType == DeviceGroupType.PaymentDevice && virtualDevice.PaymentDevice != null ) {
                 if( virtualDevice.PaymentDevice.Equals(device) )
                     return true;
             }
 
-            if( targetType == DeviceGroupType.ReceiptPrinters && virtualDevice.ReceiptPrinter != null ) {
+            if( targetType == DeviceGroupType.ReceiptPrinter && virtualDevice.ReceiptPrinter != null ) {
                 if( virtualDevice.ReceiptPrinter.Equals(device) )
                     return true;
             }
 
-            if( targetType == DeviceGroupType.TicketDevices && virtualDevice.TicketDevice != null ) {
+            if( targetType == DeviceGroupType.TicketPrinter && virtualDevice.TicketDevice != null ) {
                 if( virtualDevice.TicketDevice.Equals(device) )
                     return true;
             }
