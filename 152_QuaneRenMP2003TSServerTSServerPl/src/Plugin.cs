@@ -239,7 +239,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin
         }
         public SystemType SystemType
         {
-            get { return SystemType.TS; }
+            get { return SystemType.TsServerManager; }
         }
         public bool ConnectToRemoteService(IRemoteServiceBase remoteService)
         {
