@@ -27,7 +27,13 @@ namespace TSServer.Tests
 		}
 	}
 
-	public class ServiceTests : IClassFixture<NoProfileService>
+	[CollectionDefinition("ts")]
+	public class TsCollection : ICollectionFixture<NoProfileService>
+	{
+	}
+
+	[Collection("ts")]
+	public class ServiceTests
 	{
 		private readonly NoProfileService ts;
 
