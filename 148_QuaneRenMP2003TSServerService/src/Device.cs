@@ -78,6 +78,13 @@ namespace QuaneRen.MP2003.TSServer.Service
                 }
 
                 device.Open(port);
+
+                // Драйвер без оповещения о подключении событий не пришлёт: открытое устройство
+                // считается подключенным.
+                if (!IsConnectionNotificationSupported || !UseConnectionNotification)
+                {
+                    this.isConnected = true;
+                }
             }
         }
 
