@@ -41,9 +41,16 @@ namespace TSServer.Tests
 
 			public event KeyEventHandler KeyDown;
 
+			public readonly List<string> Shown = new List<string>();
+
+			/// <summary>Shows the dialog under Xvfb for a moment, notes its type and title, and cancels it.</summary>
 			public DialogResult ShowDialog(Form form)
 			{
 				Dialogs++;
+				form.Show();
+				Application.DoEvents();
+				Shown.Add(form.GetType().Name + ": " + form.Text);
+				form.Close();
 				return DialogResult.Cancel;
 			}
 
@@ -92,6 +99,35 @@ namespace TSServer.Tests
 				filter.LastSecondsLimit = 24 * 3600;
 				Assert.Equal(ts.Server.GetJournalEvents(filter).Count, journalList.Items.Count);
 				Assert.Equal(0, shell.Dialogs);
+			}
+			finally
+			{
+				plugin.Disconnect();
+			}
+		}
+
+		[Fact]
+		public void DeviceEditingAndANewGateOpenTheirWindows()
+		{
+			Plugin plugin = new Plugin();
+			Shell shell = new Shell();
+			plugin.SetShellInterface(shell);
+			Assert.True(plugin.ConnectToRemoteService(ts.Server));
+			try
+			{
+				List<GUIAction> actions = new List<GUIAction>();
+				foreach (GUIAction action in plugin.GetActions())
+					actions.Add(action);
+				actions[8].Execute();
+
+				Division gates = null;
+				foreach (Division division in plugin.GetDivisions())
+					gates = gates ?? division;
+				gates.EnterMode();
+				All(gates.Control).OfType<Button>().Single(b => b.Text == "Добавить").PerformClick();
+
+				Assert.Contains(shell.Shown, f => f.StartsWith("DeviceListForm"));
+				Assert.Contains(shell.Shown, f => f.StartsWith("VirtualDeviceEditForm: Новый терминал"));
 			}
 			finally
 			{

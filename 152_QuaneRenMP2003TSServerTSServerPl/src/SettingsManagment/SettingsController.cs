@@ -52,7 +52,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.SettingsManagment
                     // The '\n' argument fills a placeholder in the localized message format.
                     string mess = string.Format(CultureStrings.ServerIsWorkingSettingsAreBLocked, '\n');
                     var dr = MPMessage.YesNoCancelQuestion(mess);
-                    if (dr == System.Windows.Forms.DialogResult.OK)
+                    if (dr == System.Windows.Forms.DialogResult.Yes)
                         isForced = true;
                     else
                         return false;
