@@ -4,7 +4,6 @@ using QuaneRen.Globals.Forms;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ManagmentConsole.ServiceManagerBase;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
-using QuaneRen.MP2003.ProcessingCenter.Shell;
 using QuaneRen.MP2003.TSServer.TSServerPlugin.ServerInteract;
 using QuaneRen.MP2003.TSServer.Settings;
 using System.Collections.Generic;
@@ -53,7 +52,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.SettingsManagment
                     // The '\n' argument fills a placeholder in the localized message format.
                     string mess = string.Format(CultureStrings.ServerIsWorkingSettingsAreBLocked, '\n');
                     var dr = MPMessage.YesNoCancelQuestion(mess);
-                    if (dr == System.Windows.Forms.DialogResult.OK)
+                    if (dr == System.Windows.Forms.DialogResult.Yes)
                         isForced = true;
                     else
                         return false;
