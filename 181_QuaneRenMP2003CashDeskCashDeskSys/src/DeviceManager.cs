@@ -21,7 +21,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 		/// <summary>
 		/// Принтеры кассы.
 		/// </summary>
-		public class PrinterManager
+		public partial class PrinterManager
 		{
 			private readonly List<IFiscalPrinter> printers = new List<IFiscalPrinter>();
 

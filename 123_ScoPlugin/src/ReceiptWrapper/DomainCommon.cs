@@ -17,6 +17,8 @@ using static QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
 using static QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService;
 using static QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 using QuaneRen.MP2003.Wrappers;
+using Article = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Article;
+using CashProfile = QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 
 namespace ScoPlugin.ReceiptWrapper
 {

@@ -1,7 +1,6 @@
 using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Converting;
 
 namespace ScoPlugin.ReceiptWrapper
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using QuaneRen.Globals.Forms;
 using QuaneRen.Devices;
 using QuaneRen.Globals;
-using QuaneRen.Common;
 
 namespace ScoPlugin.Settings
 {

@@ -8,7 +8,7 @@ using System.IO;
 using System.Windows.Forms;
 using ScoPlugin.ReceiptWrapper;
 using QuaneRen.Devices;
-using QuaneRen.MP2003.CashDesk.Globals.CashProfile;
+using static QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 using Newtonsoft.Json;
 using QuaneRen.MP2003.Wrappers;
 

@@ -1,15 +1,10 @@
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
-using QuaneRen.MP2003.CashDesk.DataContainers;
-using QuaneRen.MP2003.CashDesk.Device.Maserati.Globals.FiscalPrinter;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
-using QuaneRen.MP2003.CashDesk.Visual.BarCodeManager;
-using QuaneRen.MP2003.Classes;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.ModuleExchange;
 using System;
 using System.Collections.Generic;
 using ScoPlugin.Common.BaseTypes.Enums;
@@ -18,15 +13,9 @@ using ScoPlugin.Common.BaseTypes.Response.BaseTypes;
 using ScoPlugin.Common.BaseTypes.Response.Results;
 using ScoPlugin.Exceptions;
 using ScoPlugin.ReceiptWrapper;
-using GoodInfo = ScoPlugin.ReceiptWrapper.GoodInfo;
-using SearchParam = QuaneRen.MP2003.CashDesk.Visual.BarCodeManager.SearchParam;
 using QuaneRen.Globals;
-using QuaneRen.MP2003.CashDesk.ServiceCommon;
-using ScoPlugin.TransmissionInformationWrapper;
 using System.Threading;
-using ScoPlugin.Common.Response;
 using Newtonsoft.Json;
-using ScoPlugin.ModulsExchange;
 
 namespace ScoPlugin.TcpServer
 {

@@ -1,19 +1,11 @@
 using Newtonsoft.Json;
-using ScoPlugin.Classes;
 using ScoPlugin.Common.BaseTypes;
-using ScoPlugin.Common.BaseTypes.Entities.Classifiers;
-using ScoPlugin.Common.BaseTypes.Entities.Documents;
 using ScoPlugin.Common.BaseTypes.Enums;
 using ScoPlugin.Common.BaseTypes.Requests;
 using ScoPlugin.Common.BaseTypes.Requests.Parameters;
 using ScoPlugin.Common.BaseTypes.Response;
 using ScoPlugin.Common.BaseTypes.Response.Results;
-using ScoPlugin.Entities.Classifiers;
-using ScoPlugin.Entities.Documents;
-using ScoPlugin.Enums;
 using ScoPlugin.Exceptions;
-using ScoPlugin.Extentions;
-using ScoPlugin.Helpers;
 using System;
 
 namespace ScoPlugin.TcpServer

@@ -5,26 +5,17 @@ namespace ScoPlugin.TcpServer
     using System.Linq;
     using System.Net.Sockets;
     using ScoPlugin.Common.BaseTypes.Enums;
-    using ScoPlugin.Common.BaseTypes.Model;
-    using ScoPlugin.Common.BaseTypes.Requests.Actions;
     using ScoPlugin.Common.BaseTypes.Requests.BaseTypes;
-    using ScoPlugin.Common.BaseTypes.Requests.ModuleProcessing;
     using ScoPlugin.Common.BaseTypes.Requests.Parameters;
     using ScoPlugin.Common.BaseTypes.Response.BaseTypes;
-    using ScoPlugin.Common.BaseTypes.Response.ErrorResponse;
-    using ScoPlugin.Common.BaseTypes.Response.OkResponse;
     using ScoPlugin.Common.BaseTypes.Response.Results;
-    using ScoPlugin.Common.BaseTypes.Server;
     using ScoPlugin.Exceptions;
     using ScoPlugin.ReceiptWrapper;
-    using ScoPlugin.Services;
-    using ScoPlugin.Utilites;
 
     using QuaneRen.Globals.Units;
     using QuaneRen.MP2003.CashDesk.CashDeskSys;
-    using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
-    using QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
-    using QuaneRen.MP2003.CashDesk.CashDeskSys.ReceiptPayment;
+    using static QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
+    using static QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
     using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
     using QuaneRen.MP2003.Globals.CashDesk;
     public partial class TcpServerManager

@@ -7,32 +7,18 @@ using ScoPlugin.Common.BaseTypes.Response.BaseTypes;
 using ScoPlugin.Common.BaseTypes.Response.Results;
 using ScoPlugin.Exceptions;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.Tcp;
-using QuaneRen.MP2003.UI.MainForm.Domain;
 using System;
 using System.Collections.Generic;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Globals.FiscalPrinter;
-using QuaneRen.MP2003.UI.MainForm.Domain.AutoActions;
-using QuaneRen.MP2003.UI.MainForm.Domain.DBUtils;
 using QuaneRen.MP2003.CashDesk.Globals;
 using System.Net.Sockets;
-using QuaneRen.MP2003.CashDesk.Globals.Utils;
 using System.Linq;
 using ScoPlugin.ReceiptWrapper;
-using QuaneRen.MP2005.Globals.Marking;
 using System.Text.RegularExpressions;
-using ScoPlugin.BonusWrapper;
 using ScoPlugin.Common.BaseTypes;
-using Fiscal.Status.Enums;
 using QuaneRen.Globals.Units;
-using ScoPlugin.Exceptions.Mappers;
-using QuaneRen.MP2003.CashDesk.Domain.Profiles;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.ReceiptItemRows;
-using QuaneRen.MP2003.UI.MainForm.Domain.SataFiscalPrinter;
-using QuaneRen.MP2003.Globals.CashDesk.Dictionaries;
 
 namespace ScoPlugin.TcpServer
 {

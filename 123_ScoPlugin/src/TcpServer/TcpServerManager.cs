@@ -3,37 +3,24 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using Entities;
-using Entities.Agents;
-using Entities.CancelListReceipt;
-using Entities.Discounts;
-using MDSGlobals;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ScoPlugin.Common.BaseTypes.Enums;
 using ScoPlugin.Common.BaseTypes.Requests.Parameters;
 using ScoPlugin.Common.BaseTypes.Response.BaseTypes;
-using ScoPlugin.Common.BaseTypes.Response.Errors;
 using ScoPlugin.ReceiptWrapper;
 using ScoPlugin.Settings;
 using QuaneRen.Globals;
 using Request = ScoPlugin.Common.BaseTypes.Requests.Request<ScoPlugin.Common.BaseTypes.Requests.Parameters.BaseParams>;
 using QuaneRen.MP2003.Globals;
 using ScoPlugin.Common.BaseTypes.Response;
-using ScoPlugin.Common.BaseTypes.Response.Errors.ErrorExpansions;
 using System.Timers;
 using ScoPlugin.Common.BaseTypes.Response.Results;
-using CashDeskSys.Entities.Discounts.Conditions;
-using CashDeskSys.Globals;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Data;
 using System.Diagnostics;
-using MDSLocalGlobals = Globals;
 using Message = System.Windows.Forms.Message;
-using ScoPlugin.Common.BaseTypes.Exceptions;
-using ReturnReceiptRequest = ScoPlugin.Common.BaseTypes.Requests.ReturnReceiptRequest;
-using Discount = ScoPlugin.Common.BaseTypes.Response.BaseTypes.Discount;
 
 namespace ScoPlugin.TcpServer
 {

@@ -3,19 +3,21 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Reflection;
-using QuaneRen.MP2005.Globals.Persons;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.OnlineServices;
 using QuaneRen.MP2003.CashDesk.Globals;
-using QuaneRen.MP2003.CashDesk.Globals.CashProfile;
+using static QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 using QuaneRen.Globals.Units;
 using QuaneRen.Globals;
 using QuaneRen.Devices.BankTerminals;
+using QuaneRen.MP2003.Wrappers;
+using Article = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Article;
+using CashProfile = QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 namespace SstScoPlugin.ReceiptWrapper
 {
     public class DomainCommon : IDomainCommon

@@ -1,4 +1,4 @@
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 
 namespace SstScoPlugin.ReceiptWrapper
 {
