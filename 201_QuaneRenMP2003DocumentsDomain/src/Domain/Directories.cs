@@ -343,6 +343,12 @@ namespace QuaneRen.MP2003.Documents.Domain
 			get { return taxIdentNum; }
 		}
 
+		/// <summary>Клуб лояльности фирмы; null, если фирма не в клубе (или клуб удалён).</summary>
+		public LoyaltyClub LoyaltyClub
+		{
+			get { return entity.LoyaltyClubID.HasValue && session != null ? LoyaltyClub.Find(entity.LoyaltyClubID.Value, session) : null; }
+		}
+
 		/// <summary>Действующие склады фирмы (FIRMWAREHOUSE).</summary>
 		public Warehouse[] LoadWarehouses()
 		{
@@ -632,6 +638,14 @@ namespace QuaneRen.MP2003.Documents.Domain
 		{
 			CompanyDataSet.SAREADataTable table = new CompanyDataSet.SAREADataTable();
 			new SAreaGateway(session.DataProvider).LoadSArea(sareaID, table);
+			return table.Count == 0 ? null : new SArea(table[0], session);
+		}
+
+		/// <summary>Действующая (не удалённая) торговая точка по номеру; нет такой - null.</summary>
+		public static SArea FindAlive(int sareaID, Session session)
+		{
+			CompanyDataSet.SAREADataTable table = new CompanyDataSet.SAREADataTable();
+			new SAreaGateway(session.DataProvider).LoadAliveSArea(sareaID, table);
 			return table.Count == 0 ? null : new SArea(table[0], session);
 		}
 

@@ -73,6 +73,16 @@ namespace QuaneRen.MP2003.Documents.Services
 			}
 		}
 
+		/// <summary>
+		/// Открывает гостевой сеанс (без пользователя и прав) на базе из файла настроек программы:
+		/// службам, которые только читают справочники (прайс-чекеры, киоски).
+		/// </summary>
+		/// <param name="usePool">Подключение из пула</param>
+		public Session OpenGuestSession(bool usePool)
+		{
+			return new Session(Connect(usePool), null);
+		}
+
 		private static DataProvider Connect(bool usePool)
 		{
 			DataProvider dataProvider = new DataProvider();

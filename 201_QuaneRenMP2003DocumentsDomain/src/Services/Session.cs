@@ -22,10 +22,15 @@ namespace QuaneRen.MP2003.Documents.Services
 		{
 			this.dataProvider = dataProvider;
 			this.curUser = curUser;
-			curUser.Session = this;
-			LoadPermissions();
+			// гостевой сеанс (без пользователя) читает справочники и прав не имеет
+			if (curUser != null)
+			{
+				curUser.Session = this;
+				LoadPermissions();
+			}
 		}
 
+		/// <summary>Пользователь сеанса; у гостевого сеанса - null.</summary>
 		public User CurUser
 		{
 			get { return curUser; }
