@@ -37,6 +37,7 @@ namespace QuaneRen.Devices
 			result.Add(DeviceType.ProximityReader, "QuaneRen.Devices.InputDevices.ProximityReaders.IProximityReader");
 			result.Add(DeviceType.RemoteDevice, "QuaneRen.Devices.InputDevices.RemoteDevices.IRemoteDevice");
 			result.Add(DeviceType.Action, "QuaneRen.Devices.ActionDevices.IGateDevice");
+			result.Add(DeviceType.Kiosk, "QuaneRen.Devices.Kiosks.IKioskServer");
 			return result;
 		}
 		#endregion
@@ -141,6 +142,7 @@ namespace QuaneRen.Devices
 				case DeviceType.TextPrinter: return "Текстовые принтеры";
 				case DeviceType.Action: return "Исполнительные устройства";
 				case DeviceType.Output: return "Устройства вывода";
+				case DeviceType.Kiosk: return "Киоск-серверы";
 				default: return deviceType.ToString();
 			}
 		}

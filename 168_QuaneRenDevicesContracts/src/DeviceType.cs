@@ -83,6 +83,9 @@ namespace QuaneRen.Devices
 
 		Virtual = 24,
 		Other = 25,
-		Unknown = 26
+		Unknown = 26,
+
+		/// <summary>Киоск-сервер (прайс-чекеры и киоски, подключающиеся к нему по сети).</summary>
+		Kiosk = 27
 	}
 }
