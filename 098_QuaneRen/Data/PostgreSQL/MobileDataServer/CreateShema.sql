@@ -255,3 +255,11 @@ CREATE TABLE IF NOT EXISTS MDSRECEIPTSETT (
 	CFGVALUE varchar(255),
 	PRIMARY KEY (CFGKEY)
 );
+/* The price checkers and kiosks (125 Android, 127 iCheck, 132 Newland, 135 Scantech; 123/131 too): their settings by
+   key (e.g. NEWLANDSERVERPORT, NEWLANDCASHPROFILEID, NEWLANDISCHECKDIGIT; SCANTECH*, ANDROIDSCAN*, ICHECK*). A device's
+   sales area is its MDSCLIENT row, the device's IP address as MDSCLIENTID. */
+CREATE TABLE IF NOT EXISTS MDSICHECKCFG (
+	KEY varchar(64) NOT NULL,
+	VALUE varchar(255),
+	PRIMARY KEY (KEY)
+);
