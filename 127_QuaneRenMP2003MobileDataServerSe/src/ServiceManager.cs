@@ -12,6 +12,8 @@ using QuaneRen.MP2003.Wrappers;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.iCheck
 {
+	using CashDesk = QuaneRen.MP2003.Globals.CashDesk;
+
 	/// <summary>
 	/// менеджер управляет жизнью сервиса
 	/// </summary>
