@@ -447,7 +447,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.iCheck
                     return "";
                 }
 
-                CashProfile cashProfile = CashProfile.Load(settingsMain.ReceiptProfileInfo.ProfileID, session);
+                CashProfile cashProfile = CashProfile.Load(settingsMain.ReceiptProfileInfo.ProfileId, session);
 
                 if (cashProfile == null)
                 {
