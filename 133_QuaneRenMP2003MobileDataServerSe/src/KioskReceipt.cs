@@ -2,7 +2,6 @@ using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MobileDataServer.Service.Settings;
 
 namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt
 {
@@ -75,7 +74,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt
         
         public bool CancelReceipt()
         {
-            return receipt.CancelReceipt();
+            return !receipt.IsOpen || receipt.CancelReceipt();
         }
 
         

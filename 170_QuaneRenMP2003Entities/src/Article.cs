@@ -65,6 +65,39 @@ namespace QuaneRen.MP2003.Entities
 		}
 
 		/// <summary>
+		/// Проверяет, что товар заполнен для продажи: есть название и упаковка; иначе MPEntityException.
+		/// </summary>
+		public void CheckFillData()
+		{
+			if (string.IsNullOrEmpty(name) && string.IsNullOrEmpty(shortName))
+			{
+				throw new MPEntityException(string.Format("Товар {0}: не задано название.", code));
+			}
+			if (Packs.Length == 0)
+			{
+				throw new MPEntityException(string.Format("Товар {0}: нет упаковки.", code));
+			}
+		}
+
+		/// <summary>
+		/// Основная упаковка товара (первая, если основная не отмечена); без упаковок - null.
+		/// </summary>
+		public Pack CurrentPack
+		{
+			get
+			{
+				foreach (Pack pack in Packs)
+				{
+					if (pack.IsDefault)
+					{
+						return pack;
+					}
+				}
+				return Packs.Length > 0 ? Packs[0] : null;
+			}
+		}
+
+		/// <summary>
 		/// Упаковки товара; без загрузчика - пустой список.
 		/// </summary>
 		public Pack[] Packs

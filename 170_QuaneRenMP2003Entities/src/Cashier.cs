@@ -7,7 +7,7 @@ namespace QuaneRen.MP2003.Entities
 	/// Кассир (запись таблицы CASHIER), его группа и торговые точки, где он может работать.
 	/// </summary>
 	[Serializable]
-	public class Cashier
+	public partial class Cashier
 	{
 		private List<int> sareas = new List<int>();
 
@@ -31,6 +31,22 @@ namespace QuaneRen.MP2003.Entities
 		}
 
 		public int CashierID { get; private set; }
+
+		/// <summary>
+		/// То же, что CashierID (так его называет касса процессинга).
+		/// </summary>
+		public int Id
+		{
+			get { return CashierID; }
+		}
+
+		/// <summary>
+		/// То же, что CashierName.
+		/// </summary>
+		public string Name
+		{
+			get { return CashierName; }
+		}
 
 		public string CashierName { get; private set; }
 

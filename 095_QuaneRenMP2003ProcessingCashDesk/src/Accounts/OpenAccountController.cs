@@ -15,6 +15,7 @@ using CashDeskSys = QuaneRen.MP2003.CashDesk.CashDeskSys;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 {
+	using Client = QuaneRen.MP2003.Entities.Client;
 	/// <summary>
 	/// Drives the screen for opening a new account for a client; Show(account, client) must come
 	/// first.
@@ -356,7 +357,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
                     }
 
                     accountService = AccountFactory.CreateRemoteService
-                        ( Profile.Parameters[ CashSPvg.SPvgKSysIp ], socketTimout );
+                        ( Profile.Parameters[ CashSPvg.ProcServerUrl ], socketTimout );
                 }
 
 				return accountService;

@@ -30,8 +30,14 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Sale,
 			Refund,
 			Nulabel,
+			/// <summary>Нефискальный чек (обёртки чека).</summary>
+			NoFiscal,
 			SalesReceipt = Sale,
-			RefundReceipt = Refund
+			RefundReceipt = Refund,
+			// имена модулей скидок: возврат, аннулирование закрытого чека (в том числе части его строк)
+			Back = Refund,
+			ClosingStorno = Nulabel,
+			PartialCancel = Nulabel
 		}
 
 		/// <summary>
@@ -262,6 +268,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
+		[NonSerialized]
 		private IDomainCommon domainCommon;
 		private readonly ReceiptType receiptType;
 		private readonly int slot;
@@ -356,7 +363,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			get { return receiptItems.FindAll(delegate(ReceiptItem i) { return !i.IsCancel; }).ToArray(); }
 		}
 
-		public ReceiptItem CurrentReceiptItem { get; private set; }
+		public ReceiptItem CurrentReceiptItem { get; set; }
 
 		/// <summary>Скидка чека (по карте клиента); null - нет.</summary>
 		public DiscValues ReceiptDiscount { get; set; }
@@ -914,7 +921,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				{
 					tag++;
 					QueryParamCollection qp = Keys(profile);
-					qp.Add(new QueryParam("SALES", "SALESTAG", "TAG", tag));
+					// строка товара: SALESTAG 0, её номер в чеке - SALESPOS (так их читают отчёты 099)
+					qp.Add(new QueryParam("SALES", "SALESTAG", "TAG", 0));
+					qp.Add(new QueryParam("SALES", "SALESPOS", "POS", tag));
 					qp.Add(new QueryParam("SALES", "SALESCODE", "CODE", item.ArticleCode));
 					qp.Add(new QueryParam("SALES", "PACKID", "PACK", item.CurrentPackage.PackId));
 					qp.Add(new QueryParam("SALES", "SALESCOUNT", "CNT", item.Count.Type == Quantity.QuantityTypes.Piece ? item.Count.Amount : item.Count.Amount / 1000m));
@@ -925,9 +934,16 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					qp.Add(new QueryParam("SALES", "SALESCANC", "CANC", item.IsCancel ? 1 : 0));
 					qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", receiptType == ReceiptType.Refund ? 1 : 0));
 					qp.Add(new QueryParam("SALES", "CASHIERID", "CASHIER", cashierId));
-					db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESCODE, PACKID, SALESCOUNT, "
-						+ "SALESPRICE, SALESSUM, SALESDISC, SALESTIME, SALESCANC, SALESREFUND, CASHIERID) VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :CODE, "
-						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER)", qp));
+					qp.Add(new QueryParam("SALES", "SALESBARC", "BARC", item.BarCode ?? string.Empty));
+					// количество уже в штуках или кг: делить его не на что
+					qp.Add(new QueryParam("SALES", "PACKCOUNT", "PACKCNT", 1));
+					qp.Add(new QueryParam("SALES", "SALESTYPE", "STYPE", (int)item.Count.Type));
+					qp.Add(new QueryParam("SALES", "FRECNUM", "FREC", string.IsNullOrEmpty(FiscalNumber) ? "0" : FiscalNumber));
+					qp.Add(new QueryParam("SALES", "SRECNUM", "SREC", SystemNumber));
+					db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESPOS, SALESCODE, PACKID, SALESCOUNT, "
+						+ "SALESPRICE, SALESSUM, SALESDISC, SALESTIME, SALESCANC, SALESREFUND, CASHIERID, SALESBARC, PACKCOUNT, SALESTYPE, FRECNUM, SRECNUM) "
+						+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :POS, :CODE, "
+						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER, :BARC, :PACKCNT, :STYPE, :FREC, :SREC)", qp));
 				}
 				foreach (KeyValuePair<SalesExtKeys, string> ext in salesExtData)
 				{
@@ -990,13 +1006,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		}
 
 		/// <summary>
-		/// Отмена чека: ничего не печатается и не пишется.
+		/// Отмена чека: ничего не печатается и не пишется. false - чек уже не открыт.
 		/// </summary>
-		public void CancelReceipt()
+		public bool CancelReceipt()
 		{
 			if (!IsOpen)
 			{
-				return;
+				return false;
 			}
 			isCanceled = true;
 			IsPaymentMode = false;
@@ -1010,6 +1026,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Hashtable parameters = new Hashtable();
 			parameters.Add(CashDeskEventInfo.Receipt, this);
 			EventCenter.SendEvent(CashDeskEvents.CancelReceipt, parameters);
+			return true;
 		}
 
 		/// <summary>Бонусная оплата (бонусами или бонусной картой).</summary>
