@@ -498,7 +498,7 @@ namespace ServerAndroidScannerService
                 if (dCard == null)
                     return null;
 
-                var cashProfile = CashProfile.Load(_settingsMain.ReceiptProfileInfo.ProfileId, session);
+                var cashProfile = CashProfile.Load(_settingsMain.ReceiptProfileInfo.ProfileID, session);
                 if (cashProfile == null)
                 {
                     Log.Write(CultureStrings.ProfileNotFound,
@@ -602,7 +602,7 @@ namespace ServerAndroidScannerService
         {
             try
             {
-                var cashProfile = CashProfile.Load(_settingsMain.ReceiptProfileInfo.ProfileId, session);
+                var cashProfile = CashProfile.Load(_settingsMain.ReceiptProfileInfo.ProfileID, session);
                 ServerPathFromCash = cashProfile.CashProfileSPvg.GetStrParameter(CashSPvg.OnlineCertificateServerURL);
                 _timeout = cashProfile.CashProfilePvg.GetIntParameter(CashPvg.HttpClientTimeout)*1000;
                 if (string.IsNullOrEmpty(ServerPathFromCash))

@@ -93,7 +93,7 @@ namespace ServerAndroidScannerService {
 			// Tag is non-null here because ValidateSettings returned false when it was null.
 			var cashProfileInfo = (CashProfileInfo)ctlCashProfile.Tag;
 
-			_settingsMain.CashProfileId = cashProfileInfo.ProfileId;
+			_settingsMain.CashProfileId = cashProfileInfo.ProfileID;
 			_settingsMain.ServerPort = Convert.ToInt32(ctlServerPortNum.Text);
 		}
 
@@ -111,7 +111,7 @@ namespace ServerAndroidScannerService {
 			// The current profile's id, or null when none is set, is passed to the picker.
 			int? NId = null;
 			if (cashProfile != null) {
-				NId = cashProfile.ProfileId;
+				NId = cashProfile.ProfileID;
 			}
 
 			CashProfileForm form = new CashProfileForm();

@@ -447,7 +447,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.iCheck
                     return "";
                 }
 
-                CashProfile cashProfile = CashProfile.Load(settingsMain.ReceiptProfileInfo.ProfileId, session);
+                CashProfile cashProfile = CashProfile.Load(settingsMain.ReceiptProfileInfo.ProfileID, session);
 
                 if (cashProfile == null)
                 {

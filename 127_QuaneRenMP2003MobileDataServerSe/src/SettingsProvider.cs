@@ -67,7 +67,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.iCheck
 				foreach (CashProfileInfo info in profiles)
 				{
 					profile.Items.Add(info);
-					if (settingsMain.CashProfileID == info.ProfileId)
+					if (settingsMain.CashProfileID == info.ProfileID)
 						profile.SelectedItem = info;
 				}
 
@@ -86,7 +86,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.iCheck
 				{
 					settingsMain.ServerPort = Convert.ToInt32(port.Value, CultureInfo.InvariantCulture);
 					settingsMain.KioskDriver = driver.SelectedItem == null ? "" : (string)driver.SelectedItem;
-					settingsMain.CashProfileID = ((CashProfileInfo)profile.SelectedItem).ProfileId;
+					settingsMain.CashProfileID = ((CashProfileInfo)profile.SelectedItem).ProfileID;
 					settingsMain.Save();
 				}
 				return result;

@@ -421,7 +421,7 @@ namespace ServerNewlandService
                 if (card == null)
                     return "";
 
-                CashProfile cashProfile = CashProfile.Load(this._settingsMain.ReceiptProfileInfo.ProfileId, session);
+                CashProfile cashProfile = CashProfile.Load(this._settingsMain.ReceiptProfileInfo.ProfileID, session);
 
                 if (cashProfile == null)
                 {

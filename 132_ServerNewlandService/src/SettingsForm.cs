@@ -126,7 +126,7 @@ namespace ServerNewlandService
 			}
 
 			var profileInfo = (CashProfileInfo)ctlCashProfile.Tag;
-			_settingsMain.CashProfileId = profileInfo.ProfileId;
+			_settingsMain.CashProfileId = profileInfo.ProfileID;
 
 			_settingsMain.ServerPort = Convert.ToInt32(ctlServerPortNum.Text);
 			// Parameters[0] is the single yes/no entry built in InitControls; any answer other
@@ -150,7 +150,7 @@ namespace ServerNewlandService
 			var profileInfo = (CashProfileInfo)ctlCashProfile.Tag;
 			int? profileId = null;
 			if (profileInfo != null)
-				profileId = profileInfo.ProfileId;
+				profileId = profileInfo.ProfileID;
 
 			var form = new CashProfileForm();
 			if (form.Execute(profileId, _cashProfileList) != DialogResult.OK)

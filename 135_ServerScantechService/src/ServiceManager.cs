@@ -444,7 +444,7 @@ namespace ServerScantechService
 				#endregion
 
 				#region Данные профиля
-				var cashProfile = CashProfile.Load(_settingsMain.ReceiptProfileInfo.ProfileId, session);
+				var cashProfile = CashProfile.Load(_settingsMain.ReceiptProfileInfo.ProfileID, session);
 
 				//не найден профиль
 				if (cashProfile == null)

@@ -46,7 +46,7 @@ namespace ServerScantechService
 				foreach (CashProfileInfo info in profiles)
 				{
 					profile.Items.Add(info);
-					if (settingsMain.CashProfileId == info.ProfileId)
+					if (settingsMain.CashProfileId == info.ProfileID)
 						profile.SelectedItem = info;
 				}
 
@@ -64,7 +64,7 @@ namespace ServerScantechService
 				if (result == DialogResult.OK)
 				{
 					settingsMain.ServerPort = Convert.ToInt32(port.Value, CultureInfo.InvariantCulture);
-					settingsMain.CashProfileId = ((CashProfileInfo)profile.SelectedItem).ProfileId;
+					settingsMain.CashProfileId = ((CashProfileInfo)profile.SelectedItem).ProfileID;
 					settingsMain.IsCheckDigit = checkDigit.Checked;
 					settingsMain.Save();
 				}
