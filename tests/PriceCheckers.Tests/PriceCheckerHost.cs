@@ -36,6 +36,7 @@ namespace PriceCheckers.Tests
 		public readonly int NewlandPort = FreePort();
 		public readonly int ScantechPort = FreePort();
 		public readonly int ICheckPort = FreePort();
+		public readonly int AndroidPort = FreePort();
 		readonly List<IMDSServiceProvider> providers = new List<IMDSServiceProvider>();
 		readonly DBParam db = new DBParam();
 
@@ -65,10 +66,11 @@ namespace PriceCheckers.Tests
 				"INSERT INTO FIRM (FIRMID, FIRMNAME, LOYALTYCLUBID) VALUES (1, 'Shop Ltd', 1), (2, 'Kiosk Ltd', NULL);" +
 				"INSERT INTO SAREA (SAREAID, SAREANAME, FIRMID, PRCLEVELID, CASHPROFILEID) VALUES (1, 'Shop 1', 1, 1, 1), (2, 'Kiosk 2', 2, 1, 1);" +
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Checkers');" +
-				// the display flags: Newland's PrintClientInfo* (260-267), iCheck's Show* (380-392), Scantech's pvgView* (453-459)
+				// the display flags: Newland's PrintClientInfo* (260-267), iCheck's and Android's Show* (380-392), Scantech's pvgView* (453-459)
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES " +
 				"(1, 260, 1), (1, 261, 1), (1, 262, 1), (1, 263, 1), (1, 264, 1), (1, 266, 1), (1, 267, 1)," +
 				"(1, 389, 1), (1, 390, 1), (1, 385, 1), (1, 381, 1), (1, 391, 1), (1, 380, 1), (1, 392, 1)," +
+				"(1, 382, 1), (1, 386, 1), (1, 383, 1), (1, 384, 1), (1, 387, 1), (1, 388, 1)," +
 				"(1, 456, 1), (1, 454, 1), (1, 458, 1);" +
 				"INSERT INTO BONUS (BONUSID, BONUSNAME) VALUES (1, 'Bonus 3%'), (2, 'Bonus 10%');" +
 				"INSERT INTO DISC (DISCID, DISCNAME) VALUES (1, 'Discount 5%');" +
@@ -88,7 +90,8 @@ namespace PriceCheckers.Tests
 				"INSERT INTO MDSICHECKCFG (KEY, VALUE) VALUES " +
 				"('NEWLANDSERVERPORT', '" + NewlandPort + "'), ('NEWLANDCASHPROFILEID', '1'), ('NEWLANDISCHECKDIGIT', 'True')," +
 				"('SCANTECHSERVERPORT', '" + ScantechPort + "'), ('SCANTECHCASHPROFILEID', '1'), ('SCANTECHISCHECKDIGIT', 'True')," +
-				"('ICHECKSERVERPORT', '" + ICheckPort + "'), ('ICHECKCASHPROFILEID', '1');");
+				"('ICHECKSERVERPORT', '" + ICheckPort + "'), ('ICHECKCASHPROFILEID', '1')," +
+				"('ANDROIDSCANSERVERPORT', '" + AndroidPort + "'), ('ANDROIDSCANCASHPROFILEID', '1');");
 
 			FileSettings.Init(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MobileDataServer.xml"));
 			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());
@@ -100,6 +103,7 @@ namespace PriceCheckers.Tests
 			Start(new ServerNewlandService.ServiceProvider());
 			Start(new ServerScantechService.ServiceProvider());
 			Start(new QuaneRen.MP2003.MobileDataServer.Service.iCheck.ServiceProvider());
+			Start(new ServerAndroidScannerService.ServiceProvider());
 		}
 
 		/// <summary>A table's CREATE statement as a script writes it.</summary>

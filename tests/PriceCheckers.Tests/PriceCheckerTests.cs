@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using Newtonsoft.Json.Linq;
 using QuaneRen.Globals.Units;
 using Xunit;
 
@@ -8,7 +11,8 @@ namespace PriceCheckers.Tests
 	/// <summary>
 	/// Price checkers at 127.0.0.1 asking the mobile data server's price-checker services over their own protocols:
 	/// Newland (132: a UTF-8 barcode line in, ESC display lines out), Scantech (135: CP1251, ESC %, CR lines), iCheck
-	/// (127: the kiosk server driver's STX/ETX frames with the display's size, rows split by CR).
+	/// (127: the kiosk server driver's STX/ETX frames with the display's size, rows split by CR), Android (125: a barcode
+	/// line in, a length-prefixed command byte and JSON out).
 	/// </summary>
 	public class PriceCheckerTests : IClassFixture<PriceCheckerHost>
 	{
@@ -68,6 +72,48 @@ namespace PriceCheckers.Tests
 			Assert.StartsWith("\u001b%\u001bB0", display); // a packet of several lines
 			List<string> lines = CheckerClient.Lines(display.Replace('\r', '\n'), "\u001b%", "\u001bB0");
 			Assert.Equal(new[] { "Клиент: Ivanov Ivan Ivanovich", "Карта: " + PriceCheckerHost.CardCode, "Бонусов, руб: " + Rub(5600) }, lines);
+		}
+
+		[Fact]
+		public void AnAndroidScannerGetsTheGoodsAndTheCardAsJson()
+		{
+			JObject product = Android(PriceCheckerHost.Milk, 0); // ProductDto
+			Assert.Equal(PriceCheckerHost.MilkName, (string)product["Name"]);
+			Assert.Equal(89.90m, (decimal)product["Price"]);
+			JObject card = Android(PriceCheckerHost.CardCode, 1); // CardDto
+			Assert.Equal("Ivanov Ivan Ivanovich", (string)card["Name"]);
+			Assert.Equal("Gold", (string)card["Group"]);
+			Assert.Equal("Bonus 10%", (string)card["Bonus"]);
+			Assert.Equal("Discount 5%", (string)card["Discount"]);
+		}
+
+		/// <summary>The JSON of the answer: 4-byte big-endian length, the command byte, UTF-8 JSON.</summary>
+		JObject Android(string barcode, byte command)
+		{
+			using (TcpClient client = new TcpClient())
+			{
+				client.Connect(IPAddress.Loopback, host.AndroidPort);
+				client.ReceiveTimeout = 30000;
+				NetworkStream stream = client.GetStream();
+				byte[] request = Encoding.UTF8.GetBytes(barcode + "\n");
+				stream.Write(request, 0, request.Length);
+				byte[] length = Read(stream, 4);
+				byte[] body = Read(stream, (length[0] << 24) | (length[1] << 16) | (length[2] << 8) | length[3]);
+				Assert.Equal(command, body[0]);
+				return JObject.Parse(Encoding.UTF8.GetString(body, 1, body.Length - 1));
+			}
+		}
+
+		static byte[] Read(NetworkStream stream, int count)
+		{
+			byte[] buffer = new byte[count];
+			for (int read = 0; read < count; )
+			{
+				int n = stream.Read(buffer, read, count - read);
+				Assert.True(n > 0, "the service closed the connection");
+				read += n;
+			}
+			return buffer;
 		}
 
 		[Fact]
