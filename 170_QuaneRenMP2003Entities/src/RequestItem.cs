@@ -8,7 +8,7 @@ namespace QuaneRen.MP2003.Entities
 	/// номер) проставляются при добавлении в запрос.
 	/// </summary>
 	[Serializable]
-	public class RequestItem
+	public partial class RequestItem
 	{
 		public RequestItem(int requestKey, object requestValue)
 		{

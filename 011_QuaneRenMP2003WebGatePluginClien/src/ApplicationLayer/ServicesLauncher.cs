@@ -7,6 +7,7 @@ using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.SettingsSupport;
 using QuaneRen.MP2003.WebGate.Plugin.ClientFormsPluginConstants;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.Authentication;
+using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ApplicationLayer;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.SettingsSupport;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ApplicationLayer

@@ -1,11 +1,9 @@
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.EntityUnits;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using System.Data;
-using QuaneRen.MP2003.ProcessingService.ErrorCodesConsts;
 using QuaneRen.MP2003.DbExecutors;
 using QuaneRen.MP2003.WebGate.Plugin.ClientFormsPluginConstants;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ResponseParsing;
-using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ResponseParsing.VariableParameters;
 using QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ApplicationLayer;
 using System.Collections.Generic;
 

@@ -6,6 +6,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ModulesImplementation
 	using System.Collections.Generic;
 	using System.Data;
 	using Globals;
+	using QuaneRen.Globals;
 	using CommonUnits.DataAccess;
 	using CommonUnits.Permissions;
 	using DbAccess;

@@ -8,6 +8,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ModulesImplementation
 	using CommonUnits.DataAccess;
 	using CommonUnits.MonitoredPoolSupport;
 	using Globals;
+	using QuaneRen.Globals;
 	using WebPartCore.ApplicationLayer;
 	using WebPartCore.EntityUnits;
 	using WebPartCore.Execution;

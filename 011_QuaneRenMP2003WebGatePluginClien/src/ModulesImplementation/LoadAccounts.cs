@@ -49,7 +49,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ModulesImplementation
 			
 			int serverTimeout = ServicesLauncher.Instance.ProfileController.RemoteServerTimeout;
 
-			AccountService accService = AccountFactory.CreateRemoteService(ServicesLauncher.Instance.ProfileController.RemoteServerPath, serverTimeout);
+			IAccountService accService = AccountFactory.CreateRemoteService(ServicesLauncher.Instance.ProfileController.RemoteServerPath, serverTimeout);
 
 			IEnumerable<Account> accounts = accService.LoadAccounts(clientId, true);
 

@@ -7,6 +7,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ModulesImplementation
 	using System.Collections.Generic;
 	using CommonUnits.DataAccess;
 	using Globals;
+	using QuaneRen.Globals;
 	using DbExecutors;
 	using ClientFormsPluginConstants;
 	using WebPartCore.EntityUnits;

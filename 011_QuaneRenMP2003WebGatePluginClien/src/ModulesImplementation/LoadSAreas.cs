@@ -1,6 +1,5 @@
 using System.Data;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
-using QuaneRen.MP2003.Data.Utils;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.WebGate.Plugin.ClientFormsPluginConstants;

@@ -1,7 +1,5 @@
 using System.Data;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
-using QuaneRen.MP2003.ProcessingCashDesk.DataAccess.Common;
-using QuaneRen.MP2003.ProcessingCashDesk.DBExecutors;
 using QuaneRen.MP2003.WebGate.Plugin.ClientFormsPluginConstants;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.EntityUnits;
 

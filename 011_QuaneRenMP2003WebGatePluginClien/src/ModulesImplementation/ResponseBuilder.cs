@@ -1,6 +1,4 @@
 using System.Data;
-using QuaneRen.MP2003.WebGate.Plugin.ApplicationLayer;
-using QuaneRen.MP2003.WebGate.Plugin.EntityUnits;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ApplicationLayer;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.EntityUnits;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ResponseParsing;

@@ -5,7 +5,7 @@ using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.DbAccess;
 using QuaneRen.MP2003.Entities;
-using QuaneRen.MP2003.ProcessingCashDesk.DataAccess.Common;
+using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ApplicationLayer;
 using QuaneRen.MP2003.WebGate.Plugin.ClientFormsPluginConstants;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.EntityUnits;
@@ -54,7 +54,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ModulesImplementation
             BackRequestGateway gateway = new BackRequestGateway(dbContextManager, new AllowAllPermissionChecker());
             int salesAreaId = parameterSet[SetCardConstants.SAreaId].AsInteger.IntValue;
             BackRequest request = gateway.CreateNew(salesAreaId, ServicesLauncher.Instance.SystemId);
-            request.RequestType = RequestType.SetCard;
+            request.RequestType = (int)RequestType.SetCard;
 
             if (!parameterSet[SetCardConstants.IsPaymentParameterName].IsExist &&
                 !parameterSet[SetCardConstants.IsLockedParameterName].IsExist &&
@@ -76,7 +76,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ModulesImplementation
             LocalRequestGateway gateway = new LocalRequestGateway(dbContextManager, new AllowAllPermissionChecker());
             int salesAreaId = parameterSet[SetCardConstants.SAreaId].AsInteger.IntValue;
             LocalRequest request = gateway.CreateNew(salesAreaId, ServicesLauncher.Instance.SystemId);
-            request.RequestType = RequestType.SetCard;
+            request.RequestType = (int)RequestType.SetCard;
             request.TargetSystem = TargetSystemConsts.Monitoring;
             if (!parameterSet[SetCardConstants.IsPaymentParameterName].IsExist &&
                 !parameterSet[SetCardConstants.IsLockedParameterName].IsExist &&

@@ -85,7 +85,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ModulesImplementation
 			// is in place when the request is stored.
 			BackRequest request = backRequestGateway.CreateNew(
 				saleAreaId, ApplicationLayer.ServicesLauncher.Instance.SystemId);
-			request.RequestType = Globals.RequestType.UpdateClient;
+			request.RequestType = (int)Globals.RequestType.UpdateClient;
 
 			SetRequest(request, parameterSet);
 
@@ -104,10 +104,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ModulesImplementation
 			int saleAreaId = parameterSet[CommonStrings.SAreaId].AsInteger.IntValue;
 			LocalRequest request = localRequestGateway.CreateNew(
 				saleAreaId, ApplicationLayer.ServicesLauncher.Instance.SystemId);
-			request.RequestType = Globals.RequestType.UpdateClient;
+			request.RequestType = (int)Globals.RequestType.UpdateClient;
 			// Only local requests set a target system. Back-office requests keep whatever
 			// CreateNew gave them.
-			request.TargetSystem = Globals.SystemType.PcCheckout;
+			request.TargetSystem = (int)Globals.SystemType.PcCheckout;
 
 			SetRequest(request, parameterSet);
 
