@@ -222,6 +222,12 @@ namespace WebGate.Tests
 			Assert.Contains(Code(0), body);
 			Assert.Contains("iv@example.org", body);
 
+			body = fixture.Get("GetCards", ref cookie);
+			Assert.Contains(Code(0), body);
+			Assert.Contains("1001", body);
+
+			Assert.Contains(Code(0), fixture.Get("LoadClientForms?SAreaId=3", ref cookie));
+
 			DataTable items = ClientFormItemMapper.ClientFormItemsBaseTable;
 			items.Rows.Add(7, 71, 5, "blue");
 			items.Rows.Add(7, 72, 5, "42");
