@@ -127,7 +127,7 @@ namespace Caldavex
 						case TransactionType.PaymentAuth:
 							var receipt = CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt;
 							if (receipt != null && receipt.IsOpen &&
-								receipt.Type == Receipt.ReceiptType.NormalSale)
+								receipt.Type == Receipt.ReceiptType.Sale)
 							{
 								if (receipt.ReceiptEnvironment.ContainsKey(CaldavexHelper.CaldavexPurchaseIdKey))
 								{
@@ -337,9 +337,9 @@ namespace Caldavex
 								paymentParameters.TransactionType == TransactionType.Refund ||
 								paymentParameters.TransactionType == TransactionType.PaymentAuth)
 							{
-								var receipt = CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt;
+								receipt = CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt;
 								if (receipt != null && receipt.IsOpen &&
-									receipt.Type == Receipt.ReceiptType.NormalSale)
+									receipt.Type == Receipt.ReceiptType.Sale)
 								{
 									if (receipt.ReceiptEnvironment.ContainsKey(CaldavexHelper.CaldavexPurchaseIdKey))
 									{
@@ -504,7 +504,7 @@ namespace Caldavex
 						throw new DeviceException("Дисконтная карта не зарегистрирована в чеке!");
 					}
 					var receipt = CashDeskDomainService.GetUniqueInstance().Slots.CurrentReceipt;
-					if (receipt != null && receipt.IsOpen && receipt.Type == Receipt.ReceiptType.NormalSale)
+					if (receipt != null && receipt.IsOpen && receipt.Type == Receipt.ReceiptType.Sale)
 					{
 						if (receipt.ReceiptEnvironment.ContainsKey(CaldavexHelper.CaldavexPurchaseIdKey))
 						{

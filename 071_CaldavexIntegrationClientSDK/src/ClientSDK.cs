@@ -216,7 +216,17 @@ namespace Caldavex.Integration.ClientSDK
         /// <summary>
         /// Ошибка, когда карта содержит срок действия, а дата проведения операции выходит за этот срок
         /// </summary>
-        GiftCertificateError = 235 
+        GiftCertificateError = 235,
+
+        /// <summary>Имена кодов, которыми их называет плагин кассы (070)</summary>
+        E0000 = Ok,
+        @null = Ok,
+        NoAdditionalDetails = Ok,
+        /// <summary>Недостаточно средств на счёте (оплата отказана, спрашивается доступная сумма)</summary>
+        E3347 = 3347,
+        InsufficientFundsOnPersonaAccount = E3347,
+        /// <summary>Операция в состоянии, не допускающем отмену</summary>
+        WrongOperationStatus = IncorrectOperationOrder
     }
 
     /// <summary>

@@ -119,7 +119,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// Карта, которой оплачен чек: номер и МФО банка.
 	/// </summary>
 	[Serializable]
-	public class CardPaymentParameters
+	public partial class CardPaymentParameters
 	{
 		public string CardNumber { get; set; }
 

@@ -37,7 +37,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			// имена модулей скидок: возврат, аннулирование закрытого чека (в том числе части его строк)
 			Back = Refund,
 			ClosingStorno = Nulabel,
-			PartialCancel = Nulabel
+			PartialCancel = Nulabel,
+			ReturnOfGoods = Refund,
+			RevokedBackOfGoods = Nulabel
 		}
 
 		/// <summary>
