@@ -7,6 +7,7 @@
 //   AvailableAmount  what the card can pay of the cheque: its bonuses, at most the cheque's sum
 //   CancelOperation  gives back what the payment CancelOperationId wrote off (once)
 // An unknown card is CardNotFound; an operation not known OperationNotFound, cancelled twice OperationIsCanceled.
+// A request without the credentials (the client's connection check GET) is answered 401.
 //   mono bin/CaldavexServer.exe PORT LOGIN PASSWORD   (PORT: the port of the plug-in's Url; 0: a free one) prints
 //   "PORT n" and one line a call. Commands on stdin: "bonus CARD ROUBLES", "balance CARD"; an empty line ends.
 using System;
@@ -97,21 +98,19 @@ namespace CaldavexServer
 					string login = Authorized(context.Request);
 					if (login == null)
 					{
-						Logged("401 " + context.Request.Url.AbsolutePath);
+						Logged("401 " + context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath);
 						context.Response.StatusCode = 401;
 						context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"Caldavex\"");
 						context.Response.Close();
 						continue;
 					}
 					XmlRequest32 request;
-					using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-						request = (XmlRequest32)requestSerializer.Deserialize(new StringReader(reader.ReadToEnd()));
+					using (StreamReader reader = new StreamReader(context.Request.InputStream, XmlMessageEncoding.Current))
+						request = (XmlRequest32)XmlMessageSerializationHelper.Deserialize(requestSerializer, reader.ReadToEnd());
 					XmlResponse32 response;
 					lock (sync)
 						response = Answer(request);
-					StringWriter writer = new StringWriter();
-					responseSerializer.Serialize(writer, response);
-					byte[] body = Encoding.UTF8.GetBytes(writer.ToString());
+					byte[] body = XmlMessageEncoding.GetBytes(XmlMessageSerializationHelper.Serialize(responseSerializer, response, true));
 					context.Response.ContentType = "text/xml; charset=utf-8";
 					context.Response.ContentLength64 = body.Length;
 					context.Response.OutputStream.Write(body, 0, body.Length);
