@@ -82,7 +82,7 @@ namespace Caldavex
         /// <param name="receiptMustBeInPaymentMode">Смена режима</param>
         /// <returns>Информация о сообщении</returns>
         protected override MessageService.MessageInfo[] CheckEvent(
-            MessageService.ICashDeskMessage msgSubsystem,
+            MessageServ.ICashDeskMessage msgSubsystem,
             CashDesk.CashDeskEvents eventCode,
             Hashtable parameters,
             IEnumerable<MessageParam> subsystemMessages,
