@@ -1985,7 +1985,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clntGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClntGrpForm);
             if (openedForm == null)
             {
@@ -1998,10 +1997,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void discMenuItem_Click(object sender, EventArgs e)

@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -213,6 +213,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IFirmFormDomain FirmFormDomain
 		{
 			get { return new FirmFormDomain(); }
+		}
+
+		public IClntGrpFormDomain ClntGrpFormDomain
+		{
+			get { return new ClntGrpFormDomain(); }
 		}
 
 		public IDiscFormDomain DiscFormDomain

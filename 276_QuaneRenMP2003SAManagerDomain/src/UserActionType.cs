@@ -7,6 +7,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	{
 		New = 0,
 		AddNew = New,
-		Modify = 1
+		Add = New,
+		AddRecord = New,
+		Modify = 1,
+		ModifyRecord = Modify,
+		Restore = 2,
+		RestoreRecord = Restore
 	}
 }

@@ -188,3 +188,35 @@ CREATE TABLE SAUSERPVG (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (SAUSERPROFILEID, SAUSERPVGKEY)
 );
+/* Discounts and bonuses (their conditions are the 141 discount editor's texts) and what a client group gets on a
+   sales area (the client group screen). */
+CREATE TABLE DISC (
+	DISCID integer PRIMARY KEY,
+	DISCNAME varchar(255),
+	DISCCOND varchar(4000),
+	DISCDATE varchar(255),
+	DISCTIME varchar(255),
+	DISCVAL varchar(4000),
+	DISCMANUALINP integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE BONUS (
+	BONUSID integer PRIMARY KEY,
+	BONUSNAME varchar(255),
+	BONUSCOND varchar(4000),
+	BONUSDATE varchar(255),
+	BONUSTIME varchar(255),
+	BONUSVAL varchar(4000),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE SAREACLNTGRP (
+	CLNTGRPID integer NOT NULL,
+	SAREAID integer NOT NULL,
+	DISCID integer,
+	BONUSID integer,
+	DELFLAG smallint NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (CLNTGRPID, SAREAID)
+);
