@@ -1918,7 +1918,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clntMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClntForm);
             if (openedForm == null)
             {
@@ -1935,10 +1934,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void dCardMenuItem_Click(object sender, EventArgs e)

@@ -215,6 +215,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new FirmFormDomain(); }
 		}
 
+		public IClntFormDomain ClntFormDomain
+		{
+			get { return new ClntFormDomain(); }
+		}
+
 		public IClntGrpFormDomain ClntGrpFormDomain
 		{
 			get { return new ClntGrpFormDomain(); }

@@ -8,6 +8,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		New = 0,
 		AddNew = New,
 		Add = New,
+		Create = New,
 		AddRecord = New,
 		Modify = 1,
 		ModifyRecord = Modify,

@@ -19,6 +19,35 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views
 
         public event EventHandler Sart;
 
+        /// <summary>Подсистема ввода карт передала данные, пока окно активно.</summary>
+        public event InputCardNumberSubsystemMessageWasReceivedEventHandler InputCardNumberSubsystemMessageReceived;
+
+        protected override void OnActivated(EventArgs e)
+        {
+            base.OnActivated(e);
+            InputSubsystem.GetInstance().DCardCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnDCardCodeMessage);
+            InputSubsystem.GetInstance().DCardCodeSubSystemGotMessage += new Domain.InfoEventHandler(OnDCardCodeMessage);
+        }
+
+        protected override void OnDeactivate(EventArgs e)
+        {
+            InputSubsystem.GetInstance().DCardCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnDCardCodeMessage);
+            base.OnDeactivate(e);
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            InputSubsystem.GetInstance().DCardCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnDCardCodeMessage);
+            base.OnClosed(e);
+        }
+
+        private void OnDCardCodeMessage(object sender, Domain.InfoEventArgs e)
+        {
+            InputCardNumberSubsystemMessageWasReceivedEventHandler handler = InputCardNumberSubsystemMessageReceived;
+            if (handler != null)
+                handler(this, new InputCardNumberSubsystemMessageEventArgs(e.message));
+        }
+
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
