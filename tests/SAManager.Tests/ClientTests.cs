@@ -30,6 +30,8 @@ namespace SAManager.Tests
 				"INSERT INTO PROPERTYGRP (PROPERTYGRPID, PROPERTYGRPNAME) VALUES (802, 'VIP'); " +
 				"INSERT INTO CLIENTFORM (CLIENTFORMID, CLIENTFORMNAME) VALUES (803, 'Анкета'); " +
 				"INSERT INTO CLIENTFORMITEMS (CLIENTFORMITEMID, CLIENTFORMID, CLIENTFORMITEM) VALUES (804, 803, 'Город')");
+			// Other tests write clients straight into the tables: the key counters catch up as at login.
+			fixture.Manager.SyncKeys();
 			IClntFormDomain main = fixture.Manager.ClntFormDomain;
 
 			// UpdateClntFullForm: add, then its cards and questionnaire answers, then Save.
