@@ -2271,7 +2271,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void cashierMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.CashierForm);
             if (openedForm == null)
             {
@@ -2284,10 +2283,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void saUserProfileMenuItem_Click(object sender, EventArgs e)
@@ -2313,7 +2308,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void cashierGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.CashierGrp);
             if (openedForm == null)
             {
@@ -2326,10 +2320,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void cashProfileMenuItem_Click(object sender, EventArgs e)

@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -218,6 +218,16 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IClntFormDomain ClntFormDomain
 		{
 			get { return new ClntFormDomain(); }
+		}
+
+		public ICashierFormDomain CashierFormDomain
+		{
+			get { return new CashierFormDomain(); }
+		}
+
+		public ICashierGrpFormDomain CashierGrpFormDomain
+		{
+			get { return new CashierGrpFormDomain(); }
 		}
 
 		public IClntGrpFormDomain ClntGrpFormDomain

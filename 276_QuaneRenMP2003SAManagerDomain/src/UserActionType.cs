@@ -9,10 +9,13 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		AddNew = New,
 		Add = New,
 		Create = New,
+		ADD = New,
 		AddRecord = New,
 		Modify = 1,
 		ModifyRecord = Modify,
+		MODIFY = Modify,
 		Restore = 2,
-		RestoreRecord = Restore
+		RestoreRecord = Restore,
+		RESTORE = Restore
 	}
 }
