@@ -1422,7 +1422,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void prcLevelMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrcLevelForm);
             if (openedForm == null)
             {
@@ -1435,10 +1434,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void nomenclatureMenuItem_Click(object sender, EventArgs e)
@@ -1469,7 +1464,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void taxGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TaxGrpForm);
             if (openedForm == null)
             {
@@ -1482,10 +1476,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void unitMenuItem_Click(object sender, EventArgs e)

@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -228,6 +228,16 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public ICashierGrpFormDomain CashierGrpFormDomain
 		{
 			get { return new CashierGrpFormDomain(); }
+		}
+
+		public ITaxGrpFormDomain TaxGrpFormDomain
+		{
+			get { return new TaxGrpFormDomain(); }
+		}
+
+		public IPrcLevelFormDomain PrcLevelFormDomain
+		{
+			get { return new PrcLevelFormDomain(); }
 		}
 
 		public IClntGrpFormDomain ClntGrpFormDomain
