@@ -1522,7 +1522,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void barcMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.BarcForm);
             if (openedForm == null)
             {
@@ -1535,10 +1534,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void sDeptMenuItem_Click(object sender, EventArgs e)

@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -238,6 +238,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IPrcLevelFormDomain PrcLevelFormDomain
 		{
 			get { return new PrcLevelFormDomain(); }
+		}
+
+		public IBarcFormDomain BarcFormDomain
+		{
+			get { return new BarcFormDomain(); }
 		}
 
 		public IClntGrpFormDomain ClntGrpFormDomain

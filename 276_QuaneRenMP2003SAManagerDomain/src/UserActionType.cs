@@ -10,6 +10,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		Add = New,
 		Create = New,
 		ADD = New,
+		Insert = New,
 		AddRecord = New,
 		Modify = 1,
 		ModifyRecord = Modify,

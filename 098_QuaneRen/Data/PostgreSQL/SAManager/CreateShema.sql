@@ -328,3 +328,28 @@ CREATE TABLE PACKPRC (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (PACKID, PRCLEVELID)
 );
+/* Barcode masks (a pack's BARCID) and the packs of articles. */
+CREATE TABLE BARC (
+	BARCID integer PRIMARY KEY,
+	BARCNAME varchar(255),
+	BARCMASK varchar(64),
+	BARCPREFIXLEN integer NOT NULL DEFAULT 0,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE PACK (
+	PACKID integer PRIMARY KEY,
+	ARTID integer,
+	BARCID integer,
+	ISDEFAULT integer,
+	PACKDTYPE integer,
+	PACKNAME varchar(255),
+	PACKQUANT integer,
+	PACKSHELFLIFE integer,
+	PROPERTYGRPID integer,
+	QUANTMASK integer,
+	TAREID integer,
+	UNITID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
