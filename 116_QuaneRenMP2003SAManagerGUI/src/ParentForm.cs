@@ -1923,7 +1923,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void dCardMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.DCardForm);
             if (openedForm == null)
             {
@@ -1936,10 +1935,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void offerMenuItem_Click(object sender, EventArgs e)

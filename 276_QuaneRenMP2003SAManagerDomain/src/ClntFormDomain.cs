@@ -376,7 +376,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 								continue;
 							SADataBase.Execute("INSERT INTO DCARD (DCARDID, DCARDCODE, DCARDNAME, ISPAYMENT, ISLOCKED, DELFLAG) " +
 								"VALUES (:DCARDID, :DCARDCODE, :DCARDNAME, 0, 0, 0)",
-								SADataBase.P("DCARD", "DCARDID", Guid.NewGuid().ToString("N")),
+								SADataBase.P("DCARD", "DCARDID", text),
 								SADataBase.P("DCARD", "DCARDCODE", text),
 								SADataBase.P("DCARD", "DCARDNAME", text));
 						}

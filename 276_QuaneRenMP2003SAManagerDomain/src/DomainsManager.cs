@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -243,6 +243,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IBarcFormDomain BarcFormDomain
 		{
 			get { return new BarcFormDomain(); }
+		}
+
+		public IDCardFormDomain DCardFormDomain
+		{
+			get { return new DCardFormDomain(); }
 		}
 
 		public IClntGrpFormDomain ClntGrpFormDomain

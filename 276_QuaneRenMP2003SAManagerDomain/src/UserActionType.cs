@@ -10,11 +10,13 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		Add = New,
 		Create = New,
 		ADD = New,
+		CREATE = New,
 		Insert = New,
 		AddRecord = New,
 		Modify = 1,
 		ModifyRecord = Modify,
 		MODIFY = Modify,
+		UPDATE = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
 		RESTORE = Restore

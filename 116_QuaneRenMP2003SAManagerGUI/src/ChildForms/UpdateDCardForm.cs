@@ -11,7 +11,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 	using System.Text.RegularExpressions;
 	
 	using QuaneRen.MP2003.SAManager.Domain;
-	using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Core;
 	using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
 	
 	public class UpdateDCardForm : QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views.BaseView

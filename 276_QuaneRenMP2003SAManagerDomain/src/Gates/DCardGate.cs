@@ -53,7 +53,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 					{
 						if (IsAnyCard(card.Code))
 							throw new ServerPolicyException(string.Format("Карта с кодом {0} уже есть.", card.Code));
-						card.Id = Guid.NewGuid().ToString("N");
+						card.Id = card.Code;
 					}
 					string sql = isNew
 						? "INSERT INTO DCARD (DCARDID, CLNTID, DCARDCODE, DCARDNAME, PINCODE, ISPAYMENT, ISLOCKED, DELFLAG) " +
