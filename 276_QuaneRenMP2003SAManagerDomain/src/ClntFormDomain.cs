@@ -374,7 +374,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 							if (SADataBase.ToInt(SADataBase.Scalar("SELECT COUNT(*) FROM DCARD WHERE DCARDCODE = :DCARDCODE",
 								SADataBase.P("DCARD", "DCARDCODE", text))) > 0)
 								continue;
-							SADataBase.Execute("INSERT INTO DCARD (DCARDID, DCARDCODE, DCARDNAME, ISPAYMENT, ISLOCKED, DELFLAG) " +
+							SADataBase.Execute("INSERT INTO DCARD (DCARDID, DCARDCODE, DCARDNAME, ISPAYMENT, LOCKED, DELFLAG) " +
 								"VALUES (:DCARDID, :DCARDCODE, :DCARDNAME, 0, 0, 0)",
 								SADataBase.P("DCARD", "DCARDID", text),
 								SADataBase.P("DCARD", "DCARDCODE", text),

@@ -229,7 +229,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 					info.DCradCode = SADataBase.ToStr(row["DCARDCODE"]);
 					info.DCradName = SADataBase.ToStr(row["DCARDNAME"]);
 					info.ClntId = SADataBase.ToNullableInt(row["CLNTID"]);
-					info.Locked = SADataBase.ToInt(row["ISLOCKED"]) != 0;
+					info.Locked = SADataBase.ToInt(row["LOCKED"]) != 0;
 					info.IsPayment = SADataBase.ToInt(row["ISPAYMENT"]) != 0;
 					info.PinCode = SADataBase.ToStr(row["PINCODE"]);
 					info.Delflag = SADataBase.ToInt(row["DELFLAG"]) != 0;
@@ -255,8 +255,8 @@ namespace QuaneRen.MP2003.SAManager.Domain
 					if (SADataBase.ToInt(SADataBase.Scalar("SELECT COUNT(*) FROM DCARD WHERE DCARDID = :DCARDID OR (DCARDCODE = :DCARDCODE AND DELFLAG = 0)",
 						SADataBase.P(Table, "DCARDID", dCardId), SADataBase.P(Table, "DCARDCODE", dCardCode))) > 0)
 						throw new ServerPolicyException(string.Format("Карта {0} уже есть.", dCardCode));
-					SADataBase.Execute("INSERT INTO DCARD (DCARDID, DCARDCODE, DCARDNAME, CLNTID, ISPAYMENT, ISLOCKED, PINCODE, DELFLAG) " +
-						"VALUES (:DCARDID, :DCARDCODE, :DCARDNAME, :CLNTID, :ISPAYMENT, :ISLOCKED, :PINCODE, 0)",
+					SADataBase.Execute("INSERT INTO DCARD (DCARDID, DCARDCODE, DCARDNAME, CLNTID, ISPAYMENT, LOCKED, PINCODE, DELFLAG) " +
+						"VALUES (:DCARDID, :DCARDCODE, :DCARDNAME, :CLNTID, :ISPAYMENT, :LOCKED, :PINCODE, 0)",
 						Values(dCardId, dCardCode, dCardName, clntId, isPayment, locked, pinCode));
 				});
 			}
@@ -281,7 +281,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 						SADataBase.P(Table, "DCARDID", dCardId), SADataBase.P(Table, "DCARDCODE", dCardCode))) > 0)
 						throw new ServerPolicyException(string.Format("Карта {0} уже есть.", dCardCode));
 					SADataBase.Execute("UPDATE DCARD SET DCARDCODE = :DCARDCODE, DCARDNAME = :DCARDNAME, CLNTID = :CLNTID, ISPAYMENT = :ISPAYMENT, " +
-						"ISLOCKED = :ISLOCKED, PINCODE = :PINCODE, DELFLAG = 0 WHERE DCARDID = :DCARDID",
+						"LOCKED = :LOCKED, PINCODE = :PINCODE, DELFLAG = 0 WHERE DCARDID = :DCARDID",
 						Values(dCardId, dCardCode, dCardName, clntId, isPayment, locked, pinCode));
 				});
 			}
@@ -296,7 +296,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 					SADataBase.P(Table, "DCARDNAME", dCardName),
 					SADataBase.P(Table, "CLNTID", clntId > 0 ? (object)clntId : null),
 					SADataBase.P(Table, "ISPAYMENT", isPayment ? 1 : 0),
-					SADataBase.P(Table, "ISLOCKED", locked ? 1 : 0),
+					SADataBase.P(Table, "LOCKED", locked ? 1 : 0),
 					SADataBase.P(Table, "PINCODE", pinCode)
 				};
 			}

@@ -28,8 +28,8 @@ namespace SAManager.Tests
 		{
 			fixture.Execute("INSERT INTO CLNTGRP (CLNTGRPID, CLNTGRPNAME) VALUES (801, 'Розница'); " +
 				"INSERT INTO PROPERTYGRP (PROPERTYGRPID, PROPERTYGRPNAME) VALUES (802, 'VIP'); " +
-				"INSERT INTO CLIENTFORM (CLIENTFORMID, CLIENTFORMNAME) VALUES (803, 'Анкета'); " +
-				"INSERT INTO CLIENTFORMITEMS (CLIENTFORMITEMID, CLIENTFORMID, CLIENTFORMITEM) VALUES (804, 803, 'Город')");
+				"INSERT INTO CLNTFORM (CLNTFORMID, CLNTFORMNAME) VALUES (803, 'Анкета'); " +
+				"INSERT INTO CLNTFORMITEMS (CLNTFORMITEMID, CLNTFORMID, CLNTFORMITEM) VALUES (804, 803, 'Город')");
 			// Other tests write clients straight into the tables: the key counters catch up as at login.
 			fixture.Manager.SyncKeys();
 			IClntFormDomain main = fixture.Manager.ClntFormDomain;

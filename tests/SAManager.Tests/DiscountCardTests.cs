@@ -40,7 +40,7 @@ namespace SAManager.Tests
 			Assert.Equal("1234", info.PinCode);
 			update.IDCardDomain.IModifyDomain.Modify("3000001", "3000001", "Золотая+", 971, true, true, "4321");
 			update.Save();
-			Assert.Equal(1, fixture.Scalar("SELECT ISLOCKED FROM DCARD WHERE DCARDID = '3000001'"));
+			Assert.Equal(1, fixture.Scalar("SELECT LOCKED FROM DCARD WHERE DCARDID = '3000001'"));
 
 			// DCardForm: the client's cards, then deletion.
 			IDCardFormShowDCardDomain list = main.IDCardDomain.IShow;

@@ -7,7 +7,7 @@ using QuaneRen.MP2003.SAManager.Domain.Objects;
 namespace QuaneRen.MP2003.SAManager.Domain.Gates
 {
 	/// <summary>
-	/// Анкеты клиента (CLIENTFORM, CLIENTFORMITEMS) с его ответами (CLIENTFORMRESULT). Даты — строки yyyyMMddHHmmss.
+	/// Анкеты клиента (CLNTFORM, CLNTFORMITEMS) с его ответами (CLNTFORMRESULT, CLNTFORMRESULTITEMS). Даты — строки yyyyMMddHHmmss.
 	/// </summary>
 	public class ClientFormGate
 	{
@@ -19,7 +19,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			return Load(clntId, null, date);
 		}
 
-		/// <summary>Анкеты, действующие на дату: общие и привязанные к этой точке продаж (SAREACLIENTFORM).</summary>
+		/// <summary>Анкеты, действующие на дату: общие и привязанные к этой точке продаж (SAREACLNTFORM).</summary>
 		public List<ClientForm> GetClientFormObjectsWithResults(int clntId, int sareaId, DateTime date)
 		{
 			return Load(clntId, sareaId, date);
@@ -28,39 +28,47 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		private static List<ClientForm> Load(int clntId, int? sareaId, DateTime date)
 		{
 			DataTable forms = SADataBase.Select(
-				"SELECT CLIENTFORMID, CLIENTFORMNAME, ORDERNUMBER, USESAREA FROM CLIENTFORM f WHERE f.DELFLAG = 0 " +
+				"SELECT CLNTFORMID, CLNTFORMNAME, ORDERNUM, USESAREA FROM CLNTFORM f WHERE f.DELFLAG = 0 " +
 				"AND (f.ACTIVEFROM IS NULL OR f.ACTIVEFROM <= :ACTIVEFROM) AND (f.ACTIVETO IS NULL OR f.ACTIVETO >= :ACTIVETO) " +
-				"AND (COALESCE(f.USESAREA, 0) = 0 OR f.CLIENTFORMID IN " +
-				"(SELECT CLIENTFORMID FROM SAREACLIENTFORM WHERE SAREAID = :SAREAID AND DELFLAG = 0)) ORDER BY ORDERNUMBER, CLIENTFORMID",
-				SADataBase.P("CLIENTFORM", "ACTIVEFROM", date.ToString(DateFormat)),
-				SADataBase.P("CLIENTFORM", "ACTIVETO", date.ToString(DateFormat)),
-				SADataBase.P("SAREACLIENTFORM", "SAREAID", sareaId.HasValue ? (object)sareaId.Value : -1));
+				"AND (COALESCE(f.USESAREA, 0) = 0 OR f.CLNTFORMID IN " +
+				"(SELECT CLNTFORMID FROM SAREACLNTFORM WHERE SAREAID = :SAREAID AND DELFLAG = 0)) ORDER BY ORDERNUM, CLNTFORMID",
+				SADataBase.P("CLNTFORM", "ACTIVEFROM", date.ToString(DateFormat)),
+				SADataBase.P("CLNTFORM", "ACTIVETO", date.ToString(DateFormat)),
+				SADataBase.P("SAREACLNTFORM", "SAREAID", sareaId.HasValue ? (object)sareaId.Value : -1));
 			List<ClientForm> result = new List<ClientForm>();
 			foreach (DataRow row in forms.Rows)
 			{
 				ClientForm form = new ClientForm();
-				form.Id = SADataBase.ToInt(row["CLIENTFORMID"]);
-				form.Name = SADataBase.ToStr(row["CLIENTFORMNAME"]);
-				form.OrderNumber = SADataBase.ToInt(row["ORDERNUMBER"]);
+				form.Id = SADataBase.ToInt(row["CLNTFORMID"]);
+				form.Name = SADataBase.ToStr(row["CLNTFORMNAME"]);
+				form.OrderNumber = SADataBase.ToInt(row["ORDERNUM"]);
 				form.UseSArea = SADataBase.ToInt(row["USESAREA"]) != 0;
+				// Ответы — последнего заполнения анкеты клиентом (CLNTFORMRESULT и его CLNTFORMRESULTITEMS).
+				DataTable last = SADataBase.Select(
+					"SELECT SAREAID, SYSTEMID, CLNTFORMRESULTID, FILLTIME FROM CLNTFORMRESULT WHERE CLNTID = :CLNTID AND CLNTFORMID = :CLNTFORMID " +
+					"AND DELFLAG = 0 ORDER BY FILLTIME DESC, CLNTFORMRESULTID DESC LIMIT 1",
+					SADataBase.P("CLNTFORMRESULT", "CLNTID", clntId), SADataBase.P("CLNTFORMRESULT", "CLNTFORMID", form.Id));
+				DataRow fill = last.Rows.Count == 0 ? null : last.Rows[0];
 				foreach (DataRow itemRow in SADataBase.Select(
-					"SELECT i.CLIENTFORMITEMID, i.ORDERNUMBER, i.CLIENTFORMITEM, i.ISREQUIRED, r.RESULTVALUE, r.FILLTIME " +
-					"FROM CLIENTFORMITEMS i LEFT JOIN CLIENTFORMRESULT r ON r.CLIENTFORMITEMID = i.CLIENTFORMITEMID AND r.CLNTID = :CLNTID " +
-					"WHERE i.CLIENTFORMID = :CLIENTFORMID AND i.DELFLAG = 0 ORDER BY i.ORDERNUMBER, i.CLIENTFORMITEMID",
-					SADataBase.P("CLIENTFORMRESULT", "CLNTID", clntId),
-					SADataBase.P("CLIENTFORMITEMS", "CLIENTFORMID", form.Id)).Rows)
+					"SELECT i.CLNTFORMITEMID, i.ORDERNUM, i.CLNTFORMITEM, i.ISREQUIRED, r.CLNTFORMITEMVAL FROM CLNTFORMITEMS i " +
+					"LEFT JOIN CLNTFORMRESULTITEMS r ON r.CLNTFORMITEMID = i.CLNTFORMITEMID AND r.SAREAID = :SAREAID AND r.SYSTEMID = :SYSTEMID " +
+					"AND r.CLNTFORMRESULTID = :CLNTFORMRESULTID WHERE i.CLNTFORMID = :CLNTFORMID AND i.DELFLAG = 0 ORDER BY i.ORDERNUM, i.CLNTFORMITEMID",
+					SADataBase.P("CLNTFORMRESULTITEMS", "SAREAID", fill == null ? -1 : SADataBase.ToInt(fill["SAREAID"])),
+					SADataBase.P("CLNTFORMRESULTITEMS", "SYSTEMID", fill == null ? -1 : SADataBase.ToInt(fill["SYSTEMID"])),
+					SADataBase.P("CLNTFORMRESULTITEMS", "CLNTFORMRESULTID", fill == null ? -1 : SADataBase.ToInt(fill["CLNTFORMRESULTID"])),
+					SADataBase.P("CLNTFORMITEMS", "CLNTFORMID", form.Id)).Rows)
 				{
 					ClientFormItem item = new ClientFormItem();
-					item.Id = SADataBase.ToInt(itemRow["CLIENTFORMITEMID"]);
-					item.OrderNumber = SADataBase.ToInt(itemRow["ORDERNUMBER"]);
-					item.Item = SADataBase.ToStr(itemRow["CLIENTFORMITEM"]);
+					item.Id = SADataBase.ToInt(itemRow["CLNTFORMITEMID"]);
+					item.OrderNumber = SADataBase.ToInt(itemRow["ORDERNUM"]);
+					item.Item = SADataBase.ToStr(itemRow["CLNTFORMITEM"]);
 					item.IsRequired = SADataBase.ToInt(itemRow["ISREQUIRED"]) != 0;
-					string fillTime = SADataBase.ToStr(itemRow["FILLTIME"]);
-					if (fillTime != null)
+					string value = SADataBase.ToStr(itemRow["CLNTFORMITEMVAL"]);
+					if (fill != null && value != null)
 					{
 						item.Result = new ClientFormItemResult();
-						item.Result.Value = SADataBase.ToStr(itemRow["RESULTVALUE"]);
-						item.Result.FillTime = DateTime.ParseExact(fillTime, DateFormat, null);
+						item.Result.Value = value;
+						item.Result.FillTime = DateTime.ParseExact(SADataBase.ToStr(fill["FILLTIME"]), DateFormat, null);
 					}
 					form.ClientFormItems.Add(item);
 				}
@@ -69,29 +77,41 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			return result;
 		}
 
-		/// <summary>Ответы клиента на вопросы анкет: пустой ответ убирает записанный.</summary>
+		/// <summary>
+		/// Ответы клиента: анкета, на которую есть хоть один ответ, записывается новым заполнением
+		/// (CLNTFORMRESULT менеджера: точка продаж и система 0) с непустыми ответами.
+		/// </summary>
 		public void SaveFormResults(List<ClientForm> forms, int clntId)
 		{
 			CurrentSAUser.Instance.Demand(PermissionObject.ClntForm, Permission.Modify);
 			string now = DateTime.Now.ToString(DateFormat);
+			List<KeyValuePair<ClientForm, int>> filled = new List<KeyValuePair<ClientForm, int>>();
+			foreach (ClientForm form in forms)
+			{
+				if (form.ClientFormItems.Exists(i => !string.IsNullOrEmpty(i.ResultValue)))
+					filled.Add(new KeyValuePair<ClientForm, int>(form, SADataBase.NewId("CLNTFORMRESULT", "CLNTFORMRESULTID")));
+			}
 			SADataBase.InTransaction(delegate
 			{
-				foreach (ClientForm form in forms)
+				foreach (KeyValuePair<ClientForm, int> pair in filled)
 				{
-					foreach (ClientFormItem item in form.ClientFormItems)
+					List<ClientFormItem> answers = pair.Key.ClientFormItems.FindAll(i => !string.IsNullOrEmpty(i.ResultValue));
+					SADataBase.Execute(
+						"INSERT INTO CLNTFORMRESULT (SAREAID, SYSTEMID, CLNTFORMRESULTID, CLNTID, CLNTFORMID, FILLTIME, ITEMSCOUNT) " +
+						"VALUES (0, 0, :CLNTFORMRESULTID, :CLNTID, :CLNTFORMID, :FILLTIME, :ITEMSCOUNT)",
+						SADataBase.P("CLNTFORMRESULT", "CLNTFORMRESULTID", pair.Value),
+						SADataBase.P("CLNTFORMRESULT", "CLNTID", clntId),
+						SADataBase.P("CLNTFORMRESULT", "CLNTFORMID", pair.Key.Id),
+						SADataBase.P("CLNTFORMRESULT", "FILLTIME", now),
+						SADataBase.P("CLNTFORMRESULT", "ITEMSCOUNT", answers.Count));
+					foreach (ClientFormItem item in answers)
 					{
-						SADataBase.Execute("DELETE FROM CLIENTFORMRESULT WHERE CLNTID = :CLNTID AND CLIENTFORMITEMID = :CLIENTFORMITEMID",
-							SADataBase.P("CLIENTFORMRESULT", "CLNTID", clntId),
-							SADataBase.P("CLIENTFORMRESULT", "CLIENTFORMITEMID", item.Id));
-						if (string.IsNullOrEmpty(item.ResultValue))
-							continue;
 						SADataBase.Execute(
-							"INSERT INTO CLIENTFORMRESULT (CLNTID, CLIENTFORMITEMID, RESULTVALUE, FILLTIME) " +
-							"VALUES (:CLNTID, :CLIENTFORMITEMID, :RESULTVALUE, :FILLTIME)",
-							SADataBase.P("CLIENTFORMRESULT", "CLNTID", clntId),
-							SADataBase.P("CLIENTFORMRESULT", "CLIENTFORMITEMID", item.Id),
-							SADataBase.P("CLIENTFORMRESULT", "RESULTVALUE", item.ResultValue),
-							SADataBase.P("CLIENTFORMRESULT", "FILLTIME", now));
+							"INSERT INTO CLNTFORMRESULTITEMS (SAREAID, SYSTEMID, CLNTFORMRESULTID, CLNTFORMITEMID, CLNTFORMITEMVAL) " +
+							"VALUES (0, 0, :CLNTFORMRESULTID, :CLNTFORMITEMID, :CLNTFORMITEMVAL)",
+							SADataBase.P("CLNTFORMRESULTITEMS", "CLNTFORMRESULTID", pair.Value),
+							SADataBase.P("CLNTFORMRESULTITEMS", "CLNTFORMITEMID", item.Id),
+							SADataBase.P("CLNTFORMRESULTITEMS", "CLNTFORMITEMVAL", item.ResultValue));
 					}
 				}
 			});

@@ -24,7 +24,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			List<DCard> result = new List<DCard>();
 			foreach (DataRow row in SADataBase.Select(
-				"SELECT DCARDID, DCARDCODE, DCARDNAME, PINCODE, ISPAYMENT, ISLOCKED, CLNTID FROM DCARD " +
+				"SELECT DCARDID, DCARDCODE, DCARDNAME, PINCODE, ISPAYMENT, LOCKED, CLNTID FROM DCARD " +
 				"WHERE CLNTID = :CLNTID AND DELFLAG = 0 ORDER BY DCARDCODE", SADataBase.P(Table, "CLNTID", clntId)).Rows)
 			{
 				DCard card = new DCard();
@@ -33,7 +33,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 				card.Name = SADataBase.ToStr(row["DCARDNAME"]) ?? "";
 				card.PinCode = SADataBase.ToStr(row["PINCODE"]);
 				card.IsPayment = SADataBase.ToInt(row["ISPAYMENT"]) != 0;
-				card.IsLock = SADataBase.ToInt(row["ISLOCKED"]) != 0;
+				card.IsLock = SADataBase.ToInt(row["LOCKED"]) != 0;
 				card.ClntId = SADataBase.ToInt(row["CLNTID"]);
 				result.Add(card);
 			}
@@ -56,10 +56,10 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 						card.Id = card.Code;
 					}
 					string sql = isNew
-						? "INSERT INTO DCARD (DCARDID, CLNTID, DCARDCODE, DCARDNAME, PINCODE, ISPAYMENT, ISLOCKED, DELFLAG) " +
-						  "VALUES (:DCARDID, :CLNTID, :DCARDCODE, :DCARDNAME, :PINCODE, :ISPAYMENT, :ISLOCKED, 0)"
+						? "INSERT INTO DCARD (DCARDID, CLNTID, DCARDCODE, DCARDNAME, PINCODE, ISPAYMENT, LOCKED, DELFLAG) " +
+						  "VALUES (:DCARDID, :CLNTID, :DCARDCODE, :DCARDNAME, :PINCODE, :ISPAYMENT, :LOCKED, 0)"
 						: "UPDATE DCARD SET CLNTID = :CLNTID, DCARDCODE = :DCARDCODE, DCARDNAME = :DCARDNAME, PINCODE = :PINCODE, " +
-						  "ISPAYMENT = :ISPAYMENT, ISLOCKED = :ISLOCKED WHERE DCARDID = :DCARDID";
+						  "ISPAYMENT = :ISPAYMENT, LOCKED = :LOCKED WHERE DCARDID = :DCARDID";
 					SADataBase.Execute(sql,
 						SADataBase.P(Table, "DCARDID", card.Id),
 						SADataBase.P(Table, "CLNTID", clntId),
@@ -67,7 +67,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 						SADataBase.P(Table, "DCARDNAME", card.Name),
 						SADataBase.P(Table, "PINCODE", card.PinCode),
 						SADataBase.P(Table, "ISPAYMENT", card.IsPayment ? 1 : 0),
-						SADataBase.P(Table, "ISLOCKED", card.IsLock ? 1 : 0));
+						SADataBase.P(Table, "LOCKED", card.IsLock ? 1 : 0));
 					card.ClntId = clntId;
 				}
 			});

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace QuaneRen.MP2003.SAManager.Domain.Objects
 {
 	/// <summary>
-	/// Анкета клиента (CLIENTFORM) с вопросами (CLIENTFORMITEMS) и ответами клиента.
+	/// Анкета клиента (CLNTFORM) с вопросами (CLNTFORMITEMS) и ответами клиента.
 	/// </summary>
 	[Serializable]
 	public class ClientForm
@@ -51,7 +51,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Objects
 		}
 	}
 
-	/// <summary>Ответ клиента на вопрос анкеты (CLIENTFORMRESULT).</summary>
+	/// <summary>Ответ клиента на вопрос анкеты (CLNTFORMRESULTITEMS).</summary>
 	[Serializable]
 	public class ClientFormItemResult
 	{
