@@ -1651,7 +1651,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
         }
         private void txtBinMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TxtBinForm);
             if (openedForm == null)
             {
@@ -1664,10 +1663,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void hallMenuItem_Click(object sender, EventArgs e)

@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -248,6 +248,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IDCardFormDomain DCardFormDomain
 		{
 			get { return new DCardFormDomain(); }
+		}
+
+		public ITxtBinFormDomain TxtBinFormDomain
+		{
+			get { return new TxtBinFormDomain(); }
 		}
 
 		public IClntGrpFormDomain ClntGrpFormDomain

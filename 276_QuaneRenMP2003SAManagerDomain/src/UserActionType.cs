@@ -10,15 +10,19 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		Add = New,
 		Create = New,
 		ADD = New,
+		AddingNew = New,
 		CREATE = New,
 		Insert = New,
 		AddRecord = New,
 		Modify = 1,
 		ModifyRecord = Modify,
 		MODIFY = Modify,
+		Edit = Modify,
+		Editing = Modify,
 		UPDATE = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
-		RESTORE = Restore
+		RESTORE = Restore,
+		Restoring = Restore
 	}
 }
