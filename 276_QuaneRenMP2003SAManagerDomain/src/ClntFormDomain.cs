@@ -209,13 +209,13 @@ namespace QuaneRen.MP2003.SAManager.Domain
 
 		/// <summary>
 		/// Условие строит окно из имён полей домена и введённого имени (кавычки удвоены окном), как
-		/// фильтр своего списка; значение числа записей — параметр.
+		/// фильтр своего списка; значение числа записей — параметр. Число не задано (0) — без предела.
 		/// </summary>
 		public static DataTable Load(int quantity, string whereClause)
 		{
 			DataTable table = SADataBase.Select(
 				"SELECT CLNTID, CLNTNAME, CLNTGRPID, DELFLAG FROM CLNT WHERE " + Where(whereClause) +
-				" ORDER BY CLNTNAME, CLNTID LIMIT :CLNTID", SADataBase.P(Table, "CLNTID", Math.Max(quantity, 0)));
+				" ORDER BY CLNTNAME, CLNTID LIMIT :CLNTID", SADataBase.P(Table, "CLNTID", quantity > 0 ? quantity : int.MaxValue));
 			table.TableName = Table;
 			return table;
 		}

@@ -31,7 +31,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		string DCardNameColumnName { get; }
 		string DCardClntIdColumnName { get; }
 		string DCardDelflagColumnName { get; }
-		/// <summary>Не больше quantity карт по условию окна; возвращает число загруженных.</summary>
+		/// <summary>Не больше quantity карт (0 — без предела) по условию окна; возвращает число загруженных.</summary>
 		int LoadData(int quantity, string whereClause);
 		bool UpdateSource();
 	}
@@ -149,7 +149,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		{
 			Inform("Загрузка данных...");
 			DataTable table = SADataBase.Select(Select + Where(whereClause) + " ORDER BY DCARDCODE LIMIT :DELFLAG",
-				SADataBase.P(Table, "DELFLAG", Math.Max(quantity, 0)));
+				SADataBase.P(Table, "DELFLAG", quantity > 0 ? quantity : int.MaxValue));
 			table.TableName = Table;
 			RaiseSourceUpdatingWasStarted();
 			source = table;

@@ -422,6 +422,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 			// The loop stops before the last column, leaving i on it. That column then takes the
 			// remaining width. For example, with a 627-pixel grid, a 130-pixel key column and a
 			// 17-pixel scroll bar: 627 - 130 - 17 - 4 = 476.
+			// Under Mono the form autoscales inside InitializeComponent, before the domain is set.
+			if (showPrcLevelDomain == null) return;
 			int i = 0;
 			int width = 0;
 			string tableName = showPrcLevelDomain.Source.TableName;
