@@ -1422,7 +1422,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void prcLevelMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrcLevelForm);
             if (openedForm == null)
             {
@@ -1435,10 +1434,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void nomenclatureMenuItem_Click(object sender, EventArgs e)
@@ -1469,7 +1464,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void taxGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TaxGrpForm);
             if (openedForm == null)
             {
@@ -1482,10 +1476,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void unitMenuItem_Click(object sender, EventArgs e)
@@ -1532,7 +1522,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void barcMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.BarcForm);
             if (openedForm == null)
             {
@@ -1545,10 +1534,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void sDeptMenuItem_Click(object sender, EventArgs e)
@@ -1666,7 +1651,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
         }
         private void txtBinMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TxtBinForm);
             if (openedForm == null)
             {
@@ -1679,10 +1663,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void hallMenuItem_Click(object sender, EventArgs e)
@@ -1918,7 +1898,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clntMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClntForm);
             if (openedForm == null)
             {
@@ -1935,15 +1914,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void dCardMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.DCardForm);
             if (openedForm == null)
             {
@@ -1956,10 +1930,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void offerMenuItem_Click(object sender, EventArgs e)
@@ -1985,7 +1955,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clntGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClntGrpForm);
             if (openedForm == null)
             {
@@ -1998,10 +1967,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void discMenuItem_Click(object sender, EventArgs e)
@@ -2281,7 +2246,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void cashierMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.CashierForm);
             if (openedForm == null)
             {
@@ -2294,10 +2258,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void saUserProfileMenuItem_Click(object sender, EventArgs e)
@@ -2323,7 +2283,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void cashierGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.CashierGrp);
             if (openedForm == null)
             {
@@ -2336,10 +2295,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void cashProfileMenuItem_Click(object sender, EventArgs e)

@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -213,6 +213,51 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IFirmFormDomain FirmFormDomain
 		{
 			get { return new FirmFormDomain(); }
+		}
+
+		public IClntFormDomain ClntFormDomain
+		{
+			get { return new ClntFormDomain(); }
+		}
+
+		public ICashierFormDomain CashierFormDomain
+		{
+			get { return new CashierFormDomain(); }
+		}
+
+		public ICashierGrpFormDomain CashierGrpFormDomain
+		{
+			get { return new CashierGrpFormDomain(); }
+		}
+
+		public ITaxGrpFormDomain TaxGrpFormDomain
+		{
+			get { return new TaxGrpFormDomain(); }
+		}
+
+		public IPrcLevelFormDomain PrcLevelFormDomain
+		{
+			get { return new PrcLevelFormDomain(); }
+		}
+
+		public IBarcFormDomain BarcFormDomain
+		{
+			get { return new BarcFormDomain(); }
+		}
+
+		public IDCardFormDomain DCardFormDomain
+		{
+			get { return new DCardFormDomain(); }
+		}
+
+		public ITxtBinFormDomain TxtBinFormDomain
+		{
+			get { return new TxtBinFormDomain(); }
+		}
+
+		public IClntGrpFormDomain ClntGrpFormDomain
+		{
+			get { return new ClntGrpFormDomain(); }
 		}
 
 		public IDiscFormDomain DiscFormDomain

@@ -7,6 +7,22 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	{
 		New = 0,
 		AddNew = New,
-		Modify = 1
+		Add = New,
+		Create = New,
+		ADD = New,
+		AddingNew = New,
+		CREATE = New,
+		Insert = New,
+		AddRecord = New,
+		Modify = 1,
+		ModifyRecord = Modify,
+		MODIFY = Modify,
+		Edit = Modify,
+		Editing = Modify,
+		UPDATE = Modify,
+		Restore = 2,
+		RestoreRecord = Restore,
+		RESTORE = Restore,
+		Restoring = Restore
 	}
 }
