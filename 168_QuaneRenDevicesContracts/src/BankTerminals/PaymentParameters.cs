@@ -75,6 +75,9 @@ namespace QuaneRen.Devices.BankTerminals
 			set { transactionInfo = value; }
 		}
 
+		/// <summary>Идентификатор операции в терминале (по нему ее отменяют).</summary>
+		public string TransactionId { get; set; }
+
 		/// <summary>true - параметры переданы для отмены этой операции.</summary>
 		public bool IsCancelPayment
 		{
