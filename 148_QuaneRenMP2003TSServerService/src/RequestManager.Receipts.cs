@@ -41,8 +41,6 @@ namespace QuaneRen.MP2003.TSServer.Service
 			failedPaymentList.Clear();
 			isGateTerminated = false;
 
-			rollbackThread.Start(rollbackActionList, failedPaymentList);
-
 			for (int i = 0; i < printerPool; i++)
 			{
 				Thread thread = new Thread(new ThreadStart(PrinterThreadProc));
@@ -57,6 +55,15 @@ namespace QuaneRen.MP2003.TSServer.Service
 
 			requestThreadManager.Start(requestPool, workdayManager, profile, requestQueue, gateActionList
 				, outputActionList, printerActionQueue, rollbackActionList, outputActionList, workdayManager);
+		}
+
+		/// <summary>
+		/// Запуск потока отката. Он читает незавершенные возвраты из базы и ищет их кассовые
+		/// устройства, поэтому запускается после загрузки устройств (TSServer.Start).
+		/// </summary>
+		public void StartRollback()
+		{
+			rollbackThread.Start(rollbackActionList, failedPaymentList);
 		}
 
 		partial void StopReceiptProcessing()

@@ -67,6 +67,8 @@ namespace QuaneRen.MP2003.TSServer.Service
                     requestManager.Start(serviceSettings.RequestThreadsPoolSize, serviceSettings.PrinterThreadsPoolSize, serviceSettings.WorkDayOpenTime, profile);
 
                     deviceManager.Start(serviceSettings.U3Port, serviceSettings.U3PingPeriodSeconds, serviceSettings.U3PacketBlockingTime, serviceSettings.U3KeepAliveInterval, profile, this.requestManager);
+                    // Refunds left by an earlier run name their gates, which exist only now.
+                    requestManager.StartRollback();
 
                     // Set only after both managers have started, so a partial start never reports
                     // as running.

@@ -33,6 +33,8 @@ namespace TSServer.Tests
 			p.DBName = DbName;
 			p.Login = "quaneren";
 			p.Password = "quaneren";
+			// The engine's pooled connections to the previous test's database die with it.
+			NpgsqlConnection.ClearAllPools();
 			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = postgres;"))
 			{
 				conn.Open();
@@ -86,6 +88,74 @@ namespace TSServer.Tests
 			{
 				devices.Stop();
 				requests.Stop();
+			}
+		}
+
+		/// <summary>
+		/// Job 5's second half: a refund whose cancel failed stays in TSTRANSLOG; after a restart the rollback thread
+		/// finds its gate, cancels the charge on the terminal and removes the row.
+		/// </summary>
+		[Fact]
+		public void AFailedCancelStaysInTheLogAndIsRetriedAfterRestart()
+		{
+			Execute("INSERT INTO TSTRANSLOG (TRANSLOGID, VIRTUALDEVICEID, TRANSID, TRANSTYPE, TRANSSUM, CARDNUMBER) " +
+				"VALUES (7, 1, 'T7', 0, 250, '0001')");
+			lock (TestDriver.Calls)
+				TestDriver.Calls.Clear();
+			TestTerminal.Accepts = false;
+			try
+			{
+				RunEngine(() => Assert.True(TsService.WaitFor(() => Calls().Any(c => c.StartsWith("TestTerminal ") && c.EndsWith(" 250 0001")), 20),
+					string.Join("\n", Calls())));
+				Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM TSTRANSLOG WHERE TRANSLOGID = 7"));
+
+				TestTerminal.Accepts = true;
+				RunEngine(() => Assert.True(TsService.WaitFor(() => Scalar("SELECT COUNT(*) FROM TSTRANSLOG") == 0, 20),
+					string.Join("\n", Calls())));
+			}
+			finally
+			{
+				TestTerminal.Accepts = true;
+			}
+		}
+
+		/// <summary>
+		/// The engine as TSServer.Start runs it: requests, devices, then the rollback thread.
+		/// </summary>
+		private static void RunEngine(Action check)
+		{
+			Profile profile = new Profile(1, 2, 3);
+			RequestManager requests = new RequestManager();
+			DeviceManager devices = new DeviceManager();
+			requests.Start(1, 1, DateTime.Now, profile);
+			try
+			{
+				devices.Start(FreePort(), 5, 0, 1000, profile, requests);
+				requests.StartRollback();
+				check();
+			}
+			finally
+			{
+				devices.Stop();
+				requests.Stop();
+			}
+		}
+
+		private static void Execute(string sql)
+		{
+			using (NpgsqlConnection conn = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Database=" + DbName))
+			{
+				conn.Open();
+				new NpgsqlCommand(sql, conn).ExecuteNonQuery();
+			}
+		}
+
+		private static long Scalar(string sql)
+		{
+			using (NpgsqlConnection conn = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Database=" + DbName))
+			{
+				conn.Open();
+				return Convert.ToInt64(new NpgsqlCommand(sql, conn).ExecuteScalar());
 			}
 		}
 

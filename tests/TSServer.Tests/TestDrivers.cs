@@ -203,10 +203,16 @@ namespace TSServer.Tests
 		{
 		}
 
+		/// <summary>false - every transaction fails as a broken link would.</summary>
+		public static bool Accepts = true;
+
 		public PaymentParameters ExecuteTransaction(Money summa, PaymentParameters paymentParameters, TransactionType transactionType,
 			TransactionInfoParameter[] extParameters, decimal currencySum, int currencyCode, byte decimalPlace)
 		{
-			throw new DeviceException("no transactions in this test");
+			Record(string.Format("{0} {1} {2}", transactionType, summa.Amount, paymentParameters == null ? "" : paymentParameters.CardNumber));
+			if (!Accepts)
+				throw new DeviceException("the terminal refuses");
+			return new PaymentParameters(summa, "", "", paymentParameters == null ? "" : paymentParameters.CardNumber, "", transactionType);
 		}
 
 		public AccountInfo[] GetAccountsInfo(string cardCode)
