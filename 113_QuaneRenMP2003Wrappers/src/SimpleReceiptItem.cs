@@ -46,7 +46,7 @@ namespace QuaneRen.MP2003.Wrappers
         /// This status is stored separately from the IsTariffication flag. Nothing here keeps the
         /// two consistent, so a line can hold NotTariffication while the flag is true.
         /// </summary>
-        public enum ReceiptItemTarifficationStatus { Running, NotRunning, Stopped, Pause, NotTariffication }
+        public enum ReceiptItemTarifficationStatus { Running, NotRunning, Stopped, Pause, NotTariffication, NotStarted, Started, Paused, Completed, Paid, PartialTarifficated }
     
         /// <summary>
         /// Short form: only identity and naming fields are filled. Price, totals, quantities,

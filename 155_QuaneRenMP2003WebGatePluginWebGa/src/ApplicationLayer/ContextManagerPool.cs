@@ -1,6 +1,7 @@
 namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ApplicationLayer
 {
     using System.Collections;
+    using System.Collections.Generic;
     using QuaneRen.MP2003.CommonUnits.DataAccess;
     using QuaneRen.MP2003.CommonUnits.MonitoredPoolSupport;
     using QuaneRen.MP2003.Globals;
@@ -32,6 +33,43 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ApplicationLayer
 
             // параметры подключения
             this.parameters = ConnectionParametersHelper.CreateConnectionParameters( dbName, dbLocation, dbType, dbLogin, dbPassword );
+        }
+
+        /// <summary>
+        /// Пул-элементы выданных менеджеров (для возврата по самому менеджеру).
+        /// </summary>
+        private Dictionary<DbContextManager, MonitoredLeasePoolItem<DbContextManager>> leased =
+            new Dictionary<DbContextManager, MonitoredLeasePoolItem<DbContextManager>>();
+
+        /// <summary>
+        /// Берет менеджер из пула; вернуть его - ReleaseMonitoredItem.
+        /// </summary>
+        public DbContextManager LeaseMonitoredItem()
+        {
+            MonitoredLeasePoolItem<DbContextManager> poolItem = Lease();
+            lock ( this.leased )
+            {
+                this.leased[poolItem.Item] = poolItem;
+            }
+            return poolItem.Item;
+        }
+
+        /// <summary>
+        /// Возвращает в пул менеджер, взятый LeaseMonitoredItem.
+        /// </summary>
+        public void ReleaseMonitoredItem( DbContextManager item )
+        {
+            MonitoredLeasePoolItem<DbContextManager> poolItem;
+            lock ( this.leased )
+            {
+                if ( !this.leased.TryGetValue( item, out poolItem ) )
+                {
+                    return;
+                }
+                this.leased.Remove( item );
+            }
+            poolItem.LastReleaseTime = System.DateTime.Now;
+            Release( poolItem );
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ExecutionSupport
             {
                 // A parameter that fails to parse is answered with the module's result code in a
                 // POST-style response instead of letting the exception escape.
-                QuaneRen.Globals.Log.Write( string.Format( ExecutionSupport.CultureStrings.ParameterParsingError, pE.RequestParameter.Name ),
+                QuaneRen.Globals.Log.Write( string.Format( CultureStrings.ParameterParsingError, pE.RequestParameter.Name ),
                     QuaneRen.Globals.Log.MessageType.Error, this );
 
                 int resultCode = moduleExecutor.HandleParameterParsing( pE.RequestParameter );
@@ -62,7 +62,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ExecutionSupport
             {
                 // A missing mandatory parameter is also answered with a result code, so the
                 // database pool is never touched for a request that cannot run.
-                QuaneRen.Globals.Log.Write( string.Format( ExecutionSupport.CultureStrings.MandatoryParameterAbsence,
+                QuaneRen.Globals.Log.Write( string.Format( CultureStrings.MandatoryParameterAbsence,
                     prEx.RequestParameter.Name ), QuaneRen.Globals.Log.MessageType.Error, this );
 
                 int resultCode = moduleExecutor.HandleMandatoryParameterAbsence( prEx.RequestParameter );
@@ -111,9 +111,9 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ExecutionSupport
             {
                 // Formatting errors are logged and wrapped with the module name so the caller sees
                 // which module failed.
-                QuaneRen.Globals.Log.Write( string.Format( ExecutionSupport.CultureStrings.ResponseCreatingError, name ), QuaneRen.Globals.Log.MessageType.Normal, this );
+                QuaneRen.Globals.Log.Write( string.Format( CultureStrings.ResponseCreatingError, name ), QuaneRen.Globals.Log.MessageType.Normal, this );
 
-                throw new Globals.MPException( string.Format( ExecutionSupport.CultureStrings.ResponseCreatingError, name ), ex );
+                throw new Globals.MPException( string.Format( CultureStrings.ResponseCreatingError, name ), ex );
             }
         }
     }

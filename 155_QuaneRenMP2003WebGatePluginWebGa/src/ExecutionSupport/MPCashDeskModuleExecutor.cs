@@ -1,8 +1,6 @@
 using System;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.Execution;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.EntityUnits;
-using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.EntityAccess;
-using QuaneRen.MP2003.WebGateCashDeskPlugin;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.ResponseParsing;
 using DataColumn = System.Data.DataColumn;
 using DataRow = System.Data.DataRow;
@@ -10,7 +8,6 @@ using DataSet = System.Data.DataSet;
 using DataTable = System.Data.DataTable;
 using QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.SessionSupport;
 using QuaneRen.MP2003.CommonUnits.Permissions;
-using QuaneRen.MP2003.Globals.ProcessingCashDesk;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ExecutionSupport

@@ -68,8 +68,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ModulesImplementa
             {
                 // With neither number the session state is left unchanged and the client gets the
                 // missing-parameter code instead of an exception.
-                Globals.Log.Write( "Для перехода в режим создания заказа необходимо указать номер места за столиком",
-                                   Globals.Log.MessageType.Trace, this );
+                QuaneRen.Globals.Log.Write( "Для перехода в режим создания заказа необходимо указать номер места за столиком",
+                                   QuaneRen.Globals.Log.MessageType.Trace, this );
                 return this.PrepareDataSet( ResultCodesConstants.MandatoryParameterAbsence );
             }
 

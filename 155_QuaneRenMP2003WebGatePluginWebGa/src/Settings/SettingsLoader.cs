@@ -1,6 +1,5 @@
 using System;
 
-using QuaneRen.MP2003.CommonUnits.SettingsMapping;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.MP2003.WebGate.Settings;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.SettingsSupport;

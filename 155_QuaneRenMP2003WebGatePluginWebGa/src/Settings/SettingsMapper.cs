@@ -4,8 +4,6 @@ using System.Data;
 using QuaneRen.MP2003.CommonUnits.SettingsMapping;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.SettingsSupport;
 
-using QuaneRen.MP2003.Devices;
-using QuaneRen.MP2003.PCashDesk.Devices.Entities;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.Settings
 {

@@ -29,7 +29,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.States
 
 		protected void CheckPermission( CashierPermissions permissionId )
 		{
-			if ( userSession.Permisions.Disabled || !userSession.Permisions.Permissions[permissionId] )
+			if ( userSession.Permisions.IsProhibited || !userSession.Permisions.Permissions[permissionId] )
 				throw new PermissionException( CultureStrings.NotEnoughtPermisions );
 		}
 

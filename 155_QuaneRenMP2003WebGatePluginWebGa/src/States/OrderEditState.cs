@@ -8,7 +8,6 @@ using QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.TableHelpers;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.CashDeskSettings;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.RestaurantServiceSupport;

@@ -6,8 +6,6 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.TableHelpers
     using System.Data;
 
     using QuaneRen.MP2003.CommonUnits.DataAccess;
-    using QuaneRen.MP2003.CommonUnits.Messages;
-    using QuaneRen.MP2003.CommonUnits.Units;
     using QuaneRen.MP2003.DataProviders;
     using QuaneRen.MP2003.Globals;
     using QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.SupportEntities;

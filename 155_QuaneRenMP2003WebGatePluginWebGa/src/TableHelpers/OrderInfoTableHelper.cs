@@ -6,7 +6,6 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.TableHelpers
 
     using QuaneRen.Globals;
     using QuaneRen.Globals.Units;
-    using QuaneRen.MP2003.CommonUnits.Messages;
     using QuaneRen.MP2003.Globals;
     using QuaneRen.MP2003.Globals.ServiceInterfaces;
     using QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.SupportEntities;

@@ -5,7 +5,6 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.TableHelpers
     using System;
     using System.Data;
 
-    using QuaneRen.MP2003.CommonUnits.Products;
     using QuaneRen.MP2003.Wrappers;
 
     #endregion

@@ -4,7 +4,6 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.TableHelpers
 
     using System.Data;
 
-    using QuaneRen.MP2003.Policies;
 
     #endregion
 

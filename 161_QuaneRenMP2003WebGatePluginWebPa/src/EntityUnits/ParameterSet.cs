@@ -21,6 +21,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.EntityUnits
             parameters = eParameters;
         }
 
+        /// <summary> Создает набор из массива параметров. </summary> 
+        public ParameterSet(RequestParameter[] eParameters)
+            : this(eParameters == null ? null : new List<RequestParameter>(eParameters)) { }
+
         /// <summary> Получает параметр по имени (без учета регистра) или null, если его нет. </summary> 
         public RequestParameter this[String name]
         {

@@ -165,9 +165,20 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.Execution
 		/// <summary>
 		/// Регистрирует новую сессию пользователя и делает её текущей.
 		/// </summary>
-		protected void RegisterSession(Int32 userIdentifier)
+		protected UserSession RegisterSession(Int32 userIdentifier)
 		{
 			userSession = SessionStorage.Register(userIdentifier);
+			return userSession;
+		}
+
+		/// <summary>
+		/// Снимает регистрацию всех сессий пользователя.
+		/// </summary>
+		protected void UregisterUserSession(Int32 userIdentifier)
+		{
+			SessionStorage.Unregister(userIdentifier);
+			if (userSession != null && userSession.UserIdentifier == userIdentifier)
+				userSession = null;
 		}
 
 		/// <summary>
