@@ -2,6 +2,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ApplicationLayer
 {
     using QuaneRen.Devices;
     using QuaneRen.Devices.Printers;
+    using QuaneRen.Globals;
     using QuaneRen.MP2003.CashDesk.CashDeskSys;
     using QuaneRen.MP2003.CashDesk.Globals;
     using QuaneRen.MP2003.DataProviders;

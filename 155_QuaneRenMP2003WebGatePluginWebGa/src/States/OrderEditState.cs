@@ -73,7 +73,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.States
                 CheckChairIdCollision(userSession);
 
                 receipt = new SimpleRestaurantReceipt(SessionId, SAreaId, CashDeskId, CashierId,
-                    CashierName, WorkDayId, null, SystemTypeValue, ProfileId);
+                    CashierName, WorkDayId, (System.Collections.Hashtable)null, SystemTypeValue, ProfileId);
             }
             catch (Exception ex)
             {
