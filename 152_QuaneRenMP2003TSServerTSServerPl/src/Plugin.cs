@@ -10,9 +10,6 @@ using QuaneRen.MP2003.ProcessingCenter.RemoteServiceBase;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Forms;
-using QuaneRen.Globals.Entities;
-using QuaneRen.Globals.Entities.ListEntities;
-using QuaneRen.Globals.Entities.Complex;
 using QuaneRen.MP2003.TSServer.RemoteAccess;
 using QuaneRen.MP2003.TSServer.TSServerPlugin.ServerInteract;
 using QuaneRen.MP2003.TSServer.TSServerPlugin.SettingsManagment;
@@ -242,7 +239,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin
         }
         public SystemType SystemType
         {
-            get { return SystemType.TS; }
+            get { return SystemType.TsServerManager; }
         }
         public bool ConnectToRemoteService(IRemoteServiceBase remoteService)
         {
