@@ -8,7 +8,6 @@ using QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.TableHelpers;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.MP2003.CommonUnits.DataAccess;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.CashDeskSettings;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.RestaurantServiceSupport;
@@ -74,7 +73,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.States
                 CheckChairIdCollision(userSession);
 
                 receipt = new SimpleRestaurantReceipt(SessionId, SAreaId, CashDeskId, CashierId,
-                    CashierName, WorkDayId, null, SystemTypeValue, ProfileId);
+                    CashierName, WorkDayId, (System.Collections.Hashtable)null, SystemTypeValue, ProfileId);
             }
             catch (Exception ex)
             {
