@@ -250,6 +250,14 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers
 			get { return formResult; }
 			set { formResult = value; }
 		}
+
+		/// <summary>
+		/// Экранные клавиатуры окна.
+		/// </summary>
+		public IKeyboardService KeyboardService
+		{
+			get { return new Keyboards.KeyboardService(Session); }
+		}
 	}
 
 	/// <summary>

@@ -7,7 +7,6 @@ using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls;
-using QuaneRen.MP2003.ProcessingCashDesk.Entities.CashDeskConfig;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.SoftServises;
 using QuaneRen.MP2003.CommonUnits.ImplementationManagment;
 using QuaneRen.MP2003.CommonUnits.PresenterManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;

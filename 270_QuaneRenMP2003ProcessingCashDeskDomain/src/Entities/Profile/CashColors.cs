@@ -15,7 +15,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile
 		CaptionFont,
 		ActiveForm,
 		NormalBackroundColorTwo,
-		userColor4
+		userColor4,
+		userColor5
 	}
 
 	/// <summary>
@@ -43,6 +44,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile
 				switch (key)
 				{
 					case UserColors.Font:
+					case UserColors.userColor5:
 						return SystemColors.ControlText;
 					case UserColors.CaptionBackground:
 						return SystemColors.ActiveCaption;

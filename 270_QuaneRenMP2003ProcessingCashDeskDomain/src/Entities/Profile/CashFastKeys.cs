@@ -19,9 +19,20 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile
 			this.fastKeyValue = fastKeyValue;
 		}
 
-		public FastKeys Key
+		/// <summary>
+		/// Действие клавиши.
+		/// </summary>
+		public FastKeys KeyType
 		{
 			get { return key; }
+		}
+
+		/// <summary>
+		/// Клавиша (System.Windows.Forms.Keys), которой вызывается действие; экраны кассы сравнивают с ней нажатую.
+		/// </summary>
+		public System.Windows.Forms.Keys Key
+		{
+			get { return (System.Windows.Forms.Keys)fastKeyValue; }
 		}
 
 		/// <summary>

@@ -1,0 +1,58 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
+using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls;
+
+namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms
+{
+    /// <summary>
+    /// Дочерняя форма-диалог: текст и кнопки внизу, кнопка «Назад» скрывает контроллер.
+    /// </summary>
+    public class DialogBoxBaseForm<TController, TPresenter> : ChildBaseForm<TController, TPresenter>
+        where TController : GuiController<TPresenter>
+        where TPresenter : IGuiPresenter
+    {
+        protected Label textLabel;
+        protected FlowLayoutPanel buttonPanel;
+        protected FlatButton btnBack;
+
+        public DialogBoxBaseForm()
+        {
+            textLabel = new Label();
+            textLabel.Dock = DockStyle.Fill;
+            textLabel.TextAlign = ContentAlignment.MiddleCenter;
+            textLabel.Font = new Font("Arial", 14F, FontStyle.Bold);
+            buttonPanel = new FlowLayoutPanel();
+            buttonPanel.Dock = DockStyle.Fill;
+            buttonPanel.FlowDirection = FlowDirection.RightToLeft;
+            btnBack = new FlatButton();
+            btnBack.Size = new Size(160, 36);
+            btnBack.Text = CultureStrings.Back;
+            btnBack.Click += new EventHandler(btnBack_Click);
+            buttonPanel.Controls.Add(btnBack);
+            infoPanel.Controls.Add(buttonPanel);
+            Controls.Add(textLabel);
+            textLabel.BringToFront();
+        }
+
+        /// <summary>
+        /// Добавляет кнопку диалога, вызывающую action.
+        /// </summary>
+        protected FlatButton AddButton(string text, EventHandler action)
+        {
+            FlatButton button = new FlatButton();
+            button.Size = new Size(160, 36);
+            button.Text = text;
+            button.Click += action;
+            buttonPanel.Controls.Add(button);
+            return button;
+        }
+
+        private void btnBack_Click(object sender, EventArgs e)
+        {
+            Controller.Hide();
+        }
+    }
+}
