@@ -450,6 +450,7 @@ CREATE TABLE SAREA (
 	ASKPINCODE integer,
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
+);
 /* The processing cash desk (095-097): the currencies and account types of its accounts, replicated as the other
    directories. */
 CREATE TABLE CURRENCY (
