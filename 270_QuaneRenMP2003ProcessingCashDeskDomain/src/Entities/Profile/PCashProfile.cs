@@ -36,7 +36,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile
 			this.fastKeys = fastKeys;
 			this.localProfiles = new List<LocalProfile>(localProfiles ?? new LocalProfile[0]);
 			currentLocalProfile = this.localProfiles.Find(delegate(LocalProfile p) { return p.ProfileId == currentLocalProfileId; });
-			if (currentLocalProfile == null)
+			// без локальных профилей (профиль КМ веб-шлюза, 011) текущего локального профиля нет
+			if (currentLocalProfile == null && this.localProfiles.Count > 0)
 			{
 				throw new ArgumentException(String.Format("Локальный профиль {0} не найден.", currentLocalProfileId), "currentLocalProfileId");
 			}
