@@ -87,14 +87,14 @@ namespace ServerMsePlugin
             {
                 _settings = settings;
 
+                if (!_settings.CashProfileId.HasValue)
+                    throw new MPException("Профиль кассы не задан!");
+
                 // Создаем WEB сервер для MSE
                 _mseHost = new HttpListener();
                 _mseHost.Prefixes.Add(String.Format(_mseHostEndpoit, settings.ServerAddress, settings.ServerPort));
                 _mseHost.Start();
                 _doContinue = true;
-
-                if (!_settings.CashProfileId.HasValue)
-                    throw new MPException("Профиль кассы не задан!");
 
                 _workdayManager = new WorkdayManager();
 
@@ -559,7 +559,7 @@ namespace ServerMsePlugin
                                     response.Item.LinkAmount = 0M;
                                     response.Item.PromotionAllowed = true;
                                     response.Item.DiscountAmount = 0M;
-                                    response.Item.AgeRestriction = item.Pack?.GetNumberProperty(SyncConst.NumProperty.PropertyKey.Age) ?? 0;
+                                    response.Item.AgeRestriction = (int)(item.Pack?.GetNumberProperty(SyncConst.NumProperty.PropertyKey.Age) ?? 0);
                                     response.Item.ConsumerContent = 0;
                                     response.Item.ConsumerunitName = "";
                                     response.Item.ConsumerunitOfMeasureId = "";

@@ -4,7 +4,7 @@ using QuaneRen.Globals;
 using QuaneRen.Globals.Threads;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.LogEventCodes;
+using static QuaneRen.MP2003.Globals.LogEventCodes;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.MP2003.MobileDataServer.Service;
 using ServerMsePlugin.Settings;

@@ -3,10 +3,8 @@ using QuaneRen.Globals;
 using QuaneRen.Globals.Threads;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.MobileDataServer.Service;
-using QuaneRen.MP2003.Globals.LogEventCodes;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.MP2003.Globals.LicManager;
-using QuaneRen.MP2003.Globals.Plugins;
 
 namespace ServerMsePlugin
 {
