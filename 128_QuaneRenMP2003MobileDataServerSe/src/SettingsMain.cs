@@ -64,6 +64,53 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.KioskTerm
 			kioskServer = null;
 		}
 
+		public void Save()
+		{
+			bool ownTransaction = false;
+			lock (baseAccessor)
+			{
+				try
+				{
+					if (!baseAccessor.InTransaction())
+					{
+						baseAccessor.BeginTransaction();
+						ownTransaction = true;
+					}
+
+					DataTable dirSettings = baseAccessor.GetDir(SystemTables.TableName);
+					SetValue(dirSettings, KioskTermServerPort, serverPort.ToString(CultureInfo.InvariantCulture));
+					SetValue(dirSettings, KioskTermCashProfileID,
+						cashProfileID.HasValue ? cashProfileID.Value.ToString(CultureInfo.InvariantCulture) : "");
+					SetValue(dirSettings, KioskTermKioskDriver, kioskDriver);
+					SetValue(dirSettings, KioskTermDataServer, dataServerParam);
+					SetValue(dirSettings, KioskTermPostponePrefix, postponeModePrefix);
+					baseAccessor.UpdateDir(dirSettings);
+
+					if (ownTransaction)
+						baseAccessor.EndTransaction(true);
+				}
+				catch (Exception ex)
+				{
+					Log.Write(ex);
+					if (ownTransaction)
+						baseAccessor.EndTransaction(false);
+					throw;
+				}
+			}
+		}
+
+		private static void SetValue(DataTable dirSettings, string key, string value)
+		{
+			DataRow row = dirSettings.Rows.Find(key);
+			if (row == null)
+			{
+				row = dirSettings.NewRow();
+				row[SystemTables.Key] = key;
+				dirSettings.Rows.Add(row);
+			}
+			row[SystemTables.Value] = value;
+		}
+
 		// Значение строки по ключу; null, если строки нет или значение пустое
 		private static string GetValue(DataTable dirSettings, string key)
 		{
@@ -89,12 +136,14 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.KioskTerm
 		public string DataServerParam
 		{
 			get { return dataServerParam; }
+			set { dataServerParam = value ?? ""; }
 		}
 
 		/// <summary>Префикс штрихкода кассира, открывающего корзину отложенного чека.</summary>
 		public string PostponeModePrefix
 		{
 			get { return postponeModePrefix; }
+			set { postponeModePrefix = value ?? ""; }
 		}
 
 		/// <summary>Имя драйвера киоск-сервера (DeviceType.Kiosk); пустое - первый найденный.</summary>
@@ -144,6 +193,11 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.KioskTerm
 					return null;
 				return ReceiptProfileFactory.FindCashProfile(cashProfileID.Value);
 			}
+		}
+
+		public List<CashProfileInfo> GetCashProfileList()
+		{
+			return ReceiptProfileFactory.LoadCashProfiles();
 		}
 
 		/// <summary>
