@@ -571,7 +571,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.KioskTerm
 								workdayManager.OpenWorkDay(sarea.SAreaID,hostStationId,
 									cashierID,out workdayID,out sessNumber);
 							else if(!workdayManager.FindLastOpenedWorkDay(sarea.SAreaID,
-								hostStationId,out sessNumber,out workdayID))
+								hostStationId,out workdayID,out sessNumber))
 							throw new MPException(CultureStrings.WorkDayNotFound);
 						}
 
