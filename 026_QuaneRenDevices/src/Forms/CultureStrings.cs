@@ -44,5 +44,23 @@ namespace QuaneRen.Devices.Forms {
                 return ResourceManager.GetString("PortTypeNotSupport", resourceCulture);
             }
         }
+
+        internal static string DeviceNotSelected {
+            get {
+                return ResourceManager.GetString("DeviceNotSelected", resourceCulture);
+            }
+        }
+
+        internal static string InvalidDevicePortNum {
+            get {
+                return ResourceManager.GetString("InvalidDevicePortNum", resourceCulture);
+            }
+        }
+
+        internal static string PortNotSelected {
+            get {
+                return ResourceManager.GetString("PortNotSelected", resourceCulture);
+            }
+        }
     }
 }

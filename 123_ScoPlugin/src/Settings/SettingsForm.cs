@@ -8,6 +8,7 @@ using System.IO;
 using System.Windows.Forms;
 using ScoPlugin.ReceiptWrapper;
 using QuaneRen.Devices;
+using QuaneRen.Devices.Forms;
 using static QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 using Newtonsoft.Json;
 using QuaneRen.MP2003.Wrappers;

@@ -9,6 +9,7 @@ using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.GUI;
 using QuaneRen.MP2003.WebGate.Plugin.WebPartCore.SettingsSupport;
 using QuaneRen.Globals;
 using QuaneRen.Devices;
+using QuaneRen.Devices.Forms;
 
 namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.GUISupport
 {

@@ -9,7 +9,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile
 	/// CashSPvg) и двоичные (CashBPvg).
 	/// </summary>
 	[Serializable]
-	public class CashParameters
+	public partial class CashParameters
 	{
 		private readonly Dictionary<CashPvg, int> pvg;
 		private readonly Dictionary<CashSPvg, string> spvg;

@@ -5,7 +5,7 @@ using QuaneRen.Globals.Forms;
 using QuaneRen.Devices;
 using QuaneRen.Globals;
 
-namespace ScoPlugin.Settings
+namespace QuaneRen.Devices.Forms
 {
 	/// <summary>
 	/// Represents device setting form

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using QuaneRen.Devices;
 using QuaneRen.Globals;
 
-namespace ScoPlugin.Settings
+namespace QuaneRen.Devices.Forms
 {
 	partial class DeviceSettingsForm
 	{
