@@ -237,6 +237,11 @@ namespace WebGate.Tests
 			Assert.Contains(Code(0), body);
 			Assert.Equal(5L, Convert.ToInt64(ClientFormsFixture.Scalar("SELECT CLNTID FROM CLNTFORMRESULT WHERE SAREAID = 3 AND CLNTFORMID = 7")));
 			Assert.Equal("blue", ClientFormsFixture.Scalar("SELECT CLNTFORMITEMVAL FROM CLNTFORMRESULTITEMS WHERE SAREAID = 3 AND CLNTFORMITEMID = 71"));
+
+			// profile 1 sends cards back: the new card is a request row (BACKREQUEST, REQUESTTYPE 10) with its code as an item
+			Assert.Contains(Code(0), fixture.Get("CreateCard?SAreaId=3&CardCode=2002&CardName=Web", ref cookie));
+			Assert.Equal(1L, Convert.ToInt64(ClientFormsFixture.Scalar("SELECT COUNT(*) FROM BACKREQUEST WHERE REQUESTTYPE = 10 AND SAREAID = 3")));
+			Assert.Equal(1L, Convert.ToInt64(ClientFormsFixture.Scalar("SELECT COUNT(*) FROM BACKREQUESTITEMS WHERE REQUESTVAL = '2002'")));
 		}
 
 		[Fact]
