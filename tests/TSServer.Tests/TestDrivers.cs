@@ -206,12 +206,16 @@ namespace TSServer.Tests
 		/// <summary>false - every transaction fails as a broken link would.</summary>
 		public static bool Accepts = true;
 
+		/// <summary>Not 0 - a refusal of the processing center with this code (147005: not enough money).</summary>
+		public static int RefusalCode;
+
 		public PaymentParameters ExecuteTransaction(Money summa, PaymentParameters paymentParameters, TransactionType transactionType,
 			TransactionInfoParameter[] extParameters, decimal currencySum, int currencyCode, byte decimalPlace)
 		{
 			Record(string.Format("{0} {1} {2}", transactionType, summa.Amount, paymentParameters == null ? "" : paymentParameters.CardNumber));
 			if (!Accepts)
-				throw new DeviceException("the terminal refuses");
+				throw new DeviceException("the terminal refuses", RefusalCode == 0 ? null
+					: new QuaneRen.MP2003.ProcessingCenter.ProcessingException("refused", RefusalCode));
 			return new PaymentParameters(summa, "", "", paymentParameters == null ? "" : paymentParameters.CardNumber, "", transactionType);
 		}
 
