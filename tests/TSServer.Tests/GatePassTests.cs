@@ -15,12 +15,14 @@ namespace TSServer.Tests
 {
 	/// <summary>
 	/// Jobs 3 and 4: a card read at gate 1 of 148's engine (in-process, test reader, display and terminal, the gate
-	/// stand-in) on a DataServer database (qr_ts3_gate) that also holds the till's tables (098's CashDesk script), so
+	/// stand-in) on a DataServer database (qr_ts3_gateN) that also holds the till's tables (098's CashDesk script), so
 	/// that the work day manager opens a work day and a session and 113's receipt sells the gate's pack.
 	/// </summary>
 	public class GatePassTests : IDisposable
 	{
-		private const string DbName = "qr_ts3_gate";
+		// A database of each test's own: the engine's connections to the previous one may still be open.
+		private static int databases;
+		private readonly string DbName = "qr_ts3_gate" + System.Threading.Interlocked.Increment(ref databases);
 		private readonly Turnstile gate = new Turnstile(IPAddress.Loopback, 0);
 		private readonly string settings = Path.Combine(Path.GetTempPath(), "qr-ts3-" + Guid.NewGuid().ToString("N") + ".xml");
 
@@ -153,7 +155,7 @@ namespace TSServer.Tests
 			return text.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
 		}
 
-		private static void Execute(string sql)
+		private void Execute(string sql)
 		{
 			using (NpgsqlConnection conn = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Database=" + DbName))
 			{
@@ -162,7 +164,7 @@ namespace TSServer.Tests
 			}
 		}
 
-		private static long Scalar(string sql)
+		private long Scalar(string sql)
 		{
 			using (NpgsqlConnection conn = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Database=" + DbName))
 			{
