@@ -5,6 +5,7 @@ using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.DbExecutors;
 using QuaneRen.MP2003.DbMappers;
 using QuaneRen.MP2003.Entities;
+using QuaneRen.MP2003.Gateways;
 using QuaneRen.MP2003.Globals;
 
 namespace QuaneRen.MP2003.DbAccess
@@ -13,7 +14,7 @@ namespace QuaneRen.MP2003.DbAccess
     /// Saves back requests (BACKREQUEST with its BACKREQUESTITEMS rows), which the sync passes on
     /// to the central database.
     /// </summary>
-    public class BackRequestGateway : BaseDbGateway
+    public class BackRequestGateway : BaseDbGateway, IBackRequestGateway
     {
         private BackRequestDbExecutor backRequestDbExecutor;
 

@@ -5,6 +5,7 @@ using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.DbExecutors;
 using QuaneRen.MP2003.DbMappers;
 using QuaneRen.MP2003.Entities;
+using QuaneRen.MP2003.Gateways;
 using QuaneRen.MP2003.Globals;
 
 namespace QuaneRen.MP2003.DbAccess
@@ -13,7 +14,7 @@ namespace QuaneRen.MP2003.DbAccess
     /// Saves filled client forms (CLNTFORMRESULT with its CLNTFORMRESULTITEMS rows) that go on to
     /// the server, as LocalClientFormResultGateway does for the local ones.
     /// </summary>
-    public class ClientFormResultGateway : BaseDbGateway
+    public class ClientFormResultGateway : BaseDbGateway, IClientFormResultGateway
     {
         private ClientFormResultDbExecutor clientFormResultDbExecutor;
         private ClientFormResultItemsDbExecutor clientFormResultItemsDbExecutor;

@@ -6,13 +6,14 @@ using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.DbExecutors;
 using QuaneRen.MP2003.DbMappers;
 using QuaneRen.MP2003.Entities;
+using QuaneRen.MP2003.Gateways;
 
 namespace QuaneRen.MP2003.DbAccess
 {
     /// <summary>
     /// Loads clients (CLNT); a client's group is loaded when asked for.
     /// </summary>
-    public class ClientGateway : BaseDbGateway, IClientLoader
+    public class ClientGateway : BaseDbGateway, IClientLoader, IClientGateway
     {
         private ClientDbExecutor clientDbExecutor;
 
@@ -24,7 +25,27 @@ namespace QuaneRen.MP2003.DbAccess
 
         public Client[] LoadAll()
         {
-            DataTable table = clientDbExecutor.LoadAll();
+            return CreateClients(clientDbExecutor.LoadAll());
+        }
+
+        public Client LoadByID(int clientID)
+        {
+            Client[] clients = CreateClients(clientDbExecutor.LoadByID(clientID));
+            return clients.Length == 0 ? null : clients[0];
+        }
+
+        public Client[] LoadTop(int count)
+        {
+            return CreateClients(clientDbExecutor.LoadTop(count));
+        }
+
+        public Client[] LoadTop(string clientName, int count)
+        {
+            return CreateClients(clientDbExecutor.LoadTop(clientName, count));
+        }
+
+        private Client[] CreateClients(DataTable table)
+        {
             var clients = new List<Client>(table.Rows.Count);
             foreach (DataRow row in table.Rows)
                 clients.Add(ClientMapper.CreateFromRow(row, this));

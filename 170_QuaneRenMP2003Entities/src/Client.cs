@@ -68,6 +68,14 @@ namespace QuaneRen.MP2003.Entities
 				}
 				return clientGroup;
 			}
+			set
+			{
+				clientGroup = value;
+				if (value != null)
+				{
+					ClientGroupID = value.ClientGroupID;
+				}
+			}
 		}
 	}
 }

@@ -10,6 +10,7 @@ using QuaneRen.MP2003.ProcessingCenter.Service;
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
 {
     using Entities = QuaneRen.MP2003.Entities;
+    using Globals = QuaneRen.MP2003.Globals;
     /// <summary>
     /// Управляет действиями формы поиска клиента.
     /// </summary>

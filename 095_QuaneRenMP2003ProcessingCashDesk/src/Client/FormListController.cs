@@ -5,6 +5,7 @@ using QuaneRen.MP2003.CommonUnits.SessionManagement;
 using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.Gateways;
 using QuaneRen.MP2003.Globals.CashDesk;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
 {
