@@ -55,6 +55,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers
 		void Restart(bool confirm);
 
 		void Block();
+
+		SharedDataService SharedData { get; }
 	}
 
 	/// <summary>

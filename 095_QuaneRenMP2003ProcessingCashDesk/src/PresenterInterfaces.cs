@@ -3,6 +3,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 	public interface IOpenAccountPresenter : IGuiPresenter
 	{
 	}
+
+	public interface IAccountsPresenter : IGuiPresenter
+	{
+	}
 }
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm

@@ -22,6 +22,7 @@ namespace ProcessingCashDesk.Tests
 			public void Exit(bool confirm) { }
 			public void Restart(bool confirm) { }
 			public void Block() { Blocks++; }
+			public SharedDataService SharedData { get { return null; } }
 		}
 
 		[Fact]

@@ -27,6 +27,7 @@ namespace ProcessingCashDesk.Tests
 			public void Exit(bool confirm) { }
 			public void Restart(bool confirm) { }
 			public void Block() { }
+			public SharedDataService SharedData { get { return null; } }
 		}
 
 		readonly ProcessingCenter center;

@@ -11,10 +11,10 @@ using QuaneRen.MP2003.Gateways;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
 using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
 using QuaneRen.MP2003.ProcessingCenter.Service;
-using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Cards;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 {
+    using Entities = QuaneRen.MP2003.Entities;
     /// <summary>
     /// Cash-desk controller for a client's accounts. It holds the current client and current
     /// account, gates each action on a permission, logs the action through EventCenter and forwards
@@ -51,7 +51,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
                 if (accountService == null)
                 {
                     int timeout = Profile.Parameters.GetIntParameter(CashPvg.ReqTimeOutSecs) ?? 5;
-                    accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.ServerCName], timeout);
+                    accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.ProcServerUrl], timeout);
                 }
 
                 return accountService;
@@ -414,7 +414,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
             }
 
             bool isConfirm = this.MessageService.ShowQuestion(string.Format(CultureStrings.IsAccountClose, account.AccountNumber)
-                , this.CultureStrings.QuestionCaption);
+                , CultureStrings.QuestionCaption);
             if (!isConfirm)
             {
                 return;

@@ -277,7 +277,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
                                 Globals.CashDesk.CashPvg.ResursesTimeOutStartPointService).Value
                             : 5;
                     this.accountService = AccountFactory.CreateRemoteService(
-                        Profile.Parameters[Globals.CashDesk.CashSPvg.AnalyticsService], timeOutSetting);
+                        Profile.Parameters[Globals.CashDesk.CashSPvg.ProcServerUrl], timeOutSetting);
                 }
                 return this.accountService;
             }
