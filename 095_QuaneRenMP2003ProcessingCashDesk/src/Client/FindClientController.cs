@@ -10,6 +10,7 @@ using QuaneRen.MP2003.ProcessingCenter.Service;
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
 {
     using Entities = QuaneRen.MP2003.Entities;
+    using Globals = QuaneRen.MP2003.Globals;
     /// <summary>
     /// Управляет действиями формы поиска клиента.
     /// </summary>
@@ -276,7 +277,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client
                                 Globals.CashDesk.CashPvg.ResursesTimeOutStartPointService).Value
                             : 5;
                     this.accountService = AccountFactory.CreateRemoteService(
-                        Profile.Parameters[Globals.CashDesk.CashSPvg.AnalyticsService], timeOutSetting);
+                        Profile.Parameters[Globals.CashDesk.CashSPvg.ProcServerUrl], timeOutSetting);
                 }
                 return this.accountService;
             }
