@@ -69,7 +69,7 @@ namespace DBManager.Tests
 		public void DeletesOldSentRequestsWithTheirItemsAndKeepsThoseWithUnsentItems()
 		{
 			db.ExecuteNonQuery(string.Format("insert into BACKREQUEST (SAREAID, SYSTEMID, REQUESTID, REQUESTTIME, UPDATENUM) values (1, 1, 1, '{0}', 1), (1, 1, 2, '{0}', 1), (1, 1, 3, '{1}', 1)", old, recent));
-			db.ExecuteNonQuery("insert into BACKREQUESTITEMS (SAREAID, SYSTEMID, REQUESTID, REQUESTKEY, UPDATENUM) values (1, 1, 1, 'a', 1), (1, 1, 2, 'a', 1), (1, 1, 2, 'b', 0), (1, 1, 3, 'a', 1)");
+			db.ExecuteNonQuery("insert into BACKREQUESTITEMS (SAREAID, SYSTEMID, REQUESTID, REQUESTKEY, UPDATENUM) values (1, 1, 1, 1, 1), (1, 1, 2, 1, 1), (1, 1, 2, 2, 0), (1, 1, 3, 1, 1)");
 
 			Clean(30);
 

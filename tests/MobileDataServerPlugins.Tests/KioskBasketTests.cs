@@ -75,6 +75,11 @@ namespace MobileDataServerPlugins.Tests
 			FileSettings.SetParameter(DBConst.login, MdsHost.Login);
 			FileSettings.SetParameter(DBConst.psw, MdsHost.Password, true);
 
+			// the host process's one till data holder works on the server's database (113's wrappers share it)
+			System.Collections.Hashtable db = new System.Collections.Hashtable();
+			foreach (string key in new[] { DBConst.dbType, DBConst.srvLocation, DBConst.dbName, DBConst.login, DBConst.psw })
+				db[key] = FileSettings.GetString(key);
+			QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway.DataHolder.GetUniqueInstance().Connect(db);
 			OnlineServiceManager.Start();
 			// as 082's MDSServicesManager: the container holds the server's work-day manager
 			ServiceContainer container = new ServiceContainer();
