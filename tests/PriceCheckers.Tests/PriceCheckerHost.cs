@@ -134,13 +134,20 @@ namespace PriceCheckers.Tests
 				provider.RunableService.Stop();
 		}
 
+		static readonly System.Collections.Generic.HashSet<int> given = new System.Collections.Generic.HashSet<int>();
+
+		// a port free on every address (the checkers listen on all), never the same one twice
 		static int FreePort()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
+			while (true)
+			{
+				TcpListener listener = new TcpListener(IPAddress.Any, 0);
+				listener.Start();
+				int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+				listener.Stop();
+				if (given.Add(port))
+					return port;
+			}
 		}
 
 		static string RepositoryRoot()
