@@ -19,9 +19,12 @@ if [ ! -f "$PG_DATA/PG_VERSION" ]; then
 	as_pg "$PG_BIN/initdb" -D "$PG_DATA" -U postgres -E UTF8 --locale=C.UTF-8 \
 		--auth-local=peer --auth-host=scram-sha-256 >/dev/null
 fi
+# the test assemblies run side by side, each with its services' connection pools: 100 connections are too few
+PG_OPTS="-p $PG_PORT -c listen_addresses=127.0.0.1 -c max_connections=400 -k $PG_DATA"
 if ! as_pg "$PG_BIN/pg_ctl" -D "$PG_DATA" status >/dev/null 2>&1; then
-	as_pg "$PG_BIN/pg_ctl" -D "$PG_DATA" -l "$PG_DATA/server.log" -w \
-		-o "-p $PG_PORT -c listen_addresses=127.0.0.1 -k $PG_DATA" start >/dev/null
+	as_pg "$PG_BIN/pg_ctl" -D "$PG_DATA" -l "$PG_DATA/server.log" -w -o "$PG_OPTS" start >/dev/null
+elif [ "$(as_pg "$PG_BIN/psql" -h "$PG_DATA" -p $PG_PORT -U postgres -d postgres -qAtc 'SHOW max_connections')" -lt 400 ]; then
+	as_pg "$PG_BIN/pg_ctl" -D "$PG_DATA" -l "$PG_DATA/server.log" -w -m fast -o "$PG_OPTS" restart >/dev/null
 fi
 as_pg "$PG_BIN/psql" -h "$PG_DATA" -p $PG_PORT -U postgres -d postgres -qAt -v ON_ERROR_STOP=1 >/dev/null <<'SQL'
 DO $$ BEGIN
