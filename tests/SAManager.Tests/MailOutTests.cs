@@ -51,6 +51,8 @@ namespace SAManager.Tests
 
 				Assert.Equal(2, view.SentCount.Value);
 				Assert.Empty(view.Errors);
+				// the SMTP server takes the letters in on its own threads
+				view.WaitFor(() => smtp.ReceivedEmailCount >= 2);
 				Assert.Equal(2, smtp.ReceivedEmailCount);
 				List<string> bodies = new List<string>();
 				foreach (netDumbster.smtp.SmtpMessage message in smtp.ReceivedEmail)
