@@ -22,7 +22,7 @@ namespace ProcessingCashDesk.Tests
 	public class ProcessingCenter : IDisposable
 	{
 		public const string Server = "127.0.0.1:54329";
-		public const string DbName = "qr_pcd_center";
+		public static readonly string DbName = "qr_pcd_center" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 		public readonly int AccountPort;
 
 		public ProcessingCenter()
