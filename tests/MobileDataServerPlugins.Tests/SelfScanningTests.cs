@@ -195,6 +195,86 @@ namespace MobileDataServerPlugins.Tests
 			Assert.Equal(0m, Total(Totals("trip-1")));
 		}
 
+		[Fact]
+		public void AnUnknownBarcodeIsAnUnknownItemAndAnItemsInformationAddsNothing()
+		{
+			host.Ask("HostStartShoppingTripRequest", "trip-2", "");
+			Add("trip-2", 1, SelfScanningFixture.Milk);
+
+			XElement unknown = Add("trip-2", 2, "2999999999999");
+			Assert.Equal(0, Status(unknown));
+			Assert.Equal("UnknownItem", (string)unknown.Element(ns + "ItemStatus"));
+			Assert.Equal(45.00m, Total(unknown));
+			Assert.Equal(1, Items(unknown));
+
+			XElement info = host.Ask("HostGetItemInformationRequest", "trip-2", "<RawBarcode>" + SelfScanningFixture.Cheese + "</RawBarcode>");
+			Assert.Equal("Valid", (string)info.Element(ns + "ItemStatus"));
+			Assert.Equal("Сыр", (string)info.Element(ns + "Item").Element(ns + "Description"));
+			Assert.Equal(120.50m, (decimal)info.Element(ns + "Item").Element(ns + "UnitAmount"));
+			// the information is not a sale: the basket keeps the milk alone
+			Assert.Equal(45.00m, Total(Totals("trip-2")));
+		}
+
+		[Fact]
+		public void AVoidedLineLeavesTheTotalsAndAWrongCountOrLineIsRefused()
+		{
+			host.Ask("HostStartShoppingTripRequest", "trip-3", "");
+			Add("trip-3", 1, SelfScanningFixture.Milk);
+			Add("trip-3", 2, SelfScanningFixture.Cheese, 2);
+
+			// the line is known by the client's sequence number; the count must not exceed the line's
+			XElement wrongCount = host.Ask("HostVoidTransactionLineRequest", "trip-3", "<OriginalSaleLine><SequenceNumber>2</SequenceNumber></OriginalSaleLine><VoidCount>3</VoidCount>");
+			Assert.Equal(1, Status(wrongCount));
+			Assert.Equal("InvalidCount", (string)wrongCount.Element(ns + "ItemStatus"));
+			XElement noLine = host.Ask("HostVoidTransactionLineRequest", "trip-3", "<OriginalSaleLine><SequenceNumber>9</SequenceNumber></OriginalSaleLine><VoidCount>1</VoidCount>");
+			Assert.Equal(1, Status(noLine));
+			Assert.Equal("UnknownItem", (string)noLine.Element(ns + "ItemStatus"));
+
+			XElement voided = host.Ask("HostVoidTransactionLineRequest", "trip-3", "<OriginalSaleLine><SequenceNumber>2</SequenceNumber></OriginalSaleLine><VoidCount>2</VoidCount>");
+			Assert.Equal(0, Status(voided));
+			Assert.Equal(241.00m, (decimal)voided.Element(ns + "VoidedItem").Element(ns + "ItemAmount"));
+			Assert.Equal(45.00m, Total(voided));
+			Assert.Equal(1, Items(voided));
+		}
+
+		[Fact]
+		public void ATripNotStartedFailsARestartDropsTheBasketAndACancelGivesItsLastTotals()
+		{
+			Assert.Equal(1, Status(Add("never-started", 1, SelfScanningFixture.Milk)));
+
+			host.Ask("HostStartShoppingTripRequest", "trip-4", "");
+			Add("trip-4", 1, SelfScanningFixture.Milk);
+			host.Ask("HostStartShoppingTripRequest", "trip-4", "");
+			Assert.Equal(0m, Total(Totals("trip-4")));
+
+			Add("trip-4", 1, SelfScanningFixture.Cheese);
+			XElement cancel = host.Ask("HostCancelShoppingTripRequest", "trip-4", "");
+			Assert.Equal(0, Status(cancel));
+			Assert.Equal(120.50m, Total(cancel));
+			Assert.Equal(1, Status(Add("trip-4", 2, SelfScanningFixture.Milk)));
+		}
+
+		[Fact]
+		public void WithoutACashProfileTheHostDoesNotStartNorListen()
+		{
+			host.Provider.RunableService.Stop();
+			try
+			{
+				using (NpgsqlConnection conn = SelfScanningFixture.Open(SelfScanningFixture.DbName))
+					new NpgsqlCommand("DELETE FROM MDSICHECKCFG WHERE KEY = 'MSEPLUGINPROFILEID'", conn).ExecuteNonQuery();
+				Assert.Throws<MPException>(() => host.Provider.RunableService.Start());
+				Assert.False(host.Provider.RunableService.IsRunning);
+				using (TcpClient client = new TcpClient())
+					Assert.Throws<SocketException>(() => client.Connect(IPAddress.Loopback, host.Port));
+			}
+			finally
+			{
+				using (NpgsqlConnection conn = SelfScanningFixture.Open(SelfScanningFixture.DbName))
+					new NpgsqlCommand("INSERT INTO MDSICHECKCFG (KEY, VALUE) VALUES ('MSEPLUGINPROFILEID', '1')", conn).ExecuteNonQuery();
+				host.Provider.RunableService.Start();
+			}
+		}
+
 		private static int Status(XElement answer)
 		{
 			return (int)answer.Element(ns + "StatusCode");
