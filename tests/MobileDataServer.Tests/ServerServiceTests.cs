@@ -22,7 +22,7 @@ namespace MobileDataServer.Tests
 	/// The mobile data server's service (260) under mono-service, in a folder of its own holding the programs' DLLs
 	/// (not this test assembly: the server's operations are its own), on a fresh MobileDataServer database of the
 	/// PostgreSQL on 127.0.0.1:54329. MDSCONNECTION: two socket listeners and a blocked one on free ports; MDSCLIENT: PDT1,
-	/// PDT2 known, PDT9 blocked; PDTPLUGINCFG: the restaurant plug-in (134) on; the online port free.
+	/// PDT2, PDT3 known, PDT9 blocked; PDTPLUGINCFG: the restaurant plug-in (134) on; the online port free.
 	/// </summary>
 	public class MdsService : IDisposable
 	{
@@ -56,7 +56,7 @@ namespace MobileDataServer.Tests
 				"INSERT INTO MDSCONNECTION (MDSCONNECTIONID, CONNECTIONTYPE, CONNECTIONSTATE, CONNECTIONPARAMETER) VALUES " +
 				"(1, 0, 1, '127.0.0.1:{1}'), (2, 0, 1, '127.0.0.1:{2}'), (3, 0, 2, '127.0.0.1:{3}');" +
 				"INSERT INTO MDSCLIENT (MDSCLIENTID, CLIENTNAME, CLIENTSAREAID, CLIENTSTATE) VALUES " +
-				"('PDT1', 'Терминал 1', 1, 0), ('PDT2', 'Терминал 2', 1, 0), ('PDT9', 'Терминал 9', 1, 1);" +
+				"('PDT1', 'Терминал 1', 1, 0), ('PDT2', 'Терминал 2', 1, 0), ('PDT3', 'Терминал 3', 1, 0), ('PDT9', 'Терминал 9', 1, 1);" +
 				"INSERT INTO PDTPLUGINCFG (PLUGINID, ISACTIVE) VALUES ('{4}', 1);",
 				OnlinePort, Port1, Port2, BlockedPort, RestaurantPluginId));
 
@@ -200,11 +200,14 @@ namespace MobileDataServer.Tests
 			Assert.False(MdsService.CanConnect(mds.BlockedPort));
 			Assert.True(MdsService.CanConnect(mds.OnlinePort));
 
-			foreach (int port in new[] { mds.Port1, mds.Port2 })
+			// a terminal per listener: the server refuses a PDT whose previous session (on the other port) is still ending
+			string[] pdtIds = { "PDT2", "PDT3" };
+			int[] ports = { mds.Port1, mds.Port2 };
+			for (int i = 0; i < ports.Length; i++)
 			{
-				using (PdtClient pdt = new PdtClient(port))
+				using (PdtClient pdt = new PdtClient(ports[i]))
 				{
-					pdt.PdtId = "PDT2";
+					pdt.PdtId = pdtIds[i];
 					byte[] end = pdt.Exchange(pdt.EndOfSession());
 					Assert.Equal(PacketTypeEnum.SERVICE, CommonPacketParser.GetPacketType(end).Value);
 					Assert.Equal(ServiceCodeEnum.END_OF_SESSION_APPROVED, SrvPackParser.GetServiceCode(end).Value);
