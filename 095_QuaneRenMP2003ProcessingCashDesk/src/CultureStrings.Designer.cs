@@ -1393,5 +1393,77 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers {
                 return ResourceManager.GetString("WorkEnd", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать X-отчёта по товарам....
+        /// </summary>
+        internal static string XByArticleReportPrinting {
+            get {
+                return ResourceManager.GetString("XByArticleReportPrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов за период....
+        /// </summary>
+        internal static string ZReportsByDatePrinting {
+            get {
+                return ResourceManager.GetString("ZReportsByDatePrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов по номерам....
+        /// </summary>
+        internal static string ZReportsByNumberPrinting {
+            get {
+                return ResourceManager.GetString("ZReportsByNumberPrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Начало периода позже его конца.
+        /// </summary>
+        internal static string ReportPeriodWrong {
+            get {
+                return ResourceManager.GetString("ReportPeriodWrong", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Неверные номера Z-отчётов: первый должен быть не меньше 1 и не больше последнего.
+        /// </summary>
+        internal static string ReportNumbersWrong {
+            get {
+                return ResourceManager.GetString("ReportNumbersWrong", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ТЕСТОВЫЙ ЧЕК.
+        /// </summary>
+        internal static string TestReceiptTitle {
+            get {
+                return ResourceManager.GetString("TestReceiptTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать тестового чека....
+        /// </summary>
+        internal static string TestReceiptPrinting {
+            get {
+                return ResourceManager.GetString("TestReceiptPrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать копии чека....
+        /// </summary>
+        internal static string ReceiptCopyPrinting {
+            get {
+                return ResourceManager.GetString("ReceiptCopyPrinting", resourceCulture);
+            }
+        }
     }
 }

@@ -439,5 +439,239 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to X-отчёт.
+        /// </summary>
+        internal static string ReportPrintXControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintXControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать X-отчёта.
+        /// </summary>
+        internal static string ReportPrintXControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintXControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to X-отчёт по товарам.
+        /// </summary>
+        internal static string ReportPrintXByArticleControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintXByArticleControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать X-отчёта по товарам за рабочий день.
+        /// </summary>
+        internal static string ReportPrintXByArticleControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintXByArticleControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Z-отчёты по датам.
+        /// </summary>
+        internal static string ReportPrintZByDateControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintZByDateControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов фискальной памяти за период.
+        /// </summary>
+        internal static string ReportPrintZByDateControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintZByDateControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Z-отчёты по номерам.
+        /// </summary>
+        internal static string ReportPrintZByNumberControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintZByNumberControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов фискальной памяти по номерам.
+        /// </summary>
+        internal static string ReportPrintZByNumberControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintZByNumberControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Быстрые отчёты.
+        /// </summary>
+        internal static string ChooseFastReportControllerName {
+            get {
+                return ResourceManager.GetString("ChooseFastReportControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбор и печать быстрых отчётов.
+        /// </summary>
+        internal static string ChooseFastReportControllerDesc {
+            get {
+                return ResourceManager.GetString("ChooseFastReportControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Тестовый чек.
+        /// </summary>
+        internal static string TestReceiptControllerName {
+            get {
+                return ResourceManager.GetString("TestReceiptControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать тестового чека.
+        /// </summary>
+        internal static string TestReceiptControllerDesc {
+            get {
+                return ResourceManager.GetString("TestReceiptControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Денежный калькулятор.
+        /// </summary>
+        internal static string CashCalculatorControllerName {
+            get {
+                return ResourceManager.GetString("CashCalculatorControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пересчёт наличных в денежном ящике.
+        /// </summary>
+        internal static string CashCalculatorControllerDesc {
+            get {
+                return ResourceManager.GetString("CashCalculatorControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Копия чека.
+        /// </summary>
+        internal static string ReceiptCopyControllerName {
+            get {
+                return ResourceManager.GetString("ReceiptCopyControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать копии последнего чека.
+        /// </summary>
+        internal static string ReceiptCopyControllerDesc {
+            get {
+                return ResourceManager.GetString("ReceiptCopyControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Денежный ящик.
+        /// </summary>
+        internal static string OpenCashBoxControllerName {
+            get {
+                return ResourceManager.GetString("OpenCashBoxControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открыть денежный ящик.
+        /// </summary>
+        internal static string OpenCashBoxControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenCashBoxControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать.
+        /// </summary>
+        internal static string Print {
+            get {
+                return ResourceManager.GetString("Print", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to С даты.
+        /// </summary>
+        internal static string DateFrom {
+            get {
+                return ResourceManager.GetString("DateFrom", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to По дату.
+        /// </summary>
+        internal static string DateTo {
+            get {
+                return ResourceManager.GetString("DateTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to С номера.
+        /// </summary>
+        internal static string NumberFrom {
+            get {
+                return ResourceManager.GetString("NumberFrom", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to По номер.
+        /// </summary>
+        internal static string NumberTo {
+            get {
+                return ResourceManager.GetString("NumberTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пересчитано:.
+        /// </summary>
+        internal static string CountedSum {
+            get {
+                return ResourceManager.GetString("CountedSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to В ящике по принтеру:.
+        /// </summary>
+        internal static string CashSumInDrawer {
+            get {
+                return ResourceManager.GetString("CashSumInDrawer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Расхождение:.
+        /// </summary>
+        internal static string Difference {
+            get {
+                return ResourceManager.GetString("Difference", resourceCulture);
+            }
+        }
     }
 }

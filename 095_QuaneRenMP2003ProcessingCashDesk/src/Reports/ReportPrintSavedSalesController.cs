@@ -5,7 +5,6 @@ using System.Collections;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 
-using QuaneRen.MP2003.CommonUnits.PermissionManagement;
 using QuaneRen.MP2003.CommonUnits.SessionManagement;
 
 using QuaneRen.MP2003.CommonUnits.Permissions;

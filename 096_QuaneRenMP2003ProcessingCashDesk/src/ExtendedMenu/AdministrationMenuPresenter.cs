@@ -41,7 +41,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ExtendedMenu
 				{
 					// With no profile loaded, FastKey is left unset and the menu gets no shortcut
 					// key.
-					info.FastKey = Profile.FastKeys[Globals.CashDesk.FastKeys.AdministratorMenu];
+					info.FastKey = Profile.FastKeys[QuaneRen.MP2003.Globals.CashDesk.FastKeys.AdministratorMenu];
 				}
 				return info;
 			}

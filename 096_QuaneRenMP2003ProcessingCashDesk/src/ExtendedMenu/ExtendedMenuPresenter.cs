@@ -43,7 +43,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ExtendedMenu
 				{
 					// With no profile loaded, FastKey stays unset and the menu has no shortcut
 					// key.
-					info.FastKey = Profile.FastKeys[Globals.CashDesk.FastKeys.ExtendedMenu];
+					info.FastKey = Profile.FastKeys[QuaneRen.MP2003.Globals.CashDesk.FastKeys.ExtendedMenu];
 				}
 				return info;
 			}

@@ -1,9 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing.Printing;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.CommonUnits;
-using QuaneRen.CommonUnits.ADO;
-using QuaneRen.Entities;
 using QuaneRen.GlobalResources;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ExtendedMenu;
@@ -47,7 +44,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ExtendedMenu
 				{
 					// With no profile loaded, FastKey stays unset and the print menu has no
 					// shortcut key.
-					info.FastKey = Profile.FastKeys[Globals.CashDesk.FastKeys.PrintMenu];
+					info.FastKey = Profile.FastKeys[QuaneRen.MP2003.Globals.CashDesk.FastKeys.PrintMenu];
 				}
 				return info;
 			}

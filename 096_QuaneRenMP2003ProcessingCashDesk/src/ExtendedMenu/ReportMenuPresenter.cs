@@ -1,14 +1,11 @@
 using System.Windows.Forms;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.CommonUnits;
-using QuaneRen.CommonUnits.ADO;
 using QuaneRen.GlobalResources;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ExtendedMenu;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ExtendedMenu;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
-using QuaneRen.Entities;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ExtendedMenu
 {
@@ -46,7 +43,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ExtendedMenu
 				{
 					// With no profile loaded, FastKey stays unset and the report menu has no
 					// shortcut key.
-					info.FastKey = Profile.FastKeys[Globals.CashDesk.FastKeys.ReportMenu];
+					info.FastKey = Profile.FastKeys[QuaneRen.MP2003.Globals.CashDesk.FastKeys.ReportMenu];
 				}
 				return info;
 			}

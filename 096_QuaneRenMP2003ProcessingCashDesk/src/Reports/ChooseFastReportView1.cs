@@ -1,12 +1,7 @@
 using System.Windows.Forms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
-using QuaneRen.MP2003.ProcessingCashDesk.Gui;
-using ProcessingCashDesk.Properties;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Reports;
-using QuaneRen.MP2003.ProcessingCashDesk.Entities.Reports;
-using QuaneRen.MP2003.Unit.ExpandableGrid;
-using QuaneRen.MP2003.Globals.MessageBox;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Reports
 {

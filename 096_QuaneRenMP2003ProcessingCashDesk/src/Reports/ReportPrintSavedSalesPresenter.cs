@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using ProcessingCashDesk.Properties;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
@@ -28,7 +27,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Reports
 
         #region IGuiPresenter Members
 
-        public override ControllerInfo ControllerInfo
+        public ControllerInfo ControllerInfo
         {
             // Builds a new ControllerInfo on every read, so callers never share one instance. The
             // menu entry's title, description, pictures and shortcut all come from this getter.
@@ -45,7 +44,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Reports
                 {
                     // The shortcut is looked up under fkPrintSavedSales. If this entry is moved to
                     // another key, the profile's FastKeys must contain that key.
-                    info.FastKey = Profile.FastKeys[Globals.CashDesk.FastKeys.fkPrintSavedSales];
+                    info.FastKey = Profile.FastKeys[QuaneRen.MP2003.Globals.CashDesk.FastKeys.fkPrintSavedSales];
                 }
 
                 return info;

@@ -273,6 +273,38 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement
 			Fiscal.PrintReport(ReportType.TermReport, dateFrom, dateTo);
 		}
 
+		/// <summary>
+		/// Z-отчёты фискальной памяти за период (отчёт меню отчётов).
+		/// </summary>
+		public void PrintZReports(DateTime dateFrom, DateTime dateTo)
+		{
+			Fiscal.PrintReport(ReportType.Z, dateFrom, dateTo);
+		}
+
+		/// <summary>
+		/// Z-отчёты фискальной памяти с номера по номер.
+		/// </summary>
+		public void PrintZReports(int numberFrom, int numberTo)
+		{
+			Fiscal.PrintReport(ReportType.Z, numberFrom, numberTo);
+		}
+
+		/// <summary>
+		/// Дополнительный отчёт принтера за период (reportId - ExtReportType).
+		/// </summary>
+		public void PrintExtReport(QuaneRen.Globals.Print.ExtReportType reportType, DateTime dateFrom, DateTime dateTo)
+		{
+			Fiscal.PrintExtReport((int)reportType, new DateTime[] { dateFrom, dateTo });
+		}
+
+		/// <summary>
+		/// Копия чека из памяти принтера (null - последнего).
+		/// </summary>
+		public void PrintRecCopy(int? number)
+		{
+			Fiscal.PrintRecCopy(number);
+		}
+
 		public string SerialNum
 		{
 			get { return Fiscal.SerialNum; }
