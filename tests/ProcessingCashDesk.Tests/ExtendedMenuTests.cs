@@ -222,6 +222,62 @@ namespace ProcessingCashDesk.Tests
 				CloseTill();
 			}
 		}
+
+		/// <summary>
+		/// 096's report menu window opens over the main form with a button per report; the X report's button prints.
+		/// </summary>
+		[Fact]
+		public void TheReportMenuWindowOpensOverTheMainFormAndItsXButtonPrints()
+		{
+			PCashSession session = OpenTill("menuview", true);
+			object mainBefore = ControllerEnvironment.MainForm;
+			QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm.MainFormView main = new QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm.MainFormView();
+			try
+			{
+				main.Show();
+				ControllerEnvironment.MainForm = main;
+				ReportMenuController menu = new ReportMenuController(session);
+
+				menu.Show();
+
+				System.Windows.Forms.Control view = (System.Windows.Forms.Control)main.ChildForm;
+				Assert.IsType<QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ExtendedMenu.ReportMenuView>(view);
+				Assert.True(view.Visible);
+				QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls.MenuPanel buttons = null;
+				foreach (System.Windows.Forms.Control control in AllControls(view))
+				{
+					if (control is QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls.MenuPanel)
+					{
+						buttons = (QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls.MenuPanel)control;
+					}
+				}
+				Assert.Equal(6, buttons.Controls.Count);
+
+				((System.Windows.Forms.Button)buttons.Controls[0]).PerformClick();
+
+				Assert.Equal(new CashDeskEvents[] { CashDeskEvents.BeginPrintReport, CashDeskEvents.SuccessPrintReport }, ReportEvents.Codes);
+				menu.Hide();
+				Assert.Null(main.ChildForm);
+			}
+			finally
+			{
+				ControllerEnvironment.MainForm = mainBefore;
+				main.Close();
+				CloseTill();
+			}
+		}
+
+		static IEnumerable<System.Windows.Forms.Control> AllControls(System.Windows.Forms.Control parent)
+		{
+			foreach (System.Windows.Forms.Control control in parent.Controls)
+			{
+				yield return control;
+				foreach (System.Windows.Forms.Control child in AllControls(control))
+				{
+					yield return child;
+				}
+			}
+		}
 	}
 
 	/// <summary>
