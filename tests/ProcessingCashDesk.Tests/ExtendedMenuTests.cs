@@ -223,6 +223,50 @@ namespace ProcessingCashDesk.Tests
 			}
 		}
 
+		[Fact]
+		public void TheArticleAndSavedSalesReportsPrintOnTheEmulator()
+		{
+			PCashSession session = OpenTill("menuart", true);
+			try
+			{
+				IGuiController[] reports = new ReportMenuController(session).MenuControllers;
+				ReportPrintXByArticleController byArticle = MenuItem<ReportPrintXByArticleController>(reports);
+				// No work day is open: the goods of today.
+				Assert.Equal(DateTime.Today, byArticle.PeriodStart);
+				byArticle.Show();
+				MenuItem<ReportPrintSavedSalesController>(reports).Print(DateTime.Today.AddDays(-7), DateTime.Today);
+
+				Assert.Empty(CashierAnswers.Current.Errors);
+				Assert.Equal(new CashDeskEvents[] { CashDeskEvents.BeginPrintReport, CashDeskEvents.SuccessPrintReport,
+					CashDeskEvents.BeginPrintReport, CashDeskEvents.SuccessPrintReport }, ReportEvents.Codes);
+				Assert.Equal(ReportType.XByArticle, ReportEvents.Received[1].Value[CashDeskEventInfo.ReportType]);
+				Assert.Equal(ReportType.SavedSales, ReportEvents.Received[3].Value[CashDeskEventInfo.ReportType]);
+			}
+			finally
+			{
+				CloseTill();
+			}
+		}
+
+		[Fact]
+		public void TheReceiptCopyPrintsOnlyForACashierWhoMayReprint()
+		{
+			PCashSession session = OpenTill("menucopy", true);
+			try
+			{
+				Assert.False(new ReceiptCopyController(new Denying(session, CashierPermissions.ReprintCheck)).Print(null));
+				Assert.Equal(new string[] { "Нет прав на операцию" }, CashierAnswers.Current.Warnings.ToArray());
+
+				MenuItem<ReceiptCopyController>(new CashierMenuController(session).MenuControllers).Show();
+				Assert.Empty(CashierAnswers.Current.Errors);
+				Assert.Equal("Печать копии чека...", HeadlessReceiptCopy.Last.WaitText);
+			}
+			finally
+			{
+				CloseTill();
+			}
+		}
+
 		/// <summary>
 		/// 096's report menu window opens over the main form with a button per report; the X report's button prints.
 		/// </summary>
@@ -386,6 +430,30 @@ namespace ProcessingCashDesk.Tests
 		public static HeadlessExtendedMenu Last;
 
 		public HeadlessExtendedMenu(object mainForm, ExtendedMenuController controller)
+		{
+			Last = this;
+		}
+	}
+
+	public class HeadlessXByArticle : HeadlessPresenter, IReportPrintXByArticlePresenter
+	{
+		public HeadlessXByArticle(object mainForm, ReportPrintXByArticleController controller)
+		{
+		}
+	}
+
+	public class HeadlessSavedSales : HeadlessPresenter, IReportPrintSavedSalesPresenter
+	{
+		public HeadlessSavedSales(object mainForm, ReportPrintSavedSalesController controller)
+		{
+		}
+	}
+
+	public class HeadlessReceiptCopy : HeadlessPresenter, IReceiptCopyPresenter
+	{
+		public static HeadlessReceiptCopy Last;
+
+		public HeadlessReceiptCopy(object mainForm, ReceiptCopyController controller)
 		{
 			Last = this;
 		}
