@@ -191,9 +191,9 @@ namespace ProcessingCashDesk.Tests
 				calculator.SetCount(0.5m, 4);
 				calculator.SetCount(10m, -5);
 
-				Assert.Equal(new Money(2152m), calculator.CountedSum);
+				Assert.Equal(new Money(215200L), calculator.CountedSum);
 				// 038's drawer holds nothing: the whole count is a surplus.
-				Assert.Equal(new Money(2152m), calculator.Difference);
+				Assert.Equal(calculator.CountedSum, calculator.Difference);
 
 				calculator.Show();
 				Assert.Equal(new Money(0), calculator.CountedSum);

@@ -51,7 +51,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.WorkDayManagement
 		}
 
 		/// <summary>
-		/// Пересчитанная сумма.
+		/// Пересчитанная сумма (номиналы - в единицах валюты, Money - в минимальных единицах).
 		/// </summary>
 		public Money CountedSum
 		{
@@ -62,7 +62,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.WorkDayManagement
 				{
 					sum += count.Key * count.Value;
 				}
-				return new Money(sum);
+				return new Money(Money.DoNotShowCoins ? sum : sum * 100m);
 			}
 		}
 
