@@ -33,6 +33,14 @@ namespace QuaneRen.MP2003.Entities
 		}
 
 		/// <summary>
+		/// Депозитный (пассивный) тип счета: ACCOUNTTYPEVALUE 4.
+		/// </summary>
+		public bool IsTypeDeposit
+		{
+			get { return AccountTypeValue == 4; }
+		}
+
+		/// <summary>
 		/// Безналичный текущий вид счета: ACCOUNTKIND 1.
 		/// </summary>
 		public bool IsKindCashless

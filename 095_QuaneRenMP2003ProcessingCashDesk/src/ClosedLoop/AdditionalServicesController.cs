@@ -4,28 +4,27 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
     using System.Collections;
     using System.Collections.Generic;
 
-    using CommonUnits.CSV;
     using CommonUnits.ControllerManagement;
-    using CommonUnits.DelayedAction;
     using CommonUnits.EntityBase;
     using CommonUnits.DataAccess;
-    using CommonUnits.Globals;
     using ProcessingCashDesk.Entities;
     using ProcessingCashDesk.Entities.Domain;
     using ProcessingCashDesk.Entities.ActionDocument;
-    using Entities;
-    using Gateways;    
-    using CommonUnits.Sorting;
+    using QuaneRen.MP2003.Entities;
+    using QuaneRen.MP2003.Gateways;
     using CommonUnits.SessionManagement;
-    using Globals.CashDesk;
-    using Globals;
+    using QuaneRen.MP2003.Globals.CashDesk;
+    using QuaneRen.MP2003.Globals;
     using ProcessingCashDesk.DocumentPrint;
     using System.Drawing;
+#if RECEIPT_MANAGEMENT
     using ProcessingCashDesk.Controllers.ReceiptManagement;
+#endif
     using ProcessingCashDesk.Entities.DocumentPrint;
     using QuaneRen.Globals.Units;
     using CashDeskSys = QuaneRen.MP2003.CashDesk.CashDeskSys;
     using CashProfile = QuaneRen.MP2003.CashDesk.Globals.CashProfile;
+    using Client = QuaneRen.MP2003.Entities.Client;
 
     /// <summary>
     /// Sells extra services from the product group set in the profile to a client's closed-loop
@@ -84,6 +83,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 
        
 
+#if RECEIPT_MANAGEMENT
         public void SaleArtice(string code)
         {
             int artCode = 0;
@@ -186,6 +186,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
                 throw;
             }
         }
+#endif
 
         public string GetCurrencyName()
         {
@@ -242,7 +243,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
                     }
 
                     string name = Profile.Parameters[CashPvg.ClClientShowArtNameWithCode] ?
-                        string.Format("{0}-{1}", art.ArtCode, art.Name) : art.Name;
+                        string.Format("{0}-{1}", art.Code, art.Name) : art.Name;
 
                     // If the sales area, its price level or the pack price is missing, the article
                     // is listed at a price of zero and no error is raised.
@@ -256,7 +257,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
                         }
                     }
 
-                    articles.Add(new ArtInfo(art.ArtCode, name, picture, price));
+                    articles.Add(new ArtInfo(art.Code, name, picture, price));
                 }
             }
         }

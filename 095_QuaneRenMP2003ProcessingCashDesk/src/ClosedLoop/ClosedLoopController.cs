@@ -3,22 +3,23 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using QuaneRen.Globals;
-using QuaneRen.Globals.CashDesk;
 using QuaneRen.Globals.Devices.Indicators;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CommonUnits;
 using QuaneRen.MP2003.CommonUnits.ControllerManagement;
-using QuaneRen.MP2003.CommonUnits.Logging;
 using QuaneRen.MP2003.CommonUnits.Permissions;
+using QuaneRen.MP2003.CommonUnits.SessionManagement;
 using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.Gateways;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.PrintManagement;
+#if REFUND_LOOKUP
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement;
+#endif
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.WorkDayManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.DocumentPrint;
@@ -31,6 +32,11 @@ using QuaneRen.Devices.Printers;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 {
+	using Client = QuaneRen.MP2003.Entities.Client;
+	using DeviceManager = QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement.DeviceManager;
+	using PrintManager = QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement.PrintManager;
+	using PaymentType = QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint.PaymentType;
+
 	public class ClosedLoopController : GuiController<IClosedLoopPresenter>
 	{
 		private Client currentClient;
@@ -204,7 +210,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 
         public bool IsGettingPawningAccessible
         {
-            get { return Profile.Parameters[CashPvg.CP_Loop_ToGetArtikulFromPawning]; }
+            get { return Profile.Parameters[CashPvg.UsePawningMoneyGetting]; }
         }
         #endregion
 
@@ -251,6 +257,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			CurrentClient = null;
 		}
 		
+#if REFUND_LOOKUP
 		public void ShowInvoices()
 		{
 
@@ -289,6 +296,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 				MessageService.ShowWarning(CultureStrings.NotReceiveAllSalesForInvoice);
 			InvoicesController.Show(receipts, !doUseRefunds);
 		}
+#endif
 
 		public void ShowChargeLoopForm()
 		{
@@ -335,10 +343,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 
 			// The setting is checked here because this method can be reached without passing
 			// through Show's settings check.
-			if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID).HasValue)
+			if (!Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID).HasValue)
 				throw new MPControllerException(CultureStrings.MainAccountTypeNotSpecify);
 
-			int basicAccountTypeID = Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID).Value;
+			int basicAccountTypeID = Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID).Value;
 
 			AccountType accountType = Session.GetGateway<IAccountTypeGateway>().LoadByID(basicAccountTypeID);
 			// Credit and deposit are tested independently, so a type flagged as both would open
@@ -495,6 +503,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			 	});
 		}
 		
+#if REFUND_LOOKUP
 		public void RefundPosition(DocumentForPrint doc, ReceiptItem item)
 		{
 			Hashtable eventInfo = new Hashtable();
@@ -551,6 +560,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			
 			InvoicesController.Show(recs.ToArray(), !transferToRec);
 		}
+#endif
 
         public void CheckClientLock(Client client)
         {
@@ -819,6 +829,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			}
 		}
 
+#if REFUND_LOOKUP
 		private RefundReceiptCaption[] CreateInvoice(bool createReceipts)
 		{
 			OfflineReceiptDataSet ofDS;
@@ -837,10 +848,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 
 			//обновляем данные по текущему аккаунту на локальном кассовом компьютере, для более аккуратного определения признака offline/online
 			RefreshAccountData(BasicAccount);
-			if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID).HasValue)
+			if (!Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID).HasValue)
 				throw new MPControllerException(CultureStrings.MainAccountTypeNotSpecify);
 
-			int basicAccountTypeID = Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID).Value;
+			int basicAccountTypeID = Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID).Value;
 			// Local accounts, or a setting of zero or less, fetch the whole document history
 			// rather than a time window.
 			if (!BasicAccount.IsLocal && timeInHours > 0)
@@ -904,6 +915,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			}
 			return receipts.ToArray();
 		}
+#endif
 
 		private DocumentForPrint CreateClientOrder()
 		{
@@ -932,7 +944,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 
 		private Money GetReceiptSum()
 		{
-			if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID).HasValue)
+			if (!Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID).HasValue)
 				throw new MPControllerException(CultureStrings.MainAccountTypeNotSpecify);
 
 			Money summ, closedSumm;
@@ -940,7 +952,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			Money bonusSumm, closedBonusSumm;
 			Money summRefund, bonusSummRefund;
 			Money closedSummRefund, closedBonusSummRefund;
-			var basicAccountTypeID = Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID).Value;
+			var basicAccountTypeID = Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID).Value;
 
 			AccountService.GetAccountSum(BasicAccount.ClientID, BasicAccount.AccountTypeID, BasicAccount.CurrencyID, out summ, out closedSumm);
 
@@ -1117,7 +1129,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 					// picked up. The timeout is 5 when unset.
 					var exchangeServiceTimeout = Profile.Parameters.GetIntParameter(CashPvg.CP_Comm_ExchangeServiceTimeout) ?? 5;
 					accountService = AccountFactory.CreateRemoteService(
-						Profile.Parameters[CashSPvg.AccountServiceUri], exchangeServiceTimeout);
+						Profile.Parameters[CashSPvg.ProcServerUrl], exchangeServiceTimeout);
 				}
 				return accountService;
 			}
@@ -1149,15 +1161,15 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 					if (accounts[i].CurrencyID == (baseCurrencyId ?? 0))
 					{
 						// When several accounts match one type, the last one in the array wins.
-						if (accounts[i].AccountTypeID == Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID))
+						if (accounts[i].AccountTypeID == Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID))
 							BasicAccount = accounts[i];
 
 						if (accounts[i].AccountTypeID ==
-						    Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_BonusAccountTypeID))
+						    Profile.Parameters.GetIntParameter(CashPvg.BonusAccountTypeID))
 							BonusAccount = accounts[i];
 
 						if (accounts[i].AccountTypeID ==
-						    Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_RedemptionAccountTypeID))
+						    Profile.Parameters.GetIntParameter(CashPvg.PawningAccountTypeID))
 							PawningAccount = accounts[i];
 					}
 			}
@@ -1214,25 +1226,25 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 
 		private bool IsSystemTypesCorrect()
 		{
-			if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID).HasValue)
+			if (!Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID).HasValue)
 			{
 				MessageService.ShowWarning(CultureStrings.BasicAccountTypeNotSpecify, CultureStrings.SettingsError);
 				return false;
 			}
-			if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_BonusAccountTypeID).HasValue)
+			if (!Profile.Parameters.GetIntParameter(CashPvg.BonusAccountTypeID).HasValue)
 			{
 				MessageService.ShowWarning(CultureStrings.BonusAccountTypeNotSpecify, CultureStrings.SettingsError);
 				return false;
 			}
-			if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_RedemptionAccountTypeID).HasValue)
+			if (!Profile.Parameters.GetIntParameter(CashPvg.PawningAccountTypeID).HasValue)
 			{
 				MessageService.ShowWarning(CultureStrings.PawningAccountTypeNotSpecify, CultureStrings.SettingsError);
 				return false;
 			}
 
-			var basicAccountTypeId = Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_AccountTypeID).Value;
-			var bonusAccountTypeId = Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_BonusAccountTypeID).Value;
-			var pawningAccountTypeId = Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_RedemptionAccountTypeID).Value;
+			var basicAccountTypeId = Profile.Parameters.GetIntParameter(CashPvg.MainAccountTypeID).Value;
+			var bonusAccountTypeId = Profile.Parameters.GetIntParameter(CashPvg.BonusAccountTypeID).Value;
+			var pawningAccountTypeId = Profile.Parameters.GetIntParameter(CashPvg.PawningAccountTypeID).Value;
 
 			var basicAT = Session.GetGateway<IAccountTypeGateway>().LoadByID(basicAccountTypeId);
 			if (basicAT == null)
@@ -1244,7 +1256,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 
 			// Deposit basic types also need the service article for top-ups.
 			if (basicAT.IsTypeDeposit)
-				if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_SERVICEARTIKUL_PAYMENT).HasValue)
+				if (!Profile.Parameters.GetIntParameter(CashPvg.ChargeAccountPurchase).HasValue)
 				{
 					MessageService.ShowWarning(CultureStrings.ChargeAccountArtNotSpecify, CultureStrings.SettingsError);
 					return false;
@@ -1304,7 +1316,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 					MessageService.ShowWarning(CultureStrings.BasicTypeNotSamePawningType2, CultureStrings.SettingsError);
 					return false;
 				}
-				if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_PAWNINGGETARTIKUL_PAYMENT).HasValue)
+				if (!Profile.Parameters.GetIntParameter(CashPvg.PawningMoneyGettingArtCode).HasValue)
 				{
 					MessageService.ShowWarning(CultureStrings.PawningArtNotSpecify, CultureStrings.SettingsError);
 					return false;
@@ -1312,7 +1324,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			}
 
 			// The credit payment article is required for every configuration.
-			if (!Profile.Parameters.GetIntParameter(CashPvg.CP_SYS_CREDIT_PAYMENT).HasValue)
+			if (!Profile.Parameters.GetIntParameter(CashPvg.NotFoundArt).HasValue)
 			{
 				MessageService.ShowWarning(CultureStrings.NotFoundArtNotSpecify, CultureStrings.SettingsError);
 				return false;
