@@ -439,5 +439,230 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Замкнутый контур.
+        /// </summary>
+        internal static string ClosedLoopControllerName {
+            get {
+                return ResourceManager.GetString("ClosedLoopControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета клиента: открытие, пополнение, закрытие.
+        /// </summary>
+        internal static string ClosedLoopControllerDesc {
+            get {
+                return ResourceManager.GetString("ClosedLoopControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие депозита.
+        /// </summary>
+        internal static string OpenDepositLoopControllerName {
+            get {
+                return ResourceManager.GetString("OpenDepositLoopControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие депозитных счетов клиента.
+        /// </summary>
+        internal static string OpenDepositLoopControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenDepositLoopControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие кредита.
+        /// </summary>
+        internal static string OpenCreditLoopControllerName {
+            get {
+                return ResourceManager.GetString("OpenCreditLoopControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие кредитных счетов клиента.
+        /// </summary>
+        internal static string OpenCreditLoopControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenCreditLoopControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнение счёта.
+        /// </summary>
+        internal static string ChargeLoopControllerName {
+            get {
+                return ResourceManager.GetString("ChargeLoopControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнение основного счёта клиента.
+        /// </summary>
+        internal static string ChargeLoopControllerDesc {
+            get {
+                return ResourceManager.GetString("ChargeLoopControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрытие кредита.
+        /// </summary>
+        internal static string CloseCreditAccountControllerName {
+            get {
+                return ResourceManager.GetString("CloseCreditAccountControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Погашение долга и закрытие кредитного счёта.
+        /// </summary>
+        internal static string CloseCreditAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("CloseCreditAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиент.
+        /// </summary>
+        internal static string ClosedLoopClient {
+            get {
+                return ResourceManager.GetString("ClosedLoopClient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открыть счёт.
+        /// </summary>
+        internal static string ClosedLoopOpenAccount {
+            get {
+                return ResourceManager.GetString("ClosedLoopOpenAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнить.
+        /// </summary>
+        internal static string ClosedLoopChargeAccount {
+            get {
+                return ResourceManager.GetString("ClosedLoopChargeAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрыть счёт.
+        /// </summary>
+        internal static string ClosedLoopCloseAccount {
+            get {
+                return ResourceManager.GetString("ClosedLoopCloseAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выписка.
+        /// </summary>
+        internal static string ClosedLoopPrintInvoice {
+            get {
+                return ResourceManager.GetString("ClosedLoopPrintInvoice", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Карта.
+        /// </summary>
+        internal static string ClosedLoopFindCard {
+            get {
+                return ResourceManager.GetString("ClosedLoopFindCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиент не выбран.
+        /// </summary>
+        internal static string ClosedLoopNoClient {
+            get {
+                return ResourceManager.GetString("ClosedLoopNoClient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиент: {0}{1}Счёт: {2}{1}Остаток: {3}.
+        /// </summary>
+        internal static string ClosedLoopClientInfo {
+            get {
+                return ResourceManager.GetString("ClosedLoopClientInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to нет.
+        /// </summary>
+        internal static string ClosedLoopNoAccount {
+            get {
+                return ResourceManager.GetString("ClosedLoopNoAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сумма.
+        /// </summary>
+        internal static string ClosedLoopSum {
+            get {
+                return ResourceManager.GetString("ClosedLoopSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Комментарий.
+        /// </summary>
+        internal static string ClosedLoopComment {
+            get {
+                return ResourceManager.GetString("ClosedLoopComment", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Долг клиента: {0}.
+        /// </summary>
+        internal static string ClosedLoopDebt {
+            get {
+                return ResourceManager.GetString("ClosedLoopDebt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Вернуть.
+        /// </summary>
+        internal static string ClosedLoopRefund {
+            get {
+                return ResourceManager.GetString("ClosedLoopRefund", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сумма возврата: {0}.
+        /// </summary>
+        internal static string ClosedLoopRefundSum {
+            get {
+                return ResourceManager.GetString("ClosedLoopRefundSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Неверная сумма.
+        /// </summary>
+        internal static string ClosedLoopIncorrectSum {
+            get {
+                return ResourceManager.GetString("ClosedLoopIncorrectSum", resourceCulture);
+            }
+        }
     }
 }

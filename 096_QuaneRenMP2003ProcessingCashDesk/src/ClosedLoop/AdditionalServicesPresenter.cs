@@ -2,7 +2,6 @@
 
 using System.Windows.Forms;
 
-using QuaneRen.MP2003.GlobalObjects;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts;
