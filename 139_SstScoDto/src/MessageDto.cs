@@ -118,6 +118,7 @@ namespace SstScoDto
         GetQrPayment,                       // Запрос Qr-кода для оплаты
         CancelCall,                         // Отмена запроса
         GetSelectedItem,                    // Запрос выбранного товара
+        ReqInitMethod,                      // Запрос списка поддерживаемых событий
     }
 }
 namespace SstScoDto.Responses
@@ -937,7 +938,8 @@ namespace SstScoDto.Requests
     public enum InputType
     {
         Undefined,
-        Mark
+        Mark,
+        Text
     }
 }
 namespace SstScoDto.Requests
@@ -983,7 +985,8 @@ namespace SstScoDto.Requests
         /// </summary>
         Ok,
         Error,
-        Canceled
+        Canceled,
+        Incomplete  // Не хватает данных (количества, веса): действие не выполнено
     }
 }
 namespace SstScoDto.Events
@@ -1106,7 +1109,8 @@ namespace SstScoDto.Events
         Bag = 1,
         Card = 2,
         Cardbyphone = 3,
-        Cardbypaymentcode = 4
+        Cardbypaymentcode = 4,
+        Article = 5
     }
 }
 namespace SstScoDto.Events
@@ -1135,7 +1139,8 @@ namespace SstScoDto.Events
         Payment = 2,
         Card = 3,
         Coupon = 4,
-        Discount = 5
+        Discount = 5,
+        Last = 6
     }
 }
 namespace SstScoDto.Events

@@ -73,6 +73,11 @@ namespace QuaneRen.Devices.BankTerminals
 		Sale,
 		OtherMode1,
 		OtherMode2,
-		OtherMode3
+		OtherMode3,
+		// режимы устройств оплаты кассы самообслуживания (140)
+		BonusWithCardNumber,
+		QrPhone,
+		QrCashdesk,
+		Cert
 	}
 }

@@ -25,5 +25,8 @@ namespace QuaneRen.MP2003.CashDesk.Globals.Exceptions
 		protected MPDomainException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
+
+		/// <summary>Ошибка - товар не найден (код может быть кодом карты).</summary>
+		public bool ArtNotFound { get; set; }
 	}
 }

@@ -5,9 +5,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>
 		/// Торговый зал кассы (драйверы и модули): слоты с текущим чеком, чек возврата и чек аннулирования.
 		/// </summary>
-		public ReceiptSlots Market
+		public MarketSlots Market
 		{
-			get { return slots; }
+			get { return market ?? (market = new MarketSlots(this)); }
 		}
 
 		public partial class ReceiptSlots

@@ -87,7 +87,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>
 		/// Сообщение домена, которое показывает интерфейс.
 		/// </summary>
-		public class ShowMessageEventArgs : EventArgs
+		public partial class ShowMessageEventArgs : EventArgs
 		{
 			public ShowMessageEventArgs(MessageType messageType, string message)
 			{

@@ -33,7 +33,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	}
 
 	/// <summary>Товар каталога со всеми сведениями для кассы самообслуживания.</summary>
-	public class ArtFullScoInfo
+	public partial class ArtFullScoInfo
 	{
 		private readonly Dictionary<int, decimal> numberProperties = new Dictionary<int, decimal>();
 		private readonly Dictionary<int, string> stringProperties = new Dictionary<int, string>();

@@ -31,6 +31,7 @@ using System.Drawing;
 using Domain = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using Devices = QuaneRen.Devices;
 using SyncConst = QuaneRen.MP2003.Globals.SyncConst;
+using DevicesSettingInfo = QuaneRen.MP2003.Wrappers.DevicesSettingInfo;
 
 namespace SstScoPlugin.TcpServer
 {
@@ -220,7 +221,7 @@ namespace SstScoPlugin.TcpServer
                                 {
                                     Data = data,
                                     Key = request.Key,
-                                    MessageType = MessageType.RequestMessage,
+                                    MessageType = SstScoDto.MessageType.Request,
                                     MethodType = request.MethodType
                                 });
                                 WriteData(stream, strResponse);
@@ -382,8 +383,8 @@ namespace SstScoPlugin.TcpServer
                                     {
                                         Data = new ReqSetPosInfoDto { CashCode = _settingsMain.SystemId.ToString() },
                                         Key = message.Key,
-                                        MessageType = MessageType.RequestMessage,
-                                        MethodType = MethodType.ReqSetPosInfoMethod
+                                        MessageType = SstScoDto.MessageType.Request,
+                                        MethodType = MethodType.SetPosInfo
                                     });
                                     WriteData(stream, strResponse);
                                     strResponse = ReadData(stream, client);
@@ -418,7 +419,7 @@ namespace SstScoPlugin.TcpServer
                                     {
                                         throw new Exception("Кассир не имеет права работать на кассе самообслуживания!");
                                     }
-                                    if (_isInit && authParam.Data.AuthType == AuthType.Get)
+                                    if (_isInit && authParam.Data.AuthType == AuthType.Login)
                                     {
                                         if (!_domainCommon.OpenWorkDay())
                                         {
@@ -467,7 +468,7 @@ namespace SstScoPlugin.TcpServer
                                 }
                                 if (_curentReceipt == null ||
                                     !_curentReceipt.IsOpen ||
-                                    _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.SimpleReceipt)
+                                    _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.Sale)
                                 {
                                     OpenReciept(message, stream, client);
                                 }
@@ -550,7 +551,7 @@ namespace SstScoPlugin.TcpServer
                                                 SendUpdateReceipt(message, stream, client);
                                                 return new ReqAddItemDto
                                                 {
-                                                    Result = ResultType.Successfully,
+                                                    Result = ResultType.Ok,
                                                     IsForCustomer = true,
                                                 };
                                             }
@@ -578,7 +579,7 @@ namespace SstScoPlugin.TcpServer
                                                             SendUpdateReceipt(message, stream, client);
                                                             return new ReqAddItemDto
                                                             {
-                                                                Result = ResultType.Successfully,
+                                                                Result = ResultType.Ok,
                                                                 IsForCustomer = true,
                                                             };
                                                         }
@@ -714,7 +715,7 @@ namespace SstScoPlugin.TcpServer
                                                             Id = art.BarCode,
                                                             Cells = new List<string>
                                                             {
-                                                                ((ArtInfo)art).ArticleName,
+                                                                art.ArticleName,
                                                                 (art.Price.DecimalAmount /100M).ToString("N2")
                                                             }
                                                         });
@@ -865,7 +866,7 @@ namespace SstScoPlugin.TcpServer
                                             SendUpdateReceipt(message, stream, client);
                                             return new ReqAddItemDto
                                             {
-                                                Result = ResultType.Successfully,
+                                                Result = ResultType.Ok,
                                                 IsForCustomer = true,
                                             };
                                         }
@@ -876,7 +877,7 @@ namespace SstScoPlugin.TcpServer
                                                 SendUpdateReceipt(message, stream, client);
                                                 return new ReqAddItemDto
                                                 {
-                                                    Result = ResultType.Successfully,
+                                                    Result = ResultType.Ok,
                                                     IsForCustomer = true,
                                                 };
                                             }
@@ -959,7 +960,7 @@ namespace SstScoPlugin.TcpServer
                                                     Regexp = @"^\d{1,6}.{0,1}\d{0,2}$",
                                                     Sources = new List<InputSourceType>
                                                     {
-                                                    (InputSourceType.Text)
+                                                    (InputSourceType.Keyboard)
                                                     },
                                                     Type = InputType.Text,
                                                     Text = "Введите сумму бонусов для оплаты, доступно " + (_curentReceipt.RestBonusPayment.Value / 100M).ToString("0.00").Replace(",", ".").Replace(" ", ""),
@@ -976,7 +977,7 @@ namespace SstScoPlugin.TcpServer
                                                 return new ReqAddPaymentDto
                                                 {
                                                     IsForCustomer = true,
-                                                    Result = ResultType.Successfully
+                                                    Result = ResultType.Ok
                                                 };
                                             }
                                             break;
@@ -988,7 +989,7 @@ namespace SstScoPlugin.TcpServer
                                         return new ReqAddPaymentDto
                                         {
                                             IsForCustomer = true,
-                                            Result = ResultType.Successfully
+                                            Result = ResultType.Ok
                                         };
                                     }
                                     else
@@ -1065,7 +1066,7 @@ namespace SstScoPlugin.TcpServer
                                 {
                                     IsForCustomer = true,
                                     ReceiptType = _curentReceipt.IsEmail?SstScoDto.Requests.ReceiptType.Email: SstScoDto.Requests.ReceiptType.Paper,
-                                    Result = ResultType.Successfully,
+                                    Result = ResultType.Ok,
                                     PaymentWindowMessages = _curentReceipt.PaymentWindowMessages
                                 };
                             }
@@ -1110,7 +1111,7 @@ namespace SstScoPlugin.TcpServer
                             return new ReqCancelCheckDto
                             {
                                 IsForCustomer = true,
-                                Result = ResultType.Successfully
+                                Result = ResultType.Ok
                             };
                         }
                         catch (Exception ex)
@@ -1165,7 +1166,7 @@ namespace SstScoPlugin.TcpServer
                                             OkButton = "Да",
                                             Sources = new List<InputSourceType>
                                                 {
-                                                    (InputSourceType.Text)
+                                                    (InputSourceType.Keyboard)
                                                 },
                                             Text = "Введите номер чека для аннулирования",
                                             Title = "Аннулирование чека",
@@ -1179,7 +1180,7 @@ namespace SstScoPlugin.TcpServer
                                     {
                                         throw new Exception("Чек для аннулирования не найден");
                                     }
-                                    if (_curentReceipt != null && _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.SimpleReceipt)
+                                    if (_curentReceipt != null && _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.Sale)
                                     {
                                         if (!_curentReceipt.CancelReceipt(out bool cancelError))
                                         {
@@ -1195,7 +1196,7 @@ namespace SstScoPlugin.TcpServer
                                             }
                                         }
                                     }
-                                    _curentReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.NullPayment);
+                                    _curentReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.Nulabel);
                                     if (!_curentReceipt.IsOpen)
                                     {
                                         throw new Exception("Не найден чек!");
@@ -1257,7 +1258,7 @@ namespace SstScoPlugin.TcpServer
                                             OkButton = "Да",
                                             Sources = new List<InputSourceType>
                                                 {
-                                                    (InputSourceType.Text)
+                                                    (InputSourceType.Keyboard)
                                                 },
                                             Text = "Введите номер чека для печати копии",
                                             Title = "Печать копии чека",
@@ -1390,7 +1391,7 @@ namespace SstScoPlugin.TcpServer
                                 return new ReqActionDto
                                 {
                                     IsForCustomer = true,
-                                    Result = ResultType.Successfully
+                                    Result = ResultType.Ok
                                 };
                             }
                             else
@@ -1440,7 +1441,7 @@ namespace SstScoPlugin.TcpServer
                                     return new ReqAddPaymentDto
                                     {
                                         IsForCustomer = true,
-                                        Result = ResultType.Successfully
+                                        Result = ResultType.Ok
                                     };
                                 }
                                 if (PaymentReceipt(message, stream, client, null, 0, true, null))
@@ -1450,7 +1451,7 @@ namespace SstScoPlugin.TcpServer
                                     return new ReqAddPaymentDto
                                     {
                                         IsForCustomer = true,
-                                        Result = ResultType.Successfully
+                                        Result = ResultType.Ok
                                     };
                                 }
                                 else
@@ -1501,7 +1502,7 @@ namespace SstScoPlugin.TcpServer
                                             SendUpdateReceipt(message, stream, client);
                                             return new ReqRemoveItemDto
                                             {
-                                                Result = ResultType.Successfully,
+                                                Result = ResultType.Ok,
                                                 IsForCustomer = true,
                                             };
                                         }
@@ -1522,7 +1523,7 @@ namespace SstScoPlugin.TcpServer
                                             SendUpdateReceipt(message, stream, client);
                                             return new ReqRemoveItemDto
                                             {
-                                                Result = ResultType.Successfully,
+                                                Result = ResultType.Ok,
                                                 IsForCustomer = true,
                                             };
                                         }
@@ -1619,7 +1620,7 @@ namespace SstScoPlugin.TcpServer
                                     return new ReqChangeQuantityDto
                                     {
                                         IsForCustomer = true,
-                                        Result = ResultType.Successfully
+                                        Result = ResultType.Ok
                                     };
                                 }
                                 else
@@ -1718,8 +1719,8 @@ namespace SstScoPlugin.TcpServer
                                                         {
                                                             Id = artInfo.BarCode,
                                                             IsGroup = false,
-                                                            Name = showImage ? ((ArtInfo)artInfo).ArticleName : ((ArtInfo)artInfo).ArtName,
-                                                            Image = ImageToImageDto(((ArtInfo)artInfo).ArtImageArray, ((ArtInfo)artInfo).ArtImage),
+                                                            Name = showImage ? artInfo.ArticleName : artInfo.ArtName,
+                                                            Image = ImageToImageDto(artInfo.ArtImageArray, artInfo.ArtImage),
                                                             Price = (long)artInfo.Price.DecimalAmount
                                                         });
                                                     }
@@ -1759,8 +1760,8 @@ namespace SstScoPlugin.TcpServer
                                                     {
                                                         Id = artInfo.BarCode,
                                                         IsGroup = false,
-                                                        Name = showImage ? ((ArtInfo)artInfo).ArticleName : ((ArtInfo)artInfo).ArtName,
-                                                        Image = ImageToImageDto(((ArtInfo)artInfo).ArtImageArray, ((ArtInfo)artInfo).ArtImage),
+                                                        Name = showImage ? artInfo.ArticleName : artInfo.ArtName,
+                                                        Image = ImageToImageDto(artInfo.ArtImageArray, artInfo.ArtImage),
                                                         Price = (long)artInfo.Price.DecimalAmount
                                                     });
                                                 }
@@ -1877,7 +1878,7 @@ namespace SstScoPlugin.TcpServer
                         }
                         return new ReqSubtotalDto
                         {
-                            Result = ResultType.Successfully,
+                            Result = ResultType.Ok,
                         };
                     }
                 // Событие EvReturn
@@ -1900,7 +1901,7 @@ namespace SstScoPlugin.TcpServer
                                         OkButton = "Да",
                                         Sources = new List<InputSourceType>
                                         {
-                                            (InputSourceType.Text),
+                                            (InputSourceType.Keyboard),
                                         },
                                         Text = "Введите номер чека для возврата",
                                         Title = "Возврат чека",
@@ -1914,7 +1915,7 @@ namespace SstScoPlugin.TcpServer
                                 {
                                     throw new Exception("Чек для возврата не найден");
                                 }
-                                if (_curentReceipt != null && _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.SimpleReceipt)
+                                if (_curentReceipt != null && _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.Sale)
                                 {
                                     if (!_curentReceipt.CancelReceipt(out bool cancelError))
                                     {
@@ -1938,7 +1939,7 @@ namespace SstScoPlugin.TcpServer
                                 SendUpdateReceipt(message, stream, client);
                                 return new ReqReturnDto
                                 {
-                                    Result = ResultType.Successfully,
+                                    Result = ResultType.Ok,
                                     SelectItems = true,
                                 };
                             }
@@ -1974,13 +1975,13 @@ namespace SstScoPlugin.TcpServer
                                 }
                                 switch (returnSelectParams.Data.Type)
                                 {
-                                    case ReturnSelectType.SelectAll:
+                                    case ReturnSelectType.All:
                                         _curentReceipt.SetMaxAllRefundItems();
                                         break;
-                                    case ReturnSelectType.UnselectAll:
+                                    case ReturnSelectType.Clear:
                                         _curentReceipt.ClearRefundItems();
                                         break;
-                                    case ReturnSelectType.Select:
+                                    case ReturnSelectType.Reset:
                                         {
                                             if (returnSelectParams.Data.Id < 1 || _curentReceipt.RefundReceiptItems.Length < returnSelectParams.Data.Id)
                                             {
@@ -1991,7 +1992,7 @@ namespace SstScoPlugin.TcpServer
                                             itemTemp.SelectedCount = new Quantity(0, itemTemp.Count.Type, itemTemp.Count.PartialType);
                                         }
                                         break;
-                                    case ReturnSelectType.SelectCount:
+                                    case ReturnSelectType.Quantity:
                                         {
                                             if (returnSelectParams.Data.Id < 1 || _curentReceipt.RefundReceiptItems.Length < returnSelectParams.Data.Id)
                                             {
@@ -2027,7 +2028,7 @@ namespace SstScoPlugin.TcpServer
                                             }
                                         }
                                         break;
-                                    case ReturnSelectType.SelectItem:
+                                    case ReturnSelectType.Input:
                                         {
                                             if (string.IsNullOrEmpty(returnSelectParams.Data.InputValue))
                                             {
@@ -2081,7 +2082,7 @@ namespace SstScoPlugin.TcpServer
                                 SendUpdateReceipt(message, stream, client);
                                 return new ReqReturnSelectDto
                                 {
-                                    Result = ResultType.Successfully,
+                                    Result = ResultType.Ok,
                                 };
                             }
                             else
@@ -2136,7 +2137,7 @@ namespace SstScoPlugin.TcpServer
                                 SendUpdateReceipt(message, stream, client);
                                 return new ReqReturnSelectedDto
                                 {
-                                    Result = ResultType.Successfully,
+                                    Result = ResultType.Ok,
                                 };
                             }
                             else
@@ -2206,7 +2207,7 @@ namespace SstScoPlugin.TcpServer
                                 }
                                 return new ReqMoneyOperationDto
                                 {
-                                    Result = ResultType.Successfully
+                                    Result = ResultType.Ok
                                 };
                             }
                             else
@@ -2238,20 +2239,20 @@ namespace SstScoPlugin.TcpServer
         {
             string strParam = string.Empty;
             // Показываем QR-код для кассы, вычитываем бонусы
-            if (_curentReceipt.ReceiptType == Domain.Receipt.ReceiptType.SimpleReceipt)
+            if (_curentReceipt.ReceiptType == Domain.Receipt.ReceiptType.Sale)
             {
-                if (scoPaymenttype == SstScoDto.Requests.PaymentType.CashBarCode)
+                if (scoPaymenttype == SstScoDto.Requests.PaymentType.Qr)
                 {
                     _isStopShowQrMessageThread = false;
                     _showQrId = null;
                     new Thread(new ThreadStart(() => ShowQrMessageThread(message, stream, client))) { IsBackground = true }.Start();
                 }
-                else if (scoPaymenttype == SstScoDto.Requests.PaymentType.CashQrCodeRead)
+                else if (scoPaymenttype == SstScoDto.Requests.PaymentType.Qrscan)
                 {
                     _isStopShowQrMessageThread = false;
                     new Thread(new ThreadStart(() => GetQrThread(message, stream, client))) { IsBackground = true }.Start();
                 }
-                else if (scoPaymenttype == SstScoDto.Requests.PaymentType.SertBarCode)
+                else if (scoPaymenttype == SstScoDto.Requests.PaymentType.Giftcard)
                 {
                     if (string.IsNullOrEmpty(certificateCode))
                     {
@@ -2294,7 +2295,7 @@ namespace SstScoPlugin.TcpServer
             }
             finally
             {
-                if (scoPaymenttype == SstScoDto.Requests.PaymentType.CashBarCode)
+                if (scoPaymenttype == SstScoDto.Requests.PaymentType.Qr)
                 {
                     _isStopShowQrMessageThread = true;
                     lock (_synqShowQr)
@@ -2309,7 +2310,7 @@ namespace SstScoPlugin.TcpServer
                         }
                     }
                 }
-                else if (scoPaymenttype == SstScoDto.Requests.PaymentType.CashQrCodeRead)
+                else if (scoPaymenttype == SstScoDto.Requests.PaymentType.Qrscan)
                 {
                     lock (_synqShowQr)
                     {
@@ -2405,9 +2406,9 @@ namespace SstScoPlugin.TcpServer
 
         private void OpenReciept<TData>(MessageDto<TData> message, NetworkStream stream, TcpClient client)
         {
-            if (_curentReceipt == null || _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.SimpleReceipt)
+            if (_curentReceipt == null || _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.Sale)
             {
-                if (_curentReceipt != null && _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.SimpleReceipt)
+                if (_curentReceipt != null && _curentReceipt.ReceiptType != Domain.Receipt.ReceiptType.Sale)
                 {
                     if (!_curentReceipt.CancelReceipt(out bool cancelError))
                     {
@@ -2423,12 +2424,12 @@ namespace SstScoPlugin.TcpServer
                         }
                     }
                 }
-                _curentReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.SimpleReceipt);
+                _curentReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.Sale);
                 if (_curentReceipt.IsOpen)
                 {
                     if (_curentReceipt.CancelReceipt(out bool cancelError))
                     {
-                        _curentReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.SimpleReceipt);
+                        _curentReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.Sale);
                     }
                     else if (cancelError)
                     {
@@ -2526,14 +2527,14 @@ namespace SstScoPlugin.TcpServer
                         Age = item.AgeRestriction,
                         BypassWeightControl = false,
                         Consultant = string.Empty,
-                        Diff = CheckDiffType.Positive,
+                        Diff = CheckDiffType.Add,
                         ReturnQuantity = item.Count.Type == Quantity.QuantityTypes.Item ? item.SelectedCount.Amount :
                             item.Count.Type == Quantity.QuantityTypes.SimpleFractionary ? item.Count.Amount / 1000 : 0,
                         ReturnWeight = item.Count.Type != Quantity.QuantityTypes.Weighted ? 0 : item.SelectedCount.Amount
                     });
                 }
             }
-            else if (_curentReceipt.ReceiptType == Domain.Receipt.ReceiptType.SimpleReceipt)
+            else if (_curentReceipt.ReceiptType == Domain.Receipt.ReceiptType.Sale)
             {
                 // Доступные способы оплаты
                 if (_curentReceipt.DCardIsPayment)
@@ -2577,7 +2578,7 @@ namespace SstScoPlugin.TcpServer
                             Age = item.AgeRestriction,
                             BypassWeightControl = item.IsNotArtControlScale,
                             Consultant = string.Empty,
-                            Diff = CheckDiffType.Positive
+                            Diff = CheckDiffType.Add
                         });
                     }
                 }
@@ -2593,7 +2594,7 @@ namespace SstScoPlugin.TcpServer
                 CheckPaymentDto paymentDto = new CheckPaymentDto
                 {
                     Id = paymentId++,
-                    Diff = CheckDiffType.Positive,
+                    Diff = CheckDiffType.Add,
                     Sum = (long)artPayment.Summa.DecimalAmount,
                 };
                 switch (artPayment.PaymentType)
@@ -2603,7 +2604,7 @@ namespace SstScoPlugin.TcpServer
                         paymentDto.Name = paymentDto.PaymentType.Name;
                         break;
                     case CashDeskPaymentType.Card:
-                        paymentDto.PaymentType = _paymentTypes.Find(pt => pt.PaymentType == PaymentType.Card);
+                        paymentDto.PaymentType = _paymentTypes.Find(pt => pt.PaymentType == PaymentType.Bankcard);
                         paymentDto.Name = paymentDto.PaymentType.Name;
                         break;
                     case CashDeskPaymentType.UserPayment2:
@@ -2631,7 +2632,7 @@ namespace SstScoPlugin.TcpServer
                 updateCheck.Discounts.Add(new CheckDiscountDto()
                 {
                     Id = 0,
-                    Diff = CheckDiffType.Positive,
+                    Diff = CheckDiffType.Add,
                     Name = _curentReceipt.DiscountClientName ?? "",
                     Verify = false
                 });
@@ -2641,8 +2642,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = updateCheck,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqUpdateCheckMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.UpdateCheck
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -2686,8 +2687,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = reqGetQuantity,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqGetQuantityMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.GetQuantity
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -2713,8 +2714,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = reqGetWeight,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqGetWeightMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.GetWeight
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -2735,8 +2736,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = inputInfo,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqInputMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.Input
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -2757,8 +2758,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = inputInfo,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqGetSelectedItemMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.GetSelectedItem
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -2787,8 +2788,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = reqShowQr,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqShowQrMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.ShowQrPayment
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -2810,8 +2811,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = cancelCall,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqCancelCallMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.CancelCall
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -2828,8 +2829,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = reqGetQr,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqGetQrPaymentMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.GetQrPayment
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -2843,7 +2844,7 @@ namespace SstScoPlugin.TcpServer
 
         private void ItitReceipt<TData>(MessageDto<TData> message, NetworkStream stream, TcpClient client)
         {
-            SimpleReceipt curReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.SimpleReceipt);
+            SimpleReceipt curReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.Sale);
             if (curReceipt != null && curReceipt.IsOpen)
             {
                 if (!curReceipt.CancelReceipt(out bool cancelErrot))
@@ -2856,7 +2857,7 @@ namespace SstScoPlugin.TcpServer
                     throw new Exception(curReceipt.LastMessage);
                 }
             }
-            SimpleReceipt correctionReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.NullPayment);
+            SimpleReceipt correctionReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.Nulabel);
             if (correctionReceipt != null && correctionReceipt.IsOpen)
             {
                 if (!correctionReceipt.CancelReceipt(out bool cancelErrot))
@@ -2882,7 +2883,7 @@ namespace SstScoPlugin.TcpServer
                     throw new Exception(refundReceipt.LastMessage);
                 }
             }
-            _curentReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.SimpleReceipt);
+            _curentReceipt = new SimpleReceipt(SystemType.Sso, _domainCommon, Domain.Receipt.ReceiptType.Sale);
         }
 
         /// <summary>
@@ -2894,8 +2895,8 @@ namespace SstScoPlugin.TcpServer
             {
                 if (_domainCommon != null)
                 {
-                    CashDeskDomainService.GetUniqueInstance().ShowMessage -= new CashDeskDomainService.ShowMessageEventHandler(_domainCommon.OnShowMessage);
-                    CashDeskDomainService.GetUniqueInstance().RunAction -= new CashDeskDomainService.RunActionEventHandler(_domainCommon.OnRunAction);
+                    CashDeskDomainService.GetUniqueInstance().OnShowMessage -= new CashDeskDomainService.ShowMessageEventHandler(_domainCommon.OnShowMessage);
+                    CashDeskDomainService.GetUniqueInstance().OnRunAction -= new CashDeskDomainService.RunActionEventHandler(_domainCommon.OnRunAction);
                 }
             }
             catch (Exception)
@@ -2906,8 +2907,8 @@ namespace SstScoPlugin.TcpServer
             _domainCommon.CurrentCashProfile.IsRunLicensePks = true;
             CashDeskDomainService.GetUniqueInstance().CurrentCashProfile.IsRunLicensePks = true;
             CashDeskDomainService.GetUniqueInstance().SetDomainCommon(_domainCommon, DataHolder.GetUniqueInstance());
-            CashDeskDomainService.GetUniqueInstance().ShowMessage += new CashDeskDomainService.ShowMessageEventHandler(_domainCommon.OnShowMessage);
-            CashDeskDomainService.GetUniqueInstance().RunAction += new CashDeskDomainService.RunActionEventHandler(_domainCommon.OnRunAction);
+            CashDeskDomainService.GetUniqueInstance().OnShowMessage += new CashDeskDomainService.ShowMessageEventHandler(_domainCommon.OnShowMessage);
+            CashDeskDomainService.GetUniqueInstance().OnRunAction += new CashDeskDomainService.RunActionEventHandler(_domainCommon.OnRunAction);
             CashDeskDomainService.GetUniqueInstance().SetDomainCommon(_domainCommon, DataHolder.GetUniqueInstance());
             CashDeskDomainService.GetUniqueInstance().CurrentCashProfile.IsRunLicensePks = true;
             _paymentTypes.Clear();
@@ -2943,7 +2944,7 @@ namespace SstScoPlugin.TcpServer
                 _paymentTypes.Add(new PaymentTypeDto
                 {
                     Name = _domainCommon.CurrentCashProfile.Parameters.GetStringParameter(CashSPvg.SsoPayWlocNameCard),
-                    PaymentType = PaymentType.Card,
+                    PaymentType = PaymentType.Bankcard,
                     Code = 0,
                     CashDeskPaymentType = (int)CashDeskPaymentType.Card
                 });
@@ -2979,7 +2980,7 @@ namespace SstScoPlugin.TcpServer
                     _paymentTypes.Add(new PaymentTypeDto
                     {
                         Name = name,
-                        PaymentType = PaymentType.CashQrCodeRead,
+                        PaymentType = PaymentType.Qrscan,
                         Code = 0,
                         CashDeskPaymentType = (int)cashDeskPaymentType
                     });
@@ -3017,7 +3018,7 @@ namespace SstScoPlugin.TcpServer
                     _paymentTypes.Add(new PaymentTypeDto
                     {
                         Name = name,
-                        PaymentType = PaymentType.CashBarCode,
+                        PaymentType = PaymentType.Qr,
                         Code = 0,
                         CashDeskPaymentType = (int)cashDeskPaymentType
                     });
@@ -3054,7 +3055,7 @@ namespace SstScoPlugin.TcpServer
                     _paymentTypes.Add(new PaymentTypeDto
                     {
                         Name = name,
-                        PaymentType = PaymentType.SertBarCode,
+                        PaymentType = PaymentType.Giftcard,
                         Code = 0,
                         CashDeskPaymentType = (int)cashDeskPaymentType
                     });
@@ -3080,8 +3081,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = reqMessage,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqMessageMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.Message
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -3106,8 +3107,8 @@ namespace SstScoPlugin.TcpServer
             {
                 Data = reqChoice,
                 Key = message.Key,
-                MessageType = MessageType.RequestMessage,
-                MethodType = MethodType.ReqChoiceMethod
+                MessageType = SstScoDto.MessageType.Request,
+                MethodType = MethodType.Choice
             });
             WriteData(stream, strResponse);
             string strMessage = ReadData(stream, client);
@@ -3137,7 +3138,7 @@ namespace SstScoPlugin.TcpServer
                             {
                                 image.Save(ms, image.RawFormat);
                                 imageDto.Data = Convert.ToBase64String(ms.ToArray());
-                                imageDto.Type = ImageType.Png;
+                                imageDto.Type = ImageType.Base64;
                             }
                         }
                         catch (Exception) { }
@@ -3147,7 +3148,7 @@ namespace SstScoPlugin.TcpServer
                 else
                 {
                     imageDto.Data = Convert.ToBase64String(imageBytes);
-                    imageDto.Type = ImageType.Png;
+                    imageDto.Type = ImageType.Base64;
                 }
             }
             catch (Exception) { }
