@@ -253,8 +253,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 			CashProfile.Device[] protection = profile.Subsystems.GetDevices(Const.Subsystems.Protection);
 			foreach (CashProfile.Device device in profile.Subsystems.GetDevices(Const.Subsystems.CashDesk))
 			{
-				// Защита - принтеры Windows, не драйверы: их не открывают.
-				if (Array.IndexOf(protection, device) >= 0)
+				// Защита - принтеры Windows, не драйверы: их не открывают; место устройства без драйвера - устройство не выбрано.
+				if (Array.IndexOf(protection, device) >= 0 || string.IsNullOrEmpty(device.DeviceName))
 				{
 					continue;
 				}

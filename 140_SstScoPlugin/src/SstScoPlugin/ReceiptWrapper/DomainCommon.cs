@@ -75,6 +75,8 @@ namespace SstScoPlugin.ReceiptWrapper
 
                 CurrentCashProfile = ReceiptProfileFactory.GetProfile(cashProfileId, sareaId, systemId, dataServerAdress, devicesSetting, SharedDataHolder.Instance.DataHolder.LocalDB, loadHall);
                 ReceiptProfileFactory.InitCashProfileForDevices(SharedDataHolder.Instance.DataHolder.LocalDB, cashProfileId, sareaId, systemId, dataServerAdress, devicesSetting);
+                // the profile's devices (the printer) open on the process's device manager, as 113's wrappers open them
+                DeviceManager.GetUniqueInstance().Init(CurrentCashProfile);
             }
         }
         #endregion
