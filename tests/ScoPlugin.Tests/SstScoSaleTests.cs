@@ -197,7 +197,13 @@ namespace ScoPlugin.Tests
 				JToken cash = Assert.Single(update["Data"]["PaymentTypes"]);
 				Assert.Equal((int)SstScoDto.Requests.PaymentType.Cash, (int)cash["PaymentType"]);
 
+				// a code that is neither an article nor a discount card leaves the receipt as it was
 				requests.Clear();
+				JToken unknown = Event(port, MethodType.EvAddItem, new { InputCode = "999999", InputSource = 0, Quantity = 1, ItemType = 0 }, requests);
+				Assert.Equal((int)SstScoDto.Requests.ResultType.Error, (int)unknown["Result"]);
+				Assert.Contains("999999", (string)unknown["Error"]);
+				Assert.Empty(requests);
+
 				JToken paid = Event(port, MethodType.EvAddPayment, new { PaymentType = cash, Sum = 4500L, InputSource = 1 }, requests);
 				Assert.Equal(0, (int)paid["Result"]);
 				Assert.Equal(4500L, (long)requests[requests.Count - 1]["Data"]["Paid"]);
