@@ -121,6 +121,9 @@ namespace QuaneRen.Devices.BankTerminals
                 case TransactionType.DepositPaymentAccount: //15
                 case TransactionType.DepositPaymentRefund: //16
                 case TransactionType.DepositPaymentCancelByCard:
+                case TransactionType.SVPayment: // оплата турникета TS-сервера со счета карты
+                case TransactionType.SVRefund:
+                case TransactionType.SVCancel:
                     return this.TransactionMode == BankTerminalTransactionMode.Deposit;
             }
 
@@ -553,10 +556,18 @@ namespace QuaneRen.Devices.BankTerminals
                     case TransactionType.DepositPaymentRefund:
                     case TransactionType.UnholdMoney:
                     case TransactionType.DepositPaymentCancelByCard:
+                    case TransactionType.SVRefund:
+                    case TransactionType.SVCancel:
                         if (paymentParameters != null)
                             dcardCode = paymentParameters.CardNumber;
                         break;
                 }
+
+                // TS-сервер передает номер карты доп. параметром
+                if (string.IsNullOrEmpty(dcardCode))
+                    foreach (var extParameter in extParameters)
+                        if (extParameter.Id == (int)ExtParameters.CardNumber)
+                            dcardCode = extParameter.Value;
 
                 if (string.IsNullOrEmpty(dcardCode))
                     throw new DeviceException(CultureStrings.Pay);
@@ -584,6 +595,7 @@ namespace QuaneRen.Devices.BankTerminals
                     case TransactionType.MarketingCancel:
                     case TransactionType.BonusPaymentRefund://Возврат бонусной оплаты
                     case TransactionType.DepositPaymentRefund://Возврат средств депозита
+                    case TransactionType.SVRefund:
                     case TransactionType.CancelBatchClose:
                         transactionInfo.Sum = sum;
                         transactionInfo.DCardCode = dcardCode;
@@ -595,6 +607,7 @@ namespace QuaneRen.Devices.BankTerminals
                     case TransactionType.BonusPayment:
                     case TransactionType.ActivateDeposit:
                     case TransactionType.DepositPaymentAccount:
+                    case TransactionType.SVPayment:
                         transactionInfo.Sum = sum;
                         transactionInfo.DCardCode = dcardCode;
                         transactionInfo.PINCode = pincode;
@@ -607,6 +620,7 @@ namespace QuaneRen.Devices.BankTerminals
                     case TransactionType.MarketingCancelByCard:
                     case TransactionType.UnholdMoney:
                     case TransactionType.DepositPaymentCancelByCard:
+                    case TransactionType.SVCancel:
                         cancelOperation = true;
                         transactionInfo.TransactionIDToCancel = new Guid(paymentParameters == null ? "" : paymentParameters.TransactionInfo);
                         runPatmentTransaction = _documentAdapter.CancelTransaction;

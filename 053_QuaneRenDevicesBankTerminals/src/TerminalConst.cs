@@ -35,6 +35,9 @@ namespace QuaneRen.Devices.BankTerminals
     /// </summary>
     internal enum ExtParameters
     {
-        EnterPincode = 1
+        EnterPincode = 1,
+
+        /// <summary>Номер карты (TS-сервер, BankTerminalWrapper.CardExternalNumberParameterKind)</summary>
+        CardNumber = 100000
     }
 }

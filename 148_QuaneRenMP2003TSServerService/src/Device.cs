@@ -64,20 +64,20 @@ namespace QuaneRen.MP2003.TSServer.Service
         }
 
         /// <summary>
-        /// Открывает драйвер на его порту; банковский терминал сначала получает точку, кассу и
-        /// валюту профиля.
+        /// Открывает драйвер на его порту; открытый банковский терминал получает точку, кассу и
+        /// валюту профиля (терминал ЦО в Init досылает отмену, ему нужна связь из Open).
         /// </summary>
         public void Open()
         {
             lock (device)
             {
+                device.Open(port);
+
                 IBankTerminal bankTerminal = device as IBankTerminal;
                 if (bankTerminal != null)
                 {
                     bankTerminal.Init(profile.SareaID, profile.SystemID, profile.CurrencyID, deviceID);
                 }
-
-                device.Open(port);
 
                 // Драйвер без оповещения о подключении событий не пришлёт: открытое устройство
                 // считается подключенным.

@@ -544,6 +544,7 @@ namespace QuaneRen.MP2003.TSServer.Service
                             parameter.IntValue = Convert.ToInt32(drow[SyncConst.TSDeviceParam.DeviceParamValue]);
                             break;
                         case Parameter.ParametrType.String:
+                        case Parameter.ParametrType.MultiString:
                         case Parameter.ParametrType.File:
                             parameter.StringValue = Convert.ToString(drow[SyncConst.TSDeviceParam.DeviceParamValue]);
                             break;

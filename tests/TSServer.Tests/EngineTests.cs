@@ -16,8 +16,8 @@ namespace TSServer.Tests
 {
 	/// <summary>
 	/// 148's engine in-process on a DataServer database (qr_ts_engine): one gate (virtual device 1) of a test reader,
-	/// a test display, the gate stand-in and a test terminal. Its devices are opened on their ports (the terminal
-	/// initialised first from the profile), and the gate, once all four are connected, shows the wait text.
+	/// a test display, the gate stand-in and a test terminal. Its devices are opened on their ports (the terminal,
+	/// once open, initialised from the profile), and the gate, once all four are connected, shows the wait text.
 	/// </summary>
 	public class EngineTests : IDisposable
 	{
@@ -62,7 +62,7 @@ namespace TSServer.Tests
 		}
 
 		[Fact]
-		public void TheGatesDevicesOpenTheTerminalFirstInitialisedAndTheConnectedGateShowsTheWaitText()
+		public void TheGatesDevicesOpenTheOpenTerminalInitialisedAndTheConnectedGateShowsTheWaitText()
 		{
 			lock (TestDriver.Calls)
 				TestDriver.Calls.Clear();
@@ -77,7 +77,7 @@ namespace TSServer.Tests
 
 				string[] calls = Calls();
 				int init = Array.IndexOf(calls, "TestTerminal init 2 1 0 4");
-				Assert.True(init >= 0 && init < Array.IndexOf(calls, "TestTerminal open"), string.Join("\n", calls));
+				Assert.True(Array.IndexOf(calls, "TestTerminal open") >= 0 && init > Array.IndexOf(calls, "TestTerminal open"), string.Join("\n", calls));
 				Assert.Contains("TestReader open", calls);
 				VirtualDeviceState state = devices.GetAllVirtualDeviceState().Single();
 				Assert.Equal(1, state.DeviceID);

@@ -23,7 +23,7 @@ namespace TSServer.Tests
 		// A database of each test's own: the engine's connections to the previous one may still be open.
 		private static int databases;
 		private readonly string DbName = "qr_ts3_gate" + System.Threading.Interlocked.Increment(ref databases);
-		private readonly Turnstile gate = new Turnstile(IPAddress.Loopback, 0);
+		internal readonly Turnstile gate = new Turnstile(IPAddress.Loopback, 0);
 		private readonly string settings = Path.Combine(Path.GetTempPath(), "qr-ts3-" + Guid.NewGuid().ToString("N") + ".xml");
 
 		public GatePassTests()
@@ -123,7 +123,7 @@ namespace TSServer.Tests
 			}
 		}
 
-		private void RunGate(Action check)
+		internal void RunGate(Action check)
 		{
 			lock (TestDriver.Calls)
 				TestDriver.Calls.Clear();
@@ -135,6 +135,7 @@ namespace TSServer.Tests
 			try
 			{
 				devices.Start(FreePort(), 5, 0, 1000, profile, requests);
+				requests.StartRollback();
 				Assert.True(TsService.WaitFor(() => Calls().Contains("TestDisplay show Waiting message"), 20), string.Join("\n", Calls()));
 				check();
 			}
@@ -155,7 +156,7 @@ namespace TSServer.Tests
 			return text.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
 		}
 
-		private void Execute(string sql)
+		internal void Execute(string sql)
 		{
 			using (NpgsqlConnection conn = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Database=" + DbName))
 			{
@@ -164,7 +165,7 @@ namespace TSServer.Tests
 			}
 		}
 
-		private long Scalar(string sql)
+		internal long Scalar(string sql)
 		{
 			using (NpgsqlConnection conn = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Database=" + DbName))
 			{
@@ -179,18 +180,18 @@ namespace TSServer.Tests
 			File.Delete(settings);
 		}
 
-		private static string[] Calls()
+		internal static string[] Calls()
 		{
 			lock (TestDriver.Calls)
 				return TestDriver.Calls.ToArray();
 		}
 
-		private static string Parameter(string name, object value)
+		internal static string Parameter(string name, object value)
 		{
 			return string.Format("  <Parameter Name=\"{0}\" Value=\"{1}\" Crypted=\"false\" />\n", name, value);
 		}
 
-		private static int FreePort()
+		internal static int FreePort()
 		{
 			System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
