@@ -2,7 +2,6 @@ using System.Data;
 using System;
 using System.Threading;
 using QuaneRen.Globals;
-using QuaneRen.MP2003.Globals.DataStructs;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.OnlineServices;

@@ -57,6 +57,11 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers
 		void Block();
 
 		SharedDataService SharedData { get; }
+
+		/// <summary>
+		/// Модуль скидок профиля (нет - null).
+		/// </summary>
+		QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.IDiscount DiscountLib { get; }
 	}
 
 	/// <summary>

@@ -1393,5 +1393,68 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers {
                 return ResourceManager.GetString("WorkEnd", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Оплата картой на сумму {0} проведена на терминале?.
+        /// </summary>
+        internal static string BankTerminalPaymentQuestion {
+            get {
+                return ResourceManager.GetString("BankTerminalPaymentQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Возврат на карту суммы {0} проведён на терминале?.
+        /// </summary>
+        internal static string BankTerminalRefundQuestion {
+            get {
+                return ResourceManager.GetString("BankTerminalRefundQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Отмена оплаты картой на сумму {0} проведена на терминале?.
+        /// </summary>
+        internal static string BankTerminalCancelQuestion {
+            get {
+                return ResourceManager.GetString("BankTerminalCancelQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не задана сумма оплаты.
+        /// </summary>
+        internal static string PaymentSumNotSpecified {
+            get {
+                return ResourceManager.GetString("PaymentSumNotSpecified", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Операция по карте не проведена.
+        /// </summary>
+        internal static string BankTerminalOperationCanceled {
+            get {
+                return ResourceManager.GetString("BankTerminalOperationCanceled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не выбраны позиции для возврата.
+        /// </summary>
+        internal static string RefundItemsNotSelected {
+            get {
+                return ResourceManager.GetString("RefundItemsNotSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не найдены причины возврата.
+        /// </summary>
+        internal static string RefundReasonsNotFound {
+            get {
+                return ResourceManager.GetString("RefundReasonsNotFound", resourceCulture);
+            }
+        }
     }
 }

@@ -439,5 +439,167 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбор чека.
+        /// </summary>
+        internal static string ChooseRefundControllerName {
+            get {
+                return ResourceManager.GetString("ChooseRefundControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбор чека для возврата.
+        /// </summary>
+        internal static string ChooseRefundControllerDesc {
+            get {
+                return ResourceManager.GetString("ChooseRefundControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Найти.
+        /// </summary>
+        internal static string FindReceipt {
+            get {
+                return ResourceManager.GetString("FindReceipt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Причина.
+        /// </summary>
+        internal static string RefundReasons {
+            get {
+                return ResourceManager.GetString("RefundReasons", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Штрихкод.
+        /// </summary>
+        internal static string BarcodeCaption {
+            get {
+                return ResourceManager.GetString("BarcodeCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Фискальный номер.
+        /// </summary>
+        internal static string FiscalNumberCaption {
+            get {
+                return ResourceManager.GetString("FiscalNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Номер чека.
+        /// </summary>
+        internal static string SystemNumberCaption {
+            get {
+                return ResourceManager.GetString("SystemNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Касса.
+        /// </summary>
+        internal static string CashDeskNumberCaption {
+            get {
+                return ResourceManager.GetString("CashDeskNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Торговая точка.
+        /// </summary>
+        internal static string SAreaNumberCaption {
+            get {
+                return ResourceManager.GetString("SAreaNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Дата.
+        /// </summary>
+        internal static string ReceiptDateCaption {
+            get {
+                return ResourceManager.GetString("ReceiptDateCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбрать.
+        /// </summary>
+        internal static string Choose {
+            get {
+                return ResourceManager.GetString("Choose", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Вернуть.
+        /// </summary>
+        internal static string AcceptRefund {
+            get {
+                return ResourceManager.GetString("AcceptRefund", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Очистить.
+        /// </summary>
+        internal static string ClearRefundItems {
+            get {
+                return ResourceManager.GetString("ClearRefundItems", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Всё.
+        /// </summary>
+        internal static string RefundAllItems {
+            get {
+                return ResourceManager.GetString("RefundAllItems", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Количество.
+        /// </summary>
+        internal static string EnterQuantity {
+            get {
+                return ResourceManager.GetString("EnterQuantity", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Наличными.
+        /// </summary>
+        internal static string PayCash {
+            get {
+                return ResourceManager.GetString("PayCash", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to На карту.
+        /// </summary>
+        internal static string PayCard {
+            get {
+                return ResourceManager.GetString("PayCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to К выплате: {0}.
+        /// </summary>
+        internal static string RefundSumCaption {
+            get {
+                return ResourceManager.GetString("RefundSumCaption", resourceCulture);
+            }
+        }
     }
 }

@@ -99,6 +99,7 @@ namespace ProcessingCashDesk.Tests
 		public void Restart(bool confirm) { }
 		public void Block() { }
 		public SharedDataService SharedData { get { return shared; } }
+		public QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.IDiscount DiscountLib { get { return null; } }
 	}
 
 	public class AccountsWindow : HeadlessPresenter, IAccountsPresenter

@@ -23,6 +23,7 @@ namespace ProcessingCashDesk.Tests
 			public void Restart(bool confirm) { }
 			public void Block() { Blocks++; }
 			public SharedDataService SharedData { get { return null; } }
+			public QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.IDiscount DiscountLib { get { return null; } }
 		}
 
 		[Fact]

@@ -28,6 +28,7 @@ namespace ProcessingCashDesk.Tests
 			public void Restart(bool confirm) { }
 			public void Block() { }
 			public SharedDataService SharedData { get { return null; } }
+			public QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.IDiscount DiscountLib { get { return null; } }
 		}
 
 		readonly ProcessingCenter center;

@@ -13,7 +13,6 @@ using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
 using QuaneRen.MP2003.ProcessingCenter.Service;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint;
 using QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement;
-using QuaneRen.MP2003.ProcessingCashDesk.Services.DocumentPrintServiceManagement;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement
 {

@@ -12,9 +12,9 @@ using QuaneRen.MP2003.Globals.CashDesk;
 
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.OnlineServices;
-using QuaneRen.MP2003.CashDesk.Globals.CashProfile;
+using CashProfile = QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 using QuaneRen.MP2003.CommonUnits.SessionManagement;
 
 using QuaneRen.MP2003.ProcessingCashDesk.DocumentPrint;
@@ -22,12 +22,13 @@ using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt;
+using ReceiptType = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.ReceiptType;
+using ReceiptItem = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.ReceiptItem;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.PrintManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.PaymentManagement;
-using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement.PrintManager;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint;
 using QuaneRen.Devices.BankTerminals;
+using PaymentType = QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint.PaymentType;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement
 {
@@ -36,7 +37,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement
     /// IPrintManager itself, so PrintManager hands back this same object and all device calls pass
     /// through the wrappers below.
     /// </summary>
-    public class ReceiptController : CommonController, IDomainCommon, IPrintManager
+    public partial class ReceiptController : CommonController, IDomainCommon, IPrintManager
     {
         // Для взаимодействия с сервером процессинга.
         private CashDeskOnlineService cashDeskOnlineService;
@@ -282,7 +283,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement
             get { return DataHolder.GetUniqueInstance(); }
         }
 
-        public QuaneRen.MP2003.CashDesk.Globals.CashProfile.CashProfile CurrentCashProfile
+        public QuaneRen.MP2003.CashDesk.Globals.CashProfile CurrentCashProfile
         {
             get { return CashProfile.GetUniqueInstance(); }
         }

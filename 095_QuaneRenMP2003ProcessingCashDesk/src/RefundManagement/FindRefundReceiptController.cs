@@ -4,6 +4,7 @@ using System.Data;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using CashDeskSys = QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CommonUnits;
 using QuaneRen.MP2003.CommonUnits.ControllerManagement;
 using QuaneRen.MP2003.CommonUnits.Permissions;

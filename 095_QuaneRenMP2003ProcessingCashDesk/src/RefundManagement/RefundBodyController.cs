@@ -5,8 +5,8 @@ using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using CashDeskSys = QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CommonUnits;
-using QuaneRen.MP2003.CommonUnits.Controllers.WarningManagement;
 using QuaneRen.MP2003.CommonUnits.Permissions;
 using QuaneRen.MP2003.CommonUnits.SessionManagement;
 using QuaneRen.MP2003.Entities;
@@ -38,6 +38,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.RefundManagement
     /// </summary>
     public void RestoreActionDocument(Receipt refundReceipt)
     {
+      this.refundReceipt = refundReceipt;
       if (refundReceipt.Payments.Length == 0)
       {
         Presenter.ShowModal();

@@ -3,7 +3,6 @@ using QuaneRen.MP2003.CommonUnits.ControllerManagement;
 using QuaneRen.MP2003.CommonUnits.SessionManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.WorkDayManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement;
-using QuaneRen.Globals.Collections;
 using QuaneRen.Globals.Units;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.RefundManagement

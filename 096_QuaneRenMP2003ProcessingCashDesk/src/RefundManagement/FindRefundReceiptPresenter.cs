@@ -1,4 +1,3 @@
-using QuaneRen.MP2003.Globals.Driver;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
@@ -34,7 +33,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.RefundManagement
 				if (this.Profile != null)
 				{
 					// Reads the RefundReceipt entry of the profile's shortcut keys.
-					ci.FastKey = this.Profile.FastKeys[Globals.CashDesk.FastKeys.RefundReceipt];
+					ci.FastKey = this.Profile.FastKeys[QuaneRen.MP2003.Globals.CashDesk.FastKeys.RefundReceipt];
 				}
 				return ci;
 			}

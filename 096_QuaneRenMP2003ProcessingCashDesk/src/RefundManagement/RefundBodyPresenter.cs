@@ -5,7 +5,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.RefundManagement
 	using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 	using QuaneRen.MP2003.ProcessingCashDesk.Controllers.RefundManagement;
 	using QuaneRen.MP2003.ProcessingCashDesk.Entities;
-	using QuaneRen.MP2003.ProcessingCashDesk.Rules;
 
 	/// <summary>
 	/// Presenter for the refund items screen, shown through RefundBodyView.

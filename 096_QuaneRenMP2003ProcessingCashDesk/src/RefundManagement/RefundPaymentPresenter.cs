@@ -1,9 +1,7 @@
 namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.RefundManagement
 {
 	using System.Windows.Forms;
-	using QuaneRen.MP2003.Driver;
 	using QuaneRen.MP2003.Globals;
-	using QuaneRen.MP2003.Globals.Driver;
 	using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 	using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 	using QuaneRen.MP2003.ProcessingCashDesk.Controllers;

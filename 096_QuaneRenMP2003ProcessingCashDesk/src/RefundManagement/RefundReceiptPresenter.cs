@@ -1,4 +1,3 @@
-    using QuaneRen.MP2003.Globals.Driver;
     using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
     using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
     using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
@@ -37,7 +36,7 @@
     				{
     					// Uses the same profile entry and the same name, description and pictures
     					// as the find-receipt screen.
-    					ci.FastKey = this.Profile.FastKeys[Globals.CashDesk.FastKeys.RefundReceipt];
+    					ci.FastKey = this.Profile.FastKeys[QuaneRen.MP2003.Globals.CashDesk.FastKeys.RefundReceipt];
     				}
     				return ci;
     			}

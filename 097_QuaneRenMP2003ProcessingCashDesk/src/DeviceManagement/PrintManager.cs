@@ -150,7 +150,11 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement
 				}
 
 				string recNumber;
-				printer.EndReceipt(document.ReceiptSum, GetPrinterPayment(document), out recNumber);
+				string fiscalNumber = printer.EndReceipt(document.ReceiptSum, GetPrinterPayment(document), out recNumber);
+				if (document.IsFiscal)
+				{
+					document.FiscalPrintInfo = new FiscalPrintInfo(string.IsNullOrEmpty(recNumber) ? fiscalNumber : recNumber, DateTime.Now);
+				}
 			}
 			catch
 			{

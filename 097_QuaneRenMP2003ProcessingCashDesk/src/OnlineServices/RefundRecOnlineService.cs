@@ -18,7 +18,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.OnlineServices
 	/// <summary>
 	/// Клиент службы возвратов сервера данных: каждый вызов ждёт ответа не дольше заданного времени.
 	/// </summary>
-	public class RefundRecOnlineService
+	public partial class RefundRecOnlineService
 	{
 		private readonly string dataServerPath;
 		private readonly int replyTimeout;

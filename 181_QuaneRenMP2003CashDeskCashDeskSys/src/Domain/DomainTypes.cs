@@ -20,6 +20,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		YesNoQuestion = Question,
 		WarningQuestion,
 		ErrorQuestion,
+		/// <summary>Предупреждение с подтверждением (как WarningQuestion).</summary>
+		WarningConfirm = WarningQuestion,
+		/// <summary>Ошибка с подтверждением (как ErrorQuestion).</summary>
+		ErrorConfirm = ErrorQuestion,
 		/// <summary>Сообщение кассиру, повторяемое покупателю.</summary>
 		Duplicate,
 		/// <summary>Описание операции (как Info).</summary>

@@ -6,7 +6,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Чек с тем, что печатается вместе с ним: слипы банковского терминала для покупателя.
 	/// </summary>
-	public interface IReceiptPrint
+	public partial interface IReceiptPrint
 	{
 		List<string> BankTerminalClientSlips { get; }
 
@@ -24,7 +24,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		bool IsPrintPrimary { get; }
 
-		bool PrimaryReceiptPrinted { get; }
+		bool PrimaryReceiptPrinted { get; set; }
 
 		string[] BottomReceiptCommentForPrimary { get; }
 
@@ -36,7 +36,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		bool IsPrintSecondary { get; }
 
-		bool SecondaryReceiptPrinted { get; }
+		bool SecondaryReceiptPrinted { get; set; }
 
 		string[] BottomReceiptCommentForSecondary { get; }
 

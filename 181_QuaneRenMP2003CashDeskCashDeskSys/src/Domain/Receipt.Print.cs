@@ -59,7 +59,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		public bool PrimaryReceiptPrinted
 		{
-			get { return IsPrinted; }
+			get { return IsPrinted || primaryReceiptPrinted; }
+			set { primaryReceiptPrinted = value; }
 		}
 
 		public string[] BottomReceiptCommentForPrimary
@@ -74,7 +75,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		public OfflineReceiptItem[] RefundReceiptItemsForPrimary
 		{
-			get { return offlineReceiptItems.ToArray(); }
+			get { return SelectedRefundItems; }
 		}
 
 		/// <summary>
@@ -126,7 +127,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		public bool SecondaryReceiptPrinted
 		{
-			get { return false; }
+			get { return secondaryReceiptPrinted; }
+			set { secondaryReceiptPrinted = value; }
 		}
 
 		public string[] BottomReceiptCommentForSecondary

@@ -32,6 +32,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Nulabel,
 			/// <summary>Нефискальный чек (обёртки чека).</summary>
 			NoFiscal,
+			/// <summary>Внесение денег в кассу.</summary>
+			In = 4,
+			/// <summary>Возврат (имя кассы процессинга).</summary>
+			Return = Refund,
+			/// <summary>Текстовый документ (письмо).</summary>
+			Letter = NoFiscal,
 			SalesReceipt = Sale,
 			RefundReceipt = Refund,
 			// имена модулей скидок: возврат, аннулирование закрытого чека (в том числе части его строк)
@@ -262,7 +268,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 			public Money Price { get; private set; }
 
-			public Quantity SelectedCount { get; private set; }
+			public Quantity SelectedCount { get; set; }
 
 			public Money TotalCost
 			{
@@ -440,6 +446,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					{
 						sum += item.TotalCost;
 					}
+				}
+				foreach (OfflineReceiptItem item in SelectedRefundItems)
+				{
+					sum += item.TotalCost;
 				}
 				return sum;
 			}
@@ -804,7 +814,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				return Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsClosed), true);
 			}
-			if (ReceiptItemsWithoutCancel.Length == 0)
+			if (ReceiptItemsWithoutCancel.Length == 0 && SelectedRefundItems.Length == 0)
 			{
 				return Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty), true);
 			}
@@ -851,7 +861,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			Hashtable parameters = new Hashtable();
 			parameters.Add(CashDeskEventInfo.Receipt, this);
 			EventCenter.SendEvent(CashDeskEvents.PrintReceipt, parameters);
-			Print();
+			PrintReceipt();
 			IsPrinted = true;
 
 			DateTime closeTime = DateTime.Now;
@@ -947,6 +957,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :POS, :CODE, "
 						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER, :BARC, :PACKCNT, :STYPE, :FREC, :SREC)", qp));
 				}
+				WriteRefundItems(db, profile, cashierId, closeTime, ref tag);
 				foreach (KeyValuePair<SalesExtKeys, string> ext in salesExtData)
 				{
 					QueryParamCollection qp = Keys(profile);

@@ -10,7 +10,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Принтеры кассы, как их видит домен (обёртки чека 123/140, интерфейс кассы).
 	/// </summary>
-	public interface IPrintManager
+	public partial interface IPrintManager
 	{
 		/// <summary>Основной принтер (печать чеков).</summary>
 		IFiscalPrinter PrimaryPrinter { get; }
@@ -99,7 +99,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	}
 
 	/// <summary>Заголовок чека продажи, найденного для возврата.</summary>
-	public class RefundReceiptCaption
+	public partial class RefundReceiptCaption
 	{
 		public int CashDeskId { get; set; }
 

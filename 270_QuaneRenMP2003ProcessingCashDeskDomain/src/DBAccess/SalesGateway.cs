@@ -12,7 +12,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DBAccess
 	/// Продажи кассы: строка документа - строка SALES (номер продажи - системный номер документа, тег - номер
 	/// строки); строки документа возврата пишутся с признаком возврата.
 	/// </summary>
-	public class SalesGateway : PCashDbGateway, ISalesGateway
+	public partial class SalesGateway : PCashDbGateway, ISalesGateway
 	{
 		private const string Table = "SALES";
 

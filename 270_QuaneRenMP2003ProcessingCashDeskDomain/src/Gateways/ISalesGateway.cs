@@ -5,7 +5,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Gateways
 	/// <summary>
 	/// Продажи кассы (SALES): напечатанные документы.
 	/// </summary>
-	public interface ISalesGateway
+	public partial interface ISalesGateway
 	{
 		/// <summary>
 		/// Записывает строки документа в продажи смены документа.

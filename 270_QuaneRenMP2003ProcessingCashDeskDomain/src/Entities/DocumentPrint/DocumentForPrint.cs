@@ -11,7 +11,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint
 	/// накладная. Строится PrintDocumentCreator'ом, печатается менеджером печати, сохраняется в продажах.
 	/// </summary>
 	[Serializable]
-	public class DocumentForPrint
+	public partial class DocumentForPrint
 	{
 		[NonSerialized]
 		private IShowPaymentMessage showPaymentMessage;
