@@ -469,6 +469,17 @@ CREATE TABLE ACCOUNTTYPE (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* The client groups: an account opens by its client's group type (095 CommonOpenLoopController). */
+CREATE TABLE CLNTGRP (
+	BONUSID integer,
+	CLNTGRPID integer NOT NULL PRIMARY KEY,
+	CLNTGRPMANUAL integer,
+	CLNTGRPNAME varchar(255),
+	CLNTGRPTYPE integer,
+	DISCID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
 /* What the sync client (088) keeps of the server's answer: the licence's end date (LICEXPIREDDATE) ... */
 CREATE TABLE CLIENTINFO (
 	"KEY" varchar(64) NOT NULL PRIMARY KEY,
