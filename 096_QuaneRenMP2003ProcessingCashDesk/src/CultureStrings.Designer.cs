@@ -664,5 +664,41 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("ClosedLoopIncorrectSum", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрытие депозита.
+        /// </summary>
+        internal static string CloseDepositAccountControllerName {
+            get {
+                return ResourceManager.GetString("CloseDepositAccountControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрытие депозитных счетов клиента и выплата остатка.
+        /// </summary>
+        internal static string CloseDepositAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("CloseDepositAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Залог.
+        /// </summary>
+        internal static string ClosedLoopPawning {
+            get {
+                return ResourceManager.GetString("ClosedLoopPawning", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиенту: {0}{1}С клиента: {2}{1}К выдаче: {3}{1}Залог возвращён: {4}.
+        /// </summary>
+        internal static string ClosedLoopCloseDeposit {
+            get {
+                return ResourceManager.GetString("ClosedLoopCloseDeposit", resourceCulture);
+            }
+        }
     }
 }

@@ -12,6 +12,11 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             AddButton(CultureStrings.ClosedLoopCloseAccount, delegate { Run(delegate { Controller.CloseAccount(); }); });
         }
 
+        protected override void Back()
+        {
+            Controller.Cancel();
+        }
+
         protected override void RefreshView()
         {
             textLabel.Text = string.Format(CultureStrings.ClosedLoopDebt, Controller.Debt);

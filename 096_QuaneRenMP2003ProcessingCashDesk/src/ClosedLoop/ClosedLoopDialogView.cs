@@ -23,6 +23,17 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
         {
             textLabel.TextAlign = ContentAlignment.MiddleLeft;
             textLabel.Font = new Font("Arial", 12F, FontStyle.Bold);
+            // «Назад» окна замкнутого контура - отказ контроллера (Back), а не простое скрытие.
+            btnBack.Visible = false;
+            AddButton(CultureStrings.Back, delegate { Run(Back); });
+        }
+
+        /// <summary>
+        /// Кнопка «Назад»: по умолчанию окно скрывается.
+        /// </summary>
+        protected virtual void Back()
+        {
+            Controller.Hide();
         }
 
         /// <summary>
@@ -84,7 +95,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             {
                 Controller.MessageService.ShowAndLogException(err);
             }
-            if (!IsDisposed)
+            if (!IsDisposed && Visible)
             {
                 RefreshView();
             }

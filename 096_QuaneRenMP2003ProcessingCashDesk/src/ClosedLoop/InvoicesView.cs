@@ -12,6 +12,11 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             AddButton(CultureStrings.ClosedLoopRefund, delegate { Run(delegate { Controller.Refund(); }); });
         }
 
+        protected override void Back()
+        {
+            Controller.Cancel();
+        }
+
         protected override void RefreshView()
         {
             if (Controller.CurrentReceipt != null)

@@ -16,6 +16,11 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             });
         }
 
+        protected override void Back()
+        {
+            Controller.Cancel();
+        }
+
         protected override void RefreshView()
         {
             if (Controller.Client != null)
