@@ -176,6 +176,47 @@ namespace ProcessingCashDesk.Tests
 				Close();
 			}
 		}
+
+		/// <summary>
+		/// The closing of a local credit account from the closed loop: the client pays his debt, the account closes in
+		/// the center, the repayment prints as a fiscal receipt and is kept in SALES.
+		/// </summary>
+		[Fact]
+		public void ALocalCreditAccountClosesWhenItsDebtIsPaid()
+		{
+			PCashSession session = OpenTill("closedloop_close", 107, 40);
+			try
+			{
+				IAccountService accounts = AccountFactory.CreateRemoteService(center.Address, 30);
+				Guid accountID = accounts.OpenCreditAccount(13, 1, 107, 1000m, "", false);
+				accounts.ProcessDocument(new SubDocument(AccountDocSource.CashDesk, Guid.NewGuid(), accountID, 300m), false);
+
+				ClosedLoopController loop = new ClosedLoopController(session);
+				loop.Show();
+				Assert.True(loop.SearchCard("7107"));
+				Assert.True(loop.IsCloseAccountsAccessible());
+				loop.ShowCloseLoopForm();
+				CloseCreditAccountController close = CloseCreditAccountWindow.Last.Controller;
+				Assert.Equal(new Money(300m), close.Debt);
+				close.CloseAccount();
+
+				Assert.Equal(FormResult.Ok, close.FormResult);
+				Account closed = accounts.GetAccountData(accountID);
+				Assert.True(closed.IsClosed);
+				Assert.Equal(new Money(0), closed.AccountSum);
+				string printedNumber;
+				DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter.FindReceipt(QuaneRen.Devices.Printers.ReceiptType.Sale, null, out printedNumber);
+				Assert.Equal(till.Till.Column("SELECT SALESNUM FROM SALES")[0].ToString(), printedNumber);
+				Assert.Equal(300.00m, Convert.ToDecimal(till.Till.Column("SELECT SALESSUM FROM SALES WHERE SALESCODE = 901")[0]));
+				Assert.Null(QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement.ActionDocumentService
+					.UniqueInstance.CloseCreditActionDocument.Load(null));
+				Assert.Empty(CashierAnswers.Current.Errors);
+			}
+			finally
+			{
+				Close();
+			}
+		}
 	}
 
 	public class ClosedLoopWindow : HeadlessPresenter, IClosedLoopPresenter
@@ -194,6 +235,18 @@ namespace ProcessingCashDesk.Tests
 		public readonly OpenCreditLoopController Controller;
 
 		public OpenCreditLoopWindow(object mainForm, OpenCreditLoopController controller)
+		{
+			Controller = controller;
+			Last = this;
+		}
+	}
+
+	public class CloseCreditAccountWindow : HeadlessPresenter, ICloseCreditAccountPresenter
+	{
+		public static CloseCreditAccountWindow Last;
+		public readonly CloseCreditAccountController Controller;
+
+		public CloseCreditAccountWindow(object mainForm, CloseCreditAccountController controller)
 		{
 			Controller = controller;
 			Last = this;
