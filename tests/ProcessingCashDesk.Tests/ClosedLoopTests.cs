@@ -11,6 +11,7 @@ using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.Services;
+using QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
 using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
@@ -100,8 +101,7 @@ namespace ProcessingCashDesk.Tests
 				Assert.Equal(105, open.Client.ClientID);
 				Assert.True(open.OpenAccounts(comment));
 				Assert.Equal(1, closed);
-				Assert.Null(QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement.ActionDocumentService
-					.UniqueInstance.OpenCreditActionDocument.Load(null));
+				Assert.Null(ActionDocumentService.UniqueInstance.OpenCreditActionDocument.Load(null));
 
 				// The client's accounts, as the window lists them.
 				loop.ResetState();
@@ -208,8 +208,58 @@ namespace ProcessingCashDesk.Tests
 				DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter.FindReceipt(QuaneRen.Devices.Printers.ReceiptType.Sale, null, out printedNumber);
 				Assert.Equal(till.Till.Column("SELECT SALESNUM FROM SALES")[0].ToString(), printedNumber);
 				Assert.Equal(300.00m, Convert.ToDecimal(till.Till.Column("SELECT SALESSUM FROM SALES WHERE SALESCODE = 901")[0]));
-				Assert.Null(QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement.ActionDocumentService
-					.UniqueInstance.CloseCreditActionDocument.Load(null));
+				Assert.Null(ActionDocumentService.UniqueInstance.CloseCreditActionDocument.Load(null));
+				Assert.Empty(CashierAnswers.Current.Errors);
+			}
+			finally
+			{
+				Close();
+			}
+		}
+
+		/// <summary>
+		/// Job 5's restart for a charge from the closed loop: a charge interrupted after the center took it is offered
+		/// again from the till's slot and, resumed, only prints its receipt - the account is not charged twice.
+		/// </summary>
+		[Fact]
+		public void AnInterruptedChargeResumesWithoutChargingTwice()
+		{
+			till = new OpenDepositTests(center);
+			PCashSession session = till.OpenTill("closedloop_charge",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 117, 900)",
+				"INSERT INTO UNIT (UNITID, UNITNAME) VALUES (1, 'шт')",
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, TAXGRPID) VALUES (9, 900, 'Пополнение счёта', 'Пополнение', 1, 1)",
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKQUANT, QUANTMASK, PACKSHELFLIFE, PACKDTYPE) VALUES (90, 9, 'шт', 1, 1, 1, 0, 0, 0)",
+				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 4, 1, 'BDA1C227-3FE0-4156-8929-00B5AF8CC025', 0, 1)",
+				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 105, 4)");
+			DeviceManager.GetUniqueInstance().Init(PCashProfile.UniqueInstance);
+			try
+			{
+				CashierAnswers.Current.Reset(true);
+				ProcessingCenter.Execute("INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (108, 1, 'Client 108', 0) ON CONFLICT DO NOTHING;");
+				IAccountService accounts = AccountFactory.CreateRemoteService(center.Address, 30);
+				Guid accountID = accounts.OpenAccount(10, 1, 108, "", false);
+				// The center took the charge of 50 before the restart cut the till short.
+				accounts.ProcessDocument(new AddDocument(AccountDocSource.ActionDocument, Guid.NewGuid(), accountID, 50m), false);
+				QuaneRen.MP2003.ProcessingCashDesk.Entities.ActionDocument.ChargeAccountActionDocument interrupted =
+					new QuaneRen.MP2003.ProcessingCashDesk.Entities.ActionDocument.ChargeAccountActionDocument();
+				interrupted.Client = new Client(108, 1, null, "Client 108", null, false, 0, "", "", null);
+				interrupted.Account = accounts.GetAccountData(accountID);
+				interrupted.Summa = new Money(50m);
+				interrupted.Payment = new PaymentInfo(PaymentType.Cash, new Money(50m));
+				interrupted.AccountCharged = true;
+				interrupted.DocumentSaved = true;
+				ActionDocumentService.UniqueInstance.ChargeAccountActionDocument.Save(interrupted);
+
+				ActionDocumentService.Init(session.GetGateway<QuaneRen.MP2003.ProcessingCashDesk.Gateways.ICashSlotGateway>());
+				QuaneRen.MP2003.ProcessingCashDesk.Entities.ActionDocument.ChargeAccountActionDocument offered =
+					ActionDocumentService.UniqueInstance.ChargeAccountActionDocument.Load(null);
+				Assert.NotNull(offered);
+				new ChargeLoopController(session).RestoreActionDocument(offered);
+
+				Assert.Equal(new Money(50m), accounts.GetAccountData(accountID).AccountSum);
+				Assert.Equal(50.00m, Convert.ToDecimal(till.Till.Column("SELECT SALESSUM FROM SALES WHERE SALESCODE = 900")[0]));
+				Assert.Null(ActionDocumentService.UniqueInstance.ChargeAccountActionDocument.Load(null));
 				Assert.Empty(CashierAnswers.Current.Errors);
 			}
 			finally
@@ -250,6 +300,13 @@ namespace ProcessingCashDesk.Tests
 		{
 			Controller = controller;
 			Last = this;
+		}
+	}
+
+	public class ChargeLoopWindow : HeadlessPresenter, IChargeLoopPresenter
+	{
+		public ChargeLoopWindow(object mainForm, ChargeLoopController controller)
+		{
 		}
 	}
 }
