@@ -45,6 +45,36 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.OnlineServices
 			}
 		}
 
+		private delegate OfflineReceiptDataSet GetReceiptDataDelegate(Guid[] accountDocIds);
+
+		/// <summary>
+		/// Чеки, оплаченные документами счёта (накладные клиента); нет ответа за время ожидания или ошибка сервера -
+		/// MPOnlineServiceException.
+		/// </summary>
+		public OfflineReceiptDataSet GetReceiptData(Guid[] accountDocIds)
+		{
+			try
+			{
+				GetReceiptDataDelegate method = new GetReceiptDataDelegate(Server.GetReceiptData);
+				IAsyncResult ar = method.BeginInvoke(accountDocIds, null, null);
+				if (!ar.AsyncWaitHandle.WaitOne(replyTimeout, false))
+				{
+					throw new MPOnlineServiceException(CultureStrings.DataServerTimeout);
+				}
+				return method.EndInvoke(ar);
+			}
+			catch (MPOnlineServiceException e)
+			{
+				Log.Write(e, this);
+				throw;
+			}
+			catch (Exception e)
+			{
+				Log.Write(e, this);
+				throw new MPOnlineServiceException(e.Message, e);
+			}
+		}
+
 		public OfflineReceiptDataSet GetReceiptData(SystemType systemType, string barcode)
 		{
 			return Proxy.GetReceiptData(systemType, barcode);

@@ -13,6 +13,11 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.OnlineServices
 		/// Чеки, оплаченные документами счёта с указанными идентификаторами.
 		/// </summary>
 		RefundServiceDataSet GetReceiptDataExt(Guid[] accountDocIds);
+
+		/// <summary>
+		/// Строки продаж чеков, оплаченных документами счёта с указанными идентификаторами.
+		/// </summary>
+		QuaneRen.MP2003.Globals.OfflineReceiptDataSet GetReceiptData(Guid[] accountDocIds);
 	}
 
 	/// <summary>

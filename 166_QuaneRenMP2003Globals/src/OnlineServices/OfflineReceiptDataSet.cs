@@ -18,6 +18,15 @@ namespace QuaneRen.MP2003.Globals
 	}
 
 	/// <summary>
+	/// Признак строки продажи (SALESTAG) в именах замкнутой системы.
+	/// </summary>
+	public enum EnSALESTAG
+	{
+		/// <summary>Строка товара.</summary>
+		sal_Goods = SalesType.Normal
+	}
+
+	/// <summary>
 	/// Чеки для возврата, как их отдают служба возвратов сервера данных и продажи кассы: строки SALES
 	/// (ключ чека - SAREAID, SYSTEMID, SESSID, SALESNUM), с названием товара строки.
 	/// </summary>
