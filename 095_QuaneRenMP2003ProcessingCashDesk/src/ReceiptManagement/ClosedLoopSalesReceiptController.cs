@@ -142,7 +142,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement
         {
           // Created on first use and then reused; the timeout is 5 when the setting is absent.
           int serviceTimeout = Profile.Parameters.GetIntParameter( CashPvg.AccountServiceTimeout) ?? 5; 
-          accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.AccountHost], serviceTimeout);
+          accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.ProcServerUrl], serviceTimeout);
         }
         return accountService;
       }

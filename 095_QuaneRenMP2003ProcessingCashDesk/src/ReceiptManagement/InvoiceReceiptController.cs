@@ -123,7 +123,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement
                     var timeOut = Profile.Parameters.GetIntParameter(CashPvg.ProcessingServiceTimeout).HasValue? Profile.Parameters.GetIntParameter(CashPvg.ProcessingServiceTimeout).Value : 5;
                     // Created lazily on first use and then kept for the controller's lifetime, so
                     // changing these parameters later has no effect on it.
-                    accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.ProcessingWebService], timeOut);
+                    accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.ProcServerUrl], timeOut);
                 }
                 return accountService;
             }
