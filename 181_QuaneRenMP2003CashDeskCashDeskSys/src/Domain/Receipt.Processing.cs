@@ -156,24 +156,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				? caption.SRecNum.ToString(CultureInfo.InvariantCulture) : caption.FiscalNumber;
 		}
 
-		/// <summary>Снимает выбранное количество со всех строк возврата.</summary>
-		public void ClearRefundItems()
-		{
-			foreach (OfflineReceiptItem item in offlineReceiptItems)
-			{
-				item.SelectedCount = new Quantity();
-			}
-		}
-
-		/// <summary>Возвращается всё количество всех строк.</summary>
-		public void SetMaxAllRefundItems()
-		{
-			foreach (OfflineReceiptItem item in offlineReceiptItems)
-			{
-				item.SelectedCount = item.Count;
-			}
-		}
-
 		/// <summary>
 		/// Строки возврата в SALES (признак возврата), вслед за строками товара чека.
 		/// </summary>
@@ -212,12 +194,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 
 			public bool TicketPrinted { get; set; }
-		}
-
-		public partial class OfflineReceiptItem
-		{
-			/// <summary>Количество в исходном чеке (больше вернуть нельзя).</summary>
-			public Quantity Count { get; set; }
 		}
 	}
 

@@ -407,7 +407,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		public string ClientEmail { get; set; }
 
 		/// <summary>Оплата идёт (окно оплаты открыто).</summary>
-		public bool IsPaymentMode { get; private set; }
+		public bool IsPaymentMode { get; set; }
 
 		/// <summary>Чек напечатан на основном принтере.</summary>
 		public bool IsPrinted { get; private set; }
