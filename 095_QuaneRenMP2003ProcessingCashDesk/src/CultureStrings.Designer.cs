@@ -1393,5 +1393,140 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers {
                 return ResourceManager.GetString("WorkEnd", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать X-отчёта по товарам....
+        /// </summary>
+        internal static string XByArticleReportPrinting {
+            get {
+                return ResourceManager.GetString("XByArticleReportPrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов за период....
+        /// </summary>
+        internal static string ZReportsByDatePrinting {
+            get {
+                return ResourceManager.GetString("ZReportsByDatePrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов по номерам....
+        /// </summary>
+        internal static string ZReportsByNumberPrinting {
+            get {
+                return ResourceManager.GetString("ZReportsByNumberPrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Начало периода позже его конца.
+        /// </summary>
+        internal static string ReportPeriodWrong {
+            get {
+                return ResourceManager.GetString("ReportPeriodWrong", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Неверные номера Z-отчётов: первый должен быть не меньше 1 и не больше последнего.
+        /// </summary>
+        internal static string ReportNumbersWrong {
+            get {
+                return ResourceManager.GetString("ReportNumbersWrong", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ТЕСТОВЫЙ ЧЕК.
+        /// </summary>
+        internal static string TestReceiptTitle {
+            get {
+                return ResourceManager.GetString("TestReceiptTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать тестового чека....
+        /// </summary>
+        internal static string TestReceiptPrinting {
+            get {
+                return ResourceManager.GetString("TestReceiptPrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать копии чека....
+        /// </summary>
+        internal static string ReceiptCopyPrinting {
+            get {
+                return ResourceManager.GetString("ReceiptCopyPrinting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Оплата картой на сумму {0} проведена на терминале?.
+        /// </summary>
+        internal static string BankTerminalPaymentQuestion {
+            get {
+                return ResourceManager.GetString("BankTerminalPaymentQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Возврат на карту суммы {0} проведён на терминале?.
+        /// </summary>
+        internal static string BankTerminalRefundQuestion {
+            get {
+                return ResourceManager.GetString("BankTerminalRefundQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Отмена оплаты картой на сумму {0} проведена на терминале?.
+        /// </summary>
+        internal static string BankTerminalCancelQuestion {
+            get {
+                return ResourceManager.GetString("BankTerminalCancelQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не задана сумма оплаты.
+        /// </summary>
+        internal static string PaymentSumNotSpecified {
+            get {
+                return ResourceManager.GetString("PaymentSumNotSpecified", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Операция по карте не проведена.
+        /// </summary>
+        internal static string BankTerminalOperationCanceled {
+            get {
+                return ResourceManager.GetString("BankTerminalOperationCanceled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не выбраны позиции для возврата.
+        /// </summary>
+        internal static string RefundItemsNotSelected {
+            get {
+                return ResourceManager.GetString("RefundItemsNotSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Не найдены причины возврата.
+        /// </summary>
+        internal static string RefundReasonsNotFound {
+            get {
+                return ResourceManager.GetString("RefundReasonsNotFound", resourceCulture);
+            }
+        }
     }
 }

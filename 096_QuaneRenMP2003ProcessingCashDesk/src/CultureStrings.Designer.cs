@@ -441,6 +441,240 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to X-отчёт.
+        /// </summary>
+        internal static string ReportPrintXControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintXControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать X-отчёта.
+        /// </summary>
+        internal static string ReportPrintXControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintXControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to X-отчёт по товарам.
+        /// </summary>
+        internal static string ReportPrintXByArticleControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintXByArticleControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать X-отчёта по товарам за рабочий день.
+        /// </summary>
+        internal static string ReportPrintXByArticleControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintXByArticleControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Z-отчёты по датам.
+        /// </summary>
+        internal static string ReportPrintZByDateControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintZByDateControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов фискальной памяти за период.
+        /// </summary>
+        internal static string ReportPrintZByDateControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintZByDateControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Z-отчёты по номерам.
+        /// </summary>
+        internal static string ReportPrintZByNumberControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintZByNumberControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов фискальной памяти по номерам.
+        /// </summary>
+        internal static string ReportPrintZByNumberControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintZByNumberControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Быстрые отчёты.
+        /// </summary>
+        internal static string ChooseFastReportControllerName {
+            get {
+                return ResourceManager.GetString("ChooseFastReportControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбор и печать быстрых отчётов.
+        /// </summary>
+        internal static string ChooseFastReportControllerDesc {
+            get {
+                return ResourceManager.GetString("ChooseFastReportControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Тестовый чек.
+        /// </summary>
+        internal static string TestReceiptControllerName {
+            get {
+                return ResourceManager.GetString("TestReceiptControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать тестового чека.
+        /// </summary>
+        internal static string TestReceiptControllerDesc {
+            get {
+                return ResourceManager.GetString("TestReceiptControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Денежный калькулятор.
+        /// </summary>
+        internal static string CashCalculatorControllerName {
+            get {
+                return ResourceManager.GetString("CashCalculatorControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пересчёт наличных в денежном ящике.
+        /// </summary>
+        internal static string CashCalculatorControllerDesc {
+            get {
+                return ResourceManager.GetString("CashCalculatorControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Копия чека.
+        /// </summary>
+        internal static string ReceiptCopyControllerName {
+            get {
+                return ResourceManager.GetString("ReceiptCopyControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать копии последнего чека.
+        /// </summary>
+        internal static string ReceiptCopyControllerDesc {
+            get {
+                return ResourceManager.GetString("ReceiptCopyControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Денежный ящик.
+        /// </summary>
+        internal static string OpenCashBoxControllerName {
+            get {
+                return ResourceManager.GetString("OpenCashBoxControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открыть денежный ящик.
+        /// </summary>
+        internal static string OpenCashBoxControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenCashBoxControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать.
+        /// </summary>
+        internal static string Print {
+            get {
+                return ResourceManager.GetString("Print", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to С даты.
+        /// </summary>
+        internal static string DateFrom {
+            get {
+                return ResourceManager.GetString("DateFrom", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to По дату.
+        /// </summary>
+        internal static string DateTo {
+            get {
+                return ResourceManager.GetString("DateTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to С номера.
+        /// </summary>
+        internal static string NumberFrom {
+            get {
+                return ResourceManager.GetString("NumberFrom", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to По номер.
+        /// </summary>
+        internal static string NumberTo {
+            get {
+                return ResourceManager.GetString("NumberTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пересчитано:.
+        /// </summary>
+        internal static string CountedSum {
+            get {
+                return ResourceManager.GetString("CountedSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to В ящике по принтеру:.
+        /// </summary>
+        internal static string CashSumInDrawer {
+            get {
+                return ResourceManager.GetString("CashSumInDrawer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Расхождение:.
+        /// </summary>
+        internal static string Difference {
+            get {
+                return ResourceManager.GetString("Difference", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Замкнутый контур.
         /// </summary>
         internal static string ClosedLoopControllerName {
@@ -662,6 +896,204 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
         internal static string ClosedLoopIncorrectSum {
             get {
                 return ResourceManager.GetString("ClosedLoopIncorrectSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбор чека.
+        /// </summary>
+        internal static string ChooseRefundControllerName {
+            get {
+                return ResourceManager.GetString("ChooseRefundControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбор чека для возврата.
+        /// </summary>
+        internal static string ChooseRefundControllerDesc {
+            get {
+                return ResourceManager.GetString("ChooseRefundControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Найти.
+        /// </summary>
+        internal static string FindReceipt {
+            get {
+                return ResourceManager.GetString("FindReceipt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Причина.
+        /// </summary>
+        internal static string RefundReasons {
+            get {
+                return ResourceManager.GetString("RefundReasons", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Штрихкод.
+        /// </summary>
+        internal static string BarcodeCaption {
+            get {
+                return ResourceManager.GetString("BarcodeCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Фискальный номер.
+        /// </summary>
+        internal static string FiscalNumberCaption {
+            get {
+                return ResourceManager.GetString("FiscalNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Номер чека.
+        /// </summary>
+        internal static string SystemNumberCaption {
+            get {
+                return ResourceManager.GetString("SystemNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Касса.
+        /// </summary>
+        internal static string CashDeskNumberCaption {
+            get {
+                return ResourceManager.GetString("CashDeskNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Торговая точка.
+        /// </summary>
+        internal static string SAreaNumberCaption {
+            get {
+                return ResourceManager.GetString("SAreaNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Дата.
+        /// </summary>
+        internal static string ReceiptDateCaption {
+            get {
+                return ResourceManager.GetString("ReceiptDateCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбрать.
+        /// </summary>
+        internal static string Choose {
+            get {
+                return ResourceManager.GetString("Choose", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Вернуть.
+        /// </summary>
+        internal static string AcceptRefund {
+            get {
+                return ResourceManager.GetString("AcceptRefund", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Очистить.
+        /// </summary>
+        internal static string ClearRefundItems {
+            get {
+                return ResourceManager.GetString("ClearRefundItems", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Всё.
+        /// </summary>
+        internal static string RefundAllItems {
+            get {
+                return ResourceManager.GetString("RefundAllItems", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Количество.
+        /// </summary>
+        internal static string EnterQuantity {
+            get {
+                return ResourceManager.GetString("EnterQuantity", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Наличными.
+        /// </summary>
+        internal static string PayCash {
+            get {
+                return ResourceManager.GetString("PayCash", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to На карту.
+        /// </summary>
+        internal static string PayCard {
+            get {
+                return ResourceManager.GetString("PayCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to К выплате: {0}.
+        /// </summary>
+        internal static string RefundSumCaption {
+            get {
+                return ResourceManager.GetString("RefundSumCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрытие депозита.
+        /// </summary>
+        internal static string CloseDepositAccountControllerName {
+            get {
+                return ResourceManager.GetString("CloseDepositAccountControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрытие депозитных счетов клиента и выплата остатка.
+        /// </summary>
+        internal static string CloseDepositAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("CloseDepositAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Залог.
+        /// </summary>
+        internal static string ClosedLoopPawning {
+            get {
+                return ResourceManager.GetString("ClosedLoopPawning", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиенту: {0}{1}С клиента: {2}{1}К выдаче: {3}{1}Залог возвращён: {4}.
+        /// </summary>
+        internal static string ClosedLoopCloseDeposit {
+            get {
+                return ResourceManager.GetString("ClosedLoopCloseDeposit", resourceCulture);
             }
         }
         

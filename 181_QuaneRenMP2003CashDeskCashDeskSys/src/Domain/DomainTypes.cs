@@ -20,6 +20,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		YesNoQuestion = Question,
 		WarningQuestion,
 		ErrorQuestion,
+		/// <summary>Предупреждение с подтверждением (как WarningQuestion).</summary>
+		WarningConfirm = WarningQuestion,
+		/// <summary>Ошибка с подтверждением (как ErrorQuestion).</summary>
+		ErrorConfirm = ErrorQuestion,
 		/// <summary>Сообщение кассиру, повторяемое покупателю.</summary>
 		Duplicate,
 		/// <summary>Описание операции (как Info).</summary>
@@ -41,7 +45,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		ReceiptCanceled,
 		OpenDrawer,
 		/// <summary>Фокус получил второй экран (покупателя): вернуть его окну кассы.</summary>
-		FocusAddScreen
+		FocusAddScreen,
+		/// <summary>Внесение или изъятие наличных закончено.</summary>
+		CashIOEnded
 	}
 
 	/// <summary>

@@ -10,7 +10,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Принтеры кассы, как их видит домен (обёртки чека 123/140, интерфейс кассы).
 	/// </summary>
-	public interface IPrintManager
+	public partial interface IPrintManager
 	{
 		/// <summary>Основной принтер (печать чеков).</summary>
 		IFiscalPrinter PrimaryPrinter { get; }
@@ -33,7 +33,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	}
 
 	/// <summary>Товар каталога со всеми сведениями для кассы самообслуживания.</summary>
-	public class ArtFullScoInfo
+	public partial class ArtFullScoInfo
 	{
 		private readonly Dictionary<int, decimal> numberProperties = new Dictionary<int, decimal>();
 		private readonly Dictionary<int, string> stringProperties = new Dictionary<int, string>();
@@ -99,7 +99,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	}
 
 	/// <summary>Заголовок чека продажи, найденного для возврата.</summary>
-	public class RefundReceiptCaption
+	public partial class RefundReceiptCaption
 	{
 		public int CashDeskId { get; set; }
 
