@@ -1096,5 +1096,14 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("ClosedLoopCloseDeposit", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Продать.
+        /// </summary>
+        internal static string ClosedLoopSale {
+            get {
+                return ResourceManager.GetString("ClosedLoopSale", resourceCulture);
+            }
+        }
     }
 }

@@ -17,9 +17,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
     using QuaneRen.MP2003.Globals;
     using ProcessingCashDesk.DocumentPrint;
     using System.Drawing;
-#if RECEIPT_MANAGEMENT
     using ProcessingCashDesk.Controllers.ReceiptManagement;
-#endif
     using ProcessingCashDesk.Entities.DocumentPrint;
     using QuaneRen.Globals.Units;
     using CashDeskSys = QuaneRen.MP2003.CashDesk.CashDeskSys;
@@ -83,7 +81,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 
        
 
-#if RECEIPT_MANAGEMENT
         public void SaleArtice(string code)
         {
             int artCode = 0;
@@ -186,7 +183,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
                 throw;
             }
         }
-#endif
 
         public string GetCurrencyName()
         {
