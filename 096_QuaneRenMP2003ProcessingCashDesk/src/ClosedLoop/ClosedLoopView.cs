@@ -6,6 +6,7 @@ using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls;
+using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
 {
@@ -33,6 +34,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             AddButton(CultureStrings.ClosedLoopClient, delegate { Run(delegate { Controller.ShowClientList(); }); });
             cardCode = AddInput(CultureStrings.ClosedLoopFindCard);
             cardCode.KeyDown += new KeyEventHandler(cardCode_KeyDown);
+            // Карта клиента со считывателя карт.
+            DiscountMessage += new EventHandler<StringMessageEventArgs>(ClosedLoopView_DiscountMessage);
             ChildHided += delegate { Unsubscribe(); };
         }
 
@@ -82,6 +85,12 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             }
             string code = cardCode.Text.Trim();
             cardCode.Text = string.Empty;
+            Run(delegate { Controller.SearchCard(code); });
+        }
+
+        private void ClosedLoopView_DiscountMessage(object sender, StringMessageEventArgs e)
+        {
+            string code = e.Message.Trim();
             Run(delegate { Controller.SearchCard(code); });
         }
 
