@@ -255,6 +255,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new TxtBinFormDomain(); }
 		}
 
+		public IChooseInputDeviceFormDomain ChooseInputDeviceFormDomain
+		{
+			get { return new ChooseInputDeviceFormDomain(); }
+		}
+
 		public IClntGrpFormDomain ClntGrpFormDomain
 		{
 			get { return new ClntGrpFormDomain(); }

@@ -5,19 +5,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
     using System.Data;
     using System.Drawing;
     using System.Windows.Forms;
-    using QuaneRen.MP2003.Globals.History;
     using QuaneRen.MP2003.Globals.CashDesk;
-    using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.DataList;
     using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-    using QuaneRen.MP2003.SAManager.GUI.TableHelperControls;
-    using QuaneRen.MP2003.SAManager.GUI.TableHelperControls.EditCompil;
-    using QuaneRen.MP2003.SAManager.GUI.TableHelperControls.LoginReports;
-    using QuaneRen.MP2003.SAManager.Logic;
-    using QuaneRen.MP2003.SAManager.Logic.ExceptionManagement;
-    using QuaneRen.MP2003.SAManager.Logic.BusinessEntities.ExternalMarkingProcessing;
-    using QuaneRen.MP2003.SAManager.Logic.BusinessEntities.OfflineMode;
-    using QuaneRen.MP2003.SAManager.Logic.BusinessEntities.HotkeysDescription;
-    using QuaneRen.MP2003.SAManager.Logic.BusinessEntities.ReceiptFormat;
     using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality;
     
     public partial class UpdateCashProfileForm : BaseView

@@ -11,7 +11,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
     using QuaneRen.MP2003.Globals;
     using QuaneRen.MP2003.Globals.CashDesk;
-    using QuaneRen.MP2003.Globals.DataBase;
     using QuaneRen.MP2003.SAManager.Domain;
     using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality;
     using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;

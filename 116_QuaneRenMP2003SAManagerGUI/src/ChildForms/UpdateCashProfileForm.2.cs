@@ -3,8 +3,6 @@ using System.Data;
 
 using System.Text;
 
-using QuaneRen.MP2003.Data;
-using QuaneRen.MP2003.Data.DataEntities;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
 

@@ -1,8 +1,6 @@
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-using QuaneRen.MP2003.PData;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.GuiHelper.Configuration;
 using QuaneRen.MP2003.SAManager.Domain;
 using QuaneRen.MP2003.SAManager.Domain.Objects;
 using System;

@@ -3,14 +3,10 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
-using Common.Classes.Apps;
 using System.Data.SqlTypes;
 using System.Data.SqlClient;
-using QuaneRen.MP2003.SAManager.DataBaseObjects;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.ControlsManagmentDataTypes;
-using MP2005.NeoGlobals;
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 {
     public partial class UpdateCashProfileForm : BaseView

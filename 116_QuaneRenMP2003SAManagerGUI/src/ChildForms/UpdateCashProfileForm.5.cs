@@ -3,20 +3,7 @@ using System.Data;
 using System.Collections;
 using System.Windows.Forms;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.SAManager.Messages;
-using QuaneRen.MP2003.SAManager.Domain.Persisters;
-using QuaneRen.MP2003.SAManager.Domain.Interfaces;
-using QuaneRen.MP2003.SAManager.Domain.RulesEngine.Classes;
-using QuaneRen.MP2003.SAManager.Domain.RulesEngine.Interfaces;
-using QuaneRen.MP2003.SAManager.GUI.ValidationRules;
-using QuaneRen.MP2003.SAManager.GUI.ValidationRules.Intefaces.Local;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Controllers;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Controls;
-using QuaneRen.MP2003.SAManager.Domain.Classes.ValueObjects.Implementations;
-using QuaneRen.MP2003.SAManager.Domain.Classes;
-using QuaneRen.MP2003.SAManager.GUI.ChildForms.UpdateCashForCashReceive;
-using QuaneRen.MP2003.SAManager.GUI.ChildForms.UpdateCash;
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 	public partial class UpdateCashProfileForm : BaseView	{
 

@@ -7,9 +7,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 	using QuaneRen.MP2003.Globals;
 	using QuaneRen.MP2003.Globals.CashDesk;
 	using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-	using QuaneRen.MP2003.SAMDomain;
-	using QuaneRen.MP2003.DatabaseManagement;
-	using StdDiscount;
 
 	public partial class UpdateCashProfileForm : BaseView
 	{

@@ -4,21 +4,10 @@ using System.Text;
 using System.Windows.Forms;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.DataService;
-using QuaneRen.MP2003.Globals.KTS;
-using QuaneRen.MP2003.Globals.PeripheryEquipment;
-using QuaneRen.MP2003.SAManager.DomainModel.Linq2Sql;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Buttons;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Tables;
-using QuaneRen.MP2003.SAManager.GUI.ChildForms.AlgorithmTester;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality;
-using QuaneRen.MP2003.Globals.KTS;
-using QuaneRen.MP2003.Globals.Cash;
-using QuaneRen.MP2003.Globals.WorkWare;
-using QuaneRen.MP2003.Globals.PriceTag;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 {

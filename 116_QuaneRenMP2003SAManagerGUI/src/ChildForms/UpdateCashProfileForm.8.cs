@@ -9,12 +9,8 @@ using System.Text;
 using System.Data;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.SAManager.Domain;
-using QuaneRen.MP2003.SAManager.UseCases;
-using QuaneRen.MP2003.SAManager.Controls;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
 using QuaneRen.Globals.PrintService.Templates;
-using QuaneRen.MP2003.SAManager.UseCases.GetConfigParamsList;
-using QuaneRen.MP2003.SAManager.Domain.Entities;
 using QuaneRen.Globals.PrintService;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms

@@ -13,20 +13,10 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.SAManager.Domain;
 using QuaneRen.MP2003.SAManager.Domain.Objects;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Buttons;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.CheckBoxes;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.ListBoxes;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.ComboBoxes;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Pages;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Panels;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.TextBoxes;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Splashs;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-using QuaneRen.MP2003.SAManager.GUI.Controls;
 using QuaneRen.Globals.PrintService;
 using QuaneRen.Globals.PrintService.Templates;
 using QuaneRen.Globals.PrintService.Templates.Cheque;
-using QuaneRen.MP2003.PrintService.Common;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 {

@@ -2,12 +2,9 @@ using System.Windows.Forms;
 
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.Interfaces;
 
-using QuaneRen.MP2003.MDM.GUI.Common;
 
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Threads;
 using QuaneRen.MP2003.SAManager.Domain;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
