@@ -32,7 +32,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 		/// Работа с одним терминалом, взятым у BankTerminalHolder: команды кассира (отчёты, сверка).
 		/// Слипы, которые драйвер печатает во время команды, печатаются на основном принтере.
 		/// </summary>
-		public class MPBankTerminalManager
+		public partial class MPBankTerminalManager
 		{
 			/// <summary>Команды кассира: номер - команда драйвера (IBankTerminal.ExecuteUserCommand).</summary>
 			public enum UserCommand

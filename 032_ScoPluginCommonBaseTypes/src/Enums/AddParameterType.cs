@@ -12,6 +12,22 @@ namespace ScoPlugin.Common.BaseTypes.Enums
       Quantity = 4,
       IsPrintingReceipt = 5,
       IsSelectedPakages = 6,
-      IsMark = 7
+      IsMark = 7,
+      /// <summary>
+      /// Товар можно добавить несколько раз
+      /// </summary>
+      MultiArt = 8,
+      /// <summary>
+      /// Ввод суммы
+      /// </summary>
+      EnterSumm = 9,
+      /// <summary>
+      /// Срок годности
+      /// </summary>
+      ExpiryDate = 10,
+      /// <summary>
+      /// Печать этикетки
+      /// </summary>
+      PrintLabel = 11
    }
 }

@@ -6,6 +6,8 @@ namespace ScoPlugin.Common.BaseTypes.Enums
     public enum ArtType
     {
         Art = 0,
-        Package = 1
+        Package = 1,
+        ExtDB = 2,
+        Young = 3
     }
 }

@@ -95,7 +95,11 @@ namespace ScoPlugin.Common.BaseTypes.Enums
       /// <summary>
       /// Марька код не прошол
       /// </summary>
-      ScanMarkCode = 18
+      ScanMarkCode = 18,
+      /// <summary>
+      /// Предупреждение: операцию можно повторить
+      /// </summary>
+      Warning = 19
         
     }
 }

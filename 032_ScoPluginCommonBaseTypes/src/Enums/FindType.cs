@@ -20,6 +20,10 @@ namespace ScoPlugin.Common.BaseTypes.Enums
       /// <summary>
       /// Подарочный сертификат
       /// </summary>
-      GiftCertificate = 3
+      GiftCertificate = 3,
+      /// <summary>
+      /// Скидка на товар
+      /// </summary>
+      GetDiscountArtInfo = 4
    }
 }

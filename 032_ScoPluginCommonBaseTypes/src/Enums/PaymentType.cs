@@ -33,6 +33,10 @@ namespace ScoPlugin.Common.BaseTypes.Enums
       /// <summary>
       /// Средствами QR кассовой ленты
       /// </summary>
-      QrCashDesk = 5
+      QrCashDesk = 5,
+      /// <summary>
+      /// Отложенная оплата (чек сохраняется)
+      /// </summary>
+      Postponed = 6
    }
 }

@@ -18,6 +18,14 @@ namespace ScoPlugin.Common.BaseTypes.Enums
       /// <summary>
       /// Ссылку на чек 
       /// </summary>
-      QrLink = 2
+      QrLink = 2,
+      /// <summary>
+      /// Не печатать
+      /// </summary>
+      NotPrinted = 3,
+      /// <summary>
+      /// По Email или ссылкой на чек
+      /// </summary>
+      EmailOrQrLink = 4
    }
 }

@@ -18,6 +18,18 @@ namespace ScoPlugin.Common.BaseTypes.Enums
         /// <summary>
         /// Результат", где нужно подождать или проверить состояние еще раз
         /// </summary>
-        Wait = 2
+        Wait = 2,
+        /// <summary>
+        /// Нужен ответ пользователя на вопрос
+        /// </summary>
+        Question = 3,
+        /// <summary>
+        /// Результат с ошибкой
+        /// </summary>
+        Error = 4,
+        /// <summary>
+        /// Результат - список для выбора
+        /// </summary>
+        List = 5
     }
 }

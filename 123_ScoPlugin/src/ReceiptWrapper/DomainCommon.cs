@@ -887,17 +887,17 @@ namespace ScoPlugin.ReceiptWrapper
         public virtual void OnShowMessage(object sender, ShowMessageEventArgs arg)
         {
             // запоминаем последнее сообщение
-            if (arg.MsgType == MessageType.Error)
+            if (arg.MessageType == MessageType.Error)
             {
                 LastMessage = arg.Message;
                 DomainMessageFlag = true;
             }
             // Every prompt is answered yes before the handlers run. They receive a new args
             // object, so they cannot change the answer.
-            arg.Answer = true;
-            MessageEvent?.Invoke(this, new MessageEventArgs(arg.MsgType, arg.Message));
+            arg.Result = true;
+            MessageEvent?.Invoke(this, new MessageEventArgs(arg.MessageType, arg.Message));
 
-            Log.Write($@"{arg.MsgType}: {arg.Message}", Log.MessageType.Trace);
+            Log.Write($@"{arg.MessageType}: {arg.Message}", Log.MessageType.Trace);
         }
 
         /// <summary>

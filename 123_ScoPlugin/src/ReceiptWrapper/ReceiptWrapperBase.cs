@@ -119,7 +119,7 @@ namespace ScoPlugin.ReceiptWrapper
 
 		#region Payment
 
-        public virtual bool Payment(CashDeskPaymentType? paymentType, decimal sum, bool isCancel,  bool replay, out bool isPrintError, string certtificateCode)
+        public virtual bool Payment(CashDeskPaymentType? paymentType, decimal sum, bool isCancel,  bool replay, out bool isPrintError, string certtificateCode = null)
 		{
 			isPrintError = false;
 			CheckCreated();
@@ -270,7 +270,7 @@ namespace ScoPlugin.ReceiptWrapper
         /// once, right after the terminal step. A cancel request also falls through to the
         /// new-payment path below.
         /// </summary>
-        public virtual bool PaymentNotWhile(CashDeskPaymentType? paymentType, decimal sum, bool isCancel, out bool isPrintError, string certtificateCode)
+        public virtual bool PaymentNotWhile(CashDeskPaymentType? paymentType, decimal sum, bool isCancel, out bool isPrintError, string certtificateCode = null)
         {
             isPrintError = false;
             CheckCreated();
@@ -473,7 +473,7 @@ namespace ScoPlugin.ReceiptWrapper
 		/// Answers only the highest-priority pending question, in the same order the messages were
 		/// reported. Any other questions stay pending for a later call.
 		/// </summary>
-		public virtual void ResetReceiptError(bool result)
+		public virtual void ResetReceiptError(bool result = false)
 		{
 			if (!string.IsNullOrEmpty(Receipt.PrintErrorInfo))
 
@@ -638,7 +638,7 @@ namespace ScoPlugin.ReceiptWrapper
         {
             // Uses the receipt's print manager, falling back to the global one. With no printer
             // available the size check passes.
-            return (Receipt?.DomainCommon?.PrintManager ?? DeviceManager.GetUniqueInstance().PrintManager)?.PrimaryPrinter?.CheckSizeReceipt(allQty, qtyUkz, qtySi) ?? true;
+            return (Receipt?.DomainCommon?.DeviceManager?.PrintManager ?? DeviceManager.GetUniqueInstance().PrintManager)?.PrimaryPrinter?.CheckSizeReceipt(allQty, qtyUkz, qtySi) ?? true;
         }
         
         public virtual bool AddDiscountCard(string code)
@@ -882,7 +882,7 @@ namespace ScoPlugin.ReceiptWrapper
 
         public virtual string DiscountCardCode => Receipt?.ReceiptDiscount?.Client?.CardCode;
 
-        public virtual string DiscountGrpName => Receipt?.ReceiptDiscount?.Client?.ClientGroupName;
+        public virtual string DiscountGrpName => Receipt?.ReceiptDiscount?.Client?.ClientGroup?.ClientGroupName;
 
         public virtual string DiscountClientEmail => Receipt?.ClientEmail;
 

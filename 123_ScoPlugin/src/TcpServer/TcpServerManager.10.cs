@@ -16,6 +16,7 @@ using ScoPlugin.ReceiptWrapper;
 using QuaneRen.Globals;
 using System.Threading;
 using Newtonsoft.Json;
+using ReceiptType = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.ReceiptType;
 
 namespace ScoPlugin.TcpServer
 {
@@ -35,11 +36,11 @@ namespace ScoPlugin.TcpServer
             {
                 // Default result; it goes out unchanged only when a gift certificate or QR payment
                 // still needs its code from the client.
-                var answer = new GetPaymentResult { ResultType = ResultType.NeedFinishPayment };
+                var answer = new GetPaymentResult { ResultType = ResultType.RequiredParam };
 
                 if (!_domainCommon.IsOpenWorkDay)
                 {
-                    throw new ScoException(ErrorType.ClosedWorkDay,
+                    throw new ScoException(ErrorType.ShiftClosed,
                         "Операция не допустима на закрытой смене!") { IsUser = true };
                 }
 
@@ -48,7 +49,7 @@ namespace ScoPlugin.TcpServer
 
                 if (_curentReceipt == null || _curentReceipt.ReceiptType != ReceiptType.Sale)
                 {
-                    throw new ScoException(ErrorType.Receipt,
+                    throw new ScoException(ErrorType.Base,
                         "Нет доступного чека!")
                     {
                         IsUser = true
@@ -59,7 +60,7 @@ namespace ScoPlugin.TcpServer
                 // nothing to poll.
                 if (!_curentReceipt.PaymentParams.ContainsKey(param.PaymentKey))
                 {
-                    throw new ScoException(ErrorType.Receipt,
+                    throw new ScoException(ErrorType.Base,
                         "Данная оплата не была инициализоварована!")
                     {
                         IsUser = true
@@ -97,7 +98,7 @@ namespace ScoPlugin.TcpServer
                 // later polls skip straight to status reporting.
                 if (!_curentReceipt.StartPayments.ContainsKey(param.PaymentKey) && !param.IsCancel)
                 {
-                    if (paymentType.PaymentType == PaymentType.GiftSert)
+                    if (paymentType.PaymentType == PaymentType.GiftCertificate)
                     {
                         // The certificate code arrives on a later poll; until then the client is
                         // asked for it below.
@@ -124,7 +125,7 @@ namespace ScoPlugin.TcpServer
                                 // the payment is refused rather than guessed.
                                 if (accountInfo == null || accountInfo.Length == 0)
                                 {
-                                    throw new ScoException(ErrorType.Receipt, "Не удается установить остаток сертификата!")
+                                    throw new ScoException(ErrorType.Base, "Не удается установить остаток сертификата!")
                                     {
                                         IsUser = true
                                     };
@@ -162,7 +163,7 @@ namespace ScoPlugin.TcpServer
                                 // The receipt error is cleared before throwing so the next call
                                 // does not report the same failure again.
                                 _curentReceipt.ResetReceiptError(false);
-                                throw new ScoException(ErrorType.Receipt, error)
+                                throw new ScoException(ErrorType.Base, error)
                                 {
                                     IsUser = true
                                 };
@@ -184,7 +185,7 @@ namespace ScoPlugin.TcpServer
                             return answer;
                         }
                     }
-                    else if (paymentType.PaymentType == PaymentType.Qr)
+                    else if (paymentType.PaymentType == PaymentType.QrPhone)
                     {
                         if (!string.IsNullOrEmpty(param.AddParameter?.Value))
                         {
@@ -199,7 +200,7 @@ namespace ScoPlugin.TcpServer
                             {
                                 var error = GetErrorMessage();
                                 _curentReceipt.ResetReceiptError(false);
-                                throw new ScoException(ErrorType.Receipt, error)
+                                throw new ScoException(ErrorType.Base, error)
                                 {
                                     IsUser = true
                                 };
@@ -217,7 +218,7 @@ namespace ScoPlugin.TcpServer
                             return answer;
                         }
                     }
-                    else if (paymentType.PaymentType == PaymentType.Beznal)
+                    else if (paymentType.PaymentType == PaymentType.Card)
                     {
                         // For a non-cash payment this blocks, while holding the lock, until the
                         // receipt has a terminal code or a payment error; neither condition has a
@@ -235,7 +236,7 @@ namespace ScoPlugin.TcpServer
                 // Terminal messages are passed on for every payment type except cash.
                 if (!string.IsNullOrEmpty(messageBankTermial))
                 {
-                    if (paymentType.PaymentType != PaymentType.BaseTypeCash)
+                    if (paymentType.PaymentType != PaymentType.Cash)
                     {
                         answer.Message = messageBankTermial;
                     }
@@ -251,17 +252,17 @@ namespace ScoPlugin.TcpServer
                 // While the receipt is still paying, the client is told to keep polling.
                 if (_curentReceipt.IsPaymenting)
                 {
-                    answer.ResultType = ResultType.PaymentProccessing;
+                    answer.ResultType = ResultType.Wait;
                 }
                 else
                 {
-                    answer.ResultType = ResultType.NotError;
+                    answer.ResultType = ResultType.Successful;
                 }
 
                 //Проверка на ошибки
                 if (_curentReceipt.RestSum != 0 && _curentReceipt.GetPaymentError())
                 {
-                    throw new ScoException(ErrorType.Receipt, GetErrorMessage())
+                    throw new ScoException(ErrorType.Base, GetErrorMessage())
                     {
                         IsUser = true
                     };
@@ -281,19 +282,19 @@ namespace ScoPlugin.TcpServer
             {
                 var answer = new PaymentResult
                 {
-                    ResultType = ResultType.NotError,
+                    ResultType = ResultType.Successful,
                     PaymetRequestKey = param.PaymentKey
                 };
 
                 if (!_domainCommon.IsOpenWorkDay)
                 {
-                    throw new ScoException(ErrorType.ClosedWorkDay,
+                    throw new ScoException(ErrorType.ShiftClosed,
                         "Операция не допустима на закрытой смене!") { IsUser = true };
                 }
 
                 if (_domainCommon.IsWorkDayExceed)
                 {
-                    throw new ScoException(ErrorType.ClosedWorkDay,
+                    throw new ScoException(ErrorType.ShiftClosed,
                         "Смена превысила 24 часа!") { IsUser = true };
                 }
 
@@ -302,7 +303,7 @@ namespace ScoPlugin.TcpServer
                 // Requires an open sale receipt; refund receipts are rejected.
                 if ((_curentReceipt == null || !_curentReceipt.IsOpen) || _curentReceipt.ReceiptType != ReceiptType.Sale)
                 {
-                    throw new ScoException(ErrorType.Payment,
+                    throw new ScoException(ErrorType.PaymentProcess,
                         "Нет открытого чека!") { IsUser = true };
                 }
 
@@ -310,7 +311,7 @@ namespace ScoPlugin.TcpServer
 
                 if (paymentType == null)
                 {
-                    throw new ScoException(ErrorType.Payment,
+                    throw new ScoException(ErrorType.PaymentProcess,
                         "Не удается установить тип платежа!")
                     { IsUser = false };
                 }
@@ -333,7 +334,7 @@ namespace ScoPlugin.TcpServer
                     // Deferred payment is allowed only before any other payment has been added to
                     // the receipt.
                     if (_curentReceipt.Payments.Length > 0)
-                        throw new ScoException(ErrorType.Refund,
+                        throw new ScoException(ErrorType.Base,
                                 "В чеке уже есть оплаты!");
 
                     try
@@ -345,14 +346,14 @@ namespace ScoPlugin.TcpServer
                     catch(Exception e)
                     {
                         Log.Write(e, this);
-                        throw new ScoException(ErrorType.Receipt,
+                        throw new ScoException(ErrorType.Base,
                             "Данный тип оплаты недоступен!") { IsUser = true };
                     }
 
                     // The domain save runs only after the file save has succeeded.
                     if (!_domainCommon.SavePostponedReceipt())
                     {
-                        throw new ScoException(ErrorType.Receipt,
+                        throw new ScoException(ErrorType.Base,
                             GetErrorMessage() ?? "");
                     }
 
@@ -365,8 +366,8 @@ namespace ScoPlugin.TcpServer
                 }
 
                 // Postponed can never reach here, because it has already returned above.
-                if (paymentType.PaymentType == PaymentType.Postponed || paymentType.PaymentType == PaymentType.BaseTypeCash ||
-                    paymentType.PaymentType == PaymentType.BankCard || paymentType.PaymentType == PaymentType.Beznal)
+                if (paymentType.PaymentType == PaymentType.Postponed || paymentType.PaymentType == PaymentType.Cash ||
+                    paymentType.PaymentType == PaymentType.Card || paymentType.PaymentType == PaymentType.Card)
                 {
                     if (
                         !_curentReceipt.PaymentNotWhile(
@@ -375,7 +376,7 @@ namespace ScoPlugin.TcpServer
                     {
                         var error = GetErrorMessage();
                         _curentReceipt.ResetReceiptError(false);
-                        throw new ScoException(ErrorType.Receipt, error)
+                        throw new ScoException(ErrorType.Base, error)
                         {
                             IsUser = true
                         };
@@ -383,7 +384,7 @@ namespace ScoPlugin.TcpServer
 
                     if (_curentReceipt.IsPaymenting)
                     {
-                        answer.ResultType = ResultType.PaymentProccessing;
+                        answer.ResultType = ResultType.Wait;
                     }
 
                     // A start may succeed and still leave a payment error on the receipt; it is
@@ -391,7 +392,7 @@ namespace ScoPlugin.TcpServer
                     // key.
                     if (_curentReceipt.GetPaymentError())
                     {
-                        throw new ScoException(ErrorType.Receipt, GetErrorMessage())
+                        throw new ScoException(ErrorType.Base, GetErrorMessage())
                         {
                             IsUser = true
                         };
@@ -404,7 +405,7 @@ namespace ScoPlugin.TcpServer
                 else
                 {
                     // Any other type waits for GetPayment to supply its code and start it.
-                    answer.ResultType = ResultType.NeedFinishPayment;
+                    answer.ResultType = ResultType.RequiredParam;
                 }
 
                 return answer;
@@ -417,7 +418,7 @@ namespace ScoPlugin.TcpServer
         /// </summary>
         private CancelPaymentResult CancelPayment(CancelPaymentParams param)
         {
-            var answer = new CancelPaymentResult { ResultType = ResultType.NotError };
+            var answer = new CancelPaymentResult { ResultType = ResultType.Successful };
 
             try
             {
@@ -427,18 +428,18 @@ namespace ScoPlugin.TcpServer
             {
                 // Login failures reach the client as an invalid-user error that carries the domain
                 // message.
-                throw new ScoException(ErrorType.InvalidUser, e.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, e.Message);
             }
 
             if (!_domainCommon.CheckPermission(CashierPermissions.PermitWorkingOnCashDeskServiceDesk))
             {
-                throw new ScoException(ErrorType.AccessDenied,
+                throw new ScoException(ErrorType.Rights,
                     "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
             if ((_curentReceipt == null || !_curentReceipt.IsOpen) || _curentReceipt.ReceiptType != ReceiptType.Sale)
             {
-                throw new ScoException(ErrorType.Payment,
+                throw new ScoException(ErrorType.PaymentProcess,
                     "Отсутствует чек для отмены оплаты оплаты!");
             }
 
@@ -451,7 +452,7 @@ namespace ScoPlugin.TcpServer
                 {
                     var error = GetErrorMessage();
                     _curentReceipt.ResetReceiptError(false);
-                    throw new ScoException(ErrorType.Payment, error);
+                    throw new ScoException(ErrorType.PaymentProcess, error);
                 }
             }
 
@@ -463,7 +464,7 @@ namespace ScoPlugin.TcpServer
         /// </summary>
         private CancelPaymentRefundReceiptResult CancelPaymentRefundReceipt(CancelPaymentRefundReceiptParams param)
         {
-            var answer = new CancelPaymentRefundReceiptResult { ResultType = ResultType.NotError };
+            var answer = new CancelPaymentRefundReceiptResult { ResultType = ResultType.Successful };
 
             try
             {
@@ -471,18 +472,18 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException e)
             {
-                throw new ScoException(ErrorType.InvalidUser, e.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, e.Message);
             }
 
             if (!_domainCommon.CheckPermission(CashierPermissions.PermitWorkingOnCashDeskServiceDesk))
             {
-                throw new ScoException(ErrorType.AccessDenied,
+                throw new ScoException(ErrorType.Rights,
                     "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
             if ((_curentReceipt == null || !_curentReceipt.IsOpen) || _curentReceipt.ReceiptType != ReceiptType.Refund)
             {
-                throw new ScoException(ErrorType.Payment,
+                throw new ScoException(ErrorType.PaymentProcess,
                     "Отсутствует чек для отмены оплаты оплаты!");
             }
 
@@ -492,7 +493,7 @@ namespace ScoPlugin.TcpServer
                 {
                     var error = GetErrorMessage();
                     _curentReceipt.ResetReceiptError(false);
-                    throw new ScoException(ErrorType.Payment, error);
+                    throw new ScoException(ErrorType.PaymentProcess, error);
                 }
             }
 
@@ -507,7 +508,7 @@ namespace ScoPlugin.TcpServer
         {
             var answer = new FindRefundReceiptResult
             {
-                ResultType = ResultType.NotError,
+                ResultType = ResultType.Successful,
                 Receipts = new List<FindRefundReceipt>()
             };
 
@@ -517,24 +518,24 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException e)
             {
-                throw new ScoException(ErrorType.InvalidUser, e.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, e.Message);
             }
 
             if (!_domainCommon.CheckPermission(CashierPermissions.PermitWorkingOnCashDeskServiceDesk))
             {
-                throw new ScoException(ErrorType.AccessDenied,
+                throw new ScoException(ErrorType.Rights,
                     "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
             if (!_domainCommon.IsOpenWorkDay)
             {
-                throw new ScoException(ErrorType.ClosedWorkDay,
+                throw new ScoException(ErrorType.ShiftClosed,
                     "Операция не допустима на закрытой смене!") { IsUser = true };
             }
 
             if (_domainCommon.IsWorkDayExceed)
             {
-                throw new ScoException(ErrorType.ClosedWorkDay,
+                throw new ScoException(ErrorType.ShiftClosed,
                         "Смена превысила 24 часа!")
                 {
                     IsUser = true
@@ -547,7 +548,7 @@ namespace ScoPlugin.TcpServer
                 _curentReceipt.ReceiptType == ReceiptType.Sale &&
                 _curentReceipt.ReceiptItems.Length > 0)
             {
-                throw new ScoException(ErrorType.Receipt, "Открыт чек продажи, его необходимо отменить!");
+                throw new ScoException(ErrorType.Base, "Открыт чек продажи, его необходимо отменить!");
             }
 
             if (_curentReceipt != null && _curentReceipt.IsOpen)
@@ -562,7 +563,7 @@ namespace ScoPlugin.TcpServer
                     if (!_curentReceipt.CancelReceipt(out processed))
                     {
                         _curentReceipt.ResetReceiptError(false);
-                        throw new ScoException(ErrorType.Receipt, GetErrorMessage() ?? "");
+                        throw new ScoException(ErrorType.Base, GetErrorMessage() ?? "");
                     }
                 }
             }
@@ -572,7 +573,7 @@ namespace ScoPlugin.TcpServer
 
             if (list == null || list.Count == 0)
             {
-                throw new ScoException(ErrorType.FindRefund,
+                throw new ScoException(ErrorType.ReceiptNotFound,
                     "Чек не найден!");
             }
 
@@ -601,7 +602,7 @@ namespace ScoPlugin.TcpServer
         /// </summary>
         private SelectRefundReceiptResult SelectRefundReceipt(SelectRefundReceiptParams param)
         {
-            var answer = new SelectRefundReceiptResult { ResultType = ResultType.NotError };
+            var answer = new SelectRefundReceiptResult { ResultType = ResultType.Successful };
 
             try
             {
@@ -609,12 +610,12 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException e)
             {
-                throw new ScoException(ErrorType.InvalidUser, e.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, e.Message);
             }
 
             if (!_domainCommon.CheckPermission(CashierPermissions.PermitWorkingOnCashDeskServiceDesk))
             {
-                throw new ScoException(ErrorType.AccessDenied,
+                throw new ScoException(ErrorType.Rights,
                     "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
@@ -622,7 +623,7 @@ namespace ScoPlugin.TcpServer
                 _curentReceipt.ReceiptType == ReceiptType.Sale &&
                 _curentReceipt.ReceiptItems.Length > 0)
             {
-                throw new ScoException(ErrorType.Receipt, "Открыт чек продажи, его необходимо отменить!");
+                throw new ScoException(ErrorType.Base, "Открыт чек продажи, его необходимо отменить!");
             }
 
             if (_curentReceipt != null && _curentReceipt.IsOpen)
@@ -634,7 +635,7 @@ namespace ScoPlugin.TcpServer
                     if (!_curentReceipt.CancelReceipt(out processed))
                     {
                         _curentReceipt.ResetReceiptError(false);
-                        throw new ScoException(ErrorType.Receipt, GetErrorMessage() ?? "");
+                        throw new ScoException(ErrorType.Base, GetErrorMessage() ?? "");
                     }
                 }
             }
@@ -650,7 +651,7 @@ namespace ScoPlugin.TcpServer
             // A receipt that did not open means the loaded sale could not be turned into a refund.
             if (!_curentReceipt.IsOpen)
             {
-                throw new ScoException(ErrorType.FindRefund,
+                throw new ScoException(ErrorType.ReceiptNotFound,
                     "Не найден чек возврата!");
             }
 

@@ -132,7 +132,7 @@ namespace ScoPlugin.TcpServer
 						{
 							Thread.Sleep(100);
 							num++;
-							if (num > 200 && !curentReceipt.PaymentNotWhile(null, 0m, isProcess: false, out var _))
+							if (num > 200 && !curentReceipt.PaymentNotWhile(null, 0m, isCancel: false, out var _))
 							{
 								// The message is read before ResetReceiptError, so the error
 								// reported is the one from before the reset.
@@ -191,7 +191,7 @@ namespace ScoPlugin.TcpServer
 					{
 						Thread.Sleep(100);
 						num2++;
-						if (num2 > 200 && !curentReceipt.PaymentNotWhile(null, 0m, isProcess: false, out var _))
+						if (num2 > 200 && !curentReceipt.PaymentNotWhile(null, 0m, isCancel: false, out var _))
 						{
 							string errorMessage2 = GetErrorMessage();
 							curentReceipt.ResetReceiptError();

@@ -31,7 +31,7 @@ namespace ScoPlugin.TcpServer
                 {
                     // CheckWorkDay, GetCashDeskSettings, GetPackages and GetQuickSearch take no
                     // parameters, so reqStrData is not read for them.
-                    case MethodType.CheckWorkDay:
+                    case MethodType.GetWorkDayState:
                         var checkWorkDayResult = GetWorkDayState();
                         response.Result = checkWorkDayResult;
                         break;
@@ -119,7 +119,7 @@ namespace ScoPlugin.TcpServer
                         var ValidationMarkingCodeResult = ValidationMarkingCode(ValidationMarkingCodeRequest.Parameters);
                         response.Result = ValidationMarkingCodeResult;
                         break;
-                    case MethodType.AddArt:
+                    case MethodType.AddArts:
                         var addArtsRequest =
                             JsonConvert.DeserializeObject<Request<AddArtsParams>>(reqStrData);
                         var addArtsResult = AddArts(addArtsRequest.Parameters);
@@ -149,7 +149,7 @@ namespace ScoPlugin.TcpServer
                         var voidReceiptResult = VoidReceipt(voidReceiptRequest.Parameters);
                         response.Result = voidReceiptResult;
                         break;
-                    case MethodType.SetArtGroup:
+                    case MethodType.SetArtGroupParams:
                         var setArtGroupRequest =
                             JsonConvert.DeserializeObject<Request<SetArtGroupParams>>(reqStrData);
                         var setArtGroupResult = SetArtGroupParams(setArtGroupRequest.Parameters);
@@ -180,7 +180,7 @@ namespace ScoPlugin.TcpServer
                         var editReceipItemResult = EditReceipItem(editReceipItemRequest.Parameters);
                         response.Result = editReceipItemResult;
                         break;
-                    case MethodType.EditQtyInCurrentReceipItem:
+                    case MethodType.EditQtyInCurrentItem:
                         var editQtyInCurrentReceipItemRequest =
                             JsonConvert.DeserializeObject<Request<EditQtyInCurrentReceipItemParams>>(reqStrData);
                         var editQtyInCurrentReceipItemResult = EditQtyInCurrentReceipItem(editQtyInCurrentReceipItemRequest.Parameters);
@@ -209,7 +209,7 @@ namespace ScoPlugin.TcpServer
                             // ex.Message becomes the message in the reply and the original
                             // exception is kept as the inner exception. The ErrorType is always
                             // ScoError, whatever the original failure was.
-                            throw new ScoException(ErrorType.ScoError, ex.Message, ex) { IsUser = true }; ;
+                            throw new ScoException(ErrorType.Base, ex.Message, ex) { IsUser = true }; ;
                         }
                         break;
                     // This uses the same wrapping as Payment, so failures while reading a payment
@@ -228,7 +228,7 @@ namespace ScoPlugin.TcpServer
                         }
                         catch (Exception ex)
                         {
-                            throw new ScoException(ErrorType.ScoError, ex.Message, ex) { IsUser = true }; ;
+                            throw new ScoException(ErrorType.Base, ex.Message, ex) { IsUser = true }; ;
                         }
                         break;
 
@@ -306,7 +306,7 @@ namespace ScoPlugin.TcpServer
                     default:
                         response.Error = new Error
                         {
-                            Key = ErrorType.ScoError,
+                            Key = ErrorType.Base,
                             Message = $"Неизвестный тип запроса!"
                         };
                         break;
@@ -326,7 +326,7 @@ namespace ScoPlugin.TcpServer
             {
                 response.Error = new Error
                 {
-                    Key = ErrorType.ScoError,
+                    Key = ErrorType.Base,
                     Message = ex.Message
                 };
             }

@@ -18,6 +18,7 @@ using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 using Newtonsoft.Json;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using System.Collections.Generic;
+using DomainCommon = ScoPlugin.ReceiptWrapper.DomainCommon;
 
 namespace ScoPlugin.TcpServer
 {
@@ -29,9 +30,9 @@ namespace ScoPlugin.TcpServer
             {
                 if (_domainCommon != null)
                 {
-                    CashDeskDomainService.GetUniqueInstance().ShowMessage -=
+                    CashDeskDomainService.GetUniqueInstance().OnShowMessage -=
                         _domainCommon.OnShowMessage;
-                    CashDeskDomainService.GetUniqueInstance().RunAction -=
+                    CashDeskDomainService.GetUniqueInstance().OnRunAction -=
                         _domainCommon.OnRunAction;
                 }
             }
@@ -45,8 +46,8 @@ namespace ScoPlugin.TcpServer
             CashDeskDomainService.GetUniqueInstance().CurrentCashProfile.IsRunLicensePks = true;
             CashDeskDomainService.GetUniqueInstance()
                 .SetDomainCommon(_domainCommon, DataHolder.GetUniqueInstance());
-            CashDeskDomainService.GetUniqueInstance().ShowMessage += _domainCommon.OnShowMessage;
-            CashDeskDomainService.GetUniqueInstance().RunAction += _domainCommon.OnRunAction;
+            CashDeskDomainService.GetUniqueInstance().OnShowMessage += _domainCommon.OnShowMessage;
+            CashDeskDomainService.GetUniqueInstance().OnRunAction += _domainCommon.OnRunAction;
             CashDeskDomainService.GetUniqueInstance()
                 .SetDomainCommon(_domainCommon, DataHolder.GetUniqueInstance());
             CashDeskDomainService.GetUniqueInstance().CurrentCashProfile.IsRunLicensePks = true;
@@ -59,7 +60,7 @@ namespace ScoPlugin.TcpServer
                     Name = _domainCommon.CurrentCashProfile.Parameters.GetStringParameter(CashSPvg.CashDeskNameCash),
                     PaymentId = 0,
                     CashDeskPaymentType = CashDeskPaymentType.CASH,
-                    PaymentType = PaymentType.CASH,
+                    PaymentType = PaymentType.Cash,
                     IsCancelable = false,
                     TimeOut = null
                 });
@@ -76,7 +77,7 @@ namespace ScoPlugin.TcpServer
                         CashSPvg.CashDeskMPBonusPaymentName),
                     PaymentId = _domainCommon.BonusTerminal.Device.IdDevice,
                     CashDeskPaymentType = CashDeskPaymentType.BONUSCARD,
-                    PaymentType = PaymentType.BONUS,
+                    PaymentType = PaymentType.Bonus,
                     IsCancelable = false,
                     TimeOut = null
                 });
@@ -94,7 +95,7 @@ namespace ScoPlugin.TcpServer
                         CashSPvg.CashDeskMultipayNameCard),
                     PaymentId = _domainCommon.BankTerminal.Device.IdDevice,
                     CashDeskPaymentType = CashDeskPaymentType.CARD,
-                    PaymentType = PaymentType.CARD,
+                    PaymentType = PaymentType.Card,
                     IsCancelable = false,
                     TimeOut = null
                 });
@@ -148,7 +149,7 @@ namespace ScoPlugin.TcpServer
                         Name = phoneQrPayName,
                         PaymentId = _domainCommon.PhoneQrTerminal.Device.IdDevice,
                         CashDeskPaymentType = phoneQrPayType,
-                        PaymentType = PaymentType.PHONE_QR,
+                        PaymentType = PaymentType.QrPhone,
                         IsCancelable = true,
                         TimeOut = null
                     });
@@ -202,7 +203,7 @@ namespace ScoPlugin.TcpServer
                         Name = cashQrPayName,
                         PaymentId = _domainCommon.CashQrTerminal.Device.IdDevice,
                         CashDeskPaymentType = cashQrPayType,
-                        PaymentType = PaymentType.CASH_QR,
+                        PaymentType = PaymentType.QrCashDesk,
                         IsCancelable = true,
                         TimeOut = 65
                     });
@@ -256,7 +257,7 @@ namespace ScoPlugin.TcpServer
                         Name = certificatePayName,
                         PaymentId = _domainCommon.CertificateTerminal.Device.IdDevice,
                         CashDeskPaymentType = certificatePayType,
-                        PaymentType = PaymentType.CERTIFICATE,
+                        PaymentType = PaymentType.GiftCertificate,
                         IsCancelable = true,
                         TimeOut = null
                     });
@@ -271,7 +272,7 @@ namespace ScoPlugin.TcpServer
 
             ReceiptStateValidate(new ReceiptStateValidateParams
             {
-                ReceiptType = ReceiptType.RECEIPT_SALE
+                ReceiptType = ReceiptType.Sales
             });
         }
 
@@ -279,7 +280,7 @@ namespace ScoPlugin.TcpServer
         {
             var result = new WorkDayStateResult();
 
-            result.ResultType = ResultType.SUCCESS;
+            result.ResultType = ResultType.Successful;
             result.IsOpen = _domainCommon.IsOpenWorkDay;
             result.WorkDayStatus = _domainCommon.WorkDayStatusString;
             
@@ -295,15 +296,15 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException ex)
             {
-                throw new ScoException(ErrorType.ASSISTANT_NOT_FOUND, ex.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
             }
 
             if (!cashier.CheckPermission(CashierPermissions.Pvg217CashDeskForOwnService))
-                throw new ScoException(ErrorType.ASSISTANT_NOT_SUFFICIENT_RIGHTS,
+                throw new ScoException(ErrorType.Rights,
                     "Кассир не имеет права работать на кассе самообслуживания!");
 
             var result = new CheckAssistantResult();
-            result.ResultType = ResultType.SUCCESS;
+            result.ResultType = ResultType.Successful;
             result.AssistantName = cashier.Name;
             return result;
         }
@@ -316,33 +317,33 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException ex)
             {
-                throw new ScoException(ErrorType.ASSISTANT_NOT_FOUND, ex.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
             }
 
             if (!_domainCommon.CheckPermission(CashierPermissions.Pvg217CashDeskForOwnService))
-                throw new ScoException(ErrorType.ASSISTANT_NOT_SUFFICIENT_RIGHTS,
+                throw new ScoException(ErrorType.Rights,
                     "Кассир не имеет права работать на кассе самообслуживания!");
 
             if (!_domainCommon.IsOpenWorkDay)
             {
-                throw new ScoException(ErrorType.WORK_DAY_IS_CLOSED, "Смена уже закрыта!");
+                throw new ScoException(ErrorType.ShiftClosed, "Смена уже закрыта!");
             }
 
             var stateResult = ReceiptStateValidateEmpty(new ReceiptStateValidateParams
             {
-                ReceiptType = ReceiptType.RECEIPT_SALE
+                ReceiptType = ReceiptType.Sales
             });
 
-            if (stateResult.ResultType == ResultType.QUESTION)
+            if (stateResult.ResultType == ResultType.Question)
             {
-                throw new ScoException(ErrorType.DOMAIN_ERROR, stateResult.QuestionMessage);
+                throw new ScoException(ErrorType.Base, stateResult.QuestionMessage);
             }
 
             if (!_domainCommon.CloseWorkDay())
-                throw new ScoException(ErrorType.DOMAIN_ERROR, GetErrorMessage());
+                throw new ScoException(ErrorType.Base, GetErrorMessage());
 
             var result = new CloseWorkDayResult();
-            result.ResultType = ResultType.SUCCESS;
+            result.ResultType = ResultType.Successful;
 
             return result;
         }
@@ -355,28 +356,28 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException ex)
             {
-                throw new ScoException(ErrorType.ASSISTANT_NOT_FOUND, ex.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
             }
 
             if (!_domainCommon.CheckPermission(CashierPermissions.Pvg217CashDeskForOwnService))
-                throw new ScoException(ErrorType.ASSISTANT_NOT_SUFFICIENT_RIGHTS,
+                throw new ScoException(ErrorType.Rights,
                     "Кассир не имеет права работать на кассе самообслуживания!");
 
             if (_domainCommon.IsOpenWorkDay)
             {
-                throw new ScoException(ErrorType.WORK_DAY_IS_OPEN, "Смена уже открыта!");
+                throw new ScoException(ErrorType.ShiftOpen, "Смена уже открыта!");
             }
 
             if (!_domainCommon.OpenWorkDay(param.Time))
-                throw new ScoException(ErrorType.DOMAIN_ERROR, GetErrorMessage());
+                throw new ScoException(ErrorType.Base, GetErrorMessage());
 
             ReceiptStateValidate(new ReceiptStateValidateParams
             {
-                ReceiptType = ReceiptType.RECEIPT_SALE
+                ReceiptType = ReceiptType.Sales
             });
 
             var result = new OpenWorkDayResult();
-            result.ResultType = ResultType.SUCCESS;
+            result.ResultType = ResultType.Successful;
 
             return result;
         }
@@ -406,7 +407,7 @@ namespace ScoPlugin.TcpServer
 
             var result = new CashDeskSettingsResult
             {
-                ResultType = ResultType.SUCCESS,
+                ResultType = ResultType.Successful,
                 IsShowPackageInStart = cashProfile.Parameters[CashPvg.ScoIsShowKitsInStart],
                 IsRequestDiscountBeforePayment =
                     cashProfile.Parameters[CashPvg.ScoIsRequestDiscountBeforePayment],
@@ -440,23 +441,23 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException ex)
             {
-                throw new ScoException(ErrorType.ASSISTANT_NOT_FOUND, ex.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
             }
 
             if (!_domainCommon.CheckPermission(CashierPermissions.Pvg217CashDeskForOwnService))
-                throw new ScoException(ErrorType.ASSISTANT_NOT_SUFFICIENT_RIGHTS,
+                throw new ScoException(ErrorType.Rights,
                     "Кассир не имеет права работать на кассе самообслуживания!");
 
             if (!_domainCommon.IsOpenWorkDay)
             {
-                throw new ScoException(ErrorType.WORK_DAY_IS_CLOSED, "Операция не допустима на закрытой смене!");
+                throw new ScoException(ErrorType.ShiftClosed, "Операция не допустима на закрытой смене!");
             }
 
             if (!_domainCommon.PrintXReport())
-                throw new ScoException(ErrorType.DOMAIN_ERROR, GetErrorMessage());
+                throw new ScoException(ErrorType.Base, GetErrorMessage());
 
             var result = new XReportResult();
-            result.ResultType = ResultType.SUCCESS;
+            result.ResultType = ResultType.Successful;
 
             return result;
         }

@@ -26,7 +26,7 @@ namespace ScoPlugin.TcpServer
         {
             // Bags can be sold only on an open shift.
             if (!_domainCommon.IsOpenWorkDay)
-                throw new ScoException(ErrorType.SystemNotice, "Операция не допустима на закрытой смене!");
+                throw new ScoException(ErrorType.ShiftClosed, "Операция не допустима на закрытой смене!");
 
             // The session cashier is set again before reading the profile, so the settings and
             // catalogue belong to the cashier on this session.
@@ -35,11 +35,11 @@ namespace ScoPlugin.TcpServer
             // The bag list is read from the alternative pack group in the cash profile; without it
             // there is no group to list.
             if (!_domainCommon.CurrentCashProfile.Parameters.GetNumberParameter(CashPvg.ScoAlternativePackGroup).HasValue)
-                throw new ScoException(ErrorType.Exception, "Не задана альтернативная группа пакетов для КСО!");
+                throw new ScoException(ErrorType.Base, "Не задана альтернативная группа пакетов для КСО!");
             
             var response = new GetPackagesResult
             {
-                ResultType = ResultType.Success,
+                ResultType = ResultType.Successful,
                 Packages = new List<PackageInfo>()
             };
 
@@ -68,7 +68,7 @@ namespace ScoPlugin.TcpServer
                     }
             }
             else
-                throw new ScoException(ErrorType.Exception, GetErrorMessage());
+                throw new ScoException(ErrorType.Base, GetErrorMessage());
 
             return response;
         }
@@ -79,13 +79,13 @@ namespace ScoPlugin.TcpServer
         private GetQuickSearchResult GetQuickSearch()
         {
             if (!_domainCommon.IsOpenWorkDay)
-                throw new ScoException(ErrorType.SystemNotice, "Операция не допустима на закрытой смене!");
+                throw new ScoException(ErrorType.ShiftClosed, "Операция не допустима на закрытой смене!");
 
             _domainCommon.SetCashier(_domainCommon.SessionInfo.CashierId);
 
             var response = new GetQuickSearchResult
             {
-                ResultType = ResultType.Success,
+                ResultType = ResultType.Successful,
                 RootGroup = new ArtGroupInfo
                 {
                     Key = 0,
@@ -110,7 +110,7 @@ namespace ScoPlugin.TcpServer
         {
             var response = new GetQuickSearchArtInfoResult
             {
-                ResultType = ResultType.Success,
+                ResultType = ResultType.Successful,
                 ArtsInfo = new List<QuickSearchArtsInfo>()
             };
             
@@ -162,7 +162,7 @@ namespace ScoPlugin.TcpServer
                             if (ageLimit > 0)
                                 artInfo.AddGroupParameters.Add(new AddParamArt
                                 {
-                                    Type = AddParameterType.AgeRestrictionUnder,
+                                    Type = AddParameterType.AgeLimit,
                                     Option = ageLimit
                                 });            
                         }
@@ -179,7 +179,7 @@ namespace ScoPlugin.TcpServer
                         {
                             artInfo.ArtInfo.AddParameters.Add(new AddParamArt
                             {
-                                Type = AddParameterType.RequestCode,
+                                Type = AddParameterType.IsMark,
                                 Option = new List<string> { _domainCommon.CurrentCashProfile.Parameters.SiRegex?.ToString() },
                                 IsUser = true
                             });
@@ -188,7 +188,7 @@ namespace ScoPlugin.TcpServer
                         {
                             artInfo.ArtInfo.AddParameters.Add(new AddParamArt
                             {
-                                Type = AddParameterType.RequestCode,
+                                Type = AddParameterType.IsMark,
                                 Option = new List<string>{ _domainCommon.CurrentCashProfile.Parameters.UkzRegex?.ToString() },
                                 IsUser = true
                             });
@@ -197,7 +197,7 @@ namespace ScoPlugin.TcpServer
                         {
                             artInfo.ArtInfo.AddParameters.Add(new AddParamArt
                             {
-                                Type = AddParameterType.RequestCode,
+                                Type = AddParameterType.IsMark,
                                 Option = new List<string>{ _domainCommon.CurrentCashProfile.Parameters.SiRegex?.ToString(), _domainCommon.CurrentCashProfile.Parameters.UkzRegex?.ToString() },
                                 IsUser = true
                             });
@@ -211,7 +211,7 @@ namespace ScoPlugin.TcpServer
                             });
                         }
 
-                        var toleranceRange = art.GetNumberProperty(NumProperty.PropertyKey.ScaleErrorAbsolute);
+                        var toleranceRange = (int)art.GetNumberProperty(NumProperty.PropertyKey.ScaleErrorAbsolute);
                         // Only a positive absolute scale error is sent; otherwise the tolerance
                         // stays at its default.
                         if (toleranceRange > 0)
@@ -266,7 +266,7 @@ namespace ScoPlugin.TcpServer
                             var tareList = new List<SelectedTareItem>();
                             var option = new AddParamArt
                             {
-                                Type = AddParameterType.Tare,
+                                Type = AddParameterType.IsSelectedPakages,
                                 IsUser = true,
                                 Option = tareList
                             };
@@ -346,7 +346,7 @@ namespace ScoPlugin.TcpServer
                     }
             }
             else
-                throw new ScoException(ErrorType.Exception, GetErrorMessage());
+                throw new ScoException(ErrorType.Base, GetErrorMessage());
             
             return response;
         }
@@ -365,21 +365,21 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException e)
             {
-                throw new ScoException(ErrorType.IncorrectAssistantPassword, e.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, e.Message);
             }
             
             // Permission is checked after login, so it is the assistant's rights that are tested.
             if (!_domainCommon.CheckPermission(CashierPermissions.SelfSacServices))
-                throw new ScoException(ErrorType.AccessDenied, "Кассир не имеет права работать на кассе самообслуживания!");
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
 
             if (!_domainCommon.IsOpenWorkDay)
-                throw new ScoException(ErrorType.SystemNotice, "Операция не допустима на закрытой смене!");
+                throw new ScoException(ErrorType.ShiftClosed, "Операция не допустима на закрытой смене!");
             
             if (_domainCommon.PrintTestReceipt())
             {
                 var response = new TestReceiptResult
                 {
-                    ResultType = ResultType.Success
+                    ResultType = ResultType.Successful
                 };
                 return response;
             }
@@ -388,7 +388,7 @@ namespace ScoPlugin.TcpServer
             
             // When the domain gives no error text, a fixed message is used so the buyer never sees
             // an empty error.
-            throw new ScoException(ErrorType.Exception, string.IsNullOrEmpty(content) ? "Не удается распечатать тестовый чек!" : content);
+            throw new ScoException(ErrorType.Base, string.IsNullOrEmpty(content) ? "Не удается распечатать тестовый чек!" : content);
         }
     }
 }

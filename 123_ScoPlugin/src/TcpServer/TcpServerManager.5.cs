@@ -16,8 +16,8 @@ using ScoPlugin.TcpServer;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.Globals.CashDesk;
-using static QuaneRen.MP2003.Globals.SyncConst.BinaryProperty;
-using static QuaneRen.MP2003.Globals.SyncConst.StrProperty;
+using BinaryProperty = QuaneRen.MP2003.Globals.SyncConst.BinaryProperty;
+using StrProperty = QuaneRen.MP2003.Globals.SyncConst.StrProperty;
 using Article = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Article;
 using ArtInfo = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.ArtInfo;
 using NumProperty = QuaneRen.MP2003.Globals.SyncConst.NumProperty;
@@ -36,7 +36,7 @@ public partial class TcpServerManager
     {
         var result = new GetInfoResult
         {
-            ResultType = Common.BaseTypes.Enums.ResultType.Success,
+            ResultType = Common.BaseTypes.Enums.ResultType.Successful,
             ArtsInfo = new ArtsInfo
             {
                 ArtInfo = new List<Common.BaseTypes.Response.BaseTypes.ArtInfo>(),
@@ -46,7 +46,7 @@ public partial class TcpServerManager
         if (!_domainCommon.IsOpenWorkDay)
         {
             // Lookups are only allowed while the shift is open.
-            throw new ScoException(Common.BaseTypes.Enums.ErrorType.Critical, "Операция не допустима на закрытой смене!");
+            throw new ScoException(Common.BaseTypes.Enums.ErrorType.Base, "Операция не допустима на закрытой смене!");
         }
 
         // The session cashier is re-applied before the lookups.
@@ -67,7 +67,7 @@ public partial class TcpServerManager
 
         switch (param.FindType)
         {
-            case Common.BaseTypes.Enums.FindType.GetArtInfo:
+            case Common.BaseTypes.Enums.FindType.Art:
             {
                 // With age control on, a lone barcode that matches the marking-code pattern is
                 // rejected here and never looked up as goods. If it is already on the open
@@ -82,7 +82,7 @@ public partial class TcpServerManager
                             "Код маркировки уже был отсканирован в данном чеке!") { IsUser = true };
                     }
 
-                    throw new ScoException(Common.BaseTypes.Enums.ErrorType.BadBarcode,
+                    throw new ScoException(Common.BaseTypes.Enums.ErrorType.ArtNotFound,
                         "Неверный штрихкод товара") { IsUser = true };
                 }
 
@@ -119,7 +119,7 @@ public partial class TcpServerManager
                     // Once _isEndAgeLimitCheck is set, no age prompts are produced at all.
                     if (!_isEndAgeLimitCheck)
                     {
-                        int hasAgeRestriction = artInfo.Pack.GetNumberProperty(NumProperty.PropertyKey.NumProp14);
+                        int hasAgeRestriction = (int)artInfo.Pack.GetNumberProperty(NumProperty.PropertyKey.NumProp14);
 
                         if (hasAgeRestriction > 0)
                         {
@@ -167,7 +167,7 @@ public partial class TcpServerManager
                         {
                             artInfoResult.AddParameters.Add(new AddParamArt
                             {
-                                Type = Common.BaseTypes.Enums.AddParameterType.SmPatternScan,
+                                Type = Common.BaseTypes.Enums.AddParameterType.IsMark,
                                 Option = new List<string> { _domainCommon.CurrentCashProfile.Parameters.SiRegex?.ToString() },
                                 IsUser = true
                             });
@@ -184,7 +184,7 @@ public partial class TcpServerManager
                         // barcode was already refused above when age control is on.
                         artInfoResult.AddParameters.Add(new AddParamArt
                         {
-                            Type = Common.BaseTypes.Enums.AddParameterType.SmPatternScan,
+                            Type = Common.BaseTypes.Enums.AddParameterType.IsMark,
                             Option = new List<string> { _domainCommon.CurrentCashProfile.Parameters.UkzRegex?.ToString() },
                             IsUser = true
                         });
@@ -197,7 +197,7 @@ public partial class TcpServerManager
                             // first. A null pattern gives a null entry in the list.
                             artInfoResult.AddParameters.Add(new AddParamArt
                             {
-                                Type = Common.BaseTypes.Enums.AddParameterType.SmPatternScan,
+                                Type = Common.BaseTypes.Enums.AddParameterType.IsMark,
                                 Option = new List<string>
                                 {
                                     _domainCommon.CurrentCashProfile.Parameters.SiRegex?.ToString(),
@@ -223,7 +223,7 @@ public partial class TcpServerManager
                         });
                     }
 
-                    var partialTolerance = artInfo.Pack.GetNumberProperty(NumProperty.PropertyKey.NumProp30);
+                    var partialTolerance = (int)artInfo.Pack.GetNumberProperty(NumProperty.PropertyKey.NumProp30);
                     // Zero or negative means no tolerance is sent.
                     if (partialTolerance > 0)
                     {
@@ -259,7 +259,7 @@ public partial class TcpServerManager
 
                             artInfoResult.AddParameters.Add(new AddParamArt
                             {
-                                Type = Common.BaseTypes.Enums.AddParameterType.PartialQuantity,
+                                Type = Common.BaseTypes.Enums.AddParameterType.Quantity,
                                 Option = fractionalBalance,
                                 IsUser = true
                             });
@@ -282,7 +282,7 @@ public partial class TcpServerManager
                         List<SelectedTareItem> itemsTare = new List<SelectedTareItem>();
                         AddParamArt arrParamItems = new AddParamArt
                         {
-                            Type = Common.BaseTypes.Enums.AddParameterType.SelectTare, IsUser = true,
+                            Type = Common.BaseTypes.Enums.AddParameterType.IsSelectedPakages, IsUser = true,
                             Option = itemsTare
                         };
                         // A leading 'e' or 'E' adds a "no packaging" choice with key 0 and price
@@ -355,7 +355,7 @@ public partial class TcpServerManager
                     {
                         artInfoResult.AddParameters.Add(new AddParamArt
                         {
-                            Type = Common.BaseTypes.Enums.AddParameterType.WeightedControl,
+                            Type = Common.BaseTypes.Enums.AddParameterType.Weight,
                             IsUser = true
                         });
                     }
@@ -364,13 +364,13 @@ public partial class TcpServerManager
                     // ExtDB.
                     artInfoResult.Type = extDbArts.Exists(p => p.ArtCode == artInfo.ArticleCode)
                         ? Common.BaseTypes.Enums.ArtType.ExtDB
-                        : Common.BaseTypes.Enums.ArtType.DefaultArt;
+                        : Common.BaseTypes.Enums.ArtType.Art;
                     result.ArtsInfo.ArtInfo.Add(artInfoResult);
                 }
 
                 break;
             }
-            case Common.BaseTypes.Enums.FindType.GetDiscountClientInfo:
+            case Common.BaseTypes.Enums.FindType.Discount:
             {
                 // Exactly one barcode is required, so an empty list is refused too.
                 if (param.Barcodes.Count != 1)
@@ -391,7 +391,7 @@ public partial class TcpServerManager
                 result.DiscountInfo = new DiscountInfo
                 {
                     ClientName = discountInfo.ClientName,
-                    ClientGrpName = discountInfo.ClientGroupName,
+                    ClientGrpName = discountInfo.ClientGroup?.ClientGroupName,
                     ClntSum = discountInfo.ClientSumma.DecimalAmount / 100,
                     BonusSum = discountInfo.ClientBonusSumma.DecimalAmount / 100
                 };
@@ -403,7 +403,7 @@ public partial class TcpServerManager
                 throw new ScoException(Common.BaseTypes.Enums.ErrorType.Warning,
                     "Данная операция еще не реализована!");
             }
-            case Common.BaseTypes.Enums.FindType.Undefined:
+            case Common.BaseTypes.Enums.FindType.All:
             {
                 // This repeats the marking-code check done for GetArtInfo.
                 if (isEnableCheckAge && param.Barcodes.Count == 1 && !string.IsNullOrEmpty(param.Barcodes[0]) &&
@@ -415,7 +415,7 @@ public partial class TcpServerManager
                             "Код маркировки уже был отсканирован в данном чеке!") { IsUser = true };
                     }
 
-                    throw new ScoException(Common.BaseTypes.Enums.ErrorType.BadBarcode,
+                    throw new ScoException(Common.BaseTypes.Enums.ErrorType.ArtNotFound,
                         "Неверный штрихкод товара") { IsUser = true };
                 }
 
@@ -437,7 +437,7 @@ public partial class TcpServerManager
                         result.DiscountInfo = new DiscountInfo
                         {
                             ClientName = discountInfo.ClientName,
-                            ClientGrpName = discountInfo.ClientGroupName,
+                            ClientGrpName = discountInfo.ClientGroup?.ClientGroupName,
                             ClntSum = discountInfo.ClientSumma.DecimalAmount / 100,
                             BonusSum = discountInfo.ClientBonusSumma.DecimalAmount / 100
                         };
@@ -461,7 +461,7 @@ public partial class TcpServerManager
                         artInfoResult.IsWeight = artInfo.Pack.QuantityType == Quantity.QuantityTypes.Weight;
                         if (!_isEndAgeLimitCheck)
                         {
-                            int hasAgeRestriction = artInfo.Pack.GetNumberProperty(NumProperty.PropertyKey.NumProp14);
+                            int hasAgeRestriction = (int)artInfo.Pack.GetNumberProperty(NumProperty.PropertyKey.NumProp14);
                             if (hasAgeRestriction > 0)
                             {
                                 if (ageLimit == null || ageLimit.Value < hasAgeRestriction)
@@ -495,7 +495,7 @@ public partial class TcpServerManager
                             {
                                 artInfoResult.AddParameters.Add(new AddParamArt
                                 {
-                                    Type = Common.BaseTypes.Enums.AddParameterType.SmPatternScan,
+                                    Type = Common.BaseTypes.Enums.AddParameterType.IsMark,
                                     Option = new List<string>
                                         { _domainCommon.CurrentCashProfile.Parameters.SiRegex?.ToString() },
                                     IsUser = true
@@ -511,7 +511,7 @@ public partial class TcpServerManager
                         {
                             artInfoResult.AddParameters.Add(new AddParamArt
                             {
-                                Type = Common.BaseTypes.Enums.AddParameterType.SmPatternScan,
+                                Type = Common.BaseTypes.Enums.AddParameterType.IsMark,
                                 Option = new List<string>
                                     { _domainCommon.CurrentCashProfile.Parameters.UkzRegex?.ToString() },
                                 IsUser = true
@@ -523,7 +523,7 @@ public partial class TcpServerManager
                             {
                                 artInfoResult.AddParameters.Add(new AddParamArt
                                 {
-                                    Type = Common.BaseTypes.Enums.AddParameterType.SmPatternScan,
+                                    Type = Common.BaseTypes.Enums.AddParameterType.IsMark,
                                     Option = new List<string>
                                     {
                                         _domainCommon.CurrentCashProfile.Parameters.SiRegex?.ToString(),
@@ -548,7 +548,7 @@ public partial class TcpServerManager
                             });
                         }
 
-                        var partialTolerance = artInfo.Pack.GetNumberProperty(NumProperty.PropertyKey.NumProp30);
+                        var partialTolerance = (int)artInfo.Pack.GetNumberProperty(NumProperty.PropertyKey.NumProp30);
                         if (partialTolerance > 0)
                         {
                             artInfoResult.ToleranceRange = partialTolerance;
@@ -579,7 +579,7 @@ public partial class TcpServerManager
 
                                 artInfoResult.AddParameters.Add(new AddParamArt
                                 {
-                                    Type = Common.BaseTypes.Enums.AddParameterType.PartialQuantity,
+                                    Type = Common.BaseTypes.Enums.AddParameterType.Quantity,
                                     Option = fractionalBalance,
                                     IsUser = true
                                 });
@@ -601,7 +601,7 @@ public partial class TcpServerManager
                             List<SelectedTareItem> itemsTare = new List<SelectedTareItem>();
                             AddParamArt arrParamItems = new AddParamArt
                             {
-                                Type = Common.BaseTypes.Enums.AddParameterType.SelectTare, IsUser = true,
+                                Type = Common.BaseTypes.Enums.AddParameterType.IsSelectedPakages, IsUser = true,
                                 Option = itemsTare
                             };
                             if (externalIds[0] == 'e' || externalIds[0] == 'E')
@@ -664,14 +664,14 @@ public partial class TcpServerManager
                         {
                             artInfoResult.AddParameters.Add(new AddParamArt
                             {
-                                Type = Common.BaseTypes.Enums.AddParameterType.WeightedControl,
+                                Type = Common.BaseTypes.Enums.AddParameterType.Weight,
                                 IsUser = true
                             });
                         }
 
                         artInfoResult.Type = extDbArts.Exists(p => p.ArtCode == artInfo.ArticleCode)
                             ? Common.BaseTypes.Enums.ArtType.ExtDB
-                            : Common.BaseTypes.Enums.ArtType.DefaultArt;
+                            : Common.BaseTypes.Enums.ArtType.Art;
                         result.ArtsInfo.ArtInfo.Add(artInfoResult);
                     }
                 }
@@ -679,7 +679,7 @@ public partial class TcpServerManager
                 {
                     // When Undefined arrives with several barcodes, they are all treated as goods.
                     // A discount card is only tried for a single barcode.
-                    param.FindType = Common.BaseTypes.Enums.FindType.GetArtInfo;
+                    param.FindType = Common.BaseTypes.Enums.FindType.Art;
                     // This recursion runs once only, because FindType is now GetArtInfo, which
                     // never reaches this branch. It changes the caller's param object in place.
                     return GetInfo(param);

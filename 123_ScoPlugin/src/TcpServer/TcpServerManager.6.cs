@@ -33,24 +33,24 @@ namespace ScoPlugin.TcpServer
             ReceiptStateValidateResult receiptStateValidateResult = ReceiptStateValidate(
                 new ReceiptStateValidateParams
                 {
-                    ReceiptType = ReceiptType.Sale
+                    ReceiptType = ReceiptType.Sales
                 });
 
             if (receiptStateValidateResult.ResultType == ResultType.Question)
-                throw new ScoException(ErrorType.Error, receiptStateValidateResult.QuestionMessage);
+                throw new ScoException(ErrorType.Base, receiptStateValidateResult.QuestionMessage);
 
             if (!_curentReceipt.IsOpen)
                 _curentReceipt.Open();
 
             // Cards are refused once any payment is in the receipt.
             if (_curentReceipt.Payments.Length > 0)
-                throw new ScoException(ErrorType.Error, "В чеке уже есть оплаты!") {IsUser = false};
+                throw new ScoException(ErrorType.Base, "В чеке уже есть оплаты!") {IsUser = false};
 
             if (_curentReceipt.AddDiscountCard(param.DiscountBarcode))
-                return new AddDiscountResult {ResultType = ResultType.Success};
+                return new AddDiscountResult {ResultType = ResultType.Successful};
 
             // AddDiscountCard returned false; the domain error text is shown to the user.
-            throw new ScoException(ErrorType.Error, GetErrorMessage()) {IsUser = true};
+            throw new ScoException(ErrorType.Base, GetErrorMessage()) {IsUser = true};
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace ScoPlugin.TcpServer
                                 }
                                 else
                                 {
-                                    throw new ScoException(ErrorType.Error, GetErrorMessage());
+                                    throw new ScoException(ErrorType.Base, GetErrorMessage());
                                 }
                             }
                         }
@@ -152,12 +152,12 @@ namespace ScoPlugin.TcpServer
                         }
                         else
                         {
-                            throw new ScoException(ErrorType.Error, GetErrorMessage());
+                            throw new ScoException(ErrorType.Base, GetErrorMessage());
                         }
                 }
             }
 
-            return new ReceiptStateValidateResult {ResultType = ResultType.Success};
+            return new ReceiptStateValidateResult {ResultType = ResultType.Successful};
         }
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace ScoPlugin.TcpServer
                                     }
                                     else
                                     {
-                                        throw new ScoException(ErrorType.Error, GetErrorMessage());
+                                        throw new ScoException(ErrorType.Base, GetErrorMessage());
                                     }
                                 }
                             }
@@ -240,12 +240,12 @@ namespace ScoPlugin.TcpServer
                             }
                             else
                             {
-                                throw new ScoException(ErrorType.Error, GetErrorMessage());
+                                throw new ScoException(ErrorType.Base, GetErrorMessage());
                             }
                 }
             }
 
-            return new ReceiptStateValidateResult {ResultType = ResultType.Success};
+            return new ReceiptStateValidateResult {ResultType = ResultType.Successful};
         }
 
         /// <summary>
@@ -262,12 +262,12 @@ namespace ScoPlugin.TcpServer
             {
                 // A login failure in the domain becomes AccessDenied so the caller can tell it
                 // apart from a missing permission.
-                throw new ScoException(ErrorType.AccessDenied, ex.Message);
+                throw new ScoException(ErrorType.Rights, ex.Message);
             }
 
             if (!_domainCommon.CheckPermission(CashierPermissions.WorkOnSSK))
-                throw new ScoException(ErrorType.ForbiddenSsk, "Кассир не имеет права работать на кассе самообслуживания!");
-            return new GetLastRecNumberResult() {ResultType = ResultType.Success, FiscalReceiptNumber = _domainCommon.LastRecNum};
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
+            return new GetLastRecNumberResult() {ResultType = ResultType.Successful, FiscalReceiptNumber = _domainCommon.LastRecNum};
         }
 
         /// <summary>
@@ -279,18 +279,18 @@ namespace ScoPlugin.TcpServer
             ReceiptStateValidateResult receiptStateValidateResult = ReceiptStateValidate(
                 new ReceiptStateValidateParams()
                 {
-                    ReceiptType = ReceiptType.Sale
+                    ReceiptType = ReceiptType.Sales
                 });
 
             if (receiptStateValidateResult.ResultType == ResultType.Question)
-                throw new ScoException(ErrorType.Error, receiptStateValidateResult.QuestionMessage);
+                throw new ScoException(ErrorType.Base, receiptStateValidateResult.QuestionMessage);
 
             string art = param.Art.Barcode;
             Article article;
             try
             {
                 if (!_domainCommon.GetArtInfo(art, out article))
-                    throw new ScoException(ErrorType.Error, $"[{art}] " + GetErrorMessage());
+                    throw new ScoException(ErrorType.Base, $"[{art}] " + GetErrorMessage());
             }
             catch (ScoException)
             {
@@ -301,7 +301,7 @@ namespace ScoPlugin.TcpServer
             catch (Exception e)
             {
                 // Any other lookup failure is reported with the article barcode in front.
-                throw new ScoException(ErrorType.Error, $"[{art}] " + e.Message);
+                throw new ScoException(ErrorType.Base, $"[{art}] " + e.Message);
             }
 
             // Only one branch applies: Si has priority over Ukz, and NeedSiOrUkzEnter is used only
@@ -310,12 +310,12 @@ namespace ScoPlugin.TcpServer
             {
                 string si = param.MarkingCode;
                 if (string.IsNullOrEmpty(si))
-                    throw new ScoException(ErrorType.Error, "Необходимо просканировать код маркировки товара!")
+                    throw new ScoException(ErrorType.Base, "Необходимо просканировать код маркировки товара!")
                         { IsUser = true };
                 // Trim is called without a null check, so a null Gtin throws here instead of
                 // giving this message.
                 if (string.IsNullOrEmpty(article.Gtin.Trim()))
-                    throw new ScoException(ErrorType.Error, "Не задан GTIN в карточке маркируемого товара!");
+                    throw new ScoException(ErrorType.Base, "Не задан GTIN в карточке маркируемого товара!");
                 // A missing SiRegex in the profile gives a null match and is treated as a badly
                 // scanned code.
                 Match match = _domainCommon.CurrentCashProfile.Parameters.SiRegex?.Match(si);
@@ -325,41 +325,41 @@ namespace ScoPlugin.TcpServer
                     // without the group, any matching code is accepted.
                     string gtin = match.Groups["gtin"]?.Value;
                     if (!string.IsNullOrEmpty(gtin) && gtin != article.Gtin)
-                        throw new ScoException(ErrorType.Error, "Код маркировки не соответствует даному товару!")
+                        throw new ScoException(ErrorType.Base, "Код маркировки не соответствует даному товару!")
                             { IsUser = true };
                 }
                 else
-                    throw new ScoException(ErrorType.Error, "Код маркировки просканирован неверно!") { IsUser = true };
+                    throw new ScoException(ErrorType.Base, "Код маркировки просканирован неверно!") { IsUser = true };
                 // Duplicates are checked only in an open receipt, since a closed one holds no
                 // codes.
                 if (_curentReceipt.IsOpen && _curentReceipt.ContainsSi(si))
-                    throw new ScoException(ErrorType.Error, "Код маркировки уже был отсканирован в данном чеке!")
+                    throw new ScoException(ErrorType.Base, "Код маркировки уже был отсканирован в данном чеке!")
                         { IsUser = true };
             }
             else if (article.Pack.NeedUkzEnter)
             {
                 string ukz = param.MarkingCode;
                 if (string.IsNullOrEmpty(ukz))
-                    throw new ScoException(ErrorType.Error, "Необходимо просканировать код маркировки товара!")
+                    throw new ScoException(ErrorType.Base, "Необходимо просканировать код маркировки товара!")
                         { IsUser = true };
                 if (string.IsNullOrEmpty(article.Gtin.Trim()))
-                    throw new ScoException(ErrorType.Error, "Не задан GTIN в карточке маркируемого товара!");
+                    throw new ScoException(ErrorType.Base, "Не задан GTIN в карточке маркируемого товара!");
                 // No GTIN comparison for this kind of code; only the pattern is checked.
                 Match match = _domainCommon.CurrentCashProfile.Parameters.UkzRegex?.Match(ukz);
                 if (match?.Success != true)
-                    throw new ScoException(ErrorType.Error, "Код маркировки отсканирован неверно!") { IsUser = true };
+                    throw new ScoException(ErrorType.Base, "Код маркировки отсканирован неверно!") { IsUser = true };
                 if (_curentReceipt.IsOpen && _curentReceipt.ContainsUkz(ukz))
-                    throw new ScoException(ErrorType.Error, "Код маркировки уже был отсканирован в данном чеке!")
+                    throw new ScoException(ErrorType.Base, "Код маркировки уже был отсканирован в данном чеке!")
                         { IsUser = true };
             }
             else if (article.Pack.NeedSiOrUkzEnter)
             {
                 string si = param.MarkingCode;
                 if (string.IsNullOrEmpty(si))
-                    throw new ScoException(ErrorType.Error, "Необходимо просканировать код маркировки товара!")
+                    throw new ScoException(ErrorType.Base, "Необходимо просканировать код маркировки товара!")
                         { IsUser = true };
                 if (string.IsNullOrEmpty(article.Gtin.Trim()))
-                    throw new ScoException(ErrorType.Error, "Не задан GTIN в карточке маркируемого товара!");
+                    throw new ScoException(ErrorType.Base, "Не задан GTIN в карточке маркируемого товара!");
                 // The Si pattern is tried first; the Ukz pattern is used only when it does not
                 // match.
                 Match match = _domainCommon.CurrentCashProfile.Parameters.SiRegex?.Match(si);
@@ -367,25 +367,25 @@ namespace ScoPlugin.TcpServer
                 {
                     string gtin = match.Groups["gtin"]?.Value;
                     if (!string.IsNullOrEmpty(gtin) && gtin != article.Gtin)
-                        throw new ScoException(ErrorType.Error, "Код маркировки не соответствует даному товару!")
+                        throw new ScoException(ErrorType.Base, "Код маркировки не соответствует даному товару!")
                             { IsUser = true };
                     // Unlike the branches above, this lookup does not first check that the receipt
                     // is open.
                     if (_curentReceipt.ContainsSi(si))
-                        throw new ScoException(ErrorType.Error, "Код маркировки уже был отсканирован в данном чеке!")
+                        throw new ScoException(ErrorType.Base, "Код маркировки уже был отсканирован в данном чеке!")
                             { IsUser = true };
                 }
                 else if (_domainCommon.CurrentCashProfile.Parameters.UkzRegex?.Match(si)?.Success == true)
                 {
                     if (_curentReceipt.ContainsUkz(si))
-                        throw new ScoException(ErrorType.Error, "Код маркировки уже был отсканирован в данном чеке!")
+                        throw new ScoException(ErrorType.Base, "Код маркировки уже был отсканирован в данном чеке!")
                             { IsUser = true };
                 }
                 else
-                    throw new ScoException(ErrorType.Error, "Код маркировки просканирован неверно!") { IsUser = true };
+                    throw new ScoException(ErrorType.Base, "Код маркировки просканирован неверно!") { IsUser = true };
             }
 
-            return new ValidationMarkingCodeResult {ResultType = ResultType.Success};
+            return new ValidationMarkingCodeResult {ResultType = ResultType.Successful};
         }
     }
 }

@@ -19,11 +19,11 @@ namespace ScoPlugin.TcpServer
            ScoPlugin.Common.BaseTypes.Response.Results.ReceiptStateValidateResult res =
     ReceiptStateValidate(new ScoPlugin.Common.BaseTypes.Requests.Parameters.ReceiptStateValidateParams()
     {
-        ReceiptType = ScoPlugin.Common.BaseTypes.Enums.ReceiptType.Sale
+        ReceiptType = ScoPlugin.Common.BaseTypes.Enums.ReceiptType.Sales
     });
            if (res.ResultType == ScoPlugin.Common.BaseTypes.Enums.ResultType.Question)
            {
-               throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical, 
+               throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, 
                    res.QuestionMessage);
            }
 
@@ -57,7 +57,7 @@ namespace ScoPlugin.TcpServer
                     {
                         if (!_domainCommon.GetArtInfo(barcode, out art))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "[" + barcode + "] " + GetErrorMessage());
                         }
                     }
@@ -70,7 +70,7 @@ namespace ScoPlugin.TcpServer
                     }
                     catch (Exception ex)
                     {
-                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical, 
+                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, 
                             "[" + barcode + "] " + ex.Message);
                     }
                     // The quantity is overridden in order: set count, then kg quantity, then the
@@ -81,7 +81,7 @@ namespace ScoPlugin.TcpServer
                     // the requested quantity.
                     if (art.Pack.GetNumberProperty(QuaneRen.MP2003.Globals.SyncConst.NumProperty.PropertyKey.BaseEventTime) != 0)
                     {
-                        object objSetQty = item.AddParameters?.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.SetCount)?.Value;
+                        object objSetQty = item.AddParameters?.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Quantity)?.Value;
                         if (objSetQty != null)
                             qty = Convert.ToDecimal(objSetQty);
                     }
@@ -89,7 +89,7 @@ namespace ScoPlugin.TcpServer
                     //если товар явл как весовой и его можно задавать
                     if (art.Pack.QuantityType == QuaneRen.Globals.Units.Quantity.QuantityTypes.Kg)
                     {
-                        object objKgQty = item.AddParameters?.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.KgQty)?.Value;
+                        object objKgQty = item.AddParameters?.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Weight)?.Value;
                         if (objKgQty != null)
                             qty = Convert.ToDecimal(objKgQty);
                     }
@@ -100,7 +100,7 @@ namespace ScoPlugin.TcpServer
                     {
                         // This applies only to count articles whose card count is zero. The
                         // quantity then has to come from the request.
-                        object objGoQty = item.AddParameters?.Find(p =>p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.RuleltQty)?.Value;
+                        object objGoQty = item.AddParameters?.Find(p =>p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Quantity)?.Value;
                         if (objGoQty != null)
                             qty = Convert.ToDecimal(objGoQty);
                     }
@@ -109,7 +109,7 @@ namespace ScoPlugin.TcpServer
                     {
                         // An article flagged for both Si and Ukz is rejected outright rather than
                         // having one of the two chosen.
-                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                             "КСО не поддерживает два средства маркировки у товара!");
                     }
 
@@ -124,19 +124,19 @@ namespace ScoPlugin.TcpServer
                         else
                         {
                             //ищем код марикровки среди доп парамеиров
-                            si = item.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.MarkCode)?.Value as string;
+                            si = item.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsMark)?.Value as string;
                             // если не найдено генерируем ошибку
                         }
                         if (string.IsNullOrEmpty(si))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Необходимо просканировать код маркировки товара!") { IsUser = true };
                         }
                         // Trim throws if Gtin is null, so this check assumes the card always
                         // carries a Gtin string.
                         if (string.IsNullOrEmpty(art.Gtin.Trim()))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Не задан GTIN в карточке маркируемого товара!") { IsUser = true };
                         }
                         // The si code is matched against SiRegex a second time, because a value
@@ -149,49 +149,49 @@ namespace ScoPlugin.TcpServer
                             string gtin = _domainCommon.CurrentCashProfile.Parameters.SiRegex.Match(si).Groups["gtin"]?.Value;
                             if (!string.IsNullOrEmpty(gtin) && gtin != art.Gtin)
                             {
-                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Код маркировки не соответствует даному товару!") { IsUser = true };
                             }
                         }
                         else 
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Код маркировки просканирован неверно!") { IsUser = true };
                         }
                         // The same Si code must not appear twice in one receipt. Codes within a
                         // single request are not compared against each other here.
                         if (_curentReceipt.ContainsSi(si))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Код маркировки уже был отсканирован в данном чеке!") { IsUser = true };
                         }
                     }
                     else if (art.Pack.NeedUkzEnter)
                     {
 
-                        string uzk = item.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.MarkCode)?.Value as string;
+                        string uzk = item.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsMark)?.Value as string;
                         if (string.IsNullOrEmpty(uzk))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Необходимо просканировать код маркировки товара!") { IsUser = true };
                         }
 
                         if (string.IsNullOrEmpty(art.Gtin.Trim()))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Не задан GTIN в карточке маркируемого товара!") { IsUser = true };
                         }
                         // A missing UkzRegex counts as a mismatch, so Ukz articles always fail
                         // without it.
                         if (_domainCommon.CurrentCashProfile.Parameters.UkzRegex?.IsMatch(uzk)!= true)
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Код маркировки отсканирован неверно!") { IsUser = true };
                         }
 
                         if (_curentReceipt.ContainsUkz(uzk))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Код маркировки уже был отсканирован в данном чеке!") { IsUser = true }; 
                         }
                     }
@@ -208,17 +208,17 @@ namespace ScoPlugin.TcpServer
                         else
                         {
                             //ищем код марикровки среди доп парамеиров
-                            bch = item.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.MarkCode)?.Value as string;
+                            bch = item.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsMark)?.Value as string;
                             // если не найдено генерируем ошибку
                         }
                         if (string.IsNullOrEmpty(bch))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Необходимо просканировать код маркировки товара!") { IsUser = true };
                         }
                         if (string.IsNullOrEmpty(art.Gtin.Trim()))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Не задан GTIN в карточке маркируемого товара!") { IsUser = true };
                         }
                         if (_domainCommon.CurrentCashProfile.Parameters.SiRegex?.IsMatch(bch) ?? false)
@@ -227,12 +227,12 @@ namespace ScoPlugin.TcpServer
                             string gtin = _domainCommon.CurrentCashProfile.Parameters.SiRegex.Match(si).Groups["gtin"]?.Value;
                             if (!string.IsNullOrEmpty(gtin) && gtin != art.Gtin)
                             {
-                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Код маркировки не соответствует даному товару!") { IsUser = true };
                             }
                             if (_curentReceipt.ContainsSi(si))
                             {
-                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                     "Код маркировки уже был отсканирован в данном чеке!") { IsUser = true };
                             }
                         }
@@ -241,13 +241,13 @@ namespace ScoPlugin.TcpServer
                             uzk = bch;
                             if (_curentReceipt.ContainsUkz(uzk))
                             {
-                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                     "Код маркировки уже был отсканирован в данном чеке!") { IsUser = true };
                             }
                         }
                         else
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Код маркировки просканирован неверно!") { IsUser = true };
                         }
                     }
@@ -259,7 +259,7 @@ namespace ScoPlugin.TcpServer
                     {
                         if (!(qty > 0))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                "Необходимо указать количесвто для товара больше 0!");
                         } 
                     }
@@ -268,7 +268,7 @@ namespace ScoPlugin.TcpServer
                     {
                         if (!(qty > 0))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                "Необходимо взвесить весовой товар!");
                         }
                     }
@@ -276,7 +276,7 @@ namespace ScoPlugin.TcpServer
                     {
                         if (!(qty > 0))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Необходимо указать количесвто для данного товара!");
                         }
                     }
@@ -287,7 +287,7 @@ namespace ScoPlugin.TcpServer
                     // receipt line count when the size limit is checked.
                     int calculatedQty = 0;
                     object objUtilization = item.AddParameters?
-                        .Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Utilization)?.Value;
+                        .Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsSelectedPakages)?.Value;
                     if (objUtilization != null)
                     {
                         string str = art.Pack.GetStringProperty(QuaneRen.MP2003.Globals.SyncConst.StrProperty.PropertyKey.SubArtList)?.Trim();
@@ -299,7 +299,7 @@ namespace ScoPlugin.TcpServer
                             ScoPlugin.Common.BaseTypes.Response.BaseTypes.AddParamArt addParam =
                                 new ScoPlugin.Common.BaseTypes.Response.BaseTypes.AddParamArt
                                 {
-                                    Type = ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Utilization,
+                                    Type = ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsSelectedPakages,
                                     IsUser = true,
                                     Option = tareItems
                                 };
@@ -334,7 +334,7 @@ namespace ScoPlugin.TcpServer
                             QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.ArtFullScoInfo[] artFullScoInfos;
                             if (!_domainCommon.GetFullArticles(keys.ToArray(), out artFullScoInfos))
                             {
-                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                     "[" + barcode + "] " + GetErrorMessage());
                             }
                             foreach (QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.ArtFullScoInfo subArt in artFullScoInfos)
@@ -342,14 +342,14 @@ namespace ScoPlugin.TcpServer
                                 QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Article subArticle;
                                 if (!_domainCommon.GetArtInfo(subArt.BarCode, out subArticle))
                                 {
-                                    throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                                    throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                         "[" + subArt.BarCode + "] " + GetErrorMessage());
                                 }
                                 // Marked articles cannot serve as packaging, because no marking
                                 // code is collected for them.
                                 if (subArticle.Pack.NeedSiEnter || subArticle.Pack.NeedUkzEnter || subArticle.Pack.NeedSiOrUkzEnter)
                                 {
-                                    throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                                    throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                     "[" + subArt.BarCode + "] подлежит маркировке!");
                                 }
                                 // Every linked packaging article counts, even though at most one
@@ -381,12 +381,12 @@ namespace ScoPlugin.TcpServer
                         }
                         if (!_curentReceipt.CheckQtyItems(totalQty, currentSiQty, currentUkzQty))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                 "Превышен максимально допустимый объем чека!")
                             { IsUser = true };
                         }
                     }
-                    int aLimit = art.Pack.GetNumberProperty(QuaneRen.MP2003.Globals.SyncConst.NumProperty.PropertyKey.AgeLimit);
+                    int aLimit = (int)art.Pack.GetNumberProperty(QuaneRen.MP2003.Globals.SyncConst.NumProperty.PropertyKey.AgeLimit);
                     if (aLimit > maxLimit)
                     {
                         maxLimit = aLimit;
@@ -404,7 +404,7 @@ namespace ScoPlugin.TcpServer
                     }
                     if (limitsize < maxLimit)
                     {
-                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                             "Требуется подтверждение возраста!");
                     }
                 }
@@ -417,7 +417,7 @@ namespace ScoPlugin.TcpServer
                 // freshly opened receipt may remain open when it throws.
                 if (_curentReceipt.Payments.Length != 0)
                 {
-                    throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                    throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                         "В чеке уже есть оплаты!") { IsUser = false };
                 }
                 // Added quantities are keyed by ItemId and summed when the same id comes up again.
@@ -432,13 +432,13 @@ namespace ScoPlugin.TcpServer
                     {
                         if (!_domainCommon.GetArtInfo(barcode, out item))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical, 
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, 
                                 "[" + barcode + "] " + GetErrorMessage());
                         }
                     }
                     catch (Exception ex)
                     {
-                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical, 
+                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, 
                             "[" + barcode + "] " + ex.Message);
                     }
                     decimal? qty = art.Qty;
@@ -446,7 +446,7 @@ namespace ScoPlugin.TcpServer
                     if (item.Pack.GetNumberProperty(QuaneRen.MP2003.Globals.SyncConst.NumProperty.PropertyKey.BaseEventTime) != 0)
                     {
                         object objSetQty = art.AddParameters?
-                            .Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.SetCount)?.Value;
+                            .Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Quantity)?.Value;
                         if (objSetQty != null)
                             qty = Convert.ToDecimal(objSetQty);
                     }
@@ -455,7 +455,7 @@ namespace ScoPlugin.TcpServer
                     if (item.Pack.QuantityType == QuaneRen.Globals.Units.Quantity.QuantityTypes.Kg)
                     {
                         object objKgQty = art.AddParameters?
-                            .Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.KgQty)?.Value;
+                            .Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Weight)?.Value;
                         if (objKgQty != null)
                             qty = Convert.ToDecimal(objKgQty);
                     }
@@ -465,7 +465,7 @@ namespace ScoPlugin.TcpServer
                         && item.Count == new QuaneRen.Globals.Units.Quantity(0, QuaneRen.Globals.Units.Quantity.QuantityTypes.Count))
                     {
                         object objGoQty = art.AddParameters?
-                            .Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.RuleltQty)?.Value;
+                            .Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Quantity)?.Value;
                         if (objGoQty != null)
                             qty = Convert.ToDecimal(objGoQty);
                     }
@@ -481,12 +481,12 @@ namespace ScoPlugin.TcpServer
                         else
                         {
                             //ищем код марикровки среди доп парамеиров
-                            si = art.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.MarkCode)?.Value as string;
+                            si = art.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsMark)?.Value as string;
                         }
                     }
                     else if (item.Pack.NeedUkzEnter)
                     {
-                        uzk = art.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.MarkCode)?.Value as string;
+                        uzk = art.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsMark)?.Value as string;
                     }
                     else if (item.Pack.NeedSiOrUkzEnter)
                     {
@@ -495,7 +495,7 @@ namespace ScoPlugin.TcpServer
                         else
                         {
                             //ищем код марикровки среди доп парамеиров
-                            string bch = art.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.MarkCode)?.Value as string;
+                            string bch = art.AddParameters.Find(p => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsMark)?.Value as string;
                             // Either-code path: a MarkCode value that does not match SiRegex is
                             // stored as Ukz. The first pass has rejected codes matching neither.
                             if (_domainCommon.CurrentCashProfile.Parameters.SiRegex?.IsMatch(bch) ?? false)
@@ -514,7 +514,7 @@ namespace ScoPlugin.TcpServer
                         QuaneRen.Globals.Units.Quantity quantity = new QuaneRen.Globals.Units.Quantity(qty.Value, item.Count.Type, item.Count.PartialType);
                         if (!_curentReceipt.AddReceiptItem(barcode, quantity))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical, GetErrorMessage());
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, GetErrorMessage());
                         }
                         if (dictionary.ContainsKey(_curentReceipt.CurentReceiptItem.ItemId))
                         {
@@ -529,7 +529,7 @@ namespace ScoPlugin.TcpServer
                     {
                         if (!_curentReceipt.AddReceiptItem(barcode))
                         {
-                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical, GetErrorMessage());
+                            throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, GetErrorMessage());
                         }
                         if (dictionary.ContainsKey(_curentReceipt.CurentReceiptItem.ItemId))
                         {
@@ -544,7 +544,7 @@ namespace ScoPlugin.TcpServer
                     // marks as current.
                     _curentReceipt.CurentReceiptItem.Si = si;
                     _curentReceipt.CurentReceiptItem.Ukz = uzk;
-                    object objUtilization = art.AddParameters?.Find((ScoPlugin.Common.BaseTypes.Requests.BaseTypes.AddParamArt p) => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Utilization)?.Value;
+                    object objUtilization = art.AddParameters?.Find((ScoPlugin.Common.BaseTypes.Requests.BaseTypes.AddParamArt p) => p.Type == ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsSelectedPakages)?.Value;
                     if (objUtilization != null)
                     {
                         // The Utilization value is read as JSON text of the chosen packaging.
@@ -554,7 +554,7 @@ namespace ScoPlugin.TcpServer
                         {
                             if (!_curentReceipt.AddReceiptItem(selectedTareItem.BarCode))
                             {
-                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical, GetErrorMessage());
+                                throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, GetErrorMessage());
                             }
                             _curentReceipt.CurentReceiptItem.IsTare = true;
                             // Add is used here without a key check, so a packaging ItemId that is
@@ -573,7 +573,7 @@ namespace ScoPlugin.TcpServer
                             List<ScoPlugin.Common.BaseTypes.Response.BaseTypes.SelectedTareItem> tareItems = new List<ScoPlugin.Common.BaseTypes.Response.BaseTypes.SelectedTareItem>();
                             ScoPlugin.Common.BaseTypes.Response.BaseTypes.AddParamArt addParam = new ScoPlugin.Common.BaseTypes.Response.BaseTypes.AddParamArt
                             {
-                                Type = ScoPlugin.Common.BaseTypes.Enums.AddParameterType.Utilization,
+                                Type = ScoPlugin.Common.BaseTypes.Enums.AddParameterType.IsSelectedPakages,
                                 IsUser = true,
                                 Option = tareItems
                             };
@@ -612,7 +612,7 @@ namespace ScoPlugin.TcpServer
                                 {
                                     if (!_curentReceipt.AddReceiptItem(articles[0].BarCode))
                                     {
-                                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical, GetErrorMessage());
+                                        throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, GetErrorMessage());
                                     }
                                     _curentReceipt.CurentReceiptItem.IsTare = true;
                                     if (dictionary.ContainsKey(_curentReceipt.CurentReceiptItem.ItemId))
@@ -627,7 +627,7 @@ namespace ScoPlugin.TcpServer
                             }
                            else
                                 throw new ScoPlugin.Exceptions.ScoException(
-                                    ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                                    ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                                     "[" + barcode + "] " + GetErrorMessage());
 
                         }
@@ -650,7 +650,7 @@ namespace ScoPlugin.TcpServer
             }
             else
                 throw new ScoPlugin.Exceptions.ScoException(
-                    ScoPlugin.Common.BaseTypes.Enums.ErrorType.Critical,
+                    ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base,
                     "Нет просканированных товаров!");
         }
         #endregion

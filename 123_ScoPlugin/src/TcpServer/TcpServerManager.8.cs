@@ -29,19 +29,19 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException e)
             {
-                throw new ScoException(ErrorType.LoginDenied, e.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, e.Message);
             }
 
             //Права учетной записи для работы на кассе самообслуживания
             if (!_domainCommon.CheckPermission(Perm.AccessInScoCashOrScoTerminal))
             {
-                throw new ScoException(ErrorType.InvalidUserPermissions, "Кассир не имеет права работать на кассе самообслуживания!");
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
             //Открыта ли смена
             if (!_domainCommon.IsOpenWorkDay)
             {
-                throw new ScoException(ErrorType.WorkDayIsClosed, "Операция не допустима на закрытой смене!");
+                throw new ScoException(ErrorType.ShiftClosed, "Операция не допустима на закрытой смене!");
             }
 
             //Отмена текущего чека
@@ -57,7 +57,7 @@ namespace ScoPlugin.TcpServer
                     if (!_curentReceipt.CancelReceipt(out _))
                     {
                         _curentReceipt.ResetReceiptError(false);
-                        throw new ScoException(ErrorType.CriticalError, GetErrorMessage() ?? "");
+                        throw new ScoException(ErrorType.Base, GetErrorMessage() ?? "");
                     }
                 }
             }
@@ -77,7 +77,7 @@ namespace ScoPlugin.TcpServer
 
             return new CancelReceiptResult
             {
-                ResultType = ResultType.Success
+                ResultType = ResultType.Successful
             };
         }
 
@@ -90,27 +90,27 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException e)
             {
-                throw new ScoException(ErrorType.LoginDenied, e.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, e.Message);
             }
 
             //Права учетной записи для работы на кассе самообслуживания
             if (!_domainCommon.CheckPermission(Perm.AccessInScoCashOrScoTerminal))
             {
-                throw new ScoException(ErrorType.InvalidUserPermissions, "Кассир не имеет права работать на кассе самообслуживания!");
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
             //Открыт ли чек
             if (_curentReceipt == null ||
                 !_curentReceipt.IsOpen ||
-                _curentReceipt.ReceiptType != SchematicReceiptType.Common)
+                _curentReceipt.ReceiptType != SchematicReceiptType.Sale)
             {
-                throw new ScoException(ErrorType.ReceiptIsClose, "Нет открытого чека!");
+                throw new ScoException(ErrorType.NoOpenReceipt, "Нет открытого чека!");
             }
 
             //Наличие оплат в чеке
             if (_curentReceipt.Payments.Length > 0)
             {
-                throw new ScoException(ErrorType.HasPayments, "В чеке уже есть оплаты!");
+                throw new ScoException(ErrorType.ReceiptContainsPayments, "В чеке уже есть оплаты!");
             }
 
             // The receipt is saved to a file first; if that fails, the domain-side postponement is
@@ -124,28 +124,28 @@ namespace ScoPlugin.TcpServer
                 Log.Write(ex, this);
                 // The failure is logged, and the exception is marked IsUser so its message is
                 // shown to the user.
-                throw new ScoException(ErrorType.CriticalError, "Данный тип оплаты недоступен!") { IsUser = true };
+                throw new ScoException(ErrorType.Base, "Данный тип оплаты недоступен!") { IsUser = true };
             }
 
             if (!_domainCommon.SavePostponedReceipt())
             {
-                throw new ScoException(ErrorType.CriticalError, GetErrorMessage() ?? "");
+                throw new ScoException(ErrorType.Base, GetErrorMessage() ?? "");
             }
             return new PostponeReceiptResult
             {
-                ResultType = ResultType.Success
+                ResultType = ResultType.Successful
             };
         }
 
         private GetCurrentReceiptResult GetCurrentReceipt(GetCurrentReceiptParams param)
         {
-            var returnValue = new GetCurrentReceiptResult() { ResultType = ResultType.Success };
+            var returnValue = new GetCurrentReceiptResult() { ResultType = ResultType.Successful };
 
             //Есть ли открытый чек
             if (_curentReceipt != null)
             {
                 var cRec = _curentReceipt;
-                if (cRec.ReceiptType == SchematicReceiptType.Common)
+                if (cRec.ReceiptType == SchematicReceiptType.Sale)
                 {
                     //Проверка, есть ли текущее наполнение чека (дело в том, что когда сокет падает - например из-за того, что пропадает интернет - 
                     //то чек в тсд-плагине остается и, когда сокет восстанавливается, запрос идет в тсд - тсд открывает новый чек и 
@@ -288,7 +288,7 @@ namespace ScoPlugin.TcpServer
                                 IsNotArtControlScale = item.CurrentPackage.GetNumberProperty(NumProperty.PropertyKey.IsNotArtWeighting) != 0,
                                 IsPakages = item.IsTare,
                                 Type = arrArts.Exists(p => p.ArtCode == item.ArticleCode) ? 
-                                        ArtType.Young : ArtType.Common,
+                                        ArtType.Young : ArtType.Art,
                                 PartialMask = partMask,
                                 IsMark = item.NeedSiEnter || item.NeedUkzEnter || item.NeedSiOrUkzEnter,
                                 MarkCode = !string.IsNullOrEmpty(item.Si) ? item.Si : item.Ukz
@@ -298,7 +298,7 @@ namespace ScoPlugin.TcpServer
                             // own AgeLimit only when that limit is above zero.
                             if (!item.IsCancel)
                             {
-                                var currAgeLimit = item.CurrentPackage.GetNumberProperty(NumProperty.PropertyKey.AgeLimit);
+                                var currAgeLimit = (int)item.CurrentPackage.GetNumberProperty(NumProperty.PropertyKey.AgeLimit);
                                 if (currAgeLimit > maxAgeLimit)
                                 {
                                     maxAgeLimit =  currAgeLimit;
@@ -335,7 +335,7 @@ namespace ScoPlugin.TcpServer
                             {
                                 returnValue.Receipt.AddGroupParameters.Add(new ScoPlugin.Common.BaseTypes.Response.BaseTypes.AddParamArt
                                 {
-                                    Type = AddParameterType.MaxAgeLimit,
+                                    Type = AddParameterType.AgeLimit,
                                     Option = maxAgeLimit
                                 });
                             }
@@ -348,7 +348,7 @@ namespace ScoPlugin.TcpServer
                                 {
                                     returnValue.Receipt.AddGroupParameters.Add(new ScoPlugin.Common.BaseTypes.Response.BaseTypes.AddParamArt
                                     {
-                                        Type = AddParameterType.InvalidPrintOption,
+                                        Type = AddParameterType.IsPrintingReceipt,
                                         IsUser = true
                                     });
                                 }
@@ -396,30 +396,30 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException e)
             {
-                throw new ScoException(ErrorType.LoginDenied, e.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, e.Message);
             }
 
             //Права учетной записи для работы на кассе самообслуживания
             if (!_domainCommon.CheckPermission(Perm.AccessInScoCashOrScoTerminal))
             {
-                throw new ScoException(ErrorType.InvalidUserPermissions, "Кассир не имеет права работать на кассе самообслуживания!");
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
             if (string.IsNullOrEmpty(param.FiscalReceiptNumber))
             {
-                throw new ScoException(ErrorType.CriticalError, "Не введен номер чека для печати копии!");
+                throw new ScoException(ErrorType.Base, "Не введен номер чека для печати копии!");
             }
 
             var returnValue = new CopyReceiptResult
             {
-                ResultType = ResultType.Success
+                ResultType = ResultType.Successful
             };
 
             // int.Parse throws on a number that is not numeric, and that exception is not turned
             // into a ScoException.
             if (!_domainCommon.PrintCopyReceipt(int.Parse(param.FiscalReceiptNumber)))
             {
-                throw new ScoException(ErrorType.CriticalError, GetErrorMessage() ?? "");
+                throw new ScoException(ErrorType.Base, GetErrorMessage() ?? "");
             }
 
             //Вернуть необходимый результат
@@ -439,43 +439,43 @@ namespace ScoPlugin.TcpServer
                 }
                 catch (MPDomainException e)
                 {
-                    throw new ScoException(ErrorType.LoginDenied, e.Message);
+                    throw new ScoException(ErrorType.AssistantNotFound, e.Message);
                 }
 
                 //Права учетной записи для работы на кассе самообслуживания
                 if (!_domainCommon.CheckPermission(Perm.AccessInScoCashOrScoTerminal))
                 {
-                    throw new ScoException(ErrorType.InvalidUserPermissions, "Кассир не имеет права работать на кассе самообслуживания!");
+                    throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
                 }
 
                 //Открыта ли смена
                 if (!_domainCommon.IsOpenWorkDay)
                 {
-                    throw new ScoException(ErrorType.WorkDayIsClosed, "Смена закрыта!");
+                    throw new ScoException(ErrorType.ShiftClosed, "Смена закрыта!");
                 }
 
                 //Смена больше 24 часов
                 if (_domainCommon.IsWorkDayExceed)
                 {
-                    throw new ScoException(ErrorType.CriticalError, "Смена превысила 24 часа!");
+                    throw new ScoException(ErrorType.Base, "Смена превысила 24 часа!");
                 }
 
                 //Аннулирование чеков не кассой не с последнего запрещено
                 if (!_domainCommon.CurrentCashProfile.Parameters[CashPvg.EnbAnnNotLstRec] &&
                     param.FiscalReceiptNumber != _domainCommon.LastRecNum)
                 {
-                    throw new ScoException(ErrorType.CriticalError, "Разрешено аннулирование только последнего чека!");
+                    throw new ScoException(ErrorType.Base, "Разрешено аннулирование только последнего чека!");
                 }
 
                 var returnValue = new VoidReceiptResult
                 {
-                    ResultType = ResultType.Success
+                    ResultType = ResultType.Successful
                 };
 
                 //Поиск чека по номеру
                 if (!_domainCommon.FindNulabelReceipt(param.FiscalReceiptNumber))
                 {
-                    throw new ScoException(ErrorType.CantFind, "Чек для аннулирования не найден");
+                    throw new ScoException(ErrorType.ReceiptNotFound, "Чек для аннулирования не найден");
                 }
 
                 //Отмена текущего чека
@@ -483,7 +483,7 @@ namespace ScoPlugin.TcpServer
                 {
                     // A current receipt is cancelled only if it is not a common one, with two
                     // tries and an error reset. A failure here does not stop the void.
-                    if (_curentReceipt.ReceiptType != SchematicReceiptType.Common)
+                    if (_curentReceipt.ReceiptType != SchematicReceiptType.Sale)
                     {
                         if (!_curentReceipt.CancelReceipt(out var isPrinterError))
                         {
@@ -503,7 +503,7 @@ namespace ScoPlugin.TcpServer
 
                 if (!_curentReceipt.IsOpen)
                 {
-                    throw new ScoException(ErrorType.CantFind, "Чек для аннулирования не найден");
+                    throw new ScoException(ErrorType.ReceiptNotFound, "Чек для аннулирования не найден");
                 }
                 _curentReceipt.IsPaymentMode = true;
                 //В чеке на аннулирование есть все строки, с которых можно снять количество. Чек печатается печатным драйвером.
@@ -575,7 +575,7 @@ namespace ScoPlugin.TcpServer
 
                     if (!string.IsNullOrEmpty(errorPaymented))
                     {
-                        throw new ScoException(ErrorType.CriticalError, errorPaymented);
+                        throw new ScoException(ErrorType.Base, errorPaymented);
                     }
                 }
                 finally
@@ -588,7 +588,7 @@ namespace ScoPlugin.TcpServer
                 // loop ended.
                 if (!isPaymented)
                 {
-                    throw new ScoException(ErrorType.CriticalError, "Не удалось аннулировать чек!");
+                    throw new ScoException(ErrorType.Base, "Не удалось аннулировать чек!");
                 }
 
                 return returnValue;

@@ -18,6 +18,9 @@ namespace ScoPlugin.TcpServer
     using static QuaneRen.MP2003.CashDesk.CashDeskSys.DeviceManager;
     using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
     using QuaneRen.MP2003.Globals.CashDesk;
+    using ReceiptType = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.ReceiptType;
+    using ReceiptItem = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.ReceiptItem;
+    using SelectedItem = ScoPlugin.Common.BaseTypes.Response.BaseTypes.SelectedItem;
     public partial class TcpServerManager
     {
         #region Обработка запросов
@@ -29,7 +32,7 @@ namespace ScoPlugin.TcpServer
         private SetArtGroupParamsResult SetArtGroupParams(SetArtGroupParams param)
         {
             SetArtGroupParamsResult result = new SetArtGroupParamsResult();
-            result.ResultType = ResultType.Ok;
+            result.ResultType = ResultType.Successful;
 
             if (!this._domainCommon.IsOpenWorkDay)
             {
@@ -42,7 +45,7 @@ namespace ScoPlugin.TcpServer
             this._domainCommon.SetCashier(this._domainCommon.SessionInfo.CashierId);
             if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.Sale)
             {
-                throw new ScoException(ErrorType.NoSaleReceipt, "Нет открытого чека!");
+                throw new ScoException(ErrorType.NoOpenReceipt, "Нет открытого чека!");
             }
 
             // Only the first AgeLimit entry is used. A missing parameter list or a null value
@@ -64,7 +67,7 @@ namespace ScoPlugin.TcpServer
                 }
             }
 
-            value = param.ArtGroupAddParameters?.Find(p => p.Type == AddParameterType.IsNotPrint)?.Value;
+            value = param.ArtGroupAddParameters?.Find(p => p.Type == AddParameterType.IsPrintingReceipt)?.Value;
 
             if (value != null)
             {
@@ -81,7 +84,7 @@ namespace ScoPlugin.TcpServer
         private CancelDiscountResult CancelDiscount(CancelDiscountParams param)
         {
             CancelDiscountResult result = new CancelDiscountResult();
-            result.ResultType = ResultType.Ok;
+            result.ResultType = ResultType.Successful;
 
 
             // Login replaces the session cashier with the assistant taken from the barcode. Domain
@@ -92,17 +95,17 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException ex)
             {
-                throw new ScoException(ErrorType.AssistantLogin, ex.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
             }
 
             if (!this._domainCommon.CheckPermission(CashierPermissions.Self_Service_Access))
             {
-                throw new ScoException(ErrorType.AssistantPermissionDenied, "Кассир не имеет права работать на кассе самообслуживания!");
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
             if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.Sale)
             {
-                throw new ScoException(ErrorType.NoSaleReceipt, "Нет открытого чека!");
+                throw new ScoException(ErrorType.NoOpenReceipt, "Нет открытого чека!");
             }
 
 
@@ -110,14 +113,14 @@ namespace ScoPlugin.TcpServer
             // already been used for payment.
             if (this._curentReceipt.Payments.Length > 0)
             {
-                throw new ScoException(ErrorType.Critical, "В чеке уже есть оплаты!") { IsUser = false };
+                throw new ScoException(ErrorType.Base, "В чеке уже есть оплаты!") { IsUser = false };
             }
 
             if (!_curentReceipt.DeleteDiscountCard())
             {
                 // A false return from DeleteDiscountCard becomes a Critical error with the
                 // domain's last message, or an empty string if there is none.
-                throw new ScoException(ErrorType.Critical, this.GetErrorMessage() ?? "");
+                throw new ScoException(ErrorType.Base, this.GetErrorMessage() ?? "");
             }
             return result;
         }
@@ -135,14 +138,14 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException ex)
             {
-                throw new ScoException(ErrorType.AssistantLogin, ex.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
             }
             if (!this._domainCommon.CheckPermission(CashierPermissions.Self_Service_Access))
             {
-                throw new ScoException(ErrorType.AssistantPermissionDenied, "Кассир не имеет права работать на кассе самообслуживания!");
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
             }
             var result = new OperationBankTerminalResult();
-            result.ResultType = ResultType.Ok;
+            result.ResultType = ResultType.Successful;
             result.Items = new List<SelectedItem>();
             if (param.SelectedItem == null)
             {
@@ -213,7 +216,7 @@ namespace ScoPlugin.TcpServer
                     }
                     else
                     {
-                        throw new ScoException(ErrorType.Critical, "Не удается найти выбранный терминал");
+                        throw new ScoException(ErrorType.Base, "Не удается найти выбранный терминал");
                     }
                 }
                 else
@@ -237,7 +240,7 @@ namespace ScoPlugin.TcpServer
                             {
                                 if (userCommandResult[0] == (char)TerminalResult.Error || userCommandResult[0] == (char)TerminalResult.NoTranslate)
                                 {
-                                    throw new ScoException(ErrorType.Critical, userCommandResult.Substring(2));
+                                    throw new ScoException(ErrorType.Base, userCommandResult.Substring(2));
                                 }
                                 result.Message = userCommandResult.Substring(2);
                             }
@@ -249,7 +252,7 @@ namespace ScoPlugin.TcpServer
                     }
                     else
                     {
-                        throw new ScoException(ErrorType.Critical, "Не удается найти выбранный терминал");
+                        throw new ScoException(ErrorType.Base, "Не удается найти выбранный терминал");
                     }
                 }
 
@@ -260,7 +263,7 @@ namespace ScoPlugin.TcpServer
         private EditReceipItemResult EditReceipItem(EditReceipItemParams param)
         {
             EditReceipItemResult result = new EditReceipItemResult();
-            result.ResultType = ResultType.Ok;
+            result.ResultType = ResultType.Successful;
 
             try
             {
@@ -268,20 +271,20 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException ex)
             {
-                throw new ScoException(ErrorType.AssistantLogin, ex.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
             }
             if (!this._domainCommon.CheckPermission(CashierPermissions.Self_Service_Access))
             {
-                throw new ScoException(ErrorType.AssistantPermissionDenied, "Кассир не имеет права работать на кассе самообслуживания!");
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
             }
             if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.Sale)
             {
-                throw new ScoException(ErrorType.NoSaleReceipt, "Нет открытого чека!");
+                throw new ScoException(ErrorType.NoOpenReceipt, "Нет открытого чека!");
             }
 
             if (this._curentReceipt.Payments.Length > 0)
             {
-                throw new ScoException(ErrorType.Critical, "В чеке уже есть оплаты!") { IsUser = false };
+                throw new ScoException(ErrorType.Base, "В чеке уже есть оплаты!") { IsUser = false };
             }
             // The search runs on a copied list, so the code does not depend on the receipt's own
             // collection type.
@@ -305,7 +308,7 @@ namespace ScoPlugin.TcpServer
                     //Проверка на маркируемый
                     if (item.CurrentPackage.NeedSiEnter || item.CurrentPackage.NeedUkzEnter || item.CurrentPackage.NeedSiOrUkzEnter)
                     {
-                        throw new ScoException(ErrorType.Critical, "Нельзя изменить количество для маркируемого товара!") { IsUser = true };
+                        throw new ScoException(ErrorType.Base, "Нельзя изменить количество для маркируемого товара!") { IsUser = true };
                     }
 
                     // Assigning Count goes through the receipt. Any failure is reported through
@@ -313,7 +316,7 @@ namespace ScoPlugin.TcpServer
                     item.Count = new Quantity(param.ModifiableItem.Qty, item.Count.Type, item.Count.PartialType);
                     if (this._curentReceipt.IsError)
                     {
-                        throw new ScoException(ErrorType.Critical, this._curentReceipt.LastMessage);
+                        throw new ScoException(ErrorType.Base, this._curentReceipt.LastMessage);
                     }
                 }
             }
@@ -324,16 +327,16 @@ namespace ScoPlugin.TcpServer
         private EditQtyInCurrentReceipItemResult EditQtyInCurrentReceipItem(EditQtyInCurrentReceipItemParams param)
         {
             EditQtyInCurrentReceipItemResult result = new EditQtyInCurrentReceipItemResult();
-            result.ResultType = ResultType.Ok;
+            result.ResultType = ResultType.Successful;
 
             if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.Sale)
             {
-                throw new ScoException(ErrorType.NoSaleReceipt, "Нет открытого чека!");
+                throw new ScoException(ErrorType.NoOpenReceipt, "Нет открытого чека!");
             }
 
             if (this._curentReceipt.Payments.Length > 0)
             {
-                throw new ScoException(ErrorType.Critical, "В чеке уже есть оплаты!") { IsUser = false };
+                throw new ScoException(ErrorType.Base, "В чеке уже есть оплаты!") { IsUser = false };
             }
 
             List<ReceiptItem> items = [];
@@ -341,22 +344,22 @@ namespace ScoPlugin.TcpServer
             var item = items.Find(i => i.ItemId == param.Index);
             if (item == null)
             {
-                throw new ScoException(ErrorType.Critical, "Не удается найти позицию для редактирования!");
+                throw new ScoException(ErrorType.Base, "Не удается найти позицию для редактирования!");
             }
             //Проверка на маркируемый
             if (item.CurrentPackage.NeedSiEnter || item.CurrentPackage.NeedUkzEnter || item.CurrentPackage.NeedSiOrUkzEnter)
             {
-                throw new ScoException(ErrorType.Critical, "Нельзя изменить количество для маркируемого товара!") { IsUser = true };
+                throw new ScoException(ErrorType.Base, "Нельзя изменить количество для маркируемого товара!") { IsUser = true };
             }
             // More than one current item means the receipt state is inconsistent, and editing the
             // wrong one has to be avoided.
             if (items.FindAll(i => i.IsCurrent).Count > 1)
             {
-                throw new ScoException(ErrorType.Critical, "В чеке больше одной текущей позиции!");
+                throw new ScoException(ErrorType.Base, "В чеке больше одной текущей позиции!");
             }
             if (!item.IsCurrent)
             {
-                throw new ScoException(ErrorType.Critical, "Редактировать количество можно только в текущей позиции!");
+                throw new ScoException(ErrorType.Base, "Редактировать количество можно только в текущей позиции!");
             }
             var newQty = new Quantity(param.NewQty, item.Count.Type, item.Count.PartialType);
             var iQty = item.Count;
@@ -376,7 +379,7 @@ namespace ScoPlugin.TcpServer
                     var remQty = iQty - newQty;
                     if (item.CurrentQty < remQty)
                     {
-                        throw new ScoException(ErrorType.Critical, "Нельзя изменить количество меньше исходного значения!");
+                        throw new ScoException(ErrorType.Base, "Нельзя изменить количество меньше исходного значения!");
                     }
                     else
                     {
@@ -396,7 +399,7 @@ namespace ScoPlugin.TcpServer
                 }
                 else
                 {
-                    throw new ScoException(ErrorType.Critical, "Нельзя изменить количество меньше исходного значения!");
+                    throw new ScoException(ErrorType.Base, "Нельзя изменить количество меньше исходного значения!");
                 }
             }
             // Count is set last, only after every check has passed, so a rejected request leaves
@@ -408,7 +411,7 @@ namespace ScoPlugin.TcpServer
         private ClearQtyInCurrentItemResult ClearQtyInCurrentItem(ClearQtyInCurrentItemParams param)
         {
             ClearQtyInCurrentItemResult result = new ClearQtyInCurrentItemResult();
-            result.ResultType = ResultType.Ok;
+            result.ResultType = ResultType.Successful;
 
 
             try
@@ -417,17 +420,17 @@ namespace ScoPlugin.TcpServer
             }
             catch (MPDomainException ex)
             {
-                throw new ScoException(ErrorType.AssistantLogin, ex.Message);
+                throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
             }
 
             if (!this._domainCommon.CheckPermission(CashierPermissions.Self_Service_Access))
             {
-                throw new ScoException(ErrorType.AssistantPermissionDenied, "Кассир не имеет права работать на кассе самообслуживания!");
+                throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
             }
 
             if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.Sale)
             {
-                throw new ScoException(ErrorType.NoSaleReceipt, "Нет открытого чека!");
+                throw new ScoException(ErrorType.NoOpenReceipt, "Нет открытого чека!");
             }
 
             foreach (ReceiptItem item in this._curentReceipt!.ReceiptItems)

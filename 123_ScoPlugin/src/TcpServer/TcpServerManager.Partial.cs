@@ -19,6 +19,7 @@ using ScoPlugin.ReceiptWrapper;
 using System.Text.RegularExpressions;
 using ScoPlugin.Common.BaseTypes;
 using QuaneRen.Globals.Units;
+using ReceiptType = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt.ReceiptType;
 
 namespace ScoPlugin.TcpServer
 {
@@ -28,7 +29,7 @@ namespace ScoPlugin.TcpServer
 		{
 			GetCurrentRefundReceiptResult result = new GetCurrentRefundReceiptResult
 			{
-				ResultType = ResultType.Normal,
+				ResultType = ResultType.Successful,
 			};
 
 			try
@@ -37,16 +38,16 @@ namespace ScoPlugin.TcpServer
 			}
 			catch (MPDomainException ex)
 			{
-				throw new ScoException(ErrorType.REFUND_INVALID_LOGIN, ex.Message);
+				throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
 			}
 			if (!_domainCommon.CheckPermission(CashierPermissions.VIRTUALBOX_WORK))
 			{
-				throw new ScoException(ErrorType.INVALID_WORK_PERMISSION, "Кассир не имеет права работать на кассе самообслуживания!");
+				throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
 			}
 
 			var receipt = _curentReceipt;
 
-			if(receipt != null && receipt.ReceiptType == ReceiptType.RETURN)
+			if(receipt != null && receipt.ReceiptType == ReceiptType.Refund)
 			{
 				result.Receipt = new RefundReceipt
 				{
@@ -126,7 +127,7 @@ namespace ScoPlugin.TcpServer
 						Index = queue--,
 						ArtCode = item.ArticleCode,
 						Barcode = item.BarCode,
-						PackId = int.Parse(item.PackId),
+						PackId = item.PackId,
 						Name = item.ArticleName,
 						Discount = item.TotalDiscountSum.DecimalAmount / 100,
 						Price = item.Price.DecimalAmount / 100,
@@ -166,7 +167,7 @@ namespace ScoPlugin.TcpServer
 
 						result.Receipt.Payments.Add(new Common.BaseTypes.Response.BaseTypes.Payment
 						{
-							PaymentType = _paymentTypes.Find(p => p.CashDeskPaymentType == pay.PaymentType)?.PaymentType ?? PaymentType.CASH_ORDER,
+							PaymentType = _paymentTypes.Find(p => p.CashDeskPaymentType == pay.PaymentType)?.PaymentType ?? PaymentType.Cash,
 							Sum = val
 						});
 					}
@@ -178,7 +179,7 @@ namespace ScoPlugin.TcpServer
 		{
 			ValidationMarkingCodeRefundResult result = new ValidationMarkingCodeRefundResult
 			{
-				ResultType = ResultType.Normal,
+				ResultType = ResultType.Successful,
 			};
 
 			try
@@ -187,16 +188,16 @@ namespace ScoPlugin.TcpServer
 			}
 			catch (MPDomainException ex)
 			{
-				throw new ScoException(ErrorType.REFUND_INVALID_LOGIN, ex.Message);
+				throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
 			}
 			if (!_domainCommon.CheckPermission(CashierPermissions.VIRTUALBOX_WORK))
 			{
-				throw new ScoException(ErrorType.INVALID_WORK_PERMISSION, "Кассир не имеет права работать на кассе самообслуживания!");
+				throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
 			}
 
-			if(_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.RETURN)
+			if(_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.Refund)
 			{
-				throw new ScoException(ErrorType.UNDEFINED, "Нет выбранного чека возврата!");
+				throw new ScoException(ErrorType.Base, "Нет выбранного чека возврата!");
 			}
 
 			var list = new List<string>();
@@ -208,7 +209,7 @@ namespace ScoPlugin.TcpServer
 				{
 					if (item.Index < 1 || item.Index > _curentReceipt.RefundReceiptItems.Length)
 					{
-						throw new ScoException(ErrorType.UNDEFINED, "Позиция чека возврата не найдена!");
+						throw new ScoException(ErrorType.Base, "Позиция чека возврата не найдена!");
 					}
 
 					// Index counts down from the end of the array: index N maps to element 0 and
@@ -220,14 +221,14 @@ namespace ScoPlugin.TcpServer
 					// A code may appear only once across the whole request, not just once per row.
 					if (list.Contains(item.MarkCode))
 					{
-						throw new ScoException(ErrorType.UNDEFINED, "Коды маркировки не должны повторяться в чеке!");
+						throw new ScoException(ErrorType.Base, "Коды маркировки не должны повторяться в чеке!");
 					}
 
 					// Trim() is called directly, so a null Gtin throws a NullReferenceException
 					// instead of this message.
 					if(string.IsNullOrEmpty(itemCheck.Gtin.Trim()))
 					{
-						throw new ScoException(ErrorType.UNDEFINED, "Не задан GTIN в карточке маркируемого товара!");
+						throw new ScoException(ErrorType.Base, "Не задан GTIN в карточке маркируемого товара!");
 					}
 					if(itemCheck.IsNeedSi)
 					{
@@ -240,12 +241,12 @@ namespace ScoPlugin.TcpServer
 
 							if(!string.IsNullOrEmpty(gtin) && gtin != itemCheck.Gtin)
 							{
-								throw new ScoException(ErrorType.UNDEFINED, "Код маркировки не соответствует даному товару!");
+								throw new ScoException(ErrorType.Base, "Код маркировки не соответствует даному товару!");
 							}
 						}
 						else
 						{
-							throw new ScoException(ErrorType.UNDEFINED, "Код маркировки просканирован неверно!");
+							throw new ScoException(ErrorType.Base, "Код маркировки просканирован неверно!");
 						}
 					}
 					else if (itemCheck.IsNeedUkz)
@@ -253,7 +254,7 @@ namespace ScoPlugin.TcpServer
 						// A missing UKZ pattern counts as a failure, since null != true is true.
 						if(_domainCommon.CurrentCashProfile.Parameters.UkzRegex?.IsMatch(item.MarkCode) != true)
 						{
-							throw new ScoException(ErrorType.UNDEFINED, "Код маркировки отсканирован неверно!");
+							throw new ScoException(ErrorType.Base, "Код маркировки отсканирован неверно!");
 						}
 					}
 					else if(itemCheck.IsNeedSiOrUkz)
@@ -267,12 +268,12 @@ namespace ScoPlugin.TcpServer
 
 							if (!string.IsNullOrEmpty(gtin) && gtin != itemCheck.Gtin)
 							{
-								throw new ScoException(ErrorType.UNDEFINED, "Код маркировки не соответствует даному товару!");
+								throw new ScoException(ErrorType.Base, "Код маркировки не соответствует даному товару!");
 							}
 						}
 						else if(_domainCommon.CurrentCashProfile.Parameters.UkzRegex?.IsMatch(item.MarkCode) != true) 
 						{
-							throw new ScoException(ErrorType.UNDEFINED, "Код маркировки отсканирован неверно!");
+							throw new ScoException(ErrorType.Base, "Код маркировки отсканирован неверно!");
 						}
 					}
 
@@ -286,7 +287,7 @@ namespace ScoPlugin.TcpServer
 		{
 			SelectItemRefundReceiptResult result = new SelectItemRefundReceiptResult
 			{
-				ResultType = ResultType.Normal,
+				ResultType = ResultType.Successful,
 			};
 
 			try
@@ -295,16 +296,16 @@ namespace ScoPlugin.TcpServer
 			}
 			catch (MPDomainException ex)
 			{
-				throw new ScoException(ErrorType.REFUND_INVALID_LOGIN, ex.Message);
+				throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
 			}
 			if (!_domainCommon.CheckPermission(CashierPermissions.VIRTUALBOX_WORK))
 			{
-				throw new ScoException(ErrorType.INVALID_WORK_PERMISSION, "Кассир не имеет права работать на кассе самообслуживания!");
+				throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
 			}
 
-			if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.RETURN)
+			if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.Refund)
 			{
-				throw new ScoException(ErrorType.UNDEFINED, "Нет выбранного чека возврата!");
+				throw new ScoException(ErrorType.Base, "Нет выбранного чека возврата!");
 			}
 
 			var list = new List<string>();
@@ -312,7 +313,7 @@ namespace ScoPlugin.TcpServer
 			{
 				if (item.Index < 1 || item.Index > _curentReceipt.RefundReceiptItems.Length)
 				{
-					throw new ScoException(ErrorType.UNDEFINED, "Позиция чека возврата не найдена!");
+					throw new ScoException(ErrorType.Base, "Позиция чека возврата не найдена!");
 				}
 
 				if (item.Qty != 0 && !string.IsNullOrEmpty(item.MarkCode))
@@ -321,12 +322,12 @@ namespace ScoPlugin.TcpServer
 
 					if (list.Contains(item.MarkCode))
 					{
-						throw new ScoException(ErrorType.UNDEFINED, "Коды маркировки не должны повторяться в чеке!");
+						throw new ScoException(ErrorType.Base, "Коды маркировки не должны повторяться в чеке!");
 					}
 
 					if (string.IsNullOrEmpty(itemCheck.Gtin.Trim()))
 					{
-						throw new ScoException(ErrorType.UNDEFINED, "Не задан GTIN в карточке маркируемого товара!");
+						throw new ScoException(ErrorType.Base, "Не задан GTIN в карточке маркируемого товара!");
 					}
 					if (itemCheck.IsNeedSi)
 					{
@@ -336,19 +337,19 @@ namespace ScoPlugin.TcpServer
 
 							if (!string.IsNullOrEmpty(gtin) && gtin != itemCheck.Gtin)
 							{
-								throw new ScoException(ErrorType.UNDEFINED, "Код маркировки не соответствует даному товару!");
+								throw new ScoException(ErrorType.Base, "Код маркировки не соответствует даному товару!");
 							}
 						}
 						else
 						{
-							throw new ScoException(ErrorType.UNDEFINED, "Код маркировки просканирован неверно!");
+							throw new ScoException(ErrorType.Base, "Код маркировки просканирован неверно!");
 						}
 					}
 					else if (itemCheck.IsNeedUkz)
 					{
 						if (_domainCommon.CurrentCashProfile.Parameters.UkzRegex?.IsMatch(item.MarkCode) != true)
 						{
-							throw new ScoException(ErrorType.UNDEFINED, "Код маркировки отсканирован неверно!");
+							throw new ScoException(ErrorType.Base, "Код маркировки отсканирован неверно!");
 						}
 					}
 					else if (itemCheck.IsNeedSiOrUkz)
@@ -359,12 +360,12 @@ namespace ScoPlugin.TcpServer
 
 							if (!string.IsNullOrEmpty(gtin) && gtin != itemCheck.Gtin)
 							{
-								throw new ScoException(ErrorType.UNDEFINED, "Код маркировки не соответствует даному товару!");
+								throw new ScoException(ErrorType.Base, "Код маркировки не соответствует даному товару!");
 							}
 						}
 						else if (_domainCommon.CurrentCashProfile.Parameters.UkzRegex?.IsMatch(item.MarkCode) != true)
 						{
-							throw new ScoException(ErrorType.UNDEFINED, "Код маркировки отсканирован неверно!");
+							throw new ScoException(ErrorType.Base, "Код маркировки отсканирован неверно!");
 						}
 					}
 
@@ -420,7 +421,7 @@ namespace ScoPlugin.TcpServer
 			{
 				PaymentRefundReceiptResult result = new PaymentRefundReceiptResult
 				{
-					ResultType = ResultType.Normal,
+					ResultType = ResultType.Successful,
 				};
 
 				try
@@ -429,30 +430,30 @@ namespace ScoPlugin.TcpServer
 				}
 				catch (MPDomainException ex)
 				{
-					throw new ScoException(ErrorType.REFUND_INVALID_LOGIN, ex.Message);
+					throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
 				}
 				if (!_domainCommon.CheckPermission(CashierPermissions.VIRTUALBOX_WORK))
 				{
-					throw new ScoException(ErrorType.INVALID_WORK_PERMISSION, "Кассир не имеет права работать на кассе самообслуживания!");
+					throw new ScoException(ErrorType.Rights, "Кассир не имеет права работать на кассе самообслуживания!");
 				}
 				if (!_domainCommon.IsOpenWorkDay)
 				{
-					throw new ScoException(ErrorType.PAYMENT_ON_CLOSE_DAY, "Операция не допустима на закрытой смене!")
+					throw new ScoException(ErrorType.ShiftClosed, "Операция не допустима на закрытой смене!")
 					{
 						IsUser = true,
 					};
 				}
 				if (_domainCommon.IsWorkDayExceed)
 				{
-					throw new ScoException(ErrorType.PAYMENT_ON_CLOSE_DAY, "Смена превысила 24 часа!")
+					throw new ScoException(ErrorType.ShiftClosed, "Смена превысила 24 часа!")
 					{
 						IsUser = true,
 					};
 				}
 
-				if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.RETURN)
+				if (_curentReceipt == null || !_curentReceipt.IsOpen || _curentReceipt.ReceiptType != ReceiptType.Refund)
 				{
-					throw new ScoException(ErrorType.UNDEFINED, "Нет выбранного чека возврата!");
+					throw new ScoException(ErrorType.Base, "Нет выбранного чека возврата!");
 				}
 
 				var isSelected = false;
@@ -501,7 +502,7 @@ namespace ScoPlugin.TcpServer
 						// clears the state the message comes from.
 						var msg = GetErrorMessage();
 						_curentReceipt.ResetReceiptError();
-						throw new ScoException(ErrorType.UNDEFINED,
+						throw new ScoException(ErrorType.Base,
 						msg)
 						{
 							IsUser = true,
@@ -512,7 +513,7 @@ namespace ScoPlugin.TcpServer
 				{
 					if(_paymentTypes.Find(p => p.PaymentId == param.PaymentId) == null)
 					{
-						throw new ScoException(ErrorType.PAYMENT_NOT_FOUND, "Не удается установить тип платежа!")
+						throw new ScoException(ErrorType.PaymentProcess, "Не удается установить тип платежа!")
 						{
 							IsUser = false,
 						};
@@ -547,7 +548,7 @@ namespace ScoPlugin.TcpServer
 					{
 						var msg = GetErrorMessage();
 						_curentReceipt.ResetReceiptError();
-						throw new ScoException(ErrorType.UNDEFINED,
+						throw new ScoException(ErrorType.Base,
 						msg)
 						{
 							IsUser = true,
@@ -558,13 +559,13 @@ namespace ScoPlugin.TcpServer
 				// A payment that is still running is reported as InProgress, not as a failure.
 				if(_curentReceipt.IsPaymenting)
 				{
-					result.ResultType = ResultType.InProgress;
+					result.ResultType = ResultType.Wait;
 				}
 
 				var isErr = _curentReceipt.GetPaymentError();
 				if (isErr)
 				{
-					throw new ScoException(ErrorType.UNDEFINED, GetErrorMessage())
+					throw new ScoException(ErrorType.Base, GetErrorMessage())
 					{
 						IsUser = true,
 					};

@@ -43,6 +43,15 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					Receipt receipt = currentReceipt;
 					return receipt != null ? receipt.Slot : 0;
 				}
+				set
+				{
+					// текущим становится чек слота value (нет чека в слоте - текущего нет)
+					lock (sync)
+					{
+						Receipt receipt;
+						currentReceipt = receipts.TryGetValue(value, out receipt) ? receipt : null;
+					}
+				}
 			}
 
 			public Receipt this[int slot]

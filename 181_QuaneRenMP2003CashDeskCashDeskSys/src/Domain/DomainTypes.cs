@@ -41,7 +41,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		ReceiptCanceled,
 		OpenDrawer,
 		/// <summary>Фокус получил второй экран (покупателя): вернуть его окну кассы.</summary>
-		FocusAddScreen
+		FocusAddScreen,
+		/// <summary>Фискальная часть внесения/изъятия закончена.</summary>
+		CloseReceiptFiscalFin
 	}
 
 	/// <summary>

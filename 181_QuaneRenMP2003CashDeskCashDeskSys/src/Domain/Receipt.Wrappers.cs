@@ -231,9 +231,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			public byte[] ImageArray { get; set; }
 
 			/// <summary>Коды маркировки (УКЗ, СИ), с которыми введена строка.</summary>
-			public string Ukz { get; internal set; }
+			public string Ukz { get; set; }
 
-			public string Si { get; internal set; }
+			public string Si { get; set; }
 		}
 	}
 

@@ -262,7 +262,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 			public Money Price { get; private set; }
 
-			public Quantity SelectedCount { get; private set; }
+			public Quantity SelectedCount { get; set; }
 
 			public Money TotalCost
 			{
@@ -401,7 +401,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		public string ClientEmail { get; set; }
 
 		/// <summary>Оплата идёт (окно оплаты открыто).</summary>
-		public bool IsPaymentMode { get; private set; }
+		public bool IsPaymentMode { get; set; }
 
 		/// <summary>Чек напечатан на основном принтере.</summary>
 		public bool IsPrinted { get; private set; }

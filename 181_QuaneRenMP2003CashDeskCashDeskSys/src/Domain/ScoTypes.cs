@@ -116,7 +116,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	}
 
 	/// <summary>Валюта кассы.</summary>
-	public class CurrencyInfo
+	public partial class CurrencyInfo
 	{
 	}
 }
