@@ -74,6 +74,9 @@ namespace ScoPlugin.ReceiptWrapper
                 // area and system ids.
                 CurrentCashProfile = ReceiptProfileFactory.GetProfile(cashProfileId, sareaId, systemId, dataServerAdress, devicesSetting, SharedDataHolder.Instance.DataHolder.LocalDB, loadHall);
                 ReceiptProfileFactory.InitCashProfileForDevices(SharedDataHolder.Instance.DataHolder.LocalDB, cashProfileId, sareaId, systemId, dataServerAdress, devicesSetting);
+                // The profile's devices (printer, terminals) are opened for this domain, as the till opens them.
+                DeviceManager.GetUniqueInstance().DomainCommon = this;
+                DeviceManager.GetUniqueInstance().Init();
             }                
         }
 
