@@ -36,9 +36,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			/// <summary>Ключ строкового свойства GTIN.</summary>
 			internal const int GtinKey = 40;
 
-			/// <summary>Ключ числового свойства весового товара (1 - продаётся на вес).</summary>
-			internal const int WeightKey = 41;
-
 			private int MarkKind
 			{
 				get { return (int)GetNumberProperty((SyncConst.NumProperty.PropertyKey)MarkKindKey); }
@@ -62,24 +59,36 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				get { return MarkKind == 3; }
 			}
 
-			/// <summary>Вид количества: весовой или штучный.</summary>
-			public Quantity.QuantityTypes QuantityType
+			private System.Data.DataRow packRow;
+
+			/// <summary>Строка PACK упаковки (читается один раз).</summary>
+			private System.Data.DataRow PackRow
 			{
-				get { return GetNumberProperty((SyncConst.NumProperty.PropertyKey)WeightKey) == 1 ? Quantity.QuantityTypes.Weight : Quantity.QuantityTypes.Piece; }
+				get
+				{
+					if (packRow == null)
+						packRow = DomainDb.First(DomainDb.Open(null), "SELECT * FROM PACK WHERE PACKID = :ID", "PACK", "PACKID", PackId);
+					return packRow;
+				}
 			}
 
-			/// <summary>Дробность штучного товара (QuantStep: 0.5 - половина ...; не задан - целые).</summary>
+			/// <summary>Вид количества упаковки (PACK.PACKDTYPE: весовое или штучное; не задан - штучное).</summary>
+			public Quantity.QuantityTypes QuantityType
+			{
+				get
+				{
+					System.Data.DataRow row = PackRow;
+					return row == null || row["PACKDTYPE"] == System.DBNull.Value ? Quantity.QuantityTypes.Piece : (Quantity.QuantityTypes)DomainDb.Int(row["PACKDTYPE"]);
+				}
+			}
+
+			/// <summary>Дробность количества упаковки (PACK.QUANTMASK; не задана - целое).</summary>
 			public Quantity.PartialTypes PartialType
 			{
 				get
 				{
-					decimal step = GetNumberProperty(SyncConst.NumProperty.PropertyKey.QuantStep);
-					foreach (Quantity.PartialTypes type in new[] { Quantity.PartialTypes.Half, Quantity.PartialTypes.Quarter })
-					{
-						if (step == (type == Quantity.PartialTypes.Half ? 0.5m : 0.25m))
-							return type;
-					}
-					return Quantity.PartialTypes.None;
+					System.Data.DataRow row = PackRow;
+					return row == null ? Quantity.PartialTypes.None : (Quantity.PartialTypes)DomainDb.Int(row["QUANTMASK"]);
 				}
 			}
 

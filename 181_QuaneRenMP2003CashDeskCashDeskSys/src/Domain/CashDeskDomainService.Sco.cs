@@ -282,7 +282,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				qp.Add(new QueryParam("CASHIO", "CASHIOSUM", "SUMMA", (cashIOType == 1 ? 1 : -1) * sum.DecimalAmount / 100));
 				qp.Add(new QueryParam("CASHIO", "CASHIERID", "CASHIER", ScoCashierId));
 				ScoDb.ExecuteNonQuery(new PrepQuery("INSERT INTO CASHIO (SAREAID, SYSTEMID, SESSID, CASHIOTIME, CASHIOSUM, CASHIERID) VALUES (:SAREA, :SYS, :SESS, :TIME, :SUMMA, :CASHIER)", qp));
-				RunAction(DomainActions.CloseReceiptFiscalFin, null);
+				// интерфейсу - конец фискальной части (он отвечает CashIOEnded)
+				if (domainCommon != null)
+					domainCommon.RunDomainAction(DomainActions.CloseReceiptFiscalFin);
+				else
+					RunAction(DomainActions.CloseReceiptFiscalFin, null);
 				return true;
 			}
 			catch (Exception ex)
@@ -436,7 +440,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			return new GrpInfo[0];
 		}
 
-		private const string FullArtSelect = "SELECT A.ARTCODE, A.ARTNAME, A.ARTSNAME, P.PACKID, P.PACKNAME, P.PROPERTYGRPID, PR.PACKPRICE, "
+		private const string FullArtSelect = "SELECT A.ARTCODE, A.ARTNAME, A.ARTSNAME, P.PACKID, P.PACKNAME, P.PROPERTYGRPID, P.PACKDTYPE, P.QUANTMASK, PR.PACKPRICE, "
 			+ "(SELECT MIN(E.EXBARCBODY) FROM EXBARC E WHERE E.PACKID = P.PACKID AND E.DELFLAG = 0) AS BARC "
 			+ "FROM ART A JOIN PACK P ON P.ARTID = A.ARTID AND P.DELFLAG = 0 "
 			+ "LEFT JOIN PACKPRC PR ON PR.PACKID = P.PACKID AND PR.PRCLEVELID = 1 AND PR.DELFLAG = 0 WHERE A.DELFLAG = 0 AND ";
@@ -456,8 +460,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				info.ArticleName = (Convert.ToString(row["ARTNAME"]) + " " + Convert.ToString(row["PACKNAME"])).Trim();
 				info.BarCode = row["BARC"] == DBNull.Value ? string.Empty : Convert.ToString(row["BARC"]);
 				info.Price = DomainDb.ToMoney(row["PACKPRICE"]);
-				info.QuantityType = Quantity.QuantityTypes.Piece;
-				info.PartialType = Quantity.PartialTypes.None;
+				info.QuantityType = row["PACKDTYPE"] == DBNull.Value ? Quantity.QuantityTypes.Piece : (Quantity.QuantityTypes)DomainDb.Int(row["PACKDTYPE"]);
+				info.PartialType = (Quantity.PartialTypes)DomainDb.Int(row["QUANTMASK"]);
 				if (withProperties && row["PROPERTYGRPID"] != DBNull.Value)
 				{
 					Dictionary<int, decimal> numbers = new Dictionary<int, decimal>();
