@@ -74,6 +74,9 @@ namespace ScoPlugin.ReceiptWrapper
                 // area and system ids.
                 CurrentCashProfile = ReceiptProfileFactory.GetProfile(cashProfileId, sareaId, systemId, dataServerAdress, devicesSetting, SharedDataHolder.Instance.DataHolder.LocalDB, loadHall);
                 ReceiptProfileFactory.InitCashProfileForDevices(SharedDataHolder.Instance.DataHolder.LocalDB, cashProfileId, sareaId, systemId, dataServerAdress, devicesSetting);
+                // The profile's devices (printer, terminals) are opened for this domain, as the till opens them.
+                DeviceManager.GetUniqueInstance().DomainCommon = this;
+                DeviceManager.GetUniqueInstance().Init();
             }                
         }
 
@@ -887,17 +890,17 @@ namespace ScoPlugin.ReceiptWrapper
         public virtual void OnShowMessage(object sender, ShowMessageEventArgs arg)
         {
             // запоминаем последнее сообщение
-            if (arg.MsgType == MessageType.Error)
+            if (arg.MessageType == MessageType.Error)
             {
                 LastMessage = arg.Message;
                 DomainMessageFlag = true;
             }
             // Every prompt is answered yes before the handlers run. They receive a new args
             // object, so they cannot change the answer.
-            arg.Answer = true;
-            MessageEvent?.Invoke(this, new MessageEventArgs(arg.MsgType, arg.Message));
+            arg.Result = true;
+            MessageEvent?.Invoke(this, new MessageEventArgs(arg.MessageType, arg.Message));
 
-            Log.Write($@"{arg.MsgType}: {arg.Message}", Log.MessageType.Trace);
+            Log.Write($@"{arg.MessageType}: {arg.Message}", Log.MessageType.Trace);
         }
 
         /// <summary>
