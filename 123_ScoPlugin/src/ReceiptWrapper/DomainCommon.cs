@@ -248,8 +248,8 @@ namespace ScoPlugin.ReceiptWrapper
         /// <param name="action">Действие</param>
         public void RunDomainAction(DomainActions action)
         {
-            // Only CloseReceiptFiscalFin has an effect; every other action is ignored.
-            if (action == DomainActions.CloseReceiptFiscalFin)
+            // Only CashIOEnded has an effect; every other action is ignored.
+            if (action == DomainActions.CashIOEnded)
             {
 
                 CashDeskDomainService.GetUniqueInstance().CashIOEnded();
@@ -270,7 +270,7 @@ namespace ScoPlugin.ReceiptWrapper
                 throw new InvalidOperationException($@"{nameof(DomainActionParametersMode)}=None");
             try
             {
-                if (action == DomainActions.CloseReceiptFiscalFin)
+                if (action == DomainActions.CashIOEnded)
                 {
                     CashDeskDomainService.GetUniqueInstance().CashIOEnded();
                 }
@@ -296,7 +296,7 @@ namespace ScoPlugin.ReceiptWrapper
             // Only the fiscal-close action is handled; other actions fall through without effect.
             switch (arg.Action)
             {
-                case DomainActions.CloseReceiptFiscalFin:
+                case DomainActions.CashIOEnded:
                     CashDeskDomainService.GetUniqueInstance().CashIOEnded();
                     break;
             }

@@ -39,9 +39,6 @@ namespace ScoPlugin.ReceiptWrapper
 			else
 			{
 				receipt = domain.Market.CurrentReceipt;
-				// No sale in the slot (none yet, or the last one closed): the domain makes a new one there.
-				if (receipt == null)
-					receipt = new Receipt(domainCommon, Receipt.ReceiptType.Sale, 0, false, systemType);
 				// Only the current receipt resets the slot number to zero.
 				domain.Market.CurrentSlotNumber = 0;
 			}

@@ -7,12 +7,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 {
 	public partial class Article
 	{
-		/// <summary>Штрих-код, по которому найдена упаковка (найдена по коду - пусто).</summary>
-		public string BarCode
-		{
-			get { return Pack.Barcode; }
-		}
-
 		/// <summary>
 		/// GTIN маркируемого товара: строковое свойство упаковки с ключом GtinKey (в справочниках кассы
 		/// его нет - пусто).
@@ -57,39 +51,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			public bool NeedSiOrUkzEnter
 			{
 				get { return MarkKind == 3; }
-			}
-
-			private System.Data.DataRow packRow;
-
-			/// <summary>Строка PACK упаковки (читается один раз).</summary>
-			private System.Data.DataRow PackRow
-			{
-				get
-				{
-					if (packRow == null)
-						packRow = DomainDb.First(DomainDb.Open(null), "SELECT * FROM PACK WHERE PACKID = :ID", "PACK", "PACKID", PackId);
-					return packRow;
-				}
-			}
-
-			/// <summary>Вид количества упаковки (PACK.PACKDTYPE: весовое или штучное; не задан - штучное).</summary>
-			public Quantity.QuantityTypes QuantityType
-			{
-				get
-				{
-					System.Data.DataRow row = PackRow;
-					return row == null || row["PACKDTYPE"] == System.DBNull.Value ? Quantity.QuantityTypes.Piece : (Quantity.QuantityTypes)DomainDb.Int(row["PACKDTYPE"]);
-				}
-			}
-
-			/// <summary>Дробность количества упаковки (PACK.QUANTMASK; не задана - целое).</summary>
-			public Quantity.PartialTypes PartialType
-			{
-				get
-				{
-					System.Data.DataRow row = PackRow;
-					return row == null ? Quantity.PartialTypes.None : (Quantity.PartialTypes)DomainDb.Int(row["QUANTMASK"]);
-				}
 			}
 
 			/// <summary>Двоичное свойство упаковки (картинка): в справочниках кассы их нет - null.</summary>

@@ -18,8 +18,20 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				this.service = service;
 			}
 
-			/// <summary>Слот, в котором открываются чеки продажи зала.</summary>
-			public int CurrentSlotNumber { get; set; }
+			private int currentSlotNumber;
+
+			/// <summary>
+			/// Слот, в котором открываются чеки продажи зала; текущим чеком кассы становится чек этого слота.
+			/// </summary>
+			public int CurrentSlotNumber
+			{
+				get { return currentSlotNumber; }
+				set
+				{
+					currentSlotNumber = value;
+					service.slots.CurrentSlotNumber = value;
+				}
+			}
 
 			/// <summary>Открытый чек продажи текущего слота; нет - новый, открытый в нём.</summary>
 			public Receipt CurrentReceipt

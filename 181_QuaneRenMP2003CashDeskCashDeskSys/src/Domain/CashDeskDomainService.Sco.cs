@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
-using System.Text;
 using QuaneRen.Devices.Printers;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
@@ -14,54 +12,14 @@ using DataHolder = QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway.DataHold
 
 namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 {
-	/// <summary>Поиск чека для аннулирования: фискальный номер.</summary>
-	public class NulabelReceiptFindData
-	{
-		public string FiscalNumber { get; set; }
-	}
-
-	/// <summary>Поиск чека продажи для возврата: фискальный номер и дата.</summary>
-	public class RefundReceiptFindData
-	{
-		public string FiscalNumber { get; set; }
-
-		public DateTime ReceiptDate { get; set; }
-	}
-
 	/// <summary>
 	/// Доменная служба кассы для кассы самообслуживания (123/140): рабочий день, внесение/изъятие, отчёты,
 	/// каталог товаров, чеки аннулирования и возврата по закрытым чекам кассы (SALES).
 	/// </summary>
 	public partial class CashDeskDomainService
 	{
-		/// <summary>Отчёт кассы: X - без гашения (итоги смены), Z - с гашением.</summary>
-		public enum ReportType
-		{
-			X,
-			Z
-		}
-
 		private List<RefundReceiptCaption> foundRefundReceipts = new List<RefundReceiptCaption>();
 		private bool cashIOInProgress;
-
-		private IMPDataBase ScoDb
-		{
-			get { return DomainDb.Open(domainCommon); }
-		}
-
-		private IFiscalPrinter ScoPrinter
-		{
-			get
-			{
-				DeviceManager devices = domainCommon != null && domainCommon.DeviceManager != null ? domainCommon.DeviceManager : DeviceManager.GetUniqueInstance();
-				return devices.PrintManager.PrimaryPrinter;
-			}
-		}
-
-		private int ScoCashierId
-		{
-			get { return currentCashier != null ? currentCashier.CashierId : 0; }
-		}
 
 		private bool ScoError(string message)
 		{
@@ -86,7 +44,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>Открытая смена кассы (нет - null).</summary>
 		private SessionInfo OpenedSession
 		{
-			get { return SessionInfo.FindOpened(ScoDb, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId); }
+			get { return SessionInfo.FindOpened(LocalDb, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId); }
 		}
 
 		/// <summary>Рабочий день кассы открыт.</summary>
@@ -126,59 +84,17 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
-		/// <summary>
-		/// Рабочий день открыт, иначе открывается (смена вошедшего кассира). Смена больше 24 часов - ошибка.
-		/// </summary>
-		public bool CheckOpenSession()
-		{
-			try
-			{
-				IMPDataBase db = ScoDb;
-				SessionInfo opened = SessionInfo.FindOpened(db, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId);
-				if (opened != null)
-				{
-					if (DateTime.Now - opened.SessionStart > TimeSpan.FromHours(24))
-						return ScoError("Смена превысила 24 часа! Закройте смену.");
-					opened.CashierId = ScoCashierId;
-					SetSession(opened);
-					return true;
-				}
-				bool own = !db.InTransaction();
-				if (own)
-					db.BeginTransaction();
-				bool commit = false;
-				try
-				{
-					opened = SessionInfo.OpenNew(db, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId, ScoCashierId);
-					commit = true;
-				}
-				finally
-				{
-					if (own)
-						db.EndTransaction(commit);
-				}
-				opened.CashierId = ScoCashierId;
-				SetSession(opened);
-				return true;
-			}
-			catch (Exception ex)
-			{
-				Log.Write(ex, this);
-				return ScoError(ex.Message);
-			}
-		}
-
 		/// <summary>Закрытие рабочего дня: Z-отчёт основного принтера, конец смены и дня в БД.</summary>
 		public bool CloseWorkDay()
 		{
 			try
 			{
-				IMPDataBase db = ScoDb;
+				IMPDataBase db = LocalDb;
 				SessionInfo opened = SessionInfo.FindOpened(db, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId);
 				if (opened == null)
 					return ScoError("Смена уже закрыта!");
-				ScoPrinter.PrintReport(QuaneRen.Devices.Printers.ReportType.Z);
-				SessionInfo.Close(db, opened, ScoCashierId);
+				PrimaryPrinter.PrintReport(QuaneRen.Devices.Printers.ReportType.Z);
+				SessionInfo.Close(db, opened, CashierIdForDb);
 				return true;
 			}
 			catch (Exception ex)
@@ -191,7 +107,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>Смена кассы по номеру (нет - null).</summary>
 		public SessionInfo GetSeesionInfo(int sessionId)
 		{
-			return SessionInfo.Load(ScoDb, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId, sessionId);
+			return SessionInfo.Load(LocalDb, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId, sessionId);
 		}
 
 		#endregion
@@ -202,13 +118,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// Отчёт: Z - отчёт основного принтера с гашением; X - итоги открытой смены по SALES (чеки, сумма
 		/// продаж и возвратов) нефискальным документом основного принтера.
 		/// </summary>
-		public bool PrintReport(ReportType reportType)
+		public bool PrintReport(DeviceManager.ReportType reportType)
 		{
 			try
 			{
-				if (reportType == ReportType.Z)
+				if (reportType == DeviceManager.ReportType.Z)
 				{
-					ScoPrinter.PrintReport(QuaneRen.Devices.Printers.ReportType.Z);
+					PrimaryPrinter.PrintReport(QuaneRen.Devices.Printers.ReportType.Z);
 					return true;
 				}
 				SessionInfo opened = OpenedSession;
@@ -218,7 +134,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				qp.Add(new QueryParam("SALES", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
 				qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", CurrentCashProfile.CashDeskId));
 				qp.Add(new QueryParam("SALES", "SESSID", "SESS", opened.SessionId));
-				DataTable rows = ScoDb.GetDir(new PrepQuery("SELECT SALESNUM, SALESSUM, SALESREFUND, SALESCANC FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS "
+				DataTable rows = LocalDb.GetDir(new PrepQuery("SELECT SALESNUM, SALESSUM, SALESREFUND, SALESCANC FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS "
 					+ "AND SESSID = :SESS AND SALESTAG = 0 AND DELFLAG = 0", qp), false);
 				Dictionary<int, bool> receipts = new Dictionary<int, bool>();
 				Money sales = new Money(0);
@@ -233,7 +149,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					else
 						sales += DomainDb.ToMoney(row["SALESSUM"]);
 				}
-				IFiscalPrinter printer = ScoPrinter;
+				IFiscalPrinter printer = PrimaryPrinter;
 				printer.BeginTextDoc();
 				printer.PrintTextLine("X-ОТЧЁТ");
 				printer.PrintTextLine(string.Format("Касса {0}, смена {1}", CurrentCashProfile.CashDeskId, opened.WorkDayId));
@@ -254,50 +170,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// <summary>Наличные в денежном ящике (по основному принтеру).</summary>
 		public Money SumInCashBox
 		{
-			get { return ScoPrinter.CashSum; }
+			get { return PrimaryPrinter.CashSum; }
 		}
 
-		/// <summary>
-		/// Внесение (cashIOType 1) или изъятие (0) суммы sum на основном принтере и строка CASHIO смены
-		/// (изъятие - с минусом).
-		/// </summary>
+		/// <summary>Внесение (cashIOType 1) или изъятие (0) суммы sum: см. CashIO(Money, bool, TxtBinInfo).</summary>
 		public bool CashIO(Money sum, int cashIOType, TxtBinInfo reason)
 		{
-			cashIOInProgress = true;
-			try
-			{
-				if (cashIOType == 0 && sum > ScoPrinter.CashSum)
-					return ScoError("В денежном ящике недостаточно наличных!");
-				if (!CheckOpenSession())
-					return false;
-				if (cashIOType == 1)
-					ScoPrinter.CashIn(sum);
-				else
-					ScoPrinter.CashOut(sum);
-				QueryParamCollection qp = new QueryParamCollection();
-				qp.Add(new QueryParam("CASHIO", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
-				qp.Add(new QueryParam("CASHIO", "SYSTEMID", "SYS", CurrentCashProfile.CashDeskId));
-				qp.Add(new QueryParam("CASHIO", "SESSID", "SESS", SessionInfo.SessionId));
-				qp.Add(new QueryParam("CASHIO", "CASHIOTIME", "TIME", Const.DateTimeToString(DateTime.Now)));
-				qp.Add(new QueryParam("CASHIO", "CASHIOSUM", "SUMMA", (cashIOType == 1 ? 1 : -1) * sum.DecimalAmount / 100));
-				qp.Add(new QueryParam("CASHIO", "CASHIERID", "CASHIER", ScoCashierId));
-				ScoDb.ExecuteNonQuery(new PrepQuery("INSERT INTO CASHIO (SAREAID, SYSTEMID, SESSID, CASHIOTIME, CASHIOSUM, CASHIERID) VALUES (:SAREA, :SYS, :SESS, :TIME, :SUMMA, :CASHIER)", qp));
-				// интерфейсу - конец фискальной части (он отвечает CashIOEnded)
-				if (domainCommon != null)
-					domainCommon.RunDomainAction(DomainActions.CashIOEnded);
-				else
-					RunAction(DomainActions.CashIOEnded, null);
-				return true;
-			}
-			catch (Exception ex)
-			{
-				Log.Write(ex, this);
-				return ScoError(ex.Message);
-			}
-			finally
-			{
-				cashIOInProgress = false;
-			}
+			return CashIO(sum, cashIOType == 1, reason);
 		}
 
 		/// <summary>Фискальная часть внесения/изъятия завершена.</summary>
@@ -317,7 +196,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		{
 			try
 			{
-				ScoPrinter.PrintRecCopy(frecNum);
+				PrimaryPrinter.PrintRecCopy(frecNum);
 				return true;
 			}
 			catch (Exception ex)
@@ -332,7 +211,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		{
 			try
 			{
-				IFiscalPrinter printer = ScoPrinter;
+				IFiscalPrinter printer = PrimaryPrinter;
 				printer.BeginTextDoc();
 				printer.PrintTextLine("ТЕСТОВЫЙ ЧЕК");
 				printer.PrintTextLine(string.Format("Касса {0}", CurrentCashProfile.CashDeskId));
@@ -356,7 +235,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				return;
 			try
 			{
-				IFiscalPrinter printer = ScoPrinter;
+				IFiscalPrinter printer = PrimaryPrinter;
 				printer.BeginTextDoc();
 				printer.PrintTextLine("ГАРАНТИЙНЫЙ ТАЛОН");
 				printer.PrintTextLine(string.Format("Чек {0} от {1:dd.MM.yyyy}", string.IsNullOrEmpty(receipt.FiscalNumber) ? receipt.SystemNumber.ToString() : receipt.FiscalNumber, DateTime.Now));
@@ -381,21 +260,29 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				QueryParamCollection qp = new QueryParamCollection();
 				qp.Add(new QueryParam("SALES", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
 				qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", CurrentCashProfile.CashDeskId));
-				DataTable last = ScoDb.GetDir(new PrepQuery("SELECT FRECNUM FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS AND DELFLAG = 0 ORDER BY SALESNUM DESC", qp), false);
+				DataTable last = LocalDb.GetDir(new PrepQuery("SELECT FRECNUM FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS AND DELFLAG = 0 ORDER BY SALESNUM DESC", qp), false);
 				return last.Rows.Count > 0 ? Convert.ToString(last.Rows[0]["FRECNUM"]) : string.Empty;
 			}
 		}
 
-		/// <summary>Валюты кассы (CURRENCY).</summary>
+		/// <summary>Валюты кассы (справочник CURRENCY; его нет - пусто).</summary>
 		public List<CurrencyInfo> AllCurrencies
 		{
 			get
 			{
 				List<CurrencyInfo> result = new List<CurrencyInfo>();
-				DataTable table = ScoDb.GetDir(new PrepQuery("SELECT CURRENCYID, CURRENCYNAME FROM CURRENCY WHERE DELFLAG = 0 ORDER BY CURRENCYID", new QueryParamCollection()), false);
-				foreach (DataRow row in table.Rows)
+				try
 				{
-					result.Add(new CurrencyInfo { CurrencyId = DomainDb.Int(row["CURRENCYID"]), CurrencyName = Convert.ToString(row["CURRENCYNAME"]) });
+					DataTable table = LocalDb.GetDir(new PrepQuery("SELECT CURRENCYID, CURRENCYNAME FROM CURRENCY WHERE DELFLAG = 0 ORDER BY CURRENCYID", new QueryParamCollection()), false);
+					foreach (DataRow row in table.Rows)
+					{
+						result.Add(new CurrencyInfo { CurrencyId = DomainDb.Int(row["CURRENCYID"]), CurrencyName = Convert.ToString(row["CURRENCYNAME"]) });
+					}
+				}
+				catch (Exception ex)
+				{
+					// справочника валют в базе кассы может не быть: валют нет
+					Log.Write(ex, this);
 				}
 				return result;
 			}
@@ -404,41 +291,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		#endregion
 
 		#region Поиск товаров
-
-		/// <summary>Окно поиска товара (интерфейс ожидания).</summary>
-		public void ShowFindArticleExt()
-		{
-			ShowWait("Поиск товара...");
-		}
-
-		public void HideFindArticleExt()
-		{
-			HideWait();
-		}
-
-		/// <summary>Товар по штрих-коду или коду с ценой профиля; не найден - сообщение об ошибке и null.</summary>
-		public Article FindArtExt(string barcode)
-		{
-			try
-			{
-				return new Article(barcode, 1, domainCommon);
-			}
-			catch (Exception ex)
-			{
-				ScoError(ex.Message);
-				return null;
-			}
-		}
-
-		/// <summary>
-		/// Группы каталога. В БД кассы групп товаров нет (только ART.GRPID): каталог недоступен - сообщение
-		/// и пустой список.
-		/// </summary>
-		public GrpInfo[] GetExtGroups(int? extGrpId, bool withImages)
-		{
-			ScoError("Каталог групп товаров в базе кассы отсутствует");
-			return new GrpInfo[0];
-		}
 
 		private const string FullArtSelect = "SELECT A.ARTCODE, A.ARTNAME, A.ARTSNAME, P.PACKID, P.PACKNAME, P.PROPERTYGRPID, P.PACKDTYPE, P.QUANTMASK, PR.PACKPRICE, "
 			+ "(SELECT MIN(E.EXBARCBODY) FROM EXBARC E WHERE E.PACKID = P.PACKID AND E.DELFLAG = 0) AS BARC "
@@ -449,7 +301,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		{
 			QueryParamCollection qp = new QueryParamCollection();
 			qp.Add(new QueryParam(table, field, "VAL", value));
-			DataTable rows = ScoDb.GetDir(new PrepQuery(FullArtSelect + where, qp), false);
+			DataTable rows = LocalDb.GetDir(new PrepQuery(FullArtSelect + where, qp), false);
 			List<ArtFullScoInfo> result = new List<ArtFullScoInfo>();
 			foreach (DataRow row in rows.Rows)
 			{
@@ -466,7 +318,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				{
 					Dictionary<int, decimal> numbers = new Dictionary<int, decimal>();
 					Dictionary<int, string> strings = new Dictionary<int, string>();
-					Article.ReadProperties(ScoDb, Convert.ToInt32(row["PROPERTYGRPID"]), numbers, strings);
+					Article.ReadProperties(LocalDb, Convert.ToInt32(row["PROPERTYGRPID"]), numbers, strings);
 					foreach (KeyValuePair<int, decimal> n in numbers)
 						info.NumberProperties[n.Key] = n.Value;
 					foreach (KeyValuePair<int, string> s in strings)
@@ -477,16 +329,35 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			return result.ToArray();
 		}
 
-		/// <summary>Товары группы extGrpId (ART.GRPID) со свойствами упаковок.</summary>
+		/// <summary>Статьи внешней группы :VAL каталога (ARTEXTGRP).</summary>
+		private const string ExtGroupArts = "A.ARTID IN (SELECT G.ARTID FROM ARTEXTGRP G WHERE G.EXTGRPID = :VAL AND G.DELFLAG = 0)";
+
+		/// <summary>Товары внешней группы extGrpId (ARTEXTGRP) со свойствами упаковок.</summary>
 		public ArtFullScoInfo[] GetFullArticlesFromExtGroup(int extGrpId)
 		{
-			return ReadFullArticles("A.GRPID = :VAL", "ART", "GRPID", extGrpId, true);
+			try
+			{
+				return ReadFullArticles(ExtGroupArts, "ARTEXTGRP", "EXTGRPID", extGrpId, true);
+			}
+			catch (Exception ex)
+			{
+				DomainError(ex);
+				return new ArtFullScoInfo[0];
+			}
 		}
 
-		/// <summary>Товары группы extGrpId без свойств упаковок.</summary>
+		/// <summary>Товары внешней группы extGrpId без свойств упаковок.</summary>
 		public ArtFullScoInfo[] GetArtsFromExtGroupNotProperty(int extGrpId)
 		{
-			return ReadFullArticles("A.GRPID = :VAL", "ART", "GRPID", extGrpId, false);
+			try
+			{
+				return ReadFullArticles(ExtGroupArts, "ARTEXTGRP", "EXTGRPID", extGrpId, false);
+			}
+			catch (Exception ex)
+			{
+				DomainError(ex);
+				return new ArtFullScoInfo[0];
+			}
 		}
 
 		/// <summary>Товары по кодам статей.</summary>
@@ -525,76 +396,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			qp.Add(new QueryParam("SALES", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
 			qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", systemId));
 			qp.Add(new QueryParam("SALES", "FRECNUM", "FREC", fiscalNumber ?? string.Empty));
-			return ScoDb.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS AND FRECNUM = :FREC AND SALESTAG = 0 "
+			return LocalDb.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS AND FRECNUM = :FREC AND SALESTAG = 0 "
 				+ "AND SALESREFUND = 0 AND DELFLAG = 0 ORDER BY SALESNUM, SALESPOS", qp), false);
-		}
-
-		/// <summary>Чек вида type из строк закрытого чека: его строки - строки к выбору (OfflineReceiptItems).</summary>
-		private bool OpenFromClosed(DataTable rows, Receipt.ReceiptType type, string fiscalNumber)
-		{
-			if (rows.Rows.Count == 0)
-				return ScoError(string.Format("Чек {0} не найден", fiscalNumber));
-			Receipt receipt = new Receipt(domainCommon, type, 0);
-			foreach (DataRow row in rows.Rows)
-			{
-				if (DomainDb.Int(row["SALESCANC"]) == 1)
-					continue;
-				bool piece = DomainDb.Int(row["SALESTYPE"]) == (int)Quantity.QuantityTypes.Piece;
-				decimal count = Convert.ToDecimal(row["SALESCOUNT"]);
-				Quantity quantity = piece ? new Quantity(count, Quantity.QuantityTypes.Piece) : new Quantity(count * 1000m, Quantity.QuantityTypes.Weight);
-				Receipt.OfflineReceiptItem item = new Receipt.OfflineReceiptItem(DomainDb.Int(row["SALESCODE"]), DomainDb.Int(row["PACKID"]),
-					DomainDb.ToMoney(row["SALESPRICE"]), new Quantity(0, quantity.Type));
-				item.Count = quantity;
-				item.TotalDiscountSum = DomainDb.ToMoney(row["SALESDISC"]);
-				try
-				{
-					item.ArticleName = new Article(Convert.ToString(row["PACKID"]), 1, domainCommon).ArticleName;
-				}
-				catch (MPDomainException)
-				{
-					item.ArticleName = Convert.ToString(row["SALESCODE"]);
-				}
-				receipt.OfflineReceiptItems.Add(item);
-			}
-			receipt.RefundReasonReceipt = fiscalNumber;
-			slots.SetReceipt(0, receipt);
-			return true;
-		}
-
-		/// <summary>Чек аннулирования по закрытому чеку этой кассы.</summary>
-		public bool FindNulabel(NulabelReceiptFindData data)
-		{
-			try
-			{
-				return OpenFromClosed(FindClosedReceipt(CurrentCashProfile.CashDeskId, data.FiscalNumber), Receipt.ReceiptType.Nulabel, data.FiscalNumber);
-			}
-			catch (Exception ex)
-			{
-				Log.Write(ex, this);
-				return ScoError(ex.Message);
-			}
-		}
-
-		/// <summary>Выход из чека аннулирования без него.</summary>
-		public void ExitNulabelReceipt()
-		{
-			Receipt receipt = slots.NulabelReceipt;
-			if (receipt != null)
-				receipt.CancelReceipt();
-		}
-
-		/// <summary>Чек возврата по закрытому чеку этой кассы.</summary>
-		public bool FindRefundSco(RefundReceiptFindData data)
-		{
-			try
-			{
-				return OpenFromClosed(FindClosedReceipt(CurrentCashProfile.CashDeskId, data.FiscalNumber), Receipt.ReceiptType.Refund, data.FiscalNumber);
-			}
-			catch (Exception ex)
-			{
-				Log.Write(ex, this);
-				return ScoError(ex.Message);
-			}
 		}
 
 		/// <summary>
@@ -630,42 +433,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			if (index < 0 || index >= foundRefundReceipts.Count)
 				return ScoError("Чек для возврата не выбран");
 			RefundReceiptCaption caption = foundRefundReceipts[index];
-			return OpenFromClosed(FindClosedReceipt(caption.CashDeskId, caption.FiscalNumber), Receipt.ReceiptType.Refund, caption.FiscalNumber);
-		}
-
-		#endregion
-
-		#region Отложенный чек
-
-		/// <summary>
-		/// Текущий чек откладывается: его строки (код упаковки, количество) - в файл Postponed/&lt;штрих-код чека&gt;.txt
-		/// папки программы, чек отменяется.
-		/// </summary>
-		public bool SavePostponedReceipt()
-		{
-			Receipt receipt = slots.CurrentReceipt;
-			if (receipt == null || !receipt.IsOpen || receipt.ReceiptItemsWithoutCancel.Length == 0)
-				return ScoError("Нет чека, который можно отложить");
-			if (receipt.Payments.Length > 0)
-				return ScoError("В чеке уже есть оплаты!");
-			try
-			{
-				string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Postponed");
-				Directory.CreateDirectory(folder);
-				StringBuilder text = new StringBuilder();
-				foreach (Receipt.ReceiptItem item in receipt.ReceiptItemsWithoutCancel)
-				{
-					text.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1};{2}", item.PackId, item.Count.Amount, (int)item.Count.Type));
-				}
-				File.WriteAllText(Path.Combine(folder, receipt.ReceiptBarcode + ".txt"), text.ToString());
-				receipt.CancelReceipt();
-				return true;
-			}
-			catch (Exception ex)
-			{
-				Log.Write(ex, this);
-				return ScoError(ex.Message);
-			}
+			return OpenBySale(caption.CashDeskId, caption.FiscalNumber, DateTime.Now, Receipt.ReceiptType.Refund);
 		}
 
 		#endregion

@@ -53,8 +53,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
-		private bool cashIOInProgress;
-
 		private IDomainCommon Environment
 		{
 			get { return domainCommon ?? this; }
@@ -76,7 +74,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		private int CashierIdForDb
 		{
-			get { return domainCommon != null ? domainCommon.CurrentCashierId : (currentCashier != null ? currentCashier.CashierId : 0); }
+			get { return currentCashier != null ? currentCashier.CashierId : (domainCommon != null ? domainCommon.CurrentCashierId : 0); }
 		}
 
 		/// <summary>Ошибка пользователю; всегда false.</summary>
@@ -90,7 +88,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		#region Рабочий день
 
 		/// <summary>
-		/// Открытая смена кассы; нет - открываются новые рабочий день и смена (и смена принтера).
+		/// Открытая смена кассы (больше 24 часов - ошибка: её нужно закрыть); нет - открываются новые рабочий
+		/// день и смена вошедшего кассира, одной транзакцией. Смена принтера не открыта - открывается.
 		/// Ошибка - сообщение и false.
 		/// </summary>
 		public bool CheckOpenSession()
@@ -99,10 +98,32 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				IMPDataBase db = LocalDb;
 				SessionInfo session = SessionInfo.FindOpened(db, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId);
+				if (session != null && DateTime.Now - session.SessionStart > TimeSpan.FromHours(24))
+				{
+					return ScoError("Смена превысила 24 часа! Закройте смену.");
+				}
 				if (session == null)
 				{
-					session = SessionInfo.OpenNew(db, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId, CashierIdForDb);
+					bool own = !db.InTransaction();
+					if (own)
+					{
+						db.BeginTransaction();
+					}
+					bool commit = false;
+					try
+					{
+						session = SessionInfo.OpenNew(db, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId, CashierIdForDb);
+						commit = true;
+					}
+					finally
+					{
+						if (own)
+						{
+							db.EndTransaction(commit);
+						}
+					}
 				}
+				session.CashierId = CashierIdForDb;
 				SetSession(session);
 				IFiscalPrinter printer = PrimaryPrinter;
 				if (!printer.SessionOpened)
@@ -115,65 +136,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				return DomainError(ex);
 			}
-		}
-
-		/// <summary>
-		/// Открытие чека запрещено: смена открыта больше суток назад (её нужно закрыть).
-		/// </summary>
-		public bool IsBlockReceiptOpening
-		{
-			get
-			{
-				try
-				{
-					SessionInfo session = SessionInfo.FindOpened(LocalDb, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId);
-					return session != null && DateTime.Now - session.SessionStart > TimeSpan.FromHours(24);
-				}
-				catch (Exception ex)
-				{
-					Log.Write(ex, this);
-					return false;
-				}
-			}
-		}
-
-		/// <summary>Закрытие рабочего дня: Z-отчёт основного принтера, конец смены и рабочего дня в БД.</summary>
-		public void CloseWorkDay()
-		{
-			try
-			{
-				PrimaryPrinter.PrintReport(QuaneRen.Devices.Printers.ReportType.Z);
-				SessionInfo.CloseOpened(LocalDb, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId, CashierIdForDb);
-			}
-			catch (Exception ex)
-			{
-				DomainError(ex);
-			}
-		}
-
-		/// <summary>Отчёт основного принтера: X - без гашения, Z - закрытие смены принтера.</summary>
-		public void PrintReport(DeviceManager.ReportType reportType)
-		{
-			try
-			{
-				PrimaryPrinter.PrintReport(reportType == DeviceManager.ReportType.Z ? QuaneRen.Devices.Printers.ReportType.Z : QuaneRen.Devices.Printers.ReportType.X_Z);
-			}
-			catch (Exception ex)
-			{
-				DomainError(ex);
-			}
-		}
-
-		/// <summary>Смена sessionId кассы профиля (нет - null).</summary>
-		public SessionInfo GetSeesionInfo(int sessionId)
-		{
-			return SessionInfo.Find(LocalDb, CurrentCashProfile.SareaId, CurrentCashProfile.CashDeskId, sessionId);
-		}
-
-		/// <summary>Наличные в ящике (по счётчику основного принтера).</summary>
-		public Money SumInCashBox
-		{
-			get { return PrimaryPrinter.CashSum; }
 		}
 
 		/// <summary>
@@ -221,6 +183,15 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				{
 					Log.Write(string.Format("{0} {1}: {2}", isCashIn ? "Внесение" : "Изъятие", sum, reason.TxtBinText), Log.MessageType.Info, this);
 				}
+				// интерфейсу - конец фискальной части (он отвечает CashIOEnded)
+				if (domainCommon != null)
+				{
+					domainCommon.RunDomainAction(DomainActions.CashIOEnded);
+				}
+				else
+				{
+					RunAction(DomainActions.CashIOEnded, null);
+				}
 				return true;
 			}
 			catch (Exception ex)
@@ -230,52 +201,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			finally
 			{
 				cashIOInProgress = false;
-			}
-		}
-
-		/// <summary>Внесение или изъятие закончено: ящик закрывается от новых операций до следующего.</summary>
-		public void CashIOEnded()
-		{
-			cashIOInProgress = false;
-		}
-
-		/// <summary>Идёт внесение или изъятие.</summary>
-		public bool IsCashIOInProgress
-		{
-			get { return cashIOInProgress; }
-		}
-
-		/// <summary>Копия чека frecNum на основном принтере.</summary>
-		public void PrintCopyReceipt(int frecNum)
-		{
-			try
-			{
-				PrimaryPrinter.PrintRecCopy(frecNum);
-			}
-			catch (Exception ex)
-			{
-				DomainError(ex);
-			}
-		}
-
-		/// <summary>Валюты кассы (справочник CURRENCY; его нет - пусто).</summary>
-		public List<CurrencyInfo> AllCurrencies
-		{
-			get
-			{
-				List<CurrencyInfo> result = new List<CurrencyInfo>();
-				try
-				{
-					foreach (DataRow row in LocalDb.GetDir(new PrepQuery("SELECT CURRENCYID FROM CURRENCY WHERE DELFLAG = 0 ORDER BY CURRENCYID", new QueryParamCollection()), false).Rows)
-					{
-						result.Add(new CurrencyInfo());
-					}
-				}
-				catch (Exception ex)
-				{
-					Log.Write(ex, this);
-				}
-				return result;
 			}
 		}
 
@@ -362,39 +287,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			return result.ToArray();
 		}
 
-		/// <summary>Товары (упаковки по умолчанию) статей artCodes.</summary>
-		public ArtFullScoInfo[] GetFullArticles(int[] artCodes)
-		{
-			List<ArtFullScoInfo> result = new List<ArtFullScoInfo>();
-			try
-			{
-				IMPDataBase db = LocalDb;
-				foreach (int artCode in artCodes)
-				{
-					result.AddRange(FullArticles(db, "SELECT ARTID FROM ART WHERE ARTCODE = :CODE AND DELFLAG = 0", "ART", "ARTCODE", artCode, null));
-				}
-			}
-			catch (Exception ex)
-			{
-				DomainError(ex);
-			}
-			return result.ToArray();
-		}
-
-		/// <summary>Товары внешней группы extGrpId (ARTEXTGRP).</summary>
-		public ArtFullScoInfo[] GetFullArticlesFromExtGroup(int extGrpId)
-		{
-			try
-			{
-				return FullArticles(LocalDb, "SELECT ARTID FROM ARTEXTGRP WHERE EXTGRPID = :GRP AND DELFLAG = 0", "ARTEXTGRP", "EXTGRPID", extGrpId, null).ToArray();
-			}
-			catch (Exception ex)
-			{
-				DomainError(ex);
-				return new ArtFullScoInfo[0];
-			}
-		}
-
 		/// <summary>
 		/// Товары, в названии которых есть text (без учёта регистра): из внешней группы extGrpId или из
 		/// всех (null); добавляются в list.
@@ -403,65 +295,22 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		{
 			try
 			{
-				IMPDataBase db = LocalDb;
 				string filter = (text ?? string.Empty).Trim();
-				List<ArtFullScoInfo> arts = extGrpId.HasValue
-					? FullArticles(db, "SELECT ARTID FROM ARTEXTGRP WHERE EXTGRPID = :GRP AND DELFLAG = 0", "ARTEXTGRP", "EXTGRPID", extGrpId.Value, filter)
-					: FullArticles(db, "SELECT ARTID FROM ART WHERE DELFLAG = 0 AND ARTID <> :ID", "ART", "ARTID", -1, filter);
-				list.AddRange(arts);
+				ArtFullScoInfo[] arts = extGrpId.HasValue
+					? ReadFullArticles(ExtGroupArts, "ARTEXTGRP", "EXTGRPID", extGrpId.Value, true)
+					: ReadFullArticles("A.ARTID <> :VAL", "ART", "ARTID", -1, true);
+				foreach (ArtFullScoInfo art in arts)
+				{
+					if (filter.Length == 0 || art.ArtName.IndexOf(filter, StringComparison.CurrentCultureIgnoreCase) >= 0)
+					{
+						list.Add(art);
+					}
+				}
 			}
 			catch (Exception ex)
 			{
 				DomainError(ex);
 			}
-		}
-
-		/// <summary>
-		/// Товары статей, которые даёт запрос artIdQuery (столбец ARTID): упаковка по умолчанию, её
-		/// штрих-код, цена уровня 1, свойства; filter - часть названия (пусто - все).
-		/// </summary>
-		private List<ArtFullScoInfo> FullArticles(IMPDataBase db, string artIdQuery, string table, string field, object value, string filter)
-		{
-			List<ArtFullScoInfo> result = new List<ArtFullScoInfo>();
-			foreach (DataRow idRow in DomainDb.Select(db, artIdQuery, table, field, value).Rows)
-			{
-				int artId = Convert.ToInt32(idRow["ARTID"]);
-				DataRow art = DomainDb.First(db, "SELECT * FROM ART WHERE ARTID = :ID AND DELFLAG = 0", "ART", "ARTID", artId);
-				if (art == null)
-				{
-					continue;
-				}
-				string artName = Convert.ToString(art[SyncConst.ART.ArtName]);
-				if (!string.IsNullOrEmpty(filter) && artName.IndexOf(filter, StringComparison.CurrentCultureIgnoreCase) < 0)
-				{
-					continue;
-				}
-				DataTable packs = DomainDb.Select(db, "SELECT * FROM PACK WHERE ARTID = :ID AND DELFLAG = 0 ORDER BY ISDEFAULT DESC, PACKID", "PACK", "ARTID", artId);
-				if (packs.Rows.Count == 0)
-				{
-					continue;
-				}
-				Article article = new Article(Convert.ToInt32(packs.Rows[0][SyncConst.Pack.PackID]), 1, Environment);
-				ArtFullScoInfo info = new ArtFullScoInfo();
-				info.ArtCode = article.ArtCode;
-				info.PackId = article.Pack.PackId;
-				info.BarCode = article.BarCode;
-				info.ArtName = artName;
-				info.ArticleName = string.IsNullOrEmpty(article.Pack.PackName) ? artName : artName + " " + article.Pack.PackName;
-				info.Price = article.Price;
-				info.QuantityType = article.Pack.QuantityType;
-				info.PartialType = article.Pack.PartialType;
-				foreach (SyncConst.NumProperty.PropertyKey key in Enum.GetValues(typeof(SyncConst.NumProperty.PropertyKey)))
-				{
-					decimal number = article.Pack.GetNumberProperty(key);
-					if (number != 0)
-					{
-						info.NumberProperties[(int)key] = number;
-					}
-				}
-				result.Add(info);
-			}
-			return result;
 		}
 
 		#endregion
@@ -474,7 +323,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		public bool FindNulabel(NulabelReceiptFindData data)
 		{
-			return OpenBySale(data.FiscalNumber, DateTime.Now, Receipt.ReceiptType.Nulabel);
+			return OpenBySale(CurrentCashProfile.CashDeskId, data.FiscalNumber, DateTime.Now, Receipt.ReceiptType.Nulabel);
 		}
 
 		/// <summary>
@@ -483,16 +332,16 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		public bool FindRefundSco(RefundReceiptFindData data)
 		{
-			return OpenBySale(data.FiscalNumber, data.ReceiptDate, Receipt.ReceiptType.Refund);
+			return OpenBySale(CurrentCashProfile.CashDeskId, data.FiscalNumber, data.ReceiptDate, Receipt.ReceiptType.Refund);
 		}
 
-		private bool OpenBySale(string fiscalNumber, DateTime before, Receipt.ReceiptType type)
+		private bool OpenBySale(int systemId, string fiscalNumber, DateTime before, Receipt.ReceiptType type)
 		{
 			try
 			{
 				QueryParamCollection qp = new QueryParamCollection();
 				qp.Add(new QueryParam("SALES", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
-				qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", CurrentCashProfile.CashDeskId));
+				qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", systemId));
 				qp.Add(new QueryParam("SALES", "FRECNUM", "FREC", fiscalNumber ?? string.Empty));
 				qp.Add(new QueryParam("SALES", "SALESTIME", "TIME", Const.DateTimeToString(before)));
 				DataTable lines = LocalDb.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS AND FRECNUM = :FREC"
@@ -520,8 +369,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						continue;
 					}
 					Quantity.QuantityTypes kind = (Quantity.QuantityTypes)DomainDb.Int(line["SALESTYPE"]);
+					// SALESCOUNT не штучного товара записан в килограммах (Receipt: Amount / 1000)
 					decimal count = Convert.ToDecimal(line["SALESCOUNT"]);
-					Quantity quantity = new Quantity(count, kind);
+					Quantity quantity = new Quantity(kind == Quantity.QuantityTypes.Piece ? count : count * 1000m, kind);
 					Receipt.OfflineReceiptItem item = new Receipt.OfflineReceiptItem(DomainDb.Int(line["SALESCODE"]), DomainDb.Int(line["PACKID"]),
 						DomainDb.ToMoney(line["SALESPRICE"]), new Quantity(0, kind));
 					item.Count = quantity;
@@ -568,19 +418,22 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// Откладывает текущий чек на сервере данных профиля (POSTPONEDREC через PostponedRec) и снимает его
 		/// с кассы. Нет чека, сервера или ошибка - сообщение.
 		/// </summary>
-		public void SavePostponedReceipt()
+		public bool SavePostponedReceipt()
 		{
 			Receipt receipt = slots.CurrentReceipt;
 			if (receipt == null || !receipt.IsOpen || receipt.ReceiptItemsWithoutCancel.Length == 0)
 			{
-				ShowDomainMessage(MessageType.Error, "Нет чека, который можно отложить.");
-				return;
+				return ScoError("Нет чека, который можно отложить.");
+			}
+			if (receipt.Payments.Length > 0)
+			{
+				return ScoError("В чеке уже есть оплаты!");
 			}
 			try
 			{
 				if (!CheckOpenSession())
 				{
-					return;
+					return false;
 				}
 				PostponedRecOnlineService service = new PostponedRecOnlineService(CurrentCashProfile.DataServerPath, 30000);
 				DataTable table = service.PostponedTable;
@@ -602,10 +455,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				table.Rows.Add(row);
 				service.AddReceipt(table);
 				receipt.CancelReceipt();
+				return true;
 			}
 			catch (Exception ex)
 			{
-				DomainError(ex);
+				return DomainError(ex);
 			}
 		}
 	}

@@ -11,8 +11,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>Ответ на вопрос оплаты (напечатан ли фискальный чек).</summary>
 	public enum PaymentQuestionAction
 	{
+		/// <summary>Нет (чек не напечатан): отменить последнюю оплату.</summary>
 		NO,
-		YES
+		/// <summary>Да: повторить закрытие чека.</summary>
+		YES,
+		Cancel = NO,
+		Repeat = YES
 	}
 
 	/// <summary>
@@ -22,7 +26,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// </summary>
 	public partial class Receipt
 	{
-		private bool cancelPaymenting;
 		private int? ageLimit;
 
 		/// <summary>В чеке нет ни строк, ни оплат.</summary>
@@ -31,28 +34,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			get { return receiptItems.Count == 0 && payments.Count == 0; }
 		}
 
-		/// <summary>Идёт оплата: Payment ядра синхронна, между вызовами оплата не идёт.</summary>
-		public bool IsPaymenting
-		{
-			get { return false; }
-		}
-
-		/// <summary>Идёт отмена оплат (CancelPayment).</summary>
-		public bool IsCancelPaymenting
-		{
-			get { return cancelPaymenting; }
-		}
-
 		/// <summary>Чек закрыт и напечатан.</summary>
 		public bool IsExitPrinted
 		{
 			get { return isClosed && IsPrinted; }
-		}
-
-		/// <summary>Чек оплачен полностью, но ещё не закрыт (идёт печать и запись).</summary>
-		public bool IsPrinting
-		{
-			get { return IsOpen && IsPaymentMode && receiptItems.Count > 0 && PaymentSum >= ReceiptSum; }
 		}
 
 		/// <summary>Возрастное ограничение чека (лет; null - нет).</summary>
@@ -63,47 +48,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		}
 
 		#region Сообщения оплаты
-
-		/// <summary>Ошибка банковского терминала последней оплаты (нет - null).</summary>
-		public string BankTerminalErrorMessage { get; internal set; }
-
-		/// <summary>Ошибка печати чека (нет - null).</summary>
-		public string PrintErrorInfo { get; internal set; }
-
-		/// <summary>Вопрос оплаты к пользователю (нет - null).</summary>
-		public string PaymentQuestion { get; internal set; }
-
-		/// <summary>Вопрос по чеку к пользователю (нет - null).</summary>
-		public string ReceiptErrorQuestionInfo { get; internal set; }
-
-		/// <summary>Код состояния банковского терминала последней оплаты.</summary>
-		public string BankTerminalStatusCode { get; internal set; }
-
-		/// <summary>Сообщение банковского терминала последней оплаты.</summary>
-		public string BankTerminalStatusMessage { get; internal set; }
-
-		/// <summary>Менеджер терминала текущей оплаты картой (нет - null).</summary>
-		public DeviceManager.MPBankTerminalManager BankTerminalManager { get; internal set; }
-
-		public bool IsEmptyBankTerminalManager
-		{
-			get { return BankTerminalManager == null; }
-		}
-
-		public void ResetPrintErrorInfo(bool result)
-		{
-			PrintErrorInfo = null;
-		}
-
-		public void ResetPaymentQuestion(PaymentQuestionAction action)
-		{
-			PaymentQuestion = null;
-		}
-
-		public void ResetReceiptErrorQuestionInfo(bool result)
-		{
-			ReceiptErrorQuestionInfo = null;
-		}
 
 		/// <summary>
 		/// Сообщения окна оплаты: что служба сообщений отдаёт подсистеме PaymentWindow на начало оплаты чека.
@@ -158,30 +102,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
-		/// <summary>Сколько ещё можно оплатить бонусами (не больше остатка к оплате).</summary>
-		public Money RestBonusPayment
-		{
-			get
-			{
-				Money rest = RestSum;
-				Money bonus = ReceiptDiscount != null && ReceiptDiscount.Client != null ? ReceiptDiscount.Client.ClientBonusSumma : new Money(0);
-				bonus -= BonusPaymentSum;
-				if (bonus < new Money(0))
-					bonus = new Money(0);
-				return bonus < rest ? bonus : rest;
-			}
-		}
-
 		/// <summary>Нужен гарантийный талон: профиль печатает их при закрытии чека.</summary>
 		public bool NeedPrintWarranty
 		{
 			get { return CurrentCashProfile.Parameters[CashPvg.PvgPrnWarrantyCardsOnCheckClose] && receiptItems.Count > 0; }
-		}
-
-		/// <summary>Оплаты чека возврата (для продажи - пусто).</summary>
-		public PaymentData[] RefundPayments
-		{
-			get { return receiptType == ReceiptType.Refund ? payments.ToArray() : new PaymentData[0]; }
 		}
 
 		#endregion
@@ -201,7 +125,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		{
 			if (!IsOpen)
 				return false;
-			cancelPaymenting = true;
+			isCancelPaymenting = true;
 			try
 			{
 				payments.Clear();
@@ -211,17 +135,21 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			finally
 			{
-				cancelPaymenting = false;
+				isCancelPaymenting = false;
 			}
 		}
 
-		private bool CancelPaymentOf(PaymentData payment, CashDeskPaymentType type, CashierPermissions permission)
+		/// <summary>
+		/// Отмена оплаты payment, если она одного из видов types (обёртки вызывают отмену для каждой оплаты
+		/// чека): нужно право permission.
+		/// </summary>
+		private bool CancelPaymentOf(PaymentData payment, CashDeskPaymentType[] types, CashierPermissions permission)
 		{
-			if (!IsOpen || payment == null || payment.PaymentType != type || !payments.Contains(payment))
+			if (!IsOpen || payment == null || Array.IndexOf(types, payment.PaymentType) < 0 || !payments.Contains(payment))
 				return false;
 			if (!CheckCancelPermission(permission))
 				return false;
-			cancelPaymenting = true;
+			isCancelPaymenting = true;
 			try
 			{
 				payments.Remove(payment);
@@ -231,28 +159,30 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			finally
 			{
-				cancelPaymenting = false;
+				isCancelPaymenting = false;
 			}
 		}
 
 		public bool CancelCashPayment(PaymentData payment, CashierPermissions permission)
 		{
-			return CancelPaymentOf(payment, CashDeskPaymentType.Cash, permission);
+			return CancelPaymentOf(payment, new CashDeskPaymentType[] { CashDeskPaymentType.Cash, CashDeskPaymentType.CASH }, permission);
 		}
 
 		public bool CancelCardPayment(PaymentData payment, CashierPermissions permission)
 		{
-			return CancelPaymentOf(payment, CashDeskPaymentType.Card, permission);
+			return CancelPaymentOf(payment, new CashDeskPaymentType[] { CashDeskPaymentType.Card, CashDeskPaymentType.CARD, CashDeskPaymentType.EMoney, CashDeskPaymentType.CreditCard }, permission);
 		}
 
 		public bool CancelBonusPayment(PaymentData payment, CashierPermissions permission)
 		{
-			return CancelPaymentOf(payment, CashDeskPaymentType.Bonus, permission);
+			return CancelPaymentOf(payment, new CashDeskPaymentType[] { CashDeskPaymentType.Bonus, CashDeskPaymentType.BONUSCARD }, permission);
 		}
 
 		/// <summary>Снять дисконтную карту (скидку чека) и пересчитать.</summary>
 		public void CancelDiscount()
 		{
+			if (!IsOpen)
+				return;
 			ReceiptDiscount = null;
 			ReceiptDiscountActive = false;
 			ReceiptBonusActive = false;
@@ -260,47 +190,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		}
 
 		#endregion
-
-		#region Строки аннулирования и возврата
-
-		/// <summary>В чек аннулирования - все строки исходного чека целиком.</summary>
-		public void SetMaxAllNulabelItems()
-		{
-			foreach (OfflineReceiptItem item in offlineReceiptItems)
-			{
-				item.SelectedCount = item.Count;
-			}
-		}
-
-		/// <summary>В чек возврата - все строки исходного чека целиком.</summary>
-		public void SetMaxAllRefundItems()
-		{
-			SetMaxAllNulabelItems();
-		}
-
-		/// <summary>Снять выбор строк возврата.</summary>
-		public void ClearRefundItems()
-		{
-			foreach (OfflineReceiptItem item in offlineReceiptItems)
-			{
-				item.SelectedCount = new Quantity(0, item.Count.Type);
-			}
-		}
-
-		#endregion
-
-		/// <summary>Товар по коду с количеством quantity (штуки или вес, как в Quantity).</summary>
-		public bool AddReceiptItem(string code, CashProfile.Device device, ArticleInputType? inputType, bool isModificator, bool showMessage, Quantity quantity)
-		{
-			if (!AddReceiptItem(code, device, inputType, isModificator, showMessage))
-				return false;
-			if (quantity != new Quantity(1, Quantity.QuantityTypes.Piece))
-			{
-				CurrentReceiptItem.Count = quantity;
-				Recalc();
-			}
-			return true;
-		}
 
 		#region Маркировка
 
@@ -360,29 +249,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				get { return CurrentPackage.NeedSiOrUkzEnter; }
 			}
-
-			/// <summary>Наименование для показа: товар и упаковка.</summary>
-			public string ArticleNameForView
-			{
-				get
-				{
-					string pack = CurrentPackage.PackName;
-					return string.IsNullOrEmpty(pack) ? ArticleName : ArticleName + " " + pack;
-				}
-			}
 		}
 
 		public partial class OfflineReceiptItem
 		{
-			private Quantity? count;
-
-			/// <summary>Количество строки в исходном чеке (не задано - выбранное).</summary>
-			public Quantity Count
-			{
-				get { return count ?? SelectedCount; }
-				set { count = value; }
-			}
-
 			/// <summary>Коды маркировки строки исходного чека.</summary>
 			public string Si { get; set; }
 

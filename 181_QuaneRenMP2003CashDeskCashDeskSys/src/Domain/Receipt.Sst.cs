@@ -42,10 +42,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			get { return isCancelPaymenting; }
 		}
 
-		/// <summary>Идёт печать чека.</summary>
+		/// <summary>Чек оплачен полностью, но ещё не закрыт (идёт печать и запись или её ошибка).</summary>
 		public bool IsPrinting
 		{
-			get { return isPaymenting && !IsPrinted && PaymentSum >= ReceiptSum; }
+			get { return IsOpen && IsPaymentMode && receiptItems.Count > 0 && PaymentSum >= ReceiptSum; }
 		}
 
 		/// <summary>Ошибка печати, которую кассир должен подтвердить (пусто - нет).</summary>
@@ -101,32 +101,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			refundPayments.AddRange(payments);
 		}
 
-		/// <summary>Сколько уже оплачено.</summary>
-		public Money PaymentedSum
-		{
-			get { return PaymentSum; }
-		}
-
-		/// <summary>Сумма бонусных оплат чека.</summary>
-		public Money BonusPaymentSum
-		{
-			get
-			{
-				Money sum = new Money(0);
-				foreach (PaymentData payment in payments)
-				{
-					if (IsBonusPaymentType(payment.PaymentType))
-					{
-						sum += payment.Summa;
-					}
-				}
-				return sum;
-			}
-		}
-
 		/// <summary>
 		/// Сколько ещё можно оплатить бонусами: остаток к оплате, но не больше стоимости строк сверх их
-		/// минимальной бонусной цены.
+		/// минимальной бонусной цены и не больше бонусов клиента.
 		/// </summary>
 		public Money RestBonusPayment
 		{
@@ -145,6 +122,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						}
 					}
 				}
+				// и не больше бонусов клиента дисконтной карты чека
+				Money clientBonus = ReceiptDiscount != null && ReceiptDiscount.Client != null ? ReceiptDiscount.Client.ClientBonusSumma : new Money(0);
+				if (clientBonus < allowed)
+				{
+					allowed = clientBonus;
+				}
 				allowed -= BonusPaymentSum;
 				Money rest = RestSum;
 				if (allowed < new Money(0))
@@ -152,24 +135,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					allowed = new Money(0);
 				}
 				return allowed < rest ? allowed : rest;
-			}
-		}
-
-		/// <summary>
-		/// Сообщения клиентов сервиса сообщений для окна оплаты (подсистема PaymentWindow) по чеку.
-		/// </summary>
-		public PaymentWindowMessage[] PaymentWindowMessages
-		{
-			get
-			{
-				List<PaymentWindowMessage> result = new List<PaymentWindowMessage>();
-				Hashtable parameters = new Hashtable();
-				parameters.Add(CashDeskEventInfo.Receipt, this);
-				foreach (MessageInfo message in MessageCenter.PaymentWindow.SendEvent(CashDeskEvents.StartPaymentWindow, parameters))
-				{
-					result.Add(new PaymentWindowMessage(message.Text, message.MaskTags));
-				}
-				return result.ToArray();
 			}
 		}
 
@@ -188,83 +153,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				Recalc();
 			}
 			return true;
-		}
-
-		/// <summary>Снимает скидку чека (дисконтную карту).</summary>
-		public void CancelDiscount()
-		{
-			if (!IsOpen)
-			{
-				return;
-			}
-			ReceiptDiscount = null;
-			ReceiptDiscountActive = false;
-			Recalc();
-		}
-
-		/// <summary>Отменяет все оплаты чека: он снова ждёт оплаты.</summary>
-		public void CancelPayment()
-		{
-			if (!IsOpen)
-			{
-				return;
-			}
-			isCancelPaymenting = true;
-			try
-			{
-				payments.Clear();
-				bankTerminalClientSlips.Clear();
-				IsPaymentMode = false;
-			}
-			finally
-			{
-				isCancelPaymenting = false;
-			}
-		}
-
-		/// <summary>Отмена оплаты наличными payment (нужно право permission).</summary>
-		public void CancelCashPayment(PaymentData payment, CashierPermissions permission)
-		{
-			CancelOnePayment(payment, permission);
-		}
-
-		/// <summary>Отмена оплаты картой payment (нужно право permission).</summary>
-		public void CancelCardPayment(PaymentData payment, CashierPermissions permission)
-		{
-			CancelOnePayment(payment, permission);
-		}
-
-		/// <summary>Отмена бонусной оплаты payment (нужно право permission).</summary>
-		public void CancelBonusPayment(PaymentData payment, CashierPermissions permission)
-		{
-			CancelOnePayment(payment, permission);
-		}
-
-		private void CancelOnePayment(PaymentData payment, CashierPermissions permission)
-		{
-			if (!IsOpen || !payments.Contains(payment))
-			{
-				return;
-			}
-			bool allowed = domainCommon != null ? domainCommon.CheckPermission(permission) : CashDeskDomainService.GetUniqueInstance().CheckPermission(permission);
-			if (!allowed)
-			{
-				Error(string.Format("Нет права отменить оплату ({0}).", permission), true);
-				return;
-			}
-			isCancelPaymenting = true;
-			try
-			{
-				payments.Remove(payment);
-				if (payments.Count == 0)
-				{
-					IsPaymentMode = false;
-				}
-			}
-			finally
-			{
-				isCancelPaymenting = false;
-			}
 		}
 
 		/// <summary>Ответ на ошибку печати: да - повторить закрытие чека, нет - оставить чек открытым.</summary>
@@ -398,32 +286,5 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			/// <summary>Возраст, с которого продаётся товар (0 - без ограничения).</summary>
 			public int AgeRestriction { get; set; }
 		}
-	}
-
-	/// <summary>
-	/// Сообщение окна оплаты: маска (текст сообщения) и значения её тегов.
-	/// </summary>
-	public class PaymentWindowMessage
-	{
-		public PaymentWindowMessage(string mask, Dictionary<string, string> tags)
-		{
-			Mask = mask ?? string.Empty;
-			Tags = tags ?? new Dictionary<string, string>();
-		}
-
-		public string Mask { get; private set; }
-
-		public Dictionary<string, string> Tags { get; private set; }
-	}
-
-	/// <summary>
-	/// Ответ кассира на вопрос при оплате.
-	/// </summary>
-	public enum PaymentQuestionAction
-	{
-		/// <summary>Повторить.</summary>
-		Repeat,
-		/// <summary>Отменить.</summary>
-		Cancel
 	}
 }
