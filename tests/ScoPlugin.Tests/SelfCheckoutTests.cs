@@ -74,6 +74,8 @@ namespace ScoPlugin.Tests
 			// the Oplati driver finds the till's database by this name
 			FileSettings.SetParameter("dbTypeCashDesk", "PostgreSQL");
 
+			// profiles are cached per process by profile and area: another plug-in's test may have loaded profile 1 of its own database
+			QuaneRen.MP2003.Wrappers.ReceiptProfileFactory.ClearProfileCache();
 			Provider = new ScoServiceProvider();
 			Provider.RegisterServiceContainer(new ServiceContainer());
 			Provider.RunableService.Start();

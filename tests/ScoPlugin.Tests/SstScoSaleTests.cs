@@ -165,6 +165,8 @@ namespace ScoPlugin.Tests
 			FileSettings.SetParameter(DBConst.psw, "quaneren", true);
 
 			// as 082's Plugin starts a plug-in found in bin/
+			// profiles are cached per process by profile and area: another plug-in's test may have loaded profile 1 of its own database
+			QuaneRen.MP2003.Wrappers.ReceiptProfileFactory.ClearProfileCache();
 			IMDSServiceProvider provider = new SstScoPlugin.SstScoServiceProvider();
 			Assert.Equal("SST_SCO_PROXY_SERVISE", provider.ServiceID);
 			provider.RegisterServiceContainer(new ServiceContainer());
