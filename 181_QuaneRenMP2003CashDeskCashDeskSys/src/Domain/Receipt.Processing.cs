@@ -262,9 +262,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			SareaId = sareaId;
 			CashierId = cashierId;
 		}
-
-		/// <summary>Кассир смены (не задан - 0).</summary>
-		public int CashierId { get; private set; }
 	}
 
 	public partial class PaymentData
