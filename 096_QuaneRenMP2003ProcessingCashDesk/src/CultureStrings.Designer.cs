@@ -439,5 +439,266 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Процессинговая касса.
+        /// </summary>
+        internal static string MainFormCaption {
+            get {
+                return ResourceManager.GetString("MainFormCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Кассир:.
+        /// </summary>
+        internal static string Cashier {
+            get {
+                return ResourceManager.GetString("Cashier", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Меню.
+        /// </summary>
+        internal static string Menu {
+            get {
+                return ResourceManager.GetString("Menu", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Калькулятор.
+        /// </summary>
+        internal static string Calculator {
+            get {
+                return ResourceManager.GetString("Calculator", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Отчёты.
+        /// </summary>
+        internal static string Reports {
+            get {
+                return ResourceManager.GetString("Reports", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Помощь.
+        /// </summary>
+        internal static string Help {
+            get {
+                return ResourceManager.GetString("Help", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Вход кассира.
+        /// </summary>
+        internal static string CashierLoginControllerName {
+            get {
+                return ResourceManager.GetString("CashierLoginControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Введите пароль или приложите ключ кассира.
+        /// </summary>
+        internal static string CashierLoginControllerDesc {
+            get {
+                return ResourceManager.GetString("CashierLoginControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пароль:.
+        /// </summary>
+        internal static string Password {
+            get {
+                return ResourceManager.GetString("Password", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Войти.
+        /// </summary>
+        internal static string Login {
+            get {
+                return ResourceManager.GetString("Login", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиенты.
+        /// </summary>
+        internal static string ClientControllerName {
+            get {
+                return ResourceManager.GetString("ClientControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Поиск клиента, его данные, карты и анкеты.
+        /// </summary>
+        internal static string ClientControllerDesc {
+            get {
+                return ResourceManager.GetString("ClientControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Найти клиента.
+        /// </summary>
+        internal static string FindClient {
+            get {
+                return ResourceManager.GetString("FindClient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Данные клиента.
+        /// </summary>
+        internal static string EditClient {
+            get {
+                return ResourceManager.GetString("EditClient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Карты.
+        /// </summary>
+        internal static string ClientCards {
+            get {
+                return ResourceManager.GetString("ClientCards", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкеты.
+        /// </summary>
+        internal static string ClientForms {
+            get {
+                return ResourceManager.GetString("ClientForms", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиент не выбран.
+        /// </summary>
+        internal static string ClientNotSelected {
+            get {
+                return ResourceManager.GetString("ClientNotSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Профиль кассы.
+        /// </summary>
+        internal static string PCashProfileControllerName {
+            get {
+                return ResourceManager.GetString("PCashProfileControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Торговая точка, касса, сервер данных и устройства кассы.
+        /// </summary>
+        internal static string PCashProfileControllerDesc {
+            get {
+                return ResourceManager.GetString("PCashProfileControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пароль администратора:.
+        /// </summary>
+        internal static string AdminPassword {
+            get {
+                return ResourceManager.GetString("AdminPassword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сохранить.
+        /// </summary>
+        internal static string Save {
+            get {
+                return ResourceManager.GetString("Save", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Название профиля.
+        /// </summary>
+        internal static string ProfileName {
+            get {
+                return ResourceManager.GetString("ProfileName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Торговая точка.
+        /// </summary>
+        internal static string SareaId {
+            get {
+                return ResourceManager.GetString("SareaId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Номер кассы.
+        /// </summary>
+        internal static string CashDeskId {
+            get {
+                return ResourceManager.GetString("CashDeskId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Название кассы.
+        /// </summary>
+        internal static string CashDeskName {
+            get {
+                return ResourceManager.GetString("CashDeskName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сервер данных.
+        /// </summary>
+        internal static string DataServerPath {
+            get {
+                return ResourceManager.GetString("DataServerPath", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Профиль кассы (код).
+        /// </summary>
+        internal static string OnlineProfileId {
+            get {
+                return ResourceManager.GetString("OnlineProfileId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Устройства.
+        /// </summary>
+        internal static string Devices {
+            get {
+                return ResourceManager.GetString("Devices", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Торговая точка, номер кассы и код профиля - числа..
+        /// </summary>
+        internal static string NotNumber {
+            get {
+                return ResourceManager.GetString("NotNumber", resourceCulture);
+            }
+        }
     }
 }

@@ -5,7 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using QuaneRen.Globals;
-using QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
+using static QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CommonUnits.Permissions;
@@ -32,10 +32,13 @@ using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
 using DataBaseService = QuaneRen.MP2003.ProcessingCashDesk.Services.DataBaseService;
 using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 using QuaneRen.MP2003.CommonUnits.SessionManagement;
+using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
+using CashProfile = QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm
 {
-    public class MainFormController : MenuController<IMainFormPresenter>
+    public class MainFormController : MenuController<IMainFormPresenter>, IApplicationController
     {
         /// <summary>
         /// Set in Run, so it stays null until Run has started.

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
+using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm
@@ -15,11 +17,21 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm
         private BaseView childForm;
         private Panel captionPanel;
         private Label captionLabel;
+        private MenuPanel sectionsPanel;
+        private FlowLayoutPanel commandPanel;
+        private Panel statusPanel;
+        private Label cashierLabel;
+        private Label workDayLabel;
 
         public MainFormView()
         {
             captionPanel = new Panel();
             captionLabel = new Label();
+            sectionsPanel = new MenuPanel();
+            commandPanel = new FlowLayoutPanel();
+            statusPanel = new Panel();
+            cashierLabel = new Label();
+            workDayLabel = new Label();
             SuspendLayout();
             captionLabel.Dock = DockStyle.Fill;
             captionLabel.Font = new Font("Arial", 15F, FontStyle.Bold | FontStyle.Italic);
@@ -28,6 +40,26 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm
             captionPanel.Dock = DockStyle.Top;
             captionPanel.Height = 33;
             Controls.Add(captionPanel);
+            // Разделы профиля, под ними команды кассы и строка состояния.
+            cashierLabel.Dock = DockStyle.Left;
+            cashierLabel.Width = 300;
+            cashierLabel.TextAlign = ContentAlignment.MiddleLeft;
+            cashierLabel.Font = new Font("Arial", 11F, FontStyle.Bold);
+            workDayLabel.Dock = DockStyle.Fill;
+            workDayLabel.TextAlign = ContentAlignment.MiddleRight;
+            workDayLabel.Font = new Font("Arial", 11F, FontStyle.Bold);
+            statusPanel.Controls.Add(workDayLabel);
+            statusPanel.Controls.Add(cashierLabel);
+            statusPanel.Dock = DockStyle.Bottom;
+            statusPanel.Height = 30;
+            commandPanel.Dock = DockStyle.Bottom;
+            commandPanel.Height = 50;
+            sectionsPanel.Dock = DockStyle.Fill;
+            sectionsPanel.Padding = new Padding(20);
+            Controls.Add(statusPanel);
+            Controls.Add(commandPanel);
+            Controls.Add(sectionsPanel);
+            sectionsPanel.BringToFront();
             BackColor = Color.FromArgb(208, 208, 201);
             ClientSize = new Size(800, 600);
             FormBorderStyle = FormBorderStyle.None;
@@ -44,6 +76,55 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm
         {
             get { return captionLabel.Text; }
             set { DoOperationTheViewThread(new MethodInvoker(() => captionLabel.Text = value)); }
+        }
+
+        /// <summary>
+        /// Разделы главной формы: по кнопке на контроллер раздела.
+        /// </summary>
+        public IGuiController[] Sections
+        {
+            get { return sectionsPanel.MenuControllers; }
+            set { DoOperationTheViewThread(new MethodInvoker(() => sectionsPanel.MenuControllers = value)); }
+        }
+
+        /// <summary>
+        /// Добавляет кнопку команды кассы (меню, выход ...).
+        /// </summary>
+        public FlatButton AddCommand(string text, EventHandler action)
+        {
+            FlatButton button = new FlatButton();
+            button.Size = new Size(150, 40);
+            button.Text = text;
+            button.Click += action;
+            DoOperationTheViewThread(new MethodInvoker(() => commandPanel.Controls.Add(button)));
+            return button;
+        }
+
+        /// <summary>
+        /// Текст о кассире в строке состояния.
+        /// </summary>
+        public string CashierText
+        {
+            get { return cashierLabel.Text; }
+            set { DoOperationTheViewThread(new MethodInvoker(() => cashierLabel.Text = value)); }
+        }
+
+        public string WorkDayText
+        {
+            get { return workDayLabel.Text; }
+        }
+
+        /// <summary>
+        /// Состояние рабочего дня в строке состояния, его цвета.
+        /// </summary>
+        public void SetWorkDayStatus(string text, Color foreColor, Color backColor)
+        {
+            DoOperationTheViewThread(new MethodInvoker(delegate
+            {
+                workDayLabel.Text = text;
+                workDayLabel.ForeColor = foreColor;
+                workDayLabel.BackColor = backColor;
+            }));
         }
 
         public override BaseView ChildForm

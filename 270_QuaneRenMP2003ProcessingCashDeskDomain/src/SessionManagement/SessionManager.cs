@@ -62,7 +62,9 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.SessionManagement
 		private static readonly string[] GatewayNamespaces = new string[]
 		{
 			"QuaneRen.MP2003.Gateways",
-			"QuaneRen.MP2003.ProcessingCashDesk.Gateways"
+			"QuaneRen.MP2003.ProcessingCashDesk.Gateways",
+			// загрузчики сущностей (IClientLoader ...), их реализуют те же шлюзы 056
+			"QuaneRen.MP2003.Entities"
 		};
 
 		private readonly object sync = new object();
