@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using ProcessingCashDesk.Tests;
+using QuaneRen.Globals;
+using QuaneRen.MP2003.CashDesk.Globals;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.ProcessingCashDesk.App;
+using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.CashierLogin;
+using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
+using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm;
+using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
+using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
+using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
+using Xunit;
+
+namespace ProcessingCashDeskApp.Tests
+{
+	/// <summary>
+	/// Job 1 of issue 17: the till starts as its Main starts it (settings file, main form, guest session,
+	/// MainFormController.Run) on a till's database with a profile: the profile with its devices (038's emulator),
+	/// the open work day, the cashier's login (a wrong password first), the main form with the profile's sections.
+	/// The cashier's hands are a timer: it answers message boxes and types at the login window.
+	/// </summary>
+	public class StartTests
+	{
+		/// <summary>
+		/// The profile (sections: clients), its local profile with the emulator as printer and authorization device,
+		/// a cashier group with its rights, the cashier (password 111) and a work day opened an hour ago.
+		/// </summary>
+		static TillDatabase Till(string name, params string[] more)
+		{
+			List<string> rows = new List<string>(new string[] {
+				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (7, 'Счета')",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 119, 1)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 182, 30)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 447, 30)",
+				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, DATASERVERPATH, CASHPROFILEID) VALUES (2, 'Основной', 1, 2, 3, 'Касса 3', '', 7)",
+				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 4, 1, 'BDA1C227-3FE0-4156-8929-00B5AF8CC025', 0, 1)",
+				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 105, 4)",
+				"INSERT INTO CASHIERGRP (CASHIERGRPDISABLED, CASHIERGRPID, CASHIERGRPNAME) VALUES (0, 1, 'Кассиры')",
+				"INSERT INTO CASHIER (CASHIERDISABLED, CASHIERGRPID, CASHIERID, CASHIERKEY, CASHIERNAME, CASHIERSAREACONTROL) VALUES (0, 1, 1, '111', 'Петрова', 0)",
+				"INSERT INTO CASHIERPVG (CASHIERGRPID, CASHIERPVGKEY, CASHIERPVGVALUE) VALUES (1, 5, 1)",
+				"INSERT INTO WORKDAY (SAREAID, SYSTEMID, WORKDAYID, WORKDAYSTART) VALUES (2, 3, 1, '" + DateTime.Now.AddHours(-1).ToString("yyyyMMddHHmmss") + "')" });
+			rows.AddRange(more);
+			return new TillDatabase(name, rows.ToArray());
+		}
+
+		/// <summary>
+		/// The settings file Main reads (FileSettingsService), pointing at the till's database.
+		/// </summary>
+		static void Settings(TillDatabase till)
+		{
+			string file = Path.Combine(Path.GetTempPath(), "qr_pcd_app_start.xml");
+			File.Delete(file);
+			FileSettings.Init(file);
+			foreach (System.Collections.DictionaryEntry e in till.ConParam())
+			{
+				FileSettings.SetParameter((string)e.Key, (string)e.Value);
+			}
+			FileSettings.SetParameter(DBConst.waitBeforeConnect, "1");
+		}
+
+		[Fact]
+		public void TheTillStartsWithItsProfileDevicesWorkDayCashierAndSections()
+		{
+			TillDatabase till = Till("app_start", "INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 111, 4)");
+			Settings(till);
+			Cashier cashier = new Cashier("999", "111");
+			MainFormView main = null;
+			try
+			{
+				cashier.Start();
+				main = Program.Start();
+
+				// The wrong password was refused, the right one let the cashier in.
+				Assert.Equal(CashDeskStings.GetString(CashDeskStings.CashierNotFound), Assert.Single(cashier.Messages));
+				Assert.Equal(2, cashier.Typed.Count);
+				PCashSession session = SessionManager.Instance.CurrentSession;
+				Assert.Equal("Петрова", session.Cashier.CashierName);
+				Assert.Equal(1, session.Cashier.CashierID);
+				Assert.True(session.PermissionChecker.Check(QuaneRen.MP2003.CommonUnits.Permissions.CashDeskPermissions.GetPermission(QuaneRen.MP2003.Globals.CashDesk.CashierPermissions.ApplicationExit)));
+				Assert.Same(session, MainFormController.Instance.Session);
+				Assert.Contains("Петрова", main.CashierText);
+
+				// Profile, devices and the open work day.
+				Assert.Equal("Счета", MainFormController.Instance.Profile.ProfileName);
+				Assert.NotNull(DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter);
+				Assert.True(WorkDayManager.GetUniqueInstance().IsWorkDayOpen);
+				Assert.StartsWith("До конца рабочего дня: 22:", main.WorkDayText);
+
+				// The main form with the profile's one section.
+				Assert.True(main.Visible);
+				IGuiController section = Assert.Single(main.Sections);
+				Assert.IsType<ClientController>(section);
+				Assert.Equal("Клиенты", section.ControllerInfo.Name);
+
+				// Restart from the exit window closes the main form and asks Main to start again.
+				MainFormController.Instance.Restart(false);
+				Application.DoEvents();
+				Assert.True(LocalCompManagment.RestartApplication);
+				Assert.False(main.Visible);
+			}
+			finally
+			{
+				cashier.Stop();
+				Program.Stop();
+				if (main != null && !main.IsDisposed)
+				{
+					main.Close();
+				}
+			}
+		}
+
+		[Fact]
+		public void WithoutAnAuthorizationDeviceTheCashierWhoDoesNotEditTheProfileStopsTheStart()
+		{
+			TillDatabase till = Till("app_nodevice");
+			Settings(till);
+			Cashier cashier = new Cashier();
+			cashier.Answer = false;
+			try
+			{
+				cashier.Start();
+				Assert.Throws<QuaneRen.MP2003.CashDesk.Globals.Exceptions.MPCashDeskAbortException>(delegate { Program.Start(); });
+				// The profile's error and the offer to edit it, refused: no login, no main form.
+				Assert.Contains("В подсистеме авторизации нет устройств", Assert.Single(cashier.Messages));
+				Assert.Empty(cashier.Typed);
+			}
+			finally
+			{
+				cashier.Stop();
+				Program.Stop();
+			}
+		}
+
+		/// <summary>
+		/// The cashier at the screen: answers each message box (and keeps its text), types the passwords in turn at
+		/// the login window and presses «Войти».
+		/// </summary>
+		class Cashier
+		{
+			readonly Queue<string> passwords;
+			readonly Timer timer = new Timer();
+			bool busy;
+			public bool Answer = true;
+			public readonly List<string> Messages = new List<string>();
+			public readonly List<string> Typed = new List<string>();
+
+			public Cashier(params string[] passwords)
+			{
+				this.passwords = new Queue<string>(passwords);
+				timer.Interval = 200;
+				timer.Tick += Tick;
+			}
+
+			public void Start() { timer.Start(); }
+
+			public void Stop() { timer.Stop(); }
+
+			void Tick(object sender, EventArgs e)
+			{
+				foreach (Form form in new List<Form>(OpenForms()))
+				{
+					if (!form.Visible)
+					{
+						continue;
+					}
+					if (form is MessageForm)
+					{
+						foreach (Control c in form.Controls)
+						{
+							if (c is Label)
+							{
+								Messages.Add(c.Text);
+							}
+						}
+						form.DialogResult = Answer ? DialogResult.Yes : DialogResult.No;
+						busy = false;
+					}
+					else if (form is CashierLoginView && !busy && passwords.Count > 0)
+					{
+						string password = passwords.Dequeue();
+						Control box = Find(form, "passwordBox");
+						box.Text = password;
+						Typed.Add(password);
+						Button login = (Button)Find(form, "Войти");
+						busy = true;
+						// The click runs after this tick: a refused password opens a message box of its own.
+						form.BeginInvoke(new MethodInvoker(delegate { login.PerformClick(); busy = false; }));
+					}
+				}
+			}
+
+			static IEnumerable<Form> OpenForms()
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					yield return form;
+				}
+			}
+
+			static Control Find(Control parent, string nameOrText)
+			{
+				foreach (Control c in parent.Controls)
+				{
+					if (c.Name == nameOrText || (c is Button && c.Text == nameOrText))
+					{
+						return c;
+					}
+					Control found = Find(c, nameOrText);
+					if (found != null)
+					{
+						return found;
+					}
+				}
+				return null;
+			}
+		}
+	}
+}
