@@ -98,6 +98,7 @@ namespace ProcessingCashDeskApp.Tests
 				IGuiController section = Assert.Single(main.Sections);
 				Assert.IsType<ClientController>(section);
 				Assert.Equal("Клиенты", section.ControllerInfo.Name);
+				Assert.Same(session, ((ClientController)section).Session);
 
 				// Restart from the exit window closes the main form and asks Main to start again.
 				MainFormController.Instance.Restart(false);

@@ -78,25 +78,11 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm
         #endregion
 
         /// <summary>
-        /// Разделы, которые разрешает профиль (раздел без своего окна пропускается и пишется в журнал), команды кассы.
+        /// Заголовок, команды кассы, кассир и состояние рабочего дня; разделы строятся при показе формы.
         /// </summary>
         public void InitMainForm()
         {
             MainForm.Caption = CultureStrings.MainFormCaption + " - " + Profile.ProfileName;
-            List<IGuiController> sections = new List<IGuiController>();
-            foreach (IGuiController section in Controller.MenuControllers)
-            {
-                try
-                {
-                    ControllerInfo info = section.ControllerInfo;
-                    sections.Add(section);
-                }
-                catch (Exception ex)
-                {
-                    Log.Write(ex, this);
-                }
-            }
-            MainForm.Sections = sections.ToArray();
 
             MainForm.AddCommand(CultureStrings.Menu, delegate { Controller.ShowExtendedMenu(); });
             MainForm.AddCommand(CultureStrings.Reports, delegate { Controller.ShowExtReport(); });
@@ -112,8 +98,27 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm
             UpdateWorkDayStatus();
         }
 
+        /// <summary>
+        /// Показывает главную форму с разделами профиля для сессии вошедшего кассира (после входа и после
+        /// блокировки разделы строятся заново); раздел без своего окна пропускается и пишется в журнал.
+        /// </summary>
         public void Show()
         {
+            List<IGuiController> sections = new List<IGuiController>();
+            foreach (IGuiController section in Controller.MenuControllers)
+            {
+                try
+                {
+                    ControllerInfo info = section.ControllerInfo;
+                    sections.Add(section);
+                }
+                catch (Exception ex)
+                {
+                    Log.Write(ex, this);
+                }
+            }
+            MainForm.Sections = sections.ToArray();
+
             PCashSession session = SessionManager.Instance.CurrentSession;
             if (session != null && session.Cashier != null)
             {
