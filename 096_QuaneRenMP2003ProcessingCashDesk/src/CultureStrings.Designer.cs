@@ -441,6 +441,465 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to X-отчёт.
+        /// </summary>
+        internal static string ReportPrintXControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintXControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать X-отчёта.
+        /// </summary>
+        internal static string ReportPrintXControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintXControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to X-отчёт по товарам.
+        /// </summary>
+        internal static string ReportPrintXByArticleControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintXByArticleControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать X-отчёта по товарам за рабочий день.
+        /// </summary>
+        internal static string ReportPrintXByArticleControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintXByArticleControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Z-отчёты по датам.
+        /// </summary>
+        internal static string ReportPrintZByDateControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintZByDateControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов фискальной памяти за период.
+        /// </summary>
+        internal static string ReportPrintZByDateControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintZByDateControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Z-отчёты по номерам.
+        /// </summary>
+        internal static string ReportPrintZByNumberControllerName {
+            get {
+                return ResourceManager.GetString("ReportPrintZByNumberControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать Z-отчётов фискальной памяти по номерам.
+        /// </summary>
+        internal static string ReportPrintZByNumberControllerDesc {
+            get {
+                return ResourceManager.GetString("ReportPrintZByNumberControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Быстрые отчёты.
+        /// </summary>
+        internal static string ChooseFastReportControllerName {
+            get {
+                return ResourceManager.GetString("ChooseFastReportControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбор и печать быстрых отчётов.
+        /// </summary>
+        internal static string ChooseFastReportControllerDesc {
+            get {
+                return ResourceManager.GetString("ChooseFastReportControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Тестовый чек.
+        /// </summary>
+        internal static string TestReceiptControllerName {
+            get {
+                return ResourceManager.GetString("TestReceiptControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать тестового чека.
+        /// </summary>
+        internal static string TestReceiptControllerDesc {
+            get {
+                return ResourceManager.GetString("TestReceiptControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Денежный калькулятор.
+        /// </summary>
+        internal static string CashCalculatorControllerName {
+            get {
+                return ResourceManager.GetString("CashCalculatorControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пересчёт наличных в денежном ящике.
+        /// </summary>
+        internal static string CashCalculatorControllerDesc {
+            get {
+                return ResourceManager.GetString("CashCalculatorControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Копия чека.
+        /// </summary>
+        internal static string ReceiptCopyControllerName {
+            get {
+                return ResourceManager.GetString("ReceiptCopyControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать копии последнего чека.
+        /// </summary>
+        internal static string ReceiptCopyControllerDesc {
+            get {
+                return ResourceManager.GetString("ReceiptCopyControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Денежный ящик.
+        /// </summary>
+        internal static string OpenCashBoxControllerName {
+            get {
+                return ResourceManager.GetString("OpenCashBoxControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открыть денежный ящик.
+        /// </summary>
+        internal static string OpenCashBoxControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenCashBoxControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать.
+        /// </summary>
+        internal static string Print {
+            get {
+                return ResourceManager.GetString("Print", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to С даты.
+        /// </summary>
+        internal static string DateFrom {
+            get {
+                return ResourceManager.GetString("DateFrom", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to По дату.
+        /// </summary>
+        internal static string DateTo {
+            get {
+                return ResourceManager.GetString("DateTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to С номера.
+        /// </summary>
+        internal static string NumberFrom {
+            get {
+                return ResourceManager.GetString("NumberFrom", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to По номер.
+        /// </summary>
+        internal static string NumberTo {
+            get {
+                return ResourceManager.GetString("NumberTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пересчитано:.
+        /// </summary>
+        internal static string CountedSum {
+            get {
+                return ResourceManager.GetString("CountedSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to В ящике по принтеру:.
+        /// </summary>
+        internal static string CashSumInDrawer {
+            get {
+                return ResourceManager.GetString("CashSumInDrawer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Расхождение:.
+        /// </summary>
+        internal static string Difference {
+            get {
+                return ResourceManager.GetString("Difference", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Замкнутый контур.
+        /// </summary>
+        internal static string ClosedLoopControllerName {
+            get {
+                return ResourceManager.GetString("ClosedLoopControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета клиента: открытие, пополнение, закрытие.
+        /// </summary>
+        internal static string ClosedLoopControllerDesc {
+            get {
+                return ResourceManager.GetString("ClosedLoopControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие депозита.
+        /// </summary>
+        internal static string OpenDepositLoopControllerName {
+            get {
+                return ResourceManager.GetString("OpenDepositLoopControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие депозитных счетов клиента.
+        /// </summary>
+        internal static string OpenDepositLoopControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenDepositLoopControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие кредита.
+        /// </summary>
+        internal static string OpenCreditLoopControllerName {
+            get {
+                return ResourceManager.GetString("OpenCreditLoopControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие кредитных счетов клиента.
+        /// </summary>
+        internal static string OpenCreditLoopControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenCreditLoopControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнение счёта.
+        /// </summary>
+        internal static string ChargeLoopControllerName {
+            get {
+                return ResourceManager.GetString("ChargeLoopControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнение основного счёта клиента.
+        /// </summary>
+        internal static string ChargeLoopControllerDesc {
+            get {
+                return ResourceManager.GetString("ChargeLoopControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрытие кредита.
+        /// </summary>
+        internal static string CloseCreditAccountControllerName {
+            get {
+                return ResourceManager.GetString("CloseCreditAccountControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Погашение долга и закрытие кредитного счёта.
+        /// </summary>
+        internal static string CloseCreditAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("CloseCreditAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиент.
+        /// </summary>
+        internal static string ClosedLoopClient {
+            get {
+                return ResourceManager.GetString("ClosedLoopClient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открыть счёт.
+        /// </summary>
+        internal static string ClosedLoopOpenAccount {
+            get {
+                return ResourceManager.GetString("ClosedLoopOpenAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнить.
+        /// </summary>
+        internal static string ClosedLoopChargeAccount {
+            get {
+                return ResourceManager.GetString("ClosedLoopChargeAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрыть счёт.
+        /// </summary>
+        internal static string ClosedLoopCloseAccount {
+            get {
+                return ResourceManager.GetString("ClosedLoopCloseAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выписка.
+        /// </summary>
+        internal static string ClosedLoopPrintInvoice {
+            get {
+                return ResourceManager.GetString("ClosedLoopPrintInvoice", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Карта.
+        /// </summary>
+        internal static string ClosedLoopFindCard {
+            get {
+                return ResourceManager.GetString("ClosedLoopFindCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиент не выбран.
+        /// </summary>
+        internal static string ClosedLoopNoClient {
+            get {
+                return ResourceManager.GetString("ClosedLoopNoClient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клиент: {0}{1}Счёт: {2}{1}Остаток: {3}.
+        /// </summary>
+        internal static string ClosedLoopClientInfo {
+            get {
+                return ResourceManager.GetString("ClosedLoopClientInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to нет.
+        /// </summary>
+        internal static string ClosedLoopNoAccount {
+            get {
+                return ResourceManager.GetString("ClosedLoopNoAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сумма.
+        /// </summary>
+        internal static string ClosedLoopSum {
+            get {
+                return ResourceManager.GetString("ClosedLoopSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Комментарий.
+        /// </summary>
+        internal static string ClosedLoopComment {
+            get {
+                return ResourceManager.GetString("ClosedLoopComment", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Долг клиента: {0}.
+        /// </summary>
+        internal static string ClosedLoopDebt {
+            get {
+                return ResourceManager.GetString("ClosedLoopDebt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Вернуть.
+        /// </summary>
+        internal static string ClosedLoopRefund {
+            get {
+                return ResourceManager.GetString("ClosedLoopRefund", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сумма возврата: {0}.
+        /// </summary>
+        internal static string ClosedLoopRefundSum {
+            get {
+                return ResourceManager.GetString("ClosedLoopRefundSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Неверная сумма.
+        /// </summary>
+        internal static string ClosedLoopIncorrectSum {
+            get {
+                return ResourceManager.GetString("ClosedLoopIncorrectSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Процессинговая касса.
         /// </summary>
         internal static string MainFormCaption {
