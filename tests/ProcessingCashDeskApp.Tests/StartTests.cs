@@ -12,6 +12,7 @@ using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
@@ -29,7 +30,7 @@ namespace ProcessingCashDeskApp.Tests
 	public class StartTests
 	{
 		/// <summary>
-		/// The profile (sections: clients), its local profile with the emulator as printer and authorization device,
+		/// The profile (sections: closed loop and clients; accounts and refunds off), its local profile with the emulator as printer and authorization device,
 		/// a cashier group with its rights, the cashier (password 111) and a work day opened an hour ago.
 		/// </summary>
 		static TillDatabase Till(string name, params string[] more)
@@ -37,6 +38,7 @@ namespace ProcessingCashDeskApp.Tests
 			List<string> rows = new List<string>(new string[] {
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (7, 'Счета')",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 119, 1)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 121, 1)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 182, 30)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 447, 30)",
 				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, DATASERVERPATH, CASHPROFILEID) VALUES (2, 'Основной', 1, 2, 3, 'Касса 3', '', 7)",
@@ -93,12 +95,14 @@ namespace ProcessingCashDeskApp.Tests
 				Assert.True(WorkDayManager.GetUniqueInstance().IsWorkDayOpen);
 				Assert.StartsWith("До конца рабочего дня: 22:", main.WorkDayText);
 
-				// The main form with the profile's one section.
+				// The main form with the profile's two sections, on the cashier's session.
 				Assert.True(main.Visible);
-				IGuiController section = Assert.Single(main.Sections);
-				Assert.IsType<ClientController>(section);
-				Assert.Equal("Клиенты", section.ControllerInfo.Name);
-				Assert.Same(session, ((ClientController)section).Session);
+				Assert.Equal(2, main.Sections.Length);
+				ClosedLoopController closedLoop = Assert.IsType<ClosedLoopController>(main.Sections[0]);
+				ClientController clients = Assert.IsType<ClientController>(main.Sections[1]);
+				Assert.Equal("Замкнутый контур", closedLoop.ControllerInfo.Name);
+				Assert.Equal("Клиенты", clients.ControllerInfo.Name);
+				Assert.Same(session, clients.Session);
 
 				// Restart from the exit window closes the main form and asks Main to start again.
 				MainFormController.Instance.Restart(false);
