@@ -1159,5 +1159,41 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("NotNumber", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Поиск клиента по имени или по комментарию к счёту.
+        /// </summary>
+        internal static string FindClientDesc {
+            get {
+                return ResourceManager.GetString("FindClientDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Карты клиента.
+        /// </summary>
+        internal static string FindCardDesc {
+            get {
+                return ResourceManager.GetString("FindCardDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Выбрать.
+        /// </summary>
+        internal static string Choose {
+            get {
+                return ResourceManager.GetString("Choose", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to По комментарию.
+        /// </summary>
+        internal static string FindByComment {
+            get {
+                return ResourceManager.GetString("FindByComment", resourceCulture);
+            }
+        }
     }
 }

@@ -8,6 +8,7 @@ using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ProcessingCashDesk.App;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.CashierLogin;
+using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Clients;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
@@ -31,7 +32,7 @@ namespace ProcessingCashDeskApp.Tests
 	{
 		/// <summary>
 		/// The profile (sections: closed loop and clients; accounts and refunds off), its local profile with the emulator as printer and authorization device,
-		/// a cashier group with its rights, the cashier (password 111) and a work day opened an hour ago.
+		/// a cashier group with its rights, the cashier (password 111), two clients and a work day opened an hour ago.
 		/// </summary>
 		static TillDatabase Till(string name, params string[] more)
 		{
@@ -39,6 +40,7 @@ namespace ProcessingCashDeskApp.Tests
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (7, 'Счета')",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 119, 1)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 121, 1)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 123, 2)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 182, 30)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 447, 30)",
 				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, DATASERVERPATH, CASHPROFILEID) VALUES (2, 'Основной', 1, 2, 3, 'Касса 3', '', 7)",
@@ -47,6 +49,8 @@ namespace ProcessingCashDeskApp.Tests
 				"INSERT INTO CASHIERGRP (CASHIERGRPDISABLED, CASHIERGRPID, CASHIERGRPNAME) VALUES (0, 1, 'Кассиры')",
 				"INSERT INTO CASHIER (CASHIERDISABLED, CASHIERGRPID, CASHIERID, CASHIERKEY, CASHIERNAME, CASHIERSAREACONTROL) VALUES (0, 1, 1, '111', 'Петрова', 0)",
 				"INSERT INTO CASHIERPVG (CASHIERGRPID, CASHIERPVGKEY, CASHIERPVGVALUE) VALUES (1, 5, 1)",
+				"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (103, 40, 'Kuznetsov', 0)",
+				"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (104, 40, 'Ivanov', 0)",
 				"INSERT INTO WORKDAY (SAREAID, SYSTEMID, WORKDAYID, WORKDAYSTART) VALUES (2, 3, 1, '" + DateTime.Now.AddHours(-1).ToString("yyyyMMddHHmmss") + "')" });
 			rows.AddRange(more);
 			return new TillDatabase(name, rows.ToArray());
@@ -104,6 +108,20 @@ namespace ProcessingCashDeskApp.Tests
 				Assert.Equal("Клиенты", clients.ControllerInfo.Name);
 				Assert.Same(session, clients.Session);
 
+				// The clients' section: the cashier finds a client by the start of his name and picks him.
+				clients.Show();
+				clients.FindClient();
+				FindClientView find = Assert.IsType<FindClientPresenter>(FindClientPresenter()).View;
+				Application.DoEvents();
+				Assert.Equal(2, ((ListBox)Cashier.Find(find, "clients")).Items.Count);
+				Cashier.Find(find, "searchBox").Text = "Kuz";
+				Assert.Single(((ListBox)Cashier.Find(find, "clients")).Items);
+				((Button)Cashier.Find(find, "Выбрать")).PerformClick();
+				Application.DoEvents();
+				Assert.Equal("Kuznetsov", clients.CurrentClient.ClientName);
+				Assert.False(find.Visible);
+				Assert.NotNull(Cashier.Find(((ClientPresenter)clients.Presenter).View, "Kuznetsov"));
+
 				// Restart from the exit window closes the main form and asks Main to start again.
 				MainFormController.Instance.Restart(false);
 				Application.DoEvents();
@@ -141,6 +159,22 @@ namespace ProcessingCashDeskApp.Tests
 				cashier.Stop();
 				Program.Stop();
 			}
+		}
+
+		/// <summary>
+		/// The clients' section's search window, open over the section.
+		/// </summary>
+		static object FindClientPresenter()
+		{
+			foreach (Form form in Application.OpenForms)
+			{
+				FindClientView view = form as FindClientView;
+				if (view != null && view.Visible)
+				{
+					return view.Controller.Presenter;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -209,11 +243,14 @@ namespace ProcessingCashDeskApp.Tests
 				}
 			}
 
-			static Control Find(Control parent, string nameOrText)
+			/// <summary>
+			/// The control named so, or the button or label with that text.
+			/// </summary>
+			public static Control Find(Control parent, string nameOrText)
 			{
 				foreach (Control c in parent.Controls)
 				{
-					if (c.Name == nameOrText || (c is Button && c.Text == nameOrText))
+					if (c.Name == nameOrText || ((c is Button || c is Label) && c.Text == nameOrText))
 					{
 						return c;
 					}

@@ -4,7 +4,7 @@ using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 
-namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Client
+namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Clients
 {
     public class ClientPresenter : PCashDeskPresenter<ClientController, IClientPresenter, ClientView>, IClientPresenter
     {

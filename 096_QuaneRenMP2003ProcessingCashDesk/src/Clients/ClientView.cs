@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 
-namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Client
+namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Clients
 {
     /// <summary>
     /// Раздел «Клиенты»: выбранный клиент, его поиск, данные, карты и анкеты.

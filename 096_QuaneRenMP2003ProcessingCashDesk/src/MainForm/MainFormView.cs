@@ -63,7 +63,9 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm
             BackColor = Color.FromArgb(208, 208, 201);
             ClientSize = new Size(800, 600);
             FormBorderStyle = FormBorderStyle.None;
-            StartPosition = FormStartPosition.CenterScreen;
+            // Дочерние формы встают от левого края экрана (ChildBaseForm): главная форма - в его углу.
+            StartPosition = FormStartPosition.Manual;
+            Location = new Point(0, 0);
             KeyPreview = true;
             Name = "MainFormView";
             ResumeLayout(false);
