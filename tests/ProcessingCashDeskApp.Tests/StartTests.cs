@@ -15,6 +15,7 @@ using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.RefundManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
@@ -31,7 +32,7 @@ namespace ProcessingCashDeskApp.Tests
 	public class StartTests
 	{
 		/// <summary>
-		/// The profile (sections: closed loop and clients; accounts and refunds off), its local profile with the emulator as printer and authorization device,
+		/// The profile (sections: closed loop, clients and refunds; accounts off), its local profile with the emulator as printer and authorization device,
 		/// a cashier group with its rights, the cashier (password 111), two clients and a work day opened an hour ago.
 		/// </summary>
 		static TillDatabase Till(string name, params string[] more)
@@ -40,6 +41,7 @@ namespace ProcessingCashDeskApp.Tests
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (7, 'Счета')",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 119, 1)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 121, 1)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 348, 1)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 123, 2)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 182, 30)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 447, 30)",
@@ -99,11 +101,12 @@ namespace ProcessingCashDeskApp.Tests
 				Assert.True(WorkDayManager.GetUniqueInstance().IsWorkDayOpen);
 				Assert.StartsWith("До конца рабочего дня: 22:", main.WorkDayText);
 
-				// The main form with the profile's two sections, on the cashier's session.
+				// The main form with the profile's three sections, on the cashier's session.
 				Assert.True(main.Visible);
-				Assert.Equal(2, main.Sections.Length);
+				Assert.Equal(3, main.Sections.Length);
 				ClosedLoopController closedLoop = Assert.IsType<ClosedLoopController>(main.Sections[0]);
 				ClientController clients = Assert.IsType<ClientController>(main.Sections[1]);
+				Assert.IsType<RefundReceiptController>(main.Sections[2]);
 				Assert.Equal("Замкнутый контур", closedLoop.ControllerInfo.Name);
 				Assert.Equal("Клиенты", clients.ControllerInfo.Name);
 				Assert.Same(session, clients.Session);

@@ -13,7 +13,6 @@ using QuaneRen.MP2003.ProcessingCenter.AccountManagement;
 using QuaneRen.MP2003.ProcessingCenter.Service;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint;
 using QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement;
-using QuaneRen.MP2003.ProcessingCashDesk.Services.DocumentPrintServiceManagement;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement
 {
@@ -143,7 +142,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement
         {
           // Created on first use and then reused; the timeout is 5 when the setting is absent.
           int serviceTimeout = Profile.Parameters.GetIntParameter( CashPvg.AccountServiceTimeout) ?? 5; 
-          accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.AccountHost], serviceTimeout);
+          accountService = AccountFactory.CreateRemoteService(Profile.Parameters[CashSPvg.ProcServerUrl], serviceTimeout);
         }
         return accountService;
       }

@@ -13,12 +13,17 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.OnlineServices
 		/// Чеки, оплаченные документами счёта с указанными идентификаторами.
 		/// </summary>
 		RefundServiceDataSet GetReceiptDataExt(Guid[] accountDocIds);
+
+		/// <summary>
+		/// Строки продаж чеков, оплаченных документами счёта с указанными идентификаторами.
+		/// </summary>
+		QuaneRen.MP2003.Globals.OfflineReceiptDataSet GetReceiptData(Guid[] accountDocIds);
 	}
 
 	/// <summary>
 	/// Клиент службы возвратов сервера данных: каждый вызов ждёт ответа не дольше заданного времени.
 	/// </summary>
-	public class RefundRecOnlineService
+	public partial class RefundRecOnlineService
 	{
 		private readonly string dataServerPath;
 		private readonly int replyTimeout;
