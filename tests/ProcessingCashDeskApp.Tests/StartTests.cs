@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using ProcessingCashDesk.Tests;
 using QuaneRen.Globals;
+using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.ProcessingCashDesk.App;
@@ -17,6 +19,10 @@ using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.RefundManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.ActionDocument;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Domain;
+using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
+using QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
 using Xunit;
@@ -31,6 +37,11 @@ namespace ProcessingCashDeskApp.Tests
 	/// </summary>
 	public class StartTests
 	{
+		/// <summary>
+		/// The cash slot of an interrupted deposit opening (097's SlotNumbers.OpenDeposit).
+		/// </summary>
+		const int OpenDepositSlot = 5;
+
 		/// <summary>
 		/// The profile (sections: closed loop, clients and refunds; accounts off), its local profile with the emulator as printer and authorization device,
 		/// a cashier group with its rights, the cashier (password 111), two clients and a work day opened an hour ago.
@@ -143,6 +154,48 @@ namespace ProcessingCashDeskApp.Tests
 		}
 
 		[Fact]
+		public void AnInterruptedOpeningIsOfferedAfterTheLoginAndClearedWhenRefused()
+		{
+			TillDatabase till = Till("app_restore", "INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 111, 4)");
+			Settings(till);
+			// A deposit opening interrupted before the last stop, in its cash slot.
+			SessionManager.Instance.ContextManager = till.ContextManager();
+			ICashSlotGateway slots = SessionManager.Instance.OpenGuestSession().GetGateway<ICashSlotGateway>();
+			OpenDepositActionDocument document = new OpenDepositActionDocument();
+			document.Client = new QuaneRen.MP2003.Entities.Client(103, 40, null, "Kuznetsov", null, false, 0, "", "", null);
+			document.Summa = new Money(500m);
+			MemoryStream stream = new MemoryStream();
+			new BinaryFormatter().Serialize(stream, document);
+			slots.Save(new CashSlot(OpenDepositSlot, stream.ToArray()));
+			SessionManager.Instance.CloseSession();
+
+			Cashier cashier = new Cashier("111");
+			// Not resumed, and the clearing confirmed.
+			cashier.Answers.Enqueue(false);
+			cashier.Answers.Enqueue(true);
+			MainFormView main = null;
+			try
+			{
+				cashier.Start();
+				main = Program.Start();
+
+				Assert.Equal(new string[] { "Открытие депозитного счёта было прервано. Продолжить?", "Удалить прерванную операцию?" },
+					cashier.Messages.ToArray());
+				Assert.Null(SessionManager.Instance.CurrentSession.GetGateway<ICashSlotGateway>().Load(OpenDepositSlot));
+				Assert.Null(ActionDocumentService.UniqueInstance.OpenDepositActionDocument.CurrentDocument);
+			}
+			finally
+			{
+				cashier.Stop();
+				Program.Stop();
+				if (main != null && !main.IsDisposed)
+				{
+					main.Close();
+				}
+			}
+		}
+
+		[Fact]
 		public void WithoutAnAuthorizationDeviceTheCashierWhoDoesNotEditTheProfileStopsTheStart()
 		{
 			TillDatabase till = Till("app_nodevice");
@@ -190,6 +243,8 @@ namespace ProcessingCashDeskApp.Tests
 			readonly Timer timer = new Timer();
 			bool busy;
 			public bool Answer = true;
+			/// <summary>Answers to the message boxes in turn; then Answer.</summary>
+			public readonly Queue<bool> Answers = new Queue<bool>();
 			public readonly List<string> Messages = new List<string>();
 			public readonly List<string> Typed = new List<string>();
 
@@ -221,7 +276,7 @@ namespace ProcessingCashDeskApp.Tests
 								Messages.Add(c.Text);
 							}
 						}
-						form.DialogResult = Answer ? DialogResult.Yes : DialogResult.No;
+						form.DialogResult = (Answers.Count > 0 ? Answers.Dequeue() : Answer) ? DialogResult.Yes : DialogResult.No;
 						busy = false;
 					}
 					else if (form is CashierLoginView && !busy && passwords.Count > 0)
