@@ -20,6 +20,10 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	public interface IUpdateDiscFormDomain
 	{
 		IUpdateDiscValAndCondFormDomain IUpdateDiscValAndCondFormDomain { get; }
+		event InfoEventHandler NeedToUpdateDBOperationInformation;
+		IUpdateDiscFormDiscDomain IDiscDomain { get; }
+		void Save();
+		void Clear();
 	}
 
 	/// <summary>
@@ -29,11 +33,15 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	public interface IDiscFormDomain
 	{
 		IUpdateDiscFormDomain IUpdateDiscFormDomain { get; }
+		event InfoEventHandler NeedToUpdateDBOperationInformation;
+		IDiscFormDiscDomain IDiscDomain { get; }
+		void Save();
+		void Clear();
 	}
 
-	internal class DiscFormDomain : IDiscFormDomain, IUpdateDiscFormDomain, IUpdateDiscValAndCondFormDomain, IChooseClntGrpFormDomain
+	internal partial class DiscFormDomain : IDiscFormDomain, IUpdateDiscFormDomain, IUpdateDiscValAndCondFormDomain, IChooseClntGrpFormDomain
 	{
-		public IUpdateDiscFormDomain IUpdateDiscFormDomain { get { return this; } }
+		public IUpdateDiscFormDomain IUpdateDiscFormDomain { get { return new DiscFormDomain(); } }
 		public IUpdateDiscValAndCondFormDomain IUpdateDiscValAndCondFormDomain { get { return this; } }
 		public IChooseClntGrpFormDomain IChooseClntGrpDomain { get { return this; } }
 

@@ -20,6 +20,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		Edit = Modify,
 		Editing = Modify,
 		UPDATE = Modify,
+		Update = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
 		RESTORE = Restore,
