@@ -15,6 +15,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	public interface IUpdateDiscValAndCondFormDomain
 	{
 		IChooseClntGrpFormDomain IChooseClntGrpDomain { get; }
+		IChooseDiscountClientFormDomain IChooseDiscountClientDomain { get; }
 	}
 
 	public interface IUpdateDiscFormDomain
