@@ -346,11 +346,13 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			public void Add(DiscInfo discInfo)
 			{
 				CurrentSAUser.Instance.Demand(PermissionObject.DiscForm, Permission.Create);
+				// Ключ резервируется вне транзакции Save.
+				int discId = SADataBase.NewId(Table, "DISCID");
 				owner.Stage(Table, delegate
 				{
 					CheckName(discInfo, -1);
 					List<QueryParam> values = Values(discInfo);
-					values.Add(SADataBase.P(Table, "DISCID", SADataBase.NewId(Table, "DISCID")));
+					values.Add(SADataBase.P(Table, "DISCID", discId));
 					SADataBase.Execute(
 						"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP, DELFLAG) " +
 						"VALUES (:DISCID, :DISCNAME, :DISCVAL, :DISCCOND, :DISCTIME, :DISCDATE, :DISCMANUALINP, 0)", values.ToArray());
