@@ -16,6 +16,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	{
 		IChooseClntGrpFormDomain IChooseClntGrpDomain { get; }
 		IChooseDiscountClientFormDomain IChooseDiscountClientDomain { get; }
+		IChooseDiscountArtFormDomain IChooseDiscountArtDomain { get; }
 	}
 
 	public interface IUpdateDiscFormDomain

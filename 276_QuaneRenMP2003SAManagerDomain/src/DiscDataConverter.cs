@@ -17,7 +17,14 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		WEDNESDAY = 8,
 		THURSDAY = 16,
 		FRIDAY = 32,
-		SATURDAY = 64
+		SATURDAY = 64,
+		Sunday = SUNDAY,
+		Monday = MONDAY,
+		Tuesday = TUESDAY,
+		Wednesday = WEDNESDAY,
+		Thursday = THURSDAY,
+		Friday = FRIDAY,
+		Saturday = SATURDAY
 	}
 
 	/// <summary>Вид даты скидки: без ограничения, период, дни недели.</summary>
@@ -25,22 +32,31 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	{
 		NonupDebarred = 0,
 		DateRange,
-		Days
+		Days,
+		Never = NonupDebarred,
+		Ranges = DateRange,
+		DaysOfWeak = Days
 	}
 
 	/// <summary>Вид времени скидки: нет ограничения или интервал.</summary>
 	public enum DiscTimeType
 	{
 		Absent = 0,
-		Range
+		Range,
+		AllDayLong = Absent
 	}
 
-	/// <summary>Вид условия скидки: нет условия, все части (&amp;), любая из частей (|).</summary>
+	/// <summary>
+	/// Вид условия скидки: нет условия, все части (&amp;), любая из частей (|); prvtInvalid — условие,
+	/// которое не разобрать (его ставит окно изменения акции).
+	/// </summary>
 	public enum DiscConditionType
 	{
 		NONE = 0,
 		CONJUNCTIVE,
-		DISJUNCTIVE
+		DISJUNCTIVE,
+		prvtInvalid,
+		None = NONE
 	}
 
 	/// <summary>Ошибка разбора полей скидки (DISCVAL, DISCCOND, DISCTIME, DISCDATE).</summary>

@@ -265,6 +265,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new DiscFormDomain(); }
 		}
 
+		public IDiscOfferFormDomain DiscOfferFormDomain
+		{
+			get { return new DiscOfferFormDomain(); }
+		}
+
 		public ISettingsFormDomain SettingsFormDomain
 		{
 			get { return new SettingsFormDomain(); }

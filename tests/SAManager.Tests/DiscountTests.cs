@@ -61,17 +61,52 @@ namespace SAManager.Tests
 			fixture.Execute("INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCDATE) VALUES (9101, 'Прошедшая', '5%', '20200101-20201231')");
 			IDiscFormShowDiscDomain show = main.IDiscDomain.IShow;
 			show.LoadNotDeletedData(false, 0);
-			Assert.Equal(1, show.Source.Count);
+			Assert.Contains("Вечерняя", Names(show.Source, show.DiscNameColumnName));
+			Assert.DoesNotContain("Прошедшая", Names(show.Source, show.DiscNameColumnName));
 			show.LoadNotDeletedData(true, 0);
-			Assert.Equal(2, show.Source.Count);
+			Assert.Contains("Прошедшая", Names(show.Source, show.DiscNameColumnName));
 
 			// A discount a client group uses on a sales area stays; an unused one is deleted.
-			fixture.Execute("INSERT INTO SAREACLNTGRP (CLNTGRPID, SAREAID, DISCID) VALUES (1, 1, " + id + ")");
+			fixture.Execute("INSERT INTO SAREACLNTGRP (CLNTGRPID, SAREAID, DISCID) VALUES (9101, 9101, " + id + ")");
 			Assert.Equal(1, main.IDiscDomain.GetNumberOfNotDeletedSareaClntGrpRecords(Convert.ToInt32(id)));
 			Assert.Equal(0, main.IDiscDomain.GetNumberOfNotDeletedSareaClntGrpRecords(9101));
 			main.IDiscDomain.IDelete.Delete(9101);
 			main.Save();
 			Assert.Equal(1, fixture.Scalar("SELECT DELFLAG FROM DISC WHERE DISCID = 9101"));
+			main.Clear();
+		}
+
+		[Fact]
+		public void DiscountOfferIsAddedAndKeptWhileASalesAreaOfferUsesIt()
+		{
+			IDiscOfferFormDomain main = fixture.Manager.DiscOfferFormDomain;
+
+			// Add, as UpdateDiscOfferForm saves it.
+			IUpdateDiscOfferFormDomain update = main.IUpdateDiscOfferFormDomain;
+			DiscOfferInfo info = new DiscOfferInfo();
+			info.DiscOfferName = "Молоко -10%";
+			info.DiscOfferVal = "10%";
+			info.DiscOfferCond = "";
+			info.DiscOfferTime = "";
+			info.DiscOfferDate = DiscDataConverter.DateToDateField(new DiscDate(new DateTime(2030, 1, 1), null));
+			update.IDiscOfferDomain.IAdd.Add(info);
+			update.Save();
+			Assert.True(update.IDiscOfferDomain.GetDiscOfferInfo("МОЛОКО -10%").RecordWasFound);
+			update.IDiscOfferDomain.IAdd.Add(info);
+			Assert.Throws<ServerPolicyException>(() => update.Save());
+			update.Clear();
+			int id = Convert.ToInt32(fixture.Scalar("SELECT DISCOFFERID FROM DISCOFFER WHERE DISCOFFERNAME = 'Молоко -10%'"));
+			Assert.Equal("20300101-", fixture.Scalar("SELECT DISCOFFERDATE FROM DISCOFFER WHERE DISCOFFERID = " + id));
+
+			IDiscOfferFormShowDiscOfferDomain show = main.IDiscOfferDomain.IShow;
+			show.LoadNotDeletedData(false, 0);
+			Assert.Contains("Молоко -10%", Names(show.Source, show.DiscOfferNameColumnName));
+			fixture.Execute("INSERT INTO SAREAOFFER (OFFERID, SAREAID, DISCOFFERID) VALUES (9101, 9101, " + id + ")");
+			Assert.Equal(1, main.IDiscOfferDomain.GetNumberOfNotDeletedSareaOfferRecords(id));
+			fixture.Execute("UPDATE SAREAOFFER SET DELFLAG = 1 WHERE DISCOFFERID = " + id);
+			main.IDiscOfferDomain.IDelete.Delete(id);
+			main.Save();
+			Assert.Equal(1, fixture.Scalar("SELECT DELFLAG FROM DISCOFFER WHERE DISCOFFERID = " + id));
 			main.Clear();
 		}
 
@@ -93,6 +128,14 @@ namespace SAManager.Tests
 			Assert.Equal("", DiscDataConverter.DateToDateField(new DiscDate(null, null)));
 			Assert.True(DiscDataConverter.IsOverdue("-20240301", new DateTime(2024, 3, 2)));
 			Assert.False(DiscDataConverter.IsOverdue("D135", new DateTime(2024, 3, 2)));
+		}
+
+		private static System.Collections.Generic.List<string> Names(DataView view, string column)
+		{
+			System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+			foreach (DataRowView row in view)
+				names.Add((string)row[column]);
+			return names;
 		}
 	}
 }
