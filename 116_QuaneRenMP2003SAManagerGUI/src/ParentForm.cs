@@ -1934,7 +1934,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void offerMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.OfferForm);
             if (openedForm == null)
             {
@@ -1947,10 +1946,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void clntGrpMenuItem_Click(object sender, EventArgs e)

@@ -112,6 +112,18 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		/// <summary>Скидки записаны: открытые списки скидок перечитываются.</summary>
 		private static event Action DiscsSaved;
 
+		/// <summary>Извещает открытые списки; ошибка одного окна не мешает остальным и записи.</summary>
+		private static void Notify(Action handlers)
+		{
+			if (handlers == null)
+				return;
+			foreach (Action handler in handlers.GetInvocationList())
+			{
+				try { handler(); }
+				catch (Exception ex) { QuaneRen.Globals.Log.Write(ex); }
+			}
+		}
+
 		private DiscStaging staging;
 		private DiscListDomain list;
 		private DiscEditPart edit;
@@ -160,9 +172,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public void Save()
 		{
 			Staging.Save();
-			Action handler = DiscsSaved;
-			if (handler != null)
-				handler();
+			Notify(DiscsSaved);
 		}
 
 		/// <summary>Окно закрыто: несохранённое отброшено, список больше не извещается.</summary>

@@ -129,6 +129,18 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		/// <summary>Акции записаны: открытые списки акций перечитываются.</summary>
 		private static event Action DiscOffersSaved;
 
+		/// <summary>Извещает открытые списки; ошибка одного окна не мешает остальным и записи.</summary>
+		private static void Notify(Action handlers)
+		{
+			if (handlers == null)
+				return;
+			foreach (Action handler in handlers.GetInvocationList())
+			{
+				try { handler(); }
+				catch (Exception ex) { QuaneRen.Globals.Log.Write(ex); }
+			}
+		}
+
 		private DiscOfferStaging staging;
 		private DiscOfferListDomain list;
 		private DiscOfferEditPart edit;
@@ -182,9 +194,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public void Save()
 		{
 			Staging.Save();
-			Action handler = DiscOffersSaved;
-			if (handler != null)
-				handler();
+			Notify(DiscOffersSaved);
 		}
 
 		/// <summary>Окно закрыто: несохранённое отброшено, список больше не извещается.</summary>

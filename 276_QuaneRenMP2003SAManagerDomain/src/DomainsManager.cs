@@ -270,6 +270,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new DiscOfferFormDomain(); }
 		}
 
+		public IOfferFormDomain OfferFormDomain
+		{
+			get { return new OfferFormDomain(); }
+		}
+
 		public ISettingsFormDomain SettingsFormDomain
 		{
 			get { return new SettingsFormDomain(); }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Windows.Forms;
 using QuaneRen.MP2003.SAManager.Domain;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using Xunit;
 
 namespace SAManager.Tests
@@ -108,6 +110,82 @@ namespace SAManager.Tests
 			main.Save();
 			Assert.Equal(1, fixture.Scalar("SELECT DELFLAG FROM DISCOFFER WHERE DISCOFFERID = " + id));
 			main.Clear();
+		}
+
+		[Fact]
+		public void OfferIsAddedFoundByTheListFilterAndDeleted()
+		{
+			fixture.Execute("INSERT INTO DISCOFFER (DISCOFFERID, DISCOFFERNAME, DISCOFFERVAL) VALUES (9201, 'Весенняя скидка', '5%')");
+			IOfferFormDomain main = fixture.Manager.OfferFormDomain;
+
+			// Add, as UpdateOfferForm saves it.
+			IUpdateOfferFormDomain update = main.IUpdateOffer;
+			Assert.Contains(new System.Collections.Generic.KeyValuePair<int, string>(9201, "Весенняя скидка"), update.GetDiscOffers());
+			OfferInfo info = new OfferInfo();
+			info.OfferName = "Весна";
+			info.OfferCode = 5;
+			info.DiscOfferId = 9201;
+			update.Add(info);
+			update.Save();
+			update.Clear();
+			OfferInfo twin = new OfferInfo();
+			twin.OfferName = " ВЕСНА ";
+			update = main.IUpdateOffer;
+			update.Add(twin);
+			Assert.Throws<ServerPolicyException>(() => update.Save());
+			update.Clear();
+
+			// The list window's filter (OfferForm._LoadData) finds it; nothing names it, so it is deleted.
+			string filter = "DELFLAG = 0 AND OFFERNAME LIKE 'Вес%'";
+			Assert.Equal(1, main.IOffer.IShow.LoadData(0, filter));
+			Assert.Equal(1, main.IOffer.GetNumberOfOfferRecords(filter));
+			int id = (int)main.IOffer.IShow.Source.Rows[0][main.IOffer.IShow.OfferIdColumnName];
+			Assert.Equal(0, main.IOffer.GetNumberOfNotDeletedArtRecords(id) + main.IOffer.GetNumberOfNotDeletedPackRecords(id));
+			main.IOffer.IDelete.Delete(id);
+			main.Save();
+			Assert.Equal(1, fixture.Scalar("SELECT DELFLAG FROM OFFER WHERE OFFERID = " + id));
+			Assert.Equal(0, main.IOffer.IShow.LoadData(0, filter));
+			main.Clear();
+		}
+
+		[Fact]
+		public void DiscountAndOfferScreensAreBuilt()
+		{
+			QuaneRen.MP2003.SAManager.GUI.SAManagerProfile.GetInstance().LoadSettings();
+			Exception error = null;
+			System.Threading.Thread thread = new System.Threading.Thread(delegate()
+			{
+				try
+				{
+					using (Form owner = new Form())
+					{
+						owner.CreateControl();
+						Form[] forms =
+						{
+							new DiscForm(fixture.Manager.DiscFormDomain),
+							new UpdateDiscForm(owner, fixture.Manager.DiscFormDomain.IUpdateDiscFormDomain, UserActionType.Add, -1),
+							new DiscOfferForm(fixture.Manager.DiscOfferFormDomain),
+							new UpdateDiscOfferForm(owner, fixture.Manager.DiscOfferFormDomain.IUpdateDiscOfferFormDomain, UserActionType.Add, -1),
+							new OfferForm(fixture.Manager.OfferFormDomain),
+							new UpdateOfferForm(owner, UserActionType.Add, fixture.Manager.OfferFormDomain.IUpdateOffer, -1),
+							new ChooseDiscForm(fixture.Manager.DiscFormDomain.IUpdateDiscFormDomain.IUpdateDiscValAndCondFormDomain.IChooseDiscountClientDomain)
+						};
+						foreach (Form form in forms)
+						{
+							Assert.False(string.IsNullOrEmpty(form.Text), form.Name);
+							form.Dispose();
+						}
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(System.Threading.ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
 		}
 
 		[Fact]

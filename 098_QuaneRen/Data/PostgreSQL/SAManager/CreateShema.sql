@@ -404,3 +404,13 @@ CREATE TABLE SAREAOFFER (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (OFFERID, SAREAID)
 );
+/* Offers: a name, a code, manual or not, the default discount offer; goods, groups and packs name them by OFFERID. */
+CREATE TABLE OFFER (
+	OFFERID integer PRIMARY KEY,
+	OFFERNAME varchar(255),
+	OFFERCODE integer,
+	OFFERMANUAL integer,
+	DISCOFFERID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
