@@ -270,6 +270,16 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new DiscFormDomain(); }
 		}
 
+		public IDiscOfferFormDomain DiscOfferFormDomain
+		{
+			get { return new DiscOfferFormDomain(); }
+		}
+
+		public IOfferFormDomain OfferFormDomain
+		{
+			get { return new OfferFormDomain(); }
+		}
+
 		public ISettingsFormDomain SettingsFormDomain
 		{
 			get { return new SettingsFormDomain(); }

@@ -384,3 +384,33 @@ CREATE TABLE SAREATXTBIN (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (SAREAID, TXTBINID)
 );
+/* Discount offers (акционные скидки): fields as in DISC; the sales areas' offers that use them. */
+CREATE TABLE DISCOFFER (
+	DISCOFFERID integer PRIMARY KEY,
+	DISCOFFERNAME varchar(255),
+	DISCOFFERCOND varchar(4000),
+	DISCOFFERDATE varchar(255),
+	DISCOFFERTIME varchar(255),
+	DISCOFFERVAL varchar(4000),
+	DISCOFFERMANUALINP integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE SAREAOFFER (
+	OFFERID integer NOT NULL,
+	SAREAID integer NOT NULL,
+	DISCOFFERID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (OFFERID, SAREAID)
+);
+/* Offers: a name, a code, manual or not, the default discount offer; goods, groups and packs name them by OFFERID. */
+CREATE TABLE OFFER (
+	OFFERID integer PRIMARY KEY,
+	OFFERNAME varchar(255),
+	OFFERCODE integer,
+	OFFERMANUAL integer,
+	DISCOFFERID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
