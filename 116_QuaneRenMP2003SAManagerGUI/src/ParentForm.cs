@@ -2204,7 +2204,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void numbersMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.NumbersForm);
             if (openedForm == null)
             {
@@ -2217,10 +2216,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void saUserMenuItem_Click(object sender, EventArgs e)

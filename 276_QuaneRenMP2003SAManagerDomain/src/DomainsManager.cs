@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -268,6 +268,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public ISettingsFormDomain SettingsFormDomain
 		{
 			get { return new SettingsFormDomain(); }
+		}
+
+		public INumbersFormDomain NumbersFormDomain
+		{
+			get { return new NumbersFormDomain(); }
 		}
 
 		#endregion
