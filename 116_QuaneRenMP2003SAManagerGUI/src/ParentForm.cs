@@ -1401,7 +1401,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void sAreaMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SareaFrom);
             if (openedForm == null)
             {
@@ -1414,10 +1413,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void prcLevelMenuItem_Click(object sender, EventArgs e)

@@ -275,6 +275,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new NumbersFormDomain(); }
 		}
 
+		public ISareaFormDomain SareaFormDomain
+		{
+			get { return new SareaFormDomain(); }
+		}
+
 		#endregion
 	}
 }
