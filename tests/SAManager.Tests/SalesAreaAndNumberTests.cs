@@ -1,0 +1,109 @@
+using System;
+using System.Data;
+using QuaneRen.MP2003.SAManager.Domain;
+using Xunit;
+
+namespace SAManager.Tests
+{
+	/// <summary>
+	/// Sales areas (SareaForm, UpdateSareaForm) and number values (NumbersForm, UpdateNumbersForm) through
+	/// their domains as the windows call them.
+	/// </summary>
+	[Collection("SAManager")]
+	public class SalesAreaAndNumberTests
+	{
+		private readonly SAManagerFixture fixture;
+
+		public SalesAreaAndNumberTests(SAManagerFixture fixture)
+		{
+			this.fixture = fixture;
+		}
+
+		private static DataRow Find(DataTable table, string column, int id)
+		{
+			foreach (DataRow row in table.Rows)
+				if (Convert.ToInt32(row[column]) == id)
+					return row;
+			return null;
+		}
+
+		[Fact]
+		public void SalesAreaIsSavedWithItsPriceLevelsAndItsNameStaysUnique()
+		{
+			fixture.Execute("INSERT INTO FIRM (FIRMID, FIRMNAME) VALUES (9301, 'Фирма ТП');" +
+				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (9301, 'Профиль ТП');" +
+				"INSERT INTO PRCLEVEL (PRCLEVELID, PRCLEVELNAME) VALUES (9301, 'Розница ТП'), (9302, 'Опт ТП');");
+
+			// What UpdateSareaForm._SaveData does for a new area: the area, then its used price levels.
+			IUpdateSareaFormDomain update = fixture.Manager.SareaFormDomain.IUpdateSareaFormDomain;
+			update.IPrclevelDomain.IShowDomain.LoadNotDeletedData();
+			Assert.NotNull(update.IPrclevelDomain.IShowDomain.Source.Rows.Find(9302));
+			SareaInfo info = new SareaInfo();
+			info.SareaName = "Магазин ТП";
+			info.FirmId = 9301;
+			info.CashierProfileId = 9301;
+			info.PrcLevelId = 9301;
+			info.ReceiptHeader = "Добро пожаловать";
+			info.SareaId = update.ISareaDomain.IAddDomain.GetLatestSareaId();
+			update.ISareaDomain.IAddDomain.Add(info);
+			update.ISareaPrcDomain.IAddDomain.Add(info.SareaId, 9301);
+			update.ISareaPrcDomain.IAddDomain.Add(info.SareaId, 9302);
+			update.Save();
+			Assert.Equal(2L, fixture.Scalar("SELECT COUNT(*) FROM SAREAPRC WHERE DELFLAG = 0 AND SAREAID = " + info.SareaId));
+
+			// Editing drops the wholesale level; the area reads back as saved.
+			IUpdateSareaFormDomain edit = fixture.Manager.SareaFormDomain.IUpdateSareaFormDomain;
+			edit.ISareaDomain.IShowDomain.LoadRecordIntoDataSet(info.SareaId);
+			Assert.Equal("Добро пожаловать", edit.ISareaDomain.IShowDomain.Source.ReceiptHeader);
+			edit.ISareaPrcDomain.IDeleteDomain.Delete(info.SareaId, 9302);
+			edit.Save();
+			edit.ISareaPrcDomain.IShowDomain.LoadDataIntoDataSet(info.SareaId);
+			Assert.Equal(1, edit.ISareaPrcDomain.IShowDomain.Source.Rows.Count);
+
+			// Another area may not take the name (any case); the list shows the area with its firm.
+			SareaInfo same = edit.ISareaDomain.GetSareaInfo("магазин тп");
+			Assert.Equal(info.SareaId, same.SareaId);
+			SareaInfo other = new SareaInfo();
+			other.SareaName = "МАГАЗИН ТП";
+			other.FirmId = 9301;
+			other.CashierProfileId = 9301;
+			other.PrcLevelId = 9301;
+			other.SareaId = edit.ISareaDomain.IAddDomain.GetLatestSareaId();
+			edit.ISareaDomain.IAddDomain.Add(other);
+			Assert.Throws<ServerPolicyException>(() => edit.Save());
+
+			ISareaFormDomain list = fixture.Manager.SareaFormDomain;
+			list.ISareaDomain.IShowDomain.LoadNotDeletedData();
+			Assert.Equal("Фирма ТП", Find(list.ISareaDomain.IShowDomain.Source, "SAREAID", info.SareaId)["FIRMNAME"]);
+			list.Clear();
+		}
+
+		[Fact]
+		public void NumberValueIsAddedAndOneInUseIsNotDeleted()
+		{
+			IUpdateNumbersFormDomain update = fixture.Manager.NumbersFormDomain.IUpdateNumbersFormDomain;
+			update.INumbersDomain.Add("Коэффициент ТП", 1.25m);
+			update.Save();
+			NumberInfo info = update.INumbersDomain.GetNumberInfo("коэффициент тп");
+			Assert.True(info.RecordWasFound);
+			Assert.Equal(1.25m, info.NumberValue);
+
+			INumbersFormDomain main = fixture.Manager.NumbersFormDomain;
+			INumbersFormShowNumbersDomain show = main.INumbersDomain.IShowDomain;
+			Assert.Equal(1, show.LoadData(100, false, "Коэфф"));
+			Assert.Equal(1.25m, (decimal)show.Source.Rows[0][show.NumberValueColumnName]);
+
+			fixture.Execute("INSERT INTO NUMPROPERTY (NUMBERID, NUMPROPERTYKEY, PROPERTYGRPID) VALUES (" + info.NumberId + ", 1, 9301)");
+			Assert.Equal(1, main.INumbersDomain.GetQuantityNotDeletedNumPropertyRecords(info.NumberId));
+			main.INumbersDomain.IDeleteDomain.Delete(info.NumberId);
+			Assert.Throws<ServerPolicyException>(() => main.Save());
+
+			fixture.Execute("UPDATE NUMPROPERTY SET DELFLAG = 1 WHERE NUMBERID = " + info.NumberId);
+			main.INumbersDomain.IDeleteDomain.Delete(info.NumberId);
+			main.Save();
+			Assert.Equal(0, show.LoadData(100, false, "Коэфф"));
+			Assert.Equal(1, main.INumbersDomain.GetQuantityNumbersRecords(true, "Коэфф"));
+			main.Clear();
+		}
+	}
+}
