@@ -1,5 +1,8 @@
 using System;
 using System.Data;
+using System.Threading;
+using System.Windows.Forms;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using QuaneRen.MP2003.SAManager.Domain;
 using Xunit;
 
@@ -104,6 +107,35 @@ namespace SAManager.Tests
 			Assert.Equal(0, show.LoadData(100, false, "Коэфф"));
 			Assert.Equal(1, main.INumbersDomain.GetQuantityNumbersRecords(true, "Коэфф"));
 			main.Clear();
+		}
+
+		[Fact]
+		public void SalesAreaAndNumberScreensAreBuilt()
+		{
+			QuaneRen.MP2003.SAManager.GUI.SAManagerProfile.GetInstance().LoadSettings();
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					using (SareaForm sareas = new SareaForm(fixture.Manager.SareaFormDomain))
+					using (NumbersForm numbers = new NumbersForm(fixture.Manager.NumbersFormDomain))
+					using (Form area = new UpdateSareaForm(sareas, UserActionType.Add, fixture.Manager.SareaFormDomain.IUpdateSareaFormDomain, -1))
+					using (Form number = new UpdateNumbersForm(numbers, fixture.Manager.NumbersFormDomain.IUpdateNumbersFormDomain, UserActionType.Add, -1))
+					{
+						Assert.Equal("Добавление точки продаж", area.Text);
+						Assert.Equal("Добавление значения", number.Text);
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
 		}
 	}
 }

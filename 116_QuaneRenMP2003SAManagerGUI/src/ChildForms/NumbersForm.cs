@@ -613,6 +613,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
 		private void numbersDataGrid_Resize(object sender, System.EventArgs e)
 		{
+			// Under Mono the form autoscales inside InitializeComponent, before the domain is set.
+			if (showNumbersDomain == null) return;
 			//индекс последней колонки
 			int i = 0;
 			int width = 0;
