@@ -593,12 +593,13 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 extGrpForm.SetSareaId(sareaId);
             }
 
+#endif
+
             HallForm hallForm = (HallForm)this.FindForm(Consts.Forms.Tags.HallForm);
             if (hallForm != null)
             {
                 hallForm.SetSareaId(sareaId);
             }
-#endif
 
             foreach (var view in this.viewPresenters.Keys)
             {
@@ -1133,11 +1134,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void hallForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             HallForm hallForm = sender as HallForm;
             hallForm.Closed -= new EventHandler(hallForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         /// <summary>
@@ -1662,7 +1661,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void hallMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.HallForm);
             if (openedForm == null)
             {
@@ -1678,10 +1676,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void printerSchemesMenuItem_Click(object sender, EventArgs e)

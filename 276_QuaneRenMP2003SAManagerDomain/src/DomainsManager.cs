@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS", "HALL" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -278,6 +278,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public ISareaFormDomain SareaFormDomain
 		{
 			get { return new SareaFormDomain(); }
+		}
+
+		public IHallFormDomain HallFormDomain
+		{
+			get { return new HallFormDomain(); }
 		}
 
 		#endregion

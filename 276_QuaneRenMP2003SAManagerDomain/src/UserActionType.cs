@@ -14,15 +14,18 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		CREATE = New,
 		Insert = New,
 		AddRecord = New,
+		AddActionType = New,
 		Modify = 1,
 		ModifyRecord = Modify,
 		MODIFY = Modify,
 		Edit = Modify,
 		Editing = Modify,
 		UPDATE = Modify,
+		EditActionType = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
 		RESTORE = Restore,
-		Restoring = Restore
+		Restoring = Restore,
+		RestoreActionType = Restore
 	}
 }

@@ -5,7 +5,6 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using QuaneRen.MP2003.Environment;
 using QuaneRen.MP2003.SAManager.Domain;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms

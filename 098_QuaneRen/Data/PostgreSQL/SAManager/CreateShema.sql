@@ -427,3 +427,33 @@ CREATE TABLE IF NOT EXISTS PRNSCHEME (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* Halls of a sales area and their places (tables) on the hall's plan. */
+CREATE TABLE HALL (
+	HALLID integer PRIMARY KEY,
+	SAREAID integer,
+	HALLNAME varchar(255),
+	HALLPICTURE bytea,
+	HALLMINIPICTURE bytea,
+	HALLSORTKEY integer,
+	HALLFASTKEY varchar(64),
+	PRNSCHEMEID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE PLACE (
+	HALLID integer NOT NULL,
+	PLACEID integer NOT NULL,
+	PLACENAME varchar(255),
+	PLACEX integer,
+	PLACEY integer,
+	PLACESIZEX integer,
+	PLACESIZEY integer,
+	PLACEFONTSIZE integer,
+	PLACEVIEWTYPE integer,
+	PLACEPICTURE bytea,
+	PRNSCHEMEID integer,
+	PLACETARIFF integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (HALLID, PLACEID)
+);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using System.Windows.Forms;
@@ -9,15 +10,15 @@ using Xunit;
 namespace SAManager.Tests
 {
 	/// <summary>
-	/// Sales areas (SareaForm, UpdateSareaForm) and number values (NumbersForm, UpdateNumbersForm) through
+	/// Sales areas (SareaForm, UpdateSareaForm), halls (HallForm, UpdateHallForm, UpdatePlaceForm) and number values (NumbersForm, UpdateNumbersForm) through
 	/// their domains as the windows call them.
 	/// </summary>
 	[Collection("SAManager")]
-	public class SalesAreaAndNumberTests
+	public class SalesAreaHallNumberTests
 	{
 		private readonly SAManagerFixture fixture;
 
-		public SalesAreaAndNumberTests(SAManagerFixture fixture)
+		public SalesAreaHallNumberTests(SAManagerFixture fixture)
 		{
 			this.fixture = fixture;
 		}
@@ -122,9 +123,13 @@ namespace SAManager.Tests
 					using (NumbersForm numbers = new NumbersForm(fixture.Manager.NumbersFormDomain))
 					using (Form area = new UpdateSareaForm(sareas, UserActionType.Add, fixture.Manager.SareaFormDomain.IUpdateSareaFormDomain, -1))
 					using (Form number = new UpdateNumbersForm(numbers, fixture.Manager.NumbersFormDomain.IUpdateNumbersFormDomain, UserActionType.Add, -1))
+					using (HallForm halls = new HallForm(fixture.Manager.HallFormDomain, null))
+					using (Form hall = new UpdateHallForm(halls, fixture.Manager.HallFormDomain.IUpdateHallFormDomain, UserActionType.Add, null))
+					using (Form place = new UpdatePlaceForm(hall, fixture.Manager.HallFormDomain.IUpdateHallFormDomain.IUpdatePlaceFormDomain))
 					{
 						Assert.Equal("Добавление точки продаж", area.Text);
 						Assert.Equal("Добавление значения", number.Text);
+						Assert.Equal("Добавление зала", hall.Text);
 					}
 				}
 				catch (Exception ex)
@@ -136,6 +141,66 @@ namespace SAManager.Tests
 			thread.Start();
 			Assert.True(thread.Join(60000));
 			Assert.Null(error);
+		}
+
+		private static PlaceInfo Place(int placeId, string name)
+		{
+			PlaceInfo place = new PlaceInfo();
+			place.PlaceId = placeId;
+			place.PlaceName = name;
+			place.PlaceSizeX = 50;
+			place.PlaceSizeY = 50;
+			place.PlaceFontSize = 8;
+			return place;
+		}
+
+		[Fact]
+		public void HallIsSavedWithItsPlacesAndARemovedPlaceIsMarkedDeleted()
+		{
+			fixture.Execute("INSERT INTO SAREA (SAREAID, SAREANAME) VALUES (9311, 'Кафе ТП')");
+
+			// What UpdateHallForm does for a new hall: an id at once, places from UpdatePlaceForm, then save.
+			IUpdateHallFormDomain update = fixture.Manager.HallFormDomain.IUpdateHallFormDomain;
+			HallInfo hall = new HallInfo();
+			hall.HallId = update.IHallDomain.IUpdateDomain.GetLatestHallId();
+			hall.SareaId = 9311;
+			hall.HallName = "Веранда";
+			hall.HallPicture = new byte[] { 1, 2, 3 };
+			update.IHallDomain.IUpdateDomain.Add(hall);
+			Assert.Throws<ServerPolicyException>(() => update.Save());
+
+			Assert.False(update.IUpdatePlaceFormDomain.PlaceIdIsUsed(1, null));
+			update.IPlaceDomain.IUpdateDomain.Add(new List<PlaceInfo> { Place(1, "Стол 1"), Place(2, "Стол 2") });
+			Assert.True(update.IUpdatePlaceFormDomain.PlaceIdIsUsed(1, null));
+			update.IHallDomain.IUpdateDomain.Add(hall);
+			update.Save();
+			Assert.Equal(2L, fixture.Scalar("SELECT COUNT(*) FROM PLACE WHERE DELFLAG = 0 AND HALLID = " + hall.HallId));
+
+			// Editing: the hall and its places read back; dropping place 2 marks it deleted.
+			IUpdateHallFormDomain edit = fixture.Manager.HallFormDomain.IUpdateHallFormDomain;
+			edit.IHallDomain.IShowDomain.LoadRecordIntoDataSet(hall.HallId);
+			Assert.Equal(new byte[] { 1, 2, 3 }, edit.IHallDomain.IShowDomain.Source.HallPicture);
+			edit.IPlaceDomain.IShowDomain.LoadRecordsIntoDataSet(hall.HallId, UserActionType.Modify);
+			Assert.Equal(2, edit.IPlaceDomain.IShowDomain.Source.Count);
+			edit.IPlaceDomain.IUpdateDomain.Delete(edit.IPlaceDomain.IShowDomain.Source[1]);
+			edit.IHallDomain.IUpdateDomain.Modify(edit.IHallDomain.IShowDomain.Source);
+			edit.Save();
+			Assert.Equal(1L, fixture.Scalar("SELECT COUNT(*) FROM PLACE WHERE DELFLAG = 1 AND HALLID = " + hall.HallId));
+
+			// Another hall of the same area may not take the name; the list shows the area's halls.
+			IUpdateHallFormDomain other = fixture.Manager.HallFormDomain.IUpdateHallFormDomain;
+			HallInfo same = new HallInfo();
+			same.HallId = other.IHallDomain.IUpdateDomain.GetLatestHallId();
+			same.SareaId = 9311;
+			same.HallName = "ВЕРАНДА";
+			other.IPlaceDomain.IUpdateDomain.Add(new List<PlaceInfo> { Place(1, "Стол 1") });
+			other.IHallDomain.IUpdateDomain.Add(same);
+			Assert.Throws<ServerPolicyException>(() => other.Save());
+
+			IHallFormDomain list = fixture.Manager.HallFormDomain;
+			list.IHallDomain.IShowDomain.LoadNotDeletedData(9311);
+			Assert.Equal(1, list.IHallDomain.IShowDomain.Source.Rows.Count);
+			list.Clear();
 		}
 	}
 }
