@@ -587,13 +587,13 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 sdeptForm.SetSareaId(sareaId);
             }
 
+#endif
+
             ExtGrpForm extGrpForm = (ExtGrpForm)this.FindForm(Consts.Forms.Tags.ExtGrpForm);
             if (extGrpForm != null)
             {
                 extGrpForm.SetSareaId(sareaId);
             }
-
-#endif
 
             HallForm hallForm = (HallForm)this.FindForm(Consts.Forms.Tags.HallForm);
             if (hallForm != null)
@@ -1125,11 +1125,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void extGrpForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             ExtGrpForm extGrpForm = sender as ExtGrpForm;
             extGrpForm.Closed -= new EventHandler(extGrpForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         private void hallForm_Closed(object sender, EventArgs e)
@@ -1622,7 +1620,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void extGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ExtGrpForm);
             if (openedForm == null)
             {
@@ -1638,10 +1635,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
         private void txtBinMenuItem_Click(object sender, EventArgs e)
         {

@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS", "HALL" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS", "HALL", "EXTGRP", "GRP", "ART", "ARTEXTGRP" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -283,6 +283,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IHallFormDomain HallFormDomain
 		{
 			get { return new HallFormDomain(); }
+		}
+
+		public IExtGrpFormDomain ExtGrpFormDomain
+		{
+			get { return new ExtGrpFormDomain(); }
 		}
 
 		#endregion

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using QuaneRen.MP2003.SAManager.Domain;
+using QuaneRen.MP2003.SAManager.Domain.Helpers;
 using Xunit;
 
 namespace SAManager.Tests
@@ -126,10 +127,13 @@ namespace SAManager.Tests
 					using (HallForm halls = new HallForm(fixture.Manager.HallFormDomain, null))
 					using (Form hall = new UpdateHallForm(halls, fixture.Manager.HallFormDomain.IUpdateHallFormDomain, UserActionType.Add, null))
 					using (Form place = new UpdatePlaceForm(hall, fixture.Manager.HallFormDomain.IUpdateHallFormDomain.IUpdatePlaceFormDomain))
+					using (ExtGrpForm extGrps = new ExtGrpForm(fixture.Manager.ExtGrpFormDomain, null))
+					using (Form extGrp = new UpdateExtGrpForm(extGrps, fixture.Manager.ExtGrpFormDomain.IUpdateExtGrpFormDomain, UserActionType.Add, null, null, 1))
 					{
 						Assert.Equal("Добавление точки продаж", area.Text);
 						Assert.Equal("Добавление значения", number.Text);
 						Assert.Equal("Добавление зала", hall.Text);
+						Assert.Equal("Добавление альтернативной группы", extGrp.Text);
 					}
 				}
 				catch (Exception ex)
@@ -201,6 +205,53 @@ namespace SAManager.Tests
 			list.IHallDomain.IShowDomain.LoadNotDeletedData(9311);
 			Assert.Equal(1, list.IHallDomain.IShowDomain.Source.Rows.Count);
 			list.Clear();
+		}
+
+		[Fact]
+		public void AlternativeGroupTakesArticlesAndKeepsItsTreeSound()
+		{
+			fixture.Execute("INSERT INTO SAREA (SAREAID, SAREANAME) VALUES (9321, 'Магазин АГ');" +
+				"INSERT INTO GRP (GRPID, GRPNAME) VALUES (9321, 'Напитки АГ');" +
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, GRPID) VALUES (9321, 101, 'Сок', 9321), (9322, 102, 'Вода', 9321), (9323, 103, 'Чай', 9321);");
+
+			// UpdateExtGrpForm adds a root group and a subgroup of the sales area.
+			IUpdateExtGrpFormDomain update = fixture.Manager.ExtGrpFormDomain.IUpdateExtGrpFormDomain;
+			ExtGrpInfo root = new ExtGrpInfo { ExtGrpName = "Акция", SareaId = 9321 };
+			update.IExtGrpDomain.IUpdateDomain.Add(root);
+			update.Save();
+			ExtGrpInfo child = new ExtGrpInfo { ExtGrpName = "Летняя", SareaId = 9321, ParentExtGrpId = root.ExtGrpId };
+			update.IExtGrpDomain.IUpdateDomain.Add(child);
+			update.Save();
+			Assert.Equal(child.ExtGrpId, update.IExtGrpDomain.GetExtGrpInfo("летняя", 9321).ExtGrpId);
+			Assert.Null(update.IExtGrpDomain.GetExtGrpInfo("летняя", 9999));
+
+			// ExtGrpForm puts two articles into the subgroup; the group's list without them keeps the third.
+			IExtGrpFormDomain main = fixture.Manager.ExtGrpFormDomain;
+			bool needSave;
+			main.IArtExtGrpDomain.IUpdateDomain.Add(child.ExtGrpId, new[] { 9321, 9322 }, out needSave);
+			Assert.True(needSave);
+			main.Save();
+			main.IArtExtGrpDomain.IUpdateDomain.Add(child.ExtGrpId, new[] { 9321 }, out needSave);
+			Assert.False(needSave);
+			main.IArtExtGrpDomain.IShowDomain.LoadData(child.ExtGrpId);
+			Assert.Equal(2, main.IArtExtGrpDomain.IShowDomain.Source.Rows.Count);
+			main.IArtDomain.IShowDomain.LoadDataAndSightData(9321, child.ExtGrpId);
+			Assert.Equal(9323, (int)main.IArtDomain.IShowDomain.Source.Rows[0]["ARTID"]);
+			main.IArtExtGrpDomain.IUpdateDomain.Delete(child.ExtGrpId, new[] { 9322 }, out needSave);
+			main.Save();
+			Assert.Equal(1L, fixture.Scalar("SELECT COUNT(*) FROM ARTEXTGRP WHERE DELFLAG = 0 AND EXTGRPID = " + child.ExtGrpId));
+
+			// A group does not move under its own subgroup, and one with a subgroup is not deleted.
+			main.IExtGrpDomain.IUpdateDomain.SetGroupParent(root.ExtGrpId, child.ExtGrpId);
+			Assert.Throws<ServerPolicyException>(() => main.Save());
+			main.IExtGrpDomain.IUpdateDomain.Delete(root.ExtGrpId);
+			Assert.Throws<ServerPolicyException>(() => main.Save());
+			main.IExtGrpDomain.IUpdateDomain.Delete(child.ExtGrpId);
+			main.Save();
+			Assert.Equal(0L, fixture.Scalar("SELECT COUNT(*) FROM ARTEXTGRP WHERE DELFLAG = 0 AND EXTGRPID = " + child.ExtGrpId));
+			main.IExtGrpDomain.IShowDomain.LoadData();
+			Assert.Equal(2, main.IExtGrpDomain.IShowDomain.Source.Select("SAREAID = 9321").Length);
+			main.Clear();
 		}
 	}
 }

@@ -15,5 +15,11 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls
             SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             RowHeadersVisible = false;
         }
+
+        /// <summary>Выбрана хотя бы одна строка.</summary>
+        public bool AreThereSelectedRows
+        {
+            get { return SelectedRows.Count > 0; }
+        }
     }
 }
