@@ -1555,7 +1555,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void modGrpMenuItem_Click(object sender, EventArgs e) 
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ModGrpForm);
             if (openedForm == null)
             {
@@ -1568,10 +1567,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void printersMenuItem_Click(object sender, EventArgs e)

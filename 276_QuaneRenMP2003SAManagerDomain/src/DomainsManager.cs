@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS", "HALL", "EXTGRP", "GRP", "ART", "ARTEXTGRP" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS", "HALL", "EXTGRP", "GRP", "ART", "ARTEXTGRP", "MODGRP" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -288,6 +288,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IExtGrpFormDomain ExtGrpFormDomain
 		{
 			get { return new ExtGrpFormDomain(); }
+		}
+
+		public IModGrpFormDomain ModGrpFormDomain
+		{
+			get { return new ModGrpFormDomain(); }
 		}
 
 		#endregion

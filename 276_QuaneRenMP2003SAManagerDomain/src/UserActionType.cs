@@ -22,6 +22,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		Editing = Modify,
 		UPDATE = Modify,
 		EditActionType = Modify,
+		Change = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
 		RESTORE = Restore,

@@ -129,11 +129,14 @@ namespace SAManager.Tests
 					using (Form place = new UpdatePlaceForm(hall, fixture.Manager.HallFormDomain.IUpdateHallFormDomain.IUpdatePlaceFormDomain))
 					using (ExtGrpForm extGrps = new ExtGrpForm(fixture.Manager.ExtGrpFormDomain, null))
 					using (Form extGrp = new UpdateExtGrpForm(extGrps, fixture.Manager.ExtGrpFormDomain.IUpdateExtGrpFormDomain, UserActionType.Add, null, null, 1))
+					using (ModGrpForm modGrps = new ModGrpForm(fixture.Manager.ModGrpFormDomain))
+					using (Form modGrp = new UpdateModGrpForm(modGrps, fixture.Manager.ModGrpFormDomain.IUpdateModGrpFormDomain, UserActionType.Add, -1))
 					{
 						Assert.Equal("Добавление точки продаж", area.Text);
 						Assert.Equal("Добавление значения", number.Text);
 						Assert.Equal("Добавление зала", hall.Text);
 						Assert.Equal("Добавление альтернативной группы", extGrp.Text);
+						Assert.Equal("Добавление группы модификаторов", modGrp.Text);
 					}
 				}
 				catch (Exception ex)
@@ -251,6 +254,40 @@ namespace SAManager.Tests
 			Assert.Equal(0L, fixture.Scalar("SELECT COUNT(*) FROM ARTEXTGRP WHERE DELFLAG = 0 AND EXTGRPID = " + child.ExtGrpId));
 			main.IExtGrpDomain.IShowDomain.LoadData();
 			Assert.Equal(2, main.IExtGrpDomain.IShowDomain.Source.Select("SAREAID = 9321").Length);
+			main.Clear();
+		}
+
+		[Fact]
+		public void ModifierGroupTakesArticlesAndOneInUseIsNotDeleted()
+		{
+			fixture.Execute("INSERT INTO GRP (GRPID, GRPNAME) VALUES (9331, 'Блюда МГ');" +
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, GRPID) VALUES (9331, 201, 'Стейк', 9331), (9332, 202, 'Салат', 9331);");
+
+			IUpdateModGrpFormDomain update = fixture.Manager.ModGrpFormDomain.IUpdateModGrpFormDomain;
+			update.IModGrpDomain.Add("Прожарка");
+			update.Save();
+			ModGrpInfo info = update.IModGrpDomain.GetModGrpInfo("ПРОЖАРКА");
+			Assert.True(info.RecordWasFound);
+			update.IModGrpDomain.Add("прожарка");
+			Assert.Throws<ServerPolicyException>(() => update.Save());
+
+			IModGrpFormDomain main = fixture.Manager.ModGrpFormDomain;
+			bool needSave;
+			main.IArtModGrpDomain.IUpdateDomain.Add(info.ModGrpId, new[] { 9331 }, out needSave);
+			Assert.True(needSave);
+			main.Save();
+			Assert.Equal(info.ModGrpId, fixture.Scalar("SELECT MODGRPID FROM ART WHERE ARTID = 9331"));
+			main.IArtDomain.IShowDomain.LoadDataAndSightDataFromModGrp(9331, info.ModGrpId);
+			Assert.Equal(1, main.IArtDomain.IShowDomain.Source.Rows.Count);
+
+			main.IModGrpDomain.IUpdateDomain.Delete(info.ModGrpId);
+			Assert.Throws<ServerPolicyException>(() => main.Save());
+			main.IArtModGrpDomain.IUpdateDomain.Delete(info.ModGrpId, new[] { 9331, 9332 }, out needSave);
+			main.Save();
+			Assert.Equal(DBNull.Value, fixture.Scalar("SELECT MODGRPID FROM ART WHERE ARTID = 9331"));
+			main.IModGrpDomain.IUpdateDomain.Delete(info.ModGrpId);
+			main.Save();
+			Assert.Equal(1, fixture.Scalar("SELECT DELFLAG FROM MODGRP WHERE MODGRPID = " + info.ModGrpId));
 			main.Clear();
 		}
 	}
