@@ -15,6 +15,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		Insert = New,
 		AddRecord = New,
 		AddActionType = New,
+		Added = New,
 		Modify = 1,
 		ModifyRecord = Modify,
 		MODIFY = Modify,
@@ -23,10 +24,12 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		UPDATE = Modify,
 		EditActionType = Modify,
 		Change = Modify,
+		Modified = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
 		RESTORE = Restore,
 		Restoring = Restore,
-		RestoreActionType = Restore
+		RestoreActionType = Restore,
+		Refreshed = Restore
 	}
 }

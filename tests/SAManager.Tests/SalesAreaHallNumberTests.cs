@@ -131,12 +131,15 @@ namespace SAManager.Tests
 					using (Form extGrp = new UpdateExtGrpForm(extGrps, fixture.Manager.ExtGrpFormDomain.IUpdateExtGrpFormDomain, UserActionType.Add, null, null, 1))
 					using (ModGrpForm modGrps = new ModGrpForm(fixture.Manager.ModGrpFormDomain))
 					using (Form modGrp = new UpdateModGrpForm(modGrps, fixture.Manager.ModGrpFormDomain.IUpdateModGrpFormDomain, UserActionType.Add, -1))
+					using (Form group = new UpdateGroupForm(modGrps, NewUpdateGroupFormDomain(), UserActionType.Added, null, null))
+					using (ChooseOfferForm offers = new ChooseOfferForm(NewUpdateGroupFormDomain().IChooseOfferFormDomain))
 					{
 						Assert.Equal("Добавление точки продаж", area.Text);
 						Assert.Equal("Добавление значения", number.Text);
 						Assert.Equal("Добавление зала", hall.Text);
 						Assert.Equal("Добавление альтернативной группы", extGrp.Text);
 						Assert.Equal("Добавление группы модификаторов", modGrp.Text);
+						Assert.Equal("Добавление группы товаров", group.Text);
 					}
 				}
 				catch (Exception ex)
@@ -289,6 +292,45 @@ namespace SAManager.Tests
 			main.Save();
 			Assert.Equal(1, fixture.Scalar("SELECT DELFLAG FROM MODGRP WHERE MODGRPID = " + info.ModGrpId));
 			main.Clear();
+		}
+
+		/// <summary>The article group dialog's domain, as the nomenclature window's domain hands it out.</summary>
+		private static IUpdateGroupFormDomain NewUpdateGroupFormDomain()
+		{
+			Type type = typeof(IUpdateGroupFormDomain).Assembly.GetType("QuaneRen.MP2003.SAManager.Domain.UpdateGroupFormDomain", true);
+			return (IUpdateGroupFormDomain)Activator.CreateInstance(type, true);
+		}
+
+		[Fact]
+		public void ArticleGroupIsSavedWithItsOfferAndRestoredWithItsParent()
+		{
+			fixture.Execute("INSERT INTO OFFER (OFFERID, OFFERNAME) VALUES (9341, 'Скидка недели')");
+
+			IUpdateGroupFormDomain update = NewUpdateGroupFormDomain();
+			Assert.Equal(1, Rows(update.IChooseOfferFormDomain, 9341));
+			GroupInfo parent = new GroupInfo { GroupName = "Молочное ГТ" };
+			update.IGroupDomain.IAddDomain.Add(parent);
+			update.Save();
+			GroupInfo child = new GroupInfo { GroupName = "Сыры ГТ", ParentGroupId = parent.GroupId, OfferId = 9341 };
+			update.IGroupDomain.IAddDomain.Add(child);
+			update.Save();
+			update.IGroupDomain.IAddDomain.Add(new GroupInfo { GroupName = "сыры гт" });
+			Assert.Throws<ServerPolicyException>(() => update.Save());
+
+			update.IGroupDomain.IShowDomain.LoadRecordIntoDataSet(child.GroupId);
+			Assert.Equal("Скидка недели", update.IGroupDomain.GetOfferInfo(update.IGroupDomain.IShowDomain.Source.OfferId.Value).OfferName);
+
+			fixture.Execute("UPDATE GRP SET DELFLAG = 1 WHERE GRPID IN (" + parent.GroupId + ", " + child.GroupId + ")");
+			update.IGroupDomain.IRestoreDomain.Restore(update.IGroupDomain.GetGroupInfo("СЫРЫ ГТ"));
+			update.Save();
+			Assert.Equal(0L, fixture.Scalar("SELECT SUM(DELFLAG) FROM GRP WHERE GRPID IN (" + parent.GroupId + ", " + child.GroupId + ")"));
+			update.Clear();
+		}
+
+		private static int Rows(IChooseOfferFormDomain offers, int offerId)
+		{
+			offers.LoadData();
+			return offers.Source.Select(offers.OfferIdColumnName + " = " + offerId).Length;
 		}
 	}
 }

@@ -502,3 +502,11 @@ CREATE TABLE MODGRP (
 	DELFLAG integer NOT NULL DEFAULT 0,
 	UPDATENUM integer NOT NULL DEFAULT 0
 );
+/* Offers that article groups and articles name (the offer screen may add columns). */
+CREATE TABLE IF NOT EXISTS OFFER (
+	OFFERID integer PRIMARY KEY,
+	OFFERNAME varchar(255),
+	OFFERMANUAL integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
