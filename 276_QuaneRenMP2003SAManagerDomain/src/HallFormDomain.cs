@@ -175,6 +175,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		string PrnSchemeNameColumnName { get; }
 		/// <summary>Номер занят другим столиком зала (не except).</summary>
 		bool PlaceIdIsUsed(int placeId, PlaceInfo except);
+		IArtSearchingFormDomain IArtSearchingDomain { get; }
 	}
 
 	public interface IUpdateHallFormDomain
@@ -491,6 +492,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 
 		public string PrnSchemeIdColumnName { get { return "PRNSCHEMEID"; } }
 		public string PrnSchemeNameColumnName { get { return "PRNSCHEMENAME"; } }
+
+		public IArtSearchingFormDomain IArtSearchingDomain
+		{
+			get { return new ArtSearchingFormDomain(); }
+		}
 
 		public bool PlaceIdIsUsed(int placeId, PlaceInfo except)
 		{

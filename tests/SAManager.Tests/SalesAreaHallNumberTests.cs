@@ -133,6 +133,7 @@ namespace SAManager.Tests
 					using (Form modGrp = new UpdateModGrpForm(modGrps, fixture.Manager.ModGrpFormDomain.IUpdateModGrpFormDomain, UserActionType.Add, -1))
 					using (Form group = new UpdateGroupForm(modGrps, NewUpdateGroupFormDomain(), UserActionType.Added, null, null))
 					using (ChooseOfferForm offers = new ChooseOfferForm(NewUpdateGroupFormDomain().IChooseOfferFormDomain))
+					using (Form search = new ArtSearchingForm(fixture.Manager.HallFormDomain.IUpdateHallFormDomain.IUpdatePlaceFormDomain.IArtSearchingDomain))
 					{
 						Assert.Equal("Добавление точки продаж", area.Text);
 						Assert.Equal("Добавление значения", number.Text);
@@ -331,6 +332,23 @@ namespace SAManager.Tests
 		{
 			offers.LoadData();
 			return offers.Source.Select(offers.OfferIdColumnName + " = " + offerId).Length;
+		}
+
+		[Fact]
+		public void ArticleSearchFindsByNameCodeAndBarcode()
+		{
+			fixture.Execute("INSERT INTO ART (ARTID, ARTCODE, ARTNAME) VALUES (9351, 9351, 'Кофе зерновой ПТ'), (9352, 9352, 'Кофейник ПТ');" +
+				"INSERT INTO PACK (PACKID, ARTID) VALUES (9351, 9351);" +
+				"INSERT INTO EXBARC (EXBARCID, PACKID, EXBARCBODY) VALUES (9351, 9351, '4600000093510');");
+
+			// The discount editor and the cash profile reach the search through the hall window's place dialog.
+			IArtSearchingFormDomain search = fixture.Manager.HallFormDomain.IUpdateHallFormDomain.IUpdatePlaceFormDomain.IArtSearchingDomain;
+			Assert.Equal(2, search.Search(ArtSearchField.ArtName, "кофе", false));
+			Assert.Equal(1, search.Search(ArtSearchField.ArtCode, "9352", false));
+			Assert.Equal(1, search.Search(ArtSearchField.ExBarc, "4600000093510", false));
+			Assert.Equal(9351, (int)search.Source.Rows[0][search.ArtIdColumnName]);
+			Assert.Equal(1, search.Search(ArtSearchField.All, "4600000093510", false));
+			Assert.Equal(0, search.Search(ArtSearchField.ArtName, "кофе", true));
 		}
 	}
 }

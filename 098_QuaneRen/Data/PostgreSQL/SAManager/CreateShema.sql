@@ -510,3 +510,12 @@ CREATE TABLE IF NOT EXISTS OFFER (
 	DELFLAG integer NOT NULL DEFAULT 0,
 	UPDATENUM integer NOT NULL DEFAULT 0
 );
+/* Pack barcodes, by which the article search finds an article (as the till's script has them). */
+CREATE TABLE IF NOT EXISTS EXBARC (
+	EXBARCBODY varchar(255),
+	EXBARCID integer NOT NULL PRIMARY KEY,
+	EXBARCTYPE varchar(255),
+	PACKID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
