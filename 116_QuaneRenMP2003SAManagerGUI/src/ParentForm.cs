@@ -587,6 +587,8 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 sdeptForm.SetSareaId(sareaId);
             }
 
+#endif
+
             ExtGrpForm extGrpForm = (ExtGrpForm)this.FindForm(Consts.Forms.Tags.ExtGrpForm);
             if (extGrpForm != null)
             {
@@ -598,7 +600,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 hallForm.SetSareaId(sareaId);
             }
-#endif
 
             foreach (var view in this.viewPresenters.Keys)
             {
@@ -1124,20 +1125,16 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void extGrpForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             ExtGrpForm extGrpForm = sender as ExtGrpForm;
             extGrpForm.Closed -= new EventHandler(extGrpForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         private void hallForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             HallForm hallForm = sender as HallForm;
             hallForm.Closed -= new EventHandler(hallForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         /// <summary>
@@ -1401,7 +1398,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void sAreaMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SareaFrom);
             if (openedForm == null)
             {
@@ -1414,10 +1410,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void prcLevelMenuItem_Click(object sender, EventArgs e)
@@ -1563,7 +1555,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void modGrpMenuItem_Click(object sender, EventArgs e) 
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ModGrpForm);
             if (openedForm == null)
             {
@@ -1576,10 +1567,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void printersMenuItem_Click(object sender, EventArgs e)
@@ -1628,7 +1615,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void extGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ExtGrpForm);
             if (openedForm == null)
             {
@@ -1644,10 +1630,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
         private void txtBinMenuItem_Click(object sender, EventArgs e)
         {
@@ -1667,7 +1649,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void hallMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.HallForm);
             if (openedForm == null)
             {
@@ -1683,10 +1664,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void printerSchemesMenuItem_Click(object sender, EventArgs e)
@@ -2199,7 +2176,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void numbersMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.NumbersForm);
             if (openedForm == null)
             {
@@ -2212,10 +2188,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void saUserMenuItem_Click(object sender, EventArgs e)

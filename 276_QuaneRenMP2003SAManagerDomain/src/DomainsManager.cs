@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS", "HALL", "EXTGRP", "GRP", "ART", "ARTEXTGRP", "MODGRP" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -283,6 +283,31 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public ISettingsFormDomain SettingsFormDomain
 		{
 			get { return new SettingsFormDomain(); }
+		}
+
+		public INumbersFormDomain NumbersFormDomain
+		{
+			get { return new NumbersFormDomain(); }
+		}
+
+		public ISareaFormDomain SareaFormDomain
+		{
+			get { return new SareaFormDomain(); }
+		}
+
+		public IHallFormDomain HallFormDomain
+		{
+			get { return new HallFormDomain(); }
+		}
+
+		public IExtGrpFormDomain ExtGrpFormDomain
+		{
+			get { return new ExtGrpFormDomain(); }
+		}
+
+		public IModGrpFormDomain ModGrpFormDomain
+		{
+			get { return new ModGrpFormDomain(); }
 		}
 
 		#endregion

@@ -14,6 +14,8 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		CREATE = New,
 		Insert = New,
 		AddRecord = New,
+		AddActionType = New,
+		Added = New,
 		Modify = 1,
 		ModifyRecord = Modify,
 		MODIFY = Modify,
@@ -21,9 +23,14 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		Editing = Modify,
 		UPDATE = Modify,
 		Update = Modify,
+		EditActionType = Modify,
+		Change = Modify,
+		Modified = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
 		RESTORE = Restore,
-		Restoring = Restore
+		Restoring = Restore,
+		RestoreActionType = Restore,
+		Refreshed = Restore
 	}
 }
