@@ -31,9 +31,7 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.SaleOfferManagement;
 #endif
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.WarehouseManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement;
-#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.AccountTypeManagement;
-#endif
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CompanyManagement;
 #if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement;
@@ -1230,11 +1228,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void accountTypeView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             AccountTypeView view = (AccountTypeView)sender;
             view.Closed -= new EventHandler(this.accountTypeView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void paymentSchemeView_Closed(object sender, EventArgs e)
@@ -1801,7 +1797,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void accountTypeMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.AccountType);
             if (openedForm == null)
             {
@@ -1817,10 +1812,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void paymentTypeMenuItem_Click(object sender, EventArgs e)

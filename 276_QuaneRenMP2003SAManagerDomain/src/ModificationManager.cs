@@ -8,7 +8,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	/// Последние изменения справочников, сделанные шлюзами: презентеры открытых окон получают
 	/// извещение (DomainsManager) и вносят изменения в свои списки.
 	/// </summary>
-	public static class ModificationManager
+	public static partial class ModificationManager
 	{
 		private static readonly object sync = new object();
 		private static readonly List<Company> modifiedCompanies = new List<Company>();
