@@ -270,6 +270,16 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new SettingsFormDomain(); }
 		}
 
+		public IArtHotKeySetFormDomain ArtHotKeySetFormDomain
+		{
+			get { return new ArtHotKeySetFormDomain(); }
+		}
+
+		public IArtHotKeyFormDomain ArtHotKeyFormDomain
+		{
+			get { return new ArtHotKeyFormDomain(); }
+		}
+
 		#endregion
 	}
 }

@@ -16,6 +16,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		AddRecord = New,
 		Modify = 1,
 		ModifyRecord = Modify,
+		EditRecord = Modify,
 		MODIFY = Modify,
 		Edit = Modify,
 		Editing = Modify,

@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Data;
-using QuaneRen.MP2003.DriversDeskFrame.GUI;
-using QuaneRen.MP2003.SAManager.GUI.ChildForms.Articles;
 using QuaneRen.MP2003.SAManager.Domain;
 
 

@@ -395,3 +395,30 @@ CREATE TABLE ACCOUNTTYPE (
 	DELFLAG integer NOT NULL DEFAULT 0,
 	UPDATENUM integer NOT NULL DEFAULT 0
 );
+/* Articles (the nomenclature screen; a pack's ARTID) and the till's article hot keys: a key of a set stands for a pack. */
+CREATE TABLE ART (
+	ARTID integer PRIMARY KEY,
+	ARTCODE integer,
+	ARTNAME varchar(255),
+	ARTSNAME varchar(255),
+	GRPID integer,
+	OFFERID integer,
+	TAXGRPID integer,
+	MODGRPID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE ARTHOTKEYSET (
+	ARTHOTKEYSETID integer PRIMARY KEY,
+	ARTHOTKEYSETNAME varchar(255),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE ARTHOTKEY (
+	ARTHOTKEYID integer PRIMARY KEY,
+	ARTHOTKEYSETID integer,
+	PACKID integer,
+	ARTHOTKEYSTROKE varchar(64),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
