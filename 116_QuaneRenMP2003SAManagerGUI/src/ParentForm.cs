@@ -2174,7 +2174,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void binaryDataMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.BinaryData);
             if (openedForm == null)
             {
@@ -2187,10 +2186,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void numbersMenuItem_Click(object sender, EventArgs e)

@@ -31,7 +31,9 @@ namespace QuaneRen.Globals.PrintService.Templates
     public enum TemplateType
     {
         Cheque,
-        Ticket
+        Ticket,
+        // A non-fiscal receipt printed at the till (the SA manager's binary data templates).
+        NonFiscalPos
     }
 
     public enum ComponentType 

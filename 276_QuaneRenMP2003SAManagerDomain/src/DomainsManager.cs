@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "ARTHOTKEYSET", "ARTHOTKEY", "BINARYDATA" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -278,6 +278,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IArtHotKeyFormDomain ArtHotKeyFormDomain
 		{
 			get { return new ArtHotKeyFormDomain(); }
+		}
+
+		public IBinaryDataFormDomain BinaryDataFormDomain
+		{
+			get { return new BinaryDataFormDomain(); }
 		}
 
 		#endregion

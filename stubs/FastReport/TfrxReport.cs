@@ -89,6 +89,7 @@ namespace FastReport
 		void LoadReportFromFile(string fileName);
 		void LoadReportFromStream(Stream stream);
 		void SaveReportToFile(string fileName);
+		void SaveReportToStream(Stream stream);
 		void ClearReport();
 		void ClearDatasets();
 		void AddVariable(string category, string name, object value);

@@ -657,9 +657,9 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
         if (loadedRecords < quantityBinaryDataRecords) {
           ControlHelper.SetPropertyValue<TextBox, string>(tbLoadedRecords, "Text", loadedRecords.ToString());
           ControlHelper.SetPropertyValue<TextBox, string>(tbTotalQuantity, "Text", quantityBinaryDataRecords.ToString());
-          ControlHelper.CallMethod<Panel>(infoQuantityPanel, "Show");
+          ControlHelper.CallMethod<Panel>(infoQuantityPanel, "Show", null);
         } else {
-          ControlHelper.CallMethod<Panel>(infoQuantityPanel, "Hide");
+          ControlHelper.CallMethod<Panel>(infoQuantityPanel, "Hide", null);
         }
 
         // Marshals itself to the UI thread when called from this worker.
@@ -820,6 +820,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
       int width;
 
       DataGrid sourceGrid = binaryDataDataGrid;
+      // Under Mono the form autoscales inside InitializeComponent, before the domain is set.
+      if (showBinaryDataDomain == null) return;
 
       // Sums the widths of all columns except the last. After the loop, i indexes the last column,
       // which takes the remaining width. With one column the sum is 0.

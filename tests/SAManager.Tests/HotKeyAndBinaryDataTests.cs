@@ -1,0 +1,174 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using QuaneRen.Globals.PrintService.Templates;
+using QuaneRen.Globals.PrintService.Templates.Cheque;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms.AccountTypeManagement;
+using QuaneRen.Globals;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.SAManager.Domain;
+using QuaneRen.MP2003.SAManager.GUI;
+using Xunit;
+
+namespace SAManager.Tests
+{
+	/// <summary>A database of its own (wt_sa4_*) for the hot key and binary data screens' domains.</summary>
+	public class WtSa4Fixture : IDisposable
+	{
+		public readonly string DbName = "wt_sa4_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		public WtSa4Fixture()
+		{
+			SAManagerFixture.CreateDatabase(DbName, File.ReadAllText(SAManagerFixture.Script("SAManager/CreateShema.sql")) +
+				File.ReadAllText(SAManagerFixture.Script("CommonScript/SAManagerData.sql")));
+			string settingsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SAManager.Tests.wtsa4.settings.xml");
+			File.Delete(settingsPath);
+			FileSettings.Init(settingsPath);
+			FileSettings.SetParameter(DBConst.dbType, "PostgreDB");
+			FileSettings.SetParameter(DBConst.srvLocation, SAManagerFixture.Server);
+			FileSettings.SetParameter(DBConst.dbName, DbName);
+			FileSettings.SetParameter(DBConst.login, SAManagerFixture.Login);
+			FileSettings.SetParameter(DBConst.psw, SAManagerFixture.Password, true);
+			CultureInfo culture = new CultureInfo("ru-RU");
+			Thread.CurrentThread.CurrentCulture = culture;
+			UIResourceManager.SetCultureInfo(culture);
+			DomainsManager.GetInstance().Connect();
+			Assert.True(DomainsManager.GetInstance().Login("admin"));
+			DomainsManager.GetInstance().SyncKeys();
+		}
+
+		public void Execute(string sql)
+		{
+			SAManagerFixture.Execute(DbName, sql);
+		}
+
+		public void Dispose()
+		{
+			try { DomainsManager.GetInstance().Disconnect(); } catch { }
+			SAManagerFixture.DropDatabase(DbName);
+		}
+	}
+
+	[CollectionDefinition("SAManagerWtSa4")]
+	public class WtSa4Collection : ICollectionFixture<WtSa4Fixture>
+	{
+	}
+
+	/// <summary>Hot keys and binary data through the domains as their screens call them.</summary>
+	[Collection("SAManagerWtSa4")]
+	public class HotKeyAndBinaryDataTests
+	{
+		private readonly WtSa4Fixture fixture;
+
+		public HotKeyAndBinaryDataTests(WtSa4Fixture fixture)
+		{
+			this.fixture = fixture;
+		}
+
+		[Fact]
+		public void HotKeyOfAnArticlesPackIsAddedOnceInItsSetAndKeepsTheSetFromDeletion()
+		{
+			fixture.Execute("INSERT INTO ART (ARTID, ARTCODE, ARTNAME) VALUES (901, 4711, 'Молоко'); " +
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT) VALUES (9011, 901, 'Пакет 1 л', 1)");
+			IArtHotKeySetFormDomain sets = DomainsManager.GetInstance().ArtHotKeySetFormDomain;
+			IUpdateArtHotKeySetFormDomain updateSet = sets.IUpdateArtHotKeySetFormDomain;
+			updateSet.IArtHotKeySetDomain.IAdd.Add("Молочные");
+			updateSet.Save();
+			int setId = updateSet.IArtHotKeySetDomain.GetArtHotKeySetInfo(" молочные ").ArtHotKeySetId;
+
+			// UpdateArtHotKeyForm: the article by its code, its packs, then the key.
+			IUpdateArtHotKeyFormDomain update = DomainsManager.GetInstance().ArtHotKeyFormDomain.IUpdateArtHotKeyFormDomain;
+			update.IArtDomain.IShow.LoadNotDeletedRecordByCode(4711);
+			Assert.Equal(901, update.IArtDomain.IShow.Source.ArtId);
+			update.IPackDomain.IShowDomain.LoadRecord(901);
+			Assert.Equal(1, update.IPackDomain.IShowDomain.Source.Rows.Count);
+			update.IArtHotKeyDomain.IAddDomain.Add(setId, 9011, "F1");
+			update.Save();
+
+			// The same key again in the set is refused and nothing is written.
+			update.IArtHotKeyDomain.IAddDomain.Add(setId, 9011, "f1");
+			Assert.Throws<ServerPolicyException>(() => update.Save());
+
+			IArtHotKeyFormDomain keys = DomainsManager.GetInstance().ArtHotKeyFormDomain;
+			keys.IArtHotKeyDomain.IShow.LoadNotDeletedData();
+			DataRow row = keys.IArtHotKeyDomain.IShow.Source.Rows[0];
+			Assert.Equal(1, keys.IArtHotKeyDomain.IShow.Source.Rows.Count);
+			Assert.Equal("Молоко", row[keys.IArtHotKeyDomain.IShow.ArtNameColumnName]);
+			Assert.Equal("Пакет 1 л", row[keys.IArtHotKeyDomain.IShow.PackNameColumnName]);
+
+			Assert.Equal(1, sets.IArtHotKeySet.GetNumberNotDeletedArtHotKeyRecords(setId));
+			sets.IArtHotKeySet.IDelete.Delete(setId);
+			Assert.Throws<ServerPolicyException>(() => sets.Save());
+			keys.Clear();
+			sets.Clear();
+		}
+
+		[Fact]
+		public void BinaryDataIsFoundByPartOfItsNameAndStaysWhileAPropertyUsesIt()
+		{
+			IBinaryDataFormDomain main = DomainsManager.GetInstance().BinaryDataFormDomain;
+			IUpdateBinaryDataFormDomain update = main.IUpdateBinaryDataFormDomain;
+			update.IBinaryDataDomain.IAddDomain.Add("Логотип 100%", new byte[] { 1, 2, 3 });
+			update.Save();
+			int id = update.IBinaryDataDomain.GetBinaryDataInfoByBinaryDataName("логотип 100%").BinaryDataId;
+
+			Assert.Equal(1, main.IBinaryDataDomain.IShowDomain.LoadData(0, false, "0%"));
+			Assert.Equal(0, main.IBinaryDataDomain.GetQuantityBinaryDataRecords(false, "X%"));
+			Assert.Equal(new byte[] { 1, 2, 3 }, (byte[])main.IBinaryDataDomain.IShowDomain.Source.Rows[0]["BINARYDATAVALUE"]);
+
+			fixture.Execute("INSERT INTO BINPROPERTY (PROPERTYGRPID, BINPROPERTYKEY, BINARYDATAID) VALUES (1, 1, " + id + ")");
+			main.IBinaryDataDomain.IDeleteDomain.Delete(id);
+			Assert.Throws<ServerPolicyException>(() => main.Save());
+			fixture.Execute("UPDATE BINPROPERTY SET DELFLAG = 1");
+			main.IBinaryDataDomain.IDeleteDomain.Delete(id);
+			main.Save();
+			Assert.Equal(1, main.IBinaryDataDomain.IShowDomain.LoadData(0, true, ""));
+			main.Clear();
+		}
+
+		[Fact]
+		public void ScreensAreBuilt()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					DomainsManager manager = DomainsManager.GetInstance();
+					Form owner = new Form();
+					Form[] forms =
+					{
+						new ArtHotKeySetForm(manager.ArtHotKeySetFormDomain),
+						new ArtHotKeyForm(manager.ArtHotKeyFormDomain),
+						new BinaryDataForm(manager.BinaryDataFormDomain),
+						new AccountTypeView(),
+						new UpdateArtHotKeySetForm(owner, manager.ArtHotKeySetFormDomain.IUpdateArtHotKeySetFormDomain, UserActionType.Add, -1),
+						new UpdateArtHotKeyForm(owner, manager.ArtHotKeyFormDomain.IUpdateArtHotKeyFormDomain, UserActionType.Add, -1),
+						new UpdateBinaryDataForm(owner, manager.BinaryDataFormDomain.IUpdateBinaryDataFormDomain, UserActionType.Add, -1),
+						new AddModifyAccountTypeParametersForm(owner, "Тип счёта"),
+						new TemplateEditor.TemplateEditorForm(new ChequeBodyTemplate(TemplateType.NonFiscalPos))
+					};
+					foreach (Form form in forms)
+					{
+						Assert.False(string.IsNullOrEmpty(form.Text));
+						form.Dispose();
+					}
+					owner.Dispose();
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
+		}
+	}
+}
