@@ -1687,7 +1687,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void printerSchemesMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnSchemeForm);
             if (openedForm == null)
             {
@@ -1700,10 +1699,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void trfTimeMenuItem_Click(object sender, EventArgs e)

@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "ARTHOTKEYSET", "ARTHOTKEY", "BINARYDATA" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "ARTHOTKEYSET", "ARTHOTKEY", "BINARYDATA", "PRNSCHEME" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -283,6 +283,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IBinaryDataFormDomain BinaryDataFormDomain
 		{
 			get { return new BinaryDataFormDomain(); }
+		}
+
+		public IPrnSchemeFormDomain PrnSchemeFormDomain
+		{
+			get { return new PrnSchemeFormDomain(); }
 		}
 
 		#endregion

@@ -26,6 +26,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		UPDATE = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
+		Undo = Restore,
 		RESTORE = Restore,
 		Restoring = Restore
 	}

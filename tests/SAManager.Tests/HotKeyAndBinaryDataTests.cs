@@ -151,7 +151,9 @@ namespace SAManager.Tests
 						new UpdateArtHotKeyForm(owner, manager.ArtHotKeyFormDomain.IUpdateArtHotKeyFormDomain, UserActionType.Add, -1),
 						new UpdateBinaryDataForm(owner, manager.BinaryDataFormDomain.IUpdateBinaryDataFormDomain, UserActionType.Add, -1),
 						new AddModifyAccountTypeParametersForm(owner, "Тип счёта"),
-						new TemplateEditor.TemplateEditorForm(new ChequeBodyTemplate(TemplateType.NonFiscalPos))
+						new TemplateEditor.TemplateEditorForm(new ChequeBodyTemplate(TemplateType.NonFiscalPos)),
+						new QuaneRen.MP2003.SAManager.GUI.ChildForms.ChildForms.PrnSchemeForm(manager.PrnSchemeFormDomain),
+						new QuaneRen.MP2003.SAManager.GUI.ChildForms.ChildForms.UpdatePrnSchemeForm(owner, manager.PrnSchemeFormDomain.IUpdatePrnSchemeFormDomain, UserActionType.Add, -1)
 					};
 					foreach (Form form in forms)
 					{
