@@ -14,9 +14,9 @@ using QuaneRen.MP2003.SAManager.Domain.BaseFunctionality;
 using QuaneRen.MP2003.DBManager.Updater;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement;
-#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views;
+#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifTimeManagement;
@@ -1253,11 +1253,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clientFormView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             ClientFormView view = sender as ClientFormView;
             view.Closed -= new EventHandler(this.clientFormView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
         #endregion
 
@@ -2053,7 +2051,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clntFormMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClientForm);
             if (openedForm == null)
             {
@@ -2069,10 +2066,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void clientDistributeMenuItem_Click(object sender, EventArgs e)

@@ -8,6 +8,9 @@ using QuaneRen.Globals.PrintService.Templates;
 using QuaneRen.Globals.PrintService.Templates.Cheque;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.AccountTypeManagement;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views;
+using QuaneRen.MP2003.SAManager.Domain.Gates;
+using QuaneRen.MP2003.SAManager.Domain.Objects;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.SAManager.Domain;
@@ -147,6 +150,7 @@ namespace SAManager.Tests
 						new ArtHotKeyForm(manager.ArtHotKeyFormDomain),
 						new BinaryDataForm(manager.BinaryDataFormDomain),
 						new AccountTypeView(),
+						new ClientFormView(),
 						new UpdateArtHotKeySetForm(owner, manager.ArtHotKeySetFormDomain.IUpdateArtHotKeySetFormDomain, UserActionType.Add, -1),
 						new UpdateArtHotKeyForm(owner, manager.ArtHotKeyFormDomain.IUpdateArtHotKeyFormDomain, UserActionType.Add, -1),
 						new UpdateBinaryDataForm(owner, manager.BinaryDataFormDomain.IUpdateBinaryDataFormDomain, UserActionType.Add, -1),
@@ -155,6 +159,13 @@ namespace SAManager.Tests
 						new QuaneRen.MP2003.SAManager.GUI.ChildForms.ChildForms.PrnSchemeForm(manager.PrnSchemeFormDomain),
 						new QuaneRen.MP2003.SAManager.GUI.ChildForms.ChildForms.UpdatePrnSchemeForm(owner, manager.PrnSchemeFormDomain.IUpdatePrnSchemeFormDomain, UserActionType.Add, -1)
 					};
+					// The questionnaire dialog binds its fields to the questionnaire its presenter gives it once shown.
+					AddModifyClientFormParametersForm clientFormDialog = new AddModifyClientFormParametersForm(owner);
+					clientFormDialog.Show();
+					clientFormDialog.ClientForm = new ClientFormManagementGate().GetClientForm(-1) ?? new ClientForm();
+					clientFormDialog.Sareas = new System.Collections.Generic.List<SareaInformation>();
+					clientFormDialog.Hide();
+					clientFormDialog.Dispose();
 					foreach (Form form in forms)
 					{
 						Assert.False(string.IsNullOrEmpty(form.Text));
@@ -171,6 +182,38 @@ namespace SAManager.Tests
 			thread.Start();
 			Assert.True(thread.Join(60000));
 			Assert.Null(error);
+		}
+
+		[Fact]
+		public void QuestionnaireIsSavedWithItsQuestionsAndSalesAreasAndItsNameStaysUnique()
+		{
+			fixture.Execute("INSERT INTO SAREA (SAREAID, SAREANAME) VALUES (971, 'Магазин 971')");
+			ClientFormManagementGate gate = new ClientFormManagementGate();
+			ClientForm form = new ClientForm();
+			form.Name = "Опрос";
+			form.UseSArea = true;
+			form.ActiveTo = new DateTime(2030, 1, 31);
+			form.ClientFormItems.Add(form.GetNewItem());
+			form.ClientFormItems[0].Item = "Возраст";
+			form.ClientFormItems.Add(form.GetNewItem());
+			form.ClientFormItems[1].Item = "Город";
+			form.Sareas.Add(gate.GetSareas().Find(a => a.SareaId == 971));
+			gate.Add(form);
+
+			ClientForm loaded = gate.GetClientForm(form.Id);
+			Assert.Equal(new[] { 1, 2 }, loaded.ClientFormItems.ConvertAll(i => i.OrderNum).ToArray());
+			Assert.Equal(971, loaded.Sareas[0].SareaId);
+			Assert.Equal(new DateTime(2030, 1, 31), loaded.ActiveTo);
+
+			// A question taken out is marked deleted; the client screen's forms of the day still see the form.
+			loaded.ClientFormItems.RemoveAt(0);
+			gate.Modify(loaded);
+			Assert.Single(gate.GetClientForm(form.Id).ClientFormItems);
+			Assert.Single(new ClientFormGate().GetClientFormObjectsWithResults(0, 971, new DateTime(2030, 1, 31, 12, 0, 0)));
+
+			ClientForm twin = new ClientForm();
+			twin.Name = " опрос ";
+			Assert.Throws<ServerPolicyException>(() => gate.Add(twin));
 		}
 	}
 }

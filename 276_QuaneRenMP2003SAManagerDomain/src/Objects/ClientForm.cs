@@ -7,7 +7,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Objects
 	/// Анкета клиента (CLNTFORM) с вопросами (CLNTFORMITEMS) и ответами клиента.
 	/// </summary>
 	[Serializable]
-	public class ClientForm
+	public partial class ClientForm
 	{
 		private List<ClientFormItem> clientFormItems = new List<ClientFormItem>();
 
@@ -30,7 +30,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Objects
 
 	/// <summary>Вопрос анкеты и ответ клиента на него.</summary>
 	[Serializable]
-	public class ClientFormItem
+	public partial class ClientFormItem
 	{
 		public int Id { get; set; }
 		public int OrderNumber { get; set; }

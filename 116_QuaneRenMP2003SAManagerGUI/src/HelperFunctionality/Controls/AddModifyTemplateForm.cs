@@ -39,13 +39,38 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls
             return true;
         }
 
-        private void okButton_Click(object sender, EventArgs e)
+        private bool canClose = true;
+
+        /// <summary>
+        /// Whether the dialog may close with OK now: a dialog whose OK hands the data to a presenter
+        /// clears it until the presenter has saved.
+        /// </summary>
+        protected bool CanClose
+        {
+            get { return canClose; }
+            set { canClose = value; }
+        }
+
+        /// <summary>OK pressed: by default the dialog closes with OK if DataIsValid.</summary>
+        protected virtual void Accept()
         {
             if (DataIsValid())
             {
                 DialogResult = DialogResult.OK;
                 Close();
             }
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (DialogResult == DialogResult.OK && !canClose)
+                e.Cancel = true;
+            base.OnFormClosing(e);
+        }
+
+        private void okButton_Click(object sender, EventArgs e)
+        {
+            Accept();
         }
 
         private void InitializeComponent()

@@ -61,6 +61,10 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views
 			: base(owner)
 		{
 			InitializeComponent();
+			// Mono's DataGrid takes a new position only once its window exists: the grids of the
+			// second tab page get theirs now.
+			IntPtr handle = sareaDataGrid.Handle;
+			handle = sareaCashierDataGrid.Handle;
 		}
 
 		#region IAddModifyClientFormParametersView Members
@@ -82,7 +86,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views
 					clientFormBindingSource.DataSource = value;
 					clientFormItemsBindingSource.DataSource = value.ClientFormItems;
           // Keeps the items ordered by their OrderNum after the data source is replaced.
-          clientFormItemsBindingSource.Sort = "OrderNum";
+          if (clientFormItemsBindingSource.SupportsSorting) clientFormItemsBindingSource.Sort = "OrderNum";
 		      clientForm = value;
             // The pickers get today's date when a bound is absent so they never show a stale
             // value; the check boxes are set after the pickers, so their CheckedChanged handlers
@@ -537,7 +541,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views
 			// clientFormItemsBindingSource
 			// 
 			this.clientFormItemsBindingSource.DataSource = typeof(ClientFormItem);
-			this.clientFormItemsBindingSource.Sort = "OrderNum";
+			if (this.clientFormItemsBindingSource.SupportsSorting) this.clientFormItemsBindingSource.Sort = "OrderNum"; // Mono refuses a sort the list cannot do
 			// 
 			// dataGridTableStyle1
 			// 
