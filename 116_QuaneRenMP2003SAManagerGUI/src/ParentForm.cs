@@ -1918,7 +1918,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void offerMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.OfferForm);
             if (openedForm == null)
             {
@@ -1931,10 +1930,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void clntGrpMenuItem_Click(object sender, EventArgs e)

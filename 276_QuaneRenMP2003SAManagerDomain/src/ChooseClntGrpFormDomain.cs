@@ -15,11 +15,17 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	public interface IUpdateDiscValAndCondFormDomain
 	{
 		IChooseClntGrpFormDomain IChooseClntGrpDomain { get; }
+		IChooseDiscountClientFormDomain IChooseDiscountClientDomain { get; }
+		IChooseDiscountArtFormDomain IChooseDiscountArtDomain { get; }
 	}
 
 	public interface IUpdateDiscFormDomain
 	{
 		IUpdateDiscValAndCondFormDomain IUpdateDiscValAndCondFormDomain { get; }
+		event InfoEventHandler NeedToUpdateDBOperationInformation;
+		IUpdateDiscFormDiscDomain IDiscDomain { get; }
+		void Save();
+		void Clear();
 	}
 
 	/// <summary>
@@ -29,11 +35,15 @@ namespace QuaneRen.MP2003.SAManager.Domain
 	public interface IDiscFormDomain
 	{
 		IUpdateDiscFormDomain IUpdateDiscFormDomain { get; }
+		event InfoEventHandler NeedToUpdateDBOperationInformation;
+		IDiscFormDiscDomain IDiscDomain { get; }
+		void Save();
+		void Clear();
 	}
 
-	internal class DiscFormDomain : IDiscFormDomain, IUpdateDiscFormDomain, IUpdateDiscValAndCondFormDomain, IChooseClntGrpFormDomain
+	internal partial class DiscFormDomain : IDiscFormDomain, IUpdateDiscFormDomain, IUpdateDiscValAndCondFormDomain, IChooseClntGrpFormDomain
 	{
-		public IUpdateDiscFormDomain IUpdateDiscFormDomain { get { return this; } }
+		public IUpdateDiscFormDomain IUpdateDiscFormDomain { get { return new DiscFormDomain(); } }
 		public IUpdateDiscValAndCondFormDomain IUpdateDiscValAndCondFormDomain { get { return this; } }
 		public IChooseClntGrpFormDomain IChooseClntGrpDomain { get { return this; } }
 

@@ -255,6 +255,11 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new TxtBinFormDomain(); }
 		}
 
+		public IChooseInputDeviceFormDomain ChooseInputDeviceFormDomain
+		{
+			get { return new ChooseInputDeviceFormDomain(); }
+		}
+
 		public IClntGrpFormDomain ClntGrpFormDomain
 		{
 			get { return new ClntGrpFormDomain(); }
@@ -263,6 +268,16 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IDiscFormDomain DiscFormDomain
 		{
 			get { return new DiscFormDomain(); }
+		}
+
+		public IDiscOfferFormDomain DiscOfferFormDomain
+		{
+			get { return new DiscOfferFormDomain(); }
+		}
+
+		public IOfferFormDomain OfferFormDomain
+		{
+			get { return new OfferFormDomain(); }
 		}
 
 		public ISettingsFormDomain SettingsFormDomain

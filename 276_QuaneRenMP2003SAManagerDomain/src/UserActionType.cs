@@ -24,6 +24,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		Edit = Modify,
 		Editing = Modify,
 		UPDATE = Modify,
+		Update = Modify,
 		Restore = 2,
 		RestoreRecord = Restore,
 		Undo = Restore,

@@ -74,6 +74,9 @@ namespace ScoPlugin.ReceiptWrapper
                 // area and system ids.
                 CurrentCashProfile = ReceiptProfileFactory.GetProfile(cashProfileId, sareaId, systemId, dataServerAdress, devicesSetting, SharedDataHolder.Instance.DataHolder.LocalDB, loadHall);
                 ReceiptProfileFactory.InitCashProfileForDevices(SharedDataHolder.Instance.DataHolder.LocalDB, cashProfileId, sareaId, systemId, dataServerAdress, devicesSetting);
+                // The profile's devices (printer, terminals) are opened for this domain, as the till opens them.
+                DeviceManager.GetUniqueInstance().DomainCommon = this;
+                DeviceManager.GetUniqueInstance().Init();
             }                
         }
 
@@ -245,8 +248,8 @@ namespace ScoPlugin.ReceiptWrapper
         /// <param name="action">Действие</param>
         public void RunDomainAction(DomainActions action)
         {
-            // Only CloseReceiptFiscalFin has an effect; every other action is ignored.
-            if (action == DomainActions.CloseReceiptFiscalFin)
+            // Only CashIOEnded has an effect; every other action is ignored.
+            if (action == DomainActions.CashIOEnded)
             {
 
                 CashDeskDomainService.GetUniqueInstance().CashIOEnded();
@@ -267,7 +270,7 @@ namespace ScoPlugin.ReceiptWrapper
                 throw new InvalidOperationException($@"{nameof(DomainActionParametersMode)}=None");
             try
             {
-                if (action == DomainActions.CloseReceiptFiscalFin)
+                if (action == DomainActions.CashIOEnded)
                 {
                     CashDeskDomainService.GetUniqueInstance().CashIOEnded();
                 }
@@ -293,7 +296,7 @@ namespace ScoPlugin.ReceiptWrapper
             // Only the fiscal-close action is handled; other actions fall through without effect.
             switch (arg.Action)
             {
-                case DomainActions.CloseReceiptFiscalFin:
+                case DomainActions.CashIOEnded:
                     CashDeskDomainService.GetUniqueInstance().CashIOEnded();
                     break;
             }
@@ -887,17 +890,17 @@ namespace ScoPlugin.ReceiptWrapper
         public virtual void OnShowMessage(object sender, ShowMessageEventArgs arg)
         {
             // запоминаем последнее сообщение
-            if (arg.MsgType == MessageType.Error)
+            if (arg.MessageType == MessageType.Error)
             {
                 LastMessage = arg.Message;
                 DomainMessageFlag = true;
             }
             // Every prompt is answered yes before the handlers run. They receive a new args
             // object, so they cannot change the answer.
-            arg.Answer = true;
-            MessageEvent?.Invoke(this, new MessageEventArgs(arg.MsgType, arg.Message));
+            arg.Result = true;
+            MessageEvent?.Invoke(this, new MessageEventArgs(arg.MessageType, arg.Message));
 
-            Log.Write($@"{arg.MsgType}: {arg.Message}", Log.MessageType.Trace);
+            Log.Write($@"{arg.MessageType}: {arg.Message}", Log.MessageType.Trace);
         }
 
         /// <summary>
