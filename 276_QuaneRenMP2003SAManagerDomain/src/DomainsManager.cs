@@ -305,6 +305,12 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new PrnSchemeFormDomain(); }
 		}
 
+		/// <summary>Домен окна штрихкода упаковки (его откроет окно упаковки).</summary>
+		public IUpdateExBarcFormDomain UpdateExBarcFormDomain
+		{
+			get { return new UpdateExBarcFormDomain(); }
+		}
+
 		#endregion
 	}
 }

@@ -215,5 +215,24 @@ namespace SAManager.Tests
 			twin.Name = " опрос ";
 			Assert.Throws<ServerPolicyException>(() => gate.Add(twin));
 		}
+
+		[Fact]
+		public void PackBarcodeIsAddedOnceAmongTheActiveOnes()
+		{
+			IUpdateExBarcFormDomain domain = DomainsManager.GetInstance().UpdateExBarcFormDomain;
+			ExBarcInfo barcode = new ExBarcInfo();
+			barcode.ExBarcId = domain.IExBarcDomain.IAdd.GetLatestPrimaryKey();
+			barcode.PackId = 9011;
+			barcode.ExBarcType = "CODE";
+			barcode.ExBarcBody = "4600000000017";
+			domain.IExBarcDomain.IAdd.AddExBarc(barcode);
+			domain.Save();
+			Assert.Equal(9011, domain.IExBarcDomain.GetExBarcInfo("4600000000017").PackId);
+
+			barcode.ExBarcId = domain.IExBarcDomain.IAdd.GetLatestPrimaryKey();
+			domain.IExBarcDomain.IAdd.AddExBarc(barcode);
+			Assert.Throws<ServerPolicyException>(() => domain.Save());
+			domain.Clear();
+		}
 	}
 }

@@ -475,3 +475,12 @@ CREATE TABLE OFFER (
 	DELFLAG integer NOT NULL DEFAULT 0,
 	UPDATENUM integer NOT NULL DEFAULT 0
 );
+/* Pack barcodes (the pack barcode dialog; as the till's script has them). */
+CREATE TABLE IF NOT EXISTS EXBARC (
+	EXBARCBODY varchar(255),
+	EXBARCID integer NOT NULL PRIMARY KEY,
+	EXBARCTYPE varchar(255),
+	PACKID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);

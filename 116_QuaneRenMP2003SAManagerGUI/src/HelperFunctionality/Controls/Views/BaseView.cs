@@ -22,22 +22,29 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views
         /// <summary>Подсистема ввода карт передала данные, пока окно активно.</summary>
         public event InputCardNumberSubsystemMessageWasReceivedEventHandler InputCardNumberSubsystemMessageReceived;
 
+        /// <summary>Подсистема ввода штрихкодов передала код, пока окно активно.</summary>
+        public event InputBarCodeSubsystemMessageWasReceivedEventHandler InputBarCodeSubsystemMessageReceived;
+
         protected override void OnActivated(EventArgs e)
         {
             base.OnActivated(e);
             InputSubsystem.GetInstance().DCardCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnDCardCodeMessage);
             InputSubsystem.GetInstance().DCardCodeSubSystemGotMessage += new Domain.InfoEventHandler(OnDCardCodeMessage);
+            InputSubsystem.GetInstance().BarcCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnBarCodeMessage);
+            InputSubsystem.GetInstance().BarcCodeSubSystemGotMessage += new Domain.InfoEventHandler(OnBarCodeMessage);
         }
 
         protected override void OnDeactivate(EventArgs e)
         {
             InputSubsystem.GetInstance().DCardCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnDCardCodeMessage);
+            InputSubsystem.GetInstance().BarcCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnBarCodeMessage);
             base.OnDeactivate(e);
         }
 
         protected override void OnClosed(EventArgs e)
         {
             InputSubsystem.GetInstance().DCardCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnDCardCodeMessage);
+            InputSubsystem.GetInstance().BarcCodeSubSystemGotMessage -= new Domain.InfoEventHandler(OnBarCodeMessage);
             base.OnClosed(e);
         }
 
@@ -46,6 +53,13 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views
             InputCardNumberSubsystemMessageWasReceivedEventHandler handler = InputCardNumberSubsystemMessageReceived;
             if (handler != null)
                 handler(this, new InputCardNumberSubsystemMessageEventArgs(e.message));
+        }
+
+        private void OnBarCodeMessage(object sender, Domain.InfoEventArgs e)
+        {
+            InputBarCodeSubsystemMessageWasReceivedEventHandler handler = InputBarCodeSubsystemMessageReceived;
+            if (handler != null)
+                handler(this, new InputBarCodeSubsystemMessageEventArgs(e.message));
         }
 
         protected override void OnShown(EventArgs e)
