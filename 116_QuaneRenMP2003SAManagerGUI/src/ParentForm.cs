@@ -14,9 +14,9 @@ using QuaneRen.MP2003.SAManager.Domain.BaseFunctionality;
 using QuaneRen.MP2003.DBManager.Updater;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement;
-#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views;
+#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifTimeManagement;
@@ -31,9 +31,7 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.SaleOfferManagement;
 #endif
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.WarehouseManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement;
-#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.AccountTypeManagement;
-#endif
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CompanyManagement;
 #if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement;
@@ -1227,11 +1225,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void accountTypeView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             AccountTypeView view = (AccountTypeView)sender;
             view.Closed -= new EventHandler(this.accountTypeView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void paymentSchemeView_Closed(object sender, EventArgs e)
@@ -1254,11 +1250,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clientFormView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             ClientFormView view = sender as ClientFormView;
             view.Closed -= new EventHandler(this.clientFormView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
         #endregion
 
@@ -1668,7 +1662,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void printerSchemesMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnSchemeForm);
             if (openedForm == null)
             {
@@ -1681,10 +1674,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void trfTimeMenuItem_Click(object sender, EventArgs e)
@@ -1778,7 +1767,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void accountTypeMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.AccountType);
             if (openedForm == null)
             {
@@ -1794,10 +1782,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void paymentTypeMenuItem_Click(object sender, EventArgs e)
@@ -2039,7 +2023,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void clntFormMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ClientForm);
             if (openedForm == null)
             {
@@ -2055,10 +2038,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void clientDistributeMenuItem_Click(object sender, EventArgs e)
@@ -2155,7 +2134,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void binaryDataMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.BinaryData);
             if (openedForm == null)
             {
@@ -2168,10 +2146,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void numbersMenuItem_Click(object sender, EventArgs e)
@@ -2287,7 +2261,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void artHotKeyMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ArtHotKeyForm);
             if (openedForm == null)
             {
@@ -2300,15 +2273,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void artHotKeySetMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.ArtHotKeySetForm);
             if (openedForm == null)
             {
@@ -2321,10 +2289,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void settingsMenuItem_Click(object sender, EventArgs e)

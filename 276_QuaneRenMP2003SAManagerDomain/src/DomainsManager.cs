@@ -152,7 +152,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			Action<string> handler = TableModified;
 			if (handler != null)
 			{
-				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS", "HALL", "EXTGRP", "GRP", "ART", "ARTEXTGRP", "MODGRP" })
+				foreach (string table in new[] { "FIRM", "SAREA", "COMPANY", "COMPANYGRP", "CURRENCY", "CLNT", "WAREHOUSE", "CLNTGRP", "CASHIER", "CASHIERGRP", "TAXGRP", "PRCLEVEL", "BARC", "DCARD", "TXTBIN", "NUMBERS", "HALL", "EXTGRP", "GRP", "ART", "ARTEXTGRP", "MODGRP", "ARTHOTKEYSET", "ARTHOTKEY", "BINARYDATA", "PRNSCHEME" })
 				{
 					if (ModificationManager.IsTableModified(table))
 					{
@@ -308,6 +308,32 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public IModGrpFormDomain ModGrpFormDomain
 		{
 			get { return new ModGrpFormDomain(); }
+		}
+
+		public IArtHotKeySetFormDomain ArtHotKeySetFormDomain
+		{
+			get { return new ArtHotKeySetFormDomain(); }
+		}
+
+		public IArtHotKeyFormDomain ArtHotKeyFormDomain
+		{
+			get { return new ArtHotKeyFormDomain(); }
+		}
+
+		public IBinaryDataFormDomain BinaryDataFormDomain
+		{
+			get { return new BinaryDataFormDomain(); }
+		}
+
+		public IPrnSchemeFormDomain PrnSchemeFormDomain
+		{
+			get { return new PrnSchemeFormDomain(); }
+		}
+
+		/// <summary>Домен окна штрихкода упаковки (его откроет окно упаковки).</summary>
+		public IUpdateExBarcFormDomain UpdateExBarcFormDomain
+		{
+			get { return new UpdateExBarcFormDomain(); }
 		}
 
 		#endregion

@@ -384,6 +384,67 @@ CREATE TABLE SAREATXTBIN (
 	UPDATENUM integer NOT NULL DEFAULT 0,
 	PRIMARY KEY (SAREAID, TXTBINID)
 );
+/* Client account types (the account type screen): ACCOUNTTYPEVALUE 3 active (credit up to MAXCREDIT), 4 passive
+   (deposit); ACCOUNTKINDVALUE 1 cashless current, 2 bonus. */
+CREATE TABLE IF NOT EXISTS ACCOUNTTYPE (
+	ACCOUNTTYPEID integer PRIMARY KEY,
+	ACCOUNTTYPENAME varchar(40),
+	ACCOUNTTYPEVALUE integer NOT NULL,
+	ACCOUNTKINDVALUE integer NOT NULL,
+	MAXCREDIT numeric(15,2) NOT NULL DEFAULT 0,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+/* Articles (the nomenclature screen; a pack's ARTID) and the till's article hot keys: a key of a set stands for a pack. */
+CREATE TABLE IF NOT EXISTS ART (
+	ARTID integer PRIMARY KEY,
+	ARTCODE integer,
+	ARTNAME varchar(255),
+	ARTSNAME varchar(255),
+	GRPID integer,
+	OFFERID integer,
+	TAXGRPID integer,
+	MODGRPID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS ARTHOTKEYSET (
+	ARTHOTKEYSETID integer PRIMARY KEY,
+	ARTHOTKEYSETNAME varchar(255),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS ARTHOTKEY (
+	ARTHOTKEYID integer PRIMARY KEY,
+	ARTHOTKEYSETID integer,
+	PACKID integer,
+	ARTHOTKEYSTROKE varchar(64),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+/* Binary data (pictures, FastReport reports, receipt templates, files) and the property groups' binary properties. */
+CREATE TABLE IF NOT EXISTS BINARYDATA (
+	BINARYDATAID integer PRIMARY KEY,
+	BINARYDATANAME varchar(255),
+	BINARYDATAVALUE bytea,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS BINPROPERTY (
+	PROPERTYGRPID integer NOT NULL,
+	BINPROPERTYKEY integer NOT NULL,
+	BINARYDATAID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (PROPERTYGRPID, BINPROPERTYKEY)
+);
+/* Printer schemes (the printer scheme screen). */
+CREATE TABLE IF NOT EXISTS PRNSCHEME (
+	PRNSCHEMEID integer PRIMARY KEY,
+	PRNSCHEMENAME varchar(255),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
 /* Discount offers (акционные скидки): fields as in DISC; the sales areas' offers that use them. */
 CREATE TABLE DISCOFFER (
 	DISCOFFERID integer PRIMARY KEY,
@@ -533,6 +594,15 @@ CREATE TABLE MODGRP (
 	UPDATENUM integer NOT NULL DEFAULT 0
 );
 /* Pack barcodes, by which the article search finds an article (as the till's script has them). */
+CREATE TABLE IF NOT EXISTS EXBARC (
+	EXBARCBODY varchar(255),
+	EXBARCID integer NOT NULL PRIMARY KEY,
+	EXBARCTYPE varchar(255),
+	PACKID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+/* Pack barcodes (the pack barcode dialog; as the till's script has them). */
 CREATE TABLE IF NOT EXISTS EXBARC (
 	EXBARCBODY varchar(255),
 	EXBARCID integer NOT NULL PRIMARY KEY,
