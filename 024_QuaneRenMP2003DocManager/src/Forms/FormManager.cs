@@ -5,9 +5,7 @@ using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Documents;
 using QuaneRen.MP2003.Documents.Domain;
 using QuaneRen.MP2003.Globals.UserPermission;
-#if REFUND_LOOKUP
 using QuaneRen.MP2003.Globals.OnlineServices;
-#endif
 namespace QuaneRen.MP2003.DocManager.Forms
 {
     /// <summary>
@@ -308,7 +306,6 @@ namespace QuaneRen.MP2003.DocManager.Forms
                 CreateDocumentForm(DocumentType.TaxBill);
             CreateTaxBill((TaxBillForm)form, billPaid);
         }
-#if REFUND_LOOKUP
         /// <summary>
         /// Метод создания Налоговой накладной на возврат товара по неработающему товару
         /// </summary>
@@ -321,7 +318,6 @@ namespace QuaneRen.MP2003.DocManager.Forms
                 CreateDocumentForm(DocumentType.TaxBill);
             CreateTaxBill((TaxBillForm)form, receiptDataSet);
         }        
-#endif
         /// <summary>
         /// Метод создания Приходного кассового ордера на основании Счета к оплате
         /// </summary>
@@ -808,7 +804,6 @@ namespace QuaneRen.MP2003.DocManager.Forms
                 throw;
             }
         }
-#if REFUND_LOOKUP
         /// <summary>
         /// Метод создания Налоговой накладной на основании существующих возвратов по неработающему товару
         /// </summary>
@@ -831,7 +826,6 @@ namespace QuaneRen.MP2003.DocManager.Forms
                 throw;
             }
         }        
-#endif
         /// <summary>
         /// Метод редактирования существующего документа
         /// </summary>

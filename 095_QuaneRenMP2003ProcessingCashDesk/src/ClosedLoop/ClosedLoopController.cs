@@ -17,9 +17,7 @@ using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Client;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.PrintManagement;
-#if REFUND_LOOKUP
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ReceiptManagement;
-#endif
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.WorkDayManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.DocumentPrint;
@@ -257,7 +255,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			CurrentClient = null;
 		}
 		
-#if REFUND_LOOKUP
 		public void ShowInvoices()
 		{
 
@@ -296,7 +293,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 				MessageService.ShowWarning(CultureStrings.NotReceiveAllSalesForInvoice);
 			InvoicesController.Show(receipts, !doUseRefunds);
 		}
-#endif
 
 		public void ShowChargeLoopForm()
 		{
@@ -503,7 +499,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			 	});
 		}
 		
-#if REFUND_LOOKUP
 		public void RefundPosition(DocumentForPrint doc, ReceiptItem item)
 		{
 			Hashtable eventInfo = new Hashtable();
@@ -560,7 +555,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			
 			InvoicesController.Show(recs.ToArray(), !transferToRec);
 		}
-#endif
 
         public void CheckClientLock(Client client)
         {
@@ -829,7 +823,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			}
 		}
 
-#if REFUND_LOOKUP
 		private RefundReceiptCaption[] CreateInvoice(bool createReceipts)
 		{
 			OfflineReceiptDataSet ofDS;
@@ -915,7 +908,6 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
 			}
 			return receipts.ToArray();
 		}
-#endif
 
 		private DocumentForPrint CreateClientOrder()
 		{
