@@ -2,7 +2,6 @@ using System;
 
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.Globals.MPEventLogger;
 using QuaneRen.MP2003.DataProviders;
 using QuaneRen.MP2003.Wrappers;
 using QuaneRen.Globals.Units;
