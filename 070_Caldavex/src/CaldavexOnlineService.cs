@@ -1,10 +1,8 @@
 using Caldavex.Dto;
-using Caldavex.Helpers;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 using QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices;
-using QuaneRen.MP2003.CashDesk.Globals.RefInfos;
-using QuaneRen.MP2003.Globals.SyncConst;
+using static QuaneRen.MP2003.Globals.SyncConst;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -23,7 +23,7 @@ namespace QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices
 	/// Операция онлайн-товара: сервис, параметры, которые заполняет кассир, и дополнительные значения (цена ...).
 	/// </summary>
 	[Serializable]
-	public class OnlineArticleTransactionInfo
+	public partial class OnlineArticleTransactionInfo
 	{
 		public OnlineArticleTransactionInfo(string serviceId, List<OnlineArticleTransactionParameter> parameters)
 		{

@@ -19,7 +19,7 @@ namespace QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices
 	/// и передаётся онлайн-сервису.
 	/// </summary>
 	[Serializable]
-	public class OnlineArticleTransactionParameter
+	public partial class OnlineArticleTransactionParameter
 	{
 		private int id;
 		private string description;
@@ -57,7 +57,7 @@ namespace QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices
 		}
 
 		/// <summary>Идентификатор параметра.</summary>
-		public int Id { get { return id; } }
+		public int Id { get { return id; } set { id = value; } }
 
 		/// <summary>Описание (подсказка кассиру).</summary>
 		public string Description { get { return description; } }
@@ -66,7 +66,7 @@ namespace QuaneRen.MP2003.CashDesk.Globals.OnlineArticleServices
 		public bool IndicatorOut { get { return indicatorOut; } }
 
 		/// <summary>Обязателен для заполнения.</summary>
-		public bool NeedFill { get { return needFill; } }
+		public bool NeedFill { get { return needFill; } set { needFill = value; } }
 
 		/// <summary>Выводить на форму.</summary>
 		public bool FormOut { get { return formOut; } }
