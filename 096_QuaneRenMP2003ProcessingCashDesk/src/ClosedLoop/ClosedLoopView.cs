@@ -22,10 +22,12 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
         private readonly FlatButton btnClose;
         private readonly FlatButton btnServices;
         private readonly FlatButton btnInvoice;
+        private readonly FlatButton btnInvoices;
         private ClosedLoopController subscribed;
 
         public ClosedLoopView()
         {
+            btnInvoices = AddButton(CultureStrings.InvoicesControllerName, delegate { Run(delegate { Controller.ShowInvoices(); }); });
             btnInvoice = AddButton(CultureStrings.ClosedLoopPrintInvoice, delegate { Run(delegate { Controller.PrintInvoice(); }); });
             btnServices = AddButton(CultureStrings.AdditionalServicesControllerName, delegate { Run(delegate { Controller.ShowAdditionalServices(); }); });
             btnClose = AddButton(CultureStrings.ClosedLoopCloseAccount, delegate { Run(delegate { Controller.ShowCloseLoopForm(); }); });
@@ -65,6 +67,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             btnClose.Enabled = Controller.IsCloseAccountsAccessible();
             btnServices.Enabled = Controller.IsServicesAccessible();
             btnInvoice.Enabled = Controller.IsPrintReportAccessible();
+            // Счета-фактуры - чеки, оплаченные с основного счёта клиента.
+            btnInvoices.Enabled = Controller.BasicAccount != null;
         }
 
         private void Unsubscribe()
