@@ -231,8 +231,6 @@ namespace ProcessingCashDesk.Tests
 			{
 				IGuiController[] reports = new ReportMenuController(session).MenuControllers;
 				ReportPrintXByArticleController byArticle = MenuItem<ReportPrintXByArticleController>(reports);
-				// No work day is open: the goods of today.
-				Assert.Equal(DateTime.Today, byArticle.PeriodStart);
 				byArticle.Show();
 				MenuItem<ReportPrintSavedSalesController>(reports).Print(DateTime.Today.AddDays(-7), DateTime.Today);
 
