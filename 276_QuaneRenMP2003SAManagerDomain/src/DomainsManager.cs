@@ -336,6 +336,12 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new UpdateExBarcFormDomain(); }
 		}
 
+		/// <summary>Домен окна товара (его упаковок, цен и штрихкодов).</summary>
+		public IUpdateNomenclatureFormDomain UpdateNomenclatureFormDomain
+		{
+			get { return new UpdateNomenclatureFormDomain(); }
+		}
+
 		#endregion
 	}
 }

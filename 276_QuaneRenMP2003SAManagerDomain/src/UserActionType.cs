@@ -24,6 +24,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		RecordChangesType = Modify,
 		MODIFY = Modify,
 		Edit = Modify,
+		EDIT = Modify,
 		Editing = Modify,
 		UPDATE = Modify,
 		Update = Modify,

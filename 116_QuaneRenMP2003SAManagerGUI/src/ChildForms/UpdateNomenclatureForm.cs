@@ -14,7 +14,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 	/// Dialog for adding, editing or restoring a catalogue item and its packs. Loading and saving
 	/// run in the background behind a splash.
 	/// </summary>
-	public class UpdateNomenclatureForm : Form
+	public partial class UpdateNomenclatureForm : Form
 	{
 		private System.Windows.Forms.Label label4;
 		private System.Windows.Forms.TextBox artNameTextBox;
