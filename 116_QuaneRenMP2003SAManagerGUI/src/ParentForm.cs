@@ -566,13 +566,13 @@ namespace QuaneRen.MP2003.SAManager.GUI
         {
             this.shownSareaId = sareaId;
 
-#if SAM_ALL_SCREENS
             NomenclatureForm nomenclatureForm = (NomenclatureForm)this.FindForm(Consts.Forms.Tags.NomenclatureForm);
             if (nomenclatureForm != null)
             {
                 nomenclatureForm.SetSareaId(sareaId);
             }
 
+#if SAM_ALL_SCREENS
             ClntForm clntForm = (ClntForm)this.FindForm(Consts.Forms.Tags.ClntForm);
             if (clntForm != null)
             {
@@ -1096,11 +1096,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// </summary>
         private void nomenclatureForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             NomenclatureForm nomenclatureForm = sender as NomenclatureForm;
             nomenclatureForm.Closed -= new EventHandler(nomenclatureForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         private void sDeptForm_Closed(object sender, EventArgs e)
@@ -1424,7 +1422,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void nomenclatureMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.NomenclatureForm);
             if (openedForm == null)
             {
@@ -1442,10 +1439,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void taxGrpMenuItem_Click(object sender, EventArgs e)

@@ -336,6 +336,12 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new UpdateExBarcFormDomain(); }
 		}
 
+		/// <summary>Домен окна номенклатуры (группы, товары, упаковки).</summary>
+		public INomenclatureFormDomain NomenclatureFormDomain
+		{
+			get { return new NomenclatureFormDomain(); }
+		}
+
 		/// <summary>Домен окна товара (его упаковок, цен и штрихкодов).</summary>
 		public IUpdateNomenclatureFormDomain UpdateNomenclatureFormDomain
 		{

@@ -290,8 +290,10 @@ namespace QuaneRen.MP2003.SAManager.Domain
 				copy["PACKMINPRICE"] = row["PACKMINPRICE"] == DBNull.Value ? DBNull.Value : (object)Convert.ToDecimal(row["PACKMINPRICE"]);
 				packPrc.Rows.Add(copy);
 			}
+			// Удалённый товар удалён со штрихкодами упаковок: восстановление поднимает и их.
 			foreach (DataRow row in SADataBase.Select("SELECT E.* FROM EXBARC E JOIN PACK P ON P.PACKID = E.PACKID " +
-				"WHERE P.ARTID = :ARTID AND P.DELFLAG = :DELFLAG AND E.DELFLAG = 0 ORDER BY E.EXBARCID", artParam, delParam).Rows)
+				"WHERE P.ARTID = :ARTID AND P.DELFLAG = :DELFLAG AND E.DELFLAG <= :EXDELFLAG ORDER BY E.EXBARCID", artParam, delParam,
+				SADataBase.P("EXBARC", "DELFLAG", "EXDELFLAG", delflag)).Rows)
 			{
 				DataRow copy = exBarc.NewRow();
 				copy["EXBARCID"] = SADataBase.ToInt(row["EXBARCID"]);
@@ -303,6 +305,9 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			pack.AcceptChanges();
 			packPrc.AcceptChanges();
 			exBarc.AcceptChanges();
+			if (delflag != 0)
+				foreach (DataRow row in exBarc.Rows)
+					row.SetModified();
 			RaiseSourceUpdatingWasFinished();
 		}
 

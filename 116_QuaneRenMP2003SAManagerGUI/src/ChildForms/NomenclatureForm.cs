@@ -10,7 +10,6 @@ using System.Drawing;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
 using QuaneRen.MP2003.SAManager.Domain;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-using QuaneRen.Globals.Messaging;
 using QuaneRen.Globals.Units;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
