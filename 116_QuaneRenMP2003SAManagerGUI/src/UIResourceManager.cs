@@ -9,7 +9,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
     /// Static holder for localized strings. SetCultureInfo must run before GetString, because until
     /// then the manager is null.
     /// </summary>
-    public class UIResourceManager
+    public partial class UIResourceManager
     {
         static CultureInfo _cultureInfo;
         static ResourceManager _resourceManager;

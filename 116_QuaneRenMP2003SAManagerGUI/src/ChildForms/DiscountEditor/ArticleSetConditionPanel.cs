@@ -23,8 +23,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
 
             // The designer binds groupBox1.Tag to the current entry's CodeType, so each radio
             // button carries the enum value it stands for.
-            rbTypeArt.Tag = ArticleSubSetType.Art;
-            rbTypeGroup.Tag = ArticleSubSetType.ArtGroup;
+            rbTypeArt.Tag = ArticleSubSetType.Article;
+            rbTypeGroup.Tag = ArticleSubSetType.Group;
 
             // The wrapper needs groupBox1, which exists only after InitializeComponent has run.
             bindingGroupBox = new BindingGroupBox(groupBox1);
@@ -104,7 +104,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
 
                     // Names are not stored in the condition, so they are looked up here by code,
                     // using article or group lookup according to CodeType.
-                    if (articleEntry.CodeType == ArticleSubSetType.Art)
+                    if (articleEntry.CodeType == ArticleSubSetType.Article)
                     {                        
                         articleEntry.ArtName = GetArticleInfo(articleEntry.Code).Name;
                     }
@@ -203,7 +203,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
                     foreach (ArticleInformation articleInformationElement in AddArticle())
                     {
                         ArticleSubSetInfo articleEntry = new ArticleSubSetInfo(articleInformationElement.Code,
-                            (uint)1000, ArticleSubSetType.Art); 
+                            (uint)1000, ArticleSubSetType.Article); 
                 
                         articleEntry.ArtName = articleInformationElement.Name;
                         articleEntry.QuantityForConvert = new Quantity(0, Quantity.QuantityTypes.Unit);
@@ -217,7 +217,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
                     foreach (ArticleGroupInformation articleGroupInformationElement in AddArticleGroup())
                     {
                         ArticleSubSetInfo articleEntry = new ArticleSubSetInfo(articleGroupInformationElement.Id,
-                            (uint)1000, ArticleSubSetType.ArtGroup);
+                            (uint)1000, ArticleSubSetType.Group);
 
                         articleEntry.ArtName = articleGroupInformationElement.Name;
                         articleEntry.QuantityForConvert = new Quantity(0, Quantity.QuantityTypes.Unit);
@@ -274,7 +274,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
 
                     // A code changes meaning with its kind, so the name is looked up again.
                     if (articleEntry.CodeType ==
-                        ArticleSubSetType.Art)
+                        ArticleSubSetType.Article)
                     {
                         articleEntry.ArtName = GetArticleInfo(articleEntry.Code).Name;
                     }

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser.ConditionNode;
 using QuaneRen.Globals.Units;
-using QuaneRen.MP2003.Globals.Model.Art;
-using QuaneRen.MP2003.Globals.Model.Doc;
 
 
 

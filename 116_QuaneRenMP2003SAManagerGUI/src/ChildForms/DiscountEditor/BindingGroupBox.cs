@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
+using ConditionNode = QuaneRen.MP2003.CashDesk.Discount.DiscParser.ConditionNode;
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
 {
     /// <summary>
