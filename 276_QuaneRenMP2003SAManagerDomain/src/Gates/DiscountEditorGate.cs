@@ -49,6 +49,18 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			return result.ToArray();
 		}
 
+		/// <summary>Действующие группы товаров (GRP) по наименованию.</summary>
+		public ArticleGroupInformation[] GetArticleGroupList()
+		{
+			DataTable table = SADataBase.Select("SELECT GRPID, GRPNAME FROM GRP WHERE DELFLAG = 0 ORDER BY GRPNAME, GRPID");
+			List<ArticleGroupInformation> result = new List<ArticleGroupInformation>();
+			foreach (DataRow row in table.Rows)
+			{
+				result.Add(new ArticleGroupInformation(SADataBase.ToInt(row["GRPID"]), SADataBase.ToStr(row["GRPNAME"])));
+			}
+			return result.ToArray();
+		}
+
 		/// <summary>Группы клиентов (CLNTGRP) по ключам.</summary>
 		public ClientGroupInformation[] GetClientGroupInformation(int[] clntGroupsId)
 		{

@@ -18,9 +18,12 @@ using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ArticleGroupManagement;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
-using QuaneRen.MP2003.DataControls.SqlServer.ArtsMasterHandling;
 using QuaneRen.MP2003.DataControls.SqlServer;
 using QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling;
+using DiscInfo = QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling.DiscInfo;
+using DiscDateType = QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling.DiscDateType;
+using DiscValueType = QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling.DiscValueType;
+using LogicalOperators = QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling.LogicalOperators;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
 {
