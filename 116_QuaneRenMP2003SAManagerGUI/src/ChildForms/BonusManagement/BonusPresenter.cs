@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using MP2005Globals;
+using UserPermission = QuaneRen.MP2003.Globals.UserPermission;
 using QuaneRen.MP2003.SAManager.Domain;
 using QuaneRen.MP2003.SAManager.Domain.Gates;
 using QuaneRen.MP2003.SAManager.Domain.Objects;

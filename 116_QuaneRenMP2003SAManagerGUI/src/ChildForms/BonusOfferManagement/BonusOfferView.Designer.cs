@@ -35,7 +35,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement
             this.bonusOfferBindingSource = new System.Windows.Forms.BindingSource(this.components);
             this.dataGridTextBoxColumn1 = new System.Windows.Forms.DataGridTextBoxColumn();
             this.dataGridTextBoxColumn2 = new System.Windows.Forms.DataGridTextBoxColumn();
-            this.dataGridTableStyle2 = new QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.DataGridTableStyle();
+            this.dataGridTableStyle2 = new QuaneRen.MP2003.SAManager.GUI.DataGridTableStyle();
             this.enchancedColoredTextBoxColumn2 = new QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.EnchancedColoredTextBoxColumn();
             this.enchancedColoredTextBoxColumn3 = new QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.EnchancedColoredTextBoxColumn();
             this.enchancedColoredTextBoxColumn4 = new QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.EnchancedColoredTextBoxColumn();

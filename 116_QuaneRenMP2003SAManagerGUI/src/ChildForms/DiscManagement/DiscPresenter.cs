@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using QuaneRen.MP2003.Globals.GeneralConfigurations;
 using QuaneRen.MP2003.Globals.UserPermission;
 using QuaneRen.MP2003.SAManager.Domain.Gates;
 using QuaneRen.MP2003.SAManager.Domain.Objects;

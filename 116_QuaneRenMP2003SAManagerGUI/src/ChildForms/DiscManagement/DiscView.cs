@@ -8,7 +8,6 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-using QuaneRen.MP2003.SAManager.Properties;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement
 {

@@ -9,7 +9,6 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls.Views;
-using QuaneRen.MP2003.SAManager.Properties;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscOfferManagement
 {
