@@ -16,8 +16,8 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views;
-#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusManagement;
+#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifTimeManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifSchemeManagement.Presenters;
@@ -33,10 +33,8 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.WarehouseManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.AccountTypeManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CompanyManagement;
-#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscOfferManagement;
-#endif
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality;
 using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
 using UserPermission = QuaneRen.MP2003.Globals.UserPermission;
@@ -1159,11 +1157,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void bonusView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             BonusView view = (BonusView)sender;
             view.Closed -= new EventHandler(this.bonusView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void bonusOfferView_Closed(object sender, EventArgs e)
@@ -1177,20 +1173,16 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void discOfferView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             DiscOfferView view = (DiscOfferView)sender;
             view.Closed -= new EventHandler(this.discOfferView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void discView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             DiscView view = (DiscView)sender;
             view.Closed -= new EventHandler(this.discView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void saleOfferView_Closed(object sender, EventArgs e)
@@ -1927,7 +1919,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void discMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.Disc);
             if (openedForm == null)
             {
@@ -1943,15 +1934,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void discOfferMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.DiscOffer);
             if (openedForm == null)
             {
@@ -1967,15 +1953,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void bonusMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.Bonus);
             if (openedForm == null)
             {
@@ -1991,10 +1972,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void bonusOfferMenuItem_Click(object sender, EventArgs e)
