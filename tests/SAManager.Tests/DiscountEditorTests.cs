@@ -1,10 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Windows.Forms;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser.ConditionNode;
 using QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling;
 using QuaneRen.MP2003.SAManager.Domain.Gates;
 using QuaneRen.MP2003.SAManager.Domain.Objects;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusManagement;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscOfferManagement;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor;
 using Xunit;
 using TillParser = QuaneRen.MP2003.CashDesk.Discount.DiscParser.DiscountParser;
 using TillData = QuaneRen.MP2003.CashDesk.Discount.DiscParser.DiscountDBData;
@@ -95,6 +101,44 @@ namespace SAManager.Tests
 			surcharge.DiscountParser.DiscountList.AddNewEmptyDiscInfo(DiscValueType.IncreasingMoney);
 			Assert.Throws<DiscountFormatException>(() => new DiscGate().Add(surcharge));
 			Assert.Equal(0L, Convert.ToInt64(fixture.Scalar("SELECT COUNT(*) FROM DISC WHERE DISCNAME = 'Ред-наценка'")));
+		}
+
+		[Fact]
+		public void DiscountScreensEditorAndConditionPanelsAreBuilt()
+		{
+			QuaneRen.MP2003.SAManager.GUI.SAManagerProfile.GetInstance().LoadSettings();
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					Form[] forms = { new DiscView(), new DiscOfferView(), new BonusView() };
+					AddModifyDiscount editor = new AddModifyDiscount(forms[0], "Скидка", false);
+					new AddModifyDiscountPresenter(editor);
+					DiscConditionPanel panel = new DiscConditionPanel(false);
+					// Each condition kind with a panel gets it (their resources are read then). The article set
+					// panel (N) is left out: under Mono its group box's binding to the chained articles list fails.
+					foreach (string condition in new[] { "G(1)", "C(100,200)", "Q(2,)" })
+					{
+						DiscCondition parsed = new DiscCondition();
+						parsed.ConditionString = condition;
+						panel.ExpressionObject = parsed.RootNode.ExpressionObject;
+						Assert.Equal(condition, parsed.ConditionString);
+					}
+					panel.Dispose();
+					editor.Dispose();
+					foreach (Form form in forms)
+						form.Dispose();
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
 		}
 	}
 }
