@@ -116,9 +116,8 @@ namespace SAManager.Tests
 					AddModifyDiscount editor = new AddModifyDiscount(forms[0], "Скидка", false);
 					new AddModifyDiscountPresenter(editor);
 					DiscConditionPanel panel = new DiscConditionPanel(false);
-					// Each condition kind with a panel gets it (their resources are read then). The article set
-					// panel (N) is left out: under Mono its group box's binding to the chained articles list fails.
-					foreach (string condition in new[] { "G(1)", "C(100,200)", "Q(2,)" })
+					// Each condition kind with a panel gets it (their resources are read then); others show as text.
+					foreach (string condition in new[] { "G(1)", "C(100,200)", "N(1,{W,1000:5})", "Q(2,)" })
 					{
 						DiscCondition parsed = new DiscCondition();
 						parsed.ConditionString = condition;

@@ -43,6 +43,9 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
 
         private void GrpFormat(object sender, ConvertEventArgs e)
         {
+            // Mono formats the parent row (the subset) while a chained list is being reset: nothing to show then.
+            if (!(e.Value is ConditionNode.ArticleSubSetType))
+                return;
             foreach (RadioButton rb in ArrRadioButtons)
             {
                 // Every button's Tag must hold an ArticleSubSetType, or the unboxing cast throws.
