@@ -117,7 +117,7 @@ namespace SAManager.Tests
 					new AddModifyDiscountPresenter(editor);
 					DiscConditionPanel panel = new DiscConditionPanel(false);
 					// Each condition kind with a panel gets it (their resources are read then); others show as text.
-					foreach (string condition in new[] { "G(1)", "C(100,200)", "N(1,{W,1000:5})", "Q(2,)" })
+					foreach (string condition in new[] { "G(1)", "C(100,200)", "N(1,{W,1000:5})", "E(1,{W,1000:gold})", "Q(2,)" })
 					{
 						DiscCondition parsed = new DiscCondition();
 						parsed.ConditionString = condition;
