@@ -72,7 +72,7 @@ namespace SAManager.Tests
 			Assert.Equal("G(1,2)", till.DiscountList[1].Condition.ToString());
 
 			// The screen lists it by name and the editor gets its records back.
-			List<Disc> found = gate.GetDiscObjects(false, "ред-");
+			List<Disc> found = gate.GetDiscObjects(false, "ред-вечер");
 			Disc read = Assert.Single(found);
 			Assert.Equal("; 18:00 - 21:30", read.TimeString);
 			List<DiscInfo> readParts = read.DiscountParser.DiscountList;
@@ -94,6 +94,16 @@ namespace SAManager.Tests
 			new BonusGate().Add(bonus);
 			Assert.Equal("B2.5%", fixture.Scalar("SELECT BONUSVAL FROM BONUS WHERE BONUSID = " + bonus.Id));
 			Assert.Equal(TillValueType.BonusPercent, new TillParser(new TillData { Value = "B2.5%" }).DiscountList[0].Value.Type);
+
+			// A manual-input discount without limits ("*") is edited and written back as it was.
+			fixture.Execute("INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCMANUALINP) VALUES (9201, 'Ред-ручная', '*%;S*', 1)");
+			Disc manual = Assert.Single(new DiscGate().GetDiscObjects(false, "ред-ручная"));
+			Assert.True(manual.DiscountParser.IsManualInput);
+			Assert.True(manual.DiscountParser.DiscountList[0].Value.IsUnlimited);
+			manual.DiscountParser.DiscountList[1].Value.MoneyValue = new Money(0L);
+			manual.Name = "Ред-ручная 2";
+			new DiscGate().Modify(manual);
+			Assert.Equal("*%;S*|1", fixture.Scalar("SELECT DISCVAL || '|' || DISCMANUALINP FROM DISC WHERE DISCID = 9201"));
 
 			// A surcharge has no format the till reads: nothing is written.
 			Disc surcharge = new Disc();

@@ -98,12 +98,46 @@ namespace QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling
 			PercentValue = new Percent(0);
 		}
 
+		private Money moneyValue;
+		private Percent percentValue;
+
 		public DiscValueType Type { get; set; }
-		public Money MoneyValue { get; set; }
-		public Percent PercentValue { get; set; }
+
+		/// <summary>Ручной ввод без предела ("*" вместо числа); ненулевое значение его снимает.</summary>
+		public bool IsUnlimited { get; set; }
+
+		public Money MoneyValue
+		{
+			get { return moneyValue; }
+			set
+			{
+				moneyValue = value;
+				if (value.Amount != 0)
+					IsUnlimited = false;
+			}
+		}
+
+		public Percent PercentValue
+		{
+			get { return percentValue; }
+			set
+			{
+				percentValue = value;
+				if (value.Amount != 0)
+					IsUnlimited = false;
+			}
+		}
+
 		public int PrcLevel { get; set; }
 
 		internal static DiscValue Parse(string text, bool isBonus)
+		{
+			DiscValue value = ParseValue(text, isBonus);
+			value.IsUnlimited = (text ?? string.Empty).Contains("*") && value.Type != DiscValueType.PriceLevel;
+			return value;
+		}
+
+		private static DiscValue ParseValue(string text, bool isBonus)
 		{
 			string s = (text ?? string.Empty).Trim().ToUpperInvariant();
 			if (isBonus)
@@ -142,6 +176,8 @@ namespace QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling
 
 		private static decimal Number(string s, string text)
 		{
+			if (s.Trim() == "*")
+				return 0;
 			decimal value;
 			if (!decimal.TryParse(s.Replace(',', '.'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out value))
 				throw Unsupported(text);
@@ -155,8 +191,8 @@ namespace QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling
 
 		internal string ToDBData(bool isBonus)
 		{
-			string money = ((decimal)MoneyValue.Amount / 100).ToString("0.00", CultureInfo.InvariantCulture);
-			string percent = ((decimal)PercentValue.Amount / 100).ToString("0.##", CultureInfo.InvariantCulture) + "%";
+			string money = IsUnlimited ? "*" : ((decimal)MoneyValue.Amount / 100).ToString("0.00", CultureInfo.InvariantCulture);
+			string percent = (IsUnlimited ? "*" : ((decimal)PercentValue.Amount / 100).ToString("0.##", CultureInfo.InvariantCulture)) + "%";
 			switch (Type)
 			{
 				case DiscValueType.AmountMoney:
@@ -373,7 +409,8 @@ namespace QuaneRen.MP2003.DataControls.SqlServer.DiscountHandling
 				{
 					condition = string.Empty;
 				}
-				string value = Value.Type == DiscValueType.PriceLevel ? "L" + Value.PrcLevel
+				string value = Value.IsUnlimited ? "*"
+					: Value.Type == DiscValueType.PriceLevel ? "L" + Value.PrcLevel
 					: Value.Type == DiscValueType.AmountPercent || Value.Type == DiscValueType.PriceExceedingPercent ? Value.PercentValue + "%"
 					: Value.MoneyValue.ToString();
 				return condition.Length == 0 ? value : value + " : " + condition;
