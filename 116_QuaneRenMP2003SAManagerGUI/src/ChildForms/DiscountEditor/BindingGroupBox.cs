@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using QuaneRen.MP2003.CashDesk.Discount.DiscParser;
+using ConditionNode = QuaneRen.MP2003.CashDesk.Discount.DiscParser.ConditionNode;
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
 {
     /// <summary>
@@ -42,6 +43,9 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor
 
         private void GrpFormat(object sender, ConvertEventArgs e)
         {
+            // Mono formats the parent row (the subset) while a chained list is being reset: nothing to show then.
+            if (!(e.Value is ConditionNode.ArticleSubSetType))
+                return;
             foreach (RadioButton rb in ArrRadioButtons)
             {
                 // Every button's Tag must hold an ArticleSubSetType, or the unboxing cast throws.
