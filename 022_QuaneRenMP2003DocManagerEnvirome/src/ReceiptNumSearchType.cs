@@ -6,6 +6,9 @@ namespace QuaneRen.MP2003.DocManager.Enviroment
     public enum ReceiptNumSearchType
     {
         FiscalNum = 1,
-        SystemNum =2 
+        SystemNum =2,
+        // The names the refund lookup (024 FindReceiptForm) uses for the same two numbers.
+        Fiscal = FiscalNum,
+        Sequenced = SystemNum
     }
 }

@@ -4,7 +4,6 @@ using System.Data;
 
 using QuaneRen.MP2003.Globals.OnlineServices;
 
-using QuaneRen.MP2003.DocManager.Domain;
 using QuaneRen.MP2003.DocManager.Enviroment;
 using QuaneRen.MP2003.DocManager.Repository;
 

@@ -9,7 +9,7 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 	/// их оплаты, позиции продажи и позиции возврата (связаны по RecId).
 	/// </summary>
 	[Serializable]
-	public class RefundServiceDataSet : DataSet
+	public partial class RefundServiceDataSet : DataSet
 	{
 		public const string HeaderPayments = "ReceiptHeader_ReceiptPayment";
 		public const string HeaderPositions = "ReceiptHeader_ReceiptPosition";
@@ -18,18 +18,21 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 		public RefundServiceDataSet()
 		{
 			DataSetName = "RefundServiceDataSet";
-			DataTable header = Tables.Add("ReceiptHeader");
+			DataTable header = new ReceiptHeaderDataTable();
+			Tables.Add(header);
 			header.Columns.Add("RecId", typeof(int));
 			header.Columns.Add("SRecNum", typeof(int));
 			header.Columns.Add("ReceiptSum", typeof(decimal));
 			header.PrimaryKey = new DataColumn[] { header.Columns["RecId"] };
 
-			DataTable payment = Tables.Add("ReceiptPayment");
+			DataTable payment = new ReceiptPaymentDataTable();
+			Tables.Add(payment);
 			payment.Columns.Add("RecId", typeof(int));
 			payment.Columns.Add("PaymentSum", typeof(decimal));
 			payment.Columns.Add("CardTransactionInfo", typeof(string));
 
-			DataTable position = Tables.Add("ReceiptPosition");
+			DataTable position = new ReceiptPositionDataTable();
+			Tables.Add(position);
 			AddPositionColumns(position);
 			position.Columns.Add("Cost", typeof(decimal));
 			position.Columns.Add("Barcode", typeof(string));
@@ -37,7 +40,8 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 			position.Columns.Add("PrintedPrimary", typeof(bool));
 			position.Columns.Add("PrintedSecondary", typeof(bool));
 
-			DataTable refundPosition = Tables.Add("ReceiptRefundPosition");
+			DataTable refundPosition = new ReceiptRefundPositionDataTable();
+			Tables.Add(refundPosition);
 			AddPositionColumns(refundPosition);
 
 			Relations.Add(HeaderPayments, header.Columns["RecId"], payment.Columns["RecId"]);
@@ -51,6 +55,7 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 		protected RefundServiceDataSet(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
+			ToTypedTables();
 		}
 
 		private static void AddPositionColumns(DataTable table)
@@ -67,9 +72,9 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 			table.Columns.Add("TaxId", typeof(int));
 		}
 
-		public ReceiptHeaderRow[] ReceiptHeader
+		public ReceiptHeaderDataTable ReceiptHeader
 		{
-			get { return Wrap<ReceiptHeaderRow>(Tables["ReceiptHeader"].Select(), delegate(DataRow r) { return new ReceiptHeaderRow(r); }); }
+			get { return (ReceiptHeaderDataTable)Tables["ReceiptHeader"]; }
 		}
 
 		private delegate T RowWrapper<T>(DataRow row);
@@ -87,12 +92,14 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 		/// <summary>
 		/// Заголовок чека.
 		/// </summary>
-		public class ReceiptHeaderRow
+		public class ReceiptHeaderRow : DataRow
 		{
 			private readonly DataRow row;
 
-			internal ReceiptHeaderRow(DataRow row)
+			internal ReceiptHeaderRow(DataRowBuilder builder)
+				: base(builder)
 			{
+				row = this;
 				this.row = row;
 			}
 
@@ -118,29 +125,31 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 
 			public ReceiptPaymentRow[] GetReceiptPaymentRows()
 			{
-				return Wrap<ReceiptPaymentRow>(row.GetChildRows(HeaderPayments), delegate(DataRow r) { return new ReceiptPaymentRow(r); });
+				return Wrap<ReceiptPaymentRow>(row.GetChildRows(HeaderPayments), delegate(DataRow r) { return (ReceiptPaymentRow)r; });
 			}
 
 			public ReceiptPositionRow[] GetReceiptPositionRows()
 			{
-				return Wrap<ReceiptPositionRow>(row.GetChildRows(HeaderPositions), delegate(DataRow r) { return new ReceiptPositionRow(r); });
+				return Wrap<ReceiptPositionRow>(row.GetChildRows(HeaderPositions), delegate(DataRow r) { return (ReceiptPositionRow)r; });
 			}
 
 			public ReceiptRefundPositionRow[] GetReceiptRefundPositionRows()
 			{
-				return Wrap<ReceiptRefundPositionRow>(row.GetChildRows(HeaderRefundPositions), delegate(DataRow r) { return new ReceiptRefundPositionRow(r); });
+				return Wrap<ReceiptRefundPositionRow>(row.GetChildRows(HeaderRefundPositions), delegate(DataRow r) { return (ReceiptRefundPositionRow)r; });
 			}
 		}
 
 		/// <summary>
 		/// Оплата чека.
 		/// </summary>
-		public class ReceiptPaymentRow
+		public class ReceiptPaymentRow : DataRow
 		{
 			private readonly DataRow row;
 
-			internal ReceiptPaymentRow(DataRow row)
+			internal ReceiptPaymentRow(DataRowBuilder builder)
+				: base(builder)
 			{
+				row = this;
 				this.row = row;
 			}
 
@@ -163,12 +172,14 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 		/// <summary>
 		/// Позиция возврата чека.
 		/// </summary>
-		public class ReceiptRefundPositionRow
+		public class ReceiptRefundPositionRow : DataRow
 		{
 			protected readonly DataRow row;
 
-			internal ReceiptRefundPositionRow(DataRow row)
+			internal ReceiptRefundPositionRow(DataRowBuilder builder)
+				: base(builder)
 			{
+				row = this;
 				this.row = row;
 			}
 
@@ -223,8 +234,8 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 		/// </summary>
 		public class ReceiptPositionRow : ReceiptRefundPositionRow
 		{
-			internal ReceiptPositionRow(DataRow row)
-				: base(row)
+			internal ReceiptPositionRow(DataRowBuilder builder)
+				: base(builder)
 			{
 			}
 
