@@ -1392,6 +1392,54 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
             get {
                 return ResourceManager.GetString("FindByComment", resourceCulture);
             }
+        }        
+        /// <summary>
+        ///   Looks up a localized string similar to Внесение/изъятие.
+        /// </summary>
+        internal static string CashIOControllerName {
+            get {
+                return ResourceManager.GetString("CashIOControllerName", resourceCulture);
+            }
+        }        
+        /// <summary>
+        ///   Looks up a localized string similar to Внесение и изъятие наличных.
+        /// </summary>
+        internal static string CashIOControllerDesc {
+            get {
+                return ResourceManager.GetString("CashIOControllerDesc", resourceCulture);
+            }
+        }        
+        /// <summary>
+        ///   Looks up a localized string similar to Сумма.
+        /// </summary>
+        internal static string CashIOSum {
+            get {
+                return ResourceManager.GetString("CashIOSum", resourceCulture);
+            }
+        }        
+        /// <summary>
+        ///   Looks up a localized string similar to Провести.
+        /// </summary>
+        internal static string CashIOExecute {
+            get {
+                return ResourceManager.GetString("CashIOExecute", resourceCulture);
+            }
+        }        
+        /// <summary>
+        ///   Looks up a localized string similar to Внесение.
+        /// </summary>
+        internal static string CashInButton {
+            get {
+                return ResourceManager.GetString("CashInButton", resourceCulture);
+            }
+        }        
+        /// <summary>
+        ///   Looks up a localized string similar to Изъятие.
+        /// </summary>
+        internal static string CashOutButton {
+            get {
+                return ResourceManager.GetString("CashOutButton", resourceCulture);
+            }
         }
     }
 }
