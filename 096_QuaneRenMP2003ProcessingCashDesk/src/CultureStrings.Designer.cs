@@ -1392,7 +1392,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
             get {
                 return ResourceManager.GetString("FindByComment", resourceCulture);
             }
-        }        
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Внесение/изъятие.
         /// </summary>
@@ -1400,7 +1401,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
             get {
                 return ResourceManager.GetString("CashIOControllerName", resourceCulture);
             }
-        }        
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Внесение и изъятие наличных.
         /// </summary>
@@ -1408,7 +1410,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
             get {
                 return ResourceManager.GetString("CashIOControllerDesc", resourceCulture);
             }
-        }        
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Сумма.
         /// </summary>
@@ -1416,7 +1419,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
             get {
                 return ResourceManager.GetString("CashIOSum", resourceCulture);
             }
-        }        
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Провести.
         /// </summary>
@@ -1424,7 +1428,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
             get {
                 return ResourceManager.GetString("CashIOExecute", resourceCulture);
             }
-        }        
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Внесение.
         /// </summary>
@@ -1432,13 +1437,122 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
             get {
                 return ResourceManager.GetString("CashInButton", resourceCulture);
             }
-        }        
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Изъятие.
         /// </summary>
         internal static string CashOutButton {
             get {
                 return ResourceManager.GetString("CashOutButton", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета.
+        /// </summary>
+        internal static string AccountsControllerName {
+            get {
+                return ResourceManager.GetString("AccountsControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета клиента: поиск, открытие, пополнение, снятие, перевод, закрытие.
+        /// </summary>
+        internal static string AccountsControllerDesc {
+            get {
+                return ResourceManager.GetString("AccountsControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Карта.
+        /// </summary>
+        internal static string AccountsCard {
+            get {
+                return ResourceManager.GetString("AccountsCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Найти по карте.
+        /// </summary>
+        internal static string AccountsFindCard {
+            get {
+                return ResourceManager.GetString("AccountsFindCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Список клиентов.
+        /// </summary>
+        internal static string AccountsClientList {
+            get {
+                return ResourceManager.GetString("AccountsClientList", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета клиента.
+        /// </summary>
+        internal static string AccountsFindAccount {
+            get {
+                return ResourceManager.GetString("AccountsFindAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открыть счёт.
+        /// </summary>
+        internal static string AccountsOpen {
+            get {
+                return ResourceManager.GetString("AccountsOpen", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнить.
+        /// </summary>
+        internal static string AccountsCharge {
+            get {
+                return ResourceManager.GetString("AccountsCharge", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Снять.
+        /// </summary>
+        internal static string AccountsWithdraw {
+            get {
+                return ResourceManager.GetString("AccountsWithdraw", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Перевести.
+        /// </summary>
+        internal static string AccountsShifting {
+            get {
+                return ResourceManager.GetString("AccountsShifting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрыть счёт.
+        /// </summary>
+        internal static string AccountsClose {
+            get {
+                return ResourceManager.GetString("AccountsClose", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счёт не найден.
+        /// </summary>
+        internal static string AccountsNoAccount {
+            get {
+                return ResourceManager.GetString("AccountsNoAccount", resourceCulture);
             }
         }
     }
