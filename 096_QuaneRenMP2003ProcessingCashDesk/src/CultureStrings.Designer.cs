@@ -1555,5 +1555,212 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("AccountsNoAccount", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Имя клиента.
+        /// </summary>
+        internal static string ClientName {
+            get {
+                return ResourceManager.GetString("ClientName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Группа.
+        /// </summary>
+        internal static string ClientGroup {
+            get {
+                return ResourceManager.GetString("ClientGroup", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Заблокирован.
+        /// </summary>
+        internal static string Locked {
+            get {
+                return ResourceManager.GetString("Locked", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to День рождения.
+        /// </summary>
+        internal static string ClientBirthday {
+            get {
+                return ResourceManager.GetString("ClientBirthday", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Эл. почта.
+        /// </summary>
+        internal static string Email {
+            get {
+                return ResourceManager.GetString("Email", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Телефон.
+        /// </summary>
+        internal static string Phone {
+            get {
+                return ResourceManager.GetString("Phone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Новый клиент.
+        /// </summary>
+        internal static string NewClient {
+            get {
+                return ResourceManager.GetString("NewClient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Номер карты.
+        /// </summary>
+        internal static string CardCode {
+            get {
+                return ResourceManager.GetString("CardCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Имя владельца.
+        /// </summary>
+        internal static string CardName {
+            get {
+                return ResourceManager.GetString("CardName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PIN-код.
+        /// </summary>
+        internal static string PinCode {
+            get {
+                return ResourceManager.GetString("PinCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to В отчёт.
+        /// </summary>
+        internal static string CardIsPayment {
+            get {
+                return ResourceManager.GetString("CardIsPayment", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Новая карта.
+        /// </summary>
+        internal static string NewCard {
+            get {
+                return ResourceManager.GetString("NewCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Заполнить.
+        /// </summary>
+        internal static string FillForm {
+            get {
+                return ResourceManager.GetString("FillForm", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкет нет.
+        /// </summary>
+        internal static string NoClientForms {
+            get {
+                return ResourceManager.GetString("NoClientForms", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Заполните поле «{0}»..
+        /// </summary>
+        internal static string FormItemRequired {
+            get {
+                return ResourceManager.GetString("FormItemRequired", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Данные клиента.
+        /// </summary>
+        internal static string ClientFormControllerName {
+            get {
+                return ResourceManager.GetString("ClientFormControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Имя, группа, блокировка и контакты клиента.
+        /// </summary>
+        internal static string ClientFormControllerDesc {
+            get {
+                return ResourceManager.GetString("ClientFormControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Карта клиента.
+        /// </summary>
+        internal static string CardFormControllerName {
+            get {
+                return ResourceManager.GetString("CardFormControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Номер, владелец, PIN и блокировка карты.
+        /// </summary>
+        internal static string CardFormControllerDesc {
+            get {
+                return ResourceManager.GetString("CardFormControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкеты.
+        /// </summary>
+        internal static string FormListControllerName {
+            get {
+                return ResourceManager.GetString("FormListControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкеты клиента.
+        /// </summary>
+        internal static string FormListControllerDesc {
+            get {
+                return ResourceManager.GetString("FormListControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкета.
+        /// </summary>
+        internal static string FormControllerName {
+            get {
+                return ResourceManager.GetString("FormControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Заполнение анкеты клиента.
+        /// </summary>
+        internal static string FormControllerDesc {
+            get {
+                return ResourceManager.GetString("FormControllerDesc", resourceCulture);
+            }
+        }
     }
 }
