@@ -38,6 +38,9 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Accounts
             operationPanel.Dock = DockStyle.Bottom;
             operationPanel.Height = 84;
             Controls.Add(operationPanel);
+            // Поле карты - под заголовком окна, операции - над кнопками окна, текст - между ними.
+            cardBox.Parent.BringToFront();
+            operationPanel.BringToFront();
             textLabel.BringToFront();
             findAccountButton = AddOperation(CultureStrings.AccountsFindAccount, delegate { Run(Controller.ShowFindAccountForm); });
             openButton = AddOperation(CultureStrings.AccountsOpen, delegate { Run(Controller.ShowOpenAccountForm); });

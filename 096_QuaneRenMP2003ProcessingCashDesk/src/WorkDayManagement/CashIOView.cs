@@ -25,6 +25,9 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.WorkDayManagement
         {
             sumBox = AddInput(CultureStrings.CashIOSum);
             sumBox.Name = "sumBox";
+            // Поле суммы - под заголовком окна.
+            sumBox.Parent.BringToFront();
+            textLabel.BringToFront();
             okButton = AddButton(CultureStrings.CashIOExecute, delegate { Execute(null); });
             cashOutButton = AddButton(CultureStrings.CashOutButton, delegate { Execute(true); });
             cashInButton = AddButton(CultureStrings.CashInButton, delegate { Execute(false); });
