@@ -27,12 +27,16 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Clients
         protected override void InitView()
         {
             base.InitView();
-            DCard card = Controller.CurrentCard;
-            codeBox = AddText(CultureStrings.CardCode, "codeBox", card.CardCode);
-            nameBox = AddText(CultureStrings.CardName, "nameBox", card.CardName);
-            pinBox = AddText(CultureStrings.PinCode, "pinBox", card.PinCode);
-            paymentBox = AddCheck(CultureStrings.CardIsPayment, "paymentBox", Controller.GetCheckProperties(), card.IsPayment);
-            lockedBox = AddCheck(CultureStrings.Locked, "lockedBox", Controller.GetCheckProperties(), card.Locked);
+            // Ошибка чтения показывается, окно остаётся.
+            Run(delegate
+            {
+                DCard card = Controller.CurrentCard;
+                codeBox = AddText(CultureStrings.CardCode, "codeBox", card.CardCode);
+                nameBox = AddText(CultureStrings.CardName, "nameBox", card.CardName);
+                pinBox = AddText(CultureStrings.PinCode, "pinBox", card.PinCode);
+                paymentBox = AddCheck(CultureStrings.CardIsPayment, "paymentBox", Controller.GetCheckProperties(), card.IsPayment);
+                lockedBox = AddCheck(CultureStrings.Locked, "lockedBox", Controller.GetCheckProperties(), card.Locked);
+            });
         }
 
         protected override void Back()

@@ -22,44 +22,51 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Clients
         {
             AddButton(CultureStrings.Save, delegate
             {
-                ClientGroup group = groupBox.SelectedItem as ClientGroup;
-                int? groupID = (group == null) ? (int?)null : group.ClientGroupID;
-                DateTime birthday = birthdayPicker.Checked ? birthdayPicker.Value.Date : DateTime.FromOADate(0);
-                Run(delegate { Controller.Save(nameBox.Text, groupID, CheckValue(lockedBox), birthday, emailBox.Text, phoneBox.Text); });
+                Run(delegate
+                {
+                    ClientGroup group = groupBox.SelectedItem as ClientGroup;
+                    int? groupID = (group == null) ? (int?)null : group.ClientGroupID;
+                    DateTime birthday = birthdayPicker.Checked ? birthdayPicker.Value.Date : DateTime.FromOADate(0);
+                    Controller.Save(nameBox.Text, groupID, CheckValue(lockedBox), birthday, emailBox.Text, phoneBox.Text);
+                });
             });
         }
 
         protected override void InitView()
         {
             base.InitView();
-            Client client = Controller.CurrentClient;
-            nameBox = AddText(CultureStrings.ClientName, "nameBox", client.ClientName);
-            groupBox = AddField(CultureStrings.ClientGroup, "groupBox", new ComboBox());
-            groupBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            groupBox.DisplayMember = "ClientGroupName";
-            foreach (ClientGroup group in Controller.ClientGroups)
+            // Ошибка чтения показывается, окно остаётся.
+            Run(delegate
             {
-                groupBox.Items.Add(group);
-                if (group.ClientGroupID == client.ClientGroupID)
+                Client client = Controller.CurrentClient;
+                nameBox = AddText(CultureStrings.ClientName, "nameBox", client.ClientName);
+                groupBox = AddField(CultureStrings.ClientGroup, "groupBox", new ComboBox());
+                groupBox.DropDownStyle = ComboBoxStyle.DropDownList;
+                groupBox.DisplayMember = "ClientGroupName";
+                foreach (ClientGroup group in Controller.ClientGroups)
                 {
-                    groupBox.SelectedItem = group;
+                    groupBox.Items.Add(group);
+                    if (group.ClientGroupID == client.ClientGroupID)
+                    {
+                        groupBox.SelectedItem = group;
+                    }
                 }
-            }
-            lockedBox = AddCheck(CultureStrings.Locked, "lockedBox", Controller.GetCheckProperties(), client.Locked);
-            birthdayPicker = AddField(CultureStrings.ClientBirthday, "birthdayPicker", new DateTimePicker());
-            birthdayPicker.Format = DateTimePickerFormat.Short;
-            birthdayPicker.ShowCheckBox = true;
-            if (client.ClientBirthday.HasValue)
-            {
-                birthdayPicker.Value = client.ClientBirthday.Value;
-                birthdayPicker.Checked = true;
-            }
-            else
-            {
-                birthdayPicker.Checked = false;
-            }
-            emailBox = AddText(CultureStrings.Email, "emailBox", client.Email);
-            phoneBox = AddText(CultureStrings.Phone, "phoneBox", client.Phone);
+                lockedBox = AddCheck(CultureStrings.Locked, "lockedBox", Controller.GetCheckProperties(), client.Locked);
+                birthdayPicker = AddField(CultureStrings.ClientBirthday, "birthdayPicker", new DateTimePicker());
+                birthdayPicker.Format = DateTimePickerFormat.Short;
+                birthdayPicker.ShowCheckBox = true;
+                if (client.ClientBirthday.HasValue)
+                {
+                    birthdayPicker.Value = client.ClientBirthday.Value;
+                    birthdayPicker.Checked = true;
+                }
+                else
+                {
+                    birthdayPicker.Checked = false;
+                }
+                emailBox = AddText(CultureStrings.Email, "emailBox", client.Email);
+                phoneBox = AddText(CultureStrings.Phone, "phoneBox", client.Phone);
+            });
         }
 
         protected override void Back()
