@@ -1762,5 +1762,77 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("FormControllerDesc", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета клиента на процессинговом сервере.
+        /// </summary>
+        internal static string FindAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("FindAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие счёта клиента.
+        /// </summary>
+        internal static string OpenAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Движение по счёту.
+        /// </summary>
+        internal static string MovementAccountControllerName {
+            get {
+                return ResourceManager.GetString("MovementAccountControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнение, снятие и перевод.
+        /// </summary>
+        internal static string MovementAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("MovementAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to На счёт.
+        /// </summary>
+        internal static string ShiftingAccount {
+            get {
+                return ResourceManager.GetString("ShiftingAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Валюта.
+        /// </summary>
+        internal static string Currency {
+            get {
+                return ResourceManager.GetString("Currency", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Тип счёта.
+        /// </summary>
+        internal static string AccountType {
+            get {
+                return ResourceManager.GetString("AccountType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Лимит.
+        /// </summary>
+        internal static string AccountLimit {
+            get {
+                return ResourceManager.GetString("AccountLimit", resourceCulture);
+            }
+        }
     }
 }
