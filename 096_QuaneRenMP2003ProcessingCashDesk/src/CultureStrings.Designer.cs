@@ -1393,5 +1393,446 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("FindByComment", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Внесение/изъятие.
+        /// </summary>
+        internal static string CashIOControllerName {
+            get {
+                return ResourceManager.GetString("CashIOControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Внесение и изъятие наличных.
+        /// </summary>
+        internal static string CashIOControllerDesc {
+            get {
+                return ResourceManager.GetString("CashIOControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сумма.
+        /// </summary>
+        internal static string CashIOSum {
+            get {
+                return ResourceManager.GetString("CashIOSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Провести.
+        /// </summary>
+        internal static string CashIOExecute {
+            get {
+                return ResourceManager.GetString("CashIOExecute", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Внесение.
+        /// </summary>
+        internal static string CashInButton {
+            get {
+                return ResourceManager.GetString("CashInButton", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Изъятие.
+        /// </summary>
+        internal static string CashOutButton {
+            get {
+                return ResourceManager.GetString("CashOutButton", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета.
+        /// </summary>
+        internal static string AccountsControllerName {
+            get {
+                return ResourceManager.GetString("AccountsControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета клиента: поиск, открытие, пополнение, снятие, перевод, закрытие.
+        /// </summary>
+        internal static string AccountsControllerDesc {
+            get {
+                return ResourceManager.GetString("AccountsControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Карта.
+        /// </summary>
+        internal static string AccountsCard {
+            get {
+                return ResourceManager.GetString("AccountsCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Найти по карте.
+        /// </summary>
+        internal static string AccountsFindCard {
+            get {
+                return ResourceManager.GetString("AccountsFindCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Список клиентов.
+        /// </summary>
+        internal static string AccountsClientList {
+            get {
+                return ResourceManager.GetString("AccountsClientList", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета клиента.
+        /// </summary>
+        internal static string AccountsFindAccount {
+            get {
+                return ResourceManager.GetString("AccountsFindAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открыть счёт.
+        /// </summary>
+        internal static string AccountsOpen {
+            get {
+                return ResourceManager.GetString("AccountsOpen", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнить.
+        /// </summary>
+        internal static string AccountsCharge {
+            get {
+                return ResourceManager.GetString("AccountsCharge", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Снять.
+        /// </summary>
+        internal static string AccountsWithdraw {
+            get {
+                return ResourceManager.GetString("AccountsWithdraw", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Перевести.
+        /// </summary>
+        internal static string AccountsShifting {
+            get {
+                return ResourceManager.GetString("AccountsShifting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Закрыть счёт.
+        /// </summary>
+        internal static string AccountsClose {
+            get {
+                return ResourceManager.GetString("AccountsClose", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счёт не найден.
+        /// </summary>
+        internal static string AccountsNoAccount {
+            get {
+                return ResourceManager.GetString("AccountsNoAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Имя клиента.
+        /// </summary>
+        internal static string ClientName {
+            get {
+                return ResourceManager.GetString("ClientName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Группа.
+        /// </summary>
+        internal static string ClientGroup {
+            get {
+                return ResourceManager.GetString("ClientGroup", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Заблокирован.
+        /// </summary>
+        internal static string Locked {
+            get {
+                return ResourceManager.GetString("Locked", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to День рождения.
+        /// </summary>
+        internal static string ClientBirthday {
+            get {
+                return ResourceManager.GetString("ClientBirthday", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Эл. почта.
+        /// </summary>
+        internal static string Email {
+            get {
+                return ResourceManager.GetString("Email", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Телефон.
+        /// </summary>
+        internal static string Phone {
+            get {
+                return ResourceManager.GetString("Phone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Новый клиент.
+        /// </summary>
+        internal static string NewClient {
+            get {
+                return ResourceManager.GetString("NewClient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Номер карты.
+        /// </summary>
+        internal static string CardCode {
+            get {
+                return ResourceManager.GetString("CardCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Имя владельца.
+        /// </summary>
+        internal static string CardName {
+            get {
+                return ResourceManager.GetString("CardName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PIN-код.
+        /// </summary>
+        internal static string PinCode {
+            get {
+                return ResourceManager.GetString("PinCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to В отчёт.
+        /// </summary>
+        internal static string CardIsPayment {
+            get {
+                return ResourceManager.GetString("CardIsPayment", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Новая карта.
+        /// </summary>
+        internal static string NewCard {
+            get {
+                return ResourceManager.GetString("NewCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Заполнить.
+        /// </summary>
+        internal static string FillForm {
+            get {
+                return ResourceManager.GetString("FillForm", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкет нет.
+        /// </summary>
+        internal static string NoClientForms {
+            get {
+                return ResourceManager.GetString("NoClientForms", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Заполните поле «{0}»..
+        /// </summary>
+        internal static string FormItemRequired {
+            get {
+                return ResourceManager.GetString("FormItemRequired", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Данные клиента.
+        /// </summary>
+        internal static string ClientFormControllerName {
+            get {
+                return ResourceManager.GetString("ClientFormControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Имя, группа, блокировка и контакты клиента.
+        /// </summary>
+        internal static string ClientFormControllerDesc {
+            get {
+                return ResourceManager.GetString("ClientFormControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Карта клиента.
+        /// </summary>
+        internal static string CardFormControllerName {
+            get {
+                return ResourceManager.GetString("CardFormControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Номер, владелец, PIN и блокировка карты.
+        /// </summary>
+        internal static string CardFormControllerDesc {
+            get {
+                return ResourceManager.GetString("CardFormControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкеты.
+        /// </summary>
+        internal static string FormListControllerName {
+            get {
+                return ResourceManager.GetString("FormListControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкеты клиента.
+        /// </summary>
+        internal static string FormListControllerDesc {
+            get {
+                return ResourceManager.GetString("FormListControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Анкета.
+        /// </summary>
+        internal static string FormControllerName {
+            get {
+                return ResourceManager.GetString("FormControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Заполнение анкеты клиента.
+        /// </summary>
+        internal static string FormControllerDesc {
+            get {
+                return ResourceManager.GetString("FormControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Счета клиента на процессинговом сервере.
+        /// </summary>
+        internal static string FindAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("FindAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Открытие счёта клиента.
+        /// </summary>
+        internal static string OpenAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("OpenAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Движение по счёту.
+        /// </summary>
+        internal static string MovementAccountControllerName {
+            get {
+                return ResourceManager.GetString("MovementAccountControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Пополнение, снятие и перевод.
+        /// </summary>
+        internal static string MovementAccountControllerDesc {
+            get {
+                return ResourceManager.GetString("MovementAccountControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to На счёт.
+        /// </summary>
+        internal static string ShiftingAccount {
+            get {
+                return ResourceManager.GetString("ShiftingAccount", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Валюта.
+        /// </summary>
+        internal static string Currency {
+            get {
+                return ResourceManager.GetString("Currency", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Тип счёта.
+        /// </summary>
+        internal static string AccountType {
+            get {
+                return ResourceManager.GetString("AccountType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Лимит.
+        /// </summary>
+        internal static string AccountLimit {
+            get {
+                return ResourceManager.GetString("AccountLimit", resourceCulture);
+            }
+        }
     }
 }
