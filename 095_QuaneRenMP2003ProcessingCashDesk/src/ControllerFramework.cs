@@ -5,6 +5,7 @@ using QuaneRen.MP2003.CommonUnits.SessionManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.OnlineServices;
+using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers
 {
@@ -143,7 +144,16 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers
 
 		public ISession Session
 		{
-			get { return session; }
+			get
+			{
+				// Вход кассира (ApplicationConroller.Login) открывает новую сессию и закрывает прежнюю:
+				// контроллер, созданный до входа, переходит на текущую сессию.
+				if (session != null && session.IsClosed && SessionManager.Instance.CurrentSession != null)
+				{
+					session = SessionManager.Instance.CurrentSession;
+				}
+				return session;
+			}
 			set { session = value; }
 		}
 
@@ -164,7 +174,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers
 
 		public T GetGateway<T>() where T : class
 		{
-			return session.GetGateway<T>();
+			return Session.GetGateway<T>();
 		}
 
 		public PCashProfile Profile
