@@ -76,9 +76,9 @@ namespace ProcessingCashDeskApp.Tests
 
 				// Меню -> Кассир -> Внесение/изъятие: 150 in, written to CASHIO for the cashier.
 				Click(main, "Меню");
-				Click(Top(), "Кассир");
-				Click(Top(), "Внесение/изъятие");
-				CashIOView cashIO = Assert.IsType<CashIOView>(Top());
+				Click(Top, "Кассир");
+				Click(Top, "Внесение/изъятие");
+				CashIOView cashIO = Assert.IsType<CashIOView>(Wait(delegate { return Top() as CashIOView; }));
 				Hands.Find(cashIO, "sumBox").Text = "150";
 				Click(cashIO, "Внесение");
 				Assert.False(cashIO.Visible, "cashIO: " + string.Join("|", hands.Messages.ToArray()));
@@ -104,6 +104,30 @@ namespace ProcessingCashDeskApp.Tests
 			Assert.True(button != null, text + " not found in " + window.GetType().Name);
 			button.PerformClick();
 			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// Presses the button with that text in the window the till shows next (a loaded machine shows it late).
+		/// </summary>
+		static void Click(Func<Control> window, string text)
+		{
+			Button button = Wait(delegate { Control w = window(); return w == null ? null : VisibleButton(w, text); });
+			Assert.True(button != null, text + " not found in " + (window() == null ? "no window" : window().GetType().Name));
+			button.PerformClick();
+			Application.DoEvents();
+		}
+
+		static T Wait<T>(Func<T> find) where T : class
+		{
+			DateTime end = DateTime.Now.AddSeconds(15);
+			T found = find();
+			while (found == null && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(50);
+				found = find();
+			}
+			return found;
 		}
 
 		static Button VisibleButton(Control parent, string text)
@@ -132,12 +156,24 @@ namespace ProcessingCashDeskApp.Tests
 			Form top = null;
 			foreach (Form form in Application.OpenForms)
 			{
-				if (form.Visible && form is BaseView && !(form is MainFormView) && (top == null || form.Owner == top))
+				if (form.Visible && form is BaseView && !(form is MainFormView) && !OfAClosedTill(form) && (top == null || form.Owner == top))
 				{
 					top = form;
 				}
 			}
 			return top;
+		}
+
+		/// <summary>
+		/// A window an earlier test's till left behind: its owners end in a closed main form.
+		/// </summary>
+		static bool OfAClosedTill(Form form)
+		{
+			while (form.Owner != null)
+			{
+				form = form.Owner;
+			}
+			return form.IsDisposed || (form is MainFormView && !form.Visible);
 		}
 
 		/// <summary>
