@@ -1834,5 +1834,140 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI {
                 return ResourceManager.GetString("AccountLimit", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Клавиатура.
+        /// </summary>
+        internal static string KeyboardControllerName {
+            get {
+                return ResourceManager.GetString("KeyboardControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Введите текст.
+        /// </summary>
+        internal static string KeyboardControllerDesc {
+            get {
+                return ResourceManager.GetString("KeyboardControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сумма.
+        /// </summary>
+        internal static string MoneyKeyboardControllerName {
+            get {
+                return ResourceManager.GetString("MoneyKeyboardControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Введите сумму.
+        /// </summary>
+        internal static string MoneyKeyboardControllerDesc {
+            get {
+                return ResourceManager.GetString("MoneyKeyboardControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Число.
+        /// </summary>
+        internal static string NumberKeyboardControllerName {
+            get {
+                return ResourceManager.GetString("NumberKeyboardControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Введите число.
+        /// </summary>
+        internal static string NumberKeyboardControllerDesc {
+            get {
+                return ResourceManager.GetString("NumberKeyboardControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Количество.
+        /// </summary>
+        internal static string QuantityKeyboardControllerName {
+            get {
+                return ResourceManager.GetString("QuantityKeyboardControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Введите количество.
+        /// </summary>
+        internal static string QuantityKeyboardControllerDesc {
+            get {
+                return ResourceManager.GetString("QuantityKeyboardControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Печать.
+        /// </summary>
+        internal static string PrintControllerName {
+            get {
+                return ResourceManager.GetString("PrintControllerName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Вопрос об оплате при печати.
+        /// </summary>
+        internal static string PrintControllerDesc {
+            get {
+                return ResourceManager.GetString("PrintControllerDesc", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Текст.
+        /// </summary>
+        internal static string KeyboardText {
+            get {
+                return ResourceManager.GetString("KeyboardText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Сумма.
+        /// </summary>
+        internal static string KeyboardSum {
+            get {
+                return ResourceManager.GetString("KeyboardSum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Число.
+        /// </summary>
+        internal static string KeyboardNumber {
+            get {
+                return ResourceManager.GetString("KeyboardNumber", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Неверное число..
+        /// </summary>
+        internal static string KeyboardIncorrectNumber {
+            get {
+                return ResourceManager.GetString("KeyboardIncorrectNumber", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Количество больше допустимого ({0})..
+        /// </summary>
+        internal static string KeyboardQuantityTooBig {
+            get {
+                return ResourceManager.GetString("KeyboardQuantityTooBig", resourceCulture);
+            }
+        }
     }
 }
