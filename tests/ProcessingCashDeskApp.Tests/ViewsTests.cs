@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ProcessingCashDesk.Tests;
 using QuaneRen.Globals;
@@ -55,6 +56,11 @@ namespace ProcessingCashDeskApp.Tests
 
 			Hands hands = new Hands("111");
 			MainFormView main = null;
+			// Windows an earlier test's till left on screen (the test process is shared) would stand above this till's.
+			foreach (Form left in new List<Form>(Application.OpenForms.Cast<Form>()))
+			{
+				left.Hide();
+			}
 			try
 			{
 				hands.Start();
