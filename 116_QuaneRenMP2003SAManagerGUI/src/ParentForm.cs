@@ -17,8 +17,8 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusManagement;
-#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement;
+#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifTimeManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifSchemeManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifSchemeManagement.Views;
@@ -1162,11 +1162,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void bonusOfferView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             BonusOfferView view = (BonusOfferView)sender;
             view.Closed -= new EventHandler(this.bonusOfferView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void discOfferView_Closed(object sender, EventArgs e)
@@ -1969,7 +1967,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void bonusOfferMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.BonusOffer);
             if (openedForm == null)
             {
@@ -1985,10 +1982,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void clntFormMenuItem_Click(object sender, EventArgs e)
@@ -2210,7 +2203,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void cashProfileMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.CashProfileForm);
             if (openedForm == null)
             {
@@ -2223,10 +2215,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void artHotKeyMenuItem_Click(object sender, EventArgs e)

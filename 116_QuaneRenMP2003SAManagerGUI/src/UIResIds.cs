@@ -8,6 +8,15 @@ namespace QuaneRen.MP2003.SAManager.GUI
         public const string Query_LoadData = "Query_LoadData";
         public const string Query_ClientChange = "Query_ClientChange";
         public const string Query_SendEMail = "Query_SendEMail";
+
+        // Бонусные акции (BonusOfferPresenter).
+        public const string BonusOfferAddNewParameters = "BonusOfferAddNewParameters";
+        public const string BonusOfferModifyParameters = "BonusOfferModifyParameters";
+        public const string BonusOfferRestore = "BonusOfferRestore";
+        public const string Operation_NewBonusOffer = "Operation_NewBonusOffer";
+        public const string Operation_ModifyBonusOffer = "Operation_ModifyBonusOffer";
+        public const string Operation_DeleteBonusOffer = "Operation_DeleteBonusOffer";
+        public const string Operation_RestoreBonusOffer = "Operation_RestoreBonusOffer";
     }
 
     /// <summary>

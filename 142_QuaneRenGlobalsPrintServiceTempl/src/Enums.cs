@@ -33,7 +33,13 @@ namespace QuaneRen.Globals.PrintService.Templates
         Cheque,
         Ticket,
         // A non-fiscal receipt printed at the till (the SA manager's binary data templates).
-        NonFiscalPos
+        NonFiscalPos,
+        // The SA manager's cash profile templates: a commerce receipt, a post-paid ticket; Base marks a
+        // template of bands (.tml), FastReport a FastReport report (.fr3).
+        Commerce = Cheque,
+        PostPay = Ticket,
+        Base,
+        FastReport
     }
 
     public enum ComponentType 

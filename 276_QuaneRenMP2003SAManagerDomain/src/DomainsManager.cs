@@ -348,6 +348,12 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new UpdateNomenclatureFormDomain(); }
 		}
 
+		/// <summary>Домен окна кассовых профилей (и окна изменения профиля).</summary>
+		public ICashProfileFormDomain CashProfileFormDomain
+		{
+			get { return new CashProfileFormDomain(); }
+		}
+
 		#endregion
 	}
 }

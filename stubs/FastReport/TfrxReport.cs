@@ -84,6 +84,13 @@ namespace FastReport
 		}
 	}
 
+	/// <summary>The report's file interface (the SA manager's cash profile loads and saves its templates through it).</summary>
+	public interface IfrxReport
+	{
+		void LoadReportFromFile(string fileName);
+		void SaveReportToFile(string fileName);
+	}
+
 	public interface TfrxReport
 	{
 		void LoadReportFromFile(string fileName);
@@ -115,7 +122,7 @@ namespace FastReport
 	/// ShowReport prepares the report and writes its text to a file of its own in $FASTREPORT_OUT
 	/// (by default the FastReport folder in the temp folder).
 	/// </summary>
-	public partial class TfrxReportClass : TfrxReport
+	public partial class TfrxReportClass : TfrxReport, IfrxReport
 	{
 		public const string ConnectionsKey = "SOFTWARE\\Fast Reports\\Connections";
 		private const string OutputVariable = "FASTREPORT_OUT";

@@ -200,7 +200,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
                     int num = (int)dataGridViewRow.Tag;
                     if (sPvgHashtable.Contains((object)num))
                     {
-                        DataGridViewCell cell = dataGridViewRow.Cells[UpdateCashProfileForm.propertyValueColumnName];
+                        DataGridViewCell cell = dataGridViewRow.Cells[propertyValueColumnName];
                         if (cell is DataGridViewTextBoxCell)
                         {
                             string str = (string)sPvgHashtable[(object)num];

@@ -56,7 +56,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 			TreeView infoKioskTreeView = CreateInfoKioskCashParametersTreeView();
 			TreeView scoTreeView = CreateScoCashParametersTreeView();
 			TreeView loyaltyEpqTreeView = CreateLoyaltySystemCashParametersTreeView();
-			TreeView loyaltyParametersCashParametersTreeView = CreateLoyaltySystemOtherCashParametersTreeView();
+			CreateLoyaltySystemOtherCashParametersTreeView();
 			DataGrid otherParametersCashParametersDataGrid = CreateOtherCashParametersDataGrid();
 
 			// The group controls go into propertiesPanel before the group list exists. Selecting

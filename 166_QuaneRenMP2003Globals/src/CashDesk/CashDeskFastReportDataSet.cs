@@ -11,6 +11,7 @@ namespace QuaneRen.MP2003.Globals.CashDesk
 	public class CashDeskFastReportDataSet : DataSet
 	{
 		private readonly DataTable warrantyData;
+		private readonly DataTable avansData;
 
 		public CashDeskFastReportDataSet()
 		{
@@ -25,6 +26,18 @@ namespace QuaneRen.MP2003.Globals.CashDesk
 			warrantyData.Columns.Add("SALEDATE", typeof(DateTime));
 			warrantyData.Columns.Add("RECEIPTNUMBER", typeof(string));
 			Tables.Add(warrantyData);
+			// Аванс, выданный по чеку (отчёт FastReport профиля кассы).
+			avansData = new DataTable("AvansData");
+			avansData.Columns.Add("RECEIPTNUMBER", typeof(string));
+			avansData.Columns.Add("SUMMA", typeof(decimal));
+			avansData.Columns.Add("OPERATIONDATE", typeof(DateTime));
+			avansData.Columns.Add("CASHIERNAME", typeof(string));
+			Tables.Add(avansData);
+		}
+
+		public DataTable AvansData
+		{
+			get { return avansData; }
 		}
 
 		public DataTable WarrantyData

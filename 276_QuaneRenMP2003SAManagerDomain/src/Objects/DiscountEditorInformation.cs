@@ -17,6 +17,9 @@ namespace QuaneRen.MP2003.SAManager.Domain.Objects
 		public int Code { get; set; }
 		public string Name { get; set; }
 
+		/// <summary>Код товара (ART.ARTID), как его называет окно профиля кассы.</summary>
+		public int ArtId { get { return Id; } }
+
 		public override string ToString()
 		{
 			return Name;
