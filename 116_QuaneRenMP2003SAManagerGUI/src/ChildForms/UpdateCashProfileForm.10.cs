@@ -593,6 +593,15 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
                 case CashPvg.CashNoDelTenderAfterCloseCope:
                 case CashPvg.CashPrintSlipCopy:
                 case CashPvg.CashAdditionalMonitorEnable:
+                // The editor's own defaults of these are 0 (off).
+                case CashPvg.PV_CASHIER_REFRESH_COMPONENTSMINUTE:
+                case CashPvg.CONST_CHECK_NUMBER_LENGTH:
+                case CashPvg.PV_DATA_TRANSFER_BATCH_COUNT:
+                case CashPvg.PV_DATA_TRANSFER_DATE_PERIOD:
+                case CashPvg.PV_DATA_TRANSFER_CYCLIC_COUNT:
+                case CashPvg.PV_SAVE_LOCKED_SALDO:
+                case CashPvg.PV_QRCODE_GROUPING_DELIMITER:
+                case CashPvg.PV_ALT_SCO_PACK_GROUP:
                     // These keys are checked only against 0 at the bottom. Several of them also
                     // have a cap in GetMaxValue: CashCalculatorEnable,
                     // CP_ChequeDoubling_MinSumQuant and CP_ChequeDoubling_PrintDoubleCheques are
@@ -604,6 +613,12 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
                 case CashPvg.CashMaxPositionsInCheque:
                 case CashPvg.CashMaxChequeSum:
                 case CashPvg.CashAcquiringTerminalNumber:
+                // The editor's own defaults of these are -1 (not used).
+                case CashPvg.PV_CASH_POINT_NAME:
+                case CashPvg.TERMINAL_NAME:
+                case CashPvg.PV_PF_PAYES_FROM:
+                case CashPvg.PV_USE_OFFLINE_PROCESSING:
+                case CashPvg.PV_ALT_SCO_GROUP:
                     // These keys accept -1 as a value, while 0 stays allowed as well. None of them
                     // is listed in GetMaxValue, so their valid range is -1..int.MaxValue.
                     return -1; // -1 means the value is not used
