@@ -7,7 +7,11 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using QuaneRen.MP2003.Globals.CashDesk;
+using QuaneRen.MP2003.DataProviders;
+using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.SAManager.Domain;
+using QuaneRen.MP2003.SAManager.Domain.Gates;
+using QuaneRen.MP2003.SAManager.Domain.Objects;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms;
 using Xunit;
 
@@ -186,7 +190,7 @@ namespace SAManager.Tests
 			Assert.Equal((int)Keys.F9, fixture.Scalar("SELECT CASHPROFILEKEYVALUE FROM CASHPROFILEKEY WHERE CASHPROFILEID = " + id +
 				" AND CASHPROFILEKEYKEY = " + hotKey));
 			Assert.Equal(Color.Red.ToArgb(), fixture.Scalar("SELECT CASHPROFILECOLORVALUE FROM CASHPROFILECOLOR WHERE CASHPROFILEID = " + id +
-				" AND CASHPROFILECOLORKEY = " + (int)QuaneRen.MP2003.SAManager.Domain.Objects.UserColors.BACKGROUND_COLOR));
+				" AND CASHPROFILECOLORKEY = " + (int)UserColors.BACKGROUND_COLOR));
 
 			// Reopened: the stored values come back; the password is changed and one parameter cleared.
 			bool shown = false;
@@ -220,6 +224,187 @@ namespace SAManager.Tests
 			list.ICashProfileDomain.IShow.LoadNotDeletedData();
 			Assert.Empty(list.ICashProfileDomain.IShow.Source.Select("CASHPROFILEID = 9331"));
 			list.Clear();
+		}
+		/// <summary>
+		/// What the editor's _SaveData does for a new profile (logging profile, record, parameters, one Save), as the
+		/// list window's domain gives it out.
+		/// </summary>
+		private int AddProfile(string name, string adminPassword)
+		{
+			IUpdateCashProfileFormDomain update = fixture.Manager.CashProfileFormDomain.IUpdateCashProfileFormDomain;
+			int id = update.ICashProfileDomain.IAddDomain.GetNewCashProfileId();
+			SysLogProfileInfo sysLog = new SysLogProfileInfo();
+			sysLog.SysLogProfileId = update.ISysLogProfileDomain.GetLatesttSysLogProfileId();
+			sysLog.SysLogProfileName = name + "_SysLogProfile";
+			update.ISysLogProfileDomain.IAddDomain.Add(sysLog);
+			CashProfileInfo info = new CashProfileInfo();
+			info.CashProfileId = id;
+			info.CashProfileName = name;
+			info.SysLogProfileId = sysLog.SysLogProfileId;
+			update.ICashProfileDomain.IAddDomain.Add(info);
+			update.ICashProfileSPvgDomain.IUpdateDomain.Update(id, CashSPvg.AdminPassword, adminPassword);
+			update.ICashProfilePvgDomain.IUpdateDomain.Update(id, CashPvg.OnlineCheckTimeout, 1);
+			update.Save();
+			update.Clear();
+			return id;
+		}
+
+		/// <summary>Job 2: a sales area made on the profile saves (the profile is among those the area window offers).</summary>
+		[Fact]
+		public void SalesAreaIsMadeOnTheProfile()
+		{
+			int id = AddProfile("Касса ТП-2", "1111");
+			fixture.Execute("INSERT INTO FIRM (FIRMID, FIRMNAME) VALUES (9332, 'Фирма ТП-2')");
+
+			IUpdateSareaFormDomain update = fixture.Manager.SareaFormDomain.IUpdateSareaFormDomain;
+			update.ICashProfileDomain.IShowDomain.LoadNotDeletedData();
+			DataTable profiles = update.ICashProfileDomain.IShowDomain.Source;
+			Assert.Single(profiles.Select(update.ICashProfileDomain.IShowDomain.CashProfileIdColumnName + " = " + id));
+
+			SareaInfo info = new SareaInfo();
+			info.SareaName = "Магазин ТП-2";
+			info.FirmId = 9332;
+			info.CashierProfileId = id;
+			info.SareaId = update.ISareaDomain.IAddDomain.GetLatestSareaId();
+			update.ISareaDomain.IAddDomain.Add(info);
+			update.Save();
+			update.Clear();
+			Assert.Equal(id, fixture.Scalar("SELECT CASHPROFILEID FROM SAREA WHERE DELFLAG = 0 AND SAREAID = " + info.SareaId));
+
+			// A profile a sales area stands on stays.
+			ICashProfileFormDomain list = fixture.Manager.CashProfileFormDomain;
+			list.ICashProfileDomain.IDelete.Delete(id);
+			Assert.Throws<ServerPolicyException>(() => list.Save());
+			Assert.Equal(0, fixture.Scalar("SELECT DELFLAG FROM CASHPROFILE WHERE CASHPROFILEID = " + id));
+			list.Clear();
+		}
+
+		/// <summary>
+		/// Job 3: a till database holding the profile (its rows as the sync brings them) gives 180's CashProfile, which the
+		/// till's splash asks for the administrator password, the editor's password and parameters.
+		/// </summary>
+		[Fact]
+		public void TheTillReadsTheProfile()
+		{
+			int id = AddProfile("Касса ТП-3", "2468");
+			string till = "wt_cp_till_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			SAManagerFixture.CreateDatabase(till, System.IO.File.ReadAllText(SAManagerFixture.Script("CashDesk/CreateShema.sql")));
+			try
+			{
+				string rows = "INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, CASHPROFILEID, GUINAME) " +
+					"VALUES (1, 'Основной', 1, 1, 1, 'Касса 1', " + id + ", 'Simple');" +
+					"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (" + id + ", 'Касса ТП-3');";
+				foreach (string table in new string[] { "CASHPROFILEPVG", "CASHPROFILESPVG" })
+				{
+					using (DataTableReader reader = Select("SELECT * FROM " + table + " WHERE CASHPROFILEID = " + id).CreateDataReader())
+					{
+						while (reader.Read())
+							rows += "INSERT INTO " + table + " (CASHPROFILEID, " + table + "KEY, " + table + "VALUE) VALUES (" + id + ", " +
+								reader.GetValue(1) + ", '" + reader.GetValue(2) + "');";
+					}
+				}
+				SAManagerFixture.Execute(till, rows);
+
+				Hashtable con = new Hashtable();
+				con[DBConst.dbType] = "PostgreDB";
+				con[DBConst.srvLocation] = SAManagerFixture.Server;
+				con[DBConst.dbName] = till;
+				con[DBConst.login] = SAManagerFixture.Login;
+				con[DBConst.psw] = SAManagerFixture.Password;
+				MPBaseMediator db = new MPBaseMediator();
+				db.Open(con, false, false);
+				try
+				{
+					QuaneRen.MP2003.CashDesk.Globals.CashProfile profile = QuaneRen.MP2003.CashDesk.Globals.CashProfile.GetUniqueInstance();
+					profile.LoadSettings(db);
+					Assert.Equal("2468", profile.Parameters.AdminPassword);
+				}
+				finally
+				{
+					db.Close();
+				}
+			}
+			finally
+			{
+				SAManagerFixture.DropDatabase(till);
+			}
+		}
+
+		private DataTable Select(string sql)
+		{
+			using (Npgsql.NpgsqlConnection conn = new Npgsql.NpgsqlConnection(SAManagerFixture.ConnectionString(fixture.DbName)))
+			{
+				conn.Open();
+				DataTable table = new DataTable();
+				new Npgsql.NpgsqlDataAdapter(sql, conn).Fill(table);
+				return table;
+			}
+		}
+
+		/// <summary>Job 4: a bonus offer is added, found again, changed and deleted through its screen's gate; the screen is built.</summary>
+		[Fact]
+		public void BonusOfferIsAddedModifiedAndDeleted()
+		{
+			BonusOfferGate gate = new BonusOfferGate();
+			BonusOffer offer = new BonusOffer();
+			offer.Name = "Двойные бонусы ТП";
+			gate.Add(offer);
+			Assert.Equal("Двойные бонусы ТП", fixture.Scalar("SELECT BONUSOFFERNAME FROM BONUSOFFER WHERE DELFLAG = 0 AND BONUSOFFERID = " + offer.Id));
+
+			List<BonusOffer> current = gate.GetBonusOfferObjects(false);
+			BonusOffer found = current.Find(delegate(BonusOffer o) { return o.Id == offer.Id; });
+			Assert.NotNull(found);
+			BonusOffer changed = new BonusOffer(found);
+			changed.Name = "Тройные бонусы ТП";
+			gate.Modify(changed);
+			Assert.Contains(gate.GetBonusOfferObjects(false), o => o.Id == offer.Id && o.Name == "Тройные бонусы ТП");
+
+			gate.Delete(changed);
+			Assert.DoesNotContain(gate.GetBonusOfferObjects(false), o => o.Id == offer.Id);
+			Assert.Contains(gate.GetBonusOfferObjects(true), o => o.Id == offer.Id);
+
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					using (QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement.BonusOfferView view =
+						new QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement.BonusOfferView())
+					{
+						new QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement.BonusOfferPresenter(view);
+						Assert.NotNull(view.Icon);
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
+		}
+
+		/// <summary>Job 5: a profile with an empty name is refused with the editor's message and nothing is written.</summary>
+		[Fact]
+		public void ProfileWithAnEmptyNameIsRefused()
+		{
+			QuaneRen.MP2003.SAManager.GUI.SAManagerProfile.GetInstance().LoadSettings();
+			object before = fixture.Scalar("SELECT COUNT(*) FROM CASHPROFILE");
+			DialogResult result;
+			List<string> messages = RunEditor(
+				delegate { return new UpdateCashProfileForm(fixture.Manager.CashProfileFormDomain.IUpdateCashProfileFormDomain, UserActionType.Add, -1); },
+				delegate(UpdateCashProfileForm form) { return NewProfileId(form) > 0; },
+				delegate(UpdateCashProfileForm form)
+				{
+					Field<TextBox>(form, "cashProfileNameTextBox").Text = "   ";
+					Field<TextBox>(form, "adminPasswordTextBox").Text = "1";
+				},
+				out result);
+			Assert.Equal(new string[] { "Введите наименование профиля кассы." }, messages.ToArray());
+			Assert.Equal(DialogResult.Cancel, result);
+			Assert.Equal(before, fixture.Scalar("SELECT COUNT(*) FROM CASHPROFILE"));
 		}
 	}
 }
