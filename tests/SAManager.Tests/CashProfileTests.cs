@@ -214,7 +214,40 @@ namespace SAManager.Tests
 			Assert.Equal(0, fixture.Scalar("SELECT CASHPROFILEPVGVALUE FROM CASHPROFILEPVG WHERE CASHPROFILEID = " + id +
 				" AND CASHPROFILEPVGKEY = " + (int)CashPvg.ALLOW_XREAD));
 
-			// The list shows it; another profile is deleted from the list.
+			// The list window, as the menu opens it, shows the profile.
+			int listed = -1;
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					using (CashProfileForm form = new CashProfileForm(fixture.Manager.CashProfileFormDomain))
+					{
+						form.Show();
+						DateTime until = DateTime.Now.AddSeconds(30);
+						DataGrid grid = Field<DataGrid>(form, "cashProfileDataGrid");
+						while (DateTime.Now < until && listed <= 0)
+						{
+							Application.DoEvents();
+							DataTable shown = grid.DataSource as DataTable;
+							listed = shown == null ? -1 : shown.Select("CASHPROFILEID = " + id).Length;
+							Thread.Sleep(50);
+						}
+						form.Close();
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
+			Assert.Equal(1, listed);
+
+			// Another profile is deleted from the list.
 			fixture.Execute("INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (9331, 'Старая касса ТП')");
 			list.ICashProfileDomain.IShow.LoadNotDeletedData();
 			Assert.Equal(2, list.ICashProfileDomain.IShow.Source.Select("CASHPROFILEID IN (9331, " + id + ")").Length);
