@@ -230,7 +230,7 @@ namespace SAManager.Tests
 						{
 							Application.DoEvents();
 							DataTable shown = grid.DataSource as DataTable;
-							listed = shown == null ? -1 : shown.Select("CASHPROFILEID = " + id).Length;
+							listed = shown == null || !shown.Columns.Contains("CASHPROFILEID") ? -1 : shown.Select("CASHPROFILEID = " + id).Length;
 							Thread.Sleep(50);
 						}
 						form.Close();
