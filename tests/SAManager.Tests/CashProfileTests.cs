@@ -157,6 +157,7 @@ namespace SAManager.Tests
 		public void ProfileIsAddedShownModifiedAndAnotherDeleted()
 		{
 			QuaneRen.MP2003.SAManager.GUI.SAManagerProfile.GetInstance().LoadSettings();
+			fixture.Execute("INSERT INTO ACCOUNTTYPE (ACCOUNTTYPEID, ACCOUNTTYPENAME, ACCOUNTTYPEVALUE, ACCOUNTKINDVALUE) VALUES (9333, 'Бонусный ТП', 4, 2)");
 			ICashProfileFormDomain list = fixture.Manager.CashProfileFormDomain;
 			int id = -1;
 			int hotKey = -1;
@@ -170,12 +171,15 @@ namespace SAManager.Tests
 					Field<TextBox>(form, "cashProfileNameTextBox").Text = "Касса ТП";
 					Field<TextBox>(form, "adminPasswordTextBox").Text = "7531";
 					ParameterNode(form, CashPvg.ALLOW_XREAD).Checked = true;
-					ParameterNode(form, CashPvg.OnlineCheckTimeout).Checked = true;
-					ParameterNode(form, CashPvg.NumberCountForRoundDiscount).Checked = true;
+					ParameterNode(form, CashPvg.RefundSearchByDateActive).Checked = true;
+					ParameterNode(form, CashPvg.ShowClientName).Checked = true;
 					DataRow keyRow = FirstKeyRow(form);
 					hotKey = (int)keyRow["Key"];
 					keyRow["Value"] = (int)Keys.F9;
 					((ElementsColor)Field<TreeView>(form, "listOfColorElements").Nodes[0].Tag).BackColor = Color.Red;
+					// The loyalty group's bonus account (written by the number the editor gives it).
+					BindingSource accounts = Field<BindingSource>(form, "bnsBonusAccount");
+					accounts.Position = accounts.IndexOf(((AccountType[])accounts.DataSource)[0]);
 				},
 				out result);
 			Assert.Empty(messages);
@@ -184,11 +188,13 @@ namespace SAManager.Tests
 			Assert.Equal("Касса ТП", fixture.Scalar("SELECT CASHPROFILENAME FROM CASHPROFILE WHERE DELFLAG = 0 AND CASHPROFILEID = " + id));
 			Assert.Equal("7531", fixture.Scalar("SELECT CASHPROFILESPVGVALUE FROM CASHPROFILESPVG WHERE CASHPROFILEID = " + id +
 				" AND CASHPROFILESPVGKEY = " + (int)CashSPvg.AdminPassword));
-			foreach (CashPvg key in new CashPvg[] { CashPvg.ALLOW_XREAD, CashPvg.OnlineCheckTimeout, CashPvg.NumberCountForRoundDiscount })
+			foreach (CashPvg key in new CashPvg[] { CashPvg.ALLOW_XREAD, CashPvg.RefundSearchByDateActive, CashPvg.ShowClientName })
 				Assert.Equal(1, fixture.Scalar("SELECT CASHPROFILEPVGVALUE FROM CASHPROFILEPVG WHERE CASHPROFILEID = " + id +
 					" AND CASHPROFILEPVGKEY = " + (int)key));
 			Assert.Equal((int)Keys.F9, fixture.Scalar("SELECT CASHPROFILEKEYVALUE FROM CASHPROFILEKEY WHERE CASHPROFILEID = " + id +
 				" AND CASHPROFILEKEYKEY = " + hotKey));
+			Assert.Equal(9333, fixture.Scalar("SELECT CASHPROFILEPVGVALUE FROM CASHPROFILEPVG WHERE CASHPROFILEID = " + id +
+				" AND CASHPROFILEPVGKEY = " + (int)CashPvg.BonusAccountType));
 			Assert.Equal(Color.Red.ToArgb(), fixture.Scalar("SELECT CASHPROFILECOLORVALUE FROM CASHPROFILECOLOR WHERE CASHPROFILEID = " + id +
 				" AND CASHPROFILECOLORKEY = " + (int)UserColors.BACKGROUND_COLOR));
 
@@ -200,7 +206,7 @@ namespace SAManager.Tests
 				delegate(UpdateCashProfileForm form)
 				{
 					shown = Field<TextBox>(form, "cashProfileNameTextBox").Text == "Касса ТП" &&
-						ParameterNode(form, CashPvg.OnlineCheckTimeout).Checked &&
+						ParameterNode(form, CashPvg.RefundSearchByDateActive).Checked &&
 						((ElementsColor)Field<TreeView>(form, "listOfColorElements").Nodes[0].Tag).BackColor.ToArgb() == Color.Red.ToArgb();
 					Field<TextBox>(form, "adminPasswordTextBox").Text = "8642";
 					ParameterNode(form, CashPvg.ALLOW_XREAD).Checked = false;
@@ -276,7 +282,7 @@ namespace SAManager.Tests
 			info.SysLogProfileId = sysLog.SysLogProfileId;
 			update.ICashProfileDomain.IAddDomain.Add(info);
 			update.ICashProfileSPvgDomain.IUpdateDomain.Update(id, CashSPvg.AdminPassword, adminPassword);
-			update.ICashProfilePvgDomain.IUpdateDomain.Update(id, CashPvg.OnlineCheckTimeout, 1);
+			update.ICashProfilePvgDomain.IUpdateDomain.Update(id, CashPvg.ShowClientName, 1);
 			update.Save();
 			update.Clear();
 			return id;

@@ -1419,7 +1419,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 		private TreeView CreateCheckTypesCashParametersTreeView()
 		{
 			return CreateCashParametersTreeView(new CashPvg[] {
-				CashPvg.OnlineCheckTimeout,
 				CashPvg.RefundSearchByBarcodeActive,
 				CashPvg.RefundSearchByCashDeskNumberActive,
 				CashPvg.RefundSearchByDateActive,
@@ -1450,7 +1449,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 		private TreeView CreateScoCashParametersTreeView()
 		{
 			return CreateCashParametersTreeView(new CashPvg[] {
-				CashPvg.ScoAlternativePackGroup,
 				CashPvg.ScoIsAddBatchesName,
 				CashPvg.ScoIsEditMpSum,
 				CashPvg.ScoIsEnableArtConfirmation,
@@ -1468,8 +1466,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 		private TreeView CreateInputFiltersCashParametersTreeView()
 		{
 			return CreateCashParametersTreeView(new CashPvg[] {
-				CashPvg.MoveDefaultSearchArtCodeByBarCode,
-				CashPvg.CashDeskSplitterArtCodesQr,
 				CashPvg.EnableAgeCtrl,
 				CashPvg.HideBarcode });
 		}
@@ -1477,7 +1473,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 		private TreeView CreateInterfaceCashParametersTreeView()
 		{
 			return CreateCashParametersTreeView(new CashPvg[] {
-				CashPvg.NumberCountForRoundDiscount,
 				CashPvg.ShowClientName,
 				CashPvg.ShowClientGroup,
 				CashPvg.ShowClientBarcode,

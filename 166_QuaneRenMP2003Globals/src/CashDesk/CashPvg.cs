@@ -125,7 +125,7 @@ namespace QuaneRen.MP2003.Globals.CashDesk
 		CashSortKey = 1093,
 		CashTimeDigitalAssistant_InitiationPeriod = 116,
 		ChargeAccountPurchase = 117,
-		ClClientShowArtNameWithCode = 118,
+		ClClientShowArtNameWithCode = 479,
 		ClientOperations = 119,
 		CloseRequest = 120,
 		ClosedLoopAccountOpenings = 121,
