@@ -570,7 +570,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 nomenclatureForm.SetSareaId(sareaId);
             }
 
-#if SAM_ALL_SCREENS
             ClntForm clntForm = (ClntForm)this.FindForm(Consts.Forms.Tags.ClntForm);
             if (clntForm != null)
             {
@@ -583,7 +582,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 sdeptForm.SetSareaId(sareaId);
             }
 
-#endif
 
             ExtGrpForm extGrpForm = (ExtGrpForm)this.FindForm(Consts.Forms.Tags.ExtGrpForm);
             if (extGrpForm != null)
@@ -1101,20 +1099,16 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void sDeptForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             SDeptForm sdeptForm = sender as SDeptForm;
             sdeptForm.Closed -= new EventHandler(sDeptForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         private void prnGrpForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             PrnGrpForm prnGrpForm = sender as PrnGrpForm;
             prnGrpForm.Closed -= new EventHandler(prnGrpForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         private void extGrpForm_Closed(object sender, EventArgs e)
@@ -1451,7 +1445,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void unitMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.UnitForm);
             if (openedForm == null)
             {
@@ -1464,15 +1457,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void tareMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TareForm);
             if (openedForm == null)
             {
@@ -1485,10 +1473,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void barcMenuItem_Click(object sender, EventArgs e)
@@ -1509,7 +1493,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void sDeptMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SDeptForm);
             if (openedForm == null)
             {
@@ -1526,10 +1509,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void modGrpMenuItem_Click(object sender, EventArgs e) 
@@ -1550,7 +1529,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void printersMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnForm);
             if (openedForm == null)
             {
@@ -1563,15 +1541,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void printerGroupsMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnGrpForm);
             if (openedForm == null)
             {
@@ -1586,10 +1559,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void extGrpMenuItem_Click(object sender, EventArgs e)
@@ -2062,7 +2031,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void propertyGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PropertyGrpForm);
             if (openedForm == null)
             {
@@ -2075,15 +2043,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void stringsMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.StringsForm);
             if (openedForm == null)
             {
@@ -2096,10 +2059,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void binaryDataMenuItem_Click(object sender, EventArgs e)
@@ -2136,7 +2095,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saUserMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaUserForm);
             if (openedForm == null)
             {
@@ -2149,10 +2107,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void cashierMenuItem_Click(object sender, EventArgs e)
@@ -2173,7 +2127,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saUserProfileMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaUserProfileForm);
             if (openedForm == null)
             {
@@ -2186,10 +2139,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void cashierGrpMenuItem_Click(object sender, EventArgs e)

@@ -348,6 +348,52 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			get { return new UpdateNomenclatureFormDomain(); }
 		}
 
+		/// <summary>Домены окон справочников (единицы, тары, отделы, принтеры, группы принтеров, группы свойств, строки, пользователи, профили).</summary>
+		public IUnitFormDomain UnitFormDomain
+		{
+			get { return DirectoryFormDomain.Unit(); }
+		}
+
+		public ITareFormDomain TareFormDomain
+		{
+			get { return DirectoryFormDomain.Tare(); }
+		}
+
+		public ISDeptFormDomain SDeptFormDomain
+		{
+			get { return DirectoryFormDomain.SDept(); }
+		}
+
+		public IPrnFormDomain PrnFormDomain
+		{
+			get { return DirectoryFormDomain.Prn(); }
+		}
+
+		public IPrnGrpFormDomain PrnGrpFormDomain
+		{
+			get { return DirectoryFormDomain.PrnGrp(); }
+		}
+
+		public IPropertyGrpFormDomain PropertyGrpFormDomain
+		{
+			get { return DirectoryFormDomain.PropertyGrp(); }
+		}
+
+		public IStringsFormDomain StringsFormDomain
+		{
+			get { return DirectoryFormDomain.Strings(); }
+		}
+
+		public ISaUserFormDomain SaUserFormDomain
+		{
+			get { return DirectoryFormDomain.SaUser(); }
+		}
+
+		public ISaUserProfileFormDomain SaUserProfileFormDomain
+		{
+			get { return new SaUserProfileFormDomain(); }
+		}
+
 		#endregion
 	}
 }

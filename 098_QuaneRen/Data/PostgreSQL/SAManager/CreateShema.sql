@@ -611,3 +611,51 @@ CREATE TABLE IF NOT EXISTS EXBARC (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* Directories of the SA manager's list screens (units, packs' property groups and the SAUSER/SAUSERPROFILE/SAUSERPVG
+   users are above): tares and strings as the scale manager reads them, the sales areas' departments (SDEPT), printers
+   (PRN: name, print server and port) and the sales areas' printer groups (PRNGRP, one printer each). */
+CREATE TABLE IF NOT EXISTS TARE (
+	TAREID integer PRIMARY KEY,
+	TARENAME varchar(100),
+	TAREWEIGHT integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS SDEPT (
+	SDEPTID integer PRIMARY KEY,
+	SAREAID integer,
+	SDEPTNAME varchar(100),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS STRINGS (
+	STRINGID integer PRIMARY KEY,
+	STRINGNAME varchar(100),
+	STRINGVALUE varchar(2000),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS STRPROPERTY (
+	PROPERTYGRPID integer NOT NULL,
+	STRPROPERTYKEY integer NOT NULL,
+	STRINGID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (PROPERTYGRPID, STRPROPERTYKEY)
+);
+CREATE TABLE IF NOT EXISTS PRN (
+	PRNID integer PRIMARY KEY,
+	PRNNAME varchar(255),
+	PRNSRVNAME varchar(255),
+	PRNSRVPORT integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS PRNGRP (
+	PRNGRPID integer PRIMARY KEY,
+	SAREAID integer,
+	PRNGRPNAME varchar(255),
+	PRNID integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);

@@ -1,0 +1,286 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using QuaneRen.Globals;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.Globals.UserPermission;
+using QuaneRen.MP2003.SAManager.Domain;
+using QuaneRen.MP2003.SAManager.GUI;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms;
+using Xunit;
+
+namespace SAManager.Tests
+{
+	/// <summary>A database of its own (wt_sl_*) for the directory screens (units, tares, departments, printers, ...).</summary>
+	public class WtSlFixture : IDisposable
+	{
+		public readonly string DbName = "wt_sl_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		public WtSlFixture()
+		{
+			SAManagerFixture.CreateDatabase(DbName, File.ReadAllText(SAManagerFixture.Script("SAManager/CreateShema.sql")) +
+				File.ReadAllText(SAManagerFixture.Script("CommonScript/SAManagerData.sql")) +
+				"INSERT INTO TAXGRP (TAXGRPID, TAXGRPNAME, TAXGRPRATE, TAXGRPTYPE, DELFLAG) VALUES (9101, 'НДС 20', 2000, 0, 0);" +
+				"INSERT INTO PRCLEVEL (PRCLEVELID, PRCLEVELNAME, DELFLAG) VALUES (9102, 'Розница', 0);" +
+				"INSERT INTO GRP (GRPID, GRPNAME, DELFLAG) VALUES (9103, 'Напитки', 0);" +
+				"INSERT INTO SAREA (SAREAID, SAREANAME, PRCLEVELID) VALUES (9104, 'Магазин', 9102);");
+			string settingsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SAManager.Tests.wtsl.settings.xml");
+			File.Delete(settingsPath);
+			FileSettings.Init(settingsPath);
+			FileSettings.SetParameter(DBConst.dbType, "PostgreDB");
+			FileSettings.SetParameter(DBConst.srvLocation, SAManagerFixture.Server);
+			FileSettings.SetParameter(DBConst.dbName, DbName);
+			FileSettings.SetParameter(DBConst.login, SAManagerFixture.Login);
+			FileSettings.SetParameter(DBConst.psw, SAManagerFixture.Password, true);
+			CultureInfo culture = new CultureInfo("ru-RU");
+			Thread.CurrentThread.CurrentCulture = culture;
+			UIResourceManager.SetCultureInfo(culture);
+			DomainsManager.GetInstance().Connect();
+			Assert.True(DomainsManager.GetInstance().Login("admin"));
+			DomainsManager.GetInstance().SyncKeys();
+		}
+
+		public object Scalar(string sql)
+		{
+			using (Npgsql.NpgsqlConnection conn = new Npgsql.NpgsqlConnection(SAManagerFixture.ConnectionString(DbName)))
+			{
+				conn.Open();
+				return new Npgsql.NpgsqlCommand(sql, conn).ExecuteScalar();
+			}
+		}
+
+		public void Dispose()
+		{
+			try { DomainsManager.GetInstance().Disconnect(); } catch { }
+			SAManagerFixture.DropDatabase(DbName);
+		}
+	}
+
+	[CollectionDefinition("SAManagerWtSl")]
+	public class WtSlCollection : ICollectionFixture<WtSlFixture>
+	{
+	}
+
+	/// <summary>
+	/// The directory screens the menu opens (UnitForm, TareForm, SDeptForm, PrnForm, PrnGrpForm, PropertyGrpForm,
+	/// StringsForm, SaUserForm, SaUserProfileForm) through their domains as their windows and dialogs call them.
+	/// </summary>
+	[Collection("SAManagerWtSl")]
+	public class DirectoryScreenTests
+	{
+		private const int PrcLevelId = 9102, GroupId = 9103, SareaId = 9104;
+		private readonly WtSlFixture fixture;
+
+		public DirectoryScreenTests(WtSlFixture fixture)
+		{
+			this.fixture = fixture;
+		}
+
+		private static int IdOf(IDirectoryFormDomain domain, string name)
+		{
+			domain.LoadNotDeletedData();
+			foreach (DataRow row in domain.Source.Rows)
+			{
+				if (Convert.ToString(row[domain.EditColumnNames[0]]) == name)
+					return (int)row[domain.IdColumnName];
+			}
+			return -1;
+		}
+
+		/// <summary>Two rows added, the first modified, the second deleted; a new window's list shows what is left.</summary>
+		private void AddModifyDelete(Func<IDirectoryFormDomain> open, object[] first, object[] second, object[] modified)
+		{
+			IDirectoryFormDomain domain = open();
+			int a = domain.Add(first);
+			domain.Save();
+			int b = domain.Add(second);
+			domain.Save();
+			domain.Modify(a, modified);
+			domain.Save();
+			domain.Delete(b);
+			domain.Save();
+			domain.Clear();
+
+			IDirectoryFormDomain reopened = open();
+			Assert.Equal(a, IdOf(reopened, (string)modified[0]));
+			Assert.Equal(-1, IdOf(reopened, (string)second[0]));
+			reopened.LoadDeletedData();
+			Assert.Equal(1, reopened.Source.Select(reopened.IdColumnName + " = " + b).Length);
+			string table = reopened.Source.TableName;
+			Assert.Equal(1L, Convert.ToInt64(fixture.Scalar("SELECT COUNT(*) FROM " + table + " WHERE DELFLAG = 1 AND " + reopened.IdColumnName + " = " + b)));
+			reopened.Clear();
+		}
+
+		[Fact]
+		public void UnitsAreAddedAndAnArticleWithAPackInPiecesSaves()
+		{
+			IUnitFormDomain units = DomainsManager.GetInstance().UnitFormDomain;
+			units.Add(new object[] { "кг", "килограмм" });
+			units.Add(new object[] { "шт", "штука" });
+			units.Save();
+			int pieces = IdOf(units, "шт");
+			Assert.True(pieces > 0);
+			Assert.True(IdOf(units, "кг") > 0);
+			units.Add(new object[] { " ШТ ", null });
+			Assert.Throws<ServerPolicyException>(() => units.Save());
+			units.Clear();
+
+			IUpdateNomenclatureFormDomain domain = DomainsManager.GetInstance().UpdateNomenclatureFormDomain;
+			int artId = domain.INomenclatureDomain.IAddDomain.GetNewArtId();
+			domain.INomenclatureDomain.BackUpExBarcTable();
+			PackEditInfo pack = new PackEditInfo();
+			pack.PackId = domain.IUpdatePackFormDomain.IPackDomain.IAdd.GetLatestPrimaryKey();
+			pack.ArtId = artId;
+			pack.PrcLevelId = PrcLevelId;
+			pack.PackName = "шт";
+			pack.UnitId = pieces;
+			pack.PackPrice = 4500m;
+			domain.IUpdatePackFormDomain.IPackDomain.IAdd.AddPack(pack);
+			ArtInfo art = new ArtInfo();
+			art.ArtId = artId;
+			art.ArtCode = 701;
+			art.ArtName = "Хлеб";
+			art.GrpId = GroupId;
+			art.TaxGrpId = 9101;
+			domain.INomenclatureDomain.IAddDomain.AddArt(art);
+			domain.Save();
+			domain.Clear();
+			Assert.Equal(pieces, Convert.ToInt32(fixture.Scalar("SELECT UNITID FROM PACK WHERE ARTID = " + artId)));
+
+			// A unit a pack uses stays.
+			IUnitFormDomain again = DomainsManager.GetInstance().UnitFormDomain;
+			again.Delete(pieces);
+			Assert.Throws<ServerPolicyException>(() => again.Save());
+			again.Clear();
+		}
+
+		[Fact]
+		public void AProfileWithoutTheFirmsRightRefusesItsUserTheFirms()
+		{
+			ISaUserProfileFormDomain profiles = DomainsManager.GetInstance().SaUserProfileFormDomain;
+			int profileId = profiles.Add(new object[] { "Кассиры" });
+			System.Collections.Generic.Dictionary<int, int> rights = new System.Collections.Generic.Dictionary<int, int>();
+			rights[(int)PermissionObject.UnitForm] = (int)(Permission.View | Permission.Create);
+			rights[(int)PermissionObject.FirmForm] = 0;
+			profiles.SetRights(profileId, rights);
+			profiles.Save();
+			profiles.Clear();
+			Assert.Equal((int)(Permission.View | Permission.Create), DomainsManager.GetInstance().SaUserProfileFormDomain.GetRights(profileId)[(int)PermissionObject.UnitForm]);
+
+			ISaUserFormDomain users = DomainsManager.GetInstance().SaUserFormDomain;
+			users.Add(new object[] { "Иванова", "1234", profileId });
+			users.Save();
+			// No two users share a password: the password alone logs in.
+			users.Add(new object[] { "Петрова", "1234", profileId });
+			Assert.Throws<ServerPolicyException>(() => users.Save());
+			users.Clear();
+
+			try
+			{
+				Assert.True(DomainsManager.GetInstance().Login("1234"));
+				ICurrentSAUserDomain current = DomainsManager.GetInstance().CurrentSAUserDomain;
+				Assert.Equal("Иванова", current.GetUserName());
+				Assert.True(DomainsManager.GetInstance().UnitFormDomain.IPermissions.MayCreate);
+				Assert.False(DomainsManager.GetInstance().UnitFormDomain.IPermissions.MayModify);
+				IFirmFormDomain firms = DomainsManager.GetInstance().FirmFormDomain;
+				Assert.False(firms.IFirmDomain.IPermissions.MayView);
+				firms.Clear();
+			}
+			finally
+			{
+				Assert.True(DomainsManager.GetInstance().Login("admin"));
+			}
+
+			// The profile its user has stays.
+			ISaUserProfileFormDomain again = DomainsManager.GetInstance().SaUserProfileFormDomain;
+			again.Delete(profileId);
+			Assert.Throws<ServerPolicyException>(() => again.Save());
+			again.Clear();
+		}
+
+		[Fact]
+		public void TaresPropertyGroupsAndStringsAreAddedModifiedAndDeleted()
+		{
+			AddModifyDelete(() => DomainsManager.GetInstance().TareFormDomain,
+				new object[] { "Лоток", 15 }, new object[] { "Пакет", 2 }, new object[] { "Лоток большой", 25 });
+			Assert.Equal(25, Convert.ToInt32(fixture.Scalar("SELECT TAREWEIGHT FROM TARE WHERE TARENAME = 'Лоток большой'")));
+			AddModifyDelete(() => DomainsManager.GetInstance().PropertyGrpFormDomain,
+				new object[] { "Молочные" }, new object[] { "Мясные" }, new object[] { "Молочные продукты" });
+			AddModifyDelete(() => DomainsManager.GetInstance().StringsFormDomain,
+				new object[] { "Состав", "молоко" }, new object[] { "Срок", "5 суток" }, new object[] { "Состав 2", "молоко, закваска" });
+		}
+
+		[Fact]
+		public void DepartmentsPrintersAndPrinterGroupsOfASalesArea()
+		{
+			AddModifyDelete(() => DomainsManager.GetInstance().PrnFormDomain,
+				new object[] { "Кухня", "127.0.0.1", 7777 }, new object[] { "Бар", "127.0.0.1", 7778 }, new object[] { "Кухня 1", "127.0.0.1", 7779 });
+			int printerId = IdOf(DomainsManager.GetInstance().PrnFormDomain, "Кухня 1");
+			AddModifyDelete(delegate
+				{
+					IDirectoryFormDomain groups = DomainsManager.GetInstance().PrnGrpFormDomain;
+					groups.SareaId = SareaId;
+					return groups;
+				},
+				new object[] { "Горячий цех", printerId }, new object[] { "Холодный цех", printerId }, new object[] { "Горячий цех 1", printerId });
+			Assert.Equal(SareaId, Convert.ToInt32(fixture.Scalar("SELECT SAREAID FROM PRNGRP WHERE PRNGRPNAME = 'Горячий цех 1'")));
+			// A printer its group uses stays.
+			IPrnFormDomain printers = DomainsManager.GetInstance().PrnFormDomain;
+			printers.Delete(printerId);
+			Assert.Throws<ServerPolicyException>(() => printers.Save());
+			printers.Clear();
+
+			AddModifyDelete(delegate
+				{
+					IDirectoryFormDomain departments = DomainsManager.GetInstance().SDeptFormDomain;
+					departments.SareaId = SareaId;
+					return departments;
+				},
+				new object[] { "Бакалея" }, new object[] { "Молочный" }, new object[] { "Бакалея 1" });
+			// Without a sales area the list is empty and nothing is added.
+			ISDeptFormDomain none = DomainsManager.GetInstance().SDeptFormDomain;
+			none.LoadNotDeletedData();
+			Assert.Equal(0, none.Source.Rows.Count);
+			Assert.Throws<ServerPolicyException>(() => none.Add(new object[] { "Овощи" }));
+			none.Clear();
+		}
+
+		[Fact]
+		public void DirectoryWindowsAreBuilt()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					DomainsManager manager = DomainsManager.GetInstance();
+					Form[] forms =
+					{
+						new UnitForm(manager.UnitFormDomain), new TareForm(manager.TareFormDomain),
+						new SDeptForm(manager.SDeptFormDomain, SareaId), new PrnForm(manager.PrnFormDomain),
+						new PrnGrpForm(manager.PrnGrpFormDomain, null), new PropertyGrpForm(manager.PropertyGrpFormDomain),
+						new StringsForm(manager.StringsFormDomain), new SaUserForm(manager.SaUserFormDomain),
+						new SaUserProfileForm(manager.SaUserProfileFormDomain)
+					};
+					foreach (Form form in forms)
+					{
+						Assert.False(string.IsNullOrEmpty(form.Text));
+						form.Dispose();
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
+		}
+	}
+}
