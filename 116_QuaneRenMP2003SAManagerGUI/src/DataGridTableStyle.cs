@@ -18,6 +18,49 @@ namespace QuaneRen.MP2003.SAManager.GUI
         }
 
         /// <summary>
+        /// Mono's DataGrid starts editing the current cell (on Enter, a click, a key) whenever its list has rows or
+        /// allows new ones; a read-only grid shows no new row, so over an empty list that allows new rows it edits a
+        /// row that isn't there (GetCellBounds: IndexOutOfRange) and then commits it on Leave (NullReference). A
+        /// read-only grid's list is told to allow no new rows, as the first commit does for its own read-only views
+        /// (UpdateCashProfileForm's parameterDataView), so that it edits only rows that are there.
+        /// </summary>
+        public override System.Windows.Forms.DataGrid DataGrid
+        {
+            get { return base.DataGrid; }
+            set
+            {
+                if (base.DataGrid != null)
+                {
+                    base.DataGrid.DataSourceChanged -= new EventHandler(this.dataGrid_ListChanged);
+                    base.DataGrid.BindingContextChanged -= new EventHandler(this.dataGrid_ListChanged);
+                    base.DataGrid.ReadOnlyChanged -= new EventHandler(this.dataGrid_ListChanged);
+                }
+                base.DataGrid = value;
+                if (value != null)
+                {
+                    value.DataSourceChanged += new EventHandler(this.dataGrid_ListChanged);
+                    value.BindingContextChanged += new EventHandler(this.dataGrid_ListChanged);
+                    value.ReadOnlyChanged += new EventHandler(this.dataGrid_ListChanged);
+                    this.dataGrid_ListChanged(value, EventArgs.Empty);
+                }
+            }
+        }
+
+        private void dataGrid_ListChanged(object sender, EventArgs e)
+        {
+            System.Windows.Forms.DataGrid grid = (System.Windows.Forms.DataGrid)sender;
+            if (!grid.ReadOnly || grid.DataSource == null || grid.BindingContext == null)
+                return;
+            CurrencyManager manager = grid.BindingContext[grid.DataSource, grid.DataMember] as CurrencyManager;
+            if (manager == null)
+                return;
+            if (manager.List is System.Data.DataView)
+                ((System.Data.DataView)manager.List).AllowNew = false;
+            else if (manager.List is BindingSource)
+                ((BindingSource)manager.List).AllowNew = false;
+        }
+
+        /// <summary>
         /// Overridden only to attach the editor, so the designer offers the column types listed
         /// below.
         /// </summary>

@@ -248,6 +248,60 @@ namespace SAManager.Tests
 			none.Clear();
 		}
 
+		/// <summary>
+		/// Under Mono an empty read-only DataGrid took focus changes for an edit of a row that isn't there: the empty
+		/// price level, barcode mask and client lists and this screen's are entered and left without an error.
+		/// </summary>
+		[Fact]
+		public void EmptyListsTakeTheFocusAndGiveItBack()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			string log = "";
+			Thread thread = new Thread(delegate()
+			{
+				DomainsManager manager = DomainsManager.GetInstance();
+				foreach (Form form in new Form[] { new PrcLevelForm(manager.PrcLevelFormDomain), new BarcForm(manager.BarcFormDomain),
+					new ClntForm(manager.ClntFormDomain, null), new StringsForm(manager.StringsFormDomain) })
+				{
+					try
+					{
+						form.Show();
+						for (int i = 0; i < 100 && AllControls(form).Find(delegate(Control c) { return c is DataGrid && ((DataGrid)c).DataSource != null; }) == null; i++)
+						{
+							Application.DoEvents();
+							Thread.Sleep(20);
+						}
+						DataGrid grid = (DataGrid)AllControls(form).Find(delegate(Control c) { return c is DataGrid; });
+						Control button = AllControls(form).Find(delegate(Control c) { return c is Button && c.Visible; });
+						grid.Focus();
+						Application.DoEvents();
+						button.Focus();
+						Application.DoEvents();
+					}
+					catch (Exception ex)
+					{
+						log += form.Name + ": " + ex + "\n";
+					}
+					form.Close();
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Equal("", log);
+		}
+
+		private static System.Collections.Generic.List<Control> AllControls(Control parent)
+		{
+			System.Collections.Generic.List<Control> all = new System.Collections.Generic.List<Control>();
+			foreach (Control control in parent.Controls)
+			{
+				all.Add(control);
+				all.AddRange(AllControls(control));
+			}
+			return all;
+		}
+
 		[Fact]
 		public void DirectoryWindowsAreBuilt()
 		{
