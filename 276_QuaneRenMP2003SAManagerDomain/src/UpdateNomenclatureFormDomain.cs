@@ -20,7 +20,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		public int PackDType;
 		public int QuantMask;
 		public bool IsDefault;
-		/// <summary>Цена на уровне цен окна; нет цены — null.</summary>
+		/// <summary>Цена на уровне цен окна в копейках, как PACKPRC (её читает Money(decimal)); нет цены — null.</summary>
 		public decimal? PackPrice;
 		public decimal? PackMinPrice;
 		/// <summary>Уровень цен окна (PRCLEVELID) для цен; нет — -1, цена не пишется.</summary>
@@ -78,7 +78,7 @@ namespace QuaneRen.MP2003.SAManager.Domain
 		/// <summary>Товар с этим наименованием (действующий раньше удалённого).</summary>
 		ArtInfo GetArtInfo(string artName);
 		string GetPackName(int packId);
-		/// <summary>Цена упаковки на уровне цен; нет цены — -1.</summary>
+		/// <summary>Цена упаковки на уровне цен в копейках (для Money(decimal)); нет цены — -1.</summary>
 		decimal GetPackPrice(int packId, int prcLevelId);
 		void SetDefaultPack(int packId);
 		/// <summary>Запоминает штрихкоды упаковок перед окном упаковки.</summary>

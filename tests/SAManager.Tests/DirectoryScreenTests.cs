@@ -249,6 +249,91 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
+		/// Issue 31 job 3: a price of 2.35 typed in the pack dialog is kept in kopecks (PACKPRC 235), as the article window
+		/// and the nomenclature window read it into Money(decimal), and shows as 2.35 in both.
+		/// </summary>
+		[Fact]
+		public void APackPriceTypedInRoublesIsKeptInKopecksAndShownAsTyped()
+		{
+			fixture.Scalar("INSERT INTO UNIT (UNITID, UNITNAME) VALUES (9106, 'уп'); INSERT INTO BARC (BARCID, BARCNAME, BARCMASK) VALUES (9105, 'EAN-13', '') RETURNING 1");
+			IUpdateNomenclatureFormDomain domain = DomainsManager.GetInstance().UpdateNomenclatureFormDomain;
+			int artId = domain.INomenclatureDomain.IAddDomain.GetNewArtId();
+			domain.INomenclatureDomain.BackUpExBarcTable();
+			int packId = domain.IUpdatePackFormDomain.IPackDomain.IAdd.GetLatestPrimaryKey();
+			IUpdateExBarcFormDomain barcodes = domain.IUpdatePackFormDomain.IUpdateExBarcFormDomain;
+			ExBarcInfo exBarc = new ExBarcInfo();
+			exBarc.ExBarcId = barcodes.IExBarcDomain.IAdd.GetLatestPrimaryKey();
+			exBarc.PackId = packId;
+			exBarc.ExBarcBody = "4600000000235";
+			barcodes.IExBarcDomain.IAdd.AddExBarc(exBarc);
+			string shown = null;
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					using (Form owner = new Form())
+					{
+						UpdatePackForm form = new UpdatePackForm(owner, UserActionType.ADD, domain.IUpdatePackFormDomain, artId, packId, PrcLevelId);
+						form.Show();
+						Application.DoEvents();
+						Field(form, "Наименование").Text = "уп";
+						((ComboBox)Field(form, "Единица")).SelectedValue = 9106;
+						((ComboBox)Field(form, "Маска штрихкода")).SelectedValue = 9105;
+						Field(form, "Цена").Text = 2.35m.ToString(Thread.CurrentThread.CurrentCulture);
+						Application.DoEvents();
+						// Nothing the dialog would refuse with a message box.
+						Assert.True(((ComboBox)Field(form, "Единица")).SelectedIndex >= 0 && ((ComboBox)Field(form, "Маска штрихкода")).SelectedIndex >= 0);
+						((Button)AllControls(form).Find(delegate(Control c) { return c is Button && c.Text == "OK"; })).PerformClick();
+						Assert.Equal(DialogResult.OK, form.DialogResult);
+						form.Dispose();
+						UpdatePackForm again = new UpdatePackForm(owner, UserActionType.EDIT, domain.IUpdatePackFormDomain, artId, packId, PrcLevelId);
+						shown = Field(again, "Цена").Text;
+						again.Dispose();
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
+			Assert.Equal(235m, decimal.Parse(shown, thread.CurrentCulture) * 100);
+			// The article window's pack list: new Money(GetPackPrice(...)).
+			Assert.Equal(2.35m.ToString("F2"), new QuaneRen.Globals.Units.Money(domain.INomenclatureDomain.GetPackPrice(packId, PrcLevelId)).ToString());
+			ArtInfo art = new ArtInfo();
+			art.ArtId = artId;
+			art.ArtCode = 702;
+			art.ArtName = "Спички";
+			art.GrpId = GroupId;
+			art.TaxGrpId = 9101;
+			domain.INomenclatureDomain.IAddDomain.AddArt(art);
+			domain.Save();
+			domain.Clear();
+			Assert.Equal(235m, Convert.ToDecimal(fixture.Scalar("SELECT PACKPRICE FROM PACKPRC WHERE PACKID = " + packId)));
+
+			// The nomenclature window's pack list: new Money((decimal)row["PACKPRICE"]).
+			INomenclatureFormDomain window = DomainsManager.GetInstance().NomenclatureFormDomain;
+			window.IPackDomain.IShowDomain.LoadData(artId, PrcLevelId);
+			Assert.Equal(2.35m.ToString("F2"), new QuaneRen.Globals.Units.Money((decimal)window.IPackDomain.IShowDomain.Source.Rows[0]["PACKPRICE"]).ToString());
+			window.Clear();
+		}
+
+		/// <summary>The field the dialog shows after its label.</summary>
+		private static Control Field(Form form, string label)
+		{
+			for (int i = 0; i < form.Controls.Count - 1; i++)
+			{
+				if (form.Controls[i] is Label && form.Controls[i].Text == label)
+					return form.Controls[i + 1];
+			}
+			throw new InvalidOperationException(label);
+		}
+
+		/// <summary>
 		/// Under Mono an empty read-only DataGrid took focus changes for an edit of a row that isn't there: the empty
 		/// price level, barcode mask and client lists and this screen's are entered and left without an error.
 		/// </summary>

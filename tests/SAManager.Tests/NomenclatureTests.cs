@@ -94,12 +94,12 @@ namespace SAManager.Tests
 			pack.PrcLevelId = PrcLevelId;
 			pack.PackName = "шт";
 			pack.UnitId = 1;
-			pack.PackPrice = 12.5m;
+			pack.PackPrice = 1250m;
 			pack.PackMinPrice = 0m;
 			domain.IUpdatePackFormDomain.IPackDomain.IAdd.AddPack(pack);
 			if (!withDefaultPack)
 				domain.INomenclatureDomain.SetDefaultPack(-1);
-			Assert.Equal(12.5m, domain.INomenclatureDomain.GetPackPrice(packId, PrcLevelId));
+			Assert.Equal(1250m, domain.INomenclatureDomain.GetPackPrice(packId, PrcLevelId));
 
 			ArtInfo art = new ArtInfo();
 			art.ArtId = artId;
@@ -124,14 +124,14 @@ namespace SAManager.Tests
 		{
 			int artId = AddArticle(501, "Сок яблочный", "4600000000501", true);
 			Assert.Equal(1L, Convert.ToInt64(fixture.Scalar("SELECT COUNT(*) FROM PACK WHERE ARTID = " + artId + " AND ISDEFAULT = 1 AND DELFLAG = 0")));
-			Assert.Equal(12.5m, Convert.ToDecimal(fixture.Scalar("SELECT PR.PACKPRICE FROM PACKPRC PR JOIN PACK P ON P.PACKID = PR.PACKID WHERE P.ARTID = " + artId)));
+			Assert.Equal(1250m, Convert.ToDecimal(fixture.Scalar("SELECT PR.PACKPRICE FROM PACKPRC PR JOIN PACK P ON P.PACKID = PR.PACKID WHERE P.ARTID = " + artId)));
 
 			INomenclatureFormDomain window = DomainsManager.GetInstance().NomenclatureFormDomain;
 			window.IArtDomain.IShowDomain.LoadData(PrcLevelId, GroupId, false);
 			Assert.NotNull(window.IArtDomain.IShowDomain.Source.Rows.Find(artId));
 			window.IPackDomain.IShowDomain.LoadData(artId, PrcLevelId);
 			DataRow pack = window.IPackDomain.IShowDomain.Source.Rows[0];
-			Assert.Equal(12.5m, (decimal)pack["PACKPRICE"]);
+			Assert.Equal(1250m, (decimal)pack["PACKPRICE"]);
 			Assert.Equal((short)1, (short)pack["ISDEFAULT"]);
 			Assert.Equal(artId, window.IArtDomain.GetArtIdByExBarcCode("4600000000501"));
 

@@ -67,8 +67,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 				if (info.BarcId.HasValue)
 					barcComboBox.SelectedValue = info.BarcId.Value;
 				quantTextBox.Text = (info.PackQuant / 1000m).ToString(CultureInfo.CurrentCulture);
-				priceTextBox.Text = info.PackPrice.HasValue ? info.PackPrice.Value.ToString(CultureInfo.CurrentCulture) : "";
-				minPriceTextBox.Text = info.PackMinPrice.HasValue ? info.PackMinPrice.Value.ToString(CultureInfo.CurrentCulture) : "";
+				priceTextBox.Text = info.PackPrice.HasValue ? (info.PackPrice.Value / 100).ToString(CultureInfo.CurrentCulture) : "";
+				minPriceTextBox.Text = info.PackMinPrice.HasValue ? (info.PackMinPrice.Value / 100).ToString(CultureInfo.CurrentCulture) : "";
 			}
 			else
 			{
@@ -226,8 +226,9 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 			info.UnitId = (int)unitComboBox.SelectedValue;
 			info.BarcId = (int)barcComboBox.SelectedValue;
 			info.PackQuant = (int)(quant * 1000);
-			info.PackPrice = price;
-			info.PackMinPrice = minPrice;
+			// PACKPRC holds kopecks (the price is typed in roubles).
+			info.PackPrice = price * 100;
+			info.PackMinPrice = minPrice * 100;
 			return true;
 		}
 
