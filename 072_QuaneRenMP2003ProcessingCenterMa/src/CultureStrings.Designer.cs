@@ -151,7 +151,8 @@ namespace QuaneRen.MP2003.ProcessingCenter.ManagmentConsole {
         /// </summary>
         internal static string MainFormCaption {
             get {
-                return ResourceManager.GetString("MainFormCaption", resourceCulture);
+                // The caption names the program in its '{0}'.
+                return string.Format(ResourceManager.GetString("MainFormCaption", resourceCulture), System.Windows.Forms.Application.ProductName);
             }
         }
         

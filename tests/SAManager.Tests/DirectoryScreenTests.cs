@@ -387,6 +387,52 @@ namespace SAManager.Tests
 			return all;
 		}
 
+		/// <summary>
+		/// Dialogs open where they can be used: the discount editor (taller than its list window) stays on the screen,
+		/// the currency dialog shows its rate row above the buttons.
+		/// </summary>
+		[Fact]
+		public void TheDiscountEditorAndTheCurrencyDialogAreShownWhole()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					using (Form owner = new QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscManagement.DiscView())
+					{
+						owner.StartPosition = FormStartPosition.Manual;
+						owner.Location = new System.Drawing.Point(0, 0);
+						owner.Size = new System.Drawing.Size(500, 300);
+						owner.Show();
+						Application.DoEvents();
+						using (Form editor = new QuaneRen.MP2003.SAManager.GUI.ChildForms.DiscountEditor.AddModifyDiscount(owner, "Скидка", false))
+						{
+							editor.Show();
+							Application.DoEvents();
+							Assert.True(editor.Top >= Screen.FromControl(editor).WorkingArea.Top, "editor at y = " + editor.Top);
+						}
+						using (Form currency = new QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement.AddModifyCurrencyParametersForm(owner, "Валюта", true))
+						{
+							currency.Show();
+							Application.DoEvents();
+							Control rate = currency.Controls.Find("tbRate", true)[0];
+							Assert.True(rate.Bottom <= rate.Parent.ClientSize.Height, "rate row at " + rate.Bottom + " of " + rate.Parent.ClientSize.Height);
+						}
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
+		}
+
 		[Fact]
 		public void DirectoryWindowsAreBuilt()
 		{

@@ -83,7 +83,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement
             AddRow("Код:", tbId, "tbId", 20);
             AddRow("Наименование:", tbName, "tbName", 48);
             AddRow("Курс:", tbRate, "tbRate", 76);
-            ClientSize = new Size(360, 150);
+            ClientSize = new Size(360, 190);
             panel2.ResumeLayout(false);
             ResumeLayout(false);
         }

@@ -33,6 +33,17 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls
             }
         }
 
+        /// <summary>
+        /// Mono centres a dialog on its owner without keeping it on the screen, as Windows does: a dialog taller than
+        /// its window (the discount editor over the discount list) opened above the screen's top.
+        /// </summary>
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            Rectangle area = Screen.FromControl(this).WorkingArea;
+            Location = new Point(Math.Max(area.Left, Math.Min(Left, area.Right - Width)), Math.Max(area.Top, Math.Min(Top, area.Bottom - Height)));
+        }
+
         /// <summary>Проверка введённого; false оставляет окно открытым.</summary>
         protected virtual bool DataIsValid()
         {
