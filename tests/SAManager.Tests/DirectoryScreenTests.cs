@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using QuaneRen.Globals;
@@ -431,6 +432,93 @@ namespace SAManager.Tests
 			thread.Start();
 			Assert.True(thread.Join(60000));
 			Assert.Null(error);
+		}
+
+		/// <summary>
+		/// Job 5: each screen's add dialog refuses an empty name with the screen's own message (its dialog stays open)
+		/// and adds nothing.
+		/// </summary>
+		[Fact]
+		public void EachScreenRefusesAnEmptyName()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			string log = "";
+			Thread thread = new Thread(delegate()
+			{
+				DomainsManager manager = DomainsManager.GetInstance();
+				object[][] screens =
+				{
+					new object[] { new UnitForm(manager.UnitFormDomain), 1256 /* UpdateUnitForm.UnitNameFieldIsEmptyMessageText */ },
+					new object[] { new TareForm(manager.TareFormDomain), 6002 /* UpdateTareForm.TareNameFieldIsEmptyMessageText */ },
+					new object[] { new SDeptForm(manager.SDeptFormDomain, SareaId), 552 /* UpdateSDeptForm.VerificationMessageText1 */ },
+					new object[] { new PrnForm(manager.PrnFormDomain), 6303 /* UpdatePrnForm.PrnNameFieldIsEmptyMessageText */ },
+					new object[] { new PrnGrpForm(manager.PrnGrpFormDomain, SareaId), 6403 /* UpdatePrnGrpForm.PrnGrpNameWasNotEnteredMessageText */ },
+					new object[] { new PropertyGrpForm(manager.PropertyGrpFormDomain), 4803 /* UpdatePropertyGrpForm.PropertyGrpFieldIsEmptyMessageText */ },
+					new object[] { new StringsForm(manager.StringsFormDomain), 4603 /* UpdateStringsForm.StringNameFieldIsEmptyMessageText */ },
+					new object[] { new SaUserForm(manager.SaUserFormDomain), 1654 /* UpdateSaUserForm.SaUserNameFieldIsEmptyMessageText */ },
+					new object[] { new SaUserProfileForm(manager.SaUserProfileFormDomain), 1353 /* UpdateSaUserProfileForm.SaUserProfileNameFieldIsEmptyMessageText */ }
+				};
+				foreach (object[] screen in screens)
+				{
+					Form form = (Form)screen[0];
+					string expected = UIResourceManager.GetString(Convert.ToInt32(screen[1]));
+					string shown = null;
+					bool okPressed = false;
+					System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+					timer.Interval = 100;
+					timer.Tick += delegate
+					{
+						foreach (Form open in new System.Collections.Generic.List<Form>(Application.OpenForms.Cast<Form>()))
+						{
+							if (!open.Visible)
+								continue;
+							if (open.GetType().Name.Contains("MessageBox"))
+							{
+								System.Reflection.FieldInfo field = open.GetType().GetField("msgbox_text",
+									System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+								shown = field == null ? open.Text : (string)field.GetValue(open);
+								open.Close();
+							}
+							else if (open is UpdateDirectoryForm && !okPressed)
+							{
+								okPressed = true;
+								// Clicked after this tick: the message box the click opens runs its own loop.
+								Button ok = (Button)open.AcceptButton;
+								open.BeginInvoke(new MethodInvoker(ok.PerformClick));
+							}
+							else if (open is UpdateDirectoryForm && shown != null)
+							{
+								((Button)open.CancelButton).PerformClick();
+							}
+						}
+					};
+					try
+					{
+						form.Show();
+						for (int i = 0; i < 20; i++)
+						{
+							Application.DoEvents();
+							Thread.Sleep(10);
+						}
+						timer.Start();
+						Button add = (Button)AllControls(form).Find(delegate(Control c) { return c is Button && c.Visible && c.Enabled && c.Text == "Добавить"; });
+						add.PerformClick();
+						if (shown != expected)
+							log += form.Name + ": " + shown + " instead of " + expected + "\n";
+					}
+					catch (Exception ex)
+					{
+						log += form.Name + ": " + ex + "\n";
+					}
+					timer.Dispose();
+					form.Close();
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Equal("", log);
+			Assert.Equal(0L, Convert.ToInt64(fixture.Scalar("SELECT COUNT(*) FROM UNIT WHERE COALESCE(TRIM(UNITNAME), '') = ''")));
 		}
 
 		[Fact]
