@@ -22,7 +22,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// allows new ones; a read-only grid shows no new row, so over an empty list that allows new rows it edits a
         /// row that isn't there (GetCellBounds: IndexOutOfRange) and then commits it on Leave (NullReference). A
         /// read-only grid's list is told to allow no new rows, as the first commit does for its own read-only views
-        /// (UpdateCashProfileForm's parameterDataView), so that it edits only rows that are there.
+        /// (UpdateCashProfileForm's parameterDataView), so that it edits only rows that are there. A grid without a list
+        /// (no article chosen for the packs' grid) ends on Leave the edit of a list it hasn't (NullReference; Windows does
+        /// nothing then): it is lent an empty list for that Leave.
         /// </summary>
         public override System.Windows.Forms.DataGrid DataGrid
         {
@@ -34,6 +36,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
                     base.DataGrid.DataSourceChanged -= new EventHandler(this.dataGrid_ListChanged);
                     base.DataGrid.BindingContextChanged -= new EventHandler(this.dataGrid_ListChanged);
                     base.DataGrid.ReadOnlyChanged -= new EventHandler(this.dataGrid_ListChanged);
+                    base.DataGrid.Leave -= new EventHandler(this.dataGrid_Leave);
                 }
                 base.DataGrid = value;
                 if (value != null)
@@ -41,9 +44,28 @@ namespace QuaneRen.MP2003.SAManager.GUI
                     value.DataSourceChanged += new EventHandler(this.dataGrid_ListChanged);
                     value.BindingContextChanged += new EventHandler(this.dataGrid_ListChanged);
                     value.ReadOnlyChanged += new EventHandler(this.dataGrid_ListChanged);
+                    value.Leave += new EventHandler(this.dataGrid_Leave);
                     this.dataGrid_ListChanged(value, EventArgs.Empty);
                 }
             }
+        }
+
+        private static readonly System.Reflection.FieldInfo listManagerField = typeof(System.Windows.Forms.DataGrid).GetField(
+            "list_manager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        /// <summary>Raised by the grid's OnLeave before it ends the edit of its list.</summary>
+        private void dataGrid_Leave(object sender, EventArgs e)
+        {
+            System.Windows.Forms.DataGrid grid = (System.Windows.Forms.DataGrid)sender;
+            if (listManagerField == null || grid.DataSource != null || listManagerField.GetValue(grid) != null || !grid.IsHandleCreated)
+                return;
+            object lent = new BindingContext()[new System.Collections.ArrayList()];
+            listManagerField.SetValue(grid, lent);
+            grid.BeginInvoke(new MethodInvoker(delegate
+            {
+                if (listManagerField.GetValue(grid) == lent)
+                    listManagerField.SetValue(grid, null);
+            }));
         }
 
         private void dataGrid_ListChanged(object sender, EventArgs e)

@@ -335,8 +335,9 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Under Mono an empty read-only DataGrid took focus changes for an edit of a row that isn't there: the empty
-		/// price level, barcode mask and client lists and this screen's are entered and left without an error.
+		/// Under Mono an empty read-only DataGrid took focus changes for an edit of a row that isn't there, and one
+		/// without a list failed on Leave: the empty price level, barcode mask, client, article and pack lists and this
+		/// screen's are entered and left without an error.
 		/// </summary>
 		[Fact]
 		public void EmptyListsTakeTheFocusAndGiveItBack()
@@ -347,7 +348,8 @@ namespace SAManager.Tests
 			{
 				DomainsManager manager = DomainsManager.GetInstance();
 				foreach (Form form in new Form[] { new PrcLevelForm(manager.PrcLevelFormDomain), new BarcForm(manager.BarcFormDomain),
-					new ClntForm(manager.ClntFormDomain, null), new StringsForm(manager.StringsFormDomain) })
+					new ClntForm(manager.ClntFormDomain, null), new StringsForm(manager.StringsFormDomain),
+					new NomenclatureForm(manager.NomenclatureFormDomain, SareaId) })
 				{
 					try
 					{
@@ -357,12 +359,14 @@ namespace SAManager.Tests
 							Application.DoEvents();
 							Thread.Sleep(20);
 						}
-						DataGrid grid = (DataGrid)AllControls(form).Find(delegate(Control c) { return c is DataGrid; });
 						Control button = AllControls(form).Find(delegate(Control c) { return c is Button && c.Visible; });
-						grid.Focus();
-						Application.DoEvents();
-						button.Focus();
-						Application.DoEvents();
+						foreach (Control grid in AllControls(form).FindAll(delegate(Control c) { return c is DataGrid; }))
+						{
+							grid.Focus();
+							Application.DoEvents();
+							button.Focus();
+							Application.DoEvents();
+						}
 					}
 					catch (Exception ex)
 					{
