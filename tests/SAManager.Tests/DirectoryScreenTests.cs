@@ -525,6 +525,86 @@ namespace SAManager.Tests
 			Assert.Equal(0L, Convert.ToInt64(fixture.Scalar("SELECT COUNT(*) FROM UNIT WHERE COALESCE(TRIM(UNITNAME), '') = ''")));
 		}
 
+		/// <summary>
+		/// Jobs 1 and 2 from the program's start: a user whose profile has the units but not the firms logs in at
+		/// ParentForm's password dialog; the firms item is not offered, the units item opens the units window.
+		/// </summary>
+		[Fact]
+		public void TheProgramLogsARestrictedUserInWithItsProfilesMenu()
+		{
+			ISaUserProfileFormDomain profiles = DomainsManager.GetInstance().SaUserProfileFormDomain;
+			int profileId = profiles.Add(new object[] { "Товароведы" });
+			System.Collections.Generic.Dictionary<int, int> rights = new System.Collections.Generic.Dictionary<int, int>();
+			rights[(int)PermissionObject.UnitForm] = (int)(Permission.View | Permission.Create | Permission.Modify);
+			profiles.SetRights(profileId, rights);
+			profiles.Save();
+			profiles.Clear();
+			ISaUserFormDomain users = DomainsManager.GetInstance().SaUserFormDomain;
+			users.Add(new object[] { "Сидорова", "4321", profileId });
+			users.Save();
+			users.Clear();
+
+			// ParentForm reads its settings beside the program (here the test host) under the domain's name.
+			string fixtureSettings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SAManager.Tests.wtsl.settings.xml");
+			string programSettings = AppDomain.CurrentDomain.BaseDirectory + AppDomain.CurrentDomain.FriendlyName + ".xml";
+			File.Copy(fixtureSettings, programSettings, true);
+			string log = "";
+			bool firmsOffered = true, unitsOpened = false;
+			Thread thread = new Thread(delegate()
+			{
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					foreach (Form open in new System.Collections.Generic.List<Form>(Application.OpenForms.Cast<Form>()))
+					{
+						Control[] password = open.Visible ? open.Controls.Find("passwordTextBox", true) : new Control[0];
+						if (password.Length != 0)
+						{
+							password[0].Text = "4321";
+							open.BeginInvoke(new MethodInvoker(((Button)open.AcceptButton).PerformClick));
+						}
+					}
+				};
+				timer.Start();
+				try
+				{
+					using (ParentForm parent = new ParentForm())
+					{
+						timer.Stop();
+						parent.Show();
+						Application.DoEvents();
+						System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+						firmsOffered = ((MenuItem)typeof(ParentForm).GetField("firmMenuItem", flags).GetValue(parent)).Visible;
+						MenuItem units = (MenuItem)typeof(ParentForm).GetField("unitMenuItem", flags).GetValue(parent);
+						Assert.True(units.Visible);
+						units.PerformClick();
+						Application.DoEvents();
+						foreach (Form child in parent.MdiChildren)
+							unitsOpened |= child is UnitForm;
+						parent.Close();
+					}
+				}
+				catch (Exception ex)
+				{
+					log = ex.ToString();
+				}
+				timer.Dispose();
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			bool ended = thread.Join(90000);
+			// Closing the program's window disconnected the domain.
+			FileSettings.Init(fixtureSettings);
+			File.Delete(programSettings);
+			DomainsManager.GetInstance().Connect();
+			Assert.True(DomainsManager.GetInstance().Login("admin"));
+			Assert.True(ended);
+			Assert.Equal("", log);
+			Assert.False(firmsOffered);
+			Assert.True(unitsOpened);
+		}
+
 		[Fact]
 		public void DirectoryWindowsAreBuilt()
 		{
