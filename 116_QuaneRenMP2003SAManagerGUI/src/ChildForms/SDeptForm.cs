@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 using QuaneRen.MP2003.SAManager.Domain;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
