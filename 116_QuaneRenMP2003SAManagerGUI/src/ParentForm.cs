@@ -570,7 +570,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 nomenclatureForm.SetSareaId(sareaId);
             }
 
-#if SAM_ALL_SCREENS
             ClntForm clntForm = (ClntForm)this.FindForm(Consts.Forms.Tags.ClntForm);
             if (clntForm != null)
             {
@@ -583,7 +582,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 sdeptForm.SetSareaId(sareaId);
             }
 
-#endif
 
             ExtGrpForm extGrpForm = (ExtGrpForm)this.FindForm(Consts.Forms.Tags.ExtGrpForm);
             if (extGrpForm != null)
@@ -1101,20 +1099,16 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void sDeptForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             SDeptForm sdeptForm = sender as SDeptForm;
             sdeptForm.Closed -= new EventHandler(sDeptForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         private void prnGrpForm_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             PrnGrpForm prnGrpForm = sender as PrnGrpForm;
             prnGrpForm.Closed -= new EventHandler(prnGrpForm_Closed);
             this.DisableComboboxes();
-#endif
         }
 
         private void extGrpForm_Closed(object sender, EventArgs e)
@@ -1449,7 +1443,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void unitMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.UnitForm);
             if (openedForm == null)
             {
@@ -1462,15 +1455,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void tareMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TareForm);
             if (openedForm == null)
             {
@@ -1483,10 +1471,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void barcMenuItem_Click(object sender, EventArgs e)
@@ -1507,7 +1491,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void sDeptMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SDeptForm);
             if (openedForm == null)
             {
@@ -1524,10 +1507,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 openedForm.Activate();
             }
             this.EnableComboboxes(); //Разрешает sareaComboBox и sareaSearchTextBox, чтобы можно было выбрать Sarea нужного Nomenclature или Department.
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void modGrpMenuItem_Click(object sender, EventArgs e) 
@@ -1548,7 +1527,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void printersMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnForm);
             if (openedForm == null)
             {
@@ -1561,15 +1539,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void printerGroupsMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PrnGrpForm);
             if (openedForm == null)
             {
@@ -1584,10 +1557,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void extGrpMenuItem_Click(object sender, EventArgs e)
@@ -2055,7 +2024,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void propertyGrpMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PropertyGrpForm);
             if (openedForm == null)
             {
@@ -2068,15 +2036,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void stringsMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.StringsForm);
             if (openedForm == null)
             {
@@ -2089,10 +2052,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void binaryDataMenuItem_Click(object sender, EventArgs e)
@@ -2129,7 +2088,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saUserMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaUserForm);
             if (openedForm == null)
             {
@@ -2142,10 +2100,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void cashierMenuItem_Click(object sender, EventArgs e)
@@ -2166,7 +2120,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saUserProfileMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaUserProfileForm);
             if (openedForm == null)
             {
@@ -2179,10 +2132,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void cashierGrpMenuItem_Click(object sender, EventArgs e)
