@@ -92,7 +92,7 @@ namespace ServerAndroidScannerService
 
                 Server.BeginAcceptTcpClient(OnAcceptTcpClient, Server);
 
-                Log.Write(CultureStrings.ServerStarted, Log.MessageType.Confirmation,
+                Log.Write(string.Format(CultureStrings.ServerStarted, _settingsMain.ServerPort), Log.MessageType.Confirmation,
                           MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.ServerStarted));
 
             }
@@ -477,12 +477,12 @@ namespace ServerAndroidScannerService
                     return CreateProductTcpCommand(receipts, stationId);
                 }
 
-                return new TcpCommand(MsgCmd.ErrorSearch, CultureStrings.GoodFindError);
+                return new TcpCommand(MsgCmd.ErrorSearch, string.Format(CultureStrings.GoodFindError, barcode));
             }
             catch (Exception ex)
             {
                 Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.ServerStartedException));
-                return new TcpCommand(MsgCmd.ErrorSearch, CultureStrings.GoodFindError);
+                return new TcpCommand(MsgCmd.ErrorSearch, string.Format(CultureStrings.GoodFindError, barcode));
             }
             finally
             {
@@ -617,7 +617,7 @@ namespace ServerAndroidScannerService
             catch (Exception ex)
             {
                 Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.ServerStartedException));
-                return new TcpCommand(MsgCmd.ErrorSearch, CultureStrings.CertificateFindError);
+                return new TcpCommand(MsgCmd.ErrorSearch, string.Format(CultureStrings.CertificateFindError, barcode));
             }
         }
 

@@ -102,7 +102,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState
                 // Only a missing AccessID is rejected here. An empty value gets through and is
                 // refused later by Perform.
                 if(access == null)
-                    throw new WebGateBadRequestException(CultureStrings.AccessNotObtain);
+                    throw new WebGateBadRequestException(string.Format(CultureStrings.AccessNotObtain, PluginConst.AccessMarker));
 
                 // Copies the URL parameters so that merging in body fields never changes the
                 // packet's own collection.

@@ -129,7 +129,7 @@ namespace MobileDataServer.Tests
 				stranger.PdtId = "PDT-UNKNOWN";
 				byte[] error = stranger.Exchange(stranger.Query(EchoOperation.Operation));
 				Assert.Equal(PacketTypeEnum.ERROR, CommonPacketParser.GetPacketType(error).Value);
-				Assert.StartsWith("Неизвестный идентификатор устройства", ((FieldString)ErrPackParser.GetErrMessage(error)).Value);
+				Assert.Equal("Неизвестный идентификатор устройства PDT-UNKNOWN", ((FieldString)ErrPackParser.GetErrMessage(error)).Value);
 				Assert.Throws<SocketDeviceException>(() => stranger.Receive());
 			}
 

@@ -170,8 +170,19 @@ namespace WebGate.Tests
 			Assert.DoesNotContain("Closed", body);
 		}
 
+		[Fact]
+		public void WithoutItsAccessIdTheAnswerNamesTheRight()
+		{
+			string body;
+			HttpWebResponse response = fixture.Get("SaleAreas", out body);
+			Assert.Equal(400, (int)response.StatusCode);
+			Assert.Contains("'AccessID'", body);
+			response = fixture.Get("SaleAreas?AccessID=other", out body);
+			Assert.Equal(503, (int)response.StatusCode);
+			Assert.Contains("'other'", body);
+		}
+
 		[Theory]
-		[InlineData("SaleAreas", 400)]
 		[InlineData("NoSuchQuery?AccessID=kiosk", 400)]
 		[InlineData("SaleAreas?AccessID=other", 503)]
 		public void NoAccessIdOrUnknownQueryIsRefused(string call, int status)

@@ -200,7 +200,7 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyManager {
                     {
                         if (!sessionClientIDList.Contains(((FieldString)packetPDTID).Value))
                         {
-                            ProcessErr(stream, CultureStrings.UnknownPdtId);
+                            ProcessErr(stream, string.Format(CultureStrings.UnknownPdtId, strClientID));
                         }
                         businessLogic = businessLogicManager.Find
                             (strClientID, strStationID, contextID, sessionClientIDList[((FieldString)packetPDTID).Value]);

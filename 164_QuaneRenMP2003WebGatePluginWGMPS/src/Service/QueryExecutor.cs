@@ -84,7 +84,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Service
                 throw new WebGateServiceUnavailableException(CultureStrings.QueryNotActivated);
 
             if (!settingsManager.IsQueryAccessible(marker, query))
-                throw new WebGateServiceUnavailableException(CultureStrings.InvalidAccessID);
+                throw new WebGateServiceUnavailableException(string.Format(CultureStrings.InvalidAccessID, marker));
 
             DBConnection connection = settingsManager.FindConnectionByID(query.ConnectionID);
             if(connection == null)
