@@ -47,7 +47,6 @@ namespace QuaneRen.MP2003.MobileDataServer
 			// 
 			// btnOk
 			// 
-			this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnOk.ImeMode = System.Windows.Forms.ImeMode.NoControl;
 			this.btnOk.Location = new System.Drawing.Point(64, 185);
 			this.btnOk.Name = "btnOk";

@@ -147,8 +147,8 @@ namespace QuaneRen.MP2003.MobileDataServer
 			{
 				MessageBox.Show(this, CultureStrings.SettingsIncorrect, CultureStrings.Warning,
 					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-				// The OK button closes the dialog after Click, so resetting to None keeps it open
-				// for correction.
+				// The OK button carries no DialogResult (Mono would close the dialog before this
+				// handler runs): the form closes only where the handler sets OK at the end.
 				this.DialogResult = DialogResult.None;
 				return;
 			}
@@ -185,6 +185,7 @@ namespace QuaneRen.MP2003.MobileDataServer
 			
 			// Set after the switch so both connection types carry the blocked flag.
 			localSettongs.IsBlocked = chckbxLockDevice.Checked;
+			this.DialogResult = DialogResult.OK;
 		}
 	}
 }

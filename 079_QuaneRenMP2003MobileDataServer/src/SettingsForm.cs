@@ -119,8 +119,8 @@ namespace QuaneRen.MP2003.MobileDataServer
                 MessageBox.Show(this, CultureStrings.SettingsIncorrect, CultureStrings.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 edtLogFileSize.Focus();
                 edtLogFileSize.SelectAll();
-                // The OK button closes the dialog with DialogResult.OK by default; resetting it to
-                // None keeps the form open so the user can correct the field.
+                // The OK button carries no DialogResult (Mono would close the dialog before this
+                // handler runs): the form closes only where the handler sets OK below.
                 this.DialogResult = DialogResult.None;
                 return;
             }
@@ -144,7 +144,9 @@ namespace QuaneRen.MP2003.MobileDataServer
                 edtIPAddress.Focus();
                 edtIPAddress.SelectAll();
                 this.DialogResult = DialogResult.None;
+                return;
             }
+            this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>
@@ -212,7 +214,6 @@ namespace QuaneRen.MP2003.MobileDataServer
             // 
             // btnOk
             // 
-            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOk.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.btnOk.Location = new System.Drawing.Point(59, 312);
             this.btnOk.Name = "btnOk";
