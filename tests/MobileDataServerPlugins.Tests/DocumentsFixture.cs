@@ -69,6 +69,9 @@ namespace MobileDataServerPlugins.Tests
 				order.Warehouse = Warehouse.Find(1, session);
 				order.DocNumber = "DO-77";
 				AddMilk(order, session);
+				GoodItem cheese = order.CreateDocumentItem(Pack.FindByID(1010, session));
+				cheese.PackQuantity = new Quantity(2500, Quantity.QuantityTypes.Weight);
+				cheese.PriceVAT = new Money(30000L);
 				order.Save();
 				OrderID = order.DocID;
 

@@ -75,6 +75,7 @@ namespace MobileDataServerPlugins.Tests
 				int invoiceID = Convert.ToInt32(invoice["DOCID"]);
 				Assert.Equal((int)DocumentType.Invoice, Convert.ToInt32(DocumentsFixture.Scalar("SELECT DOCTYPE FROM LOCALDOC WHERE DOCID = " + invoiceID)));
 				Assert.Equal(fixture.OrderID, Convert.ToInt32(DocumentsFixture.Scalar("SELECT PARENTDOCID FROM LOCALDOC WHERE DOCID = " + invoiceID)));
+				Assert.Equal("1000:10 1010:2500", DocumentsFixture.Scalar("SELECT string_agg(PACKID || ':' || QUANTITY, ' ' ORDER BY PACKID) FROM LOCALDOCITEMS WHERE DOCID = " + invoiceID));
 			}
 		}
 

@@ -57,7 +57,7 @@ namespace QuaneRen.MP2003.Documents.Domain
 			return invoice;
 		}
 
-		/// <summary>Приход по заказу поставщику: поставщик и склад заказа.</summary>
+		/// <summary>Приход по заказу поставщику: поставщик, склад и позиции заказа.</summary>
 		public static Invoice Create(Session session, DeliveryOrder deliveryOrder)
 		{
 			Invoice invoice = Create(session);
@@ -65,6 +65,18 @@ namespace QuaneRen.MP2003.Documents.Domain
 			invoice.SArea = deliveryOrder.SArea;
 			invoice.Supplier = deliveryOrder.Supplier;
 			invoice.Warehouse = deliveryOrder.Warehouse;
+			// Заказ, загруженный без позиций (126 берёт его так), отдаёт позиции из базы.
+			GoodDocument source = deliveryOrder.DocumentItems.Count == 0 && deliveryOrder.DocID != 0
+				? (GoodDocument)Load(deliveryOrder.DocID, true, session) : deliveryOrder;
+			foreach (GoodItem item in source.DocumentItems)
+			{
+				if (item.IsUnknown)
+					continue;
+				GoodItem copy = invoice.CreateDocumentItem(item.Pack);
+				copy.PackQuantity = item.PackQuantity;
+				copy.PriceVAT = item.PriceVAT;
+				copy.Discount = item.Discount;
+			}
 			return invoice;
 		}
 
