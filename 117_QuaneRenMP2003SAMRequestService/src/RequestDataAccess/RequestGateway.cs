@@ -14,7 +14,8 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestDataAccess
 {
 	/// <summary>
 	/// Запросы с точек (SAMREQUESTSYNC, параметры в SAMREQUESTITEMSSYNC). Ждет выполнения запрос
-	/// с UPDATENUM = 0 без записи в журнале проблем IMPORTREQUESTLOG; пометки ставятся в UPDATENUM
+	/// с UPDATENUM не меньше 0 (0 или номер обновления, который ставит синхронизация) без записи
+	/// в журнале проблем IMPORTREQUESTLOG; пометки ставятся в UPDATENUM
 	/// (см. RequestUpdateNumberCodes), причина проблемы — в IMPORTREQUESTLOG.
 	/// </summary>
 	public class RequestGateway : BaseDbGateway
@@ -31,7 +32,7 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestDataAccess
 		public IEnumerable<SAMRequest> LoadRequests(int topCount)
 		{
 			string sql = string.Format(
-				"SELECT * FROM {0} r WHERE r.{1} = 0 AND r.{2} = 0 AND NOT EXISTS (SELECT 1 FROM {3} l WHERE l.{4} = r.{4} AND l.{5} = r.{5} AND l.{6} = r.{6}) ORDER BY r.{7}, r.{4}, r.{5}, r.{6}",
+				"SELECT * FROM {0} r WHERE r.{1} = 0 AND r.{2} >= 0 AND NOT EXISTS (SELECT 1 FROM {3} l WHERE l.{4} = r.{4} AND l.{5} = r.{5} AND l.{6} = r.{6}) ORDER BY r.{7}, r.{4}, r.{5}, r.{6}",
 				RequestTable, SyncConst.DelFlagField, SyncConst.UpdateNumField, LogTable,
 				SyncConst.RequestSync.SAreaID, SyncConst.RequestSync.SystemID, SyncConst.RequestSync.RequestID,
 				SyncConst.RequestSync.RequestTime);
