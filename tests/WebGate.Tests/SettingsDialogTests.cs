@@ -1,0 +1,145 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Npgsql;
+using QuaneRen.Globals;
+using QuaneRen.MP2003.DataProviders.PostgreDataProvider;
+using QuaneRen.MP2003.Globals;
+using QuaneRen.MP2003.MobileDataServer.Settings;
+using QuaneRen.MP2003.MobileDataServer.Settings.Plugins;
+using Xunit;
+
+namespace WebGate.Tests
+{
+	/// <summary>
+	/// Issue 36 job 2: the mobile data server's plug-in list (082's SettingsManager on a gate database made as the
+	/// README says: MobileDataServer and DataServer tables, CASHPROFILEBPVG) gives 137's plug-in, whose ShowSettings opens
+	/// 137's dialog; on its plug-ins page the settings of 011, 130 and 155 open in 161's dialog and are saved with OK.
+	/// Needs an X display (xvfb-run -a).
+	/// </summary>
+	public class SettingsDialogTests
+	{
+		const string DbName = "wt_web_gatecfg";
+		const string GatePluginId = "0F9A04DF-8E2D-49c6-8B4C-672449E33DF6";
+		static readonly string[] PluginIds = { ClientFormsFixture.PluginId, WebGateFixture.ServerMonitorPluginId, CashDeskPluginFixture.PluginId };
+
+		/// <summary>The README's line after the DataServer script: 155's CASHPROFILEBPVG; the data server's root pump
+		/// profile goes (082 would read it as its own and find no DATAPUMPCONFIG rows for it).</summary>
+		public const string CashProfileBpvg = "CREATE TABLE CASHPROFILEBPVG (CASHPROFILEID integer NOT NULL, CASHPROFILEBPVGKEY integer NOT NULL, " +
+			"CASHPROFILEBPVGVALUE bytea, DELFLAG integer DEFAULT 0 NOT NULL, UPDATENUM integer DEFAULT 0 NOT NULL, PRIMARY KEY (CASHPROFILEID, CASHPROFILEBPVGKEY)); " +
+			"DELETE FROM PUMPPROFILE WHERE PROFILEID = 0";
+
+		static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+		}
+
+		[Fact]
+		public void GateSettingsOpenAndSaveTheSettingsOfEachPlugin()
+		{
+			DBParam p = new DBParam();
+			p.DBType = DBType.PostgreSQL;
+			p.ServerLocation = WebGateFixture.Server;
+			p.DBName = DbName;
+			p.Login = WebGateFixture.Login;
+			p.Password = WebGateFixture.Password;
+			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = postgres;"))
+			{
+				conn.Open();
+				new NpgsqlCommand("DROP DATABASE IF EXISTS " + DbName + " WITH (FORCE)", conn).ExecuteNonQuery();
+			}
+			PostgrePublicHelper.CreateDb(p, SystemType.MobileDataServer);
+			// As the README: psql runs the DataServer script over it (the tables both scripts hold stay: "already exists").
+			ProcessStartInfo psql = new ProcessStartInfo("psql", "-h 127.0.0.1 -p 54329 -U " + WebGateFixture.Login + " -d " + DbName +
+				" -q -f " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data/PostgreSQL/DataServer/CreateShema.sql") +
+				" -c \"" + CashProfileBpvg + "\"");
+			psql.UseShellExecute = false;
+			psql.RedirectStandardError = true;
+			psql.EnvironmentVariables["PGPASSWORD"] = WebGateFixture.Password;
+			using (Process process = Process.Start(psql))
+			{
+				process.StandardError.ReadToEnd();
+				process.WaitForExit();
+			}
+			string settingsPath = Path.Combine(Path.GetTempPath(), DbName + ".xml");
+			File.Delete(settingsPath);
+			FileSettings.Init(settingsPath);
+			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());
+			FileSettings.SetParameter(DBConst.srvLocation, WebGateFixture.Server);
+			FileSettings.SetParameter(DBConst.dbName, DbName);
+			FileSettings.SetParameter(DBConst.login, WebGateFixture.Login);
+			FileSettings.SetParameter(DBConst.psw, WebGateFixture.Password, true);
+
+			SettingsManager manager = new SettingsManager(settingsPath);
+			manager.LoadSettings();
+			Plugin gate = manager.Settings.InstalledPlugins.Single(x => x.PluginId == GatePluginId);
+
+			bool rebootRequired = false;
+			int opened = 0;
+			Exception failure = null;
+			Thread ui = new Thread(delegate()
+			{
+				int next = 0;
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					try
+					{
+						Form[] shown = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray();
+						Form pluginDialog = shown.FirstOrDefault(f => f.GetType().Name == "SettingsEditForm");
+						if (pluginDialog != null)
+						{
+							opened++;
+							pluginDialog.BeginInvoke((MethodInvoker)delegate { ((Button)pluginDialog.AcceptButton).PerformClick(); });
+							return;
+						}
+						Form gateDialog = shown.FirstOrDefault(f => f.GetType().FullName == "QuaneRen.MP2003.MobileDataServer.Service.WebGate.SettingsForm");
+						if (gateDialog == null)
+							return;
+						Field<TabControl>(gateDialog, "tabControl").SelectedIndex = 1;
+						if (next == PluginIds.Length)
+						{
+							timer.Stop();
+							Field<Button>(gateDialog, "btnOk").PerformClick();
+							return;
+						}
+						DataGridView grid = Field<DataGridView>(gateDialog, "dgPlugins");
+						DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r =>
+							(string)r.Tag.GetType().GetProperty("PluginID").GetValue(r.Tag, null) == PluginIds[next]);
+						grid.CurrentCell = row.Cells[0];
+						next++;
+						Button open = Field<Button>(gateDialog, "btnPluginSettings");
+						gateDialog.BeginInvoke((MethodInvoker)delegate { open.PerformClick(); });
+					}
+					catch (Exception ex)
+					{
+						failure = ex;
+						timer.Stop();
+						foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+							form.Close();
+					}
+				};
+				timer.Start();
+				gate.ShowSettings(out rebootRequired);
+				timer.Dispose();
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.Start();
+			Assert.True(ui.Join(60000));
+			Assert.Null(failure);
+			Assert.Equal(3, opened);
+			Assert.True(rebootRequired);
+			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = " + DbName + ";"))
+			{
+				conn.Open();
+				foreach (string id in PluginIds)
+					Assert.Equal(1L, new NpgsqlCommand("SELECT COUNT(*) FROM WGPLUGINSETTINGS WHERE UPPER(PLUGINID) = UPPER('" + id + "')", conn).ExecuteScalar());
+			}
+		}
+	}
+}
