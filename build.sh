@@ -20,6 +20,13 @@ stubs/PtyShim/build.sh || { echo "pty shim failed"; echo "0 passed, 1 failed"; e
 
 tests/DataProviders.Tests/start-databases.sh || { echo "databases failed to start"; echo "0 passed, 1 failed"; exit 1; }
 tests/DataProviders.Tests/start-fb-mysql.sh || { echo "database servers failed to start"; echo "0 passed, 1 failed"; exit 1; }
+# The report viewer's site (tests/WebGate.Tests/SiteTests.cs) runs on nginx and fastcgi-mono-server4, which its test
+# starts on 127.0.0.1 ports of its own; the package's nginx service (port 80 on every address) is stopped.
+if ! command -v nginx >/dev/null 2>&1 || ! command -v fastcgi-mono-server4 >/dev/null 2>&1; then
+	apt-get update -qq >/dev/null
+	DEBIAN_FRONTEND=noninteractive apt-get install -y -qq nginx mono-fastcgi-server4 >/dev/null || { echo "site host failed to install"; echo "0 passed, 1 failed"; exit 1; }
+	service nginx stop >/dev/null 2>&1 || true
+fi
 
 rm -rf TestResults
 # Serial stand-ins run on pseudo-terminals: the shim lets Mono's SerialPort set their modem lines.

@@ -58,7 +58,7 @@ namespace SAMRequestService.Tests
 				"(2, 5, 61, 2, '1'), (2, 5, 61, 3, 'Orlov'), (2, 5, 61, 5, '0'), (2, 5, 62, 1, '999');");
 
 			ProcessStartInfo start = new ProcessStartInfo("mono-service",
-				"-l:" + Path.Combine(folder, "DataServer.lock") + " -d:" + folder + " " + Path.Combine(folder, "QuaneRen.MP2003.DataServer.exe"));
+				"--debug -l:" + Path.Combine(folder, "DataServer.lock") + " -d:" + folder + " " + Path.Combine(folder, "QuaneRen.MP2003.DataServer.exe"));
 			start.UseShellExecute = false;
 			start.EnvironmentVariables["MONO_IOMAP"] = "all";
 			Process dataServer = Process.Start(start);

@@ -30,15 +30,14 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGFRViewerWebClient.Forms
             labelResult.Text = string.Empty;
             selectedReportID = Guid.Empty;
 
-            if (Request.Params.HasKeys())
-            {
-                string reportIDList = Request.Params[ReportInfoTable.ReportID];
+            // Read without a HasKeys() guard: Mono's System.Web answers it false until the
+            // collection is filled; the check below already covers an absent ID.
+            string reportIDList = Request.Params[ReportInfoTable.ReportID];
 
-                if (!string.IsNullOrEmpty(reportIDList))
-                {
-                    // A value that is not a GUID makes the Guid constructor throw FormatException.
-                    selectedReportID = new Guid(reportIDList);
-                }
+            if (!string.IsNullOrEmpty(reportIDList))
+            {
+                // A value that is not a GUID makes the Guid constructor throw FormatException.
+                selectedReportID = new Guid(reportIDList);
             }
 
             
