@@ -501,7 +501,7 @@ namespace ServerAndroidScannerService
                 var cashProfile = CashProfile.Load(_settingsMain.ReceiptProfileInfo.ProfileID, session);
                 if (cashProfile == null)
                 {
-                    Log.Write(CultureStrings.ProfileNotFound,
+                    Log.Write(string.Format(CultureStrings.ProfileNotFound, _settingsMain.ReceiptProfileInfo.ProfileID),
                               Log.MessageType.Detail,
                               MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.DeviceIsAbsent));
                     return new TcpCommand(MsgCmd.ErrorConnection,
@@ -589,7 +589,7 @@ namespace ServerAndroidScannerService
             catch (Exception ex)
             {
                 Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.ServerStartedException));
-                return new TcpCommand(MsgCmd.ErrorSearch, CultureStrings.DiscFindError);
+                return new TcpCommand(MsgCmd.ErrorSearch, string.Format(CultureStrings.DiscFindError, barcode));
             }
         }
 

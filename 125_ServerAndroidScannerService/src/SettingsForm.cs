@@ -71,7 +71,7 @@ namespace ServerAndroidScannerService {
 			// MaxLength 5 still allows values up to 99999, so "70000" reaches this check and is
 			// rejected.
 			if ( !int.TryParse(ctlServerPortNum.Text, out portNum) || portNum <= 0 || portNum > 65535 ) {
-				MPMessage.YesNoWarning(CultureStrings.InvaidServerPortNum);
+				MPMessage.YesNoWarning(string.Format(CultureStrings.InvaidServerPortNum, ctlServerPortNum.Text));
 				return false;
 			}
 

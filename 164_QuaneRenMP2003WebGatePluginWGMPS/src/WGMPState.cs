@@ -95,7 +95,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState
                 // An empty method name means the URL named no query. That is a client error,
                 // reported as a bad request.
                 if(query == string.Empty)
-                    throw new WebGateBadRequestException(CultureStrings.QueryNotObtain);
+                    throw new WebGateBadRequestException(string.Format(CultureStrings.QueryNotObtain, query));
 
                 string access = packet.UrlParameters[PluginConst.AccessMarker];
 

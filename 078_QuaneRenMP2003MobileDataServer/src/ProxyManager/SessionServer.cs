@@ -206,7 +206,7 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyManager {
                             (strClientID, strStationID, contextID, sessionClientIDList[((FieldString)packetPDTID).Value]);
                         if (businessLogic == null)
                         {
-                            ProcessErr(stream, CultureStrings.PdtIdDoubling);
+                            ProcessErr(stream, string.Format(CultureStrings.PdtIdDoubling, strClientID));
                         }
                         OnRegisterClient(new RegisterClientEventArgs
                             (((FieldString)packetPDTID).Value, ((FieldString)packetSTATIONID).Value, ((Field32)packetCONTEXTID).Value, deviceClient));
@@ -215,15 +215,15 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyManager {
                     {
                         if (businessLogic.ClientId != strClientID)
                         {
-                            ProcessErr(stream, CultureStrings.InvalidPdtId);
+                            ProcessErr(stream, string.Format(CultureStrings.InvalidPdtId, strClientID));
                         }
                         if (businessLogic.StationID != strStationID)
                         {
-                            ProcessErr(stream, CultureStrings.InvalidPdtStationId);
+                            ProcessErr(stream, string.Format(CultureStrings.InvalidPdtStationId, strClientID, businessLogic.StationID, strStationID));
                         }
                         if (businessLogic.ContextID != contextID)
                         {
-                            ProcessErr(stream, CultureStrings.InvalidContextId);
+                            ProcessErr(stream, string.Format(CultureStrings.InvalidContextId, contextID));
                         }
                     }
 
@@ -244,7 +244,7 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyManager {
                     {
                         if (packetID != ((Field32)CommonPacketParser.GetPacketID(buff)).Value)
                         {
-                            ProcessErr(stream, CultureStrings.InvalidPacketId);
+                            ProcessErr(stream, string.Format(CultureStrings.InvalidPacketId, ((Field32)CommonPacketParser.GetPacketID(buff)).Value));
                         }
 
                         if (CommonPacketParser.GetPacketType(buff).Value == PacketTypeEnum.SERVICE && 
@@ -316,7 +316,7 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyManager {
                         businessLogic = businessLogicManager.Find(strClientID, strStationID, contextID, null);
                         if (businessLogic == null)
                         {
-                            ProcessErr(stream, CultureStrings.PdtIdDoubling);
+                            ProcessErr(stream, string.Format(CultureStrings.PdtIdDoubling, strClientID));
                         }
                         OnRegisterClient(new RegisterClientEventArgs
                             (((FieldString)packetPDTID).Value, ((FieldString)packetSTATIONID).Value, ((Field32)packetCONTEXTID).Value, deviceClient));
@@ -325,15 +325,15 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyManager {
                     {
                         if (businessLogic.ClientId != strClientID)
                         {
-                            ProcessErr(stream, CultureStrings.InvalidPdtId);
+                            ProcessErr(stream, string.Format(CultureStrings.InvalidPdtId, strClientID));
                         }
                         if (businessLogic.StationID != strStationID)
                         {
-                            ProcessErr(stream, CultureStrings.InvalidPdtStationId);
+                            ProcessErr(stream, string.Format(CultureStrings.InvalidPdtStationId, strClientID, businessLogic.StationID, strStationID));
                         }
                         if (businessLogic.ContextID != contextID)
                         {
-                            ProcessErr(stream, CultureStrings.InvalidContextId);
+                            ProcessErr(stream, string.Format(CultureStrings.InvalidContextId, contextID));
                         }
                     }
 
