@@ -92,7 +92,7 @@ namespace ServerAndroidScannerService
 
                 Server.BeginAcceptTcpClient(OnAcceptTcpClient, Server);
 
-                Log.Write(CultureStrings.ServerStarted, Log.MessageType.Confirmation,
+                Log.Write(string.Format(CultureStrings.ServerStarted, _settingsMain.ServerPort), Log.MessageType.Confirmation,
                           MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.ServerStarted));
 
             }
@@ -477,12 +477,12 @@ namespace ServerAndroidScannerService
                     return CreateProductTcpCommand(receipts, stationId);
                 }
 
-                return new TcpCommand(MsgCmd.ErrorSearch, CultureStrings.GoodFindError);
+                return new TcpCommand(MsgCmd.ErrorSearch, string.Format(CultureStrings.GoodFindError, barcode));
             }
             catch (Exception ex)
             {
                 Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.ServerStartedException));
-                return new TcpCommand(MsgCmd.ErrorSearch, CultureStrings.GoodFindError);
+                return new TcpCommand(MsgCmd.ErrorSearch, string.Format(CultureStrings.GoodFindError, barcode));
             }
             finally
             {
@@ -501,7 +501,7 @@ namespace ServerAndroidScannerService
                 var cashProfile = CashProfile.Load(_settingsMain.ReceiptProfileInfo.ProfileID, session);
                 if (cashProfile == null)
                 {
-                    Log.Write(CultureStrings.ProfileNotFound,
+                    Log.Write(string.Format(CultureStrings.ProfileNotFound, _settingsMain.ReceiptProfileInfo.ProfileID),
                               Log.MessageType.Detail,
                               MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.DeviceIsAbsent));
                     return new TcpCommand(MsgCmd.ErrorConnection,
@@ -589,7 +589,7 @@ namespace ServerAndroidScannerService
             catch (Exception ex)
             {
                 Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.ServerStartedException));
-                return new TcpCommand(MsgCmd.ErrorSearch, CultureStrings.DiscFindError);
+                return new TcpCommand(MsgCmd.ErrorSearch, string.Format(CultureStrings.DiscFindError, barcode));
             }
         }
 
@@ -617,7 +617,7 @@ namespace ServerAndroidScannerService
             catch (Exception ex)
             {
                 Log.Write(ex, MPLogInfoHolder.GetLogInfo(LogEventCodes.PDTService.ServerStartedException));
-                return new TcpCommand(MsgCmd.ErrorSearch, CultureStrings.CertificateFindError);
+                return new TcpCommand(MsgCmd.ErrorSearch, string.Format(CultureStrings.CertificateFindError, barcode));
             }
         }
 

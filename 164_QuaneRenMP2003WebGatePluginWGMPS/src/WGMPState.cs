@@ -95,14 +95,14 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState
                 // An empty method name means the URL named no query. That is a client error,
                 // reported as a bad request.
                 if(query == string.Empty)
-                    throw new WebGateBadRequestException(CultureStrings.QueryNotObtain);
+                    throw new WebGateBadRequestException(string.Format(CultureStrings.QueryNotObtain, query));
 
                 string access = packet.UrlParameters[PluginConst.AccessMarker];
 
                 // Only a missing AccessID is rejected here. An empty value gets through and is
                 // refused later by Perform.
                 if(access == null)
-                    throw new WebGateBadRequestException(CultureStrings.AccessNotObtain);
+                    throw new WebGateBadRequestException(string.Format(CultureStrings.AccessNotObtain, PluginConst.AccessMarker));
 
                 // Copies the URL parameters so that merging in body fields never changes the
                 // packet's own collection.
