@@ -258,12 +258,12 @@ namespace AdditionalScreen
                     {
                         foreach (var info in value.ReceiptItems)
                         {
-                            // Piece quantities are divided by 1000 and other types shown as is, so
-                            // a piece Amount of 3000 prints as 3.
+                            // Piece quantities are shown as they are, other types are thousandths
+                            // (as 165's Quantity counts them), so a weight Amount of 1500 prints as 1.5.
                             var q = info.Count.Type == Quantity.QuantityTypes.Piece ||
                                     info.Count.Type == Quantity.QuantityTypes.PieceMark
-                                        ? (decimal) info.Count.Amount/1000
-                                        : info.Count.Amount;
+                                        ? info.Count.Amount
+                                        : (decimal) info.Count.Amount/1000;
 
                             string name = info.ArticleNameForView;
 

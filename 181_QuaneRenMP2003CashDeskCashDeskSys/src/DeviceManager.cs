@@ -265,6 +265,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 				if (Array.IndexOf(printers, device) >= 0 && driver is IFiscalPrinter)
 				{
 					printManager.Add((IFiscalPrinter)driver);
+					SetPaymentTypes((IFiscalPrinter)driver);
 				}
 				if (Array.IndexOf(displays, device) >= 0 && driver is IIndicator)
 				{
@@ -282,6 +283,27 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Названия видов оплаты на принтере, который их берёт от кассы (064/065: подписи оплат чека и отчётов).
+		/// </summary>
+		private static void SetPaymentTypes(IFiscalPrinter printer)
+		{
+			if (printer.Features == null || !printer.Features.SetPaymentTypes)
+			{
+				return;
+			}
+			Dictionary<PaymentType, string> names = new Dictionary<PaymentType, string>();
+			names[PaymentType.Cash] = "Наличные";
+			names[PaymentType.Card] = "Карта";
+			// отчёты по кассирам 064/065 подписывают наличные оплаты (SALESTYPE 1) этим местом
+			names[PaymentType.Check] = "Наличные";
+			names[PaymentType.Credit] = "Кредит";
+			names[PaymentType.Ext1] = "Доп. оплата 1";
+			names[PaymentType.Ext2] = "Доп. оплата 2";
+			names[PaymentType.Ext3] = "Доп. оплата 3";
+			printer.SetPaymentTypes(names);
 		}
 
 		private static IDevice CreateDriver(CashProfile profile, CashProfile.Device device)

@@ -145,11 +145,15 @@ namespace CashDesk.Tests
 				Assert.True(form.ExecuteKey(Keys.F6));
 				AdditionalScreen.AdditionalForm screen = form.AdditionalScreen;
 				Assert.True(screen.Visible);
+				// 2 pieces (issue 31 job 5): the second screen shows the count as typed
+				form.InputText = "2";
+				Assert.True(form.ExecuteKey(Keys.F3));
 				form.InputText = TillDatabase.Barcode;
 				Assert.True(form.ExecuteKey(Keys.Enter));
 				Application.DoEvents();
 				string shown = string.Join("\n", screen.Controls.Find("tbReceiptInfo", true).Concat(screen.Controls.Find("tbReceiptTotals", true)).Select(c => c.Text));
 				Assert.Contains("Молоко", shown);
+				Assert.Contains("2 x " + new QuaneRen.Globals.Units.Money(4500), shown);
 				Assert.Contains(form.Receipt.ReceiptSum.ToString(), shown);
 				form.Receipt.CancelReceipt();
 			}

@@ -69,11 +69,11 @@ namespace CashDesk.Tests
 				Assert.Equal(receipt.ReceiptBarcode, printer.FindReceipt(ReceiptType.Sale, null, out printedNumber));
 				Assert.Equal(receipt.SystemNumber.ToString(), printedNumber);
 
-				DataTable sales = form.DataHolder.LocalDB.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false);
+				DataTable sales = form.DataHolder.LocalDB.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESTAG = 0 AND SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false);
 				DataRow row = Assert.Single(sales.Rows.Cast<DataRow>());
 				Assert.Equal(100, Convert.ToInt32(row["SALESCODE"]));
 				Assert.Equal(2m, Convert.ToDecimal(row["SALESCOUNT"]));
-				Assert.Equal(90.00m, Convert.ToDecimal(row["SALESSUM"]));
+				Assert.Equal(9000m, Convert.ToDecimal(row["SALESSUM"]));
 				Assert.Equal(1, Convert.ToInt32(row["CASHIERID"]));
 
 				gui.SetSknoSyncInfo(false);

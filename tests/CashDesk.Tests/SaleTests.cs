@@ -57,17 +57,17 @@ namespace CashDesk.Tests
 			"INSERT INTO NUMBERS (NUMBERID, NUMBERNAME, NUMBERVALUE) VALUES (1, 'Коэффициент', 6)",
 			"INSERT INTO NUMPROPERTY (PROPERTYGRPID, NUMPROPERTYKEY, NUMBERID) VALUES (1, " + (int)QuaneRen.MP2003.Globals.SyncConst.NumProperty.PropertyKey.ARTB_COEFF + ", 1)",
 			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Barcode + "', 10)",
-			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 50.00, 0)",
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 5000, 0)",
 			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (5, 'Молоко -10%', '10%', '', '', '', 0)",
 			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (2, 200, 'Кефир', 'Кефир', 1, 6)",
 			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (20, 2, 'бут.', 1, 1)",
 			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (2, '" + Pair + "', 20)",
-			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 30.00, 0)",
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 3000, 0)",
 			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (6, 'Кефир от двух', '10%', 'Q(2,)', '', '', 0)",
 			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (7, 'Прошедшая', '20%', '', '', '20200101-20201231', 0)",
 			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (3, 300, 'Сыр', 'Сыр', 1, 7)",
 			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (30, 3, 'шт.', 1, 1)",
-			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (30, 1, 100.00, 0)");
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (30, 1, 10000, 0)");
 		}
 
 		/// <summary>The interface the domain runs in: it keeps the messages it is shown.</summary>
@@ -150,11 +150,11 @@ namespace CashDesk.Tests
 				Assert.Equal(printedNumber, receipt.FiscalNumber);
 
 				IMPDataBase db = ui.DataHolder.LocalDB;
-				DataTable sales = db.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false);
+				DataTable sales = db.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESTAG = 0 AND SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false);
 				DataRow row = Assert.Single(sales.Rows.Cast<DataRow>());
 				Assert.Equal(100, Convert.ToInt32(row["SALESCODE"]));
-				Assert.Equal(45.00m, Convert.ToDecimal(row["SALESSUM"]));
-				Assert.Equal(5.00m, Convert.ToDecimal(row["SALESDISC"]));
+				Assert.Equal(4500m, Convert.ToDecimal(row["SALESSUM"]));
+				Assert.Equal(500m, Convert.ToDecimal(row["SALESDISC"]));
 				Assert.Equal(receipt.Session.SessionId, Convert.ToInt32(row["SESSID"]));
 				Assert.Equal(1, db.GetDir(new PrepQuery("SELECT * FROM SESS", new QueryParamCollection()), false).Rows.Count);
 				Assert.True(db.GetDir(new PrepQuery("SELECT * FROM SALESEXT WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false).Rows.Count > 0);

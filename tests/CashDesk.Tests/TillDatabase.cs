@@ -33,7 +33,7 @@ namespace CashDesk.Tests
 			rows.Add("INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (1, 100, 'Молоко', 'Молоко', 1)");
 			rows.Add("INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1)");
 			rows.Add("INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Barcode + "', 10)");
-			rows.Add("INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 45.00, 0)");
+			rows.Add("INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 4500, 0)");
 			rows.AddRange(more);
 			return new CashDeskDatabase(name, rows.ToArray());
 		}

@@ -33,7 +33,9 @@ namespace FiscalRegisters.Tests
 	public class ExtReportsTests
 	{
 		const string Barcode = "4600000000017";
-		const string DbFile = "/var/tmp/quaneren-fb/data/qr_fisc2_report.fdb";
+		const string Barcode2 = "4600000000024";
+		// one database per test: the till keeps the last one connected
+		static string DbFile = "/var/tmp/quaneren-fb/data/qr_fisc2_report.fdb";
 
 		/// <summary>The interface the domain runs in: the logged-in cashier, messages kept.</summary>
 		class TestDomain : IDomainCommon
@@ -59,7 +61,7 @@ namespace FiscalRegisters.Tests
 		}
 
 		/// <summary>The till's database: profile with 065 on the register as its printer, a cashier, one article.</summary>
-		static void CreateTill(TsrvServer register)
+		static void CreateTill(TsrvServer register, string driver = "JalveVik")
 		{
 			FbConnectionStringBuilder b = new FbConnectionStringBuilder { DataSource = "127.0.0.1", Port = 30503, Database = DbFile, UserID = "SYSDBA", Password = "masterkey", Charset = "UTF8", Pooling = false };
 			FbConnection.CreateDatabase(b.ConnectionString, 4096, true, true);
@@ -81,7 +83,7 @@ namespace FiscalRegisters.Tests
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Касса')",
 				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, CASHPROFILEID, GUINAME) VALUES (1, 'Основной', 1, 1, 1, 'Касса 1', 1, 'Simple')",
 				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 1, "
-					+ (int)DeviceType.Printer + ", 'JalveVik', " + (int)PortType.Ethernet + ", " + register.Port + ", '127.0.0.1')",
+					+ (int)DeviceType.Printer + ", '" + driver + "', " + (int)PortType.Ethernet + ", " + register.Port + ", '127.0.0.1')",
 				"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 1, 1, '" + register.Serial + "')",
 				"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 1, 2, '" + register.Pin + "')",
 				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.Printer + ", 1)",
@@ -90,7 +92,11 @@ namespace FiscalRegisters.Tests
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (1, 100, 'Молоко', 'Молоко', 1)",
 				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1)",
 				"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Barcode + "', 10)",
-				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 1.50, 0)"
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 4500, 0)",
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (2, 200, 'Хлеб', 'Хлеб', 1)",
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (20, 2, 'шт.', 1, 1)",
+				"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (2, '" + Barcode2 + "', 20)",
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 6250, 0)"
 			});
 			using (FbConnection conn = new FbConnection(b.ConnectionString))
 			{
@@ -118,35 +124,44 @@ namespace FiscalRegisters.Tests
 			}
 		}
 
+		/// <summary>The till as 033 starts it on that database: settings, connection, profile, devices.</summary>
+		static CashDeskDomainService OpenTill(out string settings)
+		{
+			// the settings 033 writes: the till's database, where 065 reads its reports through 099
+			settings = Path.Combine(Path.GetTempPath(), "qr_fisc2_settings.xml");
+			File.Delete(settings);
+			FileSettings.Init(settings);
+			FileSettings.SetParameter("dbTypeCashDesk", "dbFirebird");
+			FileSettings.SetParameter("srvLocation", "127.0.0.1");
+			FileSettings.SetParameter("dbName", "127.0.0.1/30503:" + DbFile);
+			FileSettings.SetParameter("login", "SYSDBA");
+			FileSettings.SetParameter("psw", "masterkey");
+
+			Hashtable con = new Hashtable();
+			con[DBConst.dbType] = DBType.Firebird.ToString();
+			con[DBConst.srvLocation] = "127.0.0.1";
+			con[DBConst.dbName] = "127.0.0.1/30503:" + DbFile;
+			con[DBConst.login] = "SYSDBA";
+			con[DBConst.psw] = "masterkey";
+			DataBaseGateway.DataHolder holder = DataBaseGateway.DataHolder.GetUniqueInstance();
+			holder.Connect(con);
+			CashDeskDomainService service = CashDeskDomainService.GetUniqueInstance();
+			service.CurrentCashProfile.LoadSettings(holder.LocalDB);
+			// 033's InitProfileInfo: the profile's printer is a software register
+			service.CurrentCashProfile.IsRunLicensePks = true;
+			DeviceManager.GetUniqueInstance().Init(service.CurrentCashProfile);
+			return service;
+		}
+
 		[Fact]
 		public void ExtReportsOfTheRegisterPrintTheTillsSaleAndCountTheirNumbers()
 		{
 			using (TsrvServer register = TsrvClientsTests.StartRegister(false))
 			{
+				DbFile = "/var/tmp/quaneren-fb/data/qr_fisc2_report.fdb";
 				CreateTill(register);
-				// the settings 033 writes: the till's database, where 065 reads its reports through 099
-				string settings = Path.Combine(Path.GetTempPath(), "qr_fisc2_settings.xml");
-				File.Delete(settings);
-				FileSettings.Init(settings);
-				FileSettings.SetParameter("dbTypeCashDesk", "dbFirebird");
-				FileSettings.SetParameter("srvLocation", "127.0.0.1");
-				FileSettings.SetParameter("dbName", "127.0.0.1/30503:" + DbFile);
-				FileSettings.SetParameter("login", "SYSDBA");
-				FileSettings.SetParameter("psw", "masterkey");
-
-				Hashtable con = new Hashtable();
-				con[DBConst.dbType] = DBType.Firebird.ToString();
-				con[DBConst.srvLocation] = "127.0.0.1";
-				con[DBConst.dbName] = "127.0.0.1/30503:" + DbFile;
-				con[DBConst.login] = "SYSDBA";
-				con[DBConst.psw] = "masterkey";
-				DataBaseGateway.DataHolder holder = DataBaseGateway.DataHolder.GetUniqueInstance();
-				holder.Connect(con);
-				CashDeskDomainService service = CashDeskDomainService.GetUniqueInstance();
-				service.CurrentCashProfile.LoadSettings(holder.LocalDB);
-				// 033's InitProfileInfo: the profile's printer is a software register
-				service.CurrentCashProfile.IsRunLicensePks = true;
-				DeviceManager.GetUniqueInstance().Init(service.CurrentCashProfile);
+				string settings;
+				CashDeskDomainService service = OpenTill(out settings);
 				try
 				{
 					service.Login("111", null);
@@ -156,8 +171,10 @@ namespace FiscalRegisters.Tests
 					Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 0);
 					Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
 					Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+					Assert.True(receipt.AddReceiptItem(Barcode2, null, ArticleInputType.Scanner, false, true));
 					receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
-					Assert.True(receipt.Payment(new Money(500), null, null, null));
+					// 2 x 45.00 + 62.50 = 152.50, paid 200.00 in cash
+					Assert.True(receipt.Payment(new Money(20000), null, null, null));
 					Assert.Empty(ui.Messages);
 					Assert.True(receipt.IsClosed);
 					Assert.Equal("1", receipt.FiscalNumber);                 // the register's first receipt
@@ -177,10 +194,46 @@ namespace FiscalRegisters.Tests
 					Assert.Contains(printed, l => l.StartsWith("LINE " + Barcode));
 					Assert.Contains(printed, l => l.Contains("Иванова"));
 					Assert.Contains(printed, l => l.Contains("Без отдела"));
+					// issue 31 job 1: the sums in roubles, one sale receipt, its cash payment (net of the change)
+					Assert.Contains(printed, l => l.Contains("ОБЩАЯ СУММА") && l.TrimEnd().EndsWith(" 152.50"));
+					Assert.Contains(printed, l => l.Contains("Чеков продаж:") && l.TrimEnd().EndsWith(" 1"));
+					Assert.Contains(printed, l => l.Contains("Наличные:") && l.TrimEnd().EndsWith(" 152.50"));
+					Assert.DoesNotContain(printed, l => l.Contains("1.52"));
 					// the next numbers are kept: goods 3, cashiers 2, departments 2
 					Assert.Equal(3, Convert.ToInt32(ReportNumber(1)));
 					Assert.Equal(2, Convert.ToInt32(ReportNumber(2)));
 					Assert.Equal(2, Convert.ToInt32(ReportNumber(3)));
+				}
+				finally
+				{
+					service.Logout();
+					DeviceManager.GetUniqueInstance().Close();
+					FileSettings.Init(settings + ".none");
+				}
+			}
+		}
+
+		/// <summary>Issue 31 job 4: the till's sale on 064 (the v1 register) closes with the register's number.</summary>
+		[Fact]
+		public void TheTillsSaleOnTheV1RegisterClosesWithItsNumber()
+		{
+			using (TsrvServer register = TsrvClientsTests.StartRegister(true))
+			{
+				DbFile = "/var/tmp/quaneren-fb/data/wt_till_register_v1.fdb";
+				CreateTill(register, "MidaRex");
+				string settings;
+				CashDeskDomainService service = OpenTill(out settings);
+				try
+				{
+					service.Login("111", null);
+					TestDomain ui = new TestDomain();
+					Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 0);
+					Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+					receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
+					Assert.True(receipt.Payment(new Money(5000), null, null, null));
+					Assert.Empty(ui.Messages);
+					Assert.True(receipt.IsClosed);
+					Assert.Equal("1", receipt.FiscalNumber);
 				}
 				finally
 				{

@@ -117,7 +117,8 @@ namespace FiscalRegisters.Tests
 		[Fact]
 		public void V1DriverReceiptsCashAndShifts()
 		{
-			Job1("MidaRex", true, PaymentType.Cashless, ReceiptType.OpenShiftWithoutFP, ReportType.TermReport);
+			// the names 065 and the callers use (Annul, X_Z) reach 064 as its own (OpenShiftWithoutFP, TermReport)
+			Job1("MidaRex", true, PaymentType.Cashless, ReceiptType.Annul, ReportType.X_Z);
 		}
 
 		[Fact]

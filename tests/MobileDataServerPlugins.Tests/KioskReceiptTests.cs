@@ -62,7 +62,7 @@ namespace MobileDataServerPlugins.Tests
 					"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (1, 100, 'Молоко', 'Молоко', 1), (2, 200, 'Сыр', 'Сыр', 1);" +
 					"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1), (20, 2, 'уп.', 1, 1);" +
 					"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Milk + "', 10), (2, '" + Cheese + "', 20);" +
-					"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 45.00, 0), (20, 1, 120.50, 0);", conn).ExecuteNonQuery();
+					"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 4500, 0), (20, 1, 12050, 0);", conn).ExecuteNonQuery();
 			}
 			FileSettings.Init(Path.Combine(Path.GetTempPath(), "qr_recv_kiosk.xml"));
 			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());

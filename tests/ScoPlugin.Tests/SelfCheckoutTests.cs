@@ -63,7 +63,7 @@ namespace ScoPlugin.Tests
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (1, 100, 'Молоко', 'Молоко', 1);" +
 				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1);" +
 				"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Milk + "', 10);" +
-				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 45.00, 0);");
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 4500, 0);");
 
 			FileSettings.Init(Path.Combine(Path.GetTempPath(), DbName + ".xml"));
 			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());
@@ -145,10 +145,10 @@ namespace ScoPlugin.Tests
 			Ok(kiosk.Call(MethodType.Payment, new { PaymentId = (int)cash["PaymentId"], Sum = 50.00m, PaymentKey = Guid.NewGuid() }));
 			Ok(kiosk.Call(MethodType.CloseReceipt, new { ReceiptType = ReceiptType.Sales }));
 
-			DataTable sales = ScoFixture.Select("SELECT SALESCODE, SALESSUM, CASHIERID, SESSID FROM SALES WHERE SAREAID = 1 AND SYSTEMID = 7");
+			DataTable sales = ScoFixture.Select("SELECT SALESCODE, SALESSUM, CASHIERID, SESSID FROM SALES WHERE SAREAID = 1 AND SYSTEMID = 7 AND SALESTAG = 0");
 			DataRow sale = Assert.Single(sales.Rows.Cast<DataRow>());
 			Assert.Equal(100, Convert.ToInt32(sale["SALESCODE"]));
-			Assert.Equal(45.00m, Convert.ToDecimal(sale["SALESSUM"]));
+			Assert.Equal(4500m, Convert.ToDecimal(sale["SALESSUM"]));
 			DataTable sessions = ScoFixture.Select("SELECT SESSID FROM SESS WHERE SAREAID = 1 AND SYSTEMID = 7");
 			Assert.Equal(Convert.ToInt32(sessions.Rows[0]["SESSID"]), Convert.ToInt32(sale["SESSID"]));
 		}

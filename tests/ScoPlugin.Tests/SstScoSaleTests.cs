@@ -61,7 +61,7 @@ namespace ScoPlugin.Tests
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (1, 100, 'Молоко', 'Молоко', 1);" +
 				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKDTYPE) VALUES (10, 1, 'бут.', 1, 1, 1);" +
 				"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Milk + "', 10);" +
-				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 45.00, 0);" +
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 4500, 0);" +
 				"INSERT INTO MDSICHECKCFG (KEY, VALUE) VALUES ('SCOPLUGINPROFILEID', '1'), ('SCOPLUGINPROFILESERVERPORTNUMBER', '" + port + "')," +
 				" ('SCOPLUGINPROFILESAREAID', '1'), ('SCOPLUGINPROFILESYSTEMID', '9'), ('SCOPLUGINPROFILEISLOGING', 'False')," +
 				" ('SCOPLUGINPROFILEPRINTERNAME', 'BDA1C227-3FE0-4156-8929-00B5AF8CC025');");
@@ -210,11 +210,11 @@ namespace ScoPlugin.Tests
 				Assert.Equal(0, (int)paid["Result"]);
 				Assert.Equal(4500L, (long)requests[requests.Count - 1]["Data"]["Paid"]);
 				// the paid receipt is printed and written under the open session
-				Assert.Equal(1L, Count("SELECT COUNT(*) FROM SALES WHERE SAREAID = 1 AND SYSTEMID = 9 AND CASHIERID = 5 AND SALESSUM = 45.00 AND SALESTAG = 0"));
+				Assert.Equal(1L, Count("SELECT COUNT(*) FROM SALES WHERE SAREAID = 1 AND SYSTEMID = 9 AND CASHIERID = 5 AND SALESSUM = 4500 AND SALESTAG = 0"));
 
 				JToken closed = Event(port, MethodType.EvClose, new { Events = new object[0] }, requests);
 				Assert.Equal(0, (int)closed["Result"]);
-				Assert.Equal(1L, Count("SELECT COUNT(*) FROM SALES"));
+				Assert.Equal(1L, Count("SELECT COUNT(*) FROM SALES WHERE SALESTAG = 0"));
 			}
 			finally
 			{

@@ -45,7 +45,7 @@ namespace ScoPlugin.Tests
 					"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (1, 100, 'Молоко', 'Молоко', 1);" +
 					"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1);" +
 					"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Milk + "', 10);" +
-					"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 45.00, 0);", conn).ExecuteNonQuery();
+					"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 4500, 0);", conn).ExecuteNonQuery();
 			}
 		}
 
@@ -86,8 +86,8 @@ namespace ScoPlugin.Tests
 			Assert.False(receipt.IsOpen);
 			Assert.Equal(new Money(1000L), receipt.ReceiptRestSum);
 			Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM WORKDAY WHERE SAREAID = 1 AND SYSTEMID = 5")));
-			Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM SALES WHERE SAREAID = 1 AND SYSTEMID = 5 AND CASHIERID = 1")));
-			Assert.Equal(90.00m, Convert.ToDecimal(Scalar("SELECT SUM(SALESSUM) FROM SALES")));
+			Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM SALES WHERE SAREAID = 1 AND SYSTEMID = 5 AND CASHIERID = 1 AND SALESTAG = 0")));
+			Assert.Equal(9000m, Convert.ToDecimal(Scalar("SELECT SUM(SALESSUM) FROM SALES WHERE SALESTAG = 0")));
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace TSServer.Tests
 				Assert.Equal(new[] { "open", "close" }, ts.gate.Events);
 				Assert.Equal(25000m, center.Sum());
 				Assert.Contains("TestDisplay show Go|Bye", GatePassTests.Calls());
-				Assert.True(TsService.WaitFor(() => ts.Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1 AND SALESSUM = 250") == 1, 20));
+				Assert.True(TsService.WaitFor(() => ts.Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1 AND SALESSUM = 25000") == 1, 20));
 			});
 		}
 

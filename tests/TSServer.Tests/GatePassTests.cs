@@ -62,7 +62,7 @@ namespace TSServer.Tests
 				"ACTIONDEVICEID, PAYMENTDEVICEID, PAYMENTTYPE, EVENTBLOCKTIME) VALUES (1, 'Gate 1', 1, 1, 1, 2, 3, 4, 36, 1000);" +
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (1, 1, 'Pass', 'Pass', 1);" +
 				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, PACKQUANT, ISDEFAULT, UNITID) VALUES (1, 1, 'Pass', 1, 1, 1);" +
-				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE) VALUES (1, 1, 250);" +
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE) VALUES (1, 1, 25000);" +
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'TS');" +
 				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, 58, 'Go;Bye');" +
 				"INSERT INTO SAREA (SAREAID, SAREANAME, CASHPROFILEID, CURRENCYID, PRCLEVELID, FIRMID) VALUES (1, 'Hall', 1, 1, 1, 1);" +
@@ -92,7 +92,7 @@ namespace TSServer.Tests
 				Assert.Contains("TestTerminal SVPayment 25000 ", Calls());
 				Assert.Contains("TestDisplay show Go|Bye", Calls());
 				Assert.Contains("TestDisplay show Pass|Price", Calls());
-				Assert.True(TsService.WaitFor(() => Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1 AND SALESSUM = 250") == 1, 20),
+				Assert.True(TsService.WaitFor(() => Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1 AND SALESSUM = 25000") == 1, 20),
 					string.Join("\n", Calls()));
 			});
 		}

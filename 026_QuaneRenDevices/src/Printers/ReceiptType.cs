@@ -15,8 +15,9 @@ namespace QuaneRen.Devices.Printers
 		Refund = MoneyBack,
 		RollbackReceipt = MoneyBack,
 
-		/// <summary>Аннулирование.</summary>
+		/// <summary>Аннулирование (064 называет его OpenShiftWithoutFP).</summary>
 		Annul,
+		OpenShiftWithoutFP = Annul,
 
 		/// <summary>Нефискальный чек.</summary>
 		NonFiscal,
@@ -46,9 +47,6 @@ namespace QuaneRen.Devices.Printers
 
 		InvoiceComment,
 		Payment4,
-
-		/// <summary>Документ при открытой смене без фискального принтера.</summary>
-		OpenShiftWithoutFP,
 
 		/// <summary>Текст для оператора.</summary>
 		ForOperatorText

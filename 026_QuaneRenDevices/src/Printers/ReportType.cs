@@ -9,10 +9,8 @@ namespace QuaneRen.Devices.Printers
 		Z,
 		ZReport = Z,
 
-		/// <summary>X-отчет, затем Z-отчет.</summary>
+		/// <summary>X-отчет (065 X_Z, 064 TermReport).</summary>
 		X_Z,
-
-		/// <summary>Отчет терминала.</summary>
-		TermReport
+		TermReport = X_Z
 	}
 }

@@ -245,7 +245,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		internal static Money ToMoney(object value)
 		{
-			return value == null || value == DBNull.Value ? new Money(0) : new Money(Convert.ToDecimal(value) * 100);
+			return value == null || value == DBNull.Value ? new Money(0) : new Money(Convert.ToDecimal(value));
 		}
 	}
 }

@@ -288,6 +288,26 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
+		/// <summary>Базовая валюта кассы: валюта её торговой точки (SAREA.CURRENCYID); не задана - 0.</summary>
+		public int BaseCurrencyId
+		{
+			get
+			{
+				try
+				{
+					QueryParamCollection qp = new QueryParamCollection();
+					qp.Add(new QueryParam("SAREA", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
+					DataTable table = LocalDb.GetDir(new PrepQuery("SELECT CURRENCYID FROM SAREA WHERE SAREAID = :SAREA", qp), false);
+					return table.Rows.Count == 0 ? 0 : DomainDb.Int(table.Rows[0]["CURRENCYID"]);
+				}
+				catch (Exception ex)
+				{
+					Log.Write(ex, this);
+					return 0;
+				}
+			}
+		}
+
 		#endregion
 
 		#region Поиск товаров

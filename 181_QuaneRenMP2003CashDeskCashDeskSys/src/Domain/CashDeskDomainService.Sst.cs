@@ -176,7 +176,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				qp.Add(new QueryParam("CASHIO", "SYSTEMID", "SYS", CurrentCashProfile.CashDeskId));
 				qp.Add(new QueryParam("CASHIO", "SESSID", "SESS", lastSession.SessionId));
 				qp.Add(new QueryParam("CASHIO", "CASHIOTIME", "TIME", Const.DateTimeToString(DateTime.Now)));
-				qp.Add(new QueryParam("CASHIO", "CASHIOSUM", "SUMMA", (isCashIn ? 1 : -1) * sum.DecimalAmount / 100));
+				qp.Add(new QueryParam("CASHIO", "CASHIOSUM", "SUMMA", (isCashIn ? 1 : -1) * sum.DecimalAmount));
 				qp.Add(new QueryParam("CASHIO", "CASHIERID", "CASHIER", CashierIdForDb));
 				db.ExecuteNonQuery(new PrepQuery("INSERT INTO CASHIO (SAREAID, SYSTEMID, SESSID, CASHIOTIME, CASHIOSUM, CASHIERID) VALUES (:SAREA, :SYS, :SESS, :TIME, :SUMMA, :CASHIER)", qp));
 				if (reason != null && !string.IsNullOrEmpty(reason.TxtBinText))

@@ -141,7 +141,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				{
 					continue;
 				}
-				OfflineReceiptItem item = new OfflineReceiptItem(row.SALESCODE, row.PACKID, new Money(row.SALESPRICE * 100m), new Quantity());
+				OfflineReceiptItem item = new OfflineReceiptItem(row.SALESCODE, row.PACKID, new Money(row.SALESPRICE), new Quantity());
 				item.Count = new Quantity(row.SALESCOUNT, (Quantity.QuantityTypes)row.SALESTYPE);
 				item.BarCode = row.SALESBARC;
 				item.ArticleName = row.ARTNAME;
@@ -170,8 +170,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				qp.Add(new QueryParam("SALES", "SALESCODE", "CODE", item.ArticleCode));
 				qp.Add(new QueryParam("SALES", "PACKID", "PACK", item.PackId));
 				qp.Add(new QueryParam("SALES", "SALESCOUNT", "CNT", item.SelectedCount.Type == Quantity.QuantityTypes.Piece ? item.SelectedCount.Amount : item.SelectedCount.Amount / 1000m));
-				qp.Add(new QueryParam("SALES", "SALESPRICE", "PRICE", item.Price.DecimalAmount / 100));
-				qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", item.TotalCost.DecimalAmount / 100));
+				qp.Add(new QueryParam("SALES", "SALESPRICE", "PRICE", item.Price.DecimalAmount));
+				qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", item.TotalCost.DecimalAmount));
 				qp.Add(new QueryParam("SALES", "SALESTIME", "TIME", Const.DateTimeToString(closeTime)));
 				qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", 1));
 				qp.Add(new QueryParam("SALES", "CASHIERID", "CASHIER", cashierId));
@@ -216,7 +216,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			SalesNum = row.SALESNUM;
 			SRecNum = row.SRECNUM;
 			FiscalNumber = row.FRECNUM;
-			Summa = new Money(row.SALESSUM * 100m);
+			Summa = new Money(row.SALESSUM);
 			DateTime time;
 			if (DateTime.TryParseExact(row.SALESTIME, Const.DateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
 			{

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using QuaneRen.Devices.Printers;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
@@ -910,6 +911,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				printed.Cancelled = item.IsCancel;
 				printed.BarCode = item.BarcExtData;
 				printed.PackName = item.CurrentPackage.PackName;
+				// вид позиции - по товару: с GTIN упаковки - по коду EAN, иначе по коду товара
+				printed.Gtin = item.CurrentPackage.GetStringProperty((SyncConst.StrProperty.PropertyKey)Article.Package.GtinKey);
+				printed.ItemType = string.IsNullOrEmpty(printed.Gtin) ? ReceiptItemType.Article : ReceiptItemType.EANCode;
 				printer.PrintReceiptItem(printed);
 			}
 			PrinterPayment payment = new PrinterPayment();
@@ -939,9 +943,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					qp.Add(new QueryParam("SALES", "SALESCODE", "CODE", item.ArticleCode));
 					qp.Add(new QueryParam("SALES", "PACKID", "PACK", item.CurrentPackage.PackId));
 					qp.Add(new QueryParam("SALES", "SALESCOUNT", "CNT", item.Count.Type == Quantity.QuantityTypes.Piece ? item.Count.Amount : item.Count.Amount / 1000m));
-					qp.Add(new QueryParam("SALES", "SALESPRICE", "PRICE", item.Price.DecimalAmount / 100));
-					qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", item.TotalCost.DecimalAmount / 100));
-					qp.Add(new QueryParam("SALES", "SALESDISC", "DISC", item.TotalDiscountSum.DecimalAmount / 100));
+					// суммы в копейках (099, 004, 005 делят их на 100)
+					qp.Add(new QueryParam("SALES", "SALESPRICE", "PRICE", item.Price.DecimalAmount));
+					qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", item.TotalCost.DecimalAmount));
+					qp.Add(new QueryParam("SALES", "SALESDISC", "DISC", item.TotalDiscountSum.DecimalAmount));
 					qp.Add(new QueryParam("SALES", "SALESTIME", "TIME", Const.DateTimeToString(closeTime)));
 					qp.Add(new QueryParam("SALES", "SALESCANC", "CANC", item.IsCancel ? 1 : 0));
 					qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", receiptType == ReceiptType.Refund ? 1 : 0));
@@ -958,19 +963,110 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER, :BARC, :PACKCNT, :STYPE, :FREC, :SREC)", qp));
 				}
 				WriteRefundItems(db, profile, cashierId, closeTime, ref tag);
+				WritePayments(db, profile, cashierId, closeTime);
 				foreach (KeyValuePair<SalesExtKeys, string> ext in salesExtData)
 				{
-					QueryParamCollection qp = Keys(profile);
-					qp.Add(new QueryParam("SALESEXT", "SALESEXTKEY", "EXTKEY", (int)ext.Key));
-					qp.Add(new QueryParam("SALESEXT", "SALESEXTVALUE", "EXTVAL", ext.Value));
-					db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALESEXT (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESEXTKEY, SALESEXTVALUE) "
-						+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :EXTKEY, :EXTVAL)", qp));
+					WriteExt(db, profile, (int)ext.Key, ext.Value);
 				}
 				commit = true;
 			}
 			finally
 			{
 				db.EndTransaction(commit);
+			}
+		}
+
+		/// <summary>
+		/// Оплаты чека - строки SALESTAG 1 (вид оплаты в SALESTYPE, сдача вычтена из наличных), сам чек - строка
+		/// SALESTAG 2 (сумма, скидка), как их читают отчёты 099/004/005 и 164; оплата в одной валюте - SALESEXT 40
+		/// ("валюта:курс:оплата:сдача", отчёт по валютам 099).
+		/// </summary>
+		private void WritePayments(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime)
+		{
+			Money change = PaymentSum > ReceiptSum ? PaymentSum - ReceiptSum : new Money(0);
+			int pos = 0;
+			int salesType = -1;
+			foreach (PaymentData payment in payments)
+			{
+				pos++;
+				int type = SalesPaymentType(payment.PaymentType);
+				Money sum = payment.Summa;
+				if (type == SalesPaymentType(CashDeskPaymentType.Cash) && change.DecimalAmount > 0)
+				{
+					Money part = change > sum ? sum : change;
+					sum = sum - part;
+					change = change - part;
+				}
+				salesType = salesType == -1 || salesType == type ? type : -2;
+				WriteTotalRow(db, profile, cashierId, closeTime, 1, pos, sum, new Money(0), type);
+			}
+			WriteTotalRow(db, profile, cashierId, closeTime, 2, 0, ReceiptSum, TotalDiscount, 0);
+			if (salesType >= 0)
+			{
+				Money paid = PaymentSum;
+				Money given = PaymentSum - ReceiptSum;
+				WriteExt(db, profile, 40, string.Format(CultureInfo.InvariantCulture, "{0}:1:{1:0.00}:{2:0.00}",
+					CashDeskDomainService.GetUniqueInstance().BaseCurrencyId, paid.DecimalAmount / 100, given.DecimalAmount / 100));
+			}
+		}
+
+		private void WriteTotalRow(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime, int salesTag, int pos, Money sum, Money discount, int salesType)
+		{
+			QueryParamCollection qp = Keys(profile);
+			qp.Add(new QueryParam("SALES", "SALESTAG", "TAG", salesTag));
+			qp.Add(new QueryParam("SALES", "SALESPOS", "POS", pos));
+			qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", sum.DecimalAmount));
+			qp.Add(new QueryParam("SALES", "SALESDISC", "DISC", discount.DecimalAmount));
+			qp.Add(new QueryParam("SALES", "SALESTIME", "TIME", Const.DateTimeToString(closeTime)));
+			qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", receiptType == ReceiptType.Refund ? 1 : 0));
+			qp.Add(new QueryParam("SALES", "CASHIERID", "CASHIER", cashierId));
+			qp.Add(new QueryParam("SALES", "SALESTYPE", "STYPE", salesType));
+			qp.Add(new QueryParam("SALES", "FRECNUM", "FREC", string.IsNullOrEmpty(FiscalNumber) ? "0" : FiscalNumber));
+			qp.Add(new QueryParam("SALES", "SRECNUM", "SREC", SystemNumber));
+			db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESPOS, SALESCODE, PACKID, SALESCOUNT, "
+				+ "SALESPRICE, SALESSUM, SALESDISC, SALESTIME, SALESCANC, SALESREFUND, CASHIERID, SALESBARC, PACKCOUNT, SALESTYPE, FRECNUM, SRECNUM) "
+				+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :POS, 0, 0, 0, 0, :SUMMA, :DISC, :TIME, 0, :REFUND, :CASHIER, '', 1, :STYPE, :FREC, :SREC)", qp));
+		}
+
+		private void WriteExt(IMPDataBase db, CashProfile profile, int key, string value)
+		{
+			QueryParamCollection qp = Keys(profile);
+			qp.Add(new QueryParam("SALESEXT", "SALESEXTKEY", "EXTKEY", key));
+			qp.Add(new QueryParam("SALESEXT", "SALESEXTVALUE", "EXTVAL", value));
+			db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALESEXT (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESEXTKEY, SALESEXTVALUE) "
+				+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :EXTKEY, :EXTVAL)", qp));
+		}
+
+		/// <summary>
+		/// Вид оплаты строки SALESTAG 1 (SALESTYPE), как его читают отчёты программных касс 064/065 через 099:
+		/// 1 наличные, 2 безналичная (банковская карта), 3 кредит, 6 сертификат, 7 бонусы, 8 прочие.
+		/// </summary>
+		internal static int SalesPaymentType(CashDeskPaymentType paymentType)
+		{
+			switch (paymentType)
+			{
+				case CashDeskPaymentType.Cash:
+				case CashDeskPaymentType.CASH:
+				case CashDeskPaymentType.CashPayment:
+				case CashDeskPaymentType.PAY_BY_CASH:
+				case CashDeskPaymentType.Money:
+					return 1;
+				case CashDeskPaymentType.Card:
+				case CashDeskPaymentType.CARD:
+				case CashDeskPaymentType.CreditCard:
+				case CashDeskPaymentType.ElectronPayment:
+				case CashDeskPaymentType.POSTerminalElectron:
+					return 2;
+				case CashDeskPaymentType.Credit:
+					return 3;
+				case CashDeskPaymentType.Certificate:
+				case CashDeskPaymentType.GiftCertificate:
+					return 6;
+				case CashDeskPaymentType.Bonus:
+				case CashDeskPaymentType.BONUSCARD:
+					return 7;
+				default:
+					return 8;
 			}
 		}
 

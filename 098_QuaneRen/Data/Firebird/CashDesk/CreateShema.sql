@@ -161,7 +161,7 @@ COMMIT;
 /* The directories a sale reads (098's DataServer columns): articles, their packs with barcodes (EXBARC), the packs'
    number and string properties (NUMPROPERTY/NUMBERS, STRPROPERTY/STRINGS by PROPERTYGRPID) and prices by price level, discounts and offers (DISC, named by ART.OFFERID); and what a sale writes: the till's work days and
    sessions, the receipt lines (SALES: one row per line, SALESNUM the receipt, SALESTAG the line) and the receipt's
-   extra data (SALESEXT, keys SalesExtKeys). Money in currency units, quantities in pieces or kg. */
+   extra data (SALESEXT, keys SalesExtKeys). Money in kopecks (minor units), quantities in pieces or kg. */
 CREATE TABLE ART (
 	ARTCODE integer,
 	ARTID integer NOT NULL PRIMARY KEY,
