@@ -5,17 +5,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	// которые видят оба пространства имён.
 
 	/// <summary>
-	/// Ответ кассира на вопрос при оплате.
-	/// </summary>
-	internal enum PaymentQuestionAction
-	{
-		/// <summary>Повторить.</summary>
-		Repeat,
-		/// <summary>Отменить.</summary>
-		Cancel
-	}
-
-	/// <summary>
 	/// Вид отчёта кассы.
 	/// </summary>
 	internal enum ReportType

@@ -13,6 +13,7 @@ using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.Gateways;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
+using PaymentQuestionAction = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.PaymentQuestionAction;
 
 namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.PrintManagement
 {

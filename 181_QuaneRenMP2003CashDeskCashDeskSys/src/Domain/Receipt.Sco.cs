@@ -8,17 +8,6 @@ using QuaneRen.MP2003.Globals.CashDesk;
 
 namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 {
-	/// <summary>Ответ на вопрос оплаты (напечатан ли фискальный чек).</summary>
-	public enum PaymentQuestionAction
-	{
-		/// <summary>Нет (чек не напечатан): отменить последнюю оплату.</summary>
-		NO,
-		/// <summary>Да: повторить закрытие чека.</summary>
-		YES,
-		Cancel = NO,
-		Repeat = YES
-	}
-
 	/// <summary>
 	/// Чек для кассы самообслуживания (123/140): состояние оплаты и печати, отмена оплат, строки
 	/// аннулирования и возврата, коды маркировки. Оплата ядра кассы синхронна: Payment возвращается,

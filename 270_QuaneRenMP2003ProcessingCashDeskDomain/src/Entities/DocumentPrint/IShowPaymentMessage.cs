@@ -1,3 +1,5 @@
+using PaymentQuestionAction = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.PaymentQuestionAction;
+
 namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint
 {
 	/// <summary>
