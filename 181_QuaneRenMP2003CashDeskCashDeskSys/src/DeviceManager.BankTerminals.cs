@@ -220,8 +220,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 		}
 
 		/// <summary>
-		/// Терминал привязывается к кассе (место продаж, касса, номер устройства) до открытия и
-		/// входит в BankTerminalHolder.
+		/// Открытый терминал привязывается к кассе (место продаж, касса, её базовая валюта, номер устройства) и
+		/// входит в BankTerminalHolder: драйверы сравнивают с валютой Init валюту оплаты.
 		/// </summary>
 		private void InitBankTerminal(CashProfile profile, CashProfile.Device device, IDevice driver)
 		{
@@ -230,7 +230,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 			{
 				return;
 			}
-			terminal.Init(profile.SareaId, profile.CashDeskId, 0, device.IdDevice);
+			terminal.Init(profile.SareaId, profile.CashDeskId, Domain.CashDeskDomainService.GetUniqueInstance().BaseCurrencyId, device.IdDevice);
 			BankTerminalHolder.Add(new BankTerminal(device, terminal));
 		}
 	}

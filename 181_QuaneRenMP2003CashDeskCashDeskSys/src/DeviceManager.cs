@@ -259,9 +259,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 					continue;
 				}
 				IDevice driver = CreateDriver(profile, device);
-				InitBankTerminal(profile, device, driver);
 				OpenDriver(driver, device);
 				opened.Add(driver);
+				InitBankTerminal(profile, device, driver);
 				if (Array.IndexOf(printers, device) >= 0 && driver is IFiscalPrinter)
 				{
 					printManager.Add((IFiscalPrinter)driver);

@@ -20,6 +20,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 	public partial class SaleForm
 	{
 		private AdditionalForm additionalForm;
+		private ChildBaseForm openChild;
 
 		/// <summary>Второй экран покупателя (null - не открыт).</summary>
 		public AdditionalForm AdditionalScreen
@@ -48,7 +49,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				ShowDomainMessage(MessageType.Error, "Модуль \"" + name + "\" не найден в папке программы.");
 				return null;
 			}
-			child.FormClosed += delegate { ActiveControl = inputBox; };
+			openChild = child;
+			child.FormClosed += delegate { openChild = null; ActiveControl = inputBox; };
 			child.ChildShow(new ChildInfo(this));
 			return child;
 		}

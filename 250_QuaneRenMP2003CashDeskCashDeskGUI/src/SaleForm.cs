@@ -280,13 +280,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			{
 				receipt = new Receipt(this, Receipt.ReceiptType.Sale, 0);
 			}
-			bool added = receipt.AddReceiptItem(code, null, ArticleInputType.Keyboard, false, true);
-			if (added && quantity != 1)
-			{
-				Receipt.ReceiptItem item = receipt.CurrentReceiptItem;
-				item.Count = new Quantity(quantity, item.Count.Type);
-				receipt.Recalc();
-			}
+			// строка сразу с введённым количеством (его видят клиенты событий)
+			bool added = receipt.AddReceiptItem(code, null, ArticleInputType.Keyboard, false, true, quantity);
 			quantity = 1;
 			RefreshState();
 			return added;
@@ -499,7 +494,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			finally
 			{
 				msgForm.Close();
-				if (IsHandleCreated)
+				// фокус - открытой дочерней форме (её клавиши), иначе полю ввода
+				if (openChild != null && !openChild.IsDisposed && openChild.Visible)
+				{
+					openChild.Activate();
+				}
+				else if (IsHandleCreated)
 				{
 					ActiveControl = inputBox;
 				}

@@ -137,7 +137,12 @@ namespace CashDesk.Tests
 				Assert.Equal(new Money(4500), receipt.ReceiptSum);
 
 				receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
-				Assert.True(receipt.Payment(new Money(10000), null, null, null));
+				// the session is open from the first payment on (issue 32 gap 5)
+				Assert.True(receipt.Payment(new Money(1000), null, null, null));
+				Assert.True(receipt.IsOpen);
+				Assert.NotNull(receipt.Session);
+				Assert.Equal(receipt.Session.SessionId, CashDeskDomainService.GetUniqueInstance().SessionInfo.SessionId);
+				Assert.True(receipt.Payment(new Money(9000), null, null, null));
 				Assert.Empty(ui.Messages);
 				Assert.True(receipt.IsClosed);
 				Assert.Equal(new Money(5500), receipt.RestSum);

@@ -96,7 +96,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				return Error("Модификатор к строке не добавляется.", showMessage);
 			}
-			if (!AddReceiptItem(code, device, inputType, isModificator, showMessage))
+			if (!AddItem(code, device, inputType, isModificator, showMessage, quantity))
 			{
 				return false;
 			}
@@ -107,12 +107,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			item.Ukz = ukz;
 			item.Si = si;
-			if (quantity != 1m)
-			{
-				item.Count = new Quantity(quantity, decimal.Truncate(quantity) != quantity
-					? Quantity.QuantityTypes.Weight : Quantity.QuantityTypes.Piece);
-				Recalc();
-			}
 			return true;
 		}
 

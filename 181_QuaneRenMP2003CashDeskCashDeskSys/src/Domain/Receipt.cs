@@ -696,6 +696,14 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		public bool AddReceiptItem(string code, CashProfile.Device device, ArticleInputType? inputType, bool isModificator, bool showMessage)
 		{
+			return AddItem(code, device, inputType, isModificator, showMessage, 1m);
+		}
+
+		/// <summary>
+		/// Строка товара сразу с количеством quantity (дробное - вес): клиенты событий получают её количество и сумму.
+		/// </summary>
+		private bool AddItem(string code, CashProfile.Device device, ArticleInputType? inputType, bool isModificator, bool showMessage, decimal quantity)
+		{
 			if (!IsOpen)
 			{
 				return Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsClosed), showMessage);
@@ -713,7 +721,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				return Error(string.Format(CashDeskStings.GetString(CashDeskStings.ArticleHasNoPrice), article.ArticleName), showMessage);
 			}
-			ReceiptItem item = new ReceiptItem(this, article, new Quantity(1, Quantity.QuantityTypes.Piece));
+			ReceiptItem item = new ReceiptItem(this, article, quantity == 1m ? new Quantity(1, Quantity.QuantityTypes.Piece)
+				: new Quantity(quantity, decimal.Truncate(quantity) != quantity ? Quantity.QuantityTypes.Weight : Quantity.QuantityTypes.Piece));
 			item.InitPriceLevel(PriceLevelId);
 			item.IsAddition = isModificator;
 			if (!string.IsNullOrEmpty(article.Pack.Barcode))
@@ -821,6 +830,17 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			if (!IsPaymentMode)
 			{
+				// смена открыта до первой оплаты: ею пользуются оплаты (сертификаты 052)
+				try
+				{
+					Session = SessionInfo.OpenOrCreate(DomainDb.Open(domainCommon), CurrentCashProfile, domainCommon != null ? domainCommon.CurrentCashierId : 0);
+					CashDeskDomainService.GetUniqueInstance().SetSession(Session);
+				}
+				catch (Exception ex)
+				{
+					Log.Write(ex, this);
+					return Error(ex.Message, true);
+				}
 				IsPaymentMode = true;
 				Recalc();
 				Hashtable start = new Hashtable();
