@@ -138,6 +138,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		public void Start()
 		{
 			Text = CurrentCashProfile.CashDeskName;
+			InitMessages();
 			RefreshState();
 			ActiveControl = inputBox;
 			// второй монитор - экран покупателя (001)

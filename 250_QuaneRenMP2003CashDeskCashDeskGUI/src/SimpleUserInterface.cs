@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
+using QuaneRen.MP2003.CashDesk.CashDeskSys.MessageService;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CashDesk.Globals.UserInterface;
 using DataHolder = QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway.DataHolder;
@@ -37,6 +38,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			DataHolder holder = DataHolder.GetUniqueInstance();
 			holder.Connect();
 			DeviceManager.GetUniqueInstance().Init(profile);
+			// сервис сообщений: клиенты из папки программы, их сообщения - из базы кассы
+			MessageCenter.Start(new CashDeskMessageClientParamLoader(holder.LocalDB));
 
 			form = new SaleForm(holder);
 			form.SettingsRequested += new EventHandler(form_SettingsRequested);
@@ -83,6 +86,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		private void form_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			CashDeskDomainService.GetUniqueInstance().Logout();
+			MessageCenter.Stop();
 			DeviceManager.GetUniqueInstance().Close();
 			DataHolder.GetUniqueInstance().Disconnect();
 

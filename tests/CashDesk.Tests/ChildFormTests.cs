@@ -162,5 +162,32 @@ namespace CashDesk.Tests
 				Stop(form);
 			}
 		}
+
+		/// <summary>Issue 32 job 4: the message configured for the till reaches the payment line once the receipt passes its sum.</summary>
+		[Fact]
+		public void TheReceiptSumMessageConfiguredInTheTillsDatabaseShowsWhenThePaymentStarts()
+		{
+			SaleForm form = StartGui("wt_till_forms_messages",
+				"INSERT INTO MSGSUBCOND (MSGSUBCONDID, MSGSUBCONDNAME) VALUES (1, 'Сумма')",
+				"INSERT INTO MSGSUBCONDITEM (MSGSUBCONDID, ITEMORDER, ITEMNAME, MSGCOND, MSGTEXT) VALUES (1, 1, 'от 80', '8000', 'Сумма чека {Sum}')",
+				"INSERT INTO MSGSUB (MSGSUBID, MSGSUBNAME, MSGCLIENTID, MSGSUBSYSTEM, MSGSUBCONDID) VALUES (1, 'Окно оплаты', 'bfc1aa53-2820-4e44-a185-d8834093db7f', 'PaymentWindow', 1)");
+			try
+			{
+				form.InputText = "2";
+				Assert.True(form.ExecuteKey(Keys.F3));
+				form.InputText = TillDatabase.Barcode;
+				Assert.True(form.ExecuteKey(Keys.Enter));
+				Assert.Equal("", form.MessageText);
+				form.InputText = "10";
+				Assert.True(form.ExecuteKey(Keys.F5));
+				Application.DoEvents();
+				Assert.Equal("Сумма чека " + new QuaneRen.Globals.Units.Money(9000), form.MessageText);
+				form.Receipt.CancelReceipt();
+			}
+			finally
+			{
+				Stop(form);
+			}
+		}
 	}
 }
