@@ -5,6 +5,7 @@ using QuaneRen.Devices;
 using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Devices.Printers;
 using QuaneRen.Globals;
+using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.Globals;
 using QuaneRen.MP2003.CashDesk.Globals.Exceptions;
 
@@ -99,6 +100,40 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 					return "2|" + string.Join(Environment.NewLine, slips.ToArray());
 				}
 				return answer;
+			}
+
+			/// <summary>
+			/// Операция терминала на сумму summa в валюте currencyCode (paymentParameters - исходная операция для
+			/// отмены); слипы, которые драйвер напечатал, - на основном принтере. Отказ - исключение драйвера.
+			/// </summary>
+			public PaymentParameters ExecuteTransaction(Money summa, PaymentParameters paymentParameters, TransactionType transactionType, int currencyCode)
+			{
+				List<string> slips = new List<string>();
+				PrintMessageEventHandler collect = delegate(object sender, MessageEventArgs e) { slips.Add(e.Message); };
+				terminal.Driver.PrintMessage += collect;
+				try
+				{
+					return terminal.Driver.ExecuteTransaction(summa, paymentParameters, transactionType, new TransactionInfoParameter[0],
+						summa.DecimalAmount / 100, currencyCode, 2);
+				}
+				finally
+				{
+					terminal.Driver.PrintMessage -= collect;
+					PrintSlips(slips);
+				}
+			}
+
+			/// <summary>Первый из видов операции, который терминал выполняет (драйверы называют оплату по-разному).</summary>
+			public TransactionType FirstSupported(params TransactionType[] types)
+			{
+				foreach (TransactionType type in types)
+				{
+					if (terminal.Driver.CanExecuteTransaction(type))
+					{
+						return type;
+					}
+				}
+				return types[0];
 			}
 
 			/// <summary>Слипы - текстовым документом основного принтера; принтера нет - только журнал.</summary>

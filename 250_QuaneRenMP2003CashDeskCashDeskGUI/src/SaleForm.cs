@@ -81,7 +81,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			itemsList.Columns.Add("Сумма", 110, HorizontalAlignment.Right);
 
 			bottomPanel.Dock = DockStyle.Bottom;
-			bottomPanel.Height = 112;
+			bottomPanel.Height = 124;
 
 			promptLabel.Location = new Point(8, 12);
 			promptLabel.Size = new Size(250, 24);
@@ -103,8 +103,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			changeLabel.TextAlign = ContentAlignment.MiddleRight;
 
 			keysLabel.Location = new Point(8, 80);
-			keysLabel.Size = new Size(784, 24);
-			keysLabel.Text = "Enter - ввод   F3 (*) - количество   F5 - наличные   F6 - второй экран   F7 - отчеты принтера   F8 - банк. терминал   F9 - настройки   F10 - выход   Esc - очистить";
+			keysLabel.Size = new Size(784, 40);
+			keysLabel.Text = "Enter - ввод   F2 - дисконтная карта   F3 (*) - количество   F4 - карта   F5 - наличные   F6 - второй экран   F7 - отчеты   F8 - терминал   F9 - настройки   F10 - выход   F11 - отмена оплаты   F12 - отмена чека   Esc - очистить";
 
 			bottomPanel.Controls.Add(promptLabel);
 			bottomPanel.Controls.Add(inputBox);
@@ -212,6 +212,24 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 					PayCash(inputBox.Text.Trim());
 					inputBox.Clear();
 					break;
+				case Keys.F2:
+					LoadDiscountCard(inputBox.Text.Trim());
+					inputBox.Clear();
+					break;
+				case Keys.F4:
+					PayByCard(inputBox.Text.Trim());
+					inputBox.Clear();
+					break;
+				case Keys.F11:
+					if (receipt != null && receipt.IsOpen)
+					{
+						receipt.CancelLastPayment();
+					}
+					RefreshState();
+					break;
+				case Keys.F12:
+					CancelReceipt();
+					break;
 				case Keys.F6:
 					ShowAdditionalScreen();
 					break;
@@ -317,6 +335,69 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			bool paid = receipt.Payment(sum, null, null, null);
 			RefreshState();
 			return paid;
+		}
+
+		/// <summary>Дисконтная карта по введённому коду: клиента находит модуль скидок профиля.</summary>
+		private bool LoadDiscountCard(string code)
+		{
+			if (receipt == null || !receipt.IsOpen || code.Length == 0)
+			{
+				ShowDomainMessage(MessageType.Error, CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty));
+				return false;
+			}
+			bool loaded = receipt.LoadDiscountCard(code, null, true);
+			RefreshState();
+			return loaded;
+		}
+
+		/// <summary>Оплата банковской картой через терминал профиля: введённая сумма, пусто - остаток чека.</summary>
+		private bool PayByCard(string text)
+		{
+			if (receipt == null || !receipt.IsOpen)
+			{
+				ShowDomainMessage(MessageType.Error, CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty));
+				return false;
+			}
+			Money sum;
+			decimal value;
+			if (text.Length == 0)
+			{
+				sum = receipt.RestSum;
+			}
+			else if (TryParse(text, out value) && value > 0)
+			{
+				sum = new Money(value * 100m);
+			}
+			else
+			{
+				ShowDomainMessage(MessageType.Error, "Неверная сумма: " + text);
+				return false;
+			}
+			bool paid = receipt.BankCardPayment(sum);
+			RefreshState();
+			return paid;
+		}
+
+		/// <summary>Отмена чека: сначала его оплат (картой - на терминале), затем самого чека.</summary>
+		private bool CancelReceipt()
+		{
+			if (receipt == null || !receipt.IsOpen)
+			{
+				return false;
+			}
+			while (receipt.Payments.Length > 0)
+			{
+				if (!receipt.CancelLastPayment())
+				{
+					RefreshState();
+					return false;
+				}
+			}
+			bool cancelled = receipt.CancelReceipt();
+			receipt = null;
+			quantity = 1;
+			RefreshState();
+			return cancelled;
 		}
 
 		private static bool TryParse(string text, out decimal value)

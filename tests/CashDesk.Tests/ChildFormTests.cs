@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using QuaneRen.Devices;
@@ -187,6 +188,78 @@ namespace CashDesk.Tests
 			finally
 			{
 				Stop(form);
+			}
+		}
+
+		/// <summary>
+		/// Issue 32 job 1: a sale paid part by card on the BPC terminal (F4) and the rest in cash (F5): the terminal gets
+		/// the sum in the till's currency, the payment and SALES keep the card's data; a declined card leaves the receipt
+		/// open and unpaid; F11 cancels a card payment at the terminal.
+		/// </summary>
+		[Fact]
+		public void F4PaysPartByCardOnTheTerminalAndF5TheRestInCash()
+		{
+			using (StandInProcess host = new StandInProcess("TrposHost.exe", "0"))
+			{
+				string port = host.WaitFor("PORT ").Substring(5);
+				SaleForm form = StartGui("wt_till_forms_card",
+					"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 2, "
+						+ (int)DeviceType.BankTerminal + ", 'BPC', " + (int)PortType.TCPIPPort + ", " + port + ", '127.0.0.1')",
+					"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.Pinpad + ", 2)",
+					"INSERT INTO SAREA (SAREAID, SAREANAME, CURRENCYID) VALUES (1, 'Магазин', 933)");
+				try
+				{
+					form.InputText = "2";
+					Assert.True(form.ExecuteKey(Keys.F3));
+					form.InputText = TillDatabase.Barcode;
+					Assert.True(form.ExecuteKey(Keys.Enter));
+					Receipt receipt = form.Receipt;
+					PaymentData card;
+					using (MessageCatcher messages = new MessageCatcher())
+					{
+						host.Send("decline 51");
+						host.WaitFor("OK decline");
+						form.InputText = "50";
+						Assert.True(form.ExecuteKey(Keys.F4));
+						Assert.Contains("51", Assert.Single(messages.Texts));
+						Assert.True(receipt.IsOpen);
+						Assert.Empty(receipt.Payments);
+
+						// a card payment cancelled with F11 is cancelled at the terminal
+						form.InputText = "10";
+						Assert.True(form.ExecuteKey(Keys.F4));
+						string[] first = host.WaitFor("SALE ").Split(' ');
+						Assert.True(form.ExecuteKey(Keys.F11));
+						Assert.Equal("CANCEL " + first[1] + " 1000", host.WaitFor("CANCEL"));
+						Assert.Empty(receipt.Payments);
+
+						form.InputText = "50";
+						Assert.True(form.ExecuteKey(Keys.F4));
+						string[] sale = host.WaitFor("SALE ").Split(' ');
+						Assert.Equal("5000", sale[2]);
+						card = Assert.Single(receipt.Payments);
+						Assert.Equal(CashDeskPaymentType.Card, card.PaymentType);
+						Assert.Equal(sale[1], ((QuaneRen.Devices.BankTerminals.PaymentParameters)card.CardPaymentParameters).RCode);
+						Assert.True(receipt.IsOpen);
+
+						form.InputText = "";
+						Assert.True(form.ExecuteKey(Keys.F5));
+						Assert.True(receipt.IsClosed);
+						Assert.Single(messages.Texts);
+					}
+					DataTable rows = form.DataHolder.LocalDB.GetDir(new PrepQuery("SELECT SALESTYPE, SALESSUM, SALESBARC FROM SALES WHERE SALESTAG = 1 AND SALESNUM = "
+						+ receipt.SystemNumber + " ORDER BY SALESPOS", new QueryParamCollection()), false);
+					Assert.Equal(2, rows.Rows.Count);
+					Assert.Equal(2, Convert.ToInt32(rows.Rows[0]["SALESTYPE"]));
+					Assert.Equal(5000m, Convert.ToDecimal(rows.Rows[0]["SALESSUM"]));
+					Assert.Equal(card.CardPaymentParameters.CardNumber, Convert.ToString(rows.Rows[0]["SALESBARC"]));
+					Assert.Equal(1, Convert.ToInt32(rows.Rows[1]["SALESTYPE"]));
+					Assert.Equal(4000m, Convert.ToDecimal(rows.Rows[1]["SALESSUM"]));
+				}
+				finally
+				{
+					Stop(form);
+				}
 			}
 		}
 	}

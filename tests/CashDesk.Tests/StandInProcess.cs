@@ -42,6 +42,12 @@ namespace CashDesk.Tests
 			return WaitFor("PORT ").Substring(5);
 		}
 
+		/// <summary>A command typed to the stand-in.</summary>
+		public void Send(string line)
+		{
+			process.StandardInput.WriteLine(line);
+		}
+
 		/// <summary>The next line that starts with prefix; the lines before it are passed over.</summary>
 		public string WaitFor(string prefix)
 		{

@@ -847,7 +847,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				start.Add(CashDeskEventInfo.Receipt, this);
 				EventCenter.SendEvent(CashDeskEvents.StartPaymentWindow, start);
 			}
-			payments.Add(new PaymentData(CurrentPaymentType, sum));
+			PaymentData payment = new PaymentData(CurrentPaymentType, sum);
+			// данные операции терминала (ACode, RCode, номер карты) остаются у оплаты
+			payment.CardPaymentParameters = paymentParameters as CardPaymentParameters ?? (CardPaymentParameters)(paymentParameters as QuaneRen.Devices.BankTerminals.PaymentParameters);
+			payments.Add(payment);
 			if (PaymentSum < ReceiptSum)
 			{
 				return true;
@@ -1018,9 +1021,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					change = change - part;
 				}
 				salesType = salesType == -1 || salesType == type ? type : -2;
-				WriteTotalRow(db, profile, cashierId, closeTime, 1, pos, sum, new Money(0), type);
+				// оплата картой: номер карты - в SALESBARC её строки
+				WriteTotalRow(db, profile, cashierId, closeTime, 1, pos, sum, new Money(0), type,
+					payment.CardPaymentParameters != null ? payment.CardPaymentParameters.CardNumber ?? string.Empty : string.Empty);
 			}
-			WriteTotalRow(db, profile, cashierId, closeTime, 2, 0, ReceiptSum, TotalDiscount, 0);
+			WriteTotalRow(db, profile, cashierId, closeTime, 2, 0, ReceiptSum, TotalDiscount, 0, string.Empty);
 			if (salesType >= 0)
 			{
 				Money paid = PaymentSum;
@@ -1030,7 +1035,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
-		private void WriteTotalRow(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime, int salesTag, int pos, Money sum, Money discount, int salesType)
+		private void WriteTotalRow(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime, int salesTag, int pos, Money sum, Money discount, int salesType, string barcode)
 		{
 			QueryParamCollection qp = Keys(profile);
 			qp.Add(new QueryParam("SALES", "SALESTAG", "TAG", salesTag));
@@ -1041,11 +1046,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", receiptType == ReceiptType.Refund ? 1 : 0));
 			qp.Add(new QueryParam("SALES", "CASHIERID", "CASHIER", cashierId));
 			qp.Add(new QueryParam("SALES", "SALESTYPE", "STYPE", salesType));
+			qp.Add(new QueryParam("SALES", "SALESBARC", "BARC", barcode));
 			qp.Add(new QueryParam("SALES", "FRECNUM", "FREC", string.IsNullOrEmpty(FiscalNumber) ? "0" : FiscalNumber));
 			qp.Add(new QueryParam("SALES", "SRECNUM", "SREC", SystemNumber));
 			db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESPOS, SALESCODE, PACKID, SALESCOUNT, "
 				+ "SALESPRICE, SALESSUM, SALESDISC, SALESTIME, SALESCANC, SALESREFUND, CASHIERID, SALESBARC, PACKCOUNT, SALESTYPE, FRECNUM, SRECNUM) "
-				+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :POS, 0, 0, 0, 0, :SUMMA, :DISC, :TIME, 0, :REFUND, :CASHIER, '', 1, :STYPE, :FREC, :SREC)", qp));
+				+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :POS, 0, 0, 0, 0, :SUMMA, :DISC, :TIME, 0, :REFUND, :CASHIER, :BARC, 1, :STYPE, :FREC, :SREC)", qp));
 		}
 
 		private void WriteExt(IMPDataBase db, CashProfile profile, int key, string value)
