@@ -76,13 +76,44 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			CashDeskPaymentType current = CurrentPaymentType;
 			CurrentPaymentType = CashDeskPaymentType.Card;
+			int count = payments.Count;
+			bool accepted;
 			try
 			{
-				return Payment(sum, null, paid, null);
+				accepted = Payment(sum, null, paid, null);
 			}
 			finally
 			{
 				CurrentPaymentType = current;
+			}
+			if (payments.Count == count)
+			{
+				// чек оплату не принял (не закрылся): операция отменяется на терминале
+				CancelAtTerminal(terminal, sum, paid);
+			}
+			return accepted;
+		}
+
+		private bool CancelAtTerminal(DeviceManager.BankTerminal terminal, Money sum, PaymentParameters original)
+		{
+			DeviceManager devices = Devices;
+			DeviceManager.MPBankTerminalManager manager = null;
+			try
+			{
+				manager = devices.BankTerminalHolder.GetBankTerminalManager(terminal);
+				original.IsCancelPayment = true;
+				manager.ExecuteTransaction(sum, original, manager.FirstSupported(TransactionType.CancelPayCard, TransactionType.PaymentCancel, TransactionType.Cancel),
+					CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Log.Write(ex, this);
+				return Error(ex.Message, true);
+			}
+			finally
+			{
+				devices.BankTerminalHolder.FreeBankTerminalManager(manager);
 			}
 		}
 
@@ -105,23 +136,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				{
 					return Error("Банковский терминал не подключен.", true);
 				}
-				DeviceManager.MPBankTerminalManager manager = null;
-				try
+				if (!CancelAtTerminal(terminal, last.Summa, last.CardPaymentParameters))
 				{
-					manager = devices.BankTerminalHolder.GetBankTerminalManager(terminal);
-					PaymentParameters original = last.CardPaymentParameters;
-					original.IsCancelPayment = true;
-					manager.ExecuteTransaction(last.Summa, original, manager.FirstSupported(TransactionType.CancelPayCard, TransactionType.PaymentCancel, TransactionType.Cancel),
-						CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
-				}
-				catch (Exception ex)
-				{
-					Log.Write(ex, this);
-					return Error(ex.Message, true);
-				}
-				finally
-				{
-					devices.BankTerminalHolder.FreeBankTerminalManager(manager);
+					return false;
 				}
 			}
 			payments.RemoveAt(payments.Count - 1);
