@@ -163,6 +163,13 @@ namespace CashDesk.Tests
 				Assert.Equal(receipt.Session.SessionId, Convert.ToInt32(row["SESSID"]));
 				Assert.Equal(1, db.GetDir(new PrepQuery("SELECT * FROM SESS", new QueryParamCollection()), false).Rows.Count);
 				Assert.True(db.GetDir(new PrepQuery("SELECT * FROM SALESEXT WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false).Rows.Count > 0);
+				// the refund of that receipt by its fiscal number: its line at 50.00, its payments in cash net of the change
+				Assert.True(CashDeskDomainService.GetUniqueInstance().FindRefundSco(new CashDeskDomainService.RefundReceiptFindData { FiscalNumber = receipt.FiscalNumber, ReceiptDate = DateTime.Now.AddMinutes(1) }));
+				Receipt refund = CashDeskDomainService.GetUniqueInstance().Slots.RefundReceipt;
+				Assert.Equal(new Money(5000), Assert.Single(refund.OfflineReceiptItems).Price);
+				Assert.Equal(new[] { 1000m, 3500m }, refund.RefundPayments.Select(p => p.Summa.DecimalAmount).ToArray());
+				Assert.All(refund.RefundPayments, p => Assert.Equal(CashDeskPaymentType.Cash, p.PaymentType));
+				refund.CancelReceipt();
 			}
 			finally
 			{

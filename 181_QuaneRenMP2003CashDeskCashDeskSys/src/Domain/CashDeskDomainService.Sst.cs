@@ -369,9 +369,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						continue;
 					}
 					Quantity.QuantityTypes kind = (Quantity.QuantityTypes)DomainDb.Int(line["SALESTYPE"]);
-					// SALESCOUNT не штучного товара записан в килограммах (Receipt: Amount / 1000)
+					// SALESCOUNT не штучного товара записан в килограммах (Receipt: Amount / 1000); Quantity(decimal) переводит их в тысячные
 					decimal count = Convert.ToDecimal(line["SALESCOUNT"]);
-					Quantity quantity = new Quantity(kind == Quantity.QuantityTypes.Piece ? count : count * 1000m, kind);
+					Quantity quantity = new Quantity(count, kind);
 					Receipt.OfflineReceiptItem item = new Receipt.OfflineReceiptItem(DomainDb.Int(line["SALESCODE"]), DomainDb.Int(line["PACKID"]),
 						DomainDb.ToMoney(line["SALESPRICE"]), new Quantity(0, kind));
 					item.Count = quantity;
@@ -392,8 +392,32 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					sum += DomainDb.ToMoney(line["SALESSUM"]);
 					receipt.OfflineReceiptItems.Add(item);
 				}
-				// продажа записана без видов оплаты: она оплачена наличными
-				receipt.SetRefundPayments(new PaymentData[] { new PaymentData(QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType.Cash, sum) });
+				// оплаты продажи - её строки SALESTAG 1 (вид в SALESTYPE); их нет - она оплачена наличными
+				List<PaymentData> paid = new List<PaymentData>();
+				QueryParamCollection pq = new QueryParamCollection();
+				pq.Add(new QueryParam("SALES", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
+				pq.Add(new QueryParam("SALES", "SYSTEMID", "SYS", systemId));
+				pq.Add(new QueryParam("SALES", "SESSID", "SESS", DomainDb.Int(sessId)));
+				pq.Add(new QueryParam("SALES", "SALESNUM", "NUM", DomainDb.Int(salesNum)));
+				foreach (DataRow row in LocalDb.GetDir(new PrepQuery("SELECT SALESTYPE, SALESSUM FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS "
+					+ "AND SESSID = :SESS AND SALESNUM = :NUM AND SALESTAG = 1 AND DELFLAG = 0 ORDER BY SALESPOS", pq), false).Rows)
+				{
+					int salesType = DomainDb.Int(row["SALESTYPE"]);
+					QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType kind = QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType.OTHER;
+					foreach (QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType known in new QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType[] {
+						QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType.Cash, QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType.Card,
+						QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType.Credit, QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType.Certificate,
+						QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType.Bonus })
+					{
+						if (Receipt.SalesPaymentType(known) == salesType)
+						{
+							kind = known;
+						}
+					}
+					paid.Add(new PaymentData(kind, DomainDb.ToMoney(row["SALESSUM"])));
+				}
+				receipt.SetRefundPayments(paid.Count > 0 ? paid.ToArray()
+					: new PaymentData[] { new PaymentData(QuaneRen.MP2003.Globals.CashDesk.CashDeskPaymentType.Cash, sum) });
 				return true;
 			}
 			catch (Exception ex)

@@ -1006,20 +1006,26 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		private void WritePayments(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime)
 		{
+			// сдача выдаётся наличными: она вычитается из наличных оплат, начиная с последней
 			Money change = PaymentSum > ReceiptSum ? PaymentSum - ReceiptSum : new Money(0);
+			Money[] sums = new Money[payments.Count];
+			for (int i = payments.Count - 1; i >= 0; i--)
+			{
+				sums[i] = payments[i].Summa;
+				if (SalesPaymentType(payments[i].PaymentType) == SalesPaymentType(CashDeskPaymentType.Cash) && change.DecimalAmount > 0)
+				{
+					Money part = change > sums[i] ? sums[i] : change;
+					sums[i] = sums[i] - part;
+					change = change - part;
+				}
+			}
 			int pos = 0;
 			int salesType = -1;
 			foreach (PaymentData payment in payments)
 			{
-				pos++;
 				int type = SalesPaymentType(payment.PaymentType);
-				Money sum = payment.Summa;
-				if (type == SalesPaymentType(CashDeskPaymentType.Cash) && change.DecimalAmount > 0)
-				{
-					Money part = change > sum ? sum : change;
-					sum = sum - part;
-					change = change - part;
-				}
+				Money sum = sums[pos];
+				pos++;
 				salesType = salesType == -1 || salesType == type ? type : -2;
 				// оплата картой: номер карты - в SALESBARC её строки
 				WriteTotalRow(db, profile, cashierId, closeTime, 1, pos, sum, new Money(0), type,
