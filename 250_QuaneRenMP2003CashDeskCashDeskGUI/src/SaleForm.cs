@@ -345,7 +345,17 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				ShowDomainMessage(MessageType.Error, CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty));
 				return false;
 			}
-			bool loaded = receipt.LoadDiscountCard(code, null, true);
+			bool loaded;
+			try
+			{
+				loaded = receipt.LoadDiscountCard(code, null, true);
+			}
+			catch (MPDomainException ex)
+			{
+				// модуль скидок отказал карте (например, FenneLin: срок действия истёк)
+				ShowDomainMessage(MessageType.Error, ex.Message);
+				loaded = false;
+			}
 			RefreshState();
 			return loaded;
 		}

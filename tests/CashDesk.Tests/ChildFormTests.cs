@@ -262,5 +262,31 @@ namespace CashDesk.Tests
 				}
 			}
 		}
+
+		/// <summary>Issue 32 gap 1: F2 asks the profile's discount module for the typed card; F12 cancels the receipt.</summary>
+		[Fact]
+		public void F2LooksTheDiscountCardUpAndF12CancelsTheReceipt()
+		{
+			SaleForm form = StartGui("wt_till_forms_dcard");
+			try
+			{
+				form.InputText = TillDatabase.Barcode;
+				Assert.True(form.ExecuteKey(Keys.Enter));
+				Receipt receipt = form.Receipt;
+				using (MessageCatcher messages = new MessageCatcher())
+				{
+					form.InputText = "2770000000999";
+					Assert.True(form.ExecuteKey(Keys.F2));
+					Assert.Equal("Дисконтная карта 2770000000999 не найдена.", Assert.Single(messages.Texts));
+				}
+				Assert.True(form.ExecuteKey(Keys.F12));
+				Assert.False(receipt.IsOpen);
+				Assert.Null(form.Receipt);
+			}
+			finally
+			{
+				Stop(form);
+			}
+		}
 	}
 }
