@@ -951,6 +951,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		private void Write(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime)
 		{
+			// валюта - до транзакции: ошибка её чтения не должна прервать транзакцию записи
+			int currencyId = CashDeskDomainService.GetUniqueInstance().BaseCurrencyId;
 			db.BeginTransaction();
 			bool commit = false;
 			try
@@ -986,7 +988,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER, :BARC, :PACKCNT, :STYPE, :FREC, :SREC)", qp));
 				}
 				WriteRefundItems(db, profile, cashierId, closeTime, ref tag);
-				WritePayments(db, profile, cashierId, closeTime);
+				WritePayments(db, profile, cashierId, closeTime, currencyId);
 				foreach (KeyValuePair<SalesExtKeys, string> ext in salesExtData)
 				{
 					WriteExt(db, profile, (int)ext.Key, ext.Value);
@@ -1004,7 +1006,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// SALESTAG 2 (сумма, скидка), как их читают отчёты 099/004/005 и 164; оплата в одной валюте - SALESEXT 40
 		/// ("валюта:курс:оплата:сдача", отчёт по валютам 099).
 		/// </summary>
-		private void WritePayments(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime)
+		private void WritePayments(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime, int currencyId)
 		{
 			// сдача выдаётся наличными: она вычитается из наличных оплат, начиная с последней
 			Money change = PaymentSum > ReceiptSum ? PaymentSum - ReceiptSum : new Money(0);
@@ -1037,7 +1039,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				Money paid = PaymentSum;
 				Money given = PaymentSum - ReceiptSum;
 				WriteExt(db, profile, 40, string.Format(CultureInfo.InvariantCulture, "{0}:1:{1:0.00}:{2:0.00}",
-					CashDeskDomainService.GetUniqueInstance().BaseCurrencyId, paid.DecimalAmount / 100, given.DecimalAmount / 100));
+					currencyId, paid.DecimalAmount / 100, given.DecimalAmount / 100));
 			}
 		}
 
