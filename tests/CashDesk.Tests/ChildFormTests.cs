@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using QuaneRen.Devices;
@@ -145,13 +146,142 @@ namespace CashDesk.Tests
 				Assert.True(form.ExecuteKey(Keys.F6));
 				AdditionalScreen.AdditionalForm screen = form.AdditionalScreen;
 				Assert.True(screen.Visible);
+				// 2 pieces (issue 31 job 5): the second screen shows the count as typed
+				form.InputText = "2";
+				Assert.True(form.ExecuteKey(Keys.F3));
 				form.InputText = TillDatabase.Barcode;
 				Assert.True(form.ExecuteKey(Keys.Enter));
 				Application.DoEvents();
 				string shown = string.Join("\n", screen.Controls.Find("tbReceiptInfo", true).Concat(screen.Controls.Find("tbReceiptTotals", true)).Select(c => c.Text));
 				Assert.Contains("Молоко", shown);
+				Assert.Contains("2 x " + new QuaneRen.Globals.Units.Money(4500), shown);
 				Assert.Contains(form.Receipt.ReceiptSum.ToString(), shown);
 				form.Receipt.CancelReceipt();
+			}
+			finally
+			{
+				Stop(form);
+			}
+		}
+
+		/// <summary>Issue 32 job 4: the message configured for the till reaches the payment line once the receipt passes its sum.</summary>
+		[Fact]
+		public void TheReceiptSumMessageConfiguredInTheTillsDatabaseShowsWhenThePaymentStarts()
+		{
+			SaleForm form = StartGui("wt_till_forms_messages",
+				"INSERT INTO MSGSUBCOND (MSGSUBCONDID, MSGSUBCONDNAME) VALUES (1, 'Сумма')",
+				"INSERT INTO MSGSUBCONDITEM (MSGSUBCONDID, ITEMORDER, ITEMNAME, MSGCOND, MSGTEXT) VALUES (1, 1, 'от 80', '8000', 'Сумма чека {Sum}')",
+				"INSERT INTO MSGSUB (MSGSUBID, MSGSUBNAME, MSGCLIENTID, MSGSUBSYSTEM, MSGSUBCONDID) VALUES (1, 'Окно оплаты', 'bfc1aa53-2820-4e44-a185-d8834093db7f', 'PaymentWindow', 1)");
+			try
+			{
+				form.InputText = "2";
+				Assert.True(form.ExecuteKey(Keys.F3));
+				form.InputText = TillDatabase.Barcode;
+				Assert.True(form.ExecuteKey(Keys.Enter));
+				Assert.Equal("", form.MessageText);
+				form.InputText = "10";
+				Assert.True(form.ExecuteKey(Keys.F5));
+				Application.DoEvents();
+				Assert.Equal("Сумма чека " + new QuaneRen.Globals.Units.Money(9000), form.MessageText);
+				form.Receipt.CancelReceipt();
+			}
+			finally
+			{
+				Stop(form);
+			}
+		}
+
+		/// <summary>
+		/// Issue 32 job 1: a sale paid part by card on the BPC terminal (F4) and the rest in cash (F5): the terminal gets
+		/// the sum in the till's currency, the payment and SALES keep the card's data; a declined card leaves the receipt
+		/// open and unpaid; F11 cancels a card payment at the terminal.
+		/// </summary>
+		[Fact]
+		public void F4PaysPartByCardOnTheTerminalAndF5TheRestInCash()
+		{
+			using (StandInProcess host = new StandInProcess("TrposHost.exe", "0"))
+			{
+				string port = host.WaitFor("PORT ").Substring(5);
+				SaleForm form = StartGui("wt_till_forms_card",
+					"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 2, "
+						+ (int)DeviceType.BankTerminal + ", 'BPC', " + (int)PortType.TCPIPPort + ", " + port + ", '127.0.0.1')",
+					"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.Pinpad + ", 2)",
+					"INSERT INTO SAREA (SAREAID, SAREANAME, CURRENCYID) VALUES (1, 'Магазин', 933)");
+				try
+				{
+					form.InputText = "2";
+					Assert.True(form.ExecuteKey(Keys.F3));
+					form.InputText = TillDatabase.Barcode;
+					Assert.True(form.ExecuteKey(Keys.Enter));
+					Receipt receipt = form.Receipt;
+					PaymentData card;
+					using (MessageCatcher messages = new MessageCatcher())
+					{
+						host.Send("decline 51");
+						host.WaitFor("OK decline");
+						form.InputText = "50";
+						Assert.True(form.ExecuteKey(Keys.F4));
+						Assert.Contains("51", Assert.Single(messages.Texts));
+						Assert.True(receipt.IsOpen);
+						Assert.Empty(receipt.Payments);
+
+						// a card payment cancelled with F11 is cancelled at the terminal
+						form.InputText = "10";
+						Assert.True(form.ExecuteKey(Keys.F4));
+						string[] first = host.WaitFor("SALE ").Split(' ');
+						Assert.True(form.ExecuteKey(Keys.F11));
+						Assert.Equal("CANCEL " + first[1] + " 1000", host.WaitFor("CANCEL"));
+						Assert.Empty(receipt.Payments);
+
+						form.InputText = "50";
+						Assert.True(form.ExecuteKey(Keys.F4));
+						string[] sale = host.WaitFor("SALE ").Split(' ');
+						Assert.Equal("5000", sale[2]);
+						card = Assert.Single(receipt.Payments);
+						Assert.Equal(CashDeskPaymentType.Card, card.PaymentType);
+						Assert.Equal(sale[1], ((QuaneRen.Devices.BankTerminals.PaymentParameters)card.CardPaymentParameters).RCode);
+						Assert.True(receipt.IsOpen);
+
+						form.InputText = "";
+						Assert.True(form.ExecuteKey(Keys.F5));
+						Assert.True(receipt.IsClosed);
+						Assert.Single(messages.Texts);
+					}
+					DataTable rows = form.DataHolder.LocalDB.GetDir(new PrepQuery("SELECT SALESTYPE, SALESSUM, SALESBARC FROM SALES WHERE SALESTAG = 1 AND SALESNUM = "
+						+ receipt.SystemNumber + " ORDER BY SALESPOS", new QueryParamCollection()), false);
+					Assert.Equal(2, rows.Rows.Count);
+					Assert.Equal(2, Convert.ToInt32(rows.Rows[0]["SALESTYPE"]));
+					Assert.Equal(5000m, Convert.ToDecimal(rows.Rows[0]["SALESSUM"]));
+					Assert.Equal(card.CardPaymentParameters.CardNumber, Convert.ToString(rows.Rows[0]["SALESBARC"]));
+					Assert.Equal(1, Convert.ToInt32(rows.Rows[1]["SALESTYPE"]));
+					Assert.Equal(4000m, Convert.ToDecimal(rows.Rows[1]["SALESSUM"]));
+				}
+				finally
+				{
+					Stop(form);
+				}
+			}
+		}
+
+		/// <summary>Issue 32 gap 1: F2 asks the profile's discount module for the typed card; F12 cancels the receipt.</summary>
+		[Fact]
+		public void F2LooksTheDiscountCardUpAndF12CancelsTheReceipt()
+		{
+			SaleForm form = StartGui("wt_till_forms_dcard");
+			try
+			{
+				form.InputText = TillDatabase.Barcode;
+				Assert.True(form.ExecuteKey(Keys.Enter));
+				Receipt receipt = form.Receipt;
+				using (MessageCatcher messages = new MessageCatcher())
+				{
+					form.InputText = "2770000000999";
+					Assert.True(form.ExecuteKey(Keys.F2));
+					Assert.Equal("Дисконтная карта 2770000000999 не найдена.", Assert.Single(messages.Texts));
+				}
+				Assert.True(form.ExecuteKey(Keys.F12));
+				Assert.False(receipt.IsOpen);
+				Assert.Null(form.Receipt);
 			}
 			finally
 			{

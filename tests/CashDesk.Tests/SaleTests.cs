@@ -57,17 +57,17 @@ namespace CashDesk.Tests
 			"INSERT INTO NUMBERS (NUMBERID, NUMBERNAME, NUMBERVALUE) VALUES (1, 'Коэффициент', 6)",
 			"INSERT INTO NUMPROPERTY (PROPERTYGRPID, NUMPROPERTYKEY, NUMBERID) VALUES (1, " + (int)QuaneRen.MP2003.Globals.SyncConst.NumProperty.PropertyKey.ARTB_COEFF + ", 1)",
 			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Barcode + "', 10)",
-			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 50.00, 0)",
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 5000, 0)",
 			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (5, 'Молоко -10%', '10%', '', '', '', 0)",
 			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (2, 200, 'Кефир', 'Кефир', 1, 6)",
 			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (20, 2, 'бут.', 1, 1)",
 			"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (2, '" + Pair + "', 20)",
-			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 30.00, 0)",
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 3000, 0)",
 			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (6, 'Кефир от двух', '10%', 'Q(2,)', '', '', 0)",
 			"INSERT INTO DISC (DISCID, DISCNAME, DISCVAL, DISCCOND, DISCTIME, DISCDATE, DISCMANUALINP) VALUES (7, 'Прошедшая', '20%', '', '', '20200101-20201231', 0)",
 			"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (3, 300, 'Сыр', 'Сыр', 1, 7)",
 			"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (30, 3, 'шт.', 1, 1)",
-			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (30, 1, 100.00, 0)");
+			"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (30, 1, 10000, 0)");
 		}
 
 		/// <summary>The interface the domain runs in: it keeps the messages it is shown.</summary>
@@ -137,7 +137,12 @@ namespace CashDesk.Tests
 				Assert.Equal(new Money(4500), receipt.ReceiptSum);
 
 				receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
-				Assert.True(receipt.Payment(new Money(10000), null, null, null));
+				// the session is open from the first payment on (issue 32 gap 5)
+				Assert.True(receipt.Payment(new Money(1000), null, null, null));
+				Assert.True(receipt.IsOpen);
+				Assert.NotNull(receipt.Session);
+				Assert.Equal(receipt.Session.SessionId, CashDeskDomainService.GetUniqueInstance().SessionInfo.SessionId);
+				Assert.True(receipt.Payment(new Money(9000), null, null, null));
 				Assert.Empty(ui.Messages);
 				Assert.True(receipt.IsClosed);
 				Assert.Equal(new Money(5500), receipt.RestSum);
@@ -150,14 +155,21 @@ namespace CashDesk.Tests
 				Assert.Equal(printedNumber, receipt.FiscalNumber);
 
 				IMPDataBase db = ui.DataHolder.LocalDB;
-				DataTable sales = db.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false);
+				DataTable sales = db.GetDir(new PrepQuery("SELECT * FROM SALES WHERE SALESTAG = 0 AND SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false);
 				DataRow row = Assert.Single(sales.Rows.Cast<DataRow>());
 				Assert.Equal(100, Convert.ToInt32(row["SALESCODE"]));
-				Assert.Equal(45.00m, Convert.ToDecimal(row["SALESSUM"]));
-				Assert.Equal(5.00m, Convert.ToDecimal(row["SALESDISC"]));
+				Assert.Equal(4500m, Convert.ToDecimal(row["SALESSUM"]));
+				Assert.Equal(500m, Convert.ToDecimal(row["SALESDISC"]));
 				Assert.Equal(receipt.Session.SessionId, Convert.ToInt32(row["SESSID"]));
 				Assert.Equal(1, db.GetDir(new PrepQuery("SELECT * FROM SESS", new QueryParamCollection()), false).Rows.Count);
 				Assert.True(db.GetDir(new PrepQuery("SELECT * FROM SALESEXT WHERE SALESNUM = " + receipt.SystemNumber, new QueryParamCollection()), false).Rows.Count > 0);
+				// the refund of that receipt by its fiscal number: its line at 50.00, its payments in cash net of the change
+				Assert.True(CashDeskDomainService.GetUniqueInstance().FindRefundSco(new CashDeskDomainService.RefundReceiptFindData { FiscalNumber = receipt.FiscalNumber, ReceiptDate = DateTime.Now.AddMinutes(1) }));
+				Receipt refund = CashDeskDomainService.GetUniqueInstance().Slots.RefundReceipt;
+				Assert.Equal(new Money(5000), Assert.Single(refund.OfflineReceiptItems).Price);
+				Assert.Equal(new[] { 1000m, 3500m }, refund.RefundPayments.Select(p => p.Summa.DecimalAmount).ToArray());
+				Assert.All(refund.RefundPayments, p => Assert.Equal(CashDeskPaymentType.Cash, p.PaymentType));
+				refund.CancelReceipt();
 			}
 			finally
 			{

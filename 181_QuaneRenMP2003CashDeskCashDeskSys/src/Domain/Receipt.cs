@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using QuaneRen.Devices.Printers;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
@@ -695,6 +696,14 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		public bool AddReceiptItem(string code, CashProfile.Device device, ArticleInputType? inputType, bool isModificator, bool showMessage)
 		{
+			return AddItem(code, device, inputType, isModificator, showMessage, 1m);
+		}
+
+		/// <summary>
+		/// Строка товара сразу с количеством quantity (дробное - вес): клиенты событий получают её количество и сумму.
+		/// </summary>
+		private bool AddItem(string code, CashProfile.Device device, ArticleInputType? inputType, bool isModificator, bool showMessage, decimal quantity)
+		{
 			if (!IsOpen)
 			{
 				return Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsClosed), showMessage);
@@ -712,7 +721,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				return Error(string.Format(CashDeskStings.GetString(CashDeskStings.ArticleHasNoPrice), article.ArticleName), showMessage);
 			}
-			ReceiptItem item = new ReceiptItem(this, article, new Quantity(1, Quantity.QuantityTypes.Piece));
+			ReceiptItem item = new ReceiptItem(this, article, quantity == 1m ? new Quantity(1, Quantity.QuantityTypes.Piece)
+				: new Quantity(quantity, decimal.Truncate(quantity) != quantity ? Quantity.QuantityTypes.Weight : Quantity.QuantityTypes.Piece));
 			item.InitPriceLevel(PriceLevelId);
 			item.IsAddition = isModificator;
 			if (!string.IsNullOrEmpty(article.Pack.Barcode))
@@ -820,13 +830,27 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			if (!IsPaymentMode)
 			{
+				// смена открыта до первой оплаты: ею пользуются оплаты (сертификаты 052)
+				try
+				{
+					Session = SessionInfo.OpenOrCreate(DomainDb.Open(domainCommon), CurrentCashProfile, domainCommon != null ? domainCommon.CurrentCashierId : 0);
+					CashDeskDomainService.GetUniqueInstance().SetSession(Session);
+				}
+				catch (Exception ex)
+				{
+					Log.Write(ex, this);
+					return Error(ex.Message, true);
+				}
 				IsPaymentMode = true;
 				Recalc();
 				Hashtable start = new Hashtable();
 				start.Add(CashDeskEventInfo.Receipt, this);
 				EventCenter.SendEvent(CashDeskEvents.StartPaymentWindow, start);
 			}
-			payments.Add(new PaymentData(CurrentPaymentType, sum));
+			PaymentData payment = new PaymentData(CurrentPaymentType, sum);
+			// данные операции терминала (ACode, RCode, номер карты) остаются у оплаты
+			payment.CardPaymentParameters = paymentParameters as CardPaymentParameters ?? (CardPaymentParameters)(paymentParameters as QuaneRen.Devices.BankTerminals.PaymentParameters);
+			payments.Add(payment);
 			if (PaymentSum < ReceiptSum)
 			{
 				return true;
@@ -910,6 +934,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				printed.Cancelled = item.IsCancel;
 				printed.BarCode = item.BarcExtData;
 				printed.PackName = item.CurrentPackage.PackName;
+				// вид позиции - по товару: с GTIN упаковки - по коду EAN, иначе по коду товара
+				printed.Gtin = item.CurrentPackage.GetStringProperty((SyncConst.StrProperty.PropertyKey)Article.Package.GtinKey);
+				printed.ItemType = string.IsNullOrEmpty(printed.Gtin) ? ReceiptItemType.Article : ReceiptItemType.EANCode;
 				printer.PrintReceiptItem(printed);
 			}
 			PrinterPayment payment = new PrinterPayment();
@@ -924,6 +951,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		private void Write(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime)
 		{
+			// валюта - до транзакции: ошибка её чтения не должна прервать транзакцию записи
+			int currencyId = CashDeskDomainService.GetUniqueInstance().BaseCurrencyId;
 			db.BeginTransaction();
 			bool commit = false;
 			try
@@ -939,9 +968,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					qp.Add(new QueryParam("SALES", "SALESCODE", "CODE", item.ArticleCode));
 					qp.Add(new QueryParam("SALES", "PACKID", "PACK", item.CurrentPackage.PackId));
 					qp.Add(new QueryParam("SALES", "SALESCOUNT", "CNT", item.Count.Type == Quantity.QuantityTypes.Piece ? item.Count.Amount : item.Count.Amount / 1000m));
-					qp.Add(new QueryParam("SALES", "SALESPRICE", "PRICE", item.Price.DecimalAmount / 100));
-					qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", item.TotalCost.DecimalAmount / 100));
-					qp.Add(new QueryParam("SALES", "SALESDISC", "DISC", item.TotalDiscountSum.DecimalAmount / 100));
+					// суммы в копейках (099, 004, 005 делят их на 100)
+					qp.Add(new QueryParam("SALES", "SALESPRICE", "PRICE", item.Price.DecimalAmount));
+					qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", item.TotalCost.DecimalAmount));
+					qp.Add(new QueryParam("SALES", "SALESDISC", "DISC", item.TotalDiscountSum.DecimalAmount));
 					qp.Add(new QueryParam("SALES", "SALESTIME", "TIME", Const.DateTimeToString(closeTime)));
 					qp.Add(new QueryParam("SALES", "SALESCANC", "CANC", item.IsCancel ? 1 : 0));
 					qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", receiptType == ReceiptType.Refund ? 1 : 0));
@@ -958,19 +988,119 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER, :BARC, :PACKCNT, :STYPE, :FREC, :SREC)", qp));
 				}
 				WriteRefundItems(db, profile, cashierId, closeTime, ref tag);
+				WritePayments(db, profile, cashierId, closeTime, currencyId);
 				foreach (KeyValuePair<SalesExtKeys, string> ext in salesExtData)
 				{
-					QueryParamCollection qp = Keys(profile);
-					qp.Add(new QueryParam("SALESEXT", "SALESEXTKEY", "EXTKEY", (int)ext.Key));
-					qp.Add(new QueryParam("SALESEXT", "SALESEXTVALUE", "EXTVAL", ext.Value));
-					db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALESEXT (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESEXTKEY, SALESEXTVALUE) "
-						+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :EXTKEY, :EXTVAL)", qp));
+					WriteExt(db, profile, (int)ext.Key, ext.Value);
 				}
 				commit = true;
 			}
 			finally
 			{
 				db.EndTransaction(commit);
+			}
+		}
+
+		/// <summary>
+		/// Оплаты чека - строки SALESTAG 1 (вид оплаты в SALESTYPE, сдача вычтена из наличных), сам чек - строка
+		/// SALESTAG 2 (сумма, скидка), как их читают отчёты 099/004/005 и 164; оплата в одной валюте - SALESEXT 40
+		/// ("валюта:курс:оплата:сдача", отчёт по валютам 099).
+		/// </summary>
+		private void WritePayments(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime, int currencyId)
+		{
+			// сдача выдаётся наличными: она вычитается из наличных оплат, начиная с последней
+			Money change = PaymentSum > ReceiptSum ? PaymentSum - ReceiptSum : new Money(0);
+			Money[] sums = new Money[payments.Count];
+			for (int i = payments.Count - 1; i >= 0; i--)
+			{
+				sums[i] = payments[i].Summa;
+				if (SalesPaymentType(payments[i].PaymentType) == SalesPaymentType(CashDeskPaymentType.Cash) && change.DecimalAmount > 0)
+				{
+					Money part = change > sums[i] ? sums[i] : change;
+					sums[i] = sums[i] - part;
+					change = change - part;
+				}
+			}
+			int pos = 0;
+			int salesType = -1;
+			foreach (PaymentData payment in payments)
+			{
+				int type = SalesPaymentType(payment.PaymentType);
+				Money sum = sums[pos];
+				pos++;
+				salesType = salesType == -1 || salesType == type ? type : -2;
+				// оплата картой: номер карты - в SALESBARC её строки
+				WriteTotalRow(db, profile, cashierId, closeTime, 1, pos, sum, new Money(0), type,
+					payment.CardPaymentParameters != null ? payment.CardPaymentParameters.CardNumber ?? string.Empty : string.Empty);
+			}
+			WriteTotalRow(db, profile, cashierId, closeTime, 2, 0, ReceiptSum, TotalDiscount, 0, string.Empty);
+			if (salesType >= 0)
+			{
+				Money paid = PaymentSum;
+				Money given = PaymentSum - ReceiptSum;
+				WriteExt(db, profile, 40, string.Format(CultureInfo.InvariantCulture, "{0}:1:{1:0.00}:{2:0.00}",
+					currencyId, paid.DecimalAmount / 100, given.DecimalAmount / 100));
+			}
+		}
+
+		private void WriteTotalRow(IMPDataBase db, CashProfile profile, int cashierId, DateTime closeTime, int salesTag, int pos, Money sum, Money discount, int salesType, string barcode)
+		{
+			QueryParamCollection qp = Keys(profile);
+			qp.Add(new QueryParam("SALES", "SALESTAG", "TAG", salesTag));
+			qp.Add(new QueryParam("SALES", "SALESPOS", "POS", pos));
+			qp.Add(new QueryParam("SALES", "SALESSUM", "SUMMA", sum.DecimalAmount));
+			qp.Add(new QueryParam("SALES", "SALESDISC", "DISC", discount.DecimalAmount));
+			qp.Add(new QueryParam("SALES", "SALESTIME", "TIME", Const.DateTimeToString(closeTime)));
+			qp.Add(new QueryParam("SALES", "SALESREFUND", "REFUND", receiptType == ReceiptType.Refund ? 1 : 0));
+			qp.Add(new QueryParam("SALES", "CASHIERID", "CASHIER", cashierId));
+			qp.Add(new QueryParam("SALES", "SALESTYPE", "STYPE", salesType));
+			qp.Add(new QueryParam("SALES", "SALESBARC", "BARC", barcode));
+			qp.Add(new QueryParam("SALES", "FRECNUM", "FREC", string.IsNullOrEmpty(FiscalNumber) ? "0" : FiscalNumber));
+			qp.Add(new QueryParam("SALES", "SRECNUM", "SREC", SystemNumber));
+			db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESPOS, SALESCODE, PACKID, SALESCOUNT, "
+				+ "SALESPRICE, SALESSUM, SALESDISC, SALESTIME, SALESCANC, SALESREFUND, CASHIERID, SALESBARC, PACKCOUNT, SALESTYPE, FRECNUM, SRECNUM) "
+				+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :POS, 0, 0, 0, 0, :SUMMA, :DISC, :TIME, 0, :REFUND, :CASHIER, :BARC, 1, :STYPE, :FREC, :SREC)", qp));
+		}
+
+		private void WriteExt(IMPDataBase db, CashProfile profile, int key, string value)
+		{
+			QueryParamCollection qp = Keys(profile);
+			qp.Add(new QueryParam("SALESEXT", "SALESEXTKEY", "EXTKEY", key));
+			qp.Add(new QueryParam("SALESEXT", "SALESEXTVALUE", "EXTVAL", value));
+			db.ExecuteNonQuery(new PrepQuery("INSERT INTO SALESEXT (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESEXTKEY, SALESEXTVALUE) "
+				+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :EXTKEY, :EXTVAL)", qp));
+		}
+
+		/// <summary>
+		/// Вид оплаты строки SALESTAG 1 (SALESTYPE), как его читают отчёты программных касс 064/065 через 099:
+		/// 1 наличные, 2 безналичная (банковская карта), 3 кредит, 6 сертификат, 7 бонусы, 8 прочие.
+		/// </summary>
+		internal static int SalesPaymentType(CashDeskPaymentType paymentType)
+		{
+			switch (paymentType)
+			{
+				case CashDeskPaymentType.Cash:
+				case CashDeskPaymentType.CASH:
+				case CashDeskPaymentType.CashPayment:
+				case CashDeskPaymentType.PAY_BY_CASH:
+				case CashDeskPaymentType.Money:
+					return 1;
+				case CashDeskPaymentType.Card:
+				case CashDeskPaymentType.CARD:
+				case CashDeskPaymentType.CreditCard:
+				case CashDeskPaymentType.ElectronPayment:
+				case CashDeskPaymentType.POSTerminalElectron:
+					return 2;
+				case CashDeskPaymentType.Credit:
+					return 3;
+				case CashDeskPaymentType.Certificate:
+				case CashDeskPaymentType.GiftCertificate:
+					return 6;
+				case CashDeskPaymentType.Bonus:
+				case CashDeskPaymentType.BONUSCARD:
+					return 7;
+				default:
+					return 8;
 			}
 		}
 
