@@ -244,7 +244,10 @@ namespace QuaneRen.Devices
 		{
 			try
 			{
-				return (IDevice)Activator.CreateInstance(type);
+				IDevice driver = (IDevice)Activator.CreateInstance(type);
+				// под Mono DataReceived последовательных портов драйвера вызывает SerialDataEvents
+				SerialDataEvents.Watch(driver);
+				return driver;
 			}
 			catch (TargetInvocationException)
 			{

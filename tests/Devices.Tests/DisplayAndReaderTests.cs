@@ -111,26 +111,24 @@ namespace Devices.Tests
 		{
 			using (StandInProcess reader = new StandInProcess("Z2CardReader.exe"))
 			{
-				Z2Reader driver = new Z2Reader();
+				// the programs' device layer gives the driver; it raises the port's DataReceived under Mono
+				IProximityReader driver = (IProximityReader)DeviceInfo.GetDriver(DeviceType.ProximityReader, "X2Reader");
 				driver.Parameters = new Parameter[]
 				{
 					new Parameter(1, "Да", new string[] { "Да", "Нет" }, ""),
 					new Parameter(2, "Да", new string[] { "Да", "Нет" }, "")
 				};
 				driver.Open(SerialPort(reader.PortPath()));
-				using (new DataReceivedPump(driver, "ComPort"))
+				try
 				{
-					try
-					{
-						// 0D0C0B0A = 218893066
-						Assert.Equal("01550218893066", ReadCard(driver, reader, "mifare 0A0B0C0D"));
-						// family 0F00, site 123 = 7B, card 45678 = B26E
-						Assert.Equal("000F007BB26E", ReadCard(driver, reader, "em 0F00 123 45678"));
-					}
-					finally
-					{
-						driver.Close();
-					}
+					// 0D0C0B0A = 218893066
+					Assert.Equal("01550218893066", ReadCard(driver, reader, "mifare 0A0B0C0D"));
+					// family 0F00, site 123 = 7B, card 45678 = B26E
+					Assert.Equal("000F007BB26E", ReadCard(driver, reader, "em 0F00 123 45678"));
+				}
+				finally
+				{
+					driver.Close();
 				}
 			}
 		}
@@ -146,19 +144,16 @@ namespace Devices.Tests
 		{
 			using (StandInProcess reader = new StandInProcess("Z2CardReader.exe"))
 			{
-				Integral.CardReader driver = new Integral.CardReader();
+				IProximityReader driver = (IProximityReader)DeviceInfo.GetDriver(DeviceType.ProximityReader, "IntegralZ2Reader");
 				driver.Open(SerialPort(reader.PortPath()));
-				using (new DataReceivedPump(driver, "_comPort"))
+				try
 				{
-					try
-					{
-						// bytes 0C 0B 0A
-						Assert.Equal("DAsK", ReadCard(driver, reader, "mifare 0A0B0C"));
-					}
-					finally
-					{
-						driver.Close();
-					}
+					// bytes 0C 0B 0A
+					Assert.Equal("DAsK", ReadCard(driver, reader, "mifare 0A0B0C"));
+				}
+				finally
+				{
+					driver.Close();
 				}
 			}
 		}

@@ -80,17 +80,14 @@ namespace Devices.Tests
 		}
 
 		/// <summary>
-		/// The MAS driver reads in DataReceived, which Mono's SerialPort never raises: the pump raises it
-		/// as the .NET Framework does.
+		/// The MAS driver reads in DataReceived, which Mono's SerialPort never raises: the device layer that hands
+		/// the driver to the programs (168 DeviceInfo) raises it.
 		/// </summary>
 		[PtyFact]
 		public void MasSendsTheWeightInGrams()
 		{
-			MasScale.MasScale driver = new MasScale.MasScale();
-			using (new DataReceivedPump(driver, "_serialPort"))
-			{
-				Assert.Equal(3075, WeightThroughDriver(driver, new MasProtocol(), 3075));
-			}
+			IScaleInput driver = (IScaleInput)DeviceInfo.GetDriver(DeviceType.Scale, "mas_ms10_scale");
+			Assert.Equal(3075, WeightThroughDriver(driver, new MasProtocol(), 3075));
 		}
 
 		[PtyFact]

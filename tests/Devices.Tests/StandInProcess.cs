@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.IO.Ports;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 
@@ -84,59 +82,6 @@ namespace Devices.Tests
 			{
 			}
 			process.Dispose();
-		}
-	}
-
-	/// <summary>
-	/// Mono 6.8's SerialPort never raises DataReceived (the event is declared, nothing fires it).
-	/// Drivers that read in that handler (036 Z2Reader, 031 CardReader) get it raised here as the
-	/// .NET Framework raises it: SerialData.Chars while bytes wait in the port.
-	/// </summary>
-	internal sealed class DataReceivedPump : IDisposable
-	{
-		private static readonly MethodInfo onDataReceived = typeof(SerialPort).GetMethod("OnDataReceived",
-			BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(SerialDataReceivedEventArgs) }, null);
-		private static readonly ConstructorInfo argsConstructor = typeof(SerialDataReceivedEventArgs).GetConstructor(
-			BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(SerialData) }, null);
-
-		private readonly object driver;
-		private readonly FieldInfo portField;
-		private volatile bool stopped;
-		private readonly Thread thread;
-
-		/// <param name="driver">The driver.</param>
-		/// <param name="portField">Its SerialPort field.</param>
-		public DataReceivedPump(object driver, string portField)
-		{
-			this.driver = driver;
-			this.portField = driver.GetType().GetField(portField, BindingFlags.Instance | BindingFlags.NonPublic);
-			thread = new Thread(Run);
-			thread.IsBackground = true;
-			thread.Start();
-		}
-
-		private void Run()
-		{
-			while (!stopped)
-			{
-				Thread.Sleep(20);
-				SerialPort port = (SerialPort)portField.GetValue(driver);
-				try
-				{
-					if (port != null && port.IsOpen && port.BytesToRead > 0)
-						onDataReceived.Invoke(port, new object[] { argsConstructor.Invoke(new object[] { SerialData.Chars }) });
-				}
-				catch (Exception)
-				{
-					// the port closed under it
-				}
-			}
-		}
-
-		public void Dispose()
-		{
-			stopped = true;
-			thread.Join();
 		}
 	}
 }
