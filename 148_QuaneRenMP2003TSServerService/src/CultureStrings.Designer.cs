@@ -327,7 +327,7 @@ namespace QuaneRen.MP2003.TSServer.Service {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Price.
+        ///   Looks up a localized string similar to Price {0}.
         /// </summary>
         internal static string Price {
             get {

@@ -12,10 +12,32 @@ namespace QuaneRen.MP2003.CashDesk.Globals
 
 	public partial class CashProfile
 	{
+		private ICashier cashier;
+
 		/// <summary>
-		/// Кассир, вошедший на кассу (null - никто не вошёл); задаёт домен при входе и выходе кассира.
+		/// Кассир, вошедший на кассу; задаёт домен при входе и выходе кассира. Пока никто не вошёл (и на
+		/// сервере без кассиров) - кассир с кодом 0 и пустым именем: журнал событий 027 пишет его код.
 		/// </summary>
-		public ICashier Cashier { get; set; }
+		public ICashier Cashier
+		{
+			get { return cashier ?? NoCashier.Instance; }
+			set { cashier = value; }
+		}
+
+		private sealed class NoCashier : ICashier
+		{
+			public static readonly NoCashier Instance = new NoCashier();
+
+			public int CashierId
+			{
+				get { return 0; }
+			}
+
+			public string CashierName
+			{
+				get { return string.Empty; }
+			}
+		}
 
 		/// <summary>
 		/// Запись этой кассы в журнал событий (SYSLOG) запрещена. Запрет и выбор событий (NeedSysLogEvent)

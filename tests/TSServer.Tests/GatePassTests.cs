@@ -91,7 +91,7 @@ namespace TSServer.Tests
 				// 250.00 charged as a payment from the card's account; the article, then the exit text shown.
 				Assert.Contains("TestTerminal SVPayment 25000 ", Calls());
 				Assert.Contains("TestDisplay show Go|Bye", Calls());
-				Assert.Contains("TestDisplay show Pass|Price", Calls());
+				Assert.Contains("TestDisplay show Pass|Price 250", Calls());
 				Assert.True(TsService.WaitFor(() => Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1 AND SALESSUM = 250") == 1, 20),
 					string.Join("\n", Calls()));
 			});

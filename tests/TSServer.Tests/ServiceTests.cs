@@ -5,6 +5,7 @@ using QuaneRen.Globals;
 using QuaneRen.MP2003.DeviceSupport.Entities;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.CashDesk;
+using QuaneRen.MP2003.TSServer;
 using QuaneRen.MP2003.TSServer.DeviceSupport;
 using QuaneRen.MP2003.TSServer.RemoteAccess;
 using Xunit;
@@ -61,6 +62,18 @@ namespace TSServer.Tests
 			Assert.False(state.IsMainServerLaunched);
 		}
 	
+		/// <summary>The engine's refusal is journaled under a code of the range the console's journal reads.</summary>
+		[Fact]
+		public void TheEnginesRefusalShowsInTheConsolesJournal()
+		{
+			Assert.True(TsService.WaitFor(() => ts.Log().Contains("Профиль кассы не задан"), 20), ts.Log());
+			SystemEventFilter filter = new SystemEventFilter();
+			filter.UseLastSecondsLimit = true;
+			filter.LastSecondsLimit = 3600;
+			Assert.Contains(ts.Server.GetJournalEvents(filter),
+				e => e.EventCode == (int)LogEventCodes.ProcessingServer.TSServerStartError && e.Type == SystemEventType.Server);
+		}
+
 		[Fact]
 		public void TheGateDriverIsListedAndAVirtualDeviceWithItsFourDevicesComesBack()
 		{

@@ -16,7 +16,7 @@ using Xunit;
 namespace TSServer.Tests
 {
 	/// <summary>
-	/// 149's device gateway on a fresh PostgreSQL DataServer database (qr_t1_devices): a device added with a
+	/// 149's device gateway on a fresh PostgreSQL DataServer database (qr_t1_devices, qr_t1_porttypes): a device added with a
 	/// parameter comes back by its kind, port and parameter; unused by any virtual device, it is offered as free.
 	/// </summary>
 	public class StoredDeviceGatewayTests
@@ -34,32 +34,36 @@ namespace TSServer.Tests
 			return p;
 		}
 
-		static Hashtable ConParam()
+		static Hashtable ConParam(string dbName)
 		{
 			Hashtable h = new Hashtable();
 			h[DBConst.dbType] = DBType.PostgreSQL.ToString();
 			h[DBConst.srvLocation] = "127.0.0.1:54329";
-			h[DBConst.dbName] = DbName;
+			h[DBConst.dbName] = dbName;
 			h[DBConst.login] = "quaneren";
 			h[DBConst.psw] = "quaneren";
 			return h;
 		}
 
+		static StoredDeviceGateway FreshGateway(string dbName)
+		{
+			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(Param(dbName)) + "Database = postgres;"))
+			{
+				conn.Open();
+				new NpgsqlCommand("DROP DATABASE IF EXISTS " + dbName + " WITH (FORCE)", conn).ExecuteNonQuery();
+			}
+			PostgrePublicHelper.CreateDb(Param(dbName), SystemType.CenterServer);
+
+			Hashtable parameters = ConParam(dbName);
+			DbPrimaryKeyHolder keys = new DbPrimaryKeyHolder(parameters);
+			DbContextManager contextManager = new DbContextManager(new DbDataProvider(parameters), keys, true);
+			return new StoredDeviceGateway(keys, contextManager);
+		}
+
 		[Fact]
 		public void AddedGateDeviceLoadsBackWithItsKindPortAndParameter()
 		{
-			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(Param(DbName)) + "Database = postgres;"))
-			{
-				conn.Open();
-				new NpgsqlCommand("DROP DATABASE IF EXISTS " + DbName + " WITH (FORCE)", conn).ExecuteNonQuery();
-			}
-			PostgrePublicHelper.CreateDb(Param(DbName), SystemType.CenterServer);
-
-			Hashtable parameters = ConParam();
-			DbPrimaryKeyHolder keys = new DbPrimaryKeyHolder(parameters);
-			DbContextManager contextManager = new DbContextManager(new DbDataProvider(parameters), keys, true);
-			StoredDeviceGateway gateway = new StoredDeviceGateway(keys, contextManager);
-
+			StoredDeviceGateway gateway = FreshGateway(DbName);
 			int id = gateway.GetNewDeviceId();
 			StoredDevice stored = new StoredDevice(id, "GateStub", "Gate 1", DeviceType.Action, 1, PortType.Serial, 3, "",
 				new StoredParameter[0]);
@@ -76,6 +80,22 @@ namespace TSServer.Tests
 			Assert.Equal(1, parameter.Key);
 			Assert.Equal("9600", parameter.Value);
 			Assert.Contains(gateway.LoadNotInUseDevices(), d => d.DbId == id);
+		}
+
+		/// <summary>A row that names its port kind by another of 168's names (a script's ETHERNET, COM, None) loads.</summary>
+		[Fact]
+		public void AStoredPortKindLoadsByAnyOfItsNames()
+		{
+			StoredDeviceGateway gateway = FreshGateway("qr_t1_porttypes");
+			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(Param("qr_t1_porttypes")) + "Database = qr_t1_porttypes;"))
+			{
+				conn.Open();
+				new NpgsqlCommand("INSERT INTO TSDEVICE (DEVICEID, DEVICENAME, DEVICETYPE, DESCRIPTION, GROUPMASK, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES " +
+					"(1, 'GateStandIn', 'Action', 'gate', 0, 'ETHERNET', 7001, '127.0.0.1'), (2, 'X2Reader', 'ProximityReader', 'reader', 0, 'COM', 1, '')," +
+					"(3, 'Mp_pTerminal', 'BankTerminal', 'terminal', 0, 'None', 0, '')", conn).ExecuteNonQuery();
+			}
+			Assert.Equal(new[] { PortType.Network, PortType.Serial, PortType.None },
+				gateway.LoadDevices().OrderBy(d => d.DbId).Select(d => d.PortType).ToArray());
 		}
 	}
 }

@@ -109,14 +109,19 @@ namespace QuaneRen.MP2003.TSServer.DeviceDbAccess
 		}
 
 		/// <summary>
-		/// Exact, case-sensitive match against the enum names written by SaveDevice via
-		/// PortType.ToString(); a new PortType member must be added here too or its devices cannot
-		/// be loaded.
+		/// Any of the enum's names (case-sensitive) of the kinds below, among them the one SaveDevice
+		/// writes via PortType.ToString(); a new PortType kind must be added here too or its devices
+		/// cannot be loaded.
 		/// </summary>
 		private PortType GetPortTypeByString(string portTypeString)
 		{
 			if (portTypeString == null) {
 				throw new ArgumentNullException("portTypeString");
+			}
+			// 168's PortType gives one kind several names, and ToString() picks one of them: the
+			// stored name is read as its kind, then compared as that kind's ToString().
+			if (Enum.IsDefined(typeof(PortType), portTypeString)) {
+				portTypeString = ((PortType)Enum.Parse(typeof(PortType), portTypeString)).ToString();
 			}
 
 			if (portTypeString == PortType.Network.ToString())

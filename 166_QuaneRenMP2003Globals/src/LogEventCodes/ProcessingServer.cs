@@ -87,7 +87,7 @@ namespace QuaneRen.MP2003.Globals
 			TOO_MANY_SIMILAR_LOCAL_ACOUNTS = 147025,
 			TRANSACTION_ACCOUNT_SUB_ZERRO = 147006,
 			TRANS_NOT_FOUND = 147030,
-			TSServerStartError = 147064,
+			TSServerStartError = 154016,
 			UNKNOWN_LOCAL_REQUEST_TYPE = 147049,
 			UnhandledException = 147063,
 			WarningProcThreadRecoverableError = 147067,
