@@ -146,7 +146,7 @@ namespace TSServer.Tests
 			}
 		}
 
-		private static string[] TillScript()
+		internal static string[] TillScript()
 		{
 			DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
 			while (!Directory.Exists(Path.Combine(dir.FullName, "098_QuaneRen")))

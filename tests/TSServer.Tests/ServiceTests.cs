@@ -108,7 +108,7 @@ namespace TSServer.Tests
 			Assert.Equal("GateStandIn", loaded.ActionDevice.Guid);
 		}
 
-		private static Device Stored(int id, string driver, DeviceType kind)
+		internal static Device Stored(int id, string driver, DeviceType kind)
 		{
 			Port port = new Port(PortType.ETHERNET, 7000 + id, "127.0.0.1");
 			return new Device(new StoredDevice(id, driver, driver, kind, 0, port.Type, port.Number, port.IPAddress,

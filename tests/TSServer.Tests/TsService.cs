@@ -30,7 +30,13 @@ namespace TSServer.Tests
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-ts-" + Guid.NewGuid().ToString("N"));
 		private int pid;
 
-		public TsService(string dbName, string extraSql)
+		public TsService(string dbName, string extraSql) : this(dbName, extraSql, false)
+		{
+		}
+
+		/// <param name="tillTables">The database also holds the till's tables (098's CashDesk script), as the README has it
+		/// for a server whose engine runs.</param>
+		public TsService(string dbName, string extraSql, bool tillTables)
 		{
 			DbName = dbName;
 			DBParam p = DbParam();
@@ -41,7 +47,18 @@ namespace TSServer.Tests
 			}
 			PostgrePublicHelper.CreateDb(p, SystemType.CenterServer);
 			Execute("INSERT INTO MPDBINFO (INFOKEY, INFOVAL) VALUES ('APPL', 'TsServerManager'), ('VER', '4.3');" +
-				"INSERT INTO TSSERVERCFG (KEY, VALUE) VALUES (16, '1'), (15, '1');" + extraSql);
+				"INSERT INTO TSSERVERCFG (KEY, VALUE) VALUES (16, '1'), (15, '1');");
+			// The tables both scripts hold stay the DataServer's, and so does its MPDBINFO.
+			if (tillTables)
+				foreach (string statement in GatePassTests.TillScript())
+					try
+					{
+						Execute(statement);
+					}
+					catch (PostgresException)
+					{
+					}
+			Execute(extraSql);
 
 			Directory.CreateDirectory(Folder);
 			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))

@@ -363,8 +363,18 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
             try
             {
                 int id = this.storedVirtualDeviceGateway.AddNewVirtualDevice(device);
-                if (this.onVirtualDeviceAdded != null)
-                    this.onVirtualDeviceAdded(this, new VirtualDeviceEventArgs(id));
+                try
+                {
+                    if (this.onVirtualDeviceAdded != null)
+                        this.onVirtualDeviceAdded(this, new VirtualDeviceEventArgs(id));
+                }
+                catch
+                {
+                    // The running server could not take the device: the call fails, so its row goes again.
+                    using (this.contextManager.CreateContext())
+                        this.storedVirtualDeviceGateway.DeleteVirtulaDevice(this.storedVirtualDeviceGateway.LoadVirtualDevice(id));
+                    throw;
+                }
 
                 return id;
             }
@@ -425,7 +435,7 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
             }
             catch(Exception e)
             {
-                var exception = new InvalidOperationException(CultureStrings.UnableToSaveVirtualDevice, e);
+                var exception = new InvalidOperationException(CultureStrings.OperationUnknownError, e);
                 Log.Write(exception, this);
                 throw exception;
             }
@@ -440,7 +450,7 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
             }
             catch (Exception e)
             {
-                var exception = new InvalidOperationException(CultureStrings.UnableToSaveVirtualDevice, e);
+                var exception = new InvalidOperationException(CultureStrings.OperationUnknownError, e);
                 Log.Write(exception, this);
                 throw exception;
             }
