@@ -30,9 +30,16 @@ namespace TSServer.Tests
 		public readonly int AccountPort = GatePassTests.FreePort();
 		private readonly string folder = Path.Combine(Path.GetTempPath(), "qr-ts5-" + Guid.NewGuid().ToString("N"));
 		private int pid;
+		private readonly string cardCode;
 
-		public CenterService(decimal sum)
+		public CenterService(decimal sum) : this(sum, "0001")
 		{
+		}
+
+		/// <param name="cardCode">The code card 0001 answers to (DCARDCODE).</param>
+		public CenterService(decimal sum, string cardCode)
+		{
+			this.cardCode = cardCode;
 			string connection = "Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Database=";
 			using (NpgsqlConnection conn = new NpgsqlConnection(connection + "postgres"))
 			{
@@ -58,7 +65,7 @@ namespace TSServer.Tests
 					"INSERT INTO ACCOUNTTYPE (ACCOUNTTYPEID, ACCOUNTTYPENAME, ACCOUNTTYPEVALUE, ACCOUNTKINDVALUE, MAXCREDIT) VALUES (10, 'Deposit', 4, 1, 0);" +
 					"INSERT INTO CLNTGRP (CLNTGRPID, CLNTGRPNAME, CLNTGRPTYPE) VALUES (1, 'Persons', 1);" +
 					"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (100, 1, 'Ivanov', 0);" +
-					"INSERT INTO DCARD (DCARDID, CLNTID, DCARDCODE, ISPAYMENT, LOCKED) VALUES ('0001', 100, '0001', 1, 0);" +
+					"INSERT INTO DCARD (DCARDID, CLNTID, DCARDCODE, ISPAYMENT, LOCKED) VALUES ('0001', 100, '" + cardCode + "', 1, 0);" +
 					"INSERT INTO FIRM (FIRMID, FIRMNAME) VALUES (1, 'Shop');" +
 					"INSERT INTO SAREA (SAREAID, SAREANAME, FIRMID) VALUES (1, 'Hall', 1);" +
 					"INSERT INTO PAYMENTSCHEME (PAYMENTSCHEMEID, ITEMORDER, ACCOUNTTYPEID, CURRENCYID) VALUES (1, 1, 10, 1);", conn).ExecuteNonQuery();
@@ -111,7 +118,7 @@ namespace TSServer.Tests
 		/// </summary>
 		public decimal Sum()
 		{
-			return Accounts().LoadAccounts("0001", 1, true).Single().AccountSum.DecimalAmount;
+			return Accounts().LoadAccounts(cardCode, 1, true).Single().AccountSum.DecimalAmount;
 		}
 
 		public long Scalar(string sql)
