@@ -73,6 +73,16 @@ namespace TSServer.Tests
 				display.WaitFor("ROW 1 Pass");
 				Assert.StartsWith("ROW 2 Price 250", display.WaitFor("ROW 2 P"));
 				Assert.True(TsService.WaitFor(() => Convert.ToInt64(ts.Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1")) == 1, 20), ts.Log());
+
+				// job 1: after a restart the gate's devices load again and the next card passes
+				ts.Stop();
+				ts.Start();
+				Assert.True(TsService.WaitFor(() => ts.Server.GetState().IsMainServerLaunched, 30), ts.Log());
+				display.WaitFor("ROW 1");
+				reader.Send("mifare 0A0B0C0D");
+				reader.WaitFor("SENT");
+				Assert.True(TsService.WaitFor(() => gate.Events.Length == 4, 30), ts.Log());
+				Assert.Equal(0m, center.Sum());
 			}
 		}
 	}

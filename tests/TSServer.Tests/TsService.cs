@@ -74,7 +74,12 @@ namespace TSServer.Tests
 				Parameter(DBConst.dbType, DBType.PostgreSQL) + Parameter(DBConst.srvLocation, server) +
 				Parameter(DBConst.dbName, dbName) + Parameter(DBConst.login, p.Login) + Parameter(DBConst.psw, p.Password) +
 				"</Settings>\n");
+			Start();
+		}
 
+		/// <summary>Starts the service as the service manager does and waits until its manager answers.</summary>
+		public void Start()
+		{
 			lock (typeof(TsService))
 			{
 				if (!clientChannel)
