@@ -10,12 +10,12 @@ using Xunit;
 namespace TSServer.Tests
 {
 	/// <summary>
-	/// The service on the README's database (qr_ts_engine): DataServer and till scripts, cash profile 1 in TSSERVERCFG 3,
+	/// The service on the README's database (qr_ts_readme): DataServer and till scripts, cash profile 1 in TSSERVERCFG 3,
 	/// its sales area; the engine runs. ART 1 / PACK 1 is the pass a gate sells.
 	/// </summary>
 	public class EngineService : TsService
 	{
-		public EngineService() : base("qr_ts_engine",
+		public EngineService() : base("qr_ts_readme",
 			"INSERT INTO TSSERVERCFG (KEY, VALUE) VALUES (3, '1'), (20, '" + GatePassTests.FreePort() + "');" +
 			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'TS');" +
 			"INSERT INTO SAREA (SAREAID, SAREANAME, CASHPROFILEID, CURRENCYID, PRCLEVELID, FIRMID) VALUES (1, 'Hall', 1, 1, 1, 1);" +

@@ -21,7 +21,7 @@ namespace TSServer.Tests
 	/// </summary>
 	public class EngineTests : IDisposable
 	{
-		private const string DbName = "qr_ts_engine";
+		private static readonly string DbName = "qr_ts_engine" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 		private readonly Turnstile gate = new Turnstile(IPAddress.Loopback, 0);
 		private readonly string settings = Path.Combine(Path.GetTempPath(), "qr-ts-engine-" + Guid.NewGuid().ToString("N") + ".xml");
 

@@ -22,7 +22,8 @@ namespace TSServer.Tests
 	{
 		// A database of each test's own: the engine's connections to the previous one may still be open.
 		private static int databases;
-		private readonly string DbName = "qr_ts3_gate" + System.Threading.Interlocked.Increment(ref databases);
+		private readonly string DbName = "qr_ts3_gate" + System.Threading.Interlocked.Increment(ref databases)
+			+ Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 		internal readonly Turnstile gate = new Turnstile(IPAddress.Loopback, 0);
 		private readonly string settings = Path.Combine(Path.GetTempPath(), "qr-ts3-" + Guid.NewGuid().ToString("N") + ".xml");
 

@@ -21,7 +21,8 @@ namespace TSServer.Tests
 	/// </summary>
 	public class StoredDeviceGatewayTests
 	{
-		const string DbName = "qr_t1_devices";
+		static readonly string DbName = "qr_t1_devices" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+		static readonly string PortDbName = "qr_t1_porttypes" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 
 		static DBParam Param(string dbName)
 		{
@@ -86,8 +87,8 @@ namespace TSServer.Tests
 		[Fact]
 		public void AStoredPortKindLoadsByAnyOfItsNames()
 		{
-			StoredDeviceGateway gateway = FreshGateway("qr_t1_porttypes");
-			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(Param("qr_t1_porttypes")) + "Database = qr_t1_porttypes;"))
+			StoredDeviceGateway gateway = FreshGateway(PortDbName);
+			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(Param(PortDbName)) + "Database = " + PortDbName + ";"))
 			{
 				conn.Open();
 				new NpgsqlCommand("INSERT INTO TSDEVICE (DEVICEID, DEVICENAME, DEVICETYPE, DESCRIPTION, GROUPMASK, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES " +

@@ -38,7 +38,9 @@ namespace TSServer.Tests
 		/// for a server whose engine runs.</param>
 		public TsService(string dbName, string extraSql, bool tillTables)
 		{
-			DbName = dbName;
+			// a run of one's own takes QR_TEST_DB_SUFFIX, so that runs beside it don't drop its database
+			DbName = dbName + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+			dbName = DbName;
 			DBParam p = DbParam();
 			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = postgres;"))
 			{
