@@ -22,7 +22,8 @@ namespace TSServer.Tests
 	{
 		// A database of each test's own: the engine's connections to the previous one may still be open.
 		private static int databases;
-		private readonly string DbName = "qr_ts3_gate" + System.Threading.Interlocked.Increment(ref databases);
+		private readonly string DbName = "qr_ts3_gate" + System.Threading.Interlocked.Increment(ref databases)
+			+ Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 		internal readonly Turnstile gate = new Turnstile(IPAddress.Loopback, 0);
 		private readonly string settings = Path.Combine(Path.GetTempPath(), "qr-ts3-" + Guid.NewGuid().ToString("N") + ".xml");
 
@@ -91,7 +92,7 @@ namespace TSServer.Tests
 				// 250.00 charged as a payment from the card's account; the article, then the exit text shown.
 				Assert.Contains("TestTerminal SVPayment 25000 ", Calls());
 				Assert.Contains("TestDisplay show Go|Bye", Calls());
-				Assert.Contains("TestDisplay show Pass|Price", Calls());
+				Assert.Contains("TestDisplay show Pass|Price 250", Calls());
 				Assert.True(TsService.WaitFor(() => Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1 AND SALESSUM = 25000") == 1, 20),
 					string.Join("\n", Calls()));
 			});
@@ -146,7 +147,7 @@ namespace TSServer.Tests
 			}
 		}
 
-		private static string[] TillScript()
+		internal static string[] TillScript()
 		{
 			DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
 			while (!Directory.Exists(Path.Combine(dir.FullName, "098_QuaneRen")))

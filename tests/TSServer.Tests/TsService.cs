@@ -30,9 +30,17 @@ namespace TSServer.Tests
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-ts-" + Guid.NewGuid().ToString("N"));
 		private int pid;
 
-		public TsService(string dbName, string extraSql)
+		public TsService(string dbName, string extraSql) : this(dbName, extraSql, false)
 		{
-			DbName = dbName;
+		}
+
+		/// <param name="tillTables">The database also holds the till's tables (098's CashDesk script), as the README has it
+		/// for a server whose engine runs.</param>
+		public TsService(string dbName, string extraSql, bool tillTables)
+		{
+			// a run of one's own takes QR_TEST_DB_SUFFIX, so that runs beside it don't drop its database
+			DbName = dbName + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+			dbName = DbName;
 			DBParam p = DbParam();
 			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = postgres;"))
 			{
@@ -41,7 +49,18 @@ namespace TSServer.Tests
 			}
 			PostgrePublicHelper.CreateDb(p, SystemType.CenterServer);
 			Execute("INSERT INTO MPDBINFO (INFOKEY, INFOVAL) VALUES ('APPL', 'TsServerManager'), ('VER', '4.3');" +
-				"INSERT INTO TSSERVERCFG (KEY, VALUE) VALUES (16, '1'), (15, '1');" + extraSql);
+				"INSERT INTO TSSERVERCFG (KEY, VALUE) VALUES (16, '1'), (15, '1');");
+			// The tables both scripts hold stay the DataServer's, and so does its MPDBINFO.
+			if (tillTables)
+				foreach (string statement in GatePassTests.TillScript())
+					try
+					{
+						Execute(statement);
+					}
+					catch (PostgresException)
+					{
+					}
+			Execute(extraSql);
 
 			Directory.CreateDirectory(Folder);
 			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
@@ -57,7 +76,12 @@ namespace TSServer.Tests
 				Parameter(DBConst.dbType, DBType.PostgreSQL) + Parameter(DBConst.srvLocation, server) +
 				Parameter(DBConst.dbName, dbName) + Parameter(DBConst.login, p.Login) + Parameter(DBConst.psw, p.Password) +
 				"</Settings>\n");
+			Start();
+		}
 
+		/// <summary>Starts the service as the service manager does and waits until its manager answers.</summary>
+		public void Start()
+		{
 			lock (typeof(TsService))
 			{
 				if (!clientChannel)
