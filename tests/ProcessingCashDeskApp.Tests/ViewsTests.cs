@@ -80,7 +80,7 @@ namespace ProcessingCashDeskApp.Tests
 				Click(view, "Назад");
 				Assert.False(view.Visible, "accounts after back: " + string.Join("|", hands.Messages.ToArray()));
 
-				// Меню -> Кассир -> Внесение/изъятие: 150 in, written to CASHIO for the cashier.
+				// Меню -> Кассир -> Внесение/изъятие: 150 in, written to CASHIO for the cashier in kopecks.
 				Click(main, "Меню");
 				Click(Top, "Кассир");
 				Click(Top, "Внесение/изъятие");
@@ -88,7 +88,7 @@ namespace ProcessingCashDeskApp.Tests
 				Hands.Find(cashIO, "sumBox").Text = "150";
 				Click(cashIO, "Внесение");
 				Assert.False(cashIO.Visible, "cashIO: " + string.Join("|", hands.Messages.ToArray()));
-				Assert.Equal(new object[] { 150m }, till.Column("SELECT CASHIOSUM FROM CASHIO WHERE SAREAID = 2 AND SYSTEMID = 3 AND CASHIERID = 1").ToArray());
+				Assert.Equal(new object[] { 15000m }, till.Column("SELECT CASHIOSUM FROM CASHIO WHERE SAREAID = 2 AND SYSTEMID = 3 AND CASHIERID = 1").ToArray());
 			}
 			finally
 			{
@@ -104,7 +104,7 @@ namespace ProcessingCashDeskApp.Tests
 		/// <summary>
 		/// Presses the button with that text in the window and lets the window it opens load.
 		/// </summary>
-		static void Click(Control window, string text)
+		internal static void Click(Control window, string text)
 		{
 			Button button = VisibleButton(window, text);
 			Assert.True(button != null, text + " not found in " + window.GetType().Name);
@@ -115,7 +115,7 @@ namespace ProcessingCashDeskApp.Tests
 		/// <summary>
 		/// Presses the button with that text in the window the till shows next (a loaded machine shows it late).
 		/// </summary>
-		static void Click(Func<Control> window, string text)
+		internal static void Click(Func<Control> window, string text)
 		{
 			Button button = Wait(delegate { Control w = window(); return w == null ? null : VisibleButton(w, text); });
 			Assert.True(button != null, text + " not found in " + (window() == null ? "no window" : window().GetType().Name));
@@ -123,7 +123,7 @@ namespace ProcessingCashDeskApp.Tests
 			Application.DoEvents();
 		}
 
-		static T Wait<T>(Func<T> find) where T : class
+		internal static T Wait<T>(Func<T> find) where T : class
 		{
 			DateTime end = DateTime.Now.AddSeconds(15);
 			T found = find();
@@ -136,7 +136,7 @@ namespace ProcessingCashDeskApp.Tests
 			return found;
 		}
 
-		static Button VisibleButton(Control parent, string text)
+		internal static Button VisibleButton(Control parent, string text)
 		{
 			foreach (Control c in parent.Controls)
 			{
@@ -157,7 +157,7 @@ namespace ProcessingCashDeskApp.Tests
 		/// <summary>
 		/// The deepest visible child window of the till.
 		/// </summary>
-		static Form Top()
+		internal static Form Top()
 		{
 			Form top = null;
 			foreach (Form form in Application.OpenForms)
@@ -185,7 +185,7 @@ namespace ProcessingCashDeskApp.Tests
 		/// <summary>
 		/// The cashier at the screen: answers message boxes yes (keeping their texts) and logs in with the password.
 		/// </summary>
-		class Hands
+		internal class Hands
 		{
 			readonly Queue<string> passwords;
 			readonly Timer timer = new Timer();

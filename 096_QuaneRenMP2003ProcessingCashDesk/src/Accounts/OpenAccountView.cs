@@ -103,7 +103,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Accounts
 
         private static string MoneyText(Money value)
         {
-            return (value == null) ? string.Empty : value.DecimalAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+            return (value == null) ? string.Empty : value.ToString("0.00");
         }
 
         protected override void Back()

@@ -62,7 +62,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
         }
 
         /// <summary>
-        /// Сумма из поля ввода (запятая или точка); при неверном вводе - предупреждение и false.
+        /// Сумма из поля ввода в рублях (запятая или точка), в копейках Money; при неверном вводе - предупреждение и false.
         /// </summary>
         protected bool ReadMoney(TextBox box, out Money sum)
         {
@@ -78,7 +78,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
                 Controller.MessageService.ShowWarning(CultureStrings.ClosedLoopIncorrectSum, CultureStrings.Warning);
                 return false;
             }
-            sum = new Money(value);
+            sum = new Money(Money.DoNotShowCoins ? value : value * 100m);
             return true;
         }
 

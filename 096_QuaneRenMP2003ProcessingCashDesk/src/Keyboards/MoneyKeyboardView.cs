@@ -27,7 +27,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Keyboards
             base.InitView();
             if (Controller.Summa.HasValue)
             {
-                valueBox.Text = Controller.Summa.Value.DecimalAmount.ToString("0.00", CultureInfo.InvariantCulture);
+                valueBox.Text = Controller.Summa.Value.ToString("0.00");
             }
         }
 

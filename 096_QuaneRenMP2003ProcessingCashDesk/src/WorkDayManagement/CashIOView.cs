@@ -59,7 +59,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.WorkDayManagement
             }
             if (suggested > new Money(0))
             {
-                sumBox.Text = suggested.DecimalAmount.ToString("0.00", CultureInfo.InvariantCulture);
+                sumBox.Text = suggested.ToString("0.00");
             }
         }
 
