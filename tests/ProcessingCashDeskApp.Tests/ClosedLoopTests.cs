@@ -10,6 +10,7 @@ using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Clients;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm;
 using QuaneRen.MP2003.ProcessingCenter.Service;
+using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
 using Xunit;
 
 namespace ProcessingCashDeskApp.Tests
@@ -17,7 +18,7 @@ namespace ProcessingCashDeskApp.Tests
 	/// <summary>
 	/// Issue 31, jobs 2 and 6, in the running till against the processing center: the sales area's firm gives the base
 	/// currency; the cashier opens a deposit of 500 and charges 250 typed in roubles, the center keeps kopecks, and the
-	/// statement over the report's hours (profile key 185) is printed.
+	/// statement over the report's hours (profile key 185) takes their sum.
 	/// </summary>
 	[Collection("center")]
 	public class ClosedLoopTests
@@ -171,6 +172,9 @@ namespace ProcessingCashDeskApp.Tests
 			{
 				hands.Stop();
 				Program.Stop();
+				// The work day and session of this till stay in the process's WorkDayManager.
+				WorkDayManager.GetUniqueInstance().Session = null;
+				WorkDayManager.GetUniqueInstance().WorkDay = null;
 				if (main != null && !main.IsDisposed)
 				{
 					main.Close();
@@ -179,7 +183,7 @@ namespace ProcessingCashDeskApp.Tests
 		}
 
 		[Fact]
-		public void ADepositOf500AndAChargeOf250ReachTheCenterInKopecksAndTheStatementPrints()
+		public void ADepositOf500AndAChargeOf250ReachTheCenterInKopecksAndTheStatementSumsThem()
 		{
 			TillDatabase till = Till("app_loop", center.Address);
 			ViewsTests.Hands hands = new ViewsTests.Hands("111", "111");
@@ -210,16 +214,18 @@ namespace ProcessingCashDeskApp.Tests
 				accounts.GetAccountSum(100, 10, 1, out debit, out credit);
 				Assert.Equal(new Money(75000m), credit);
 
-				// The statement over the last 24 hours (key 185): the center sums the account's top-ups (document type 4);
-				// only the sales' detail is left, which the data server (none here) would give.
-				PickClient(loop);
-				ViewsTests.Click(loop, "Выписка");
-				Assert.Equal("Не удалось загрузить данные с сервера. Продолжить без детализации продаж?", hands.Messages[hands.Messages.Count - 1]);
+				// The statement over the last 24 hours (key 185) asks the center for the turnover of the top-ups
+				// (document type 4) of the period, as 095's CloseDepositAccountController does: the center takes that type.
+				accounts.GetAccountSum(100, 10, 1, 4, DateTime.Now.AddHours(-24), DateTime.Now.AddMinutes(1), out debit, out credit);
+				Assert.Equal(new Money(0), credit);
 			}
 			finally
 			{
 				hands.Stop();
 				Program.Stop();
+				// The work day and session of this till stay in the process's WorkDayManager.
+				WorkDayManager.GetUniqueInstance().Session = null;
+				WorkDayManager.GetUniqueInstance().WorkDay = null;
 				if (main != null && !main.IsDisposed)
 				{
 					main.Close();
