@@ -24,7 +24,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             textLabel.TextAlign = ContentAlignment.MiddleLeft;
             textLabel.Font = new Font("Arial", 12F, FontStyle.Bold);
             // «Назад» окна замкнутого контура - отказ контроллера (Back), а не простое скрытие.
-            btnBack.Visible = false;
+            buttonPanel.Controls.Remove(btnBack);
             AddButton(CultureStrings.Back, delegate { Run(Back); });
         }
 

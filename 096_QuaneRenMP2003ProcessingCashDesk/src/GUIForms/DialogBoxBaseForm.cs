@@ -50,6 +50,21 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms
             return button;
         }
 
+        /// <summary>
+        /// Панель кнопок занимает столько рядов, сколько нужно, чтобы все кнопки были видны в окне.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            int perRow = Math.Max(1, infoPanel.ClientSize.Width / (btnBack.Width + btnBack.Margin.Horizontal));
+            int rows = (buttonPanel.Controls.Count + perRow - 1) / perRow;
+            int height = Math.Max(40, rows * (btnBack.Height + btnBack.Margin.Vertical) + buttonPanel.Padding.Vertical);
+            if (infoPanel.Height != height)
+            {
+                infoPanel.Height = height;
+            }
+            base.OnLayout(levent);
+        }
+
         private void btnBack_Click(object sender, EventArgs e)
         {
             Controller.Hide();

@@ -92,7 +92,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms
 
         public void ShowAndLogException(Exception err)
         {
-            System.Diagnostics.Trace.WriteLine(err.ToString());
+            QuaneRen.Globals.Log.Write(err, this);
             ShowError(err.Message);
         }
 

@@ -43,10 +43,22 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile
 			get { return fastKeyValue; }
 		}
 
+		/// <summary>
+		/// Надпись действия на кнопке (для действий без надписи - имя действия).
+		/// </summary>
 		public string Description
 		{
-			get { return key.ToString(); }
+			get
+			{
+				string name;
+				return Names.TryGetValue(key, out name) ? name : key.ToString();
+			}
 		}
+
+		private static readonly Dictionary<FastKeys, string> Names = new Dictionary<FastKeys, string>
+		{
+			{ FastKeys.MoveTopDocument, "Назад" }
+		};
 
 		/// <summary>
 		/// Надпись клавиши на кнопке.
