@@ -421,3 +421,36 @@ CREATE TABLE SAREA (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* Messages of the till's message service (181 MessageCenter, 043's clients); the SA manager's message screens write them
+   (issue 34). MSGSUBCOND: a set of messages by name; MSGSUBCONDITEM: its messages in order, each a name, the condition
+   its client parses (with the validity period in [] before it, 181 MessageParamBase) and the text (mask) shown.
+   MSGSUB: a subscription: a client by its ClientId written as Guid.ToString() (e.g. bfc1aa53-2820-4e44-a185-d8834093db7f),
+   an output subsystem (BottomLine, PaymentWindow, ReceiptPrint, ReceiptSecondaryPrint) and the set of messages it gives
+   there. What a client gets for a subsystem (ICashDeskMessageClientParamLoader.LoadParameters):
+   SELECT I.MSGCOND, I.MSGTEXT FROM MSGSUB S, MSGSUBCOND C, MSGSUBCONDITEM I WHERE S.MSGCLIENTID = :MSGCLIENTID
+   AND S.MSGSUBSYSTEM = :MSGSUBSYSTEM AND S.DELFLAG = 0 AND C.MSGSUBCONDID = S.MSGSUBCONDID AND C.DELFLAG = 0
+   AND I.MSGSUBCONDID = C.MSGSUBCONDID ORDER BY S.MSGSUBID, I.ITEMORDER */
+CREATE TABLE MSGSUBCOND (
+	MSGSUBCONDID integer NOT NULL PRIMARY KEY,
+	MSGSUBCONDNAME varchar(255),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE MSGSUBCONDITEM (
+	MSGSUBCONDID integer NOT NULL,
+	ITEMORDER integer NOT NULL,
+	ITEMNAME varchar(255),
+	MSGCOND varchar(1000),
+	MSGTEXT varchar(1000),
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (MSGSUBCONDID, ITEMORDER)
+);
+CREATE TABLE MSGSUB (
+	MSGSUBID integer NOT NULL PRIMARY KEY,
+	MSGSUBNAME varchar(255),
+	MSGCLIENTID varchar(40) NOT NULL,
+	MSGSUBSYSTEM varchar(40) NOT NULL,
+	MSGSUBCONDID integer NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);

@@ -611,3 +611,85 @@ CREATE TABLE IF NOT EXISTS EXBARC (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* Tariff times (TRFTIME: a name, the time of day it begins and ends, ЧЧ:мм) and tariff schemes (TRFSCHEME: a name,
+   the period in minutes that is charged as one unit; TRFSCHEMEITEM: the tariff times of each day of the week, 1 =
+   Monday ... 7 = Sunday); a pack's price names its scheme by PACKPRC.TRFSCHEMEID (019 PackPrcMapper). */
+CREATE TABLE TRFTIME (
+	TRFTIMEID integer PRIMARY KEY,
+	TRFTIMENAME varchar(255),
+	TRFTIMEBEGIN varchar(8),
+	TRFTIMEEND varchar(8),
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE TRFSCHEME (
+	TRFSCHEMEID integer PRIMARY KEY,
+	TRFSCHEMENAME varchar(255),
+	TRFPERIOD integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+CREATE TABLE TRFSCHEMEITEM (
+	TRFSCHEMEID integer NOT NULL,
+	TRFDAY integer NOT NULL,
+	TRFTIMEID integer NOT NULL,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (TRFSCHEMEID, TRFDAY, TRFTIMEID)
+);
+/* Payment schemes: the account types and currencies a payment charges in ITEMORDER order (as the processing server's
+   PAYMENTSCHEME, 107 AccountQueryBuilder.GetJointPaymentSchemeItemsQuery), each row with the scheme's name. */
+CREATE TABLE PAYMENTSCHEME (
+	PAYMENTSCHEMEID integer NOT NULL,
+	ITEMORDER integer NOT NULL,
+	PAYMENTSCHEMENAME varchar(255),
+	ACCOUNTTYPEID integer NOT NULL,
+	CURRENCYID integer NOT NULL,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0,
+	PRIMARY KEY (PAYMENTSCHEMEID, ITEMORDER)
+);
+/* Sale offers: discounts of the discount editor, fields as DISCOFFER. */
+CREATE TABLE SALEOFFER (
+	SALEOFFERID integer PRIMARY KEY,
+	SALEOFFERNAME varchar(255),
+	SALEOFFERCOND varchar(4000),
+	SALEOFFERDATE varchar(255),
+	SALEOFFERTIME varchar(255),
+	SALEOFFERVAL varchar(4000),
+	SALEOFFERMANUALINP integer,
+	DELFLAG integer NOT NULL DEFAULT 0,
+	UPDATENUM integer NOT NULL DEFAULT 0
+);
+/* Messages of the till's message service (181 MessageCenter, 043's clients); the SA manager's message screens write them
+   (issue 34). MSGSUBCOND: a set of messages by name; MSGSUBCONDITEM: its messages in order, each a name, the condition
+   its client parses (with the validity period in [] before it, 181 MessageParamBase) and the text (mask) shown.
+   MSGSUB: a subscription: a client by its ClientId written as Guid.ToString() (e.g. bfc1aa53-2820-4e44-a185-d8834093db7f),
+   an output subsystem (BottomLine, PaymentWindow, ReceiptPrint, ReceiptSecondaryPrint) and the set of messages it gives
+   there. What a client gets for a subsystem (ICashDeskMessageClientParamLoader.LoadParameters):
+   SELECT I.MSGCOND, I.MSGTEXT FROM MSGSUB S, MSGSUBCOND C, MSGSUBCONDITEM I WHERE S.MSGCLIENTID = :MSGCLIENTID
+   AND S.MSGSUBSYSTEM = :MSGSUBSYSTEM AND S.DELFLAG = 0 AND C.MSGSUBCONDID = S.MSGSUBCONDID AND C.DELFLAG = 0
+   AND I.MSGSUBCONDID = C.MSGSUBCONDID ORDER BY S.MSGSUBID, I.ITEMORDER */
+CREATE TABLE MSGSUBCOND (
+	MSGSUBCONDID integer NOT NULL PRIMARY KEY,
+	MSGSUBCONDNAME varchar(255),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE MSGSUBCONDITEM (
+	MSGSUBCONDID integer NOT NULL,
+	ITEMORDER integer NOT NULL,
+	ITEMNAME varchar(255),
+	MSGCOND varchar(1000),
+	MSGTEXT varchar(1000),
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (MSGSUBCONDID, ITEMORDER)
+);
+CREATE TABLE MSGSUB (
+	MSGSUBID integer NOT NULL PRIMARY KEY,
+	MSGSUBNAME varchar(255),
+	MSGCLIENTID varchar(40) NOT NULL,
+	MSGSUBSYSTEM varchar(40) NOT NULL,
+	MSGSUBCONDID integer NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
