@@ -17,8 +17,6 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusManagement;
-#if SAM_ALL_SCREENS
-using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifTimeManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifSchemeManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifSchemeManagement.Views;
@@ -28,6 +26,8 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.MessageSubsystemManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.PaymentSchemeManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.PaymentSchemeManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.SaleOfferManagement;
+#if SAM_ALL_SCREENS
+using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement;
 #endif
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.WarehouseManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement;
@@ -1137,20 +1137,16 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// </summary>
         private void tarifTimeView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             TarifTimeView view = (TarifTimeView)sender;
             view.Closed -= new EventHandler(this.tarifTimeView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void tarifSchemeView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             TarifSchemeView view = (TarifSchemeView)sender;
             view.Closed -= new EventHandler(this.tarifSchemeView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void bonusView_Closed(object sender, EventArgs e)
@@ -1185,11 +1181,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saleOfferView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             SaleOfferView view = (SaleOfferView)sender;
             view.Closed -= new EventHandler(this.saleOfferView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void warehouseView_Closed(object sender, EventArgs e)
@@ -1222,20 +1216,16 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void paymentSchemeView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             PaymentSchemeView view = (PaymentSchemeView)sender;
             view.Closed -= new EventHandler(this.paymentSchemeView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void loyaltyClubView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             LoyaltyClubView view = (LoyaltyClubView)sender;
             view.Closed -= new EventHandler(this.loyaltyClubView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void clientFormView_Closed(object sender, EventArgs e)
@@ -1663,7 +1653,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void trfTimeMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TrfTime);
             if (openedForm == null)
             {
@@ -1682,15 +1671,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void trfSchemeMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TrfScheme);
             if (openedForm == null)
             {
@@ -1706,10 +1690,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void currencyMenuItem_Click(object sender, EventArgs e)
@@ -1771,7 +1751,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void paymentTypeMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PaymentScheme);
             if (openedForm == null)
             {
@@ -1787,15 +1766,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void loyaltyClubMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.LoyaltyClub);
             if (openedForm == null)
             {
@@ -1811,10 +1785,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void companyMenuItem_Click(object sender, EventArgs e)
@@ -2038,7 +2008,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saleOfferMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaleOffer);
             if (openedForm == null)
             {
@@ -2054,10 +2023,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void propertyGrpMenuItem_Click(object sender, EventArgs e)
@@ -2355,7 +2320,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void msgSubCondMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.MsgSubCond);
             if (openedForm == null)
             {
@@ -2371,24 +2335,17 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void msgSubCond_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             MsgSubCondView view = (MsgSubCondView)sender;
             view.Closed -= new EventHandler(this.msgSubCond_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void msgSubMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.MsgSub);
             if (openedForm == null)
             {
@@ -2404,19 +2361,13 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void msgSub_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             MsgSubView view = (MsgSubView)sender;
             view.Closed -= new EventHandler(this.msgSub_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         /// <summary>
