@@ -304,6 +304,10 @@ namespace SAManager.Tests
 			SAManagerProfile.GetInstance().LoadSettings();
 
 			List<string> errors = new List<string>();
+			// The presenters show the views' progress window from pool threads; without this, those threads
+			// would keep a window's synchronization context that later tests' awaits post to and wait on.
+			bool autoInstall = WindowsFormsSynchronizationContext.AutoInstall;
+			WindowsFormsSynchronizationContext.AutoInstall = false;
 			Thread thread = new Thread(delegate()
 			{
 				try
@@ -330,7 +334,9 @@ namespace SAManager.Tests
 			});
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.Start();
-			Assert.True(thread.Join(180000));
+			bool ended = thread.Join(180000);
+			WindowsFormsSynchronizationContext.AutoInstall = autoInstall;
+			Assert.True(ended);
 			Assert.Empty(errors);
 		}
 
@@ -398,8 +404,12 @@ namespace SAManager.Tests
 			timer.Dispose();
 			if (result || messages.Count != 1 || messages[0] != expected)
 				errors.Add(name + ": " + result + ", messages: " + string.Join(" / ", messages.ToArray()) + "; expected " + expected);
+			// The presenter's last calls into the window finish before it closes (a worker left waiting on a
+			// closed window's thread would hold the thread pool).
+			PumpUntil(() => false, 1000);
 			view.Close();
 			view.Dispose();
+			PumpUntil(() => false, 1000);
 		}
 
 		private static bool PumpUntil(Func<bool> condition, int milliseconds)
