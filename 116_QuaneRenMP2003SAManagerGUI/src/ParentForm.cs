@@ -18,7 +18,6 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientFormManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.BonusOfferManagement;
-#if SAM_ALL_SCREENS
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifTimeManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifSchemeManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.TarifSchemeManagement.Views;
@@ -28,7 +27,6 @@ using QuaneRen.MP2003.SAManager.GUI.ChildForms.MessageSubsystemManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.PaymentSchemeManagement.Presenters;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.PaymentSchemeManagement.Views;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.SaleOfferManagement;
-#endif
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.WarehouseManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.CurrencyManagement;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms.AccountTypeManagement;
@@ -1131,20 +1129,16 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// </summary>
         private void tarifTimeView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             TarifTimeView view = (TarifTimeView)sender;
             view.Closed -= new EventHandler(this.tarifTimeView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void tarifSchemeView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             TarifSchemeView view = (TarifSchemeView)sender;
             view.Closed -= new EventHandler(this.tarifSchemeView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void bonusView_Closed(object sender, EventArgs e)
@@ -1177,11 +1171,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saleOfferView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             SaleOfferView view = (SaleOfferView)sender;
             view.Closed -= new EventHandler(this.saleOfferView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void warehouseView_Closed(object sender, EventArgs e)
@@ -1214,20 +1206,16 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void paymentSchemeView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             PaymentSchemeView view = (PaymentSchemeView)sender;
             view.Closed -= new EventHandler(this.paymentSchemeView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void loyaltyClubView_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             LoyaltyClubView view = (LoyaltyClubView)sender;
             view.Closed -= new EventHandler(this.loyaltyClubView_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void clientFormView_Closed(object sender, EventArgs e)
@@ -1630,7 +1618,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void trfTimeMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TrfTime);
             if (openedForm == null)
             {
@@ -1649,15 +1636,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void trfSchemeMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.TrfScheme);
             if (openedForm == null)
             {
@@ -1673,10 +1655,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void currencyMenuItem_Click(object sender, EventArgs e)
@@ -1738,7 +1716,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void paymentTypeMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.PaymentScheme);
             if (openedForm == null)
             {
@@ -1754,15 +1731,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void loyaltyClubMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.LoyaltyClub);
             if (openedForm == null)
             {
@@ -1778,10 +1750,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void companyMenuItem_Click(object sender, EventArgs e)
@@ -2000,7 +1968,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void saleOfferMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.SaleOffer);
             if (openedForm == null)
             {
@@ -2016,10 +1983,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void propertyGrpMenuItem_Click(object sender, EventArgs e)
@@ -2292,7 +2255,6 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private void msgSubCondMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.MsgSubCond);
             if (openedForm == null)
             {
@@ -2308,24 +2270,17 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void msgSubCond_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             MsgSubCondView view = (MsgSubCondView)sender;
             view.Closed -= new EventHandler(this.msgSubCond_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         private void msgSubMenuItem_Click(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             Form openedForm = this.FindForm(Consts.Forms.Tags.MsgSub);
             if (openedForm == null)
             {
@@ -2341,19 +2296,13 @@ namespace QuaneRen.MP2003.SAManager.GUI
             {
                 openedForm.Activate();
             }
-#else
-            // The screen is not in this build (see the project file).
-            SAMessage.ShowInformation(this, UIResourceManager.GetString("MessageScreenIsNotInThisBuild"));
-#endif
         }
 
         private void msgSub_Closed(object sender, EventArgs e)
         {
-#if SAM_ALL_SCREENS
             MsgSubView view = (MsgSubView)sender;
             view.Closed -= new EventHandler(this.msgSub_Closed);
             this.UnrgisterPresenter(view);
-#endif
         }
 
         /// <summary>
