@@ -632,8 +632,13 @@ namespace QuaneRen.MP2003.SAManager.Domain
 			{
 				List<PaymentScheme> list = new List<PaymentScheme>();
 				foreach (DataRow row in SADataBase.Select(
-					"SELECT DISTINCT PAYMENTSCHEMEID FROM PAYMENTSCHEME WHERE DELFLAG = 0 ORDER BY PAYMENTSCHEMEID").Rows)
-					list.Add(new PaymentScheme(SADataBase.ToInt(row["PAYMENTSCHEMEID"])));
+					"SELECT PAYMENTSCHEMEID, MAX(PAYMENTSCHEMENAME) AS PAYMENTSCHEMENAME FROM PAYMENTSCHEME WHERE DELFLAG = 0 GROUP BY PAYMENTSCHEMEID ORDER BY PAYMENTSCHEMEID").Rows)
+				{
+					PaymentScheme scheme = new PaymentScheme();
+					scheme.Id = SADataBase.ToInt(row["PAYMENTSCHEMEID"]);
+					scheme.Name = SADataBase.ToStr(row["PAYMENTSCHEMENAME"]);
+					list.Add(scheme);
+				}
 				paymentSchemes = list;
 				return list.ToArray();
 			}

@@ -74,22 +74,6 @@ namespace QuaneRen.MP2003.SAManager.Domain.Objects
 		public List<SysLogEventInfo> SysLogEvents { get; set; }
 	}
 
-	/// <summary>Платёжная схема (PAYMENTSCHEME), из которых профиль выбирает схему для продаж.</summary>
-	public class PaymentScheme
-	{
-		public PaymentScheme(int id)
-		{
-			Id = id;
-		}
-
-		public int Id { get; set; }
-
-		public override string ToString()
-		{
-			return Id.ToString();
-		}
-	}
-
 	/// <summary>Цвета элементов экрана кассы, которые задаёт профиль (CASHPROFILECOLOR): фон и текст парами.</summary>
 	public enum UserColors
 	{
