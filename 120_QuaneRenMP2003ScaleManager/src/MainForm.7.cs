@@ -362,6 +362,17 @@ namespace QuaneRen.MP2003.ScaleManager
 		}
 
 		/// <summary>
+		/// Mono drops WM_CLOSE to a disabled form, and exit and restart disable the form before
+		/// Close(): the form is enabled again when it is their close.
+		/// </summary>
+		protected override void WndProc(ref Message m)
+		{
+			if (m.Msg == 0x0010 && !Enabled && (closedByDbChange || appClosedByUser))
+				Enabled = true;
+			base.WndProc(ref m);
+		}
+
+		/// <summary>
 		/// Предотвращает закрытие окна
 		/// </summary>
 		private void MainForm_FormClosing(object sender, FormClosingEventArgs e)

@@ -782,7 +782,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
             try {
                 this.hadSyncError = false;
 
-                this.SendSyncInfo(CultureStrings.DrvConnecting);
+                this.SendSyncInfo(string.Format(CultureStrings.DrvConnecting, this.scale.PortAddress));
                 this.scaleDrv.Parameters = this.scale.Parameters;
 
                 this.OpenConnection(this.scale.Port);

@@ -11,8 +11,9 @@ namespace QuaneRen.MP2003.ScaleManager.Globals
         MapClear = 3,
 
         // The names 120/122 use for the same SCALE.SCALESTATUS values: synced or nothing pending (0),
-        // data to send (1), the scale to clear and load whole (2), a new scale without maps (3).
-        OK = None, New = None, NoStatus = None,
+        // data to send (1), the scale to clear and load whole (2), a new scale without maps (3);
+        // a new scale given its maps, its data still to send (9).
+        OK = None, New = 9, NoStatus = New,
         Done = HasData, Dirty = HasData,
         Error = ScaleClear, MasterListOnly = ScaleClear, ClearForced = ScaleClear, Supported = ScaleClear,
         NewScale = MapClear,
