@@ -233,9 +233,8 @@ namespace DocManager.Tests
 						filled = true;
 						form.Controls.Find("ctlArtCode", true)[0].Text = "555";
 						form.Controls.Find("ctlArtName", true)[0].Text = "Kefir";
-						Control group = form.Controls.Find("ctlArtGrp", true)[0];
-						group.Text = "Dairy";
-						group.Tag = 1;
+						// Its picker answered by the second driver below; an error here ends in messages.
+						try { Click(form, "btnArtGrp"); } catch (Exception e) { messages.Add(e.Message); }
 						Click(form, "btnSArea");
 						Click(form, "btnOK");
 						okClicked = true;
@@ -243,8 +242,21 @@ namespace DocManager.Tests
 					}
 					return false;
 				}))
-			// The sale area's picker opens while the driver above is busy in its tick: a second one answers it.
-			using (DialogDriver pickers = new DialogDriver(delegate(Form form) { return AnswerPicker(form, null); }))
+			// The group's and the sale area's pickers open while the driver above is busy in its tick: a second one
+			// answers them (the group: its first node, then Принять).
+			using (DialogDriver pickers = new DialogDriver(delegate(Form form)
+				{
+					if (form is GrpForm)
+					{
+						TreeView tree = (TreeView)form.Controls.Find("ctlGrp", true)[0];
+						if (tree.Nodes.Count == 0)
+							return false;
+						tree.SelectedNode = tree.Nodes[0];
+						Click(form, "btnOK");
+						return true;
+					}
+					return AnswerPicker(form, null);
+				}))
 			{
 				FormManager manager = FormManager.GetUniqueInstance();
 				Form main = manager.GetMainForm().Form;
@@ -263,6 +275,7 @@ namespace DocManager.Tests
 					Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => "Kefir".Equals(((ArtRequest)r.DataBoundItem).ArtName));
 					ArtRequest saved = Array.Find(ArtRequest.LoadToSend(session), r => r.ArtName == "Kefir");
 					Assert.Equal(555, saved.ArtCode);
+					Assert.Equal(1, saved.GrpID);
 					Assert.Equal(1, saved.SAreaID);
 					Assert.Equal(1, saved.PrcLevelID);
 				}

@@ -40,9 +40,18 @@ namespace QuaneRen.MP2003.DocManager.Forms
                 }
                 else
                 {
-                    return null;
+                    // Mono drops the tree's selection when the dialog holding it closes: the group last selected.
+                    return selectedGrp;
                 }
             }
+        }
+
+        private GrpBase selectedGrp;
+
+        protected override void OnAfterSelect(TreeViewEventArgs e)
+        {
+            selectedGrp = e.Node != null ? (GrpBase)e.Node.Tag : null;
+            base.OnAfterSelect(e);
         }
 
         public void BuildGrpTree(GrpBase rootGrp)

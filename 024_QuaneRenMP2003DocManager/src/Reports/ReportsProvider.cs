@@ -1845,7 +1845,7 @@ namespace QuaneRen.MP2003.DocManager.Reports
             // The report connects to the database on its own, so the application's database
             // settings are turned into an OLE DB string for the DataBaseConnect variable.
             DBParam dbParam = DBSettings.GetUniqueInstance().LoadDBSettings();
-            if (dbParam.DBType == DBType.MSSQL)
+            if (dbParam.DBType == DBType.MSSQL || dbParam.DBType == DBType.MSSQL2000)
             {
                 // For MSSQL the server location is the data source and the database name is the
                 // catalog.
@@ -1865,6 +1865,17 @@ namespace QuaneRen.MP2003.DocManager.Reports
                                     "User ID={1};" +
                                     "Data Source={2}";
                 return String.Format(connect, dbParam.Password, dbParam.Login, dbParam.DBName);
+            }
+            else if (dbParam.DBType == DBType.PostgreSQL || dbParam.DBType == DBType.Firebird || dbParam.DBType == DBType.MySql)
+            {
+                // The other DBMS the connection form offers: their ADO.NET providers' strings (PostgreSQL's as the
+                // report builder's DBConnection); the server location is host[:port].
+                string[] location = dbParam.ServerLocation.Split(':');
+                string port = location.Length > 1 ? ";Port=" + location[1] : "";
+                string connect = dbParam.DBType == DBType.PostgreSQL ? "Host={0}{1};Username={2};Password={3};Database={4}"
+                    : dbParam.DBType == DBType.Firebird ? "DataSource={0}{1};User={2};Password={3};Database={4}"
+                    : "Server={0}{1};Uid={2};Pwd={3};Database={4}";
+                return String.Format(connect, location[0], port, dbParam.Login, dbParam.Password, dbParam.DBName);
             }
             // An unknown database type is logged and yields an empty string. Printing still goes
             // ahead, with an empty connection variable.

@@ -9,6 +9,7 @@ namespace QuaneRen.Globals.Units
 	/// Все вычисления округляют до минимальной единицы по правилам арифметики (половина - от нуля).
 	/// </summary>
 	[Serializable]
+	[System.ComponentModel.TypeConverter(typeof(MoneyConverter))]
 	public struct Money : IComparable
 	{
 		private long amount;

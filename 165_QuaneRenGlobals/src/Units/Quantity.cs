@@ -8,6 +8,7 @@ namespace QuaneRen.Globals.Units
 	/// в тысячных долях (граммы для веса): 1500 означает 1,5.
 	/// </summary>
 	[Serializable]
+	[System.ComponentModel.TypeConverter(typeof(QuantityConverter))]
 	public struct Quantity
 	{
 		#region Enums

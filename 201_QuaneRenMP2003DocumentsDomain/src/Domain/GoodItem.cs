@@ -171,7 +171,14 @@ namespace QuaneRen.MP2003.Documents.Domain
 		public Quantity PackQuantity
 		{
 			get { return packQuantity; }
-			set { packQuantity = value; Changed(); }
+			set
+			{
+				packQuantity = value;
+				// Количество из текста ячейки (QuantityConverter) приходит весовым: хранится в типе товара.
+				if (value.Type != quantityType)
+					packQuantity.ConvertType(quantityType, value.PartialType);
+				Changed();
+			}
 		}
 
 		/// <summary>Ожидаемое количество (остаток по учёту); не задано - нулевое.</summary>
