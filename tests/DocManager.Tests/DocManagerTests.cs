@@ -204,6 +204,97 @@ namespace DocManager.Tests
 			}
 		}
 
+		/// <summary>Types a cell's text as the user does: the cell made current, edited, the edit ended.</summary>
+		static void TypeCell(DataGridView grid, int row, string column, string text)
+		{
+			grid.CurrentCell = grid.Rows[row].Cells[column];
+			Assert.True(grid.BeginEdit(true));
+			grid.EditingControl.Text = text;
+			grid.EndEdit();
+		}
+
+		[Fact]
+		public void InvoiceTypedInItsGridIsSavedListedReopenedAndPrintedWithItsAmounts()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			string outDir = Path.Combine(Path.GetTempPath(), "wt_scale_fastreport");
+			if (Directory.Exists(outDir))
+				Directory.Delete(outDir, true);
+			Environment.SetEnvironmentVariable("FASTREPORT_OUT", outDir);
+			string article = null;
+			List<string> messages = new List<string>();
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					return AnswerPicker(form, article);
+				}))
+			{
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					manager.CreateDocument(DocumentType.Invoice);
+					InvoiceForm form = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Click(form, "btnSelectSArea");
+					Click(form, "btnSelectCompany");
+					Click(form, "btnSelectWarehouse");
+					ToolStripButton newGood = (ToolStripButton)form.Controls.OfType<ToolStrip>().Single().Items["btnNewGood"];
+					article = "Milk";
+					newGood.PerformClick();
+					article = "Cheese";
+					newGood.PerformClick();
+					DataGridView goods = (DataGridView)form.Controls.Find("ctlGoods", true)[0];
+					TypeCell(goods, 0, "colPackQuantity", "3");
+					TypeCell(goods, 0, "colPriceVAT", "10.50");
+					TypeCell(goods, 1, "colPackQuantity", "2,5");
+					TypeCell(goods, 1, "colPriceVAT", "4.20");
+					Assert.Empty(messages);
+
+					// a quantity that is no number is refused and the row keeps its value (job 5)
+					TypeCell(goods, 0, "colPackQuantity", "abc");
+					Assert.Single(messages);
+					messages.Clear();
+					goods.CancelEdit();
+					Invoice invoice = (Invoice)form.Document;
+					Assert.Equal(new Quantity(3, Quantity.QuantityTypes.Piece), invoice.DocumentItems[0].PackQuantity);
+					Assert.Equal(new Quantity(2.5m, Quantity.QuantityTypes.Weight), invoice.DocumentItems[1].PackQuantity);
+					Assert.Equal(new Money(1050L), invoice.DocumentItems[0].PriceVAT);
+					Click(form, "btnOK");
+					Assert.True(form.IsDisposed);
+
+					// the registry shows each value under its own column
+					DocumentRegistryForm registry = main.MdiChildren.OfType<DocumentRegistryForm>().Single();
+					DataGridView docs = (DataGridView)registry.Controls.Find("ctlDocs", true)[0];
+					DataGridViewRow listed = docs.Rows.Cast<DataGridViewRow>().Single(r => ((IDocumentRegistry)r.DataBoundItem).Document.DocID == invoice.DocID);
+					Assert.Equal("Dairy", listed.Cells["colCompanyName"].FormattedValue);
+					Assert.Equal(invoice.DocNumber.ToString(), listed.Cells["colDocNumber"].FormattedValue);
+					Assert.Equal(new Money(4200L).ToString(), listed.Cells["colSumTotalVAT"].FormattedValue);
+
+					Invoice reopened = (Invoice)Document.Load(invoice.DocID, session);
+					Assert.Equal(new Money(4200L), reopened.SumTotalVAT);
+					Assert.Equal(new Quantity(2.5m, Quantity.QuantityTypes.Weight), reopened.DocumentItems[1].PackQuantity);
+					ReportsProvider.PrintInvoice(main, reopened);
+					string text = File.ReadAllText(Directory.GetFiles(outDir).Single());
+					Assert.Contains(new Money(4200L).ToString(), text);
+					Assert.Contains(new Money(3150L).ToString(), text);
+					Assert.Contains(new Money(1050L).ToString(), text);
+					Assert.Empty(messages);
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+		}
+
 		[Fact]
 		public void ArticleRequestSavedInItsFormShowsInTheRequestRegistry()
 		{

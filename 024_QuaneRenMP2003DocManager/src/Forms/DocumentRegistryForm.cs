@@ -61,6 +61,10 @@ namespace QuaneRen.MP2003.DocManager.Forms
 					continue;
 				docsBiList.Add(DocumentRegistryFactory.WrapDocument(document));
 			}
+			// Mono's grid placed its columns by the properties of the list as it was bound (empty: the interface's,
+			// in another order than the items'): bound again with the items in, each value goes under its column.
+			ctlDocs.DataSource = null;
+			ctlDocs.DataSource = docsBiSource;
 		}
 
 		private void OpenCurrent()
