@@ -68,7 +68,7 @@ namespace ScaleManager.Tests
 			((IMPDbCommandExecuter)db).ExecuteNonQuery(sql);
 		}
 
-		static void WaitFor(Func<bool> done)
+		internal static void WaitFor(Func<bool> done)
 		{
 			DateTime end = DateTime.Now.AddSeconds(60);
 			while (!done() && DateTime.Now < end)
