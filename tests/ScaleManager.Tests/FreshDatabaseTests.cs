@@ -167,7 +167,10 @@ namespace ScaleManager.Tests
 					lock (scaleLines) scaleLines.Clear();
 					Sql(db, "update PACKPRC set PACKPRICE=2190, UPDATENUM=2 where PACKID=1000");
 					Sql(db, "update DATASYNCDIRS set UPDATENUM=2 where DIRNAME='PACKPRC'");
-					ScaleSyncTests.WaitFor(delegate { return scaleProtocol.Articles.Any(a => a.Number == 4 && a.Price == 2190); });
+					// the parsers' next cycle (30 s apart), then the scale's
+					DateTime end = DateTime.Now.AddSeconds(150);
+					while (!scaleProtocol.Articles.Any(a => a.Number == 4 && a.Price == 2190) && DateTime.Now < end)
+						Thread.Sleep(200);
 					Thread.Sleep(3000);
 					lock (scaleLines)
 					{

@@ -10,10 +10,11 @@ namespace QuaneRen.MP2003.ScaleManager.Globals
         ScaleClear = 2,
         MapClear = 3,
 
-        // The names 120/122 use for the same SCALE.SCALESTATUS values: synced or nothing pending (0),
-        // data to send (1), the scale to clear and load whole (2), a new scale without maps (3);
-        // a new scale given its maps, its data still to send (9).
-        OK = None, New = 9, NoStatus = New,
+        // The names 120/122 use for the same SCALE.SCALESTATUS values: synced or nothing pending (0;
+        // the parsers move such scales to data to send when new data came), data to send (1), the
+        // scale to clear and load whole (2), a new scale without maps (3); a new scale given its
+        // maps, its data still to send (9).
+        OK = None, New = None, NoStatus = 9,
         Done = HasData, Dirty = HasData,
         Error = ScaleClear, MasterListOnly = ScaleClear, ClearForced = ScaleClear, Supported = ScaleClear,
         NewScale = MapClear,
