@@ -80,6 +80,14 @@ namespace ScaleManager.Tests
 			return form.Controls.Cast<Control>().OfType<Button>().Single(b => b.Text == text);
 		}
 
+		/// <summary>Файл → Выход.</summary>
+		static void ClickExit(Form main)
+		{
+			ToolStripMenuItem exit = (ToolStripMenuItem)typeof(MainForm).GetField("menuItemExit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+			((ToolStripMenuItem)exit.OwnerItem).ShowDropDown();
+			exit.PerformClick();
+		}
+
 		[Fact]
 		public void TheSettingsOfAFreshDatabaseOpenAndSave()
 		{
@@ -186,6 +194,36 @@ namespace ScaleManager.Tests
 		}
 
 		[Fact]
+		public void WithThePumpOnAndAMaskTheStartComparesTheMaskWithTheShippedUpdateScriptAndOpens()
+		{
+			IMPDataBase db = ScaleSyncTests.MakeDatabase("wt_scale_pump");
+			QuaneRen.MP2003.Mask.MaskParser parser = new QuaneRen.MP2003.Mask.MaskParser();
+			parser.Mask.FrontDirs.AddFrontDirsRow("ART", "Товары", false, null);
+			string mask = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wt_scale_pump.msk");
+			parser.Save(mask);
+			Sql(db, "update SCALEMGRCONFIG set VALUE='3' where KEY='SYNCFLAGS'");
+			Sql(db, "update SCALEMGRCONFIG set VALUE='" + mask + "' where KEY='PUMPMASK'");
+
+			bool loggedOn = false;
+			Form shown;
+			Exception error = RunUi(delegate { return new MainForm(); },
+				delegate(Form main)
+				{
+					Form password = Application.OpenForms.OfType<QuaneRen.MP2003.Globals.Forms.PasswordForm>().FirstOrDefault(f => f.Visible);
+					if (password != null && !loggedOn)
+					{
+						loggedOn = true;
+						Button(password, "OK").PerformClick();
+						// the start passed: the main form is up, logged on
+						main.BeginInvoke((MethodInvoker)delegate { Application.ExitThread(); });
+					}
+					return false;
+				}, out shown);
+			Assert.Null(error);
+			Assert.True(loggedOn);
+		}
+
+		[Fact]
 		public void ExitFromTheMenuEndsTheProgram()
 		{
 			ScaleSyncTests.MakeDatabase("wt_scale_exit");
@@ -204,12 +242,7 @@ namespace ScaleManager.Tests
 					if (main == null || !main.Visible || !loggedOn || exitClicked)
 						return false;
 					exitClicked = true;
-					main.BeginInvoke((MethodInvoker)delegate
-					{
-						ToolStripMenuItem exit = (ToolStripMenuItem)typeof(MainForm).GetField("menuItemExit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
-						((ToolStripMenuItem)exit.OwnerItem).ShowDropDown();
-						exit.PerformClick();
-					});
+					main.BeginInvoke((MethodInvoker)delegate { ClickExit(main); });
 					return true;
 				}, out shown);
 			Assert.Null(error);
