@@ -1,6 +1,20 @@
 /* Sync-profile editor (111 ProfileMaker) on Firebird 3: the tables it reads and writes. Names from SyncConst.
    Apply to a new database: isql-fb -user SYSDBA -password masterkey -i CreateShema.sql 127.0.0.1/30503:/path/profiles.fdb
    (after CREATE DATABASE '127.0.0.1/30503:/path/profiles.fdb' user 'SYSDBA' password 'masterkey' default character set UTF8;) */
+/* The system log the program writes from its start (as the till's script has it): SEQ from the generator SEQGEN, as
+   059's inserts take it. */
+CREATE GENERATOR SEQGEN;
+CREATE TABLE SYSLOG (
+	SEQ integer NOT NULL PRIMARY KEY,
+	SYSTEMID integer NOT NULL,
+	SAREAID integer NOT NULL,
+	CASHIERID integer NOT NULL,
+	EVENTTIME varchar(14) NOT NULL,
+	EVENTCODE integer NOT NULL,
+	EVENTDATA varchar(1024),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
 /* The shops' sync profiles (SAMGRACTION) and the directory fields each one sends (SAMGRACTIONFIELDS). */
 CREATE TABLE SAMGRACTION (
 	ACTIONID integer NOT NULL PRIMARY KEY,
@@ -33,6 +47,67 @@ CREATE TABLE DATASYNCDIRS (
 	SYNCPRIORITY integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* The directories a shop receives, with their tables as the till's script has them: the editor lists their fields
+   (the table's columns) and a mask's import takes the mask's fields of them. */
+CREATE TABLE ART (
+	ARTCODE integer,
+	ARTID integer NOT NULL PRIMARY KEY,
+	ARTNAME varchar(255),
+	ARTSNAME varchar(255),
+	GRPID integer,
+	OFFERID integer,
+	TAXGRPID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE PACK (
+	ARTID integer,
+	BARCID integer,
+	ISDEFAULT integer,
+	PACKDTYPE integer,
+	PACKID integer NOT NULL PRIMARY KEY,
+	PACKNAME varchar(255),
+	PACKQUANT integer,
+	PACKSHELFLIFE integer,
+	PROPERTYGRPID integer,
+	QUANTMASK integer,
+	TAREID integer,
+	UNITID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE PACKPRC (
+	PACKBONUSMINPRICE numeric(15,2),
+	PACKEXTMINPRICE numeric(15,2),
+	PACKID integer NOT NULL,
+	PACKMINPRICE numeric(15,2),
+	PACKPRICE numeric(15,2),
+	PRCLEVELID integer NOT NULL,
+	TRFSCHEMEID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (PACKID, PRCLEVELID)
+);
+CREATE TABLE EXBARC (
+	EXBARCBODY varchar(255),
+	EXBARCID integer NOT NULL PRIMARY KEY,
+	EXBARCTYPE varchar(255),
+	PACKID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE UNIT (
+	UNITID integer NOT NULL PRIMARY KEY,
+	UNITNAME varchar(40),
+	UNITFULLNAME varchar(100),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+INSERT INTO DATAPUMPDIRS (DIRNAME, SOURCETYPE, PUMPDIR, PUMPPRIORITY, PUMPUPDATENUM) VALUES ('ART', 1, 1, 0, 0);
+INSERT INTO DATAPUMPDIRS (DIRNAME, SOURCETYPE, PUMPDIR, PUMPPRIORITY, PUMPUPDATENUM) VALUES ('PACK', 1, 1, 0, 0);
+INSERT INTO DATAPUMPDIRS (DIRNAME, SOURCETYPE, PUMPDIR, PUMPPRIORITY, PUMPUPDATENUM) VALUES ('PACKPRC', 1, 1, 0, 0);
+INSERT INTO DATAPUMPDIRS (DIRNAME, SOURCETYPE, PUMPDIR, PUMPPRIORITY, PUMPUPDATENUM) VALUES ('EXBARC', 1, 1, 0, 0);
+INSERT INTO DATAPUMPDIRS (DIRNAME, SOURCETYPE, PUMPDIR, PUMPPRIORITY, PUMPUPDATENUM) VALUES ('UNIT', 1, 1, 0, 0);
 /* The editor raises UPDATENUM of its two tables here (it updates the rows, it never adds them). */
 INSERT INTO DATASYNCDIRS (DIRNAME, SYNCDIR, SYNCPRIORITY, UPDATENUM) VALUES ('SAMGRACTION', 0, 0, 0);
 INSERT INTO DATASYNCDIRS (DIRNAME, SYNCDIR, SYNCPRIORITY, UPDATENUM) VALUES ('SAMGRACTIONFIELDS', 0, 0, 0);
