@@ -90,10 +90,21 @@ namespace SAManager.Tests
 
 		public static void Execute(string dbName, string sql)
 		{
-			using (NpgsqlConnection conn = new NpgsqlConnection(ConnectionString(dbName)))
+			// Npgsql writes a long script in a task while it reads the answers; a window's synchronization context left
+			// on this thread by a screen would hold that task back until the command times out.
+			SynchronizationContext context = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(null);
+			try
 			{
-				conn.Open();
-				new NpgsqlCommand(sql, conn).ExecuteNonQuery();
+				using (NpgsqlConnection conn = new NpgsqlConnection(ConnectionString(dbName)))
+				{
+					conn.Open();
+					new NpgsqlCommand(sql, conn).ExecuteNonQuery();
+				}
+			}
+			finally
+			{
+				SynchronizationContext.SetSynchronizationContext(context);
 			}
 		}
 
