@@ -25,6 +25,13 @@ namespace SAManager.Tests
 		public const string Password = "quaneren";
 		public readonly string DbName = "qr_sam2_" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
+		static SAManagerFixture()
+		{
+			// The presenters show their progress window from pool threads; a window's synchronization context left on
+			// such a thread is what Mono's SmtpClient and Npgsql then post to and wait on, until they time out.
+			System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
+		}
+
 		public SAManagerFixture()
 		{
 			CreateDatabase(DbName, File.ReadAllText(Script("SAManager/CreateShema.sql")) + File.ReadAllText(Script("CommonScript/SAManagerData.sql")));
