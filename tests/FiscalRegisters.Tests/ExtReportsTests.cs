@@ -96,7 +96,11 @@ namespace FiscalRegisters.Tests
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (2, 200, 'Хлеб', 'Хлеб', 1)",
 				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (20, 2, 'шт.', 1, 1)",
 				"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (2, '" + Barcode2 + "', 20)",
-				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 6250, 0)"
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 6250, 0)",
+				// both articles in the sales area's department 5, as the data server syncs them
+				"INSERT INTO SDEPT (SDEPTID, SAREAID, SDEPTNAME) VALUES (5, 1, 'Бакалея')",
+				"INSERT INTO ARTSDEPT (ARTID, SDEPTID) VALUES (1, 5)",
+				"INSERT INTO ARTSDEPT (ARTID, SDEPTID) VALUES (2, 5)"
 			});
 			using (FbConnection conn = new FbConnection(b.ConnectionString))
 			{
@@ -193,7 +197,11 @@ namespace FiscalRegisters.Tests
 					Assert.Contains(printed, l => l.StartsWith("LINE Молоко") && l.TrimEnd().EndsWith(" 2"));
 					Assert.Contains(printed, l => l.StartsWith("LINE " + Barcode));
 					Assert.Contains(printed, l => l.Contains("Иванова"));
-					Assert.Contains(printed, l => l.Contains("Без отдела"));
+					// the department report: the sale under its articles' department (SALESEXT 37), with its sum
+					int department = Array.FindIndex(printed, l => l.Contains("Отдел 5"));
+					Assert.True(department >= 0);
+					Assert.Contains(printed.Skip(department + 1).Take(2), l => l.Contains("СУММА") && l.TrimEnd().EndsWith(" 152.50"));
+					Assert.DoesNotContain(printed, l => l.Contains("Без отдела"));
 					// issue 31 job 1: the sums in roubles, one sale receipt, its cash payment (net of the change)
 					Assert.Contains(printed, l => l.Contains("ОБЩАЯ СУММА") && l.TrimEnd().EndsWith(" 152.50"));
 					Assert.Contains(printed, l => l.Contains("Чеков продаж:") && l.TrimEnd().EndsWith(" 1"));

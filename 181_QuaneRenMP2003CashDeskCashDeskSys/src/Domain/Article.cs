@@ -91,6 +91,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			OfferId = art[SyncConst.ART.OfferID] == DBNull.Value ? (int?)null : Convert.ToInt32(art[SyncConst.ART.OfferID]);
 			TaxGroupId = DomainDb.Int(art[SyncConst.ART.TaxGrpID]);
 			UnitId = DomainDb.Int(pack[SyncConst.Pack.UnitID]);
+			// отдел товара - ARTSDEPT (строки отделов зоны продаж кассы)
+			DataRow sdept = DomainDb.First(db, "SELECT A.SDEPTID FROM ARTSDEPT A JOIN SDEPT S ON S.SDEPTID = A.SDEPTID "
+				+ "WHERE A.ARTID = :ID AND A.DELFLAG = 0 AND S.DELFLAG = 0 ORDER BY A.SDEPTID", "ARTSDEPT", "ARTID", artId);
+			SDeptId = sdept == null ? (int?)null : Convert.ToInt32(sdept[SyncConst.ArtSDept.SDeptID]);
 
 			Dictionary<int, decimal> numbers = new Dictionary<int, decimal>();
 			Dictionary<int, string> strings = new Dictionary<int, string>();
@@ -189,6 +193,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		public int TaxGroupId { get; private set; }
 
 		public int UnitId { get; private set; }
+
+		/// <summary>Отдел товара (SDEPTID из ARTSDEPT); нет - null.</summary>
+		public int? SDeptId { get; private set; }
 
 		public Package Pack { get; private set; }
 

@@ -987,6 +987,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						+ "VALUES (:SAREA, :SYS, :SESS, :NUM, :TAG, :POS, :CODE, "
 						+ ":PACK, :CNT, :PRICE, :SUMMA, :DISC, :TIME, :CANC, :REFUND, :CASHIER, :BARC, :PACKCNT, :STYPE, :FREC, :SREC)", qp));
 				}
+				// отдел чека - SALESEXT 37 (одна запись на чек: отдел первой строки, у товара которой он есть)
+				ReceiptItem deptItem = receiptItems.Find(delegate(ReceiptItem i) { return i.GetArticle().SDeptId.HasValue; });
+				if (deptItem != null)
+				{
+					WriteExt(db, profile, 37, deptItem.GetArticle().SDeptId.Value.ToString(CultureInfo.InvariantCulture));
+				}
 				WriteRefundItems(db, profile, cashierId, closeTime, ref tag);
 				WritePayments(db, profile, cashierId, closeTime, currencyId);
 				foreach (KeyValuePair<SalesExtKeys, string> ext in salesExtData)

@@ -531,3 +531,22 @@ CREATE TABLE CLNTFORMRESULTITEMS (
 );
 INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('BACKREQUEST', 'REQUESTID', 0);
 INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('CLNTFORMRESULT', 'CLNTFORMRESULTID', 0);
+
+/* The sales area's departments and the articles' departments, as the data server syncs them to the till
+   (166 SyncConst SDept, ArtSDept; DBConst.SDeptDirs: the ARTSDEPT rows of this sales area's departments): the till
+   writes a receipt's department as SALESEXT 37, which the register reports (099) read. */
+CREATE TABLE SDEPT (
+	SDEPTID integer NOT NULL PRIMARY KEY,
+	SAREAID integer,
+	SDEPTNAME varchar(100),
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL
+);
+CREATE TABLE ARTSDEPT (
+	ARTID integer NOT NULL,
+	SDEPTID integer NOT NULL,
+	KEYID integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (ARTID, SDEPTID)
+);
