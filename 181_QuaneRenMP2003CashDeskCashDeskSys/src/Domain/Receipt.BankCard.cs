@@ -10,7 +10,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	/// <summary>
 	/// Оплата банковской картой через терминал профиля (подсистема Pinpad): операция терминала в базовой валюте кассы,
 	/// её слип - на основном принтере, её данные (ACode, RCode, номер карты) - у оплаты; отказ оставляет чек
-	/// неоплаченным. Отмена оплаты картой отменяет операцию на терминале.
+	/// неоплаченным. Отмена оплаты картой отменяет операцию на терминале. Терминал процессингового центра (053) платит
+	/// со счёта карты клиента чека (бонусный или депозитный режим).
 	/// </summary>
 	public partial class Receipt
 	{
@@ -58,7 +59,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			try
 			{
 				manager = devices.BankTerminalHolder.GetBankTerminalManager(terminal);
-				paid = manager.ExecuteTransaction(sum, null, manager.FirstSupported(TransactionType.PayPaymentCard, TransactionType.Payment),
+				paid = manager.ExecuteTransaction(sum, null, manager.FirstSupported(TransactionType.PayPaymentCard, TransactionType.Payment, TransactionType.BonusPayment, TransactionType.DepositPaymentAccount),
 					CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
 			}
 			catch (Exception ex)
@@ -102,7 +103,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				manager = devices.BankTerminalHolder.GetBankTerminalManager(terminal);
 				original.IsCancelPayment = true;
-				manager.ExecuteTransaction(sum, original, manager.FirstSupported(TransactionType.CancelPayCard, TransactionType.PaymentCancel, TransactionType.Cancel),
+				manager.ExecuteTransaction(sum, original, manager.FirstSupported(TransactionType.CancelPayCard, TransactionType.PaymentCancel, TransactionType.Cancel, TransactionType.UnholdMoney, TransactionType.DepositPaymentCancelByCard),
 					CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
 				return true;
 			}
