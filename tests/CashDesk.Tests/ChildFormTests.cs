@@ -23,7 +23,7 @@ namespace CashDesk.Tests
 	public class ChildFormTests
 	{
 		/// <summary>The GUI as 033 starts it on a till whose profile adds rows (the README's sample and more).</summary>
-		static SaleForm StartGui(string name, params string[] rows)
+		internal static SaleForm StartGui(string name, params string[] rows)
 		{
 			CashDeskDatabase till = TillDatabase.Create(name, rows);
 			TillDatabase.UseSettings(till);
@@ -40,7 +40,7 @@ namespace CashDesk.Tests
 			return form;
 		}
 
-		static void Stop(SaleForm form)
+		internal static void Stop(SaleForm form)
 		{
 			CashDeskDomainService.GetUniqueInstance().Logout();
 			DeviceManager.GetUniqueInstance().Close();
