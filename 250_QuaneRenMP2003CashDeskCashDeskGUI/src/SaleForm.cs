@@ -104,7 +104,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 
 			keysLabel.Location = new Point(8, 80);
 			keysLabel.Size = new Size(784, 40);
-			keysLabel.Text = "Enter - ввод   F2 - дисконтная карта   F3 (*) - количество   F4 - карта   F5 - наличные   F6 - второй экран   F7 - отчеты   F8 - терминал   F9 - настройки   F10 - выход   F11 - отмена оплаты   F12 - отмена чека   Esc - очистить";
+			keysLabel.Text = "Enter - ввод   F2 - дисконтная карта   F3 (*) - количество   F4 - карта   Shift+F4 - бонусная/подарочная карта   Ctrl+F4 - сертификат   F5 - наличные   F6 - второй экран   F7 - отчеты   F8 - терминал   F9 - настройки   F10 - выход   F11 - отмена оплаты   F12 - отмена чека   Esc - очистить";
 
 			bottomPanel.Controls.Add(promptLabel);
 			bottomPanel.Controls.Add(inputBox);
@@ -217,7 +217,15 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 					inputBox.Clear();
 					break;
 				case Keys.F4:
-					PayByCard(inputBox.Text.Trim());
+					PayByCard(inputBox.Text.Trim(), CashDeskPaymentType.Card);
+					inputBox.Clear();
+					break;
+				case Keys.F4 | Keys.Shift:
+					PayByCard(inputBox.Text.Trim(), CashDeskPaymentType.BONUSCARD);
+					inputBox.Clear();
+					break;
+				case Keys.F4 | Keys.Control:
+					PayByCard(inputBox.Text.Trim(), CashDeskPaymentType.Certificate);
 					inputBox.Clear();
 					break;
 				case Keys.F11:
@@ -360,8 +368,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			return loaded;
 		}
 
-		/// <summary>Оплата банковской картой через терминал профиля: введённая сумма, пусто - остаток чека.</summary>
-		private bool PayByCard(string text)
+		/// <summary>Оплата картой (банковской, бонусной/подарочной, сертификатом) через терминал профиля: введённая сумма, пусто - остаток чека.</summary>
+		private bool PayByCard(string text, CashDeskPaymentType type)
 		{
 			if (receipt == null || !receipt.IsOpen)
 			{
@@ -383,7 +391,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				ShowDomainMessage(MessageType.Error, "Неверная сумма: " + text);
 				return false;
 			}
-			bool paid = receipt.BankCardPayment(sum);
+			// банковская карта - терминал подсистемы Pinpad, бонусная/подарочная карта и сертификат - свои терминалы
+			bool paid = type == CashDeskPaymentType.BONUSCARD ? receipt.BonusCardPayment(sum)
+				: type == CashDeskPaymentType.Certificate ? receipt.CertificatePayment(sum) : receipt.BankCardPayment(sum);
 			RefreshState();
 			return paid;
 		}

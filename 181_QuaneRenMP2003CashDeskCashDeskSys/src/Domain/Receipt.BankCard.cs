@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
@@ -34,11 +35,48 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			get { return domainCommon != null && domainCommon.DeviceManager != null ? domainCommon.DeviceManager : DeviceManager.GetUniqueInstance(); }
 		}
 
+		/// <summary>Номера устройств терминалов бонусных/подарочных карт и сертификатов (как у ScoPlugin DomainCommon).</summary>
+		public const int BonusTerminalDeviceId = 3;
+		public const int CertificateTerminalDeviceId = 6;
+
+		/// <summary>Терминал профиля с номером устройства deviceId (нет - null).</summary>
+		private static DeviceManager.BankTerminal TerminalById(DeviceManager devices, int deviceId)
+		{
+			foreach (DeviceManager.BankTerminal terminal in devices.BankTerminalHolder.BankTerminals)
+			{
+				if (terminal.Device.IdDevice == deviceId)
+				{
+					return terminal;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Терминал, которым проведена оплата (для её отмены).</summary>
+		private readonly Dictionary<PaymentData, DeviceManager.BankTerminal> paymentTerminals = new Dictionary<PaymentData, DeviceManager.BankTerminal>();
+
 		/// <summary>
 		/// Оплата картой на сумму sum (не больше остатка). Терминала нет, операция отклонена или отменена - сообщение
 		/// и false, оплаты нет.
 		/// </summary>
 		public bool BankCardPayment(Money sum)
+		{
+			return TerminalPayment(sum, CardTerminal(Devices), CashDeskPaymentType.Card);
+		}
+
+		/// <summary>Оплата бонусной или подарочной картой (046, 070) терминалом устройства 3.</summary>
+		public bool BonusCardPayment(Money sum)
+		{
+			return TerminalPayment(sum, TerminalById(Devices, BonusTerminalDeviceId), CashDeskPaymentType.BONUSCARD);
+		}
+
+		/// <summary>Оплата сертификатом (040/052, 044) терминалом устройства 6.</summary>
+		public bool CertificatePayment(Money sum)
+		{
+			return TerminalPayment(sum, TerminalById(Devices, CertificateTerminalDeviceId), CashDeskPaymentType.Certificate);
+		}
+
+		private bool TerminalPayment(Money sum, DeviceManager.BankTerminal terminal, CashDeskPaymentType paymentType)
 		{
 			if (!IsOpen || receiptItems.Count == 0)
 			{
@@ -49,7 +87,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				return Error("Сумма оплаты картой должна быть больше нуля и не больше остатка " + RestSum + ".", true);
 			}
 			DeviceManager devices = Devices;
-			DeviceManager.BankTerminal terminal = CardTerminal(devices);
 			if (terminal == null)
 			{
 				return Error("Банковский терминал не подключен.", true);
@@ -76,7 +113,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				return Error("Операция по карте не выполнена.", true);
 			}
 			CashDeskPaymentType current = CurrentPaymentType;
-			CurrentPaymentType = CashDeskPaymentType.Card;
+			CurrentPaymentType = paymentType;
 			int count = payments.Count;
 			bool accepted;
 			try
@@ -92,6 +129,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				// чек оплату не принял (не закрылся): операция отменяется на терминале
 				CancelAtTerminal(terminal, sum, paid);
 			}
+			else
+			{
+				paymentTerminals[payments[count]] = terminal;
+			}
 			return accepted;
 		}
 
@@ -103,7 +144,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				manager = devices.BankTerminalHolder.GetBankTerminalManager(terminal);
 				original.IsCancelPayment = true;
-				manager.ExecuteTransaction(sum, original, manager.FirstSupported(TransactionType.CancelPayCard, TransactionType.PaymentCancel, TransactionType.Cancel, TransactionType.UnholdMoney, TransactionType.DepositPaymentCancelByCard),
+				manager.ExecuteTransaction(sum, original, manager.FirstSupported(TransactionType.CancelPayCard, TransactionType.PaymentCancel, TransactionType.Cancel, TransactionType.UnholdMoney, TransactionType.DepositPaymentCancelByCard, TransactionType.CancelPayment, TransactionType.PaymentRollback),
 					CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
 				return true;
 			}
@@ -131,8 +172,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			PaymentData last = payments[payments.Count - 1];
 			if (last.CardPaymentParameters != null)
 			{
-				DeviceManager devices = Devices;
-				DeviceManager.BankTerminal terminal = CardTerminal(devices);
+				DeviceManager.BankTerminal terminal;
+				if (!paymentTerminals.TryGetValue(last, out terminal))
+				{
+					terminal = CardTerminal(Devices);
+				}
 				if (terminal == null)
 				{
 					return Error("Банковский терминал не подключен.", true);
@@ -143,6 +187,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				}
 			}
 			payments.RemoveAt(payments.Count - 1);
+			paymentTerminals.Remove(last);
 			if (payments.Count == 0)
 			{
 				IsPaymentMode = false;
