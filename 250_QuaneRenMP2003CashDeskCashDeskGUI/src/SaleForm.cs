@@ -81,7 +81,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			itemsList.Columns.Add("Сумма", 110, HorizontalAlignment.Right);
 
 			bottomPanel.Dock = DockStyle.Bottom;
-			bottomPanel.Height = 124;
+			bottomPanel.Height = 128;
 
 			promptLabel.Location = new Point(8, 12);
 			promptLabel.Size = new Size(250, 24);
@@ -103,7 +103,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			changeLabel.TextAlign = ContentAlignment.MiddleRight;
 
 			keysLabel.Location = new Point(8, 80);
-			keysLabel.Size = new Size(784, 40);
+			keysLabel.Size = new Size(784, 44);
 			keysLabel.Text = "Enter - ввод   F2 - дисконтная карта   F3 (*) - количество   F4 - карта   Shift+F4 - бонусная/подарочная карта   Ctrl+F4 - сертификат   F5 - наличные   F6 - второй экран   F7 - отчеты   F8 - терминал   F9 - настройки   F10 - выход   F11 - отмена оплаты   F12 - отмена чека   Esc - очистить";
 
 			bottomPanel.Controls.Add(promptLabel);
