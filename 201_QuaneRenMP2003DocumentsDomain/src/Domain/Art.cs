@@ -297,8 +297,8 @@ namespace QuaneRen.MP2003.Documents.Domain
 			new ArticleGateway(session.DataProvider).LoadPackPrc(PackID, prcLevel.PrcLevelID, table);
 			if (table.Count == 0 || table[0].IsPACKPRICENull())
 				return null;
-			// Цена хранится в единицах валюты, Money - в копейках.
-			return new Money(table[0].PACKPRICE * 100);
+			// Цена хранится в копейках, как и Money.
+			return new Money(table[0].PACKPRICE);
 		}
 
 		public static Pack FindByID(int packID, Session session)
