@@ -42,7 +42,7 @@ namespace ProcessingCashDesk.Tests
 				"INSERT INTO UNIT (UNITID, UNITNAME) VALUES (1, 'шт')",
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, TAXGRPID) VALUES (5, 500, 'Чай', 'Чай', 1, 1)",
 				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKQUANT, QUANTMASK, PACKSHELFLIFE, PACKDTYPE) VALUES (50, 5, 'шт', 1, 1, 1, 0, 0, 0)",
-				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (50, 1, 120.00, 0)",
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (50, 1, 12000, 0)",
 				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 4, 1, 'BDA1C227-3FE0-4156-8929-00B5AF8CC025', 0, 1)",
 				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 105, 4)",
 				"INSERT INTO CASHIERGRP (CASHIERGRPID, CASHIERGRPNAME, CASHIERGRPDISABLED) VALUES (1, 'Кассиры', 0)",
@@ -84,7 +84,7 @@ namespace ProcessingCashDesk.Tests
 				printer.FindReceipt(QuaneRen.Devices.Printers.ReceiptType.Sale, null, out printedNumber);
 				Assert.Equal(receipt.SystemNumber.ToString(), printedNumber);
 				Assert.False(string.IsNullOrEmpty(receipt.FiscalNumber));
-				Assert.Equal(120.00m, Convert.ToDecimal(till.Till.Column("SELECT SALESSUM FROM SALES WHERE SALESCODE = 500 AND SALESNUM = " + receipt.SystemNumber)[0]));
+				Assert.Equal(12000m, Convert.ToDecimal(till.Till.Column("SELECT SALESSUM FROM SALES WHERE SALESTAG = 0 AND SALESCODE = 500 AND SALESNUM = " + receipt.SystemNumber)[0]));
 			}
 			finally
 			{
@@ -108,7 +108,7 @@ namespace ProcessingCashDesk.Tests
 				"INSERT INTO UNIT (UNITID, UNITNAME) VALUES (1, 'шт')",
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, TAXGRPID) VALUES (5, 500, 'Чай', 'Чай', 1, 1)",
 				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKQUANT, QUANTMASK, PACKSHELFLIFE, PACKDTYPE) VALUES (50, 5, 'шт', 1, 1, 1, 0, 0, 0)",
-				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (50, 1, 120.00, 0)",
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (50, 1, 12000, 0)",
 				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 4, 1, 'BDA1C227-3FE0-4156-8929-00B5AF8CC025', 0, 1)",
 				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 105, 4)",
 				"INSERT INTO CASHIERGRP (CASHIERGRPID, CASHIERGRPNAME, CASHIERGRPDISABLED) VALUES (1, 'Кассиры', 0)",
@@ -144,7 +144,7 @@ namespace ProcessingCashDesk.Tests
 				DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter.FindReceipt(QuaneRen.Devices.Printers.ReceiptType.Refund, null, out printedNumber);
 				object refundNumber = till.Till.Column("SELECT SALESNUM FROM SALES WHERE SALESREFUND = 1 AND SALESCODE = 500")[0];
 				Assert.Equal(refundNumber.ToString(), printedNumber);
-				Assert.Equal(120.00m, Convert.ToDecimal(till.Till.Column("SELECT SALESSUM FROM SALES WHERE SALESREFUND = 1")[0]));
+				Assert.Equal(12000m, Convert.ToDecimal(till.Till.Column("SELECT SALESSUM FROM SALES WHERE SALESTAG = 0 AND SALESREFUND = 1")[0]));
 				// Paid out: nothing is left in the refund's slot to be offered after a restart.
 				Assert.Null(QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement.ActionDocumentService.UniqueInstance.RefundReceiptActionDocument.CurrentDocument);
 			}

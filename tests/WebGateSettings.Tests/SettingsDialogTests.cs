@@ -13,19 +13,24 @@ using QuaneRen.MP2003.MobileDataServer.Settings;
 using QuaneRen.MP2003.MobileDataServer.Settings.Plugins;
 using Xunit;
 
-namespace WebGate.Tests
+namespace WebGateSettings.Tests
 {
 	/// <summary>
 	/// Issue 36 job 2: the mobile data server's plug-in list (082's SettingsManager on a gate database made as the
 	/// README says: MobileDataServer and DataServer tables, CASHPROFILEBPVG) gives 137's plug-in, whose ShowSettings opens
 	/// 137's dialog; on its plug-ins page the settings of 011, 130 and 155 open in 161's dialog and are saved with OK.
-	/// Needs an X display (xvfb-run -a).
+	/// Needs an X display (xvfb-run -a). A process of its own: the dialogs leave the plug-ins' settings pointing at
+	/// this database, which a gate started later in the same process would read.
 	/// </summary>
 	public class SettingsDialogTests
 	{
 		const string DbName = "wt_web_gatecfg";
 		const string GatePluginId = "0F9A04DF-8E2D-49c6-8B4C-672449E33DF6";
-		static readonly string[] PluginIds = { ClientFormsFixture.PluginId, WebGateFixture.ServerMonitorPluginId, CashDeskPluginFixture.PluginId };
+		const string Server = "127.0.0.1:54329";
+		const string Login = "quaneren";
+		const string Password = "quaneren";
+		// 011 client forms, 130 server monitor, 155 cash desk
+		static readonly string[] PluginIds = { "548D5D61-0055-4a85-9784-6B2E4544104E", "74A3EC1C-C507-4bb9-B955-0170D168D182", "5D7E079B-3656-4698-93FF-133946545B88" };
 
 		/// <summary>The README's line after the DataServer script: 155's CASHPROFILEBPVG; the data server's root pump
 		/// profile goes (082 would read it as its own and find no DATAPUMPCONFIG rows for it).</summary>
@@ -43,10 +48,10 @@ namespace WebGate.Tests
 		{
 			DBParam p = new DBParam();
 			p.DBType = DBType.PostgreSQL;
-			p.ServerLocation = WebGateFixture.Server;
+			p.ServerLocation = Server;
 			p.DBName = DbName;
-			p.Login = WebGateFixture.Login;
-			p.Password = WebGateFixture.Password;
+			p.Login = Login;
+			p.Password = Password;
 			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = postgres;"))
 			{
 				conn.Open();
@@ -54,12 +59,12 @@ namespace WebGate.Tests
 			}
 			PostgrePublicHelper.CreateDb(p, SystemType.MobileDataServer);
 			// As the README: psql runs the DataServer script over it (the tables both scripts hold stay: "already exists").
-			ProcessStartInfo psql = new ProcessStartInfo("psql", "-h 127.0.0.1 -p 54329 -U " + WebGateFixture.Login + " -d " + DbName +
+			ProcessStartInfo psql = new ProcessStartInfo("psql", "-h 127.0.0.1 -p 54329 -U " + Login + " -d " + DbName +
 				" -q -f " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data/PostgreSQL/DataServer/CreateShema.sql") +
 				" -c \"" + CashProfileBpvg + "\"");
 			psql.UseShellExecute = false;
 			psql.RedirectStandardError = true;
-			psql.EnvironmentVariables["PGPASSWORD"] = WebGateFixture.Password;
+			psql.EnvironmentVariables["PGPASSWORD"] = Password;
 			using (Process process = Process.Start(psql))
 			{
 				process.StandardError.ReadToEnd();
@@ -69,10 +74,10 @@ namespace WebGate.Tests
 			File.Delete(settingsPath);
 			FileSettings.Init(settingsPath);
 			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());
-			FileSettings.SetParameter(DBConst.srvLocation, WebGateFixture.Server);
+			FileSettings.SetParameter(DBConst.srvLocation, Server);
 			FileSettings.SetParameter(DBConst.dbName, DbName);
-			FileSettings.SetParameter(DBConst.login, WebGateFixture.Login);
-			FileSettings.SetParameter(DBConst.psw, WebGateFixture.Password, true);
+			FileSettings.SetParameter(DBConst.login, Login);
+			FileSettings.SetParameter(DBConst.psw, Password, true);
 
 			SettingsManager manager = new SettingsManager(settingsPath);
 			manager.LoadSettings();
