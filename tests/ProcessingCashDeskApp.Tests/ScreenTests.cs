@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using ProcessingCashDesk.Tests;
 using QuaneRen.MP2003.ProcessingCashDesk.App;
@@ -8,6 +10,8 @@ using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Clients;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
+using QuaneRen.MP2003.Globals.CashDesk;
+using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
 using Xunit;
 
@@ -43,6 +47,15 @@ namespace ProcessingCashDeskApp.Tests
 			return count;
 		}
 
+		/// <summary>
+		/// The key as the message loop hands it to the shown window (its OnKeyDown).
+		/// </summary>
+		static void Press(Form window, Keys key)
+		{
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { new KeyEventArgs(key) });
+			Application.DoEvents();
+		}
+
 		static System.Collections.Generic.List<Button> Buttons(Control parent)
 		{
 			System.Collections.Generic.List<Button> buttons = new System.Collections.Generic.List<Button>();
@@ -68,19 +81,22 @@ namespace ProcessingCashDeskApp.Tests
 				hands.Start();
 				main = Program.Start();
 				Assert.Equal(new Size(800, 600), main.ClientSize);
+				// The back key (MoveTopDocument) as a profile's hot keys would set it: the till's profile holds none.
+				((Dictionary<FastKeys, int>)typeof(CashFastKeys).GetField("keys", BindingFlags.NonPublic | BindingFlags.Instance)
+					.GetValue(PCashProfile.UniqueInstance.FastKeys))[FastKeys.MoveTopDocument] = (int)Keys.Escape;
 
 				// Клиент, Открыть счёт, Пополнить, Закрыть счёт, Услуги, Выписка, Счета-фактуры, Назад.
 				ClosedLoopView loop = ClosedLoopTests.OpenClosedLoop(main, hands);
 				Assert.Equal(8, ButtonsInside(loop));
-				ViewsTests.Click(loop, "Назад");
-				Assert.False(loop.Visible, "closed loop after Назад");
+				Press(loop, Keys.Escape);
+				Assert.False(loop.Visible, "closed loop after its back key");
 
 				// Выход: Закрыть день, Закрыть смену, Блокировать, Перезапуск, Выход, Назад.
 				ViewsTests.Click(main, "Выход");
 				ExitFormView exit = ViewsTests.Wait(delegate { return ViewsTests.Top() as ExitFormView; });
 				Assert.Equal(6, ButtonsInside(exit));
-				ViewsTests.Click(exit, "Назад");
-				Assert.False(exit.Visible);
+				Press(exit, Keys.Escape);
+				Assert.False(exit.Visible, "exit window after its back key");
 
 				// The extended menu's back button shows its caption.
 				ViewsTests.Click(main, "Меню");

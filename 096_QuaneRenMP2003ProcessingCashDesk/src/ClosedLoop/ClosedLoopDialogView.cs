@@ -25,7 +25,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             textLabel.Font = new Font("Arial", 12F, FontStyle.Bold);
             // «Назад» окна замкнутого контура - отказ контроллера (Back), а не простое скрытие.
             buttonPanel.Controls.Remove(btnBack);
-            AddButton(CultureStrings.Back, delegate { Run(Back); });
+            btnBack = AddButton(CultureStrings.Back, delegate { Run(Back); });
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
+using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls;
 
@@ -35,6 +36,24 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms
             infoPanel.Controls.Add(buttonPanel);
             Controls.Add(textLabel);
             textLabel.BringToFront();
+            FastKeyPressed += new EventHandler<FastKeyPressedEventArgs>(DialogBoxBaseForm_FastKeyPressed);
+        }
+
+        protected override void InitView()
+        {
+            base.InitView();
+            // «Назад» берёт быструю клавишу MoveTopDocument, как кнопка «Назад» меню (MenuBaseForm).
+            InitFastButton(btnBack, FastKeys.MoveTopDocument, false, false, true, false);
+            RegisterFastKeys();
+        }
+
+        private void DialogBoxBaseForm_FastKeyPressed(object sender, FastKeyPressedEventArgs e)
+        {
+            if (e.Key == Profile.FastKeys[FastKeys.MoveTopDocument].Key)
+            {
+                btnBack.PerformClick();
+                e.IsCommit = true;
+            }
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
+using QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIControlls;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 
@@ -69,6 +70,16 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm
             KeyPreview = true;
             Name = "MainFormView";
             ResumeLayout(false);
+            // Клавиши, которые формы передают диспетчеру устройств, главная форма отдаёт своим дочерним (FastKeyDown).
+            DeviceManager.GetUniqueInstance().KeyDown += manager_KeyDown;
+            FormClosed += delegate { DeviceManager.GetUniqueInstance().KeyDown -= manager_KeyDown; };
+        }
+
+        private void manager_KeyDown(object sender, KeyDownEventArgs e)
+        {
+            bool commited;
+            FastKeyDown(sender, e, out commited);
+            e.FastKeyCommited = commited;
         }
 
         /// <summary>
