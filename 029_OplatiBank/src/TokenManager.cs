@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using OplatiBank.DataBase;
 using QuaneRen.Globals;
+using QuaneRen.MP2003.Globals;
 
 namespace OplatiBank
 {
@@ -45,23 +46,34 @@ namespace OplatiBank
 
         /// <summary>
         /// dbTypeCashDesk wins over dbType; both the old names (dbFirebird, dbPostgre,
-        /// dbMSSqlServer2000) and this tree's DBType names are taken.
+        /// dbMSSqlServer2000) and this tree's DBType names in any of their spellings (the till
+        /// writes DBType's ToString, e.g. FIREBIRD) are taken.
         /// </summary>
         private static IDbManager CreateDbManager()
         {
             var dbType = FileSettings.IsParameterExist("dbTypeCashDesk") ? FileSettings.GetString("dbTypeCashDesk")
                 : FileSettings.IsParameterExist("dbType") ? FileSettings.GetString("dbType") : string.Empty;
+            DBType type;
             switch (dbType)
             {
                 case "dbMSSqlServer2000":
-                case "MSSQL":
                     return new MsSqlDbManager();
                 case "dbPostgre":
-                case "PostgreSQL":
                     return new PgSqlDbManager();
                 case "dbFirebird":
-                case "Firebird":
                     return new FbDbManager();
+            }
+            if (Enum.TryParse(dbType, true, out type))
+            {
+                switch (type)
+                {
+                    case DBType.MSSQL:
+                        return new MsSqlDbManager();
+                    case DBType.PostgreSQL:
+                        return new PgSqlDbManager();
+                    case DBType.Firebird:
+                        return new FbDbManager();
+                }
             }
             throw new Exception("Не задан тип базы данных кассы (dbType).");
         }
