@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -11,7 +10,6 @@ using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.Clients;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms;
 using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.MainForm;
 using QuaneRen.MP2003.Globals.CashDesk;
-using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.WorkDayManagement;
 using Xunit;
 
@@ -73,7 +71,10 @@ namespace ProcessingCashDeskApp.Tests
 		[Fact]
 		public void TheClosedLoopAndExitWindowsShowEveryButtonAndTheMenuItsBackCaption()
 		{
-			ClosedLoopTests.Till("app_screen", center.Address);
+			// The profile's back key (MoveTopDocument) as the cash profile editor writes it: FastKeys number, key code.
+			ClosedLoopTests.Till("app_screen", center.Address,
+				"INSERT INTO CASHPROFILEKEY (CASHPROFILEID, CASHPROFILEKEYKEY, CASHPROFILEKEYVALUE) VALUES (7, " +
+				(int)FastKeys.MoveTopDocument + ", " + (int)Keys.Escape + ")");
 			ViewsTests.Hands hands = new ViewsTests.Hands("111", "111");
 			MainFormView main = null;
 			try
@@ -81,9 +82,6 @@ namespace ProcessingCashDeskApp.Tests
 				hands.Start();
 				main = Program.Start();
 				Assert.Equal(new Size(800, 600), main.ClientSize);
-				// The back key (MoveTopDocument) as a profile's hot keys would set it: the till's profile holds none.
-				((Dictionary<FastKeys, int>)typeof(CashFastKeys).GetField("keys", BindingFlags.NonPublic | BindingFlags.Instance)
-					.GetValue(PCashProfile.UniqueInstance.FastKeys))[FastKeys.MoveTopDocument] = (int)Keys.Escape;
 
 				// Клиент, Открыть счёт, Пополнить, Закрыть счёт, Услуги, Выписка, Счета-фактуры, Назад.
 				ClosedLoopView loop = ClosedLoopTests.OpenClosedLoop(main, hands);

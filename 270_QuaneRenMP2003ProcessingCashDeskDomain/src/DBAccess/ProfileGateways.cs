@@ -78,8 +78,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DBAccess
 	}
 
 	/// <summary>
-	/// Профиль процессинговой кассы: онлайн-профиль с параметрами и локальные профили. Цвета и быстрые клавиши
-	/// база кассы не хранит: профиль получает цвета по умолчанию и клавиши без кодов.
+	/// Профиль процессинговой кассы: онлайн-профиль с параметрами, быстрыми клавишами CASHPROFILEKEY и локальные
+	/// профили. Цвета база кассы не хранит: профиль получает цвета по умолчанию.
 	/// </summary>
 	public class PCashProfileGateway : PCashDbGateway, IPCashProfileGateway
 	{
@@ -103,8 +103,23 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DBAccess
 				throw new MPDataAccessException(String.Format("Профиль кассы {0} не найден.", onlineProfileId));
 			}
 			return new PCashProfile(cashProfile.CashProfileID, cashProfile.CashProfileName,
-				cashParametersGateway.Load(onlineProfileId), new CashColors(null), new CashFastKeys(null),
+				cashParametersGateway.Load(onlineProfileId), new CashColors(null), LoadFastKeys(onlineProfileId),
 				localProfiles, currentLocalProfileId);
+		}
+
+		/// <summary>
+		/// Быстрые клавиши профиля, как их пишет редактор профиля кассы: ключ - FastKeys, значение - код клавиши (Keys).
+		/// </summary>
+		private CashFastKeys LoadFastKeys(int cashProfileID)
+		{
+			Dictionary<FastKeys, int> keys = new Dictionary<FastKeys, int>();
+			DataTable table = Select("select CASHPROFILEKEYKEY, CASHPROFILEKEYVALUE from CASHPROFILEKEY where CASHPROFILEID=:CASHPROFILEID and DELFLAG=0",
+				Params("CASHPROFILEKEY", "CASHPROFILEID", cashProfileID));
+			foreach (DataRow row in table.Rows)
+			{
+				keys[(FastKeys)ToInt(row[0])] = ToInt(row[1]);
+			}
+			return new CashFastKeys(keys);
 		}
 
 		public PCashProfile LoadBySarea(int sareaId, ICollection<LocalProfile> localProfiles, int currentLocalProfileId)

@@ -120,6 +120,16 @@ CREATE TABLE CASHPROFILEBPVG (
 	UPDATENUM integer DEFAULT 0 NOT NULL,
 	PRIMARY KEY (CASHPROFILEID, CASHPROFILEBPVGKEY)
 );
+/* The online profile's hot keys, as the SA manager's cash profile editor writes them: CASHPROFILEKEYKEY is FastKeys,
+   CASHPROFILEKEYVALUE the key's code (System.Windows.Forms.Keys). */
+CREATE TABLE CASHPROFILEKEY (
+	CASHPROFILEID integer NOT NULL,
+	CASHPROFILEKEYKEY integer NOT NULL,
+	CASHPROFILEKEYVALUE integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (CASHPROFILEID, CASHPROFILEKEYKEY)
+);
 
 /* Cashiers, their groups and the groups' permissions (CASHIERPVGKEY is CashierPermissions, value 1 = allowed), and
    the sales areas a cashier under area control may work in; DataServer columns. CASHIERKEY is the cashier's
