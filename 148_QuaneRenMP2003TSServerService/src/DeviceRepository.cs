@@ -495,6 +495,7 @@ namespace QuaneRen.MP2003.TSServer.Service
             if (driverList.ContainsKey(deviceName))
             {
                 iDevice = (IDevice)Activator.CreateInstance(driverList[deviceName]);
+                QuaneRen.Devices.SerialDataEvents.Watch(iDevice);
             }
             else
             {

@@ -10,9 +10,10 @@ namespace QuaneRen.Devices
 	/// Событие SerialPort.DataReceived для драйверов, созданных DeviceInfo. Mono 6.8 объявляет это
 	/// событие, но никогда его не вызывает; здесь оно вызывается так, как его вызывает .NET Framework:
 	/// SerialData.Chars, когда в открытом драйвером порту ждут байты, один раз, пока обработчик не
-	/// вернется. Под .NET Framework (нет Mono.Runtime) ничего не делается.
+	/// вернется. Под .NET Framework (нет Mono.Runtime) ничего не делается. Драйвер, созданный не
+	/// DeviceInfo (повторный драйвер TS-сервера 148), берется под наблюдение здесь же.
 	/// </summary>
-	internal static class SerialDataEvents
+	public static class SerialDataEvents
 	{
 		private static readonly bool isMono = Type.GetType("Mono.Runtime") != null;
 		private static readonly MethodInfo onDataReceived = typeof(SerialPort).GetMethod("OnDataReceived",

@@ -35,7 +35,7 @@ namespace TSServer.Tests
 			using (StandInProcess reader = new StandInProcess("Z2CardReader.exe"))
 			using (StandInProcess display = new StandInProcess("SerialCustomerDisplay.exe"))
 			using (Turnstile gate = new Turnstile(System.Net.IPAddress.Loopback, 0))
-			using (CenterService center = new CenterService(50000, Card))
+			using (CenterService center = new CenterService(75000, Card))
 			using (TsService ts = new TsService("qr_ts_jobs", string.Format(
 				"INSERT INTO TSSERVERCFG (KEY, VALUE) VALUES (3, '1'), (20, '{0}');" +
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'TS');" +
@@ -69,7 +69,7 @@ namespace TSServer.Tests
 				reader.WaitFor("SENT");
 				Assert.True(TsService.WaitFor(() => gate.Events.Contains("close"), 30), ts.Log());
 				Assert.Equal(new[] { "open", "close" }, gate.Events);
-				Assert.Equal(25000m, center.Sum());
+				Assert.Equal(50000m, center.Sum());
 				display.WaitFor("ROW 1 Pass");
 				Assert.StartsWith("ROW 2 Price 250", display.WaitFor("ROW 2 P"));
 				Assert.True(TsService.WaitFor(() => Convert.ToInt64(ts.Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1")) == 1, 20), ts.Log());
@@ -82,6 +82,16 @@ namespace TSServer.Tests
 				reader.Send("mifare 0A0B0C0D");
 				reader.WaitFor("SENT");
 				Assert.True(TsService.WaitFor(() => gate.Events.Length == 4, 30), ts.Log());
+				Assert.Equal(25000m, center.Sum());
+
+				// the console's restart inside the running service: 148 makes the reader again from the driver type it
+				// kept (not through DeviceInfo), and its card still reaches the engine
+				ts.Server.Stop();
+				ts.Server.Start();
+				Assert.True(TsService.WaitFor(() => ts.Server.GetState().IsMainServerLaunched, 30), ts.Log());
+				reader.Send("mifare 0A0B0C0D");
+				reader.WaitFor("SENT");
+				Assert.True(TsService.WaitFor(() => gate.Events.Length == 6, 30), ts.Log());
 				Assert.Equal(0m, center.Sum());
 			}
 		}
