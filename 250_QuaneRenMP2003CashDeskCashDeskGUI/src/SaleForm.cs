@@ -34,6 +34,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		private readonly DataHolder dataHolder;
 		private Receipt receipt;
 		private decimal quantity = 1;
+		private Money? cardSum;
+		private CashDeskPaymentType cardType;
 		private string syncText = "";
 		private string sknoText = "";
 
@@ -198,6 +200,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 					{
 						Login(input);
 					}
+					else if (cardSum != null)
+					{
+						PayByCode(input);
+					}
 					else if (input.Length > 0)
 					{
 						AddArticle(input);
@@ -260,6 +266,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				case Keys.Escape:
 					inputBox.Clear();
 					quantity = 1;
+					cardSum = null;
 					RefreshState();
 					break;
 				default:
@@ -391,9 +398,28 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				ShowDomainMessage(MessageType.Error, "Неверная сумма: " + text);
 				return false;
 			}
-			// банковская карта - терминал подсистемы Pinpad, бонусная/подарочная карта и сертификат - свои терминалы
-			bool paid = type == CashDeskPaymentType.BONUSCARD ? receipt.BonusCardPayment(sum)
-				: type == CashDeskPaymentType.Certificate ? receipt.CertificatePayment(sum) : receipt.BankCardPayment(sum);
+			if (type == CashDeskPaymentType.Certificate || (type == CashDeskPaymentType.BONUSCARD
+				&& (receipt.ReceiptDiscount == null || receipt.ReceiptDiscount.Client == null || string.IsNullOrEmpty(receipt.ReceiptDiscount.Client.CardCode))))
+			{
+				// сумма запомнена: следующий ввод - номер сертификата (подарочной карты, если у чека нет карты клиента)
+				cardSum = sum;
+				cardType = type;
+				RefreshState();
+				return true;
+			}
+			// банковская карта - терминал подсистемы Pinpad, бонусы карты клиента чека - терминал устройства 3
+			bool paid = type == CashDeskPaymentType.BONUSCARD ? receipt.BonusCardPayment(sum, null) : receipt.BankCardPayment(sum);
+			RefreshState();
+			return paid;
+		}
+
+		/// <summary>Оплата сертификатом или подарочной картой с введённым (отсканированным) номером на сумму, заданную Ctrl+F4 (Shift+F4).</summary>
+		private bool PayByCode(string code)
+		{
+			Money sum = cardSum.Value;
+			cardSum = null;
+			bool paid = code.Length > 0 && receipt != null && receipt.IsOpen
+				&& (cardType == CashDeskPaymentType.Certificate ? receipt.CertificatePayment(sum, code) : receipt.BonusCardPayment(sum, code));
 			RefreshState();
 			return paid;
 		}
@@ -442,6 +468,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			{
 				promptLabel.Text = "Пароль кассира:";
 				inputBox.PasswordChar = '*';
+			}
+			else if (cardSum != null)
+			{
+				promptLabel.Text = (cardType == CashDeskPaymentType.Certificate ? "Сертификат на " : "Подарочная карта на ") + cardSum.Value + ":";
+				inputBox.PasswordChar = '\0';
 			}
 			else
 			{

@@ -61,22 +61,28 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		public bool BankCardPayment(Money sum)
 		{
-			return TerminalPayment(sum, CardTerminal(Devices), CashDeskPaymentType.Card);
+			return TerminalPayment(sum, CardTerminal(Devices), CashDeskPaymentType.Card, null);
 		}
 
-		/// <summary>Оплата бонусной или подарочной картой (046, 070) терминалом устройства 3.</summary>
-		public bool BonusCardPayment(Money sum)
+		/// <summary>
+		/// Оплата бонусной или подарочной картой (046, 070) терминалом устройства 3: бонусы карты клиента чека
+		/// (code - null) или подарочная карта с номером code (данные виртуального порта, когда терминал их ждёт).
+		/// </summary>
+		public bool BonusCardPayment(Money sum, string code)
 		{
-			return TerminalPayment(sum, TerminalById(Devices, BonusTerminalDeviceId), CashDeskPaymentType.BONUSCARD);
+			return TerminalPayment(sum, TerminalById(Devices, BonusTerminalDeviceId), CashDeskPaymentType.BONUSCARD, code);
 		}
 
-		/// <summary>Оплата сертификатом (040/052, 044) терминалом устройства 6.</summary>
-		public bool CertificatePayment(Money sum)
+		/// <summary>
+		/// Оплата сертификатом с номером code (040, 052) терминалом устройства 6: номер - первый доп. параметр
+		/// операции (040) или данные виртуального порта, когда терминал их ждёт (052).
+		/// </summary>
+		public bool CertificatePayment(Money sum, string code)
 		{
-			return TerminalPayment(sum, TerminalById(Devices, CertificateTerminalDeviceId), CashDeskPaymentType.Certificate);
+			return TerminalPayment(sum, TerminalById(Devices, CertificateTerminalDeviceId), CashDeskPaymentType.Certificate, code);
 		}
 
-		private bool TerminalPayment(Money sum, DeviceManager.BankTerminal terminal, CashDeskPaymentType paymentType)
+		private bool TerminalPayment(Money sum, DeviceManager.BankTerminal terminal, CashDeskPaymentType paymentType, string code)
 		{
 			if (!IsOpen || receiptItems.Count == 0)
 			{
@@ -91,13 +97,44 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				return Error("Банковский терминал не подключен.", true);
 			}
+			// смена открыта до операции терминала: ею пользуются сертификаты (052)
+			if (!IsPaymentMode && !OpenSession())
+			{
+				return false;
+			}
 			PaymentParameters paid;
 			DeviceManager.MPBankTerminalManager manager = null;
+			// номер - на первый запрос терминала; тот же запрос снова (номер не подошёл) прерывает операцию
+			string ask = null;
+			StatusMessageEventHandler scan = delegate(object sender, QuaneRen.Devices.MessageEventArgs e)
+			{
+				if (ask == null)
+				{
+					ask = e.Message;
+					terminal.Driver.VirtualPort(code);
+				}
+				else if (e.Message != ask && e.Message.EndsWith(ask))
+				{
+					terminal.Driver.Stop();
+				}
+			};
 			try
 			{
 				manager = devices.BankTerminalHolder.GetBankTerminalManager(terminal);
-				paid = manager.ExecuteTransaction(sum, null, manager.FirstSupported(TransactionType.PayPaymentCard, TransactionType.Payment, TransactionType.BonusPayment, TransactionType.DepositPaymentAccount),
-					CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
+				TransactionType type = manager.FirstSupported(TransactionType.PayPaymentCard, TransactionType.Payment, TransactionType.BonusPayment, TransactionType.DepositPaymentAccount,
+					TransactionType.Deposit, TransactionType.Pay, TransactionType.Purchase, TransactionType.Guarantee);
+				if (code != null)
+				{
+					SumPaymentInProcess = sum;
+					TransactionInfoParameter[] ext = terminal.Driver.GetExtendedParameters(type);
+					if (ext.Length > 0)
+					{
+						ext[0].Value = code;
+						terminal.Driver.CheckExtendedParameters(ext, type);
+					}
+					terminal.Driver.StatusMessage += scan;
+				}
+				paid = manager.ExecuteTransaction(sum, null, type, CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
 			}
 			catch (Exception ex)
 			{
@@ -106,6 +143,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			finally
 			{
+				terminal.Driver.StatusMessage -= scan;
 				devices.BankTerminalHolder.FreeBankTerminalManager(manager);
 			}
 			if (paid == null)
@@ -144,7 +182,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				manager = devices.BankTerminalHolder.GetBankTerminalManager(terminal);
 				original.IsCancelPayment = true;
-				manager.ExecuteTransaction(sum, original, manager.FirstSupported(TransactionType.CancelPayCard, TransactionType.PaymentCancel, TransactionType.Cancel, TransactionType.UnholdMoney, TransactionType.DepositPaymentCancelByCard, TransactionType.CancelPayment, TransactionType.PaymentRollback),
+				manager.ExecuteTransaction(sum, original, manager.FirstSupported(TransactionType.CancelPayCard, TransactionType.PaymentCancel, TransactionType.Cancel, TransactionType.UnholdMoney, TransactionType.DepositPaymentCancelByCard, TransactionType.CancelPayment, TransactionType.PaymentRollback,
+					TransactionType.RefundDeposit, TransactionType.CompleatCancel, TransactionType.Refund, TransactionType.Cancellation),
 					CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
 				return true;
 			}

@@ -831,15 +831,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			if (!IsPaymentMode)
 			{
 				// смена открыта до первой оплаты: ею пользуются оплаты (сертификаты 052)
-				try
+				if (!OpenSession())
 				{
-					Session = SessionInfo.OpenOrCreate(DomainDb.Open(domainCommon), CurrentCashProfile, domainCommon != null ? domainCommon.CurrentCashierId : 0);
-					CashDeskDomainService.GetUniqueInstance().SetSession(Session);
-				}
-				catch (Exception ex)
-				{
-					Log.Write(ex, this);
-					return Error(ex.Message, true);
+					return false;
 				}
 				IsPaymentMode = true;
 				Recalc();
@@ -863,6 +857,22 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				// чек не закрыт: оплата снимается, чек ждёт её снова
 				payments.RemoveAt(payments.Count - 1);
+				Log.Write(ex, this);
+				return Error(ex.Message, true);
+			}
+			return true;
+		}
+
+		/// <summary>Смена кассы открыта (или открывается) для оплат чека; ошибка - сообщение и false.</summary>
+		private bool OpenSession()
+		{
+			try
+			{
+				Session = SessionInfo.OpenOrCreate(DomainDb.Open(domainCommon), CurrentCashProfile, domainCommon != null ? domainCommon.CurrentCashierId : 0);
+				CashDeskDomainService.GetUniqueInstance().SetSession(Session);
+			}
+			catch (Exception ex)
+			{
 				Log.Write(ex, this);
 				return Error(ex.Message, true);
 			}
