@@ -803,8 +803,8 @@ CREATE TABLE IF NOT EXISTS DATAPUMPCONFIG (
 	VALUE varchar(255),
 	PRIMARY KEY (PROFILEID, KEY)
 );
-/* Client forms web gate plug-in (011): the online cash profile's parameters it reads (270 PCashProfileGateway,
-   CashPvg/CashSPvg keys) and the keys of the back requests and form results it files. */
+/* Client forms web gate plug-in (011): the online cash profile's parameters and hot keys it reads (270
+   PCashProfileGateway, CashPvg/CashSPvg/FastKeys keys) and the keys of the back requests and form results it files. */
 CREATE TABLE IF NOT EXISTS CASHPROFILEPVG (
 	CASHPROFILEID integer NOT NULL,
 	CASHPROFILEPVGKEY integer NOT NULL,
@@ -820,5 +820,13 @@ CREATE TABLE IF NOT EXISTS CASHPROFILESPVG (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL,
 	PRIMARY KEY (CASHPROFILEID, CASHPROFILESPVGKEY)
+);
+CREATE TABLE IF NOT EXISTS CASHPROFILEKEY (
+	CASHPROFILEID integer NOT NULL,
+	CASHPROFILEKEYKEY integer NOT NULL,
+	CASHPROFILEKEYVALUE integer,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	PRIMARY KEY (CASHPROFILEID, CASHPROFILEKEYKEY)
 );
 INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('BACKREQUEST', 'REQUESTID', 0), ('CLNTFORMRESULT', 'CLNTFORMRESULTID', 0) ON CONFLICT DO NOTHING;
