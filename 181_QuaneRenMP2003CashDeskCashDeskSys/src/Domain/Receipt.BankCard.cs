@@ -97,8 +97,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				return Error("Банковский терминал не подключен.", true);
 			}
-			// смена открыта до операции терминала: ею пользуются сертификаты (052)
-			if (!IsPaymentMode && !OpenSession())
+			// режим оплаты до операции терминала: смена открыта (ею пользуются сертификаты 052), покупка рассчитана (070)
+			if (!StartPayment())
 			{
 				return false;
 			}
@@ -139,7 +139,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			catch (Exception ex)
 			{
 				Log.Write(ex, this);
-				return Error(ex.Message, true);
+				return PaymentFailed(ex.Message);
 			}
 			finally
 			{
@@ -148,7 +148,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			if (paid == null)
 			{
-				return Error("Операция по карте не выполнена.", true);
+				return PaymentFailed("Операция по карте не выполнена.");
 			}
 			CashDeskPaymentType current = CurrentPaymentType;
 			CurrentPaymentType = paymentType;
@@ -172,6 +172,17 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				paymentTerminals[payments[count]] = terminal;
 			}
 			return accepted;
+		}
+
+		/// <summary>Операция терминала не прошла: сообщение и false; оплат нет - чек выходит из режима оплаты, как при отмене последней.</summary>
+		private bool PaymentFailed(string message)
+		{
+			if (payments.Count == 0)
+			{
+				IsPaymentMode = false;
+				Recalc();
+			}
+			return Error(message, true);
 		}
 
 		private bool CancelAtTerminal(DeviceManager.BankTerminal terminal, Money sum, PaymentParameters original)

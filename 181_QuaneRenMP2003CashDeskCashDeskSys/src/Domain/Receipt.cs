@@ -828,18 +828,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			{
 				return Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty), true);
 			}
-			if (!IsPaymentMode)
+			if (!StartPayment())
 			{
-				// смена открыта до первой оплаты: ею пользуются оплаты (сертификаты 052)
-				if (!OpenSession())
-				{
-					return false;
-				}
-				IsPaymentMode = true;
-				Recalc();
-				Hashtable start = new Hashtable();
-				start.Add(CashDeskEventInfo.Receipt, this);
-				EventCenter.SendEvent(CashDeskEvents.StartPaymentWindow, start);
+				return false;
 			}
 			PaymentData payment = new PaymentData(CurrentPaymentType, sum);
 			// данные операции терминала (ACode, RCode, номер карты) остаются у оплаты
@@ -859,6 +850,28 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				payments.RemoveAt(payments.Count - 1);
 				Log.Write(ex, this);
 				return Error(ex.Message, true);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Режим оплаты до первой оплаты (и до операции терминала): смена открыта, скидки рассчитаны модулем скидок в
+		/// режиме оплаты (070 регистрирует покупку, по ней платят бонусами). Ошибка смены - сообщение и false.
+		/// </summary>
+		private bool StartPayment()
+		{
+			if (!IsPaymentMode)
+			{
+				// смена открыта до первой оплаты: ею пользуются оплаты (сертификаты 052)
+				if (!OpenSession())
+				{
+					return false;
+				}
+				IsPaymentMode = true;
+				Recalc();
+				Hashtable start = new Hashtable();
+				start.Add(CashDeskEventInfo.Receipt, this);
+				EventCenter.SendEvent(CashDeskEvents.StartPaymentWindow, start);
 			}
 			return true;
 		}
