@@ -20,7 +20,7 @@ namespace CashDeskPlugins.Tests
 	/// <summary>
 	/// The certificate service as the online-certificate terminals (040, 052) reach it: the web gate core (158) started
 	/// in-process as 137 starts it, on a free 127.0.0.1 port, with its SQL functions plug-in (159) turned on; a
-	/// MobileDataServer database qr_pay_webgate on PostgreSQL (127.0.0.1:54329) holds the plug-in's tables, the
+	/// MobileDataServer database of its own test assembly's name (qr_pay_…) on PostgreSQL (127.0.0.1:54329) holds the plug-in's tables, the
 	/// certificates (Certificates.sql) and the functions GetCertificate, Payment, GetPayment, DeletePayment (040, 052),
 	/// ValidateCertificate, SaleCertificate, CancelSaleCertificate (044), saved
 	/// through the plug-in's gateways as its settings dialog saves them.
@@ -28,7 +28,8 @@ namespace CashDeskPlugins.Tests
 	public sealed class CertificateGate : IDisposable
 	{
 		public const string Server = "127.0.0.1:54329";
-		public const string DbName = "qr_pay_webgate";
+		// compiled into two test assemblies that run side by side: each has a database of its own
+		public static readonly string DbName = "qr_pay_" + typeof(CertificateGate).Assembly.GetName().Name.Replace(".", "_").ToLowerInvariant();
 
 		public readonly int Port;
 		readonly WebGateCoreManager core = new WebGateCoreManager();
@@ -45,7 +46,7 @@ namespace CashDeskPlugins.Tests
 			Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Certificates.sql")));
 
 			// the plug-in's database is the program's (its settings file)
-			string settingsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_pay_webgate.xml");
+			string settingsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, DbName + ".xml");
 			File.Delete(settingsPath);
 			FileSettings.Init(settingsPath);
 			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());
