@@ -266,7 +266,7 @@ namespace Caldavex
                                     // The balance entries and the cashier summary are added only
                                     // for a positive balance. A zero or missing balance leaves the
                                     // keys absent.
-                                    if (resp.Balance != null && resp.Balance.Value > 0)
+                                    if (resp.Balance.HasValue && resp.Balance.Value > 0)
                                     {
                                         Money balance = new Money(resp.Balance.Value * 100);
                                         Money avlbonus = resp.AvailableBonusAmount != null ? new Money(resp.AvailableBonusAmount.Value * 100) : new Money();

@@ -204,6 +204,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 					{
 						PayByCode(input);
 					}
+					else if (onlineCode != null)
+					{
+						AddOnlineArticle(input);
+					}
 					else if (input.Length > 0)
 					{
 						AddArticle(input);
@@ -267,6 +271,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 					inputBox.Clear();
 					quantity = 1;
 					cardSum = null;
+					onlineCode = null;
 					RefreshState();
 					break;
 				default:
@@ -316,6 +321,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			}
 			// строка сразу с введённым количеством (его видят клиенты событий)
 			bool added = receipt.AddReceiptItem(code, null, ArticleInputType.Keyboard, false, true, quantity);
+			AskOnlineParameter(code);
 			quantity = 1;
 			RefreshState();
 			return added;
@@ -479,6 +485,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				promptLabel.Text = quantity != 1 ? "Количество " + quantity.ToString(CultureInfo.InvariantCulture) + ", код товара:" : "Код товара:";
 				inputBox.PasswordChar = '\0';
 			}
+			ShowOnlineParameter();
 
 			itemsList.BeginUpdate();
 			itemsList.Items.Clear();

@@ -7,7 +7,7 @@
 //                    the card by its code) - a card read (F2)
 //   Calculate        registers the purchase (PurchaseId) of the cheque, with a card or without: no promotions, its lines
 //                    come back as sent (no Discount); Balance, AvailableBonusAmount/AvailableAmount: the card's bonuses,
-//                    at most the cheque's sum - entering payment
+//                    at most the cheque's sum - entering payment; the log names the gift cards its lines sell (gift:N)
 //   CancelPurchase   cancels a purchase not confirmed and gives back what its payments wrote off; a purchase confirmed
 //                    is WrongOperationStatus - leaving payment, cancelling the receipt
 //   Discount         records the purchase's pays (Type, Amount) - printing the receipt; no promotions, no accrual
@@ -340,6 +340,7 @@ namespace CaldavexServer
 		{
 			CalculateResponse32 response = new CalculateResponse32 { OperationID = request.OperationId, DeviceLogicalID = request.DeviceLogicalId };
 			string card = CardOf(request.Identifier);
+			string gifts = "";
 			decimal balance = 0;
 			if (card != null && !bonuses.TryGetValue(card, out balance))
 			{
@@ -358,7 +359,13 @@ namespace CaldavexServer
 				response.Cheque = new ResponseChequeInfo();
 				if (request.Cheque != null && request.Cheque.Lines != null)
 					foreach (RequestChequeLine line in request.Cheque.Lines)
+					{
 						response.Cheque.Lines.Add(new ResponseChequeLine { PosID = line.PosIDVal ?? 0, Amount = line.AmountVal, Quantity = line.QuantityVal ?? 0, Barcode = line.Barcode, GoodsId = line.GoodsId });
+						if (line.Params != null)
+							foreach (RequestAdditionalParam param in line.Params.ParamsList)
+								if (param.Name == "GiftCertificateIdentifier")
+									gifts += " gift:" + param.Value;
+					}
 				if (card != null)
 				{
 					response.Balance = balance;
@@ -366,7 +373,7 @@ namespace CaldavexServer
 					response.AvailableAmount = response.AvailableBonusAmount;
 				}
 			}
-			Logged("Calculate " + request.PurchaseId + " " + card + " " + SumOf(request.Cheque).ToString(CultureInfo.InvariantCulture) + " -> " + (int)response.ErrorCode);
+			Logged("Calculate " + request.PurchaseId + " " + card + gifts + " " + SumOf(request.Cheque).ToString(CultureInfo.InvariantCulture) + " -> " + (int)response.ErrorCode);
 			return response;
 		}
 

@@ -19,7 +19,8 @@ namespace CashDesk.Tests
 	/// card, by a gift card whose number the cashier types next (046's gift-card terminal). F11 cancels the payment at
 	/// the service, the rest is paid in cash.
 	/// </summary>
-	public class CertificatePaymentTests : IClassFixture<CertificateGate>
+	[Collection("certificates")]
+	public class CertificatePaymentTests
 	{
 		readonly CertificateGate gate;
 

@@ -157,6 +157,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			IsOnlineArticleTransactionParametersForSend = false;
 		}
 
+		/// <summary>Параметры, которые служба онлайн-товара ждёт (режим получения): их читает обёртка.</summary>
+		internal void SetOnlineArticleTransactionParameters(IEnumerable<OnlineArticleTransactionParameter> parameters)
+		{
+			onlineParameters.Clear();
+			onlineParameters.AddRange(parameters);
+		}
+
 		#endregion
 
 		#region IDomainCommon

@@ -749,6 +749,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					return Error(string.Format(CashDeskStings.GetString(CashDeskStings.SaleNotAllowed), article.ArticleName, canSale.SalePolicyName), showMessage);
 				}
 			}
+			if (!InitOnlineArticle(item, showMessage))
+			{
+				return false;
+			}
 			item.ItemId = receiptItems.Count + 1;
 			receiptItems.Add(item);
 			CurrentReceiptItem = item;
@@ -803,7 +807,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		public void CancelReceiptItem(ReceiptItem item)
 		{
-			if (IsOpen && receiptItems.Contains(item))
+			if (IsOpen && receiptItems.Contains(item) && CancelOnlineTransactions(item))
 			{
 				item.IsCancel = true;
 				Recalc();
@@ -899,6 +903,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			int cashierId = domainCommon != null ? domainCommon.CurrentCashierId : 0;
 			Session = SessionInfo.OpenOrCreate(db, profile, cashierId);
 			CashDeskDomainService.GetUniqueInstance().SetSession(Session);
+			RunOnlineTransactions();
 
 			IDiscount lib = DiscountLib;
 			if (lib != null)
@@ -1182,7 +1187,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		/// </summary>
 		public bool CancelReceipt()
 		{
-			if (!IsOpen)
+			if (!IsOpen || !CancelOnlineTransactions(receiptItems.ToArray()))
 			{
 				return false;
 			}
