@@ -2,6 +2,9 @@ using System.Collections.Generic;
 using QuaneRen.Devices;
 using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.Globals.CashDesk;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
@@ -68,6 +71,38 @@ namespace ProcessingCashDesk.Tests
 			Assert.Single(reloaded.DevicesProfile.GetDevices(DeviceSubsystems.DrawerBox));
 			Assert.Single(reloaded.DevicesProfile.GetDevices(DeviceSubsystems.PrimaryPrinter));
 			SessionManager.Instance.CloseSession();
+		}
+
+		/// <summary>
+		/// Issue 46 job 3: the pawning account type that the SA manager's cash profile editor writes under its number (119)
+		/// leaves the main form's client section to that section's own key (ClientOperations): the closed loop shows, the
+		/// clients don't.
+		/// </summary>
+		[Fact]
+		public void APawningAccountTypeLeavesTheClientSectionToItsOwnKey()
+		{
+			TillDatabase db = new TillDatabase("profile_pawning",
+				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (7, 'Счета')",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 119, 12)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 121, 1)",
+				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, DATASERVERPATH, CASHPROFILEID) VALUES (2, 'Основной', 1, 2, 3, 'Касса 3', '', 7)");
+			SessionManager.Instance.ContextManager = db.ContextManager();
+			PCashSession session = SessionManager.Instance.OpenGuestSession();
+			PCashProfile before = PCashProfile.UniqueInstance;
+			try
+			{
+				LocalProfile[] locals = session.GetGateway<ILocalProfileGateway>().LoadProfiles();
+				PCashProfile.InitUniqueInstance(session.GetGateway<IPCashProfileGateway>().Load(7, locals, 2));
+
+				Assert.Equal(12, PCashProfile.UniqueInstance.Parameters.GetIntParameter(CashPvg.PawningAccountType));
+				IGuiController[] sections = new MainFormController(session).MenuControllers;
+				Assert.IsType<ClosedLoopController>(Assert.Single(sections));
+			}
+			finally
+			{
+				PCashProfile.InitUniqueInstance(before);
+				SessionManager.Instance.CloseSession();
+			}
 		}
 	}
 }

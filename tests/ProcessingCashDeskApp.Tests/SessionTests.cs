@@ -26,10 +26,10 @@ namespace ProcessingCashDeskApp.Tests
 		[Fact]
 		public void ASessionOpenedAfterTheLoginIsSavedAndClosed()
 		{
-			// Clients section (119); rights: exit (5), begin session (9), end session (66); a work day open an hour ago.
+			// Clients section (481); rights: exit (5), begin session (9), end session (66); a work day open an hour ago.
 			TillDatabase till = new TillDatabase("app_sess" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX"),
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (7, 'Счета')",
-				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 119, 1)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 481, 1)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 123, 2)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 182, 30)",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 447, 30)",

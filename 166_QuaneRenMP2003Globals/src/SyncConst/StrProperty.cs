@@ -18,9 +18,9 @@ namespace QuaneRen.MP2003.Globals
 			public enum PropertyKey
 			{
 				AlternativePackList = 2,
-				ExtBarcodeId = 2,
-				PackIsgroup = 2,
-				SubArtList = 2,
+				ExtBarcodeId = 4,
+				PackIsgroup = 5,
+				SubArtList = 6,
 				ArtDoNotApplyCampaign = 3
 			}
 		}
