@@ -59,7 +59,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
 		{
 			get
 			{
-				return Application.StartupPath + Path.DirectorySeparatorChar + "ReportBuilder.exe";
+				return Application.StartupPath + Path.DirectorySeparatorChar + "QuaneRen.ReportBuilder.exe";
 			}
 		}
 

@@ -24,7 +24,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// read-only grid's list is told to allow no new rows, as the first commit does for its own read-only views
         /// (UpdateCashProfileForm's parameterDataView), so that it edits only rows that are there. A grid without a list
         /// (no article chosen for the packs' grid) ends on Leave the edit of a list it hasn't (NullReference; Windows does
-        /// nothing then): it is lent an empty list for that Leave.
+        /// nothing then): it is lent an empty list for that Leave. Over a list that allows no new rows Mono's DataGrid moves
+        /// to the first row added to an empty list before it builds that row (IndexOutOfRange, which the DataView swallows),
+        /// so that the row never shows (a new article's first pack): the list is refreshed once that row is there.
         /// </summary>
         public override System.Windows.Forms.DataGrid DataGrid
         {
@@ -77,9 +79,29 @@ namespace QuaneRen.MP2003.SAManager.GUI
             if (manager == null)
                 return;
             if (manager.List is System.Data.DataView)
+            {
                 ((System.Data.DataView)manager.List).AllowNew = false;
+                this.WatchFirstRow(grid, manager);
+            }
             else if (manager.List is BindingSource)
                 ((BindingSource)manager.List).AllowNew = false;
+        }
+
+        private System.Data.DataTable watchedTable;
+        private System.Data.DataRowChangeEventHandler firstRowAdded;
+
+        private void WatchFirstRow(System.Windows.Forms.DataGrid grid, CurrencyManager manager)
+        {
+            if (this.watchedTable != null)
+                this.watchedTable.RowChanged -= this.firstRowAdded;
+            this.watchedTable = ((System.Data.DataView)manager.List).Table;
+            this.firstRowAdded = delegate(object sender, System.Data.DataRowChangeEventArgs e)
+            {
+                if (e.Action == System.Data.DataRowAction.Add && manager.Count == 1 && !grid.InvokeRequired)
+                    manager.Refresh();
+            };
+            if (this.watchedTable != null)
+                this.watchedTable.RowChanged += this.firstRowAdded;
         }
 
         /// <summary>

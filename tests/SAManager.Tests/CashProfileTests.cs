@@ -288,6 +288,51 @@ namespace SAManager.Tests
 			return id;
 		}
 
+		/// <summary>Issue 46 job 1: a profile added while the list window is open shows in the list at once.</summary>
+		[Fact]
+		public void AProfileAddedShowsInTheOpenListAtOnce()
+		{
+			QuaneRen.MP2003.SAManager.GUI.SAManagerProfile.GetInstance().LoadSettings();
+			int id = -1;
+			int listed = -1;
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					using (CashProfileForm form = new CashProfileForm(fixture.Manager.CashProfileFormDomain))
+					{
+						form.Show();
+						DataGrid grid = Field<DataGrid>(form, "cashProfileDataGrid");
+						for (int i = 0; i < 50; i++)
+						{
+							Application.DoEvents();
+							Thread.Sleep(50);
+						}
+						id = AddProfile("Касса ТП-46", "4646");
+						DateTime until = DateTime.Now.AddSeconds(20);
+						while (DateTime.Now < until && listed <= 0)
+						{
+							Application.DoEvents();
+							DataTable shown = grid.DataSource as DataTable;
+							listed = shown == null || !shown.Columns.Contains("CASHPROFILEID") ? -1 : shown.Select("CASHPROFILEID = " + id).Length;
+							Thread.Sleep(50);
+						}
+						form.Close();
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Null(error);
+			Assert.Equal(1, listed);
+		}
+
 		/// <summary>Job 2: a sales area made on the profile saves (the profile is among those the area window offers).</summary>
 		[Fact]
 		public void SalesAreaIsMadeOnTheProfile()

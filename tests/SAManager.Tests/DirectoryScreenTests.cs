@@ -605,6 +605,94 @@ namespace SAManager.Tests
 			Assert.True(unitsOpened);
 		}
 
+		/// <summary>
+		/// Issue 46 job 1: «Шаблоны штрихкодов» and «Числа» open as the menu opens them (windows of the main window, their
+		/// lists loaded in the background) without «Ошибка приложения»; a new article's first pack shows in its grid and
+		/// takes a click; «Отчеты» starts the report program the build makes.
+		/// </summary>
+		[Fact]
+		public void TheBarcodeAndNumberScreensOpenAndANewArticlesPackShows()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+			ThreadExceptionEventHandler handler = delegate(object sender, ThreadExceptionEventArgs e) { errors.Add(e.Exception.ToString()); };
+			int packRows = -1;
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					DomainsManager manager = DomainsManager.GetInstance();
+					using (Form parent = new Form())
+					{
+						parent.IsMdiContainer = true;
+						parent.Show();
+						foreach (Form form in new Form[] { new BarcForm(manager.BarcFormDomain), new NumbersForm(manager.NumbersFormDomain) })
+						{
+							form.MdiParent = parent;
+							form.Show();
+							Pump(2000);
+							form.Close();
+						}
+
+						IUpdateNomenclatureFormDomain domain = manager.UpdateNomenclatureFormDomain;
+						UpdateNomenclatureForm art = new UpdateNomenclatureForm(parent, UserActionType.Add, domain, -1, GroupId, PrcLevelId);
+						art.Show();
+						Pump(1000);
+						// The packs' tab, with its add button; then what the pack dialog's OK does.
+						((TabControl)AllControls(art).Find(delegate(Control c) { return c.Name == "artTabControl"; })).SelectedIndex = 1;
+						Pump(300);
+						PackEditInfo pack = new PackEditInfo();
+						pack.PackId = domain.IUpdatePackFormDomain.IPackDomain.IAdd.GetLatestPrimaryKey();
+						pack.PackName = "шт";
+						pack.IsDefault = true;
+						domain.IUpdatePackFormDomain.IPackDomain.IAdd.AddPack(pack);
+						Pump(500);
+						DataGrid grid = (DataGrid)AllControls(art).Find(delegate(Control c) { return c.Name == "packDataGrid"; });
+						packRows = ((Array)typeof(DataGrid).GetField("rows", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(grid)).Length;
+						grid.Focus();
+						grid.CurrentCell = new DataGridCell(0, 0);
+						Pump(300);
+						art.Hide();
+						art.Dispose();
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			Application.ThreadException += handler;
+			try
+			{
+				thread.SetApartmentState(ApartmentState.STA);
+				thread.Start();
+				Assert.True(thread.Join(60000));
+			}
+			finally
+			{
+				Application.ThreadException -= handler;
+			}
+			Assert.Null(error);
+			Assert.Empty(errors);
+			Assert.Equal(1, packRows);
+			// «Отчеты» starts ReportModulePath, by default this file of the program's folder: the one the build puts in bin/.
+			string report = Path.GetFileName((string)typeof(SAManagerProfile).Assembly.GetType("QuaneRen.MP2003.SAManager.GUI.Consts")
+				.GetProperty("DefaultReportModulePath").GetValue(null, null));
+			Assert.True(File.Exists(Path.Combine(SAManagerFixture.Script(""), "..", "..", "..", "bin", report)) ||
+				File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin", report)), report);
+		}
+
+		private static void Pump(int milliseconds)
+		{
+			DateTime until = DateTime.Now.AddMilliseconds(milliseconds);
+			while (DateTime.Now < until)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+		}
+
 		[Fact]
 		public void DirectoryWindowsAreBuilt()
 		{

@@ -78,6 +78,9 @@ namespace SAManager.Tests
 			schemeGate.Add(weekdays);
 			schemeGate.Add(weekend);
 			Assert.Equal(2L, Count("SELECT COUNT(*) FROM TRFSCHEMEITEM WHERE TRFSCHEMEID = " + weekdays.Id));
+			// Issue 46 job 1: the rows saved carry an update number, as the other list screens' rows do.
+			Assert.Equal(1L, Count("SELECT UPDATENUM FROM TRFSCHEME WHERE TRFSCHEMEID = " + weekdays.Id));
+			Assert.Equal(0L, Count("SELECT COUNT(*) FROM TRFSCHEMEITEM WHERE UPDATENUM = 0 AND TRFSCHEMEID = " + weekdays.Id));
 
 			// A second scheme of the same name is refused; a time in use stays.
 			TarifScheme same = new TarifScheme(weekend);
@@ -90,6 +93,9 @@ namespace SAManager.Tests
 			modified.Items.Add(new TarifSchemeItem(7, night.Id));
 			schemeGate.Modify(modified);
 			schemeGate.Delete(weekdays);
+			Assert.Equal(2L, Count("SELECT UPDATENUM FROM TRFSCHEME WHERE TRFSCHEMEID = " + weekend.Id));
+			Assert.Equal(2L, Count("SELECT COUNT(*) FROM TRFSCHEMEITEM WHERE UPDATENUM = 2 AND TRFSCHEMEID = " + weekend.Id));
+			Assert.Equal(2L, Count("SELECT UPDATENUM FROM TRFSCHEME WHERE TRFSCHEMEID = " + weekdays.Id));
 
 			// Reopened: the lists as the screens load them.
 			TarifScheme read = schemeGate.GetTarifSchemeObjects(false).Find(s => s.Id == weekend.Id);

@@ -442,7 +442,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
         }
 
         private void InitializeDataGridStile() {
-            DataGridTableStyle tableStyle = new DataGridTableStyle();
+            DataGridTableStyle tableStyle = new GUI.DataGridTableStyle();
 
             SaManagerColoredTextBoxColumn barcNameColumn = new SaManagerColoredTextBoxColumn();
             barcNameColumn.HeaderText = UIResourceManager.GetString("BarcNameHeaderText");

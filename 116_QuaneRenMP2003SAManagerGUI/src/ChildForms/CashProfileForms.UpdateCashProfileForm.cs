@@ -541,7 +541,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
         private void InitKeysGroupDataGridStyles()
         {
             // Create and initialize DataTableStyle object
-            DataGridTableStyle keysGroupTableStyle = new DataGridTableStyle();
+            DataGridTableStyle keysGroupTableStyle = new GUI.DataGridTableStyle();
 
             // Create and initialize ShortDescription Column style
             SaManagerColoredTextBoxColumn shortDescriptionColumnStyle = new SaManagerColoredTextBoxColumn();

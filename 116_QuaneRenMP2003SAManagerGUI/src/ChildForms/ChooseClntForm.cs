@@ -472,7 +472,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
 		private void InitialiseDataGrid()
 		{
-			DataGridTableStyle clntTableStyle = new DataGridTableStyle();
+			DataGridTableStyle clntTableStyle = new GUI.DataGridTableStyle();
 
 			// If not dynamically created the settings were lost in the Designer.
 			SaManagerColoredTextBoxColumn clntNameTextBoxColumn = new SaManagerColoredTextBoxColumn();

@@ -408,7 +408,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
 		private void TuneDataGrid()
 		{
-			DataGridTableStyle	tableStyle = new DataGridTableStyle();
+			DataGridTableStyle	tableStyle = new GUI.DataGridTableStyle();
 				
 			//	имя константы
 			SaManagerColoredTextBoxColumn nameColumn = new SaManagerColoredTextBoxColumn();

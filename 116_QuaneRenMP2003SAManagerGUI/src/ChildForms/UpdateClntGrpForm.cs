@@ -826,7 +826,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 		private void _InitializeDataGridStiles() {
 			allDiscsDataGrid.DataSource = discDataView;
 
-			DataGridTableStyle tableStyle = new DataGridTableStyle();
+			DataGridTableStyle tableStyle = new GUI.DataGridTableStyle();
 			SaManagerColoredTextBoxColumn nameBoxColumn = new SaManagerColoredTextBoxColumn();
 			nameBoxColumn.MappingName = showDiscDomain.DiscNameColumnName;
 			// The single column fills the grid minus the vertical scroll bar and 4 pixels for
@@ -850,7 +850,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 			allDiscsDataGrid.TableStyles.Add(tableStyle);
 
 			allBonusesDataGrid.DataSource = bonusDataView;
-			tableStyle = new DataGridTableStyle();
+			tableStyle = new GUI.DataGridTableStyle();
 			nameBoxColumn = new SaManagerColoredTextBoxColumn();
 			nameBoxColumn.MappingName = showBonusDomain.BonusNameColumnName;
 			nameBoxColumn.Width = allBonusesDataGrid.Width - SystemInformation.VerticalScrollBarWidth - 4;

@@ -68,7 +68,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 				Column("TIME") + ", " + Column("VAL") + (hasManualInput ? ", " + Column("MANUALINP") : string.Empty);
 			string values = ":" + Column("ID") + ", :" + Column("NAME") + ", :" + Column("COND") + ", :" + Column("DATE") + ", :" +
 				Column("TIME") + ", :" + Column("VAL") + (hasManualInput ? ", :" + Column("MANUALINP") : string.Empty);
-			SADataBase.Execute("INSERT INTO " + table + " (" + columns + ", DELFLAG) VALUES (" + values + ", 0)", pars.ToArray());
+			SADataBase.Execute("INSERT INTO " + table + " (" + columns + ", DELFLAG, UPDATENUM) VALUES (" + values + ", 0, 1)", pars.ToArray());
 			item.IsDeleted = false;
 			ModificationManager.TableModified(table);
 		}
@@ -82,7 +82,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		public void Delete(T item)
 		{
 			CurrentSAUser.Instance.Demand(permissionObject, Permission.Delete);
-			SADataBase.Execute("UPDATE " + table + " SET DELFLAG = 1 WHERE " + Column("ID") + " = :" + Column("ID"),
+			SADataBase.Execute("UPDATE " + table + " SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE " + Column("ID") + " = :" + Column("ID"),
 				SADataBase.P(table, Column("ID"), item.Id));
 			item.IsDeleted = true;
 			ModificationManager.TableModified(table);
@@ -103,7 +103,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 				Column("COND") + " = :" + Column("COND") + ", " + Column("DATE") + " = :" + Column("DATE") + ", " +
 				Column("TIME") + " = :" + Column("TIME") + ", " + Column("VAL") + " = :" + Column("VAL") +
 				(hasManualInput ? ", " + Column("MANUALINP") + " = :" + Column("MANUALINP") : string.Empty) +
-				", DELFLAG = :DELFLAG WHERE " + Column("ID") + " = :" + Column("ID"), pars.ToArray());
+				", DELFLAG = :DELFLAG, UPDATENUM = UPDATENUM + 1 WHERE " + Column("ID") + " = :" + Column("ID"), pars.ToArray());
 			item.IsDeleted = delFlag != 0;
 			ModificationManager.TableModified(table);
 		}

@@ -59,7 +59,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			int id = SADataBase.NewId(Table, "MSGSUBCONDID");
 			SADataBase.InTransaction(delegate
 			{
-				SADataBase.Execute("INSERT INTO MSGSUBCOND (MSGSUBCONDID, MSGSUBCONDNAME, DELFLAG) VALUES (:MSGSUBCONDID, :MSGSUBCONDNAME, 0)",
+				SADataBase.Execute("INSERT INTO MSGSUBCOND (MSGSUBCONDID, MSGSUBCONDNAME, DELFLAG, UPDATENUM) VALUES (:MSGSUBCONDID, :MSGSUBCONDNAME, 0, 1)",
 					SADataBase.P(Table, "MSGSUBCONDID", id),
 					SADataBase.P(Table, "MSGSUBCONDNAME", cond.Name));
 				WriteItems(id, cond);
@@ -78,7 +78,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		public void Delete(MsgSubCond cond)
 		{
 			CurrentSAUser.Instance.Demand(PermissionObject.MsgSubCond, Permission.Delete);
-			SADataBase.Execute("UPDATE MSGSUBCOND SET DELFLAG = 1 WHERE MSGSUBCONDID = :MSGSUBCONDID",
+			SADataBase.Execute("UPDATE MSGSUBCOND SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBCONDID = :MSGSUBCONDID",
 				SADataBase.P(Table, "MSGSUBCONDID", cond.Id));
 			cond.IsDeleted = true;
 			ModificationManager.TableModified(Table);
@@ -94,7 +94,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			SADataBase.InTransaction(delegate
 			{
-				SADataBase.Execute("UPDATE MSGSUBCOND SET MSGSUBCONDNAME = :MSGSUBCONDNAME, DELFLAG = 0 WHERE MSGSUBCONDID = :MSGSUBCONDID",
+				SADataBase.Execute("UPDATE MSGSUBCOND SET MSGSUBCONDNAME = :MSGSUBCONDNAME, DELFLAG = 0, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBCONDID = :MSGSUBCONDID",
 					SADataBase.P(Table, "MSGSUBCONDNAME", cond.Name),
 					SADataBase.P(Table, "MSGSUBCONDID", cond.Id));
 				SADataBase.Execute("DELETE FROM MSGSUBCONDITEM WHERE MSGSUBCONDID = :MSGSUBCONDID", SADataBase.P(ItemTable, "MSGSUBCONDID", cond.Id));
@@ -108,7 +108,8 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			for (int i = 0; i < cond.Items.Count; i++)
 				SADataBase.Execute(
-					"INSERT INTO MSGSUBCONDITEM (MSGSUBCONDID, ITEMORDER, ITEMNAME, MSGCOND, MSGTEXT) VALUES (:MSGSUBCONDID, :ITEMORDER, :ITEMNAME, :MSGCOND, :MSGTEXT)",
+					"INSERT INTO MSGSUBCONDITEM (MSGSUBCONDID, ITEMORDER, ITEMNAME, MSGCOND, MSGTEXT, UPDATENUM) " +
+					"SELECT :MSGSUBCONDID, :ITEMORDER, :ITEMNAME, :MSGCOND, :MSGTEXT, UPDATENUM FROM MSGSUBCOND WHERE MSGSUBCONDID = :MSGSUBCONDID",
 					SADataBase.P(ItemTable, "MSGSUBCONDID", id),
 					SADataBase.P(ItemTable, "ITEMORDER", i + 1),
 					SADataBase.P(ItemTable, "ITEMNAME", cond.Items[i].Name),
@@ -205,8 +206,8 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			CurrentSAUser.Instance.Demand(PermissionObject.MsgSub, Permission.Create);
 			sub.Id = SADataBase.NewId(Table, "MSGSUBID");
 			SADataBase.Execute(
-				"INSERT INTO MSGSUB (MSGSUBID, MSGSUBNAME, MSGCLIENTID, MSGSUBSYSTEM, MSGSUBCONDID, DELFLAG) " +
-				"VALUES (:MSGSUBID, :MSGSUBNAME, :MSGCLIENTID, :MSGSUBSYSTEM, :MSGSUBCONDID, 0)",
+				"INSERT INTO MSGSUB (MSGSUBID, MSGSUBNAME, MSGCLIENTID, MSGSUBSYSTEM, MSGSUBCONDID, DELFLAG, UPDATENUM) " +
+				"VALUES (:MSGSUBID, :MSGSUBNAME, :MSGCLIENTID, :MSGSUBSYSTEM, :MSGSUBCONDID, 0, 1)",
 				Fields(sub));
 			sub.IsDeleted = false;
 			ModificationManager.TableModified(Table);
@@ -221,7 +222,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		public void Delete(MsgSub sub)
 		{
 			CurrentSAUser.Instance.Demand(PermissionObject.MsgSub, Permission.Delete);
-			SADataBase.Execute("UPDATE MSGSUB SET DELFLAG = 1 WHERE MSGSUBID = :MSGSUBID", SADataBase.P(Table, "MSGSUBID", sub.Id));
+			SADataBase.Execute("UPDATE MSGSUB SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBID = :MSGSUBID", SADataBase.P(Table, "MSGSUBID", sub.Id));
 			sub.IsDeleted = true;
 			ModificationManager.TableModified(Table);
 		}
@@ -236,7 +237,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			SADataBase.Execute(
 				"UPDATE MSGSUB SET MSGSUBNAME = :MSGSUBNAME, MSGCLIENTID = :MSGCLIENTID, MSGSUBSYSTEM = :MSGSUBSYSTEM, " +
-				"MSGSUBCONDID = :MSGSUBCONDID, DELFLAG = 0 WHERE MSGSUBID = :MSGSUBID",
+				"MSGSUBCONDID = :MSGSUBCONDID, DELFLAG = 0, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBID = :MSGSUBID",
 				Fields(sub));
 			sub.IsDeleted = false;
 			ModificationManager.TableModified(Table);

@@ -59,7 +59,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			CurrentSAUser.Instance.Demand(PermissionObject.PaymentScheme, Permission.Create);
 			int id = SADataBase.NewId(Table, "PAYMENTSCHEMEID");
-			SADataBase.InTransaction(delegate { WriteItems(id, scheme); });
+			SADataBase.InTransaction(delegate { WriteItems(id, scheme, 1); });
 			scheme.Id = id;
 			scheme.IsDeleted = false;
 			ModificationManager.TableModified(Table);
@@ -74,7 +74,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		public void Delete(PaymentScheme scheme)
 		{
 			CurrentSAUser.Instance.Demand(PermissionObject.PaymentScheme, Permission.Delete);
-			SADataBase.Execute("UPDATE PAYMENTSCHEME SET DELFLAG = 1 WHERE PAYMENTSCHEMEID = :PAYMENTSCHEMEID",
+			SADataBase.Execute("UPDATE PAYMENTSCHEME SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE PAYMENTSCHEMEID = :PAYMENTSCHEMEID",
 				SADataBase.P(Table, "PAYMENTSCHEMEID", scheme.Id));
 			scheme.IsDeleted = true;
 			ModificationManager.TableModified(Table);
@@ -90,25 +90,29 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			SADataBase.InTransaction(delegate
 			{
+				// The rows are written anew: they take the scheme's update number raised by one.
+				int updateNum = SADataBase.ToInt(SADataBase.Scalar("SELECT MAX(UPDATENUM) FROM PAYMENTSCHEME WHERE PAYMENTSCHEMEID = :PAYMENTSCHEMEID",
+					SADataBase.P(Table, "PAYMENTSCHEMEID", scheme.Id))) + 1;
 				SADataBase.Execute("DELETE FROM PAYMENTSCHEME WHERE PAYMENTSCHEMEID = :PAYMENTSCHEMEID",
 					SADataBase.P(Table, "PAYMENTSCHEMEID", scheme.Id));
-				WriteItems(scheme.Id, scheme);
+				WriteItems(scheme.Id, scheme, updateNum);
 			});
 			scheme.IsDeleted = false;
 			ModificationManager.TableModified(Table);
 		}
 
-		private static void WriteItems(int id, PaymentScheme scheme)
+		private static void WriteItems(int id, PaymentScheme scheme, int updateNum)
 		{
 			foreach (PaymentSchemeItem item in scheme.Items)
 				SADataBase.Execute(
-					"INSERT INTO PAYMENTSCHEME (PAYMENTSCHEMEID, ITEMORDER, PAYMENTSCHEMENAME, ACCOUNTTYPEID, CURRENCYID, DELFLAG) " +
-					"VALUES (:PAYMENTSCHEMEID, :ITEMORDER, :PAYMENTSCHEMENAME, :ACCOUNTTYPEID, :CURRENCYID, 0)",
+					"INSERT INTO PAYMENTSCHEME (PAYMENTSCHEMEID, ITEMORDER, PAYMENTSCHEMENAME, ACCOUNTTYPEID, CURRENCYID, DELFLAG, UPDATENUM) " +
+					"VALUES (:PAYMENTSCHEMEID, :ITEMORDER, :PAYMENTSCHEMENAME, :ACCOUNTTYPEID, :CURRENCYID, 0, :UPDATENUM)",
 					SADataBase.P(Table, "PAYMENTSCHEMEID", id),
 					SADataBase.P(Table, "ITEMORDER", item.Order),
 					SADataBase.P(Table, "PAYMENTSCHEMENAME", scheme.Name),
 					SADataBase.P(Table, "ACCOUNTTYPEID", item.AccountType.Id),
-					SADataBase.P(Table, "CURRENCYID", item.Currency.Id));
+					SADataBase.P(Table, "CURRENCYID", item.Currency.Id),
+					SADataBase.P(Table, "UPDATENUM", updateNum));
 		}
 	}
 }

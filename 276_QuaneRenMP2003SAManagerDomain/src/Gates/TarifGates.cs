@@ -37,7 +37,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			CurrentSAUser.Instance.Demand(PermissionObject.TrfTime, Permission.Create);
 			time.Id = SADataBase.NewId(Table, "TRFTIMEID");
 			SADataBase.Execute(
-				"INSERT INTO TRFTIME (TRFTIMEID, TRFTIMENAME, TRFTIMEBEGIN, TRFTIMEEND, DELFLAG) VALUES (:TRFTIMEID, :TRFTIMENAME, :TRFTIMEBEGIN, :TRFTIMEEND, 0)",
+				"INSERT INTO TRFTIME (TRFTIMEID, TRFTIMENAME, TRFTIMEBEGIN, TRFTIMEEND, DELFLAG, UPDATENUM) VALUES (:TRFTIMEID, :TRFTIMENAME, :TRFTIMEBEGIN, :TRFTIMEEND, 0, 1)",
 				SADataBase.P(Table, "TRFTIMEID", time.Id),
 				SADataBase.P(Table, "TRFTIMENAME", time.Name),
 				SADataBase.P(Table, "TRFTIMEBEGIN", time.Begin),
@@ -60,7 +60,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 				SADataBase.P("TRFSCHEMEITEM", "TRFTIMEID", time.Id));
 			if (SADataBase.ToInt(used) > 0)
 				throw new ServerPolicyException("Тарифное время входит в тарифную схему и не может быть удалено.");
-			SADataBase.Execute("UPDATE TRFTIME SET DELFLAG = 1 WHERE TRFTIMEID = :TRFTIMEID", SADataBase.P(Table, "TRFTIMEID", time.Id));
+			SADataBase.Execute("UPDATE TRFTIME SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE TRFTIMEID = :TRFTIMEID", SADataBase.P(Table, "TRFTIMEID", time.Id));
 			time.IsDeleted = true;
 			ModificationManager.TableModified(Table);
 		}
@@ -74,7 +74,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		private void Update(TarifTime time)
 		{
 			SADataBase.Execute(
-				"UPDATE TRFTIME SET TRFTIMENAME = :TRFTIMENAME, TRFTIMEBEGIN = :TRFTIMEBEGIN, TRFTIMEEND = :TRFTIMEEND, DELFLAG = 0 WHERE TRFTIMEID = :TRFTIMEID",
+				"UPDATE TRFTIME SET TRFTIMENAME = :TRFTIMENAME, TRFTIMEBEGIN = :TRFTIMEBEGIN, TRFTIMEEND = :TRFTIMEEND, DELFLAG = 0, UPDATENUM = UPDATENUM + 1 WHERE TRFTIMEID = :TRFTIMEID",
 				SADataBase.P(Table, "TRFTIMENAME", time.Name),
 				SADataBase.P(Table, "TRFTIMEBEGIN", time.Begin),
 				SADataBase.P(Table, "TRFTIMEEND", time.End),
@@ -140,7 +140,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			SADataBase.InTransaction(delegate
 			{
 				SADataBase.Execute(
-					"INSERT INTO TRFSCHEME (TRFSCHEMEID, TRFSCHEMENAME, TRFPERIOD, DELFLAG) VALUES (:TRFSCHEMEID, :TRFSCHEMENAME, :TRFPERIOD, 0)",
+					"INSERT INTO TRFSCHEME (TRFSCHEMEID, TRFSCHEMENAME, TRFPERIOD, DELFLAG, UPDATENUM) VALUES (:TRFSCHEMEID, :TRFSCHEMENAME, :TRFPERIOD, 0, 1)",
 					SADataBase.P(Table, "TRFSCHEMEID", id),
 					SADataBase.P(Table, "TRFSCHEMENAME", scheme.Name),
 					SADataBase.P(Table, "TRFPERIOD", scheme.Period));
@@ -164,7 +164,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 				SADataBase.P("PACKPRC", "TRFSCHEMEID", scheme.Id));
 			if (SADataBase.ToInt(used) > 0)
 				throw new ServerPolicyException("Тарифная схема назначена ценам упаковок и не может быть удалена.");
-			SADataBase.Execute("UPDATE TRFSCHEME SET DELFLAG = 1 WHERE TRFSCHEMEID = :TRFSCHEMEID", SADataBase.P(Table, "TRFSCHEMEID", scheme.Id));
+			SADataBase.Execute("UPDATE TRFSCHEME SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE TRFSCHEMEID = :TRFSCHEMEID", SADataBase.P(Table, "TRFSCHEMEID", scheme.Id));
 			scheme.IsDeleted = true;
 			ModificationManager.TableModified(Table);
 		}
@@ -187,7 +187,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			SADataBase.InTransaction(delegate
 			{
 				SADataBase.Execute(
-					"UPDATE TRFSCHEME SET TRFSCHEMENAME = :TRFSCHEMENAME, TRFPERIOD = :TRFPERIOD, DELFLAG = 0 WHERE TRFSCHEMEID = :TRFSCHEMEID",
+					"UPDATE TRFSCHEME SET TRFSCHEMENAME = :TRFSCHEMENAME, TRFPERIOD = :TRFPERIOD, DELFLAG = 0, UPDATENUM = UPDATENUM + 1 WHERE TRFSCHEMEID = :TRFSCHEMEID",
 					SADataBase.P(Table, "TRFSCHEMENAME", scheme.Name),
 					SADataBase.P(Table, "TRFPERIOD", scheme.Period),
 					SADataBase.P(Table, "TRFSCHEMEID", scheme.Id));
@@ -201,7 +201,8 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		private static void WriteItems(int id, TarifScheme scheme)
 		{
 			foreach (TarifSchemeItem item in scheme.Items)
-				SADataBase.Execute("INSERT INTO TRFSCHEMEITEM (TRFSCHEMEID, TRFDAY, TRFTIMEID) VALUES (:TRFSCHEMEID, :TRFDAY, :TRFTIMEID)",
+				SADataBase.Execute("INSERT INTO TRFSCHEMEITEM (TRFSCHEMEID, TRFDAY, TRFTIMEID, UPDATENUM) " +
+					"SELECT :TRFSCHEMEID, :TRFDAY, :TRFTIMEID, UPDATENUM FROM TRFSCHEME WHERE TRFSCHEMEID = :TRFSCHEMEID",
 					SADataBase.P(ItemTable, "TRFSCHEMEID", id),
 					SADataBase.P(ItemTable, "TRFDAY", item.Day),
 					SADataBase.P(ItemTable, "TRFTIMEID", item.TarifTimeId));
