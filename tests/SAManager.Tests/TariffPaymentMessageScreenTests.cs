@@ -255,6 +255,72 @@ namespace SAManager.Tests
 			}
 		}
 
+		/// <summary>
+		/// Issue 46 job 2 (to the data server): a message set and its payment-window subscription saved through the message
+		/// screens' gates reach a data server's database the README's way: its pump (086, with the parameters the data
+		/// server's settings give it) takes them from the SA database through the shipped mask
+		/// DataServer/SAManagerMessages.msk into the DataServer script's tables with its DATAPUMPDIRS/DATASYNCDIRS rows,
+		/// under a new update number of each directory, which the tills' sync asks for.
+		/// </summary>
+		[Fact]
+		public void AMessageSetReachesTheDataServerThroughItsPump()
+		{
+			MsgSubCond set = Set("Оплата 46", "От 80", "8000", "Сумма чека {Sum}");
+			new MsgSubCondGate().Add(set);
+			MsgSub sub = Subscription("Окно оплаты 46", "bfc1aa53-2820-4e44-a185-d8834093db7f", "PaymentWindow", set);
+			new MsgSubGate().Add(sub);
+
+			string server = fixture.DbName + "_ds";
+			string rows = "";
+			foreach (string dir in new[] { "MSGSUBCOND", "MSGSUBCONDITEM", "MSGSUB" })
+				rows += "INSERT INTO DATAPUMPDIRS (DIRNAME, SOURCETYPE, PUMPDIR, PUMPPRIORITY, PUMPUPDATENUM) VALUES ('" + dir + "', 0, 1, 0, 0);" +
+					"INSERT INTO DATASYNCDIRS (DIRNAME, SYNCDIR, SYNCPRIORITY, UPDATENUM) VALUES ('" + dir + "', 1, 0, 0);";
+			SAManagerFixture.CreateDatabase(server, System.IO.File.ReadAllText(SAManagerFixture.Script("DataServer/CreateShema.sql")) +
+				System.IO.File.ReadAllText(SAManagerFixture.Script("CommonScript/DataServerData.sql")) + rows);
+			// The data server's settings: its own database and the pump's (the SA database, the mask).
+			QuaneRen.Globals.FileSettings.SetParameter(QuaneRen.MP2003.Globals.DBConst.dbName, server);
+			QuaneRen.Globals.FileSettings.SetParameter(QuaneRen.MP2003.Globals.DBConst.MaskFileName, SAManagerFixture.Script("DataServer/SAManagerMessages.msk"));
+			QuaneRen.Globals.FileSettings.SetParameter("PumpdbType", "PostgreSQL");
+			QuaneRen.Globals.FileSettings.SetParameter("PumpsrvLocation", SAManagerFixture.Server);
+			QuaneRen.Globals.FileSettings.SetParameter("PumpdbName", fixture.DbName);
+			QuaneRen.Globals.FileSettings.SetParameter("Pumplogin", SAManagerFixture.Login);
+			QuaneRen.Globals.FileSettings.SetParameter("Pumppsw", SAManagerFixture.Password);
+			QuaneRen.MP2003.SyncService.DataPump.MPDataPump pump = new QuaneRen.MP2003.SyncService.DataPump.MPDataPump();
+			List<bool> cycles = new List<bool>();
+			pump.EndCycle += delegate(object sender, QuaneRen.MP2003.SyncService.DataPump.EndCycleEventArgs e) { lock (cycles) cycles.Add(e.IsSuccessful); };
+			try
+			{
+				pump.Run(QuaneRen.MP2003.DataServer.DataServerService.GetPumpParam());
+				DateTime until = DateTime.Now.AddSeconds(60);
+				while (DateTime.Now < until && cycles.Count == 0)
+					Thread.Sleep(50);
+				pump.Stop();
+				Assert.Equal(new[] { true }, cycles.GetRange(0, 1).ToArray());
+
+				using (NpgsqlConnection conn = new NpgsqlConnection(SAManagerFixture.ConnectionString(server)))
+				{
+					conn.Open();
+					NpgsqlCommand command = new NpgsqlCommand(
+						"SELECT I.MSGCOND, I.MSGTEXT, S.UPDATENUM FROM MSGSUB S, MSGSUBCOND C, MSGSUBCONDITEM I WHERE S.MSGCLIENTID = @ID " +
+						"AND S.MSGSUBSYSTEM = 'PaymentWindow' AND S.DELFLAG = 0 AND C.MSGSUBCONDID = S.MSGSUBCONDID AND C.DELFLAG = 0 " +
+						"AND I.MSGSUBCONDID = C.MSGSUBCONDID ORDER BY S.MSGSUBID, I.ITEMORDER", conn);
+					command.Parameters.AddWithValue("ID", "bfc1aa53-2820-4e44-a185-d8834093db7f");
+					List<string> found = new List<string>();
+					using (IDataReader reader = command.ExecuteReader())
+						while (reader.Read())
+							found.Add(reader.GetString(0) + "|" + reader.GetString(1) + "|" + reader.GetInt32(2));
+					Assert.Contains("8000|Сумма чека {Sum}|1", found);
+					Assert.Equal(3L, Convert.ToInt64(new NpgsqlCommand("SELECT COUNT(*) FROM DATASYNCDIRS WHERE UPDATENUM = 1", conn).ExecuteScalar()));
+				}
+			}
+			finally
+			{
+				pump.Stop();
+				QuaneRen.Globals.FileSettings.SetParameter(QuaneRen.MP2003.Globals.DBConst.dbName, fixture.DbName);
+				SAManagerFixture.DropDatabase(server);
+			}
+		}
+
 		private static MsgSubCond Set(string name, string itemName, string condition, string text)
 		{
 			MsgSubCond cond = new MsgSubCond();

@@ -18,6 +18,16 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		private const string Table = "MSGSUBCOND";
 		private const string ItemTable = "MSGSUBCONDITEM";
 
+		/// <summary>
+		/// Поднимает номер записи таблицы (DATAPUMP), по которому памп сервера данных забирает её из базы менеджера
+		/// (маска DataServer/SAManagerMessages.msk) и передаёт кассам.
+		/// </summary>
+		internal static void RaiseRecordNum(params string[] tables)
+		{
+			foreach (string table in tables)
+				SADataBase.Execute("UPDATE DATAPUMP SET RECORDNUM = RECORDNUM + 1 WHERE DIRNAME = :DIRNAME", SADataBase.P("DATAPUMP", "DIRNAME", table));
+		}
+
 		public List<MsgSubCond> GetMsgSubCondObjects(bool deleted)
 		{
 			DataTable table = SADataBase.Select(
@@ -66,6 +76,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			});
 			cond.Id = id;
 			cond.IsDeleted = false;
+			RaiseRecordNum(Table, ItemTable);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -81,6 +92,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			SADataBase.Execute("UPDATE MSGSUBCOND SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBCONDID = :MSGSUBCONDID",
 				SADataBase.P(Table, "MSGSUBCONDID", cond.Id));
 			cond.IsDeleted = true;
+			RaiseRecordNum(Table);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -101,6 +113,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 				WriteItems(cond.Id, cond);
 			});
 			cond.IsDeleted = false;
+			RaiseRecordNum(Table, ItemTable);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -210,6 +223,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 				"VALUES (:MSGSUBID, :MSGSUBNAME, :MSGCLIENTID, :MSGSUBSYSTEM, :MSGSUBCONDID, 0, 1)",
 				Fields(sub));
 			sub.IsDeleted = false;
+			MsgSubCondGate.RaiseRecordNum(Table);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -224,6 +238,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			CurrentSAUser.Instance.Demand(PermissionObject.MsgSub, Permission.Delete);
 			SADataBase.Execute("UPDATE MSGSUB SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBID = :MSGSUBID", SADataBase.P(Table, "MSGSUBID", sub.Id));
 			sub.IsDeleted = true;
+			MsgSubCondGate.RaiseRecordNum(Table);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -240,6 +255,7 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 				"MSGSUBCONDID = :MSGSUBCONDID, DELFLAG = 0, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBID = :MSGSUBID",
 				Fields(sub));
 			sub.IsDeleted = false;
+			MsgSubCondGate.RaiseRecordNum(Table);
 			ModificationManager.TableModified(Table);
 		}
 

@@ -810,3 +810,11 @@ CREATE TABLE MSGSUB (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
+/* A data server's pump (086) takes the message tables above from this database (its back, through the mask
+   DataServer/SAManagerMessages.msk) whenever their record number here is above the one it last took: the SA manager's
+   message screens raise it with each save. */
+CREATE TABLE IF NOT EXISTS DATAPUMP (
+	DIRNAME varchar(64) PRIMARY KEY,
+	RECORDNUM integer NOT NULL DEFAULT 0
+);
+INSERT INTO DATAPUMP (DIRNAME, RECORDNUM) VALUES ('MSGSUBCOND', 0), ('MSGSUBCONDITEM', 0), ('MSGSUB', 0) ON CONFLICT DO NOTHING;
