@@ -830,8 +830,9 @@ CREATE TABLE IF NOT EXISTS CASHPROFILEKEY (
 	PRIMARY KEY (CASHPROFILEID, CASHPROFILEKEYKEY)
 );
 /* The till's messages (MSGSUBCOND, MSGSUBCONDITEM, MSGSUB as the SA manager's message screens write them and the till's
-   CashDeskMessageClientParamLoader reads them): received from the SA manager's database by the pump and handed to the
-   tills by the sync server, as the cash profile's tables; their DATAPUMPDIRS/DATASYNCDIRS rows are the README's. */
+   CashDeskMessageClientParamLoader reads them): the pump receives them from the SA manager's database (mask
+   SAManagerMessages.msk beside this script) and the sync server hands them to the tills; their DATAPUMPDIRS and
+   DATASYNCDIRS rows are the README's. */
 CREATE TABLE IF NOT EXISTS MSGSUBCOND (
 	MSGSUBCONDID integer NOT NULL PRIMARY KEY,
 	MSGSUBCONDNAME varchar(255),
