@@ -74,7 +74,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
         {
             System.Windows.Forms.DataGrid grid = (System.Windows.Forms.DataGrid)sender;
             if (!grid.ReadOnly || grid.DataSource == null || grid.BindingContext == null)
+            {
+                this.WatchFirstRow(grid, null);
                 return;
+            }
             CurrencyManager manager = grid.BindingContext[grid.DataSource, grid.DataMember] as CurrencyManager;
             if (manager == null)
                 return;
@@ -94,7 +97,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
         {
             if (this.watchedTable != null)
                 this.watchedTable.RowChanged -= this.firstRowAdded;
-            this.watchedTable = ((System.Data.DataView)manager.List).Table;
+            this.watchedTable = manager == null ? null : ((System.Data.DataView)manager.List).Table;
             this.firstRowAdded = delegate(object sender, System.Data.DataRowChangeEventArgs e)
             {
                 if (e.Action == System.Data.DataRowAction.Add && manager.Count == 1 && !grid.InvokeRequired)
