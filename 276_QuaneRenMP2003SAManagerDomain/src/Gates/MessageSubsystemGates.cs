@@ -18,6 +18,16 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		private const string Table = "MSGSUBCOND";
 		private const string ItemTable = "MSGSUBCONDITEM";
 
+		/// <summary>
+		/// Поднимает номер записи таблицы (DATAPUMP), по которому памп сервера данных забирает её из базы менеджера
+		/// (маска DataServer/SAManagerMessages.msk) и передаёт кассам.
+		/// </summary>
+		internal static void RaiseRecordNum(params string[] tables)
+		{
+			foreach (string table in tables)
+				SADataBase.Execute("UPDATE DATAPUMP SET RECORDNUM = RECORDNUM + 1 WHERE DIRNAME = :DIRNAME", SADataBase.P("DATAPUMP", "DIRNAME", table));
+		}
+
 		public List<MsgSubCond> GetMsgSubCondObjects(bool deleted)
 		{
 			DataTable table = SADataBase.Select(
@@ -59,13 +69,14 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			int id = SADataBase.NewId(Table, "MSGSUBCONDID");
 			SADataBase.InTransaction(delegate
 			{
-				SADataBase.Execute("INSERT INTO MSGSUBCOND (MSGSUBCONDID, MSGSUBCONDNAME, DELFLAG) VALUES (:MSGSUBCONDID, :MSGSUBCONDNAME, 0)",
+				SADataBase.Execute("INSERT INTO MSGSUBCOND (MSGSUBCONDID, MSGSUBCONDNAME, DELFLAG, UPDATENUM) VALUES (:MSGSUBCONDID, :MSGSUBCONDNAME, 0, 1)",
 					SADataBase.P(Table, "MSGSUBCONDID", id),
 					SADataBase.P(Table, "MSGSUBCONDNAME", cond.Name));
 				WriteItems(id, cond);
 			});
 			cond.Id = id;
 			cond.IsDeleted = false;
+			RaiseRecordNum(Table, ItemTable);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -78,9 +89,10 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		public void Delete(MsgSubCond cond)
 		{
 			CurrentSAUser.Instance.Demand(PermissionObject.MsgSubCond, Permission.Delete);
-			SADataBase.Execute("UPDATE MSGSUBCOND SET DELFLAG = 1 WHERE MSGSUBCONDID = :MSGSUBCONDID",
+			SADataBase.Execute("UPDATE MSGSUBCOND SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBCONDID = :MSGSUBCONDID",
 				SADataBase.P(Table, "MSGSUBCONDID", cond.Id));
 			cond.IsDeleted = true;
+			RaiseRecordNum(Table);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -94,13 +106,14 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			SADataBase.InTransaction(delegate
 			{
-				SADataBase.Execute("UPDATE MSGSUBCOND SET MSGSUBCONDNAME = :MSGSUBCONDNAME, DELFLAG = 0 WHERE MSGSUBCONDID = :MSGSUBCONDID",
+				SADataBase.Execute("UPDATE MSGSUBCOND SET MSGSUBCONDNAME = :MSGSUBCONDNAME, DELFLAG = 0, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBCONDID = :MSGSUBCONDID",
 					SADataBase.P(Table, "MSGSUBCONDNAME", cond.Name),
 					SADataBase.P(Table, "MSGSUBCONDID", cond.Id));
 				SADataBase.Execute("DELETE FROM MSGSUBCONDITEM WHERE MSGSUBCONDID = :MSGSUBCONDID", SADataBase.P(ItemTable, "MSGSUBCONDID", cond.Id));
 				WriteItems(cond.Id, cond);
 			});
 			cond.IsDeleted = false;
+			RaiseRecordNum(Table, ItemTable);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -108,7 +121,8 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			for (int i = 0; i < cond.Items.Count; i++)
 				SADataBase.Execute(
-					"INSERT INTO MSGSUBCONDITEM (MSGSUBCONDID, ITEMORDER, ITEMNAME, MSGCOND, MSGTEXT) VALUES (:MSGSUBCONDID, :ITEMORDER, :ITEMNAME, :MSGCOND, :MSGTEXT)",
+					"INSERT INTO MSGSUBCONDITEM (MSGSUBCONDID, ITEMORDER, ITEMNAME, MSGCOND, MSGTEXT, UPDATENUM) " +
+					"SELECT :MSGSUBCONDID, :ITEMORDER, :ITEMNAME, :MSGCOND, :MSGTEXT, UPDATENUM FROM MSGSUBCOND WHERE MSGSUBCONDID = :MSGSUBCONDID",
 					SADataBase.P(ItemTable, "MSGSUBCONDID", id),
 					SADataBase.P(ItemTable, "ITEMORDER", i + 1),
 					SADataBase.P(ItemTable, "ITEMNAME", cond.Items[i].Name),
@@ -205,10 +219,11 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 			CurrentSAUser.Instance.Demand(PermissionObject.MsgSub, Permission.Create);
 			sub.Id = SADataBase.NewId(Table, "MSGSUBID");
 			SADataBase.Execute(
-				"INSERT INTO MSGSUB (MSGSUBID, MSGSUBNAME, MSGCLIENTID, MSGSUBSYSTEM, MSGSUBCONDID, DELFLAG) " +
-				"VALUES (:MSGSUBID, :MSGSUBNAME, :MSGCLIENTID, :MSGSUBSYSTEM, :MSGSUBCONDID, 0)",
+				"INSERT INTO MSGSUB (MSGSUBID, MSGSUBNAME, MSGCLIENTID, MSGSUBSYSTEM, MSGSUBCONDID, DELFLAG, UPDATENUM) " +
+				"VALUES (:MSGSUBID, :MSGSUBNAME, :MSGCLIENTID, :MSGSUBSYSTEM, :MSGSUBCONDID, 0, 1)",
 				Fields(sub));
 			sub.IsDeleted = false;
+			MsgSubCondGate.RaiseRecordNum(Table);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -221,8 +236,9 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		public void Delete(MsgSub sub)
 		{
 			CurrentSAUser.Instance.Demand(PermissionObject.MsgSub, Permission.Delete);
-			SADataBase.Execute("UPDATE MSGSUB SET DELFLAG = 1 WHERE MSGSUBID = :MSGSUBID", SADataBase.P(Table, "MSGSUBID", sub.Id));
+			SADataBase.Execute("UPDATE MSGSUB SET DELFLAG = 1, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBID = :MSGSUBID", SADataBase.P(Table, "MSGSUBID", sub.Id));
 			sub.IsDeleted = true;
+			MsgSubCondGate.RaiseRecordNum(Table);
 			ModificationManager.TableModified(Table);
 		}
 
@@ -236,9 +252,10 @@ namespace QuaneRen.MP2003.SAManager.Domain.Gates
 		{
 			SADataBase.Execute(
 				"UPDATE MSGSUB SET MSGSUBNAME = :MSGSUBNAME, MSGCLIENTID = :MSGCLIENTID, MSGSUBSYSTEM = :MSGSUBSYSTEM, " +
-				"MSGSUBCONDID = :MSGSUBCONDID, DELFLAG = 0 WHERE MSGSUBID = :MSGSUBID",
+				"MSGSUBCONDID = :MSGSUBCONDID, DELFLAG = 0, UPDATENUM = UPDATENUM + 1 WHERE MSGSUBID = :MSGSUBID",
 				Fields(sub));
 			sub.IsDeleted = false;
+			MsgSubCondGate.RaiseRecordNum(Table);
 			ModificationManager.TableModified(Table);
 		}
 
