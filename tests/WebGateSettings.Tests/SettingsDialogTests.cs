@@ -85,6 +85,7 @@ namespace WebGateSettings.Tests
 
 			bool rebootRequired = false;
 			int opened = 0;
+			int overflow = int.MinValue;
 			Exception failure = null;
 			Thread ui = new Thread(delegate()
 			{
@@ -100,6 +101,11 @@ namespace WebGateSettings.Tests
 						if (pluginDialog != null)
 						{
 							opened++;
+							// Issue 47 job 3: every page's editors (155's address, port, sales area, printer) lie inside the group box.
+							GroupBox box = Field<GroupBox>(pluginDialog, "mainGroupBox");
+							foreach (Control page in box.Controls)
+								foreach (Control editor in page.Controls)
+									overflow = Math.Max(overflow, page.Left + editor.Right - box.Width);
 							pluginDialog.BeginInvoke((MethodInvoker)delegate { ((Button)pluginDialog.AcceptButton).PerformClick(); });
 							return;
 						}
@@ -138,6 +144,7 @@ namespace WebGateSettings.Tests
 			Assert.True(ui.Join(60000));
 			Assert.Null(failure);
 			Assert.Equal(3, opened);
+			Assert.True(overflow <= 0, "editors past the settings panel's edge by " + overflow);
 			Assert.True(rebootRequired);
 			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = " + DbName + ";"))
 			{

@@ -598,7 +598,10 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
             // A new ServedDevice is built with the owner and copied onto the stored entry, so the
             // list keeps the same object. Because CloneTo deep-copies, the stored owner is a copy
             // of the virtual device, not the same object.
-            ServedDevice newDevice = new ServedDevice((Device)deviceFromList, virtualDevice);
+            // A device whose driver isn't loaded has no friendly name: it is rebuilt from its stored data.
+            ServedDevice newDevice = deviceFromList.WasDriverLoaded
+                ? new ServedDevice((Device)deviceFromList, virtualDevice)
+                : new ServedDevice((StoredDevice)deviceFromList, virtualDevice);
             newDevice.CloneTo(deviceFromList);
         }
 
@@ -632,7 +635,9 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
 
             ServedDevice deviceFromList = servedDevices[deviceIndex];
             // Passing a null owner makes CloneTo clear the owner, which marks the device as free.
-            ServedDevice newDevice = new ServedDevice((Device)deviceFromList, null);
+            ServedDevice newDevice = deviceFromList.WasDriverLoaded
+                ? new ServedDevice((Device)deviceFromList, null)
+                : new ServedDevice((StoredDevice)deviceFromList, null);
             newDevice.CloneTo(deviceFromList);
         }
 
