@@ -110,7 +110,6 @@ namespace QuaneRen.MP2003.Globals
 				case DBType.Firebird1: return "Firebird 1.5";
 				case DBType.Firebird2: return "Firebird 2.0";
 				case DBType.dbEmbedded: return "Firebird Embedded";
-				case DBType.InterBase: return "InterBase";
 				case DBType.Oracle: return "Oracle";
 				case DBType.kOraclex509: return "Oracle (X.509)";
 				case DBType.PostgreSQL: return "PostgreSQL";
@@ -120,7 +119,6 @@ namespace QuaneRen.MP2003.Globals
 				case DBType.ODBC: return "ODBC";
 				case DBType.Access: return "MS Access";
 				case DBType.DBF: return "DBF";
-				case DBType.DBASEIV: return "dBase IV";
 				case DBType.Text: return "Текстовый файл";
 				case DBType.File: return "Файл";
 				case DBType.ADO1C: return "1С (ADO)";
@@ -144,7 +142,6 @@ namespace QuaneRen.MP2003.Globals
 				case DBType.Firebird1:
 				case DBType.Firebird2:
 				case DBType.dbEmbedded:
-				case DBType.InterBase:
 					param.ServerLocation = dbType == DBType.dbEmbedded ? "" : "localhost";
 					param.DBName = Path.Combine(DataFolder, name + ".FDB");
 					param.Login = "SYSDBA";

@@ -48,8 +48,8 @@ namespace QuaneRen.MP2003.Globals
 		Firebird20 = Firebird2,
 		/// <summary>Встроенный сервер (Firebird Embedded)</summary>
 		dbEmbedded = 13,
-		/// <summary>InterBase</summary>
-		InterBase = 14,
+		/// <summary>InterBase (120 SettingsForm: «Firebird 1.5»): тот же провайдер, что Firebird (059)</summary>
+		InterBase = Firebird,
 		#endregion
 
 		#region Oracle
@@ -82,8 +82,8 @@ namespace QuaneRen.MP2003.Globals
 		Access = 42,
 		/// <summary>Таблицы DBF</summary>
 		DBF = 43,
-		/// <summary>dBase IV</summary>
-		DBASEIV = 44,
+		/// <summary>dBase IV: те же таблицы DBF (провайдер 018)</summary>
+		DBASEIV = DBF,
 		/// <summary>Текстовый файл</summary>
 		Text = 45,
 		/// <summary>Файловый обмен</summary>

@@ -44,6 +44,21 @@ namespace QuaneRen.MP2003.Globals
 
 		private static int CommonCode(RoleType roleType, int offset)
 		{
+			// Роли менеджера весов пишут в диапазоны, которые читают вкладки журналов 120 MainForm:
+			// обмен с весами 300-699, закачка 700-1299, менеджер 4500-5099.
+			switch (roleType)
+			{
+				case RoleType.ScaleManager:
+				case RoleType.ScaleSyncManager:
+				case RoleType.ScaleSyncer:
+				case RoleType.SyncScales:
+					return 300 + ((int)roleType - (int)RoleType.ScaleManager) * CommonRoleStep + offset;
+				case RoleType.PumpManager:
+				case RoleType.PSDataPump:
+					return 700 + ((int)roleType - (int)RoleType.PumpManager) * CommonRoleStep + offset;
+				case RoleType.ScaleMgr:
+					return 4600 + offset;
+			}
 			return CommonBase + (int)roleType * CommonRoleStep + offset;
 		}
 	}

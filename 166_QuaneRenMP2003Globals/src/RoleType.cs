@@ -37,7 +37,7 @@ namespace QuaneRen.MP2003.Globals
 		ScaleManager = 60,
 		ScaleMgr,
 		ScaleSyncManager,
-		ScalesSyncManager,
+		ScalesSyncManager = ScaleSyncManager,
 		ScaleSyncer,
 		SyncScales,
 		TsServerManager = 70,

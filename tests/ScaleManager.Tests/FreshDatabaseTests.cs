@@ -128,6 +128,30 @@ namespace ScaleManager.Tests
 			Assert.Equal(30000, saved.PumpPingTime);
 		}
 
+		/// <summary>Issue 47 job 1: Создать stores the shipped profile «Основной» readable; «Тест соединения» opens the
+		/// pump's source as the settings form sets it for «Firebird 1.5» (DBType.InterBase), on Firebird as host/port:path.</summary>
+		[Fact]
+		public void CreateStoresTheProfileReadableAndAFirebirdPumpSourceAnswers()
+		{
+			IMPDataBase db = ScaleSyncTests.MakeDatabase("wt_scale_source");
+			Assert.Equal("Основной", db.GetDir("PUMPPROFILE", "PROFILEID=1", "", "", false).Rows[0]["PROFILENAME"]);
+
+			const string file = "/var/tmp/quaneren-fb/data/wt_scale_source.fdb";
+			FirebirdSql.Data.FirebirdClient.FbConnection.CreateDatabase(
+				"DataSource=127.0.0.1;Port=30503;Database=" + file + ";User=SYSDBA;Password=masterkey;Pooling=false", 4096, true, true);
+			MPSettings settings = new MPSettings();
+			settings.LoadSettings();
+			settings.PumpSourceType = DBType.InterBase;
+			settings.PumpDBServerLocation = "127.0.0.1";
+			settings.PumpDBName = "127.0.0.1/30503:" + file;
+			settings.PumpDBLogin = "SYSDBA";
+			settings.PumpDBPassword = "masterkey";
+			IMPDataBase source = new MPBaseMediator();
+			source.Open(settings.PumpDBParam, false, false);
+			Assert.True(source.IsOpened());
+			source.Close();
+		}
+
 		[Fact]
 		public void ANewScaleGetsItsDepartmentsGoodsWithThePumpOffThenOnlyTheArticleWhosePriceChanged()
 		{

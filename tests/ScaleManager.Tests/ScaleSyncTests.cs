@@ -104,6 +104,10 @@ namespace ScaleManager.Tests
 				scale.Save();
 
 				SyncManager syncManager = new SyncManager();
+				// As 120's main form: its status line listens for RoleType.ScaleSyncManager, its sync tab reads SYSLOG's 300-699
+				bool statusShown = false;
+				syncManager.InfoChanged += delegate(object sender, InfoEventArgs args) { statusShown |= args.Role == RoleType.ScaleSyncManager; };
+				Log.AddWriterToList(new QuaneRen.MP2003.MPLog.MPDatabaseLog());
 				Hashtable syncParam = new Hashtable();
 				syncParam[DBConst.SalesArea] = "0";
 				syncParam[DBConst.ScaleSyncManual] = false;
@@ -130,10 +134,13 @@ namespace ScaleManager.Tests
 						Assert.True(cleared >= 0 && cleared < scaleLines.FindIndex(l => l.StartsWith("article 4 ")), string.Join("\n", scaleLines.ToArray()));
 					}
 					Assert.Equal("Яблоки", Assert.Single(scaleProtocol.Articles).Name);
+					Assert.True(statusShown);
+					Assert.NotEqual(0, db.GetDir(SyncConst.SysLog.TableName, SyncConst.SysLog.EventCode + ">=300 and " + SyncConst.SysLog.EventCode + "<=699", "", "", false).Rows.Count);
 				}
 				finally
 				{
 					syncManager.Stop();
+					Log.ClearWritersList();
 				}
 			}
 		}

@@ -5,22 +5,22 @@ namespace QuaneRen.MP2003.Globals
 	public static partial class LogEventCodes
 	{
 		/// <summary>
-		/// Коды событий: Менеджер весов. Диапазон 170001-174999.
+		/// Коды событий: Менеджер весов. Диапазон 4500-5099, который читает вкладка журнала менеджера (120 MainForm.4.cs).
 		/// </summary>
 		public enum ScaleManager
 		{
-			DBReboot = 170001,
-			DataSyncDirUNCleared = 170002,
-			Error = 170003,
-			ErrorInLogControl = 170004,
-			General = 170005,
-			Info = 170006,
-			NewLogCreated = 170007,
-			ScaleMgrStopping = 170008,
-			ScaleViewData = 170009,
-			UnknownError = 170010,
-			cerrDataPumpAreadyRunning = 170011,
-			cinfoSyncManagerStarting = 170012,
+			DBReboot = 4501,
+			DataSyncDirUNCleared = 4502,
+			Error = 4503,
+			ErrorInLogControl = 4504,
+			General = 4505,
+			Info = 4506,
+			NewLogCreated = 4507,
+			ScaleMgrStopping = 4508,
+			ScaleViewData = 4509,
+			UnknownError = 4510,
+			cerrDataPumpAreadyRunning = 4511,
+			cinfoSyncManagerStarting = 4512,
 		}
 	}
 }

@@ -79,10 +79,10 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
                                             path,
                                             scriptPath,
                                             Path.DirectorySeparatorChar);
-                // Scripts are read as Windows-1251. Line breaks are flattened to spaces so the
+                // Scripts are read as UTF-8, the encoding they ship in (and psql reads them in). Line breaks are flattened to spaces so the
                 // whole file runs as a single command text.
                 var script = File
-                    .ReadAllText(scriptPath + "CreateDB.sql", System.Text.Encoding.GetEncoding(1251))
+                    .ReadAllText(scriptPath + "CreateDB.sql", System.Text.Encoding.UTF8)
                     .Replace("\r\n", " ");
                 // The script is a format string: {0} receives the database name as a quoted
                 // identifier with embedded quotes doubled, and {1} receives the login. Any literal
@@ -161,7 +161,7 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
         private static void ExecuteScriptFile(string scriptPath, NpgsqlConnection conn)
         {
             var script = File
-                     .ReadAllText(scriptPath, System.Text.Encoding.GetEncoding(1251))
+                     .ReadAllText(scriptPath, System.Text.Encoding.UTF8)
                      .Replace("\r\n", " ");
             new NpgsqlCommand(script, conn).ExecuteNonQuery();
         }
