@@ -400,9 +400,9 @@ namespace QuaneRen.MP2003.Mask
             backSalesGrid.EndEdit(backSalesGrid.TableStyles[0].GridColumnStyles[0], backSalesGrid.CurrentRowIndex, false);
             if (backSalesGrid.IsHandleCreated && backSalesDirsBindingSource.Count > 0) backSalesGrid.CurrentRowIndex = backSalesGrid.CurrentRowIndex;
 
-            // The read-only list of back directories: Mono's grid, empty before a directory was added, keeps row 0
-            // current and its edit flag on, and ending an edit there reads a row it doesn't have.
-            if (backDirsGrid.CurrentRowIndex < backDirsBindingSource.Count) backDirsGrid.EndEdit(backDirsGrid.TableStyles[0].GridColumnStyles[0], backDirsGrid.CurrentRowIndex, false);
+            // The read-only list of back directories has no edit to end: Mono's grid, empty before a directory was
+            // added, keeps row 0 current and its edit flag on, and ending an edit there reads a row it hasn't laid out.
+            if (!backDirsGrid.ReadOnly && backDirsGrid.CurrentRowIndex < backDirsBindingSource.Count) backDirsGrid.EndEdit(backDirsGrid.TableStyles[0].GridColumnStyles[0], backDirsGrid.CurrentRowIndex, false);
             if (backDirsGrid.IsHandleCreated && backDirsBindingSource.Count > 0) backDirsGrid.CurrentRowIndex = backDirsGrid.CurrentRowIndex;
         }
 
