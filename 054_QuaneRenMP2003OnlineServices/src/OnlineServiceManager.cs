@@ -4,8 +4,8 @@ using System.Runtime.Remoting;
 namespace QuaneRen.MP2003.OnlineServices
 {
 	/// <summary>
-	/// Online services of the data server: publishes PostponedRec on the server's remoting channel
-	/// (tcp://host:port/PostponedRec) and tells it whether the service is running.
+	/// Online services of the data server: publishes PostponedRec and RefundRec on the server's remoting channel
+	/// (tcp://host:port/PostponedRec, tcp://host:port/RefundService) and tells them whether the service is running.
 	/// </summary>
 	public sealed class OnlineServiceManager
 	{
@@ -30,6 +30,8 @@ namespace QuaneRen.MP2003.OnlineServices
 				{
 					RemotingConfiguration.RegisterWellKnownServiceType(
 						typeof(PostponedRec), "PostponedRec", WellKnownObjectMode.SingleCall);
+					RemotingConfiguration.RegisterWellKnownServiceType(
+						typeof(RefundRec), "RefundService", WellKnownObjectMode.SingleCall);
 					isPublished = true;
 				}
 				isRunning = true;

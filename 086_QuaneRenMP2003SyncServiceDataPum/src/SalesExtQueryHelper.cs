@@ -146,10 +146,12 @@ namespace QuaneRen.MP2003.SyncService.DataPump
         {
             QueryParamCollection qParams = new QueryParamCollection();
 
-            // There is no session table in this join, because the date comes from the sales time
-            // on the sales row.
+            // There is no session table here, because the date comes from the sales time on the
+            // sales rows. The receipt's sales rows are looked up in a subquery: a join gave each
+            // extra row once per sales line of its receipt, and a result without its table's key.
             string baseSql = String.Format(
-                "select {0}.* from {0},{1} where {0}.{2}={1}.{3} and {0}.{4}={1}.{5} and {0}.{6}={1}.{7} and {0}.{8}={1}.{9}",
+                "select {0}.* from {0} where exists (select 1 from {1} where {0}.{2}={1}.{3} and {0}.{4}={1}.{5} and {0}.{6}={1}.{7} and {0}.{8}={1}.{9}" +
+                " and {1}.{10}>={11}{12} and {1}.{10}<={11}{13})",
                 SyncConst.SalesExt.TableName,
                 SyncConst.Sales.TableName,
                 //1
@@ -163,7 +165,11 @@ namespace QuaneRen.MP2003.SyncService.DataPump
                 SyncConst.Sales.SAreaID,
                 //4
                 SyncConst.SalesExt.SalesNum,
-                SyncConst.Sales.SalesNum
+                SyncConst.Sales.SalesNum,
+                SyncConst.Sales.SalesTime,
+                QueryParam.ParamsPref,
+                PRM_DATE_BEGIN,
+                PRM_DATE_END
                 );
 
             string conditions = "";
@@ -188,14 +194,7 @@ namespace QuaneRen.MP2003.SyncService.DataPump
                 qParams.Add(new QueryParam(SyncConst.SalesExt.TableName, SyncConst.UpdateNumField, SyncConst.UpdateNumField, 0));
             }
 
-            // The range is inclusive at both ends and the sales time column carries no table
-            // prefix.
-            conditions += String.Format(" and {1}>={0}{2} and {1}<={0}{3}",
-                QueryParam.ParamsPref,
-                SyncConst.Sales.SalesTime,
-                PRM_DATE_BEGIN,
-                PRM_DATE_END);
-
+            // The range, inclusive at both ends, is in the subquery above.
             // Dates are turned into the stored log format before binding, so the comparison is
             // made in that format rather than as DateTime values.
             qParams.Add(new QueryParam(SyncConst.Sales.TableName, SyncConst.Sales.SalesTime, PRM_DATE_BEGIN, QuaneRen.Globals.DateTimeHelper.ToLogDate(dateBegin)));

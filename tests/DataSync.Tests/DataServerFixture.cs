@@ -50,7 +50,14 @@ namespace DataSync.Tests
 			Execute(BackDb,
 				"CREATE TABLE GOODS (CODE integer PRIMARY KEY, NAME varchar(100), GROUPCODE integer, RECNUM integer NOT NULL);" +
 				"CREATE TABLE DATAPUMP (DIRNAME varchar(64) PRIMARY KEY, RECORDNUM integer NOT NULL);" +
-				"INSERT INTO DATAPUMP (DIRNAME, RECORDNUM) VALUES ('GOODS', 0);");
+				"INSERT INTO DATAPUMP (DIRNAME, RECORDNUM) VALUES ('GOODS', 0);" +
+				// the back's sales tables the pump writes on an export request (EXPORTCMD, as 098 DataServer's)
+				"CREATE TABLE BSALES (SAREAID integer, SYSTEMID integer, SESSID integer, SALESNUM integer, SALESTAG integer, " +
+				"SALESPOS integer, SALESCODE integer, SALESSUM numeric(15,2), SALESTIME varchar(14));" +
+				"CREATE TABLE BSALESEXT (SAREAID integer, SYSTEMID integer, SESSID integer, SALESNUM integer, SALESEXTKEY integer, " +
+				"SALESEXTVALUE varchar(255));" +
+				"CREATE TABLE EXPORTCMD (EXPORTTYPE integer, EXPORTMASK integer, WORKDAYBEGIN integer, WORKDAYEND integer, " +
+				"DATEBEGIN varchar(8), DATEEND varchar(8), EXPORTED integer, SAREAID integer, FIRMID integer);");
 			CreateDb(CenterDb, SystemType.ProcessingServer);
 			Execute(CenterDb, string.Format(
 				"DELETE FROM PCSERVERCFG;" +
@@ -74,7 +81,8 @@ namespace DataSync.Tests
 			File.WriteAllText(Path.Combine(Folder, "DataServer.xml"), Settings(DataServerDb,
 				Parameter(DBConst.SyncPort, SyncPort) + Parameter(DBConst.SAMRequestDataProcessPeriod, 1000) +
 				Parameter(DBConst.MaskFileName, maskFile) + Parameter(DBConst.PumpPingTime, 1000) +
-				Parameter(DBConst.PumpErrorTime, 1000) + Parameter("Pump" + DBConst.dbType, DBType.PostgreSQL) +
+				Parameter(DBConst.PumpErrorTime, 1000) + Parameter(DBConst.PumpExportType, (int)PumpExportType.QueryCommand) +
+				Parameter("Pump" + DBConst.dbType, DBType.PostgreSQL) +
 				Parameter("Pump" + DBConst.srvLocation, DataSyncFixture.Server) + Parameter("Pump" + DBConst.dbName, BackDb) +
 				Parameter("Pump" + DBConst.login, DataSyncFixture.Login) + Parameter("Pump" + DBConst.psw, DataSyncFixture.Password)));
 			File.WriteAllText(Path.Combine(Folder, "ProcessingServer.xml"), Settings(CenterDb,
@@ -217,7 +225,35 @@ namespace DataSync.Tests
 			FrontField(mask, "TAXGRPID", MaskParser.FieldTypeInteger, null, "1");
 			FrontField(mask, "DELFLAG", MaskParser.FieldTypeInteger, null, "0");
 			FrontField(mask, "UPDATENUM", MaskParser.FieldTypeInteger, recNum, null);
+			SalesDir(parser, "SALES", "BSALES", "SAREAID", "SYSTEMID", "SESSID", "SALESNUM", "SALESTAG", "SALESPOS", "SALESCODE", "SALESSUM", "SALESTIME");
+			SalesDir(parser, "SALESEXT", "BSALESEXT", "SAREAID", "SYSTEMID", "SESSID", "SALESNUM", "SALESEXTKEY", "SALESEXTVALUE");
 			return parser;
+		}
+
+		/// <summary>
+		/// A back table that takes a front table's rows on an export (Sales set): each back field from the front field
+		/// of its name.
+		/// </summary>
+		static void SalesDir(MaskParser parser, string frontDir, string backDir, params string[] fields)
+		{
+			parser.AddBackDir(backDir, true);
+			parser.Mask.BackDirs.FindByBackDirName(backDir).FrontDirName = frontDir;
+			parser.Mask.FrontDirs.AddFrontDirsRow(frontDir, frontDir, false, null);
+			foreach (string name in fields)
+			{
+				int type = name == "SALESTIME" || name == "SALESEXTVALUE" ? MaskParser.FieldTypeString
+					: name == "SALESSUM" ? MaskParser.FieldTypeNumeric : MaskParser.FieldTypeInteger;
+				MaskDataset.FrontFieldsRow front = (MaskDataset.FrontFieldsRow)parser.Mask.FrontFields.NewRow();
+				front.FrontDirName = frontDir;
+				front.FieldName = name;
+				front.FieldType = type;
+				front.UseDefault = false;
+				parser.Mask.FrontFields.Rows.Add(front);
+				MaskDataset.BackFieldsRow back = parser.NewBackField(backDir);
+				back.FieldName = name;
+				back.FieldType = type;
+				back.FrontFieldId = front.FrontFieldId;
+			}
 		}
 
 		static int BackField(MaskParser parser, string name, int type)

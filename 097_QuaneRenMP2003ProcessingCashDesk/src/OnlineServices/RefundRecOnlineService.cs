@@ -5,23 +5,8 @@ using QuaneRen.MP2003.Globals.OnlineServices;
 namespace QuaneRen.MP2003.ProcessingCashDesk.OnlineServices
 {
 	/// <summary>
-	/// Служба возвратов сервера данных, как её публикует сервер (tcp://&lt;сервер данных&gt;/RefundService).
-	/// </summary>
-	public interface IRefundRecService
-	{
-		/// <summary>
-		/// Чеки, оплаченные документами счёта с указанными идентификаторами.
-		/// </summary>
-		RefundServiceDataSet GetReceiptDataExt(Guid[] accountDocIds);
-
-		/// <summary>
-		/// Строки продаж чеков, оплаченных документами счёта с указанными идентификаторами.
-		/// </summary>
-		QuaneRen.MP2003.Globals.OfflineReceiptDataSet GetReceiptData(Guid[] accountDocIds);
-	}
-
-	/// <summary>
-	/// Клиент службы возвратов сервера данных: каждый вызов ждёт ответа не дольше заданного времени.
+	/// Клиент службы возвратов сервера данных (166 RefundService, tcp://&lt;сервер данных&gt;/RefundService): каждый
+	/// вызов ждёт ответа не дольше заданного времени.
 	/// </summary>
 	public partial class RefundRecOnlineService
 	{
@@ -36,7 +21,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.OnlineServices
 			this.replyTimeout = replyTimeout;
 		}
 
-		private IRefundRecService Server
+		private RefundService Server
 		{
 			get
 			{
@@ -44,7 +29,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.OnlineServices
 				{
 					throw new MPOnlineServiceException(CultureStrings.DataServerNotSpecified);
 				}
-				return (IRefundRecService)Activator.GetObject(typeof(IRefundRecService), string.Format("tcp://{0}/RefundService", dataServerPath));
+				return (RefundService)Activator.GetObject(typeof(RefundService), string.Format("tcp://{0}/RefundService", dataServerPath));
 			}
 		}
 

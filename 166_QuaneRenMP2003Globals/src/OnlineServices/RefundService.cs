@@ -5,7 +5,8 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 	/// <summary>
 	/// Служба возвратов сервера данных (tcp://&lt;сервер данных&gt;/RefundService), как её вызывает клиент 093
 	/// (RefundRecServiceProxy): чеки кассы для возврата по штрихкоду, номеру кассы, торговой точке, дате,
-	/// фискальному (F) или системному (S) номеру; Ext - данные чеков для документов счёта.
+	/// фискальному (F) или системному (S) номеру; Ext - данные чеков для документов счёта; по Guid[] - чеки,
+	/// оплаченные документами счёта процессинга (097 RefundRecOnlineService: выписка и счета-фактуры).
 	/// </summary>
 	public interface RefundService
 	{
@@ -42,5 +43,8 @@ namespace QuaneRen.MP2003.Globals.OnlineServices
 		RefundServiceDataSet GetReceiptSDataExt(int sareaID, int systemID, int srecNum);
 		RefundServiceDataSet GetReceiptSDataExt(DateTime recDate, int systemID, int srecNum);
 		RefundServiceDataSet GetReceiptSDataExt(DateTime recDate, int sareaID, int systemID, int srecNum);
+
+		RefundServiceDataSet GetReceiptDataExt(Guid[] accountDocIds);
+		OfflineReceiptDataSet GetReceiptData(Guid[] accountDocIds);
 	}
 }

@@ -830,3 +830,34 @@ CREATE TABLE IF NOT EXISTS CASHPROFILEKEY (
 	PRIMARY KEY (CASHPROFILEID, CASHPROFILEKEYKEY)
 );
 INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('BACKREQUEST', 'REQUESTID', 0), ('CLNTFORMRESULT', 'CLNTFORMRESULTID', 0) ON CONFLICT DO NOTHING;
+/* The tills' sales as their sync sends them up (the till scripts' SALES: lines SALESTAG 0 numbered by SALESPOS, payments
+   1 with a processing payment's account document in SALESBARC, the receipt row 2; money in kopecks), read by the refund
+   service (054 RefundRec, tcp://host:SyncPort/RefundService) and sent with SALESEXT to a back database by the pump on an
+   EXPORTCMD (DATAPUMPDIRS PUMPDIR 0). */
+CREATE TABLE IF NOT EXISTS SALES (
+	SAREAID integer NOT NULL,
+	SYSTEMID integer NOT NULL,
+	SESSID integer NOT NULL,
+	SALESNUM integer NOT NULL,
+	SALESTAG integer NOT NULL,
+	SALESCODE integer,
+	PACKID integer,
+	SALESCOUNT numeric(15,3),
+	SALESPRICE numeric(15,2),
+	SALESSUM numeric(15,2),
+	SALESDISC numeric(15,2),
+	SALESTIME varchar(14),
+	SALESCANC integer,
+	SALESREFUND integer,
+	CASHIERID integer,
+	SALESPOS integer DEFAULT 0 NOT NULL,
+	DELFLAG integer DEFAULT 0 NOT NULL,
+	UPDATENUM integer DEFAULT 0 NOT NULL,
+	SALESBARC varchar(255),
+	SALESTYPE integer,
+	PACKCOUNT integer,
+	FRECNUM varchar(40) DEFAULT '0',
+	SRECNUM integer DEFAULT 0,
+	PRIMARY KEY (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESPOS)
+);
+INSERT INTO DATAPUMPDIRS (DIRNAME, SOURCETYPE, PUMPDIR, PUMPPRIORITY, PUMPUPDATENUM) VALUES ('SALES', 0, 0, 1, 0), ('SALESEXT', 0, 0, 2, 0) ON CONFLICT DO NOTHING;
