@@ -9,7 +9,8 @@ namespace QuaneRen.MP2003.DocManager.Repository
 {
 	/// <summary>
 	/// Поиск чеков кассы для возврата через службу возвратов сервера данных (tcp://&lt;DataServerPath&gt;/RefundService).
-	/// Адрес сервера данных (хост:порт) берётся из параметра DataServerPath файла настроек.
+	/// Адрес сервера данных (хост:порт) берётся из параметра DataServerPath файла настроек (нет его - порт сервера
+	/// данных по умолчанию, 7070: адрес без порта служба удалённого доступа не открывает).
 	/// </summary>
 	internal class ReceiptRepository
 	{
@@ -19,7 +20,7 @@ namespace QuaneRen.MP2003.DocManager.Repository
 		private readonly RefundRecServiceProxy proxy;
 
 		public ReceiptRepository()
-			: this(new RefundRecServiceProxy(FileSettings.GetString(PRM_DATASERVERPATH, "127.0.0.1"), ReplyTimeout))
+			: this(new RefundRecServiceProxy(FileSettings.GetString(PRM_DATASERVERPATH, "127.0.0.1:7070"), ReplyTimeout))
 		{
 		}
 
