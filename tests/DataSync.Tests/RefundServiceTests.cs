@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.Globals.OnlineServices;
 using QuaneRen.MP2003.OnlineServices;
 using QuaneRen.MP2003.ProcessingCashDesk.OnlineServices;
@@ -11,8 +10,9 @@ namespace DataSync.Tests
 {
 	/// <summary>
 	/// The data server's refund service (054 RefundRec at tcp://127.0.0.1:SyncPort/RefundService) as its callers reach
-	/// it: the processing till's client (097 RefundRecOnlineService: refund search, statement and invoices) and the
-	/// doc manager's (093 RefundRecServiceProxy, under 024's ReceiptRepository); and the pump's sales export. The till
+	/// it: the processing till's client (097 RefundRecOnlineService: statement and invoices; its refund search runs in
+	/// ProcessingCashDesk.Tests/DataServerRefundTests) and the doc manager's (093 RefundRecServiceProxy, under 024's
+	/// ReceiptRepository); and the pump's sales export. The till
 	/// receipts are put into SALES/SALESEXT by SQL as a till's sync sends them (181's rows: lines SALESTAG 0, payments 1,
 	/// the receipt row 2; a processing payment's account document in its SALESBARC).
 	/// </summary>
@@ -48,28 +48,6 @@ namespace DataSync.Tests
 				"(" + keys + ", 1, 1, 0, 0, 0, 0, 33000, 0, 0, 0, 1, '" + paymentBarc + "', 1, 8, " + tail + ")," +
 				"(" + keys + ", 2, 0, 0, 0, 0, 0, 33000, 0, 0, 0, 1, '', 1, 0, " + tail + ");" +
 				"INSERT INTO SALESEXT (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESEXTKEY, SALESEXTVALUE) VALUES (" + keys + ", 2, '" + frecNum + "')");
-		}
-
-		[Fact]
-		public void ProcessingTillRefundFindsATillReceiptByBarcodeAndByCashDeskAndNumber()
-		{
-			Receipt(31, 1, 5, "3101", "20260105101500", "");
-			RefundRecOnlineService service = new RefundRecOnlineService(Address, 20000);
-
-			Assert.True(service.IsRunning());
-			OfflineReceiptDataSet byBarcode = service.GetReceiptData(SystemType.CashDesk, CashDeskHelper.CreateReceiptBarcode(2, 31, 1, 5));
-			OfflineReceiptDataSet byNumber = service.GetReceiptSData(SystemType.CashDesk, 2, 31, 5);
-			foreach (OfflineReceiptDataSet found in new OfflineReceiptDataSet[] { byBarcode, byNumber })
-			{
-				Assert.NotNull(found);
-				System.Data.DataRow[] goods = found.SALES.Select("SALESTAG = 0", "SALESCODE");
-				Assert.Equal(2, goods.Length);
-				Assert.Equal("Чайник", goods[0]["ARTNAME"]);
-				Assert.Equal(2m, goods[1]["SALESCOUNT"]);
-				Assert.Equal("3101", goods[0]["FRECNUM"]);
-			}
-			// an unknown number: nothing, which the refund search answers «not found»
-			Assert.Null(service.GetReceiptSData(SystemType.CashDesk, 2, 31, 999));
 		}
 
 		[Fact]

@@ -14,6 +14,26 @@ namespace ProcessingCashDesk.Tests
 		}
 	}
 
+	public class ChooseRefundWindow : HeadlessPresenter, IChooseRefundPresenter, IGuiPresenter
+	{
+		public static Action<ChooseRefundController> Cashier;
+		readonly ChooseRefundController controller;
+
+		public ChooseRefundWindow(object mainForm, ChooseRefundController controller)
+		{
+			this.controller = controller;
+		}
+
+		public new void ShowModal()
+		{
+			Shown = true;
+			if (Cashier != null)
+			{
+				Cashier(controller);
+			}
+		}
+	}
+
 	public class RefundBodyWindow : HeadlessPresenter, IRefundBodyPresenter, IGuiPresenter
 	{
 		public static Action<RefundBodyController> Cashier;
