@@ -831,7 +831,8 @@ CREATE TABLE IF NOT EXISTS CASHPROFILEKEY (
 );
 INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('BACKREQUEST', 'REQUESTID', 0), ('CLNTFORMRESULT', 'CLNTFORMRESULTID', 0) ON CONFLICT DO NOTHING;
 /* The tills' sales as their sync sends them up (the till scripts' SALES: lines SALESTAG 0 numbered by SALESPOS, payments
-   1 with a processing payment's account document in SALESBARC, the receipt row 2; money in kopecks), read by the refund
+   1 (SALESBARC: the card, where the refund service looks for a processing payment's account document), the receipt row
+   2; money in kopecks), read by the refund
    service (054 RefundRec, tcp://host:SyncPort/RefundService) and sent with SALESEXT to a back database by the pump on an
    EXPORTCMD (DATAPUMPDIRS PUMPDIR 0). */
 CREATE TABLE IF NOT EXISTS SALES (
