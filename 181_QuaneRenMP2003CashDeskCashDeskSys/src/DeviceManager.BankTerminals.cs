@@ -149,7 +149,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 					foreach (string slip in slips)
 					{
 						printer.BeginTextDoc();
-						foreach (string line in slip.Replace("\r\n", "\n").Split('\n'))
+						// строки слипа кончаются переводом строки или 0x1A (002)
+						foreach (string line in slip.Replace("\r\n", "\n").TrimEnd('\x1A').Split('\n', '\x1A'))
 						{
 							printer.PrintTextLine(line);
 						}

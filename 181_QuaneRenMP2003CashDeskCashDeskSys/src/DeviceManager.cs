@@ -304,6 +304,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 			names[PaymentType.Ext2] = "Доп. оплата 2";
 			names[PaymentType.Ext3] = "Доп. оплата 3";
 			printer.SetPaymentTypes(names);
+			// карта - безналичная оплата регистратора (064 иначе шлёт её как прочую)
+			Dictionary<PaymentType, bool> additional = new Dictionary<PaymentType, bool>();
+			additional[PaymentType.Card] = false;
+			printer.SetAdditionalPayment(additional);
 		}
 
 		private static IDevice CreateDriver(CashProfile profile, CashProfile.Device device)

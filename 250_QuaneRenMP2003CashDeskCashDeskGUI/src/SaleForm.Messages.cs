@@ -58,7 +58,30 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				}
 				texts.Add(text);
 			}
-			ShowMessages(string.Join("   ", texts.ToArray()));
+			string shown = string.Join("   ", texts.ToArray());
+			if (sender == MessageCenter.PaymentWindow)
+			{
+				paymentWindowText = shown;
+			}
+			else
+			{
+				bottomLineText = shown;
+			}
+			ShowMessages(shown);
+		}
+
+		private string bottomLineText = "";
+		private string paymentWindowText = "";
+
+		/// <summary>Окна оплаты нет (чек закрыт, отменён, без оплат): его сообщение снимается, остаётся нижней строки.</summary>
+		private void ClearPaymentWindowMessage()
+		{
+			if (paymentWindowText.Length == 0)
+			{
+				return;
+			}
+			paymentWindowText = "";
+			ShowMessages(bottomLineText);
 		}
 
 		private void ShowMessages(string text)

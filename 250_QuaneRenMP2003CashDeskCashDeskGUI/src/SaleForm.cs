@@ -165,6 +165,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			get { return receipt; }
 		}
 
+		/// <summary>Подсказка поля ввода (пароль, код товара, номер карты, сообщение терминала).</summary>
+		public string PromptText
+		{
+			get { return promptLabel.Text; }
+		}
+
 		/// <summary>Строка сдачи (или остатка к оплате).</summary>
 		public string ChangeText
 		{
@@ -191,6 +197,24 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		/// </summary>
 		public bool ExecuteKey(Keys key)
 		{
+			if (receipt != null && receipt.IsTerminalRunning)
+			{
+				// терминал ждёт (029: QR покупателя, его подтверждение): Enter - ввод терминалу, Esc - его остановка;
+				// команды - после операции
+				if (key == Keys.Enter)
+				{
+					receipt.TerminalInput(inputBox.Text.Trim());
+					inputBox.Clear();
+					return true;
+				}
+				if (key == Keys.Escape)
+				{
+					receipt.StopTerminal();
+					return true;
+				}
+				Keys code = key & Keys.KeyCode;
+				return (code >= Keys.F1 && code <= Keys.F24) || code == Keys.Multiply;
+			}
 			switch (key)
 			{
 				case Keys.Enter:
@@ -313,6 +337,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			if (receipt == null || !receipt.IsOpen)
 			{
 				receipt = new Receipt(this, Receipt.ReceiptType.Sale, 0);
+				receipt.TerminalMessageChanged += delegate { RefreshState(); };
 			}
 			// строка сразу с введённым количеством (его видят клиенты событий)
 			bool added = receipt.AddReceiptItem(code, null, ArticleInputType.Keyboard, false, true, quantity);
@@ -355,9 +380,14 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		/// <summary>Дисконтная карта по введённому коду: клиента находит модуль скидок профиля.</summary>
 		private bool LoadDiscountCard(string code)
 		{
-			if (receipt == null || !receipt.IsOpen || code.Length == 0)
+			if (receipt == null || !receipt.IsOpen)
 			{
 				ShowDomainMessage(MessageType.Error, CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty));
+				return false;
+			}
+			if (code.Length == 0)
+			{
+				ShowDomainMessage(MessageType.Error, "Введите номер дисконтной карты.");
 				return false;
 			}
 			bool loaded;
@@ -469,6 +499,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				promptLabel.Text = "Пароль кассира:";
 				inputBox.PasswordChar = '*';
 			}
+			else if (receipt != null && receipt.TerminalMessage != null)
+			{
+				// сообщение терминала: код подтверждения для покупателя, просьба отсканировать QR (Enter - терминалу)
+				promptLabel.Text = receipt.TerminalMessage;
+				inputBox.PasswordChar = '\0';
+			}
 			else if (cardSum != null)
 			{
 				promptLabel.Text = (cardType == CashDeskPaymentType.Certificate ? "Сертификат на " : "Подарочная карта на ") + cardSum.Value + ":";
@@ -498,6 +534,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			}
 			itemsList.EndUpdate();
 			ShowReceiptOnAdditionalScreen();
+			if (receipt == null || !receipt.IsPaymentMode)
+			{
+				ClearPaymentWindowMessage();
+			}
 
 			if (receipt == null)
 			{

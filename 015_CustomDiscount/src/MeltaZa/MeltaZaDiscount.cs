@@ -13,9 +13,19 @@ namespace CustomDiscount.MeltaZa
         private IDiscount _childDiscount;
         private readonly MeltaZaMessager _meltaZaMessager;
 
+        // One sender per program: the till (181 FindDiscount) and DiscountHelper each create this module, and
+        // two senders' timers over the one queue folder sent each queued use twice.
+        private static MeltaZaMessager _sharedMessager;
+        private static readonly object SharedLock = new object();
+
         public MeltaZaDiscount()
         {
-            _meltaZaMessager = new MeltaZaMessager();
+            lock (SharedLock)
+            {
+                if (_sharedMessager == null)
+                    _sharedMessager = new MeltaZaMessager();
+                _meltaZaMessager = _sharedMessager;
+            }
         }
 
         /// <summary>

@@ -171,13 +171,29 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
-		/// <summary>Смена кассы: текущий чек, иначе последняя смена в БД (null - смен ещё нет).</summary>
+		/// <summary>Смена кассы: текущий чек, иначе последняя смена в БД (нет - открывается; БД нет - null).</summary>
 		public SessionInfo SessionInfo
 		{
 			get
 			{
 				Receipt receipt = slots.CurrentReceipt;
-				return receipt != null && receipt.Session != null ? receipt.Session : lastSession;
+				if (receipt != null && receipt.Session != null)
+				{
+					return receipt.Session;
+				}
+				if (lastSession == null && domainCommon != null)
+				{
+					// после старта смены этого запуска ещё нет: последняя смена кассы в БД
+					try
+					{
+						lastSession = SessionInfo.OpenOrCreate(DomainDb.Open(domainCommon), CurrentCashProfile, domainCommon.CurrentCashierId);
+					}
+					catch (Exception ex)
+					{
+						Log.Write(ex, this);
+					}
+				}
+				return lastSession;
 			}
 		}
 

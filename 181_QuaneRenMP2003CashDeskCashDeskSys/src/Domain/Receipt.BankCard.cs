@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Units;
@@ -134,7 +136,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 					}
 					terminal.Driver.StatusMessage += scan;
 				}
-				paid = manager.ExecuteTransaction(sum, null, type, CashDeskDomainService.GetUniqueInstance().BaseCurrencyId);
+				int currencyId = CashDeskDomainService.GetUniqueInstance().BaseCurrencyId;
+				DeviceManager.MPBankTerminalManager running = manager;
+				paid = RunTerminal(terminal, delegate { return running.ExecuteTransaction(sum, null, type, currencyId); });
 			}
 			catch (Exception ex)
 			{
@@ -172,6 +176,96 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				paymentTerminals[payments[count]] = terminal;
 			}
 			return accepted;
+		}
+
+		private DeviceManager.BankTerminal runningTerminal;
+
+		/// <summary>Операция терминала идёт: ввод кассира - TerminalInput, Esc - StopTerminal.</summary>
+		public bool IsTerminalRunning
+		{
+			get { return runningTerminal != null; }
+		}
+
+		/// <summary>Последнее сообщение идущей операции терминала (код подтверждения 029, просьба о QR ...; нет - null).</summary>
+		public string TerminalMessage { get; private set; }
+
+		/// <summary>Сообщение операции терминала сменилось (из потока операции).</summary>
+		public event EventHandler TerminalMessageChanged;
+
+		/// <summary>Ввод кассира (QR покупателя, номер) - идущей операции терминала (его виртуальный порт).</summary>
+		public bool TerminalInput(string text)
+		{
+			DeviceManager.BankTerminal terminal = runningTerminal;
+			if (terminal == null)
+			{
+				return false;
+			}
+			terminal.Driver.VirtualPort(text);
+			return true;
+		}
+
+		/// <summary>Остановка идущей операции терминала (Esc): терминал прерывает её, оплаты нет.</summary>
+		public bool StopTerminal()
+		{
+			DeviceManager.BankTerminal terminal = runningTerminal;
+			if (terminal == null)
+			{
+				return false;
+			}
+			terminal.Driver.Stop();
+			return true;
+		}
+
+		/// <summary>
+		/// Операция терминала в своём потоке; окно кассы тем временем обрабатывает свои сообщения (терминал может
+		/// ждать QR покупателя или его подтверждения, 029): ввод кассира и Esc доходят до терминала.
+		/// </summary>
+		private PaymentParameters RunTerminal(DeviceManager.BankTerminal terminal, Func<PaymentParameters> operation)
+		{
+			PaymentParameters result = null;
+			Exception error = null;
+			StatusMessageEventHandler status = delegate(object sender, QuaneRen.Devices.MessageEventArgs e)
+			{
+				TerminalMessage = e.Message;
+				EventHandler changed = TerminalMessageChanged;
+				if (changed != null)
+				{
+					changed(this, EventArgs.Empty);
+				}
+			};
+			Thread worker = new Thread(delegate()
+			{
+				try
+				{
+					result = operation();
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+			});
+			worker.IsBackground = true;
+			runningTerminal = terminal;
+			terminal.Driver.StatusMessage += status;
+			try
+			{
+				worker.Start();
+				while (!worker.Join(20))
+				{
+					System.Windows.Forms.Application.DoEvents();
+				}
+			}
+			finally
+			{
+				terminal.Driver.StatusMessage -= status;
+				runningTerminal = null;
+				TerminalMessage = null;
+			}
+			if (error != null)
+			{
+				ExceptionDispatchInfo.Capture(error).Throw();
+			}
+			return result;
 		}
 
 		/// <summary>Операция терминала не прошла: сообщение и false; оплат нет - чек выходит из режима оплаты, как при отмене последней.</summary>

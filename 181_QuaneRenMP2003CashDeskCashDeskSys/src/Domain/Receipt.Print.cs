@@ -79,7 +79,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		}
 
 		/// <summary>
-		/// Оплаты чека по видам оплаты регистратора: наличные, карта, бонусы (кредит); сдача снимается с наличных.
+		/// Оплаты чека по видам оплаты регистратора: наличные, карта, бонусы (кредит), сертификаты; сдача снимается с наличных.
 		/// </summary>
 		public PrinterPayment PrinterPaymentForPrimary
 		{
@@ -88,6 +88,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				Money cash = new Money(0);
 				Money card = new Money(0);
 				Money credit = new Money(0);
+				Money certificate = new Money(0);
 				foreach (PaymentData payment in Payments)
 				{
 					switch (payment.PaymentType)
@@ -101,6 +102,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 						case CashDeskPaymentType.Bonus:
 						case CashDeskPaymentType.BONUSCARD:
 							credit += payment.Summa;
+							break;
+						case CashDeskPaymentType.Certificate:
+						case CashDeskPaymentType.GiftCertificate:
+							certificate += payment.Summa;
 							break;
 						default:
 							cash += payment.Summa;
@@ -116,6 +121,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				printerPayment.SetSum(cash, QuaneRen.Devices.Printers.PaymentType.Cash);
 				printerPayment.SetSum(card, QuaneRen.Devices.Printers.PaymentType.Card);
 				printerPayment.SetSum(credit, QuaneRen.Devices.Printers.PaymentType.Credit);
+				printerPayment.SetSum(certificate, QuaneRen.Devices.Printers.PaymentType.Certificate);
 				return printerPayment;
 			}
 		}

@@ -962,8 +962,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				printed.ItemType = string.IsNullOrEmpty(printed.Gtin) ? ReceiptItemType.Article : ReceiptItemType.EANCode;
 				printer.PrintReceiptItem(printed);
 			}
-			PrinterPayment payment = new PrinterPayment();
-			payment.SetSum(PaymentSum, PaymentType.Cash);
+			// оплаты по видам (наличные без сдачи, карта, бонусы, сертификаты): их считают счётчики регистратора
+			PrinterPayment payment = PrinterPaymentForPrimary;
 			string recNumber;
 			string fiscal = printer.EndReceipt(ReceiptSum, payment, out recNumber);
 			FiscalNumber = string.IsNullOrEmpty(recNumber) ? fiscal : recNumber;

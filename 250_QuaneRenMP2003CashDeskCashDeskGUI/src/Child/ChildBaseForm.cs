@@ -103,6 +103,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		public void ChildShow(ChildInfo info)
 		{
 			childInfo = info;
+			// меню (100) открывает свои формы с ChildInfo окна кассы: после них активно снова меню
+			opener = shown != null && shown != this && shown.Visible ? shown : null;
+			shown = this;
 			if (string.IsNullOrEmpty(captionLabel.Text))
 			{
 				captionLabel.Text = Text;
@@ -126,10 +129,22 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		public void ChildHide()
 		{
 			Hide();
-			if (childInfo != null && childInfo.Owner != null && !childInfo.Owner.IsDisposed)
+			if (shown == this)
+			{
+				shown = opener;
+			}
+			if (opener != null && !opener.IsDisposed && opener.Visible)
+			{
+				opener.Activate();
+			}
+			else if (childInfo != null && childInfo.Owner != null && !childInfo.Owner.IsDisposed)
 			{
 				childInfo.Owner.Activate();
 			}
 		}
+
+		/// <summary>Последняя показанная дочерняя форма и та, что была показана до этой (её открывшая).</summary>
+		private static ChildBaseForm shown;
+		private ChildBaseForm opener;
 	}
 }

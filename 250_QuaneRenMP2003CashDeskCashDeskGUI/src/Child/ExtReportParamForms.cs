@@ -218,6 +218,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			item.Id = 1;
 			item.ArtNum = 1;
 			item.ArtName = "Возврат суммы";
+			// позиция по коду товара (ItemType по умолчанию - EAN без GTIN: 064 слал её без кода)
+			item.ArtCode = 1;
+			item.ItemType = ReceiptItemType.Article;
 			item.UnitPrice = sum;
 			item.Count = new Quantity(1m, Quantity.QuantityTypes.Piece);
 			item.Cost = sum;
