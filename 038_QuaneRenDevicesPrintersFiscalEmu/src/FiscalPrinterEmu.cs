@@ -357,6 +357,22 @@ namespace QuaneRen.Devices.Printers.FiscalEmu
 		{
 			if (!IsOpened)
 				throw new FiscalPrinterException(FiscalEmuStrings.GetString((int)Message.DeveceNotOpen));
+			lock (textLines)
+				textLines.Add(line);
+		}
+
+		private readonly List<string> textLines = new List<string>();
+
+		/// <summary>
+		/// Строки текстовых документов (слипы терминала ...), напечатанные с создания эмулятора: что дошло до принтера.
+		/// </summary>
+		public string[] PrintedTextLines
+		{
+			get
+			{
+				lock (textLines)
+					return textLines.ToArray();
+			}
 		}
 
 		void IFiscalPrinter.PrintReport(ReportType reportType, int beginNum, int endNum)

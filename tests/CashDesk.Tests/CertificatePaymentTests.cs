@@ -96,6 +96,36 @@ namespace CashDesk.Tests
 			}
 		}
 
+		/// <summary>
+		/// Issue 45, job 2: on 064 (stubs/TsrvRegister) a receipt of 90.00 paid 20.00 by a certificate (040) and the rest
+		/// in cash: the register gets each kind, so its cash counts 70.00 and the sale adds up (the certificate as other).
+		/// </summary>
+		[Fact]
+		public void On064ACertificateAndCashReachTheRegisterEachAsItsKind()
+		{
+			using (TsrvRegister.TsrvServer register = RegisterTillTests.StartRegister())
+			{
+				SaleForm form = RegisterTillTests.StartGui("wt45_till_064_cert", register, Terminal(6, "7ED25E93-8458-4F43-8CB6-4AF7F1764FC6", gate.Port), Pinpad(6));
+				MessageCatcher messages = new MessageCatcher();
+				try
+				{
+					Receipt receipt = TwoPieces(form);
+					Certificate(form, "20", "CERT-B");
+					form.InputText = "";
+					Assert.True(form.ExecuteKey(Keys.F5));
+					Assert.True(receipt.IsClosed);
+					Assert.All(messages.Texts, m => Assert.StartsWith("Осталось неиспользовано", m));
+					Assert.Contains("LINE ИТОГО 90.00", register.Printed);
+					Assert.Equal(70.00m, register.Cash("BYN"));
+				}
+				finally
+				{
+					messages.Dispose();
+					RegisterTillTests.Stop(form);
+				}
+			}
+		}
+
 		[Fact]
 		public void ShiftF4PaysPartByTheBonusesOf046AndF11RollsTheWriteOffBack()
 		{

@@ -240,6 +240,11 @@ namespace CashDesk.Tests
 						card = Assert.Single(receipt.Payments);
 						Assert.Equal(CashDeskPaymentType.Card, card.PaymentType);
 						Assert.Equal(sale[1], ((QuaneRen.Devices.BankTerminals.PaymentParameters)card.CardPaymentParameters).RCode);
+						// issue 45 job 5: 002 ends its slip's lines with 0x1A; they reach the printer one by one
+						string[] printed = ((QuaneRen.Devices.Printers.FiscalEmu.FiscalPrinterEmu)DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter).PrintedTextLines;
+						Assert.Contains(printed, l => l.Trim() == "КОПИЯ КЛИЕНТА");
+						Assert.Contains(printed, l => l.Trim() == "ЧЕК " + sale[1]);
+						Assert.DoesNotContain(printed, l => l.IndexOf('\x1A') >= 0);
 						Assert.True(receipt.IsOpen);
 
 						form.InputText = "";

@@ -74,8 +74,12 @@ namespace CashDesk.Tests
 			}
 		}
 
+		/// <summary>
+		/// Issue 45, job 1: right after the start (no session yet) F2 validates a MeltaZa code and F7 → 5 reaches the
+		/// refund's checks; the use queued on close reaches the stand-in once (one sender, though two modules load it).
+		/// </summary>
 		[Fact]
-		public void AMeltaZaCodeIsValidatedAndItsUseQueuedOnClose()
+		public void AMeltaZaCodeIsValidatedRightAfterTheStartAndItsUseSentOnce()
 		{
 			const string Code = "MZ000123";
 			using (MeltaZaProxyServer proxy = new MeltaZaProxyServer(0))
@@ -84,28 +88,44 @@ namespace CashDesk.Tests
 				proxy.SetCode(Code, 5001, "Петров");
 				if (Directory.Exists("MeltaZaDiscount"))
 				{
-					Directory.Delete("MeltaZaDiscount", true);
+					foreach (string queued in Directory.GetFiles("MeltaZaDiscount"))
+					{
+						File.Delete(queued);
+					}
 				}
-				SaleForm form = ChildFormTests.StartGui("wt_card_meltaza", Profile("MeltaZaDiscount"), Child,
+				SaleForm form = ChildFormTests.StartGui("wt45_card_meltaza", Profile("MeltaZaDiscount"), Child,
+					"INSERT INTO CASHIERPVG (CASHIERGRPID, CASHIERPVGKEY, CASHIERPVGVALUE) VALUES (1, " + (int)CashierPermissions.WriteOff + ", 1)",
 					"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (77, 1, 'Петров', 0)",
 					"INSERT INTO DCARD (DCARDID, DCARDCODE, DCARDNAME, CLNTID, ISPAYMENT, LOCKED) VALUES ('D77', '5001', 'MeltaZa', 77, 0, 0)");
 				try
 				{
-					// the session's first sale
-					Key(form, TillDatabase.Barcode, Keys.Enter);
-					Key(form, "", Keys.F5);
-
 					Key(form, TillDatabase.Barcode, Keys.Enter);
 					Receipt receipt = form.Receipt;
 					Key(form, Code, Keys.F2);
 					Assert.Equal(77, receipt.ReceiptDiscount.Client.ClientId);
 					Assert.Equal(Code + ":5001:0", receipt.ReceiptDiscount.Client.ExtDiscountId);
 
+					using (MessageCatcher messages = new MessageCatcher())
+					{
+						ChildBaseForm reports = form.OpenPrinterReports();
+						Assert.True(reports.PressFastKey(Keys.D5));
+						// 038 counts no sales: the refund is refused by its rule, not by a missing session
+						Assert.Equal("Для осуществления возврата требуется провести хотя бы одну операцию продажи!", Assert.Single(messages.Texts));
+						Assert.True(reports.PressFastKey(Keys.Left));
+					}
+
 					Key(form, "", Keys.F5);
 					Assert.True(receipt.IsClosed);
-					string queued = File.ReadAllText(Assert.Single(Directory.GetFiles("MeltaZaDiscount", "*.bcf")));
-					Assert.Contains("codewasused", queued);
-					Assert.Contains(Code, queued);
+					// the queue goes out each minute
+					DateTime end = DateTime.UtcNow.AddSeconds(75);
+					while (proxy.Received.Length == 0 && DateTime.UtcNow < end)
+					{
+						System.Threading.Thread.Sleep(200);
+					}
+					System.Threading.Thread.Sleep(3000);
+					var used = Assert.Single(proxy.Received);
+					Assert.Equal("codewasused", used.Key);
+					Assert.Equal(Code, (string)used.Value["cuponCode"]);
 				}
 				finally
 				{

@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using QuaneRen.Devices;
 using QuaneRen.Devices.BankTerminals;
@@ -51,6 +53,82 @@ namespace CashDesk.Tests
 					// the service's next line answers a command: 029 called it for nothing (no token, demand or payment)
 					service.Send("expire");
 					Assert.Equal("OK expire", service.WaitFor(""));
+				}
+				finally
+				{
+					ChildFormTests.Stop(form);
+				}
+			}
+		}
+
+		/// <summary>Once the GUI's prompt shows the terminal's text, act (the cashier at the prompt while 029 waits).</summary>
+		static Timer OnPrompt(SaleForm form, string prompt, Action act)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				if (form.PromptText == prompt)
+				{
+					timer.Stop();
+					act();
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		/// <summary>
+		/// Issue 45, job 3: 029 in its default mode («QR на телефоне») waits for the buyer's QR; the GUI's prompt shows
+		/// its request, the QR typed there and Enter pay; Esc instead stops the terminal and the receipt stays open.
+		/// </summary>
+		[Fact]
+		public void F4In029TakesTheBuyersQrAtThePromptAndEscStopsIt()
+		{
+			const string Scan = "Отсканируйте QR-код на телефоне покупателя!";
+			using (StandInProcess service = new StandInProcess("OplatiService.exe", "0", "KASSA-5"))
+			{
+				string port = service.WaitFor("PORT ").Substring(5);
+				SaleForm form = ChildFormTests.StartGui("wt45_till_oplati_qr",
+					"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 2, "
+						+ (int)DeviceType.BankTerminal + ", 'Oplati', " + (int)PortType.Virtual + ", 1, '')",
+					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 2, '"
+						+ BankTerminalHelper.BankTerminalTransactionModeToString(BankTerminalTransactionMode.CommunicatesWithOpenRegistr) + "')",
+					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 3, '127.0.0.1:" + port + "/ms-pay/')",
+					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 4, 'KASSA-5')",
+					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 7, '1')",
+					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 13, 'Нет')",
+					"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (1, " + (int)Const.Subsystems.Pinpad + ", 2)",
+					"INSERT INTO SAREA (SAREAID, SAREANAME, CURRENCYID) VALUES (1, 'Магазин', 933)");
+				try
+				{
+					form.InputText = TillDatabase.Barcode;
+					Assert.True(form.ExecuteKey(Keys.Enter));
+					Receipt receipt = form.Receipt;
+					using (MessageCatcher messages = new MessageCatcher())
+					using (OnPrompt(form, Scan, delegate { form.ExecuteKey(Keys.Escape); }))
+					{
+						form.InputText = "";
+						Assert.True(form.ExecuteKey(Keys.F4));
+						Assert.Equal("Операция прервана", Assert.Single(messages.Texts));
+					}
+					Assert.True(receipt.IsOpen);
+					Assert.Empty(receipt.Payments);
+
+					Task<string> paid = Task.Run(delegate
+					{
+						string payment = service.WaitFor("PAYMENT ");
+						service.Send("confirm");
+						return payment;
+					});
+					using (OnPrompt(form, Scan, delegate { form.InputText = "QR-4500"; form.ExecuteKey(Keys.Enter); }))
+					{
+						form.InputText = "";
+						Assert.True(form.ExecuteKey(Keys.F4));
+					}
+					Assert.EndsWith(" QR-4500", paid.Result);
+					Assert.Equal(CashDeskPaymentType.Card, Assert.Single(receipt.Payments).PaymentType);
+					Assert.True(receipt.IsClosed);
 				}
 				finally
 				{
