@@ -178,6 +178,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			return accepted;
 		}
 
+		[NonSerialized]
 		private DeviceManager.BankTerminal runningTerminal;
 
 		/// <summary>Операция терминала идёт: ввод кассира - TerminalInput, Esc - StopTerminal.</summary>
@@ -190,6 +191,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		public string TerminalMessage { get; private set; }
 
 		/// <summary>Сообщение операции терминала сменилось (из потока операции).</summary>
+		[field: NonSerialized]
 		public event EventHandler TerminalMessageChanged;
 
 		/// <summary>Ввод кассира (QR покупателя, номер) - идущей операции терминала (его виртуальный порт).</summary>
