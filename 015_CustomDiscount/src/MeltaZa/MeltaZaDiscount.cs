@@ -13,19 +13,9 @@ namespace CustomDiscount.MeltaZa
         private IDiscount _childDiscount;
         private readonly MeltaZaMessager _meltaZaMessager;
 
-        // One sender per program: the till (181 FindDiscount) and DiscountHelper each create this module, and
-        // two senders' timers over the one queue folder sent each queued use twice.
-        private static MeltaZaMessager _sharedMessager;
-        private static readonly object SharedLock = new object();
-
         public MeltaZaDiscount()
         {
-            lock (SharedLock)
-            {
-                if (_sharedMessager == null)
-                    _sharedMessager = new MeltaZaMessager();
-                _meltaZaMessager = _sharedMessager;
-            }
+            _meltaZaMessager = new MeltaZaMessager();
         }
 
         /// <summary>

@@ -26,6 +26,8 @@ namespace CustomDiscount.MeltaZa
 
         private string _meltaZaLocalDirectory = "MeltaZaDiscount";
 
+        private static readonly object QueueLock = new object();
+
         public MeltaZaMessager()
         {
             if (!Directory.Exists(_meltaZaLocalDirectory))
@@ -239,6 +241,9 @@ namespace CustomDiscount.MeltaZa
             
             try
             {
+                // One sender at a time over the queue folder: the till (181 FindDiscount) and DiscountHelper each create
+                // this module, and two senders sent each queued use twice.
+                lock (QueueLock)
                 foreach (var f in Directory.GetFiles(_meltaZaLocalDirectory, "*.bcf"))
                 {
                     try
@@ -276,6 +281,7 @@ namespace CustomDiscount.MeltaZa
             try
             {
                 var currCashProf = CashDeskDomainService.GetUniqueInstance().CurrentCashProfile;
+                lock (QueueLock)
                 foreach (var f in Directory.GetFiles(_meltaZaLocalDirectory, "*.cfr"))
                 {
                     try
