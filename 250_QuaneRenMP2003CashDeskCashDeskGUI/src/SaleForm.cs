@@ -337,7 +337,6 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			if (receipt == null || !receipt.IsOpen)
 			{
 				receipt = new Receipt(this, Receipt.ReceiptType.Sale, 0);
-				receipt.TerminalMessageChanged += delegate { RefreshState(); };
 			}
 			// строка сразу с введённым количеством (его видят клиенты событий)
 			bool added = receipt.AddReceiptItem(code, null, ArticleInputType.Keyboard, false, true, quantity);
@@ -438,6 +437,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				return true;
 			}
 			// банковская карта - терминал подсистемы Pinpad, бонусы карты клиента чека - терминал устройства 3
+			WatchTerminal();
 			bool paid = type == CashDeskPaymentType.BONUSCARD ? receipt.BonusCardPayment(sum, null) : receipt.BankCardPayment(sum);
 			RefreshState();
 			return paid;
@@ -448,10 +448,26 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		{
 			Money sum = cardSum.Value;
 			cardSum = null;
+			WatchTerminal();
 			bool paid = code.Length > 0 && receipt != null && receipt.IsOpen
 				&& (cardType == CashDeskPaymentType.Certificate ? receipt.CertificatePayment(sum, code) : receipt.BonusCardPayment(sum, code));
 			RefreshState();
 			return paid;
+		}
+
+		/// <summary>Сообщения терминала, пока он работает, - в подсказке поля ввода.</summary>
+		private void WatchTerminal()
+		{
+			if (receipt != null)
+			{
+				receipt.TerminalMessageChanged -= TerminalMessageChanged;
+				receipt.TerminalMessageChanged += TerminalMessageChanged;
+			}
+		}
+
+		private void TerminalMessageChanged(object sender, EventArgs e)
+		{
+			RefreshState();
 		}
 
 		/// <summary>Отмена чека: сначала его оплат (картой - на терминале), затем самого чека.</summary>
