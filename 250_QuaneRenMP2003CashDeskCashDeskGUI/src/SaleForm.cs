@@ -165,6 +165,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			get { return receipt; }
 		}
 
+		/// <summary>Подсказка поля ввода (пароль, код товара, номер карты, сообщение терминала).</summary>
+		public string PromptText
+		{
+			get { return promptLabel.Text; }
+		}
+
 		/// <summary>Строка сдачи (или остатка к оплате).</summary>
 		public string ChangeText
 		{
@@ -191,6 +197,24 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		/// </summary>
 		public bool ExecuteKey(Keys key)
 		{
+			if (receipt != null && receipt.IsTerminalRunning)
+			{
+				// терминал ждёт (029: QR покупателя, его подтверждение): Enter - ввод терминалу, Esc - его остановка;
+				// команды - после операции
+				if (key == Keys.Enter)
+				{
+					receipt.TerminalInput(inputBox.Text.Trim());
+					inputBox.Clear();
+					return true;
+				}
+				if (key == Keys.Escape)
+				{
+					receipt.StopTerminal();
+					return true;
+				}
+				Keys code = key & Keys.KeyCode;
+				return (code >= Keys.F1 && code <= Keys.F24) || code == Keys.Multiply;
+			}
 			switch (key)
 			{
 				case Keys.Enter:
@@ -361,9 +385,14 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		/// <summary>Дисконтная карта по введённому коду: клиента находит модуль скидок профиля.</summary>
 		private bool LoadDiscountCard(string code)
 		{
-			if (receipt == null || !receipt.IsOpen || code.Length == 0)
+			if (receipt == null || !receipt.IsOpen)
 			{
 				ShowDomainMessage(MessageType.Error, CashDeskStings.GetString(CashDeskStings.ReceiptIsEmpty));
+				return false;
+			}
+			if (code.Length == 0)
+			{
+				ShowDomainMessage(MessageType.Error, "Введите номер дисконтной карты.");
 				return false;
 			}
 			bool loaded;
@@ -414,6 +443,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				return true;
 			}
 			// банковская карта - терминал подсистемы Pinpad, бонусы карты клиента чека - терминал устройства 3
+			WatchTerminal();
 			bool paid = type == CashDeskPaymentType.BONUSCARD ? receipt.BonusCardPayment(sum, null) : receipt.BankCardPayment(sum);
 			RefreshState();
 			return paid;
@@ -424,10 +454,26 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		{
 			Money sum = cardSum.Value;
 			cardSum = null;
+			WatchTerminal();
 			bool paid = code.Length > 0 && receipt != null && receipt.IsOpen
 				&& (cardType == CashDeskPaymentType.Certificate ? receipt.CertificatePayment(sum, code) : receipt.BonusCardPayment(sum, code));
 			RefreshState();
 			return paid;
+		}
+
+		/// <summary>Сообщения терминала, пока он работает, - в подсказке поля ввода.</summary>
+		private void WatchTerminal()
+		{
+			if (receipt != null)
+			{
+				receipt.TerminalMessageChanged -= TerminalMessageChanged;
+				receipt.TerminalMessageChanged += TerminalMessageChanged;
+			}
+		}
+
+		private void TerminalMessageChanged(object sender, EventArgs e)
+		{
+			RefreshState();
 		}
 
 		/// <summary>Отмена чека: сначала его оплат (картой - на терминале), затем самого чека.</summary>
@@ -475,6 +521,12 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 				promptLabel.Text = "Пароль кассира:";
 				inputBox.PasswordChar = '*';
 			}
+			else if (receipt != null && receipt.TerminalMessage != null)
+			{
+				// сообщение терминала: код подтверждения для покупателя, просьба отсканировать QR (Enter - терминалу)
+				promptLabel.Text = receipt.TerminalMessage;
+				inputBox.PasswordChar = '\0';
+			}
 			else if (cardSum != null)
 			{
 				promptLabel.Text = (cardType == CashDeskPaymentType.Certificate ? "Сертификат на " : "Подарочная карта на ") + cardSum.Value + ":";
@@ -505,6 +557,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			}
 			itemsList.EndUpdate();
 			ShowReceiptOnAdditionalScreen();
+			if (receipt == null || !receipt.IsPaymentMode)
+			{
+				ClearPaymentWindowMessage();
+			}
 
 			if (receipt == null)
 			{
