@@ -1063,9 +1063,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				Money sum = sums[pos];
 				pos++;
 				salesType = salesType == -1 || salesType == type ? type : -2;
-				// оплата картой: номер карты - в SALESBARC её строки
-				WriteTotalRow(db, profile, cashierId, closeTime, 1, pos, sum, new Money(0), type,
-					payment.CardPaymentParameters != null ? payment.CardPaymentParameters.CardNumber ?? string.Empty : string.Empty);
+				// оплата картой: номер карты - в SALESBARC её строки; оплата со счёта процессингового центра (053) - id его
+				// документа счёта, по которому сервис возвратов сервера данных находит чеки счёта
+				string barc = payment.CardPaymentParameters != null ? payment.CardPaymentParameters.CardNumber ?? string.Empty : string.Empty;
+				Guid accountDoc;
+				if (payment.CardPaymentParameters != null && Guid.TryParse(payment.CardPaymentParameters.TransactionInfo, out accountDoc))
+					barc = accountDoc.ToString();
+				WriteTotalRow(db, profile, cashierId, closeTime, 1, pos, sum, new Money(0), type, barc);
 			}
 			WriteTotalRow(db, profile, cashierId, closeTime, 2, 0, ReceiptSum, TotalDiscount, 0, string.Empty);
 			if (salesType >= 0)
