@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using Npgsql;
@@ -138,6 +139,11 @@ namespace CashDesk.Tests
 				Assert.True(form.ExecuteKey(Keys.F4));
 				Assert.True(receipt.IsClosed);
 				Assert.Equal(41000m, center.GetAccountData(account).AccountSum.DecimalAmount);
+				// issue 44 job 2: the payment row keeps the account document's id (TransactionInfo) in SALESBARC
+				DataTable rows = form.DataHolder.LocalDB.GetDir(new PrepQuery("SELECT SALESBARC FROM SALES WHERE SALESTAG = 1 AND SALESNUM = "
+					+ receipt.SystemNumber, new QueryParamCollection()), false);
+				Assert.Equal(1, rows.Rows.Count);
+				Assert.Equal(Assert.Single(receipt.Payments).CardPaymentParameters.TransactionInfo, Convert.ToString(rows.Rows[0]["SALESBARC"]));
 			}
 			finally
 			{

@@ -34,6 +34,8 @@ namespace ProcessingCashDesk.Tests
 				conn.Open();
 				new NpgsqlCommand("DROP DATABASE IF EXISTS " + DbName + " WITH (FORCE)", conn).ExecuteNonQuery();
 			}
+			// a second test class's data server: the first one's pooled connections died with the dropped database
+			NpgsqlConnection.ClearAllPools();
 			PostgrePublicHelper.CreateDb(p, SystemType.CenterServer);
 
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
