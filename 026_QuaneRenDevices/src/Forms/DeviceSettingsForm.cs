@@ -18,6 +18,10 @@ namespace QuaneRen.Devices.Forms
 		{
 			set
 			{
+				// A stored device that the list lacks (none chosen yet: null) leaves the one the list
+				// shows loaded, so «Принять» keeps it; the callers log this and skip its port.
+				if (value == null)
+					throw new ArgumentNullException("value");
 				this._currentDevice = value;
 				// _currentDevice is set first, so the SelectedValueChanged this raises finds the
 				// same DeviceName and leaves the port and parameters alone.
@@ -36,7 +40,9 @@ namespace QuaneRen.Devices.Forms
 			set
 			{
 				this._devices = value;
-				this.deviceComboBox.DataSource = value;
+				// An IDevice[], so that Mono binds DisplayMember and ValueMember to IDevice's members:
+				// over a List it takes the first driver's class, and another class's driver throws.
+				this.deviceComboBox.DataSource = value.ToArray();
 			}
 
 			get
