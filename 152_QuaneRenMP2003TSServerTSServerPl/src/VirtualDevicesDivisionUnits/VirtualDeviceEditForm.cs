@@ -422,16 +422,16 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
                 || errorProvider.GetError(outputDeviceTextBox) != string.Empty
                 || errorProvider.GetError(paymentDeviceTextBox) != string.Empty
                 || errorProvider.GetError(receiptDeviceTextBox) != string.Empty
-                || errorProvider.GetError(ticketDeviceTextBox) != string.Empty)
+                || errorProvider.GetError(ticketDeviceTextBox) != string.Empty
+                // a terminal without a name is refused too
+                || (device.Name ?? string.Empty).Trim().Length == 0)
             {
                 // '\n' is passed as the format argument, so each {0} in the resource text becomes
                 // a line break.
                 string message = string.Format(CultureStrings.UnableToSaveVirtualDevice, '\n');
                 MPMessage.ShowWarning(shellInterface.TopControl, message);
-                // The OK button has DialogResult set to OK, so the form would close after this
-                // handler anyway. Clearing this flag makes VirtualDeviceEditForm_FormClosing
-                // cancel that close and keep the dialog open.
-                needToCloseWindow = false;
+                // The OK button carries no DialogResult (Mono would close the dialog before this
+                // handler runs): the dialog stays open, and closes only where OK is set below.
                 return;
             }
 
@@ -439,7 +439,6 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
             if(!CheckDeviceName(device.Name))
             {
                 MPMessage.ShowWarning(CultureStrings.VirtualDeviceNameAlreadyExists);
-                needToCloseWindow = false;
                 return;
             }
 
@@ -474,9 +473,8 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
 
         private void VirtualDeviceEditForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Cancels a close only when a failed check in okButton_Click asked for it, then
-            // restores the flag so the next close goes through, whether by Cancel, Escape or the
-            // title bar.
+            // No check clears the flag any more (a refused OK sets no DialogResult), so every
+            // close goes through, whether by OK, Cancel, Escape or the title bar.
             e.Cancel = !needToCloseWindow;
             needToCloseWindow = true;
         }
@@ -597,8 +595,8 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
         }
 
         /// <summary>
-        /// The OK and Cancel buttons carry DialogResult values, and AcceptButton and CancelButton
-        /// map Enter and Escape to them. The binding member names below must match BindingItem
+        /// The Cancel button carries its DialogResult (OK's is set by okButton_Click), and
+        /// AcceptButton and CancelButton map Enter and Escape to them. The binding member names below must match BindingItem
         /// properties.
         /// </summary>
         private void InitializeComponent()
@@ -883,7 +881,6 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
             // okButton
             // 
             this.okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.okButton.DialogResult = DialogResult.OK;
             this.okButton.Location = new Point(320, 309);
             this.okButton.Name = "okButton";
             this.okButton.Size = new Size(75, 23);

@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using QuaneRen.Devices;
+using QuaneRen.Globals;
+using QuaneRen.MP2003.DeviceSupport.Entities;
+using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
+using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.DivisionSupport;
+using QuaneRen.MP2003.TSServer.TSServerPlugin;
+using Xunit;
+
+namespace TSServer.Tests
+{
+	/// <summary>
+	/// Issue 53 job 2: the console's «Добавить» in the gates division (152's terminal dialog, modal under Xvfb, driven
+	/// through its buttons): an empty terminal and one without a name are refused and the dialog stays; a terminal with
+	/// its pack and six devices (stored as a script would, with their roles) is stored under its name.
+	/// </summary>
+	[Collection("ts")]
+	public class TerminalDialogTests
+	{
+		class Shell : IShellInterface
+		{
+			Form top = new Form();
+			public Control TopControl { get { return top; } }
+			public int RemotingCallTimeout { get { return 10000; } }
+			public event KeyEventHandler KeyDown;
+			public void DisconnectFromService() { }
+			public void CloseAllModalForms() { }
+			public DialogResult ShowDialog(Form form) { return form.ShowDialog(); }
+		}
+
+		private readonly NoProfileService ts;
+
+		public TerminalDialogTests(NoProfileService ts)
+		{
+			this.ts = ts;
+		}
+
+		static Device Stored(int id, string driver, DeviceType kind, DeviceGroupType role)
+		{
+			Port port = new Port(PortType.ETHERNET, id, "127.0.0.1");
+			return new Device(new StoredDevice(id, driver, "i53 " + role, kind, (int)role, port.Type, port.Number, port.IPAddress,
+				new List<StoredParameter>()), driver, new Parameter[0], port, new Dictionary<PortType, List<int>>(), new[] { PortType.ETHERNET });
+		}
+
+		[Fact]
+		public void ATerminalWithoutNameOrDevicesIsRefusedAndAFullOneIsStored()
+		{
+			const string printer = "BDA1C227-3FE0-4156-8929-00B5AF8CC025";
+			ts.Server.ApplyDeviceChanges(new Device[0], new Device[] {
+				Stored(5301, "X2Reader", DeviceType.ProximityReader, DeviceGroupType.InputDevice),
+				Stored(5302, "Стандартный дисплей", DeviceType.Indicator, DeviceGroupType.OutputDevice),
+				Stored(5303, "GateStandIn", DeviceType.Action, DeviceGroupType.ActionDevice),
+				Stored(5304, "65D65AA2-00BA-4a26-BAE9-AF684DDDED6D", DeviceType.BankTerminal, DeviceGroupType.PaymentDevice),
+				Stored(5305, printer, DeviceType.ReceiptPrinter, DeviceGroupType.ReceiptPrinter),
+				Stored(5306, printer, DeviceType.TicketPrinter, DeviceGroupType.TicketPrinter) }, new Device[0]);
+			// the pass (ART 1, PACK 1) in a group the pack dialog lists
+			ts.Execute("INSERT INTO GRP (GRPID, GRPNAME) VALUES (1, 'Проходы') ON CONFLICT DO NOTHING");
+			int stored = ts.Server.GetVirtualDevices().Count();
+
+			Plugin plugin = new Plugin();
+			plugin.SetShellInterface(new Shell());
+			Assert.True(plugin.ConnectToRemoteService(ts.Server));
+			List<string> warnings = new List<string>();
+			int step = 0;
+			Timer timer = new Timer();
+			timer.Interval = 200;
+			timer.Tick += delegate
+			{
+				Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+				if (form == null)
+					return;
+				List<Control> controls = All(form).ToList();
+				if (form.GetType().Name == "MessageBoxForm")
+				{
+					warnings.Add(form.Text);
+					form.Close();
+				}
+				else if (form.GetType().Name == "PackSelectionForm")
+				{
+					ListBox groups = (ListBox)controls[0], packs = (ListBox)controls[1];
+					for (int i = 0; packs.Items.Count == 0; i++)
+						groups.SelectedIndex = i;
+					packs.SelectedIndex = 0;
+					((Button)form.AcceptButton).PerformClick();
+				}
+				else if (form.GetType().Name == "DeviceSelectionForm")
+				{
+					ListBox list = (ListBox)controls[0];
+					list.SelectedIndex = list.Items.IndexOf(list.Items.Cast<string>().Single(s => s.StartsWith("i53 ")));
+					((Button)form.AcceptButton).PerformClick();
+				}
+				else if (form.GetType().Name == "VirtualDeviceEditForm")
+				{
+					TextBox name = (TextBox)controls.Single(c => c.Name == "deviceNameTextBox");
+					string[] buttons = { "editPackButton", "inputDeviceButton", "actionDeviceButton", "outputDeviceButton",
+						"paymentDeviceButton", "receiptDeviceButton", "ticketDeviceButton" };
+					Button button = step == 0 || step == 9 || step == 11 ? (Button)form.AcceptButton
+						: step <= 7 ? (Button)controls.Single(c => c.Name == buttons[step - 1]) : null;
+					if (step == 8 || step == 10)
+					{
+						name.Focus();
+						name.Text = step == 8 ? "" : "Gate i53";
+						((Button)form.AcceptButton).Focus();
+					}
+					step++;
+					if (button != null)
+						form.BeginInvoke((MethodInvoker)delegate { button.PerformClick(); });
+				}
+			};
+			timer.Start();
+			try
+			{
+				Division gates = plugin.GetDivisions().First();
+				gates.EnterMode();
+				All(gates.Control).OfType<Button>().Single(b => b.Text == "Добавить").PerformClick();
+			}
+			finally
+			{
+				timer.Dispose();
+				plugin.Disconnect();
+			}
+
+			Assert.Equal(2, warnings.Count);
+			Assert.Equal(stored + 1, ts.Server.GetVirtualDevices().Count());
+			Assert.Equal(new[] { 5301, 5302, 5303, 5304, 5305, 5306 }, ts.Server.GetVirtualDevices().Where(v => v.Name == "Gate i53")
+				.Select(v => new[] { v.InputDeviceId, v.OutputDeviceId, v.ActionDeviceId, v.PaymentDeviceId, v.ReceiptPrinterId, v.TicketDeviceId })
+				.Single());
+		}
+
+		private static IEnumerable<Control> All(Control control)
+		{
+			foreach (Control child in control.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in All(child))
+					yield return grandChild;
+			}
+		}
+	}
+}
