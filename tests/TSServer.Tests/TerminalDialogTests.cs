@@ -13,7 +13,7 @@ namespace TSServer.Tests
 {
 	/// <summary>
 	/// Issue 53 job 2: the console's «Добавить» in the gates division (152's terminal dialog, modal under Xvfb, driven
-	/// through its buttons): an empty terminal and one without a name are refused and the dialog stays; a terminal with
+	/// through its buttons): an empty terminal is refused and the dialog stays; a terminal with
 	/// its pack and six devices (stored as a script would, with their roles) is stored under its name.
 	/// </summary>
 	[Collection("ts")]
@@ -45,7 +45,7 @@ namespace TSServer.Tests
 		}
 
 		[Fact]
-		public void ATerminalWithoutNameOrDevicesIsRefusedAndAFullOneIsStored()
+		public void ATerminalWithoutDevicesIsRefusedAndAFullOneIsStored()
 		{
 			const string printer = "BDA1C227-3FE0-4156-8929-00B5AF8CC025";
 			ts.Server.ApplyDeviceChanges(new Device[0], new Device[] {
@@ -96,12 +96,12 @@ namespace TSServer.Tests
 					TextBox name = (TextBox)controls.Single(c => c.Name == "deviceNameTextBox");
 					string[] buttons = { "editPackButton", "inputDeviceButton", "actionDeviceButton", "outputDeviceButton",
 						"paymentDeviceButton", "receiptDeviceButton", "ticketDeviceButton" };
-					Button button = step == 0 || step == 9 || step == 11 ? (Button)form.AcceptButton
+					Button button = step == 0 || step == 9 ? (Button)form.AcceptButton
 						: step <= 7 ? (Button)controls.Single(c => c.Name == buttons[step - 1]) : null;
-					if (step == 8 || step == 10)
+					if (step == 8)
 					{
 						name.Focus();
-						name.Text = step == 8 ? "" : "Gate i53";
+						name.Text = "Gate i53";
 						((Button)form.AcceptButton).Focus();
 					}
 					step++;
@@ -122,7 +122,7 @@ namespace TSServer.Tests
 				plugin.Disconnect();
 			}
 
-			Assert.Equal(2, warnings.Count);
+			Assert.Equal(1, warnings.Count);
 			Assert.Equal(stored + 1, ts.Server.GetVirtualDevices().Count());
 			Assert.Equal(new[] { 5301, 5302, 5303, 5304, 5305, 5306 }, ts.Server.GetVirtualDevices().Where(v => v.Name == "Gate i53")
 				.Select(v => new[] { v.InputDeviceId, v.OutputDeviceId, v.ActionDeviceId, v.PaymentDeviceId, v.ReceiptPrinterId, v.TicketDeviceId })

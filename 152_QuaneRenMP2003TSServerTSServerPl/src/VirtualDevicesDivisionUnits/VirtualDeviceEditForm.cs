@@ -422,9 +422,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
                 || errorProvider.GetError(outputDeviceTextBox) != string.Empty
                 || errorProvider.GetError(paymentDeviceTextBox) != string.Empty
                 || errorProvider.GetError(receiptDeviceTextBox) != string.Empty
-                || errorProvider.GetError(ticketDeviceTextBox) != string.Empty
-                // a terminal without a name is refused too
-                || (device.Name ?? string.Empty).Trim().Length == 0)
+                || errorProvider.GetError(ticketDeviceTextBox) != string.Empty)
             {
                 // '\n' is passed as the format argument, so each {0} in the resource text becomes
                 // a line break.
