@@ -18,20 +18,20 @@ namespace DocManager.Tests
 {
 	public class DocManagerTests : IClassFixture<SellerDb>
 	{
-		static bool IsMessageBox(Form form)
+		internal static bool IsMessageBox(Form form)
 		{
 			return form.GetType().Name.Contains("MessageBox");
 		}
 
 		/// <summary>The text a message box shows (Mono's MessageBoxForm keeps it in msgbox_text).</summary>
-		static string MessageText(Form box)
+		internal static string MessageText(Form box)
 		{
 			FieldInfo field = box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
 			return field == null ? box.Text : (string)field.GetValue(box);
 		}
 
 		/// <summary>A fresh form manager: an earlier test may have closed the main form of the last one.</summary>
-		static void NewFormManager()
+		internal static void NewFormManager()
 		{
 			typeof(FormManager).GetField("formManager", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		}
@@ -45,14 +45,14 @@ namespace DocManager.Tests
 			main.Invoke(null, null);
 		}
 
-		static void Click(Form form, string buttonName)
+		internal static void Click(Form form, string buttonName)
 		{
 			((Button)form.Controls.Find(buttonName, true)[0]).PerformClick();
 		}
 
-		static Session OpenSession()
+		internal static Session OpenSession(string password = "1234")
 		{
-			Session session = ManagementService.GetUniqueInstance().OpenSession("1234", false);
+			Session session = ManagementService.GetUniqueInstance().OpenSession(password, false);
 			typeof(FormManager).Assembly.GetType("QuaneRen.MP2003.DocManager.Program")
 				.GetField("userSession", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, session);
 			return session;
@@ -61,17 +61,192 @@ namespace DocManager.Tests
 		static Invoice CreateInvoice(Session session)
 		{
 			Invoice invoice = Invoice.Create(session);
-			invoice.SArea = SArea.Find(1, session);
 			invoice.Supplier = Company.Find(10, session);
-			invoice.Warehouse = Warehouse.Find(1, session);
-			GoodItem milk = invoice.CreateDocumentItem(Pack.FindByID(1000, session));
+			return SaveWithLines(invoice, session);
+		}
+
+		/// <summary>The document of sale area 1 and warehouse 1 saved with 2 Milk × 12.00 and 1.5 kg Cheese × 300.00.</summary>
+		static T SaveWithLines<T>(T document, Session session) where T : GoodDocument
+		{
+			document.SArea = SArea.Find(1, session);
+			document.Warehouse = Warehouse.Find(1, session);
+			GoodItem milk = document.CreateDocumentItem(Pack.FindByID(1000, session));
 			milk.PackQuantity = new Quantity(2, Quantity.QuantityTypes.Piece);
 			milk.PriceVAT = new Money(1200L);
-			GoodItem cheese = invoice.CreateDocumentItem(Pack.FindByID(1010, session));
+			GoodItem cheese = document.CreateDocumentItem(Pack.FindByID(1010, session));
 			cheese.PackQuantity = new Quantity(1.5m, Quantity.QuantityTypes.Weight);
 			cheese.PriceVAT = new Money(30000L);
-			invoice.Save();
-			return invoice;
+			document.Save();
+			return document;
+		}
+
+		static string[] Lines(Document document)
+		{
+			return ((GoodDocument)document).DocumentItems.Select(i => i.ArtName + " " + i.PackQuantity + " " + i.PriceVAT).ToArray();
+		}
+
+		/// <summary>
+		/// Makes the document's row the registry's current one and clicks «На основании...»; the driver answers its
+		/// choice with AnswerBasis.
+		/// </summary>
+		internal static void CreateOnBasis(DocumentRegistryForm registry, Document source)
+		{
+			DataGridView docs = (DataGridView)registry.Controls.Find("ctlDocs", true)[0];
+			if (source != null)
+				docs.CurrentCell = docs.Rows.Cast<DataGridViewRow>()
+					.Single(r => ((IDocumentRegistry)r.DataBoundItem).Document.DocID == source.DocID).Cells[0];
+			((ToolStripButton)registry.Controls.OfType<ToolStrip>().Single().Items["btnBasis"]).PerformClick();
+		}
+
+		/// <summary>Picks in «На основании...»'s list the entry given (all it offered go to offered).</summary>
+		internal static bool AnswerBasis(Form form, string choice, List<string> offered)
+		{
+			if (!(form is PickerForm) || form.Text != "На основании...")
+				return false;
+			ListBox list = (ListBox)form.Controls.Find("ctlList", true)[0];
+			offered.AddRange(list.Items.Cast<string>());
+			list.SelectedItem = choice;
+			Click(form, "btnOK");
+			return true;
+		}
+
+		[Fact]
+		public void OnBasisOfARegistryDocumentTheTaxBillInvoiceAndRelocationOpenWithItsLinesAndAUserWithoutTheRightIsRefused()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			string choice = null;
+			List<string> offered = new List<string>();
+			List<string> messages = new List<string>();
+			Func<Form, bool> answer = delegate(Form form)
+			{
+				if (IsMessageBox(form))
+				{
+					messages.Add(MessageText(form));
+					form.Close();
+					return true;
+				}
+				return AnswerBasis(form, choice, offered);
+			};
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(answer))
+			{
+				Expenditure expenditure = Expenditure.Create(session);
+				expenditure.Company = Company.Find(10, session);
+				SaveWithLines(expenditure, session);
+				DeliveryOrder order = DeliveryOrder.Create(session);
+				order.Supplier = Company.Find(10, session);
+				SaveWithLines(order, session);
+				Invoice invoice = CreateInvoice(session);
+				string[] lines = Lines(invoice);
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					DocumentRegistryForm registry = main.MdiChildren.OfType<DocumentRegistryForm>().Single();
+					choice = "Налоговая накладная";
+					CreateOnBasis(registry, expenditure);
+					Assert.Equal(new string[] { "Счёт к оплате", "Налоговая накладная", "Приходный кассовый ордер", "Копия",
+						"Налоговая накладная по чеку" }, offered);
+					TaxBillForm taxBillForm = main.MdiChildren.OfType<TaxBillForm>().Single();
+					TaxBill taxBill = (TaxBill)taxBillForm.Document;
+					Assert.Equal(lines, Lines(taxBill));
+					Assert.Equal("Dairy Farm", taxBill.Company.CompanyName);
+					Click(taxBillForm, "btnOK");
+					Assert.True(taxBillForm.IsDisposed);
+					Assert.Equal(2L, Convert.ToInt64(SellerDb.Scalar("SELECT COUNT(*) FROM LOCALDOCITEMS WHERE DOCID = " + taxBill.DocID)));
+
+					choice = "Приходная накладная";
+					CreateOnBasis(registry, order);
+					InvoiceForm invoiceForm = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Assert.Equal(lines, Lines(invoiceForm.Document));
+					Assert.Equal("Dairy Farm", ((Invoice)invoiceForm.Document).Supplier.CompanyName);
+					Click(invoiceForm, "btnCancel");
+
+					choice = "Перемещение";
+					CreateOnBasis(registry, invoice);
+					RelocationForm relocationForm = main.MdiChildren.OfType<RelocationForm>().Single();
+					Assert.Equal(lines, Lines(relocationForm.Document));
+					Click(relocationForm, "btnCancel");
+					// the unsaved new documents ask before they are dropped
+					Assert.Equal(new string[] { "Отменить изменения документа \"Invoice\" № ?",
+						"Отменить изменения документа \"Relocation\" № ?" }, messages);
+					messages.Clear();
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+
+			// Sidorenko, who may only view invoices, gets the refusal the program shows for a right it lacks
+			NewFormManager();
+			using (Session session = OpenSession("5678"))
+			using (DialogDriver driver = new DialogDriver(answer))
+			{
+				Form main = FormManager.GetUniqueInstance().GetMainForm().Form;
+				main.Show();
+				try
+				{
+					DocumentRegistryForm registry = main.MdiChildren.OfType<DocumentRegistryForm>().Single();
+					choice = "Перемещение";
+					CreateOnBasis(registry, registry.Documents.First(d => d.Document is Invoice).Document);
+					Assert.True(DialogDriver.PumpUntil(() => messages.Count > 0, 5000));
+					Assert.Equal(new string[] { "У пользователя Sidorenko нет права CreateOnBasis на Relocation" }, messages);
+					Assert.Empty(main.MdiChildren.OfType<RelocationForm>());
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+		}
+
+		[Fact]
+		public void CopyOfAnInvoiceInTheRegistryOpensAsANewInvoiceWithTheSameLines()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			List<string> offered = new List<string>();
+			List<string> messages = new List<string>();
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					return AnswerBasis(form, "Копия", offered);
+				}))
+			{
+				Invoice invoice = CreateInvoice(session);
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					DocumentRegistryForm registry = main.MdiChildren.OfType<DocumentRegistryForm>().Single();
+					CreateOnBasis(registry, invoice);
+					InvoiceForm form = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Invoice copy = (Invoice)form.Document;
+					Assert.NotEqual(invoice.DocID, copy.DocID);
+					Assert.Equal(Lines(invoice), Lines(copy));
+					Click(form, "btnOK");
+					Assert.True(form.IsDisposed);
+					Assert.Empty(messages);
+					Invoice saved = (Invoice)Document.Load(copy.DocID, session);
+					Assert.Equal(Lines(invoice), Lines(saved));
+					Assert.Equal("Dairy Farm", saved.Supplier.CompanyName);
+					Assert.Contains(registry.Documents, d => d.Document.DocID == copy.DocID);
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
 		}
 
 		[Fact]
@@ -116,7 +291,7 @@ namespace DocManager.Tests
 		/// Picks in a directory the first entry (in the article picker, the first pack found for the
 		/// article name given).
 		/// </summary>
-		static bool AnswerPicker(Form form, string articleName)
+		internal static bool AnswerPicker(Form form, string articleName)
 		{
 			if (!(form is PickerForm))
 				return false;

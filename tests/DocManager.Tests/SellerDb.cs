@@ -14,7 +14,9 @@ namespace DocManager.Tests
 	/// <summary>
 	/// A fresh Seller database from the shipped scripts (firm 1, sale area 1 with warehouse 1 and price
 	/// level 1, supplier 10, articles 100 Milk (pieces, pack 1000) and 101 Cheese (weight, pack 1010), user
-	/// Petrenko with password 1234 who may view and create invoices and article requests), a database of another system
+	/// Petrenko with password 1234 who may view and create invoices and article requests and make invoices, relocations
+	/// and tax bills (by expenditure and by receipt) on a basis, user Sidorenko with password 5678 who may only view
+	/// invoices), a database of another system
 	/// (MPDBINFO APPL ScaleManager), and the program's DocManager.xml beside the test host.
 	/// </summary>
 	public class SellerDb : IDisposable
@@ -37,9 +39,11 @@ namespace DocManager.Tests
 				"INSERT INTO GRP (GRPID, GRPNAME) VALUES (1, 'Dairy');" +
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, TAXGRPID) VALUES (100, 100, 'Milk', 1), (101, 101, 'Cheese', 1);" +
 				"INSERT INTO PACK (PACKID, ARTID, UNITID, PACKNAME, PACKDTYPE, ISDEFAULT) VALUES (1000, 100, 1, 'Milk 1 l', 1, 1), (1010, 101, 2, 'Cheese kg', 0, 1);" +
-				"INSERT INTO SAUSERPROFILE (SAUSERPROFILEID, SAUSERPROFILENAME) VALUES (1, 'Storekeeper');" +
-				"INSERT INTO SAUSER (SAUSERID, SAUSERNAME, SAUSERPASSWORD, SAUSERPROFILEID) VALUES (1, 'Petrenko', '1234', 1);" +
-				"INSERT INTO SAUSERPVG (SAUSERPROFILEID, SAUSERPVGKEY, SAUSERPVGVALUE) VALUES (1, 1001, 3), (1, 58, 3), (1, 61, 1);");
+				"INSERT INTO SAUSERPROFILE (SAUSERPROFILEID, SAUSERPROFILENAME) VALUES (1, 'Storekeeper'), (2, 'Viewer');" +
+				"INSERT INTO SAUSER (SAUSERID, SAUSERNAME, SAUSERPASSWORD, SAUSERPROFILEID) VALUES (1, 'Petrenko', '1234', 1), (2, 'Sidorenko', '5678', 2);" +
+				// rights: 1000 + document type, View 1, Create 2, CreateOnBasis 64, CreateOwn 128, CreateOpID 512
+				"INSERT INTO SAUSERPVG (SAUSERPROFILEID, SAUSERPVGKEY, SAUSERPVGVALUE) VALUES (1, 1001, 67), (1, 58, 3), (1, 61, 1), " +
+				"(1, 1004, 1), (1, 1007, 1), (1, 1008, 641), (1, 1011, 65), (2, 1001, 1);");
 			UseDatabase(DbName);
 		}
 
@@ -75,6 +79,8 @@ namespace DocManager.Tests
 				new NpgsqlCommand("DROP DATABASE IF EXISTS " + dbName + " WITH (FORCE)", conn).ExecuteNonQuery();
 				new NpgsqlCommand("CREATE DATABASE " + dbName + " ENCODING 'UTF8' TEMPLATE template0", conn).ExecuteNonQuery();
 			}
+			// another test class's database of this name was dropped under its pooled connections
+			NpgsqlConnection.ClearAllPools();
 			string scripts = Path.Combine(RepositoryRoot(), "098_QuaneRen", "Data", "PostgreSQL", "Seller");
 			Execute(dbName, File.ReadAllText(Path.Combine(scripts, "CreateShema.sql"), Encoding.GetEncoding(1251)));
 			if (application == "Seller")
