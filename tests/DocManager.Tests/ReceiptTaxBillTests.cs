@@ -24,26 +24,14 @@ namespace ProcessingCashDesk.Tests
 namespace DocManager.Tests
 {
 	/// <summary>
-	/// The data server of ProcessingCashDesk.Tests (230 under mono-service), its database named for this assembly
-	/// (qr_pcd_dataserver_docmanager).
-	/// </summary>
-	public class DocManagerDataServer : ProcessingCashDesk.Tests.DataServerProcess
-	{
-		static DocManagerDataServer()
-		{
-			Environment.SetEnvironmentVariable("QR_TEST_DB_SUFFIX", Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX") + "_docmanager");
-		}
-	}
-
-	/// <summary>
 	/// The tax bill by a till receipt that reached the data server: «На основании...» in the registry, the receipt
 	/// found by cash desk and fiscal number (FindReceiptForm), its lines in the tax bill; an unknown one «Чек не найден».
 	/// </summary>
-	public class ReceiptTaxBillTests : IClassFixture<SellerDb>, IClassFixture<DocManagerDataServer>
+	public class ReceiptTaxBillTests : IClassFixture<SellerDb>, IClassFixture<ProcessingCashDesk.Tests.DataServerProcess>
 	{
-		readonly DocManagerDataServer dataServer;
+		readonly ProcessingCashDesk.Tests.DataServerProcess dataServer;
 
-		public ReceiptTaxBillTests(DocManagerDataServer dataServer)
+		public ReceiptTaxBillTests(ProcessingCashDesk.Tests.DataServerProcess dataServer)
 		{
 			this.dataServer = dataServer;
 		}
@@ -51,7 +39,6 @@ namespace DocManager.Tests
 		[Fact]
 		public void ATillReceiptFoundByCashDeskAndFiscalNumberMakesATaxBillWithItsLines()
 		{
-			Assert.EndsWith("_docmanager", ProcessingCashDesk.Tests.DataServerProcess.DbName);
 			// till 12's receipt of 2 Milk × 12.00 and 1.5 kg Cheese × 300.00 (the shop's packs 1000 and 1010), as its sync sends it
 			string tail = ", '20260105101500', '1201', 5)";
 			dataServer.Execute(

@@ -12,11 +12,13 @@ namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
 	/// The data server (230) the till's refund search asks, started as its README says (mono-service) from a folder of
-	/// its own holding this assembly's DLLs, on a fresh DataServer database (qr_pcd_dataserver) and a free SyncPort.
+	/// its own holding this assembly's DLLs, on a fresh DataServer database named for the assembly it is compiled into (qr_pcd_dataserver, or with its
+	/// name) and a free SyncPort.
 	/// </summary>
 	public class DataServerProcess : IDisposable
 	{
-		public static readonly string DbName = "qr_pcd_dataserver" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+		public static readonly string DbName = "qr_pcd_dataserver" + (typeof(DataServerProcess).Assembly.GetName().Name == "ProcessingCashDesk.Tests"
+			? "" : "_" + typeof(DataServerProcess).Assembly.GetName().Name.Replace(".", "").ToLowerInvariant()) + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 		public readonly int SyncPort;
 		readonly string folder = Path.Combine(Path.GetTempPath(), "qr-pcd-dataserver-" + Guid.NewGuid().ToString("N"));
 		readonly Process service;
