@@ -77,6 +77,7 @@ namespace QuaneRen.MP2003.Globals
 				Columns.Add(SyncConst.Sales.SessID, typeof(int));
 				Columns.Add(SyncConst.Sales.SalesNum, typeof(int));
 				Columns.Add(SyncConst.Sales.SalesTag, typeof(int));
+				Columns.Add("SALESPOS", typeof(int));
 				Columns.Add(SyncConst.Sales.SalesCode, typeof(int));
 				Columns.Add("PACKID", typeof(int));
 				Columns.Add("SALESCOUNT", typeof(decimal));
@@ -156,6 +157,7 @@ namespace QuaneRen.MP2003.Globals
 			public int SESSID { get { return Int(SyncConst.Sales.SessID); } set { this[SyncConst.Sales.SessID] = value; } }
 			public int SALESNUM { get { return Int(SyncConst.Sales.SalesNum); } set { this[SyncConst.Sales.SalesNum] = value; } }
 			public int SALESTAG { get { return Int(SyncConst.Sales.SalesTag); } set { this[SyncConst.Sales.SalesTag] = value; } }
+			public int SALESPOS { get { return Int("SALESPOS"); } set { this["SALESPOS"] = value; } }
 			public int SALESCODE { get { return Int(SyncConst.Sales.SalesCode); } set { this[SyncConst.Sales.SalesCode] = value; } }
 			public int PACKID { get { return Int("PACKID"); } set { this["PACKID"] = value; } }
 			public decimal SALESCOUNT { get { return Dec("SALESCOUNT"); } set { this["SALESCOUNT"] = value; } }

@@ -5,8 +5,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 	public partial class Receipt
 	{
 		/// <summary>
-		/// Сумма чека-основания возврата: строки, загруженные из его продаж (LoadOfflineData), полностью,
-		/// сколько бы из них ни было выбрано к возврату.
+		/// Сумма основания возврата: строка продажи заголовка, загруженная LoadOfflineData, полностью,
+		/// сколько бы из неё ни было выбрано к возврату.
 		/// </summary>
 		public Money OriginalReceiptSum
 		{

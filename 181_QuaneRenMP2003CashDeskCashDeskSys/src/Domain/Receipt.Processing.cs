@@ -127,16 +127,22 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		}
 
 		/// <summary>
-		/// Чек возврата по чеку caption из найденных продаж: строки товара этого чека (не отменённые, не
-		/// возвраты) становятся строками возврата без выбранного количества.
+		/// Чек возврата по заголовку caption из найденных продаж: заголовок - одна строка товара чека (095 строит
+		/// заголовок на каждую), она (не отменённая, не возврат) становится строкой возврата без выбранного количества.
 		/// </summary>
 		public void LoadOfflineData(OfflineReceiptDataSet offlineDataSet, RefundReceiptCaption caption, int slotNumber)
 		{
 			offlineReceiptItems.Clear();
 			foreach (OfflineReceiptDataSet.SALESRow row in offlineDataSet.SALES)
 			{
+				Guid accountDoc;
+				if (row.SAREAID == caption.SareaId && row.SYSTEMID == caption.CashDeskId && row.SESSID == caption.SessId
+					&& row.SALESNUM == caption.SalesNum && row.SALESTAG == 1 && Guid.TryParse(row.SALESBARC, out accountDoc))
+				{
+					RefundAccountDocument = row.SALESBARC;
+				}
 				if (row.SAREAID != caption.SareaId || row.SYSTEMID != caption.CashDeskId || row.SESSID != caption.SessId
-					|| row.SALESNUM != caption.SalesNum || row.SALESTAG != (int)SalesType.Normal
+					|| row.SALESNUM != caption.SalesNum || row.SALESPOS != caption.SalesPos || row.SALESTAG != (int)SalesType.Normal
 					|| row.SALESCANC != 0 || row.SALESREFUND != 0)
 				{
 					continue;
@@ -155,6 +161,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			RefundReasonReceipt = string.IsNullOrEmpty(caption.FiscalNumber) || caption.FiscalNumber == "0"
 				? caption.SRecNum.ToString(CultureInfo.InvariantCulture) : caption.FiscalNumber;
 		}
+
+		/// <summary>Документ счёта процессингового центра, которым оплачен чек-основание (строка оплаты 053; нет - null).</summary>
+		public string RefundAccountDocument { get; private set; }
 
 		/// <summary>
 		/// Строки возврата в SALES (признак возврата), вслед за строками товара чека.
@@ -214,6 +223,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			CashDeskId = row.SYSTEMID;
 			SessId = row.SESSID;
 			SalesNum = row.SALESNUM;
+			SalesPos = row.SALESPOS;
 			SRecNum = row.SRECNUM;
 			FiscalNumber = row.FRECNUM;
 			Summa = new Money(row.SALESSUM);
@@ -236,6 +246,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 
 		/// <summary>Номер продажи (SALESNUM).</summary>
 		public int SalesNum { get; set; }
+
+		/// <summary>Строка товара чека (SALESPOS), по которой построен заголовок.</summary>
+		public int SalesPos { get; set; }
 
 		/// <summary>Системный номер чека.</summary>
 		public int SRecNum { get; set; }
