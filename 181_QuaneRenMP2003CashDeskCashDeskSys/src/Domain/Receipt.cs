@@ -538,10 +538,10 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 		}
 
-		/// <summary>Чек ждёт оплаты.</summary>
+		/// <summary>Чек ждёт оплаты (строки чека или выбранные строки возврата).</summary>
 		public bool NeedPayment
 		{
-			get { return IsOpen && receiptItems.Count > 0 && PaymentSum < ReceiptSum; }
+			get { return IsOpen && (receiptItems.Count > 0 || SelectedRefundItems.Length > 0) && PaymentSum < ReceiptSum; }
 		}
 
 		/// <summary>Номер чека, который дал принтер при печати.</summary>
@@ -1063,11 +1063,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 				Money sum = sums[pos];
 				pos++;
 				salesType = salesType == -1 || salesType == type ? type : -2;
-				// оплата картой: номер карты - в SALESBARC её строки; оплата со счёта процессингового центра (053) - id его
-				// документа счёта, по которому сервис возвратов сервера данных находит чеки счёта
+				// оплата картой: номер карты - в SALESBARC её строки; оплата со счёта процессингового центра (053: id его
+				// документа счёта без кода авторизации) - id документа, по которому сервис возвратов сервера данных находит
+				// чеки счёта; у других терминалов (046, 070) Guid операции идёт с кодом авторизации, у них - номер карты
 				string barc = payment.CardPaymentParameters != null ? payment.CardPaymentParameters.CardNumber ?? string.Empty : string.Empty;
 				Guid accountDoc;
-				if (payment.CardPaymentParameters != null && Guid.TryParse(payment.CardPaymentParameters.TransactionInfo, out accountDoc))
+				if (payment.CardPaymentParameters != null && Guid.TryParse(payment.CardPaymentParameters.TransactionInfo, out accountDoc)
+					&& string.IsNullOrEmpty(((QuaneRen.Devices.BankTerminals.PaymentParameters)payment.CardPaymentParameters).ACode))
 					barc = accountDoc.ToString();
 				WriteTotalRow(db, profile, cashierId, closeTime, 1, pos, sum, new Money(0), type, barc);
 			}
