@@ -92,8 +92,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
         }
 
         /// <summary>
-        /// Выплачивает клиенту остаток чека возврата наличными и закрывает чек; ячейка кассы освобождается,
-        /// когда чек закрыт.
+        /// Возвращает остаток чека возврата на счёт, которым оплачен чек-основание (иначе - наличными), и закрывает
+        /// чек; ячейка кассы освобождается, когда чек закрыт.
         /// </summary>
         public bool Refund()
         {
@@ -114,12 +114,25 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
             ActionDocumentService.UniqueInstance.InvoiceRefundReceiptActionDocument.Save(currentReceipt);
             try
             {
+                // чек оплачен со счёта процессингового центра: сумма возвращается на счёт (InvoiceReceiptController),
+                // иначе выплачивается наличными
+                CardPaymentParameters card = null;
+                currentReceipt.CurrentPaymentType = CashDeskPaymentType.Cash;
+                if (currentReceipt.NeedPayment && !string.IsNullOrEmpty(currentReceipt.RefundAccountDocument))
+                {
+                    PaymentData paymentData = new PaymentData(CashDeskPaymentType.Card, currentReceipt.RestSum);
+                    paymentData.PaymentAction = PaymentAction.Refund;
+                    paymentData.CardPaymentParameters = new CardPaymentParameters();
+                    paymentData.CardPaymentParameters.TransactionInfo = currentReceipt.RefundAccountDocument;
+                    ((ReceiptManagement.ReceiptController)currentReceipt.DomainCommon).BankTerminalPayment(paymentData);
+                    card = paymentData.CardPaymentParameters;
+                    currentReceipt.CurrentPaymentType = CashDeskPaymentType.Card;
+                }
                 Presenter.ShowWait(CultureStrings.ReceiptClosing, delegate()
                 {
-                    currentReceipt.CurrentPaymentType = CashDeskPaymentType.Cash;
-                    while (currentReceipt.NeedPayment)
+                    if (currentReceipt.NeedPayment)
                     {
-                        currentReceipt.Payment(currentReceipt.RestSum, null, null, null);
+                        currentReceipt.Payment(currentReceipt.RestSum, null, card, null);
                     }
                 });
             }

@@ -30,7 +30,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             items.Format += delegate(object sender, ListControlConvertEventArgs e)
             {
                 Receipt.OfflineReceiptItem item = (Receipt.OfflineReceiptItem)e.ListItem;
-                e.Value = string.Format("{0} {1}  {2} x {3}", item.ArticleCode, item.ArticleName, item.Count, item.Price);
+                e.Value = string.Format("{0} {1}  {2} x {3} = {4}", item.ArticleCode, item.ArticleName, item.Count, item.Price, item.Price * item.Count);
             };
             items.ItemCheck += delegate(object sender, ItemCheckEventArgs e)
             {
@@ -57,6 +57,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop
             };
             Controls.Add(receipts);
             receipts.BringToFront();
+            // строки чека заполняют место справа от списка чеков, а не лежат под ним (Fill - последним)
+            items.BringToFront();
 
             refundButton = AddButton(CultureStrings.ClosedLoopRefund, delegate { Run(delegate { Controller.Refund(); }); });
         }
