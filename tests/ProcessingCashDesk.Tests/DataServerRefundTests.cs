@@ -65,7 +65,7 @@ namespace ProcessingCashDesk.Tests
 				OnlineServiceManager.GetUniqueInstance().Init(PCashProfile.UniqueInstance);
 				CashierAnswers.Current.Reset(true);
 				int offered = 0;
-				// each goods row is a caption (first commit): the cashier takes the first, whose receipt's lines are offered
+				// each goods row is a caption (first commit): the cashier takes the first, whose line is offered
 				ChooseRefundWindow.Cashier = delegate(ChooseRefundController choose)
 				{
 					Assert.Equal(2, choose.Captions.Length);
@@ -74,7 +74,7 @@ namespace ProcessingCashDesk.Tests
 				RefundBodyWindow.Cashier = delegate(RefundBodyController body)
 				{
 					Receipt.OfflineReceiptItem[] items = body.RefundReceipt.RefundReceiptItems;
-					Assert.Equal(new string[] { "Чайник", "Чашки" }, Array.ConvertAll(items, delegate(Receipt.OfflineReceiptItem i) { return i.ArticleName; }));
+					Assert.Equal(new string[] { "Чайник" }, Array.ConvertAll(items, delegate(Receipt.OfflineReceiptItem i) { return i.ArticleName; }));
 					offered++;
 					body.Exit();
 				};

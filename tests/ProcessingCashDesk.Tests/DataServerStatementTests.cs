@@ -1,9 +1,13 @@
 using System;
+using System.Data;
 using System.Reflection;
+using System.Windows.Forms;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
 using QuaneRen.MP2003.CommonUnits.ImplementationManagment;
+using QuaneRen.MP2003.DataProviders;
+using QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.ClosedLoop;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
@@ -75,10 +79,13 @@ namespace ProcessingCashDesk.Tests
 				"(2, 9, 1, 1, 0, 1, 4411, 4411, 1, 20000, 20000, 0, 0, 0, 1, '4810000000011', 1, 1, '20260105101500', '911', 11)," +
 				"(2, 9, 1, 1, 0, 2, 4412, 4412, 2, 2500, 5000, 0, 0, 0, 1, '4810000000028', 1, 1, '20260105101500', '911', 11)," +
 				"(2, 9, 1, 1, 1, 1, 0, 0, 0, 0, 25000, 0, 0, 0, 1, '" + paid[0] + "', 1, 2, '20260105101500', '911', 11)," +
-				"(2, 9, 1, 1, 2, 0, 0, 0, 0, 0, 25000, 0, 0, 0, 1, '', 1, 0, '20260105101500', '911', 11)," +
+				"(2, 9, 1, 1, 2, 0, 0, 0, 0, 0, 25000, 0, 0, 0, 1, '', 1, 0, '20260105101500', '911', 11)");
+			string receipt12 =
+				"INSERT INTO SALES (SAREAID, SYSTEMID, SESSID, SALESNUM, SALESTAG, SALESPOS, SALESCODE, PACKID, SALESCOUNT, SALESPRICE, " +
+				"SALESSUM, SALESDISC, SALESCANC, SALESREFUND, CASHIERID, SALESBARC, PACKCOUNT, SALESTYPE, SALESTIME, FRECNUM, SRECNUM) VALUES " +
 				"(2, 9, 1, 2, 0, 1, 4413, 4413, 1, 8000, 8000, 0, 0, 0, 1, '4810000000035', 1, 1, '20260105103000', '912', 12)," +
 				"(2, 9, 1, 2, 1, 1, 0, 0, 0, 0, 8000, 0, 0, 0, 1, '" + paid[1] + "', 1, 2, '20260105103000', '912', 12)," +
-				"(2, 9, 1, 2, 2, 0, 0, 0, 0, 0, 8000, 0, 0, 0, 1, '', 1, 0, '20260105103000', '912', 12)");
+				"(2, 9, 1, 2, 2, 0, 0, 0, 0, 0, 8000, 0, 0, 0, 1, '', 1, 0, '20260105103000', '912', 12)";
 
 			OpenDepositTests till = new OpenDepositTests(center);
 			PCashSession session = till.OpenTill("statement",
@@ -112,6 +119,16 @@ namespace ProcessingCashDesk.Tests
 				Assert.True(loop.SearchCard("7144"));
 				Assert.True(loop.BasicAccount.IsLocal);
 
+				// issue 51 job 2: receipt 12 has not reached the data server - the invoices warn, no refund
+				CashierAnswers.Current.Reset(true);
+				loop.ShowInvoices();
+				InvoicesController invoices = (InvoicesController)typeof(ClosedLoopController)
+					.GetField("invoicesController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loop);
+				Assert.Equal(new string[] { "Получены не все продажи для накладной" }, CashierAnswers.Current.Warnings.ToArray());
+				Assert.False(invoices.RefundAllowed);
+				dataServer.Execute(receipt12);
+				CashierAnswers.Current.Reset(true);
+
 				// «Выписка»: each receipt's lines, not one total line
 				loop.PrintInvoice();
 				string[] printed = ((QuaneRen.Devices.Printers.FiscalEmu.FiscalPrinterEmu)DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter).PrintedTextLines;
@@ -120,13 +137,44 @@ namespace ProcessingCashDesk.Tests
 				Assert.Contains(printed, delegate(string l) { return l.StartsWith("Чашки") && l.EndsWith(" 50.00"); });
 				Assert.Contains(printed, delegate(string l) { return l.StartsWith("Сахар") && l.EndsWith(" 80.00"); });
 
-				// «Счета-фактуры»: both receipts, each with its refund receipt (a caption per goods row, first commit)
+				// «Счета-фактуры»: a caption per goods row (first commit), each with its line's refund receipt; the sums
+				// agree with the account's - no warning (issue 51 job 1)
 				loop.ShowInvoices();
-				InvoicesController invoices = (InvoicesController)typeof(ClosedLoopController)
-					.GetField("invoicesController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loop);
-				Assert.Contains(invoices.Receipts, delegate(RefundReceiptCaption r) { return r.SRecNum == 11 && r.Receipt.OriginalReceiptSum == new Money(25000m); });
-				Assert.Contains(invoices.Receipts, delegate(RefundReceiptCaption r) { return r.SRecNum == 12 && r.Receipt.OriginalReceiptSum == new Money(8000m); });
+				Assert.Equal(new decimal[] { 20000m, 5000m, 8000m }, Array.ConvertAll(invoices.Receipts,
+					delegate(RefundReceiptCaption r) { return r.Receipt.OriginalReceiptSum.DecimalAmount; }));
+				Assert.Empty(CashierAnswers.Current.Warnings);
 				Assert.Empty(CashierAnswers.Current.Errors);
+				Assert.True(invoices.RefundAllowed);
+
+				// the invoice's window (096) under Xvfb: the chosen receipt's line beside the receipts, with its text
+				invoices.SelectReceipt(invoices.Receipts[1]);
+				using (InvoicesView view = new InvoicesView())
+				{
+					view.Controller = invoices;
+					view.Show();
+					System.Windows.Forms.Application.DoEvents();
+					ListBox receiptList = null;
+					CheckedListBox lines = null;
+					foreach (Control control in view.Controls)
+					{
+						if (control is CheckedListBox)
+							lines = (CheckedListBox)control;
+						else if (control is ListBox)
+							receiptList = (ListBox)control;
+					}
+					Assert.False(lines.Bounds.IntersectsWith(receiptList.Bounds));
+					Assert.Equal(1, lines.Items.Count);
+					Assert.StartsWith("4412 Чашки ", lines.GetItemText(lines.Items[0]));
+					Assert.EndsWith(" = " + new Money(5000m), lines.GetItemText(lines.Items[0]));
+				}
+
+				// «Вернуть»: the refund receipt's line in the till's SALES, its sum back on the account that paid it
+				Assert.True(invoices.Refund());
+				Assert.Empty(CashierAnswers.Current.Errors);
+				DataTable refunded = holder.LocalDB.GetDir(new PrepQuery("SELECT SALESCODE FROM SALES WHERE SALESTAG = 0 AND SALESREFUND = 1", new QueryParamCollection()), false);
+				Assert.Equal(1, refunded.Rows.Count);
+				Assert.Equal(4412, Convert.ToInt32(refunded.Rows[0][0]));
+				Assert.Equal(5000m, accounts.GetAccountData(basic).AccountSum.DecimalAmount);
 			}
 			finally
 			{
