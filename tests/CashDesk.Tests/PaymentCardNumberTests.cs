@@ -25,9 +25,17 @@ namespace CashDesk.Tests
 			Assert.True(form.ExecuteKey(key));
 		}
 
+		/// <summary>The till core keeps the profile's discount module (and its service address) across tests: dropped.</summary>
+		static void ForgetDiscountModule()
+		{
+			typeof(CashDeskDomainService).GetField("discountLib", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(CashDeskDomainService.GetUniqueInstance(), null);
+		}
+
 		[Fact]
 		public void ACaldavexBonusPaymentRowKeepsTheCardNumber()
 		{
+			ForgetDiscountModule();
 			using (CaldavexServer.CaldavexServer service = new CaldavexServer.CaldavexServer(0, "1", "kassa1"))
 			{
 				service.SetBonuses(Card, 150m);
@@ -58,6 +66,7 @@ namespace CashDesk.Tests
 				finally
 				{
 					ChildFormTests.Stop(form);
+					ForgetDiscountModule();
 				}
 			}
 		}
