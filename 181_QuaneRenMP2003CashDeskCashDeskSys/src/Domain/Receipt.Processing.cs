@@ -133,6 +133,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		public void LoadOfflineData(OfflineReceiptDataSet offlineDataSet, RefundReceiptCaption caption, int slotNumber)
 		{
 			offlineReceiptItems.Clear();
+			RefundAccountDocument = null;
 			foreach (OfflineReceiptDataSet.SALESRow row in offlineDataSet.SALES)
 			{
 				Guid accountDoc;
