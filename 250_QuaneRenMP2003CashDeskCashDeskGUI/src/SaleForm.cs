@@ -193,6 +193,20 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 		}
 
 		/// <summary>
+		/// Клавиши идущей операции терминала: её ожидание (RunTerminal) крутит Application.DoEvents внутри F4, а Mono
+		/// в DoEvents не вызывает ProcessCmdKey - Enter и Esc доходят только до KeyDown (KeyPreview).
+		/// </summary>
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			if (receipt != null && receipt.IsTerminalRunning && ExecuteKey(e.KeyData))
+			{
+				e.Handled = true;
+				e.SuppressKeyPress = true;
+			}
+			base.OnKeyDown(e);
+		}
+
+		/// <summary>
 		/// Команда клавиши над текстом поля ввода; false - клавиша не команда.
 		/// </summary>
 		public bool ExecuteKey(Keys key)
@@ -690,14 +704,17 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			finally
 			{
 				msgForm.Close();
-				// фокус - открытой дочерней форме (её клавиши), иначе полю ввода
+				// фокус - открытой дочерней форме (её клавиши), иначе полю ввода; без оконного менеджера (Mono) клавиатуру
+				// переводит только Focus()
 				if (openChild != null && !openChild.IsDisposed && openChild.Visible)
 				{
 					openChild.Activate();
+					openChild.Focus();
 				}
 				else if (IsHandleCreated)
 				{
 					ActiveControl = inputBox;
+					inputBox.Focus();
 				}
 			}
 		}
@@ -726,7 +743,9 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 					RefreshState();
 					break;
 				case DomainActions.FocusAddScreen:
+					// второй экран взял фокус: клавиатура - снова окну продажи (Mono: только Focus())
 					Activate();
+					Focus();
 					break;
 			}
 			return null;

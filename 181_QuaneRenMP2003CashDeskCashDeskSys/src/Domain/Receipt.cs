@@ -850,9 +850,15 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			}
 			catch (Exception ex)
 			{
+				Log.Write(ex, this);
+				if (isClosed)
+				{
+					// чек уже записан в SALES и закрыт: оплата остаётся, кассир видит и это, и ошибку шага после записи
+					Error(CashDeskStings.GetString(CashDeskStings.ReceiptIsClosed) + " " + ex.Message, true);
+					return true;
+				}
 				// чек не закрыт: оплата снимается, чек ждёт её снова
 				payments.RemoveAt(payments.Count - 1);
-				Log.Write(ex, this);
 				return Error(ex.Message, true);
 			}
 			return true;
@@ -927,12 +933,19 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			restSum = PaymentSum - ReceiptSum;
 			isClosed = true;
 			IsPaymentMode = false;
-			if (lib != null)
+			// чек записан: отказ модуля скидок при закрытии не оставляет его в слоте и без события записи
+			try
 			{
-				lib.ReceiptClosing(this);
+				if (lib != null)
+				{
+					lib.ReceiptClosing(this);
+				}
 			}
-			CashDeskDomainService.GetUniqueInstance().Slots.RemoveReceipt(this);
-			EventCenter.SendEvent(CashDeskEvents.APP_ReceiptCommited, parameters);
+			finally
+			{
+				CashDeskDomainService.GetUniqueInstance().Slots.RemoveReceipt(this);
+				EventCenter.SendEvent(CashDeskEvents.APP_ReceiptCommited, parameters);
+			}
 		}
 
 		/// <summary>

@@ -133,13 +133,16 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			{
 				shown = opener;
 			}
+			// без оконного менеджера (Mono) Activate() не переводит клавиатуру: её переводит Focus()
 			if (opener != null && !opener.IsDisposed && opener.Visible)
 			{
 				opener.Activate();
+				opener.Focus();
 			}
 			else if (childInfo != null && childInfo.Owner != null && !childInfo.Owner.IsDisposed)
 			{
 				childInfo.Owner.Activate();
+				childInfo.Owner.Focus();
 			}
 		}
 
