@@ -62,15 +62,18 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// The program reads its discount module and 047's service locator once; a test on another profile starts them anew.
+		/// The program reads its discount module, 047's service locator and its online services once; a test on another
+		/// profile starts them anew.
 		/// </summary>
-		static void FreshModules()
+		internal static void FreshModules()
 		{
 			CashDeskDomainService domain = CashDeskDomainService.GetUniqueInstance();
 			(typeof(CashDeskDomainService).GetField("discountLib", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(domain) as IDisposable)?.Dispose();
 			typeof(CashDeskDomainService).GetField("discountLib", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(domain, null);
 			Type locator = typeof(DorsaLor.IxterenDiscount).Assembly.GetType("DorsaLor.Services.IxterenCertificateServiceLocator");
 			locator.GetProperty("Instance").SetValue(null, Activator.CreateInstance(locator));
+			// 047's online service keeps the locator it was made with
+			((System.Collections.IDictionary)typeof(CashDeskDomainService).GetField("onlineArticleServices", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		[Fact]
