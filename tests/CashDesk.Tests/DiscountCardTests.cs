@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using MeltaZaProxy;
 using QuaneRen.Globals.Units;
@@ -62,8 +63,15 @@ namespace CashDesk.Tests
 					Assert.Equal(new Money(700), receipt.ReceiptItems[0].OfferSum);
 					Assert.Equal(new Money(3800), receipt.ReceiptSum);
 
-					Key(form, "", Keys.F5);
+					using (MessageCatcher messages = new MessageCatcher())
+					{
+						Key(form, "", Keys.F5);
+						// a step after the write that threw (ReceiptClosing) shows «Чек уже закрыт.» with its error
+						Assert.Empty(messages.Texts);
+					}
 					Assert.True(receipt.IsClosed);
+					// the stand-in records the redeem on its own thread
+					for (int i = 0; i < 50 && !proxy.Redeems.Any(r => r.Key == Card); i++) Thread.Sleep(100);
 					var redeem = Assert.Single(proxy.Redeems.Where(r => r.Key == Card));
 					Assert.Contains("<barCode>" + TillDatabase.Barcode + "</barCode>", redeem.Value);
 				}

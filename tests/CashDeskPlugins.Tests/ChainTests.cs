@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using CustomDiscount.SymeRen;
 using QuaneRen.Globals.Units;
 using QuaneRen.MP2003.CashDesk.CashDeskSys.Domain;
@@ -70,7 +71,11 @@ namespace CashDeskPlugins.Tests
 				receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
 				Assert.True(receipt.Payment(new Money(10000), null, null, null));
 				Assert.True(receipt.IsClosed);
+				// a step after the write that threw (ReceiptClosing) shows «Чек уже закрыт.» with its error
+				Assert.DoesNotContain(till.Messages, m => m.Key == MessageType.Error);
 
+				// the stand-in records the redeem on its own thread
+				for (int i = 0; i < 50 && !Proxy.Redeems.Any(r => r.Key == Card); i++) Thread.Sleep(100);
 				var redeem = Assert.Single(Proxy.Redeems.Where(r => r.Key == Card));
 				Assert.Contains("<barCode>" + Milk + "</barCode>", redeem.Value);
 				Assert.Contains("<count>1</count>", redeem.Value);
