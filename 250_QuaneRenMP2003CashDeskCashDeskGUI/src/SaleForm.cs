@@ -85,10 +85,11 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskGUI
 			bottomPanel.Dock = DockStyle.Bottom;
 			bottomPanel.Height = 128;
 
-			promptLabel.Location = new Point(8, 12);
-			promptLabel.Size = new Size(250, 24);
+			// сообщение терминала (029: «Отсканируйте QR-код...», код подтверждения) переносится на строки ниже
+			promptLabel.Location = new Point(8, 14);
+			promptLabel.Size = new Size(250, 64);
 			promptLabel.Font = new Font(Font.FontFamily, 11f);
-			promptLabel.TextAlign = ContentAlignment.MiddleRight;
+			promptLabel.TextAlign = ContentAlignment.TopRight;
 
 			inputBox.Location = new Point(264, 8);
 			inputBox.Size = new Size(240, 30);

@@ -9,8 +9,7 @@ using Npgsql;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DataProviders.PostgreDataProvider;
 using QuaneRen.MP2003.Globals;
-using QuaneRen.MP2003.MobileDataServer.Settings;
-using QuaneRen.MP2003.MobileDataServer.Settings.Plugins;
+using QuaneRen.MP2003.MobileDataServer.Host;
 using Xunit;
 
 namespace WebGateSettings.Tests
@@ -18,7 +17,8 @@ namespace WebGateSettings.Tests
 	/// <summary>
 	/// Issue 36 job 2: the mobile data server's plug-in list (082's SettingsManager on a gate database made as the
 	/// README says: MobileDataServer and DataServer tables, CASHPROFILEBPVG) gives 137's plug-in, whose ShowSettings opens
-	/// 137's dialog; on its plug-ins page the settings of 011, 130 and 155 open in 161's dialog and are saved with OK.
+	/// 137's dialog, here from 260's start with -settings (issue 58 job 2); on its plug-ins page the settings of 011,
+	/// 130 and 155 open in 161's dialog and are saved with OK.
 	/// Needs an X display (xvfb-run -a). A process of its own: the dialogs leave the plug-ins' settings pointing at
 	/// this database, which a gate started later in the same process would read.
 	/// </summary>
@@ -70,7 +70,8 @@ namespace WebGateSettings.Tests
 				process.StandardError.ReadToEnd();
 				process.WaitForExit();
 			}
-			string settingsPath = Path.Combine(Path.GetTempPath(), DbName + ".xml");
+			// The README's start: 260 with -settings and 137's ID, on the database of MobileDataServer.xml beside it.
+			string settingsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MobileDataServerService.SettingsFileName);
 			File.Delete(settingsPath);
 			FileSettings.Init(settingsPath);
 			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());
@@ -79,11 +80,6 @@ namespace WebGateSettings.Tests
 			FileSettings.SetParameter(DBConst.login, Login);
 			FileSettings.SetParameter(DBConst.psw, Password, true);
 
-			SettingsManager manager = new SettingsManager(settingsPath);
-			manager.LoadSettings();
-			Plugin gate = manager.Settings.InstalledPlugins.Single(x => x.PluginId == GatePluginId);
-
-			bool rebootRequired = false;
 			int opened = 0;
 			int overflow = int.MinValue;
 			Exception failure = null;
@@ -136,7 +132,14 @@ namespace WebGateSettings.Tests
 					}
 				};
 				timer.Start();
-				gate.ShowSettings(out rebootRequired);
+				try
+				{
+					typeof(MobileDataServerService).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "-settings", GatePluginId } });
+				}
+				catch (Exception ex)
+				{
+					failure = ex;
+				}
 				timer.Dispose();
 			});
 			ui.SetApartmentState(ApartmentState.STA);
@@ -145,7 +148,6 @@ namespace WebGateSettings.Tests
 			Assert.Null(failure);
 			Assert.Equal(3, opened);
 			Assert.True(overflow <= 0, "editors past the settings panel's edge by " + overflow);
-			Assert.True(rebootRequired);
 			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = " + DbName + ";"))
 			{
 				conn.Open();
