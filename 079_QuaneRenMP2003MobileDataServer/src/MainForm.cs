@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Forms;
 
 using QuaneRen.Globals;
@@ -20,6 +22,28 @@ namespace QuaneRen.MP2003.MobileDataServer
         private LockForm lockForm;
 
         private bool autoStartExecuted;
+
+        /// <summary>
+        /// The device list as the grid binds it. Mono takes a bound list's item properties from
+        /// its first item's class (from BaseDeviceSettings only while the list is empty), so a
+        /// column bound on an empty list read another property once rows came, and a row of
+        /// another class was read with the first row's properties. This list names
+        /// BaseDeviceSettings' properties for every row, as .NET does for the list's item type.
+        /// </summary>
+        private sealed class DeviceBindingList : BindingList<BaseDeviceSettings>, ITypedList
+        {
+            internal DeviceBindingList(List<BaseDeviceSettings> devices) : base(devices) { }
+
+            public string GetListName(PropertyDescriptor[] listAccessors)
+            {
+                return typeof(BaseDeviceSettings).Name;
+            }
+
+            public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
+            {
+                return TypeDescriptor.GetProperties(typeof(BaseDeviceSettings));
+            }
+        }
 
         private void ShowForm()
         {
@@ -263,7 +287,10 @@ namespace QuaneRen.MP2003.MobileDataServer
 
             // The columns are mapped before binding, so the first rows already fill the right
             // columns.
-            bsConnections.DataSource = applicationSettings.Devices;
+            bsConnections.DataSource = new DeviceBindingList(applicationSettings.Devices);
+            // Under Mono the rows a reset binds raise no RowsAdded (the clearing before them raises
+            // RowsRemoved), so the buttons follow the rows after every change of the list.
+            bsConnections.ListChanged += (sender, args) => CheckControls();
 
 
             // The /hidden test that follows only matches when the command line ends with it. For
