@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using QuaneRen.Devices;
-using QuaneRen.Globals;
-using QuaneRen.MP2003.DeviceSupport.Entities;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.DivisionSupport;
 using QuaneRen.MP2003.TSServer.TSServerPlugin;
@@ -14,7 +11,7 @@ namespace TSServer.Tests
 	/// <summary>
 	/// Issue 53 job 2: the console's «Добавить» in the gates division (152's terminal dialog, modal under Xvfb, driven
 	/// through its buttons): an empty terminal is refused and the dialog stays; a terminal with
-	/// its pack and six devices (stored as a script would, with their roles) is stored under its name.
+	/// its pack and six devices (TSDEVICE rows as the README's, drivers loaded by the server) is stored under its name.
 	/// </summary>
 	[Collection("ts")]
 	public class TerminalDialogTests
@@ -37,26 +34,22 @@ namespace TSServer.Tests
 			this.ts = ts;
 		}
 
-		static Device Stored(int id, string driver, DeviceType kind, DeviceGroupType role)
-		{
-			Port port = new Port(PortType.ETHERNET, id, "127.0.0.1");
-			return new Device(new StoredDevice(id, driver, "i53 " + role, kind, (int)role, port.Type, port.Number, port.IPAddress,
-				new List<StoredParameter>()), driver, new Parameter[0], port, new Dictionary<PortType, List<int>>(), new[] { PortType.ETHERNET });
-		}
-
 		[Fact]
 		public void ATerminalWithoutDevicesIsRefusedAndAFullOneIsStored()
 		{
 			const string printer = "BDA1C227-3FE0-4156-8929-00B5AF8CC025";
-			ts.Server.ApplyDeviceChanges(new Device[0], new Device[] {
-				Stored(5301, "X2Reader", DeviceType.ProximityReader, DeviceGroupType.InputDevice),
-				Stored(5302, "Стандартный дисплей", DeviceType.Indicator, DeviceGroupType.OutputDevice),
-				Stored(5303, "GateStandIn", DeviceType.Action, DeviceGroupType.ActionDevice),
-				Stored(5304, "65D65AA2-00BA-4a26-BAE9-AF684DDDED6D", DeviceType.BankTerminal, DeviceGroupType.PaymentDevice),
-				Stored(5305, printer, DeviceType.ReceiptPrinter, DeviceGroupType.ReceiptPrinter),
-				Stored(5306, printer, DeviceType.TicketPrinter, DeviceGroupType.TicketPrinter) }, new Device[0]);
+			// the six devices stored before the server's start, as the README has it; the server gives them their drivers
+			ts.Execute("INSERT INTO TSDEVICE (DEVICEID, DEVICENAME, DEVICETYPE, DESCRIPTION, GROUPMASK, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES " +
+				"(5301, 'X2Reader', 'ProximityReader', 'i53 reader', 1, 'COM', 0, '/dev/null'), " +
+				"(5302, 'Стандартный дисплей', 'Indicator', 'i53 display', 2, 'COM', 0, '/dev/null'), " +
+				"(5303, 'GateStandIn', 'Action', 'i53 gate', 4, 'ETHERNET', 1, '127.0.0.1'), " +
+				"(5304, '65D65AA2-00BA-4a26-BAE9-AF684DDDED6D', 'BankTerminal', 'i53 terminal', 8, 'None', 0, ''), " +
+				"(5305, '" + printer + "', 'ReceiptPrinter', 'i53 receipt', 16, 'None', 0, ''), " +
+				"(5306, '" + printer + "', 'TicketPrinter', 'i53 ticket', 32, 'None', 0, '')");
 			// the pass (ART 1, PACK 1) in a group the pack dialog lists
 			ts.Execute("INSERT INTO GRP (GRPID, GRPNAME) VALUES (1, 'Проходы') ON CONFLICT DO NOTHING");
+			ts.Stop();
+			ts.Start();
 			int stored = ts.Server.GetVirtualDevices().Count();
 
 			Plugin plugin = new Plugin();
@@ -104,6 +97,9 @@ namespace TSServer.Tests
 						name.Text = "Gate i53";
 						((Button)form.AcceptButton).Focus();
 					}
+					// a full terminal refused too: the dialog goes, the test fails rather than waits
+					if (step == 10)
+						form.Close();
 					step++;
 					if (button != null)
 						form.BeginInvoke((MethodInvoker)delegate { button.PerformClick(); });

@@ -77,6 +77,13 @@ namespace QuaneRen.MP2003.DeviceSupport.Support
             ProceedDeviceTypeLoading(DeviceType.ReceiptPrinter);
             ProceedDeviceTypeLoading(DeviceType.TicketPrinter);
             ProceedDeviceTypeLoading(DeviceType.SignalStrengthMeter);
+            // the kinds of a terminal's input, output and payment roles (DeviceGroupHelper)
+            ProceedDeviceTypeLoading(DeviceType.ProximityReader);
+            ProceedDeviceTypeLoading(DeviceType.CardReader);
+            ProceedDeviceTypeLoading(DeviceType.TMKeyReader);
+            ProceedDeviceTypeLoading(DeviceType.Keyboard);
+            ProceedDeviceTypeLoading(DeviceType.Output);
+            ProceedDeviceTypeLoading(DeviceType.BankTerminal);
 
             return drivers;
         }
