@@ -302,6 +302,15 @@ namespace QuaneRen.MP2003.Mask
             backDirsBackFieldsBindingSource.DataSource = backDirsBindingSource;
             backDirsBackFieldsBindingSource.DataMember = "BackDirsBackFields";
             for (int i = 0; i < grids.Length; i++) grids[i].DataSource = gridSources[i];
+            // Mono's DataGrid moves to the first row added to an empty list before it has built that row (IndexOutOfRange,
+            // which the DataView swallows): the row isn't drawn and the grid's current row no longer moves. A grid over an
+            // empty list is let go while a row is added; its list is refreshed (a related list follows its parent's first
+            // row only then) and bound again after it.
+            foreach (DataTable table in new DataTable[] { mask.FrontDirs, mask.FrontFields, mask.BackDirs, mask.BackFields })
+            {
+                table.RowChanging += delegate(object sender, DataRowChangeEventArgs e) { for (int i = 0; e.Action == DataRowAction.Add && i < grids.Length; i++) if (grids[i].DataSource != null && ((BindingSource)gridSources[i]).Count == 0) grids[i].DataSource = null; };
+                table.RowChanged += delegate(object sender, DataRowChangeEventArgs e) { for (int i = 0; i < grids.Length; i++) if (grids[i].DataSource == null) { ((BindingSource)gridSources[i]).CurrencyManager.Refresh(); grids[i].DataSource = gridSources[i]; } };
+            }
 
             SetFixedButton.Enabled = isFixed.Checked;
             backDirForFront.Enabled = !isFixed.Checked;
@@ -365,6 +374,10 @@ namespace QuaneRen.MP2003.Mask
         {
             SetFilter();
             ResizeAllGrid();
+            // Mono's DataGrid doesn't draw again a row that a dialog changed after adding it (a second new field): the
+            // grids are drawn again.
+            foreach (DataGrid grid in new DataGrid[] { frontArticleGrid, frontArticleFieldsGrid, backSalesGrid, backSalesFieldsGrid, backDirsGrid, backFieldsGrid })
+                grid.Invalidate();
         }
 
         /// <summary>

@@ -102,7 +102,6 @@ namespace QuaneRen.MP2003.ProfileMaker
             // 
             // btnOk
             // 
-            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOk.Location = new System.Drawing.Point(8, 352);
             this.btnOk.Name = "btnOk";
             this.btnOk.Size = new System.Drawing.Size(104, 26);
@@ -137,7 +136,6 @@ namespace QuaneRen.MP2003.ProfileMaker
             // ctlIntBaseType
             // 
             this.ctlIntBaseType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.ctlIntBaseType.ItemHeight = 13;
             this.ctlIntBaseType.Items.AddRange(new object[] {
                                                                  "MS SQL Server 2000/MSDE",
                                                                  "Firebird 1.5",
@@ -366,9 +364,9 @@ namespace QuaneRen.MP2003.ProfileMaker
 		private void btnOk_Click(object sender, System.EventArgs e)
 		{
 			// Closing still runs DBConnectionForm_Closing, which can cancel this close if
-			// validation fails.
+			// validation fails. OK carries no designer DialogResult and no Close() follows: under
+			// Mono each would run the check again and close a refused dialog as cancelled.
 			this.DialogResult = System.Windows.Forms.DialogResult.OK;
-			Close();		
 		}
 
 		private void ShowFilePath(bool show)
