@@ -308,8 +308,24 @@ namespace QuaneRen.MP2003.Mask
             // row only then) and bound again after it.
             foreach (DataTable table in new DataTable[] { mask.FrontDirs, mask.FrontFields, mask.BackDirs, mask.BackFields })
             {
-                table.RowChanging += delegate(object sender, DataRowChangeEventArgs e) { for (int i = 0; e.Action == DataRowAction.Add && i < grids.Length; i++) if (grids[i].DataSource != null && ((BindingSource)gridSources[i]).Count == 0) grids[i].DataSource = null; };
-                table.RowChanged += delegate(object sender, DataRowChangeEventArgs e) { for (int i = 0; i < grids.Length; i++) if (grids[i].DataSource == null) { ((BindingSource)gridSources[i]).CurrencyManager.Refresh(); grids[i].DataSource = gridSources[i]; } };
+                table.RowChanging += delegate(object sender, DataRowChangeEventArgs e)
+                {
+                    for (int i = 0; e.Action == DataRowAction.Add && i < grids.Length; i++)
+                    {
+                        if (grids[i].DataSource != null && ((BindingSource)gridSources[i]).Count == 0)
+                            grids[i].DataSource = null;
+                    }
+                };
+                table.RowChanged += delegate(object sender, DataRowChangeEventArgs e)
+                {
+                    for (int i = 0; i < grids.Length; i++)
+                    {
+                        if (grids[i].DataSource != null)
+                            continue;
+                        ((BindingSource)gridSources[i]).CurrencyManager.Refresh();
+                        grids[i].DataSource = gridSources[i];
+                    }
+                };
             }
 
             SetFixedButton.Enabled = isFixed.Checked;

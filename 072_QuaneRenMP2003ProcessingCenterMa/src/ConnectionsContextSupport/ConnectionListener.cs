@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using QuaneRen.Globals.Forms;
@@ -57,13 +56,6 @@ namespace QuaneRen.MP2003.ProcessingCenter.ManagmentConsole.ConnectionsContextSu
 
 			if (result && connectionContext != null)
 			{
-				// The driver has set the type the server reported on the connection: the saved
-				// connection takes it too, so opening it from the saved list asks nothing about it.
-				List<ConnectionInformation> connections = ServicesHelper.SettingsController.LoadConnections();
-				foreach (ConnectionInformation connection in connections)
-					if (connection.ConnectionName == connectionContext.ConnectionInformation.ConnectionName)
-						connection.SystemType = connectionContext.ConnectionInformation.SystemType;
-				ServicesHelper.SettingsController.SaveConnections(connections);
 				ServicesHelper.SettingsController.SaveLastConnection(connectionContext.ConnectionInformation);
 				if (ServicesHelper.MainFormController.DivisionController != null &&
 					((MainFormSupport.MainForm)ServicesHelper.MainFormController.TopControl).TabControl.TabCount > 1)

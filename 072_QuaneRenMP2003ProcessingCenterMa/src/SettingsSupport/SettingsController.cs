@@ -119,6 +119,8 @@ namespace QuaneRen.MP2003.ProcessingCenter.ManagmentConsole.SettingsSupport
 					if (row.ConnectionName == connection.ConnectionName)
 					{
 						row.IsLast = true;
+						// the type the server reported on connecting (ConnectionDriver): reopening it asks nothing
+						row.SystemType = (int)connection.SystemType;
 					}
 					else
 					{
