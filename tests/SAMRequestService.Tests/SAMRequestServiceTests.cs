@@ -56,7 +56,8 @@ namespace SAMRequestService.Tests
 				Request(8, RequestType.UnlockCard, 1, "C101") +
 				Request(9, RequestType.CreateClientWithCard, 2, "1", 3, "Kuznetsov", 5, "0", 11, "C900", 12, "0", 14, "0") +
 				Request(10, RequestType.UpdateCompany, 12, "200", 1, "New name") +
-				Request(11, RequestType.CreateCard, 2, "100", 4, "C100", 5, "0", 7, "0"));
+				Request(11, RequestType.CreateCard, 2, "100", 4, "C100", 5, "0", 7, "0") +
+				Request(12, RequestType.CreateClient, 2, "999", 3, "Nobody", 5, "0"));
 
 			Assert.True(SAMServiceFixture.WaitFor("SELECT COUNT(*) FROM SAMREQUESTSYNC WHERE REQUESTID BETWEEN 1 AND 11 HAVING COUNT(*) = 1"));
 
@@ -78,6 +79,9 @@ namespace SAMRequestService.Tests
 			Assert.Contains("C100", problem.Message);
 			Assert.Equal(RequestType.CreateCard, problem.Type);
 			Assert.Equal(4, problem.Items.Count);
+			// A client for a missing group: the logged reason speaks of the group.
+			Assert.True(SAMServiceFixture.WaitFor("SELECT COUNT(*) FROM IMPORTREQUESTLOG WHERE REQUESTID = 12 AND ERRORCODE = 9"));
+			Assert.Contains("группа клиентов \"999\"", (string)SAMServiceFixture.Scalar("SELECT MESSAGE FROM IMPORTREQUESTLOG WHERE REQUESTID = 12"));
 		}
 
 		[Fact]
