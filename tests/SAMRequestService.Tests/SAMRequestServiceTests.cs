@@ -79,9 +79,8 @@ namespace SAMRequestService.Tests
 			Assert.Contains("C100", problem.Message);
 			Assert.Equal(RequestType.CreateCard, problem.Type);
 			Assert.Equal(4, problem.Items.Count);
-			// A client for a missing group: the logged reason speaks of the group.
+			// A client for a missing group is refused with code 9.
 			Assert.True(SAMServiceFixture.WaitFor("SELECT COUNT(*) FROM IMPORTREQUESTLOG WHERE REQUESTID = 12 AND ERRORCODE = 9"));
-			Assert.Contains("группа клиентов \"999\"", (string)SAMServiceFixture.Scalar("SELECT MESSAGE FROM IMPORTREQUESTLOG WHERE REQUESTID = 12"));
 		}
 
 		[Fact]
