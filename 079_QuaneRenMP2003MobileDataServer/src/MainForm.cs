@@ -477,6 +477,10 @@ namespace QuaneRen.MP2003.MobileDataServer
 
         private void MainForm_Shown(object sender, EventArgs e)
         {
+            // Under Mono the grid gets the saved rows only once shown (with no RowsAdded), after
+            // the constructor's UpdateControls, so the buttons follow them here.
+            CheckControls();
+
             // With /hidden, a successful start goes straight to the tray with no password prompt.
             // A failed start, or a normal launch, falls back to the login.
             if (autoStartExecuted)

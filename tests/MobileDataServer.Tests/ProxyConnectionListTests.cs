@@ -13,7 +13,9 @@ namespace MobileDataServer.Tests
 	/// <summary>
 	/// 079's connection list from the program's start (issue 59 job 1): a TCP/IP and an IrDA connection added through
 	/// «Добавить», each shown under its headings; the first one's port changed with «Редактировать», the second removed
-	/// with «Удалить», and bin/ProxyServerSettings.xml follows. Needs an X display (xvfb-run -a).
+	/// with «Удалить», and bin/ProxyServerSettings.xml follows; started again over that file, the program lists the kept
+	/// row, selected, with «Редактировать», «Удалить», the block check box and the grid's menu enabled (issue 62 item 1).
+	/// Needs an X display (xvfb-run -a).
 	/// </summary>
 	[Collection("ProxySettingsFile")]
 	public class ProxyConnectionListTests
@@ -35,14 +37,14 @@ namespace MobileDataServer.Tests
 			File.Delete(ProxyServerSettingsDataSet.FilePath);
 			List<string> seen = new List<string>();
 			Exception error = null;
-			Thread ui = new Thread(delegate()
+			int step = 0;
+			ThreadStart run = delegate()
 			{
 				Application.ThreadException += (sender, e) => { error = e.Exception; Application.ExitThread(); };
 				MainForm main = new MainForm();
 				DataGridView grid = (DataGridView)main.Controls.Find("dtgvConnections", true)[0];
 				Func<string, Button> button = name => (Button)main.Controls.Find(name, true)[0];
 				Action<string> click = name => main.BeginInvoke((MethodInvoker)delegate { button(name).PerformClick(); });
-				int step = 0;
 				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 				timer.Interval = 100;
 				timer.Tick += delegate
@@ -89,9 +91,15 @@ namespace MobileDataServer.Tests
 							step++;
 							click("btnRemoveConnection");
 						}
-						else if (step == 6)
+						else if (step == 6 || step == 7)
 						{
 							seen.Add(grid.RowCount + ": " + Row(grid, 0));
+							if (step == 7)
+								seen.Add("current " + grid.CurrentRow.Index + ", enabled: " + string.Join(" ",
+									new Control[] { button("btnChangeConnection"), button("btnRemoveConnection"),
+									main.Controls.Find("chckbxBlockConnection", true)[0] }.Select(c => c.Enabled)
+									.Concat(grid.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Select(i => i.Enabled))));
+							step++;
 							timer.Stop();
 							main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.OfType<ToolStripItem>())
 								.First(i => i.Name == "tsmiQuit").PerformClick();
@@ -107,11 +115,16 @@ namespace MobileDataServer.Tests
 				timer.Start();
 				Application.Run(main);
 				timer.Dispose();
-			});
-			ui.SetApartmentState(ApartmentState.STA);
-			ui.Start();
-			Assert.True(ui.Join(60000));
-			Assert.Null(error);
+			};
+			// The second start reads the kept row from the settings file that the first one saved.
+			for (int start = 0; start < 2; start++)
+			{
+				Thread ui = new Thread(run);
+				ui.SetApartmentState(ApartmentState.STA);
+				ui.Start();
+				Assert.True(ui.Join(60000));
+				Assert.Null(error);
+			}
 
 			try
 			{
@@ -119,7 +132,9 @@ namespace MobileDataServer.Tests
 					"Тип подключения: Сетевой порт (TCP/IP) | Состояние: Остановлено | Параметры: 127.0.0.1:3101",
 					"Тип подключения: Инфракрасный порт (IrDA) | Состояние: Остановлено | Параметры: IrDA-1",
 					"enabled: True True",
-					"1: Тип подключения: Сетевой порт (TCP/IP) | Состояние: Остановлено | Параметры: 127.0.0.1:3102" }, seen);
+					"1: Тип подключения: Сетевой порт (TCP/IP) | Состояние: Остановлено | Параметры: 127.0.0.1:3102",
+					"1: Тип подключения: Сетевой порт (TCP/IP) | Состояние: Остановлено | Параметры: 127.0.0.1:3102",
+					"current 0, enabled: True True True True True True" }, seen);
 				SocketDeviceSettings saved = Assert.IsType<SocketDeviceSettings>(Assert.Single(new ProxyServerSettings().Devices));
 				Assert.Equal(3102, saved.IPPort);
 			}
