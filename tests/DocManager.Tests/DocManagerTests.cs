@@ -379,6 +379,64 @@ namespace DocManager.Tests
 			}
 		}
 
+		[Fact]
+		public void NumberTypedBeforeThePickersIsSavedAndASecondSaveKeepsTheNumberTheFirstGave()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			List<string> messages = new List<string>();
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					return AnswerPicker(form, null);
+				}))
+			{
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					// a number typed, then Точка, Склад and the supplier picked: the number stays and is saved
+					manager.CreateDocument(DocumentType.Invoice);
+					InvoiceForm form = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Control number = form.Controls.Find("ctlDocNum", true)[0];
+					number.Text = "IN-77";
+					Click(form, "btnSelectSArea");
+					Click(form, "btnSelectWarehouse");
+					Click(form, "btnSelectCompany");
+					Assert.Equal("IN-77", number.Text);
+					Click(form, "btnOK");
+					Assert.Equal("IN-77", SellerDb.Scalar("SELECT DOCNUM FROM LOCALDOC WHERE DOCID = " + form.Document.DocID));
+
+					// a number left to the program: «Сохранить» shows the one given, «OK» keeps it
+					manager.CreateDocument(DocumentType.Invoice);
+					form = main.MdiChildren.OfType<InvoiceForm>().Single();
+					number = form.Controls.Find("ctlDocNum", true)[0];
+					Click(form, "btnSelectSArea");
+					Click(form, "btnSelectCompany");
+					Click(form, "btnSave");
+					string given = form.Document.DocNumber;
+					Assert.Equal(given, number.Text);
+					Click(form, "btnOK");
+					Assert.True(form.IsDisposed);
+					Assert.Equal(given, SellerDb.Scalar("SELECT DOCNUM FROM LOCALDOC WHERE DOCID = " + form.Document.DocID));
+					Assert.Equal(given, main.MdiChildren.OfType<DocumentRegistryForm>().Single().Documents
+						.Single(d => d.Document.DocID == form.Document.DocID).Document.DocNumber);
+					Assert.Empty(messages);
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+		}
+
 		/// <summary>Types a cell's text as the user does: the cell made current, edited, the edit ended.</summary>
 		static void TypeCell(DataGridView grid, int row, string column, string text)
 		{

@@ -131,6 +131,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 					LogActionHelper.LogDocumentCreated(document.DocID, document.SArea.SAreaID);
 					isNewDocument = false;
 				}
+				ctlDocNum.Text = document.DocNumber;
 				UpdateCaption();
 				UpdateButtons();
 				return true;
@@ -258,6 +259,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 			document.SArea = form.SArea;
 			if (document.Warehouse == null && form.SArea.Warehouse != null)
 				document.Warehouse = form.SArea.Warehouse;
+			ReadHeader();
 			SetHeaderData();
 		}
 
@@ -277,6 +279,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 			if (form.Execute(WarehouseForm.ModeType.SelectMode, warehouses.ToArray()) != DialogResult.OK)
 				return;
 			document.Warehouse = form.Warehouse;
+			ReadHeader();
 			SetHeaderData();
 		}
 
@@ -287,6 +290,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 			if (form.Execute(CompanyForm.ModeType.CheckedSelectMode) != DialogResult.OK)
 				return;
 			DocCompany = form.Company;
+			ReadHeader();
 			SetHeaderData();
 		}
 
