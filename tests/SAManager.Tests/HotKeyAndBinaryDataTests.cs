@@ -234,5 +234,87 @@ namespace SAManager.Tests
 			Assert.Throws<ServerPolicyException>(() => domain.Save());
 			domain.Clear();
 		}
+
+		/// <summary>
+		/// Issue 63 job 2: «Добавить» in the binary data window offers the type «Шаблон»; the item, edited in the
+		/// template editor (OK) and accepted, is stored as a template the print server loads.
+		/// </summary>
+		[Fact]
+		public void ANewTemplateItemIsEditedAndStoredAsATemplate()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			string log = "";
+			Thread thread = new Thread(delegate()
+			{
+				BinaryDataForm list = new BinaryDataForm(DomainsManager.GetInstance().BinaryDataFormDomain);
+				int step = 0;
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					bool editorOpen = false;
+					foreach (Form open in Application.OpenForms)
+						editorOpen |= open is TemplateEditor.TemplateEditorForm;
+					foreach (Form open in new System.Collections.Generic.List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+					{
+						if (!open.Visible)
+							continue;
+						if (open is TemplateEditor.TemplateEditorForm && step == 1)
+						{
+							step = 2;
+							open.BeginInvoke(new MethodInvoker(((Button)open.AcceptButton).PerformClick));
+						}
+						else if (open is UpdateBinaryDataForm && step == 0)
+						{
+							step = 1;
+							ComboBox types = (ComboBox)open.Controls.Find("gbValueDataType", true)[0];
+							int index = -1;
+							for (int i = 0; i < types.Items.Count; i++)
+								if (types.GetItemText(types.Items[i]) == "Шаблон")
+									index = i;
+							if (index < 0)
+							{
+								log = "no «Шаблон» among the " + types.Items.Count + " types";
+								open.BeginInvoke(new MethodInvoker(((Button)open.Controls.Find("cancelButton", true)[0]).PerformClick));
+								continue;
+							}
+							open.Controls.Find("stringNameTextBox", true)[0].Text = "Проба";
+							types.SelectedIndex = index;
+							((CheckBox)open.Controls.Find("cbUsePicture", true)[0]).Checked = true;
+							open.BeginInvoke(new MethodInvoker(((Button)open.Controls.Find("button3", true)[0]).PerformClick));
+						}
+						else if (open is UpdateBinaryDataForm && step == 2 && !editorOpen)
+						{
+							step = 3;
+							open.BeginInvoke(new MethodInvoker(((Button)open.Controls.Find("okButton", true)[0]).PerformClick));
+						}
+					}
+				};
+				try
+				{
+					list.Show();
+					Application.DoEvents();
+					timer.Start();
+					((Button)list.Controls.Find("addButton", true)[0]).PerformClick();
+				}
+				catch (Exception ex)
+				{
+					log = ex.ToString();
+				}
+				timer.Dispose();
+				list.Close();
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Equal("", log);
+
+			BinaryDataInfo stored = DomainsManager.GetInstance().BinaryDataFormDomain.IUpdateBinaryDataFormDomain
+				.IBinaryDataDomain.GetBinaryDataInfoByBinaryDataName("Проба");
+			Assert.True(stored.RecordWasFound);
+			ChequeBodyTemplate template = new ChequeBodyTemplate(TemplateType.Cheque);
+			template.LoadState(new MemoryStream(stored.BinaryDataValue));
+			Assert.Equal(3, template.Childs.Count);
+		}
 	}
 }

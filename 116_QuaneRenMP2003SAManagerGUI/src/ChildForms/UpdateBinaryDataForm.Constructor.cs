@@ -1,5 +1,9 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using FastReport;
+using QuaneRen.Globals.PrintService.Templates;
+using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.SAManager.Domain;
 
 namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
@@ -30,6 +34,17 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             this.binaryDataDomain.SourceUpdatingWasFinished += binaryDataDomain_SourceUpdatingWasFinished;
             this.binaryDataDomain.NeedToUpdateDBOperationInformation += binaryDataDomain_NeedToUpdateDBOperationInformation;
             this.showBinaryDataDomain = binaryDataDomain.IShowDomain;
+
+            // A new record's value starts empty in the type chosen from this list.
+            if (userAction == UserActionType.AddRecord)
+            {
+                FrxDataSet frxDataSet = new FrxDataSet();
+                frxDataSet.Tables.Add((new CashDeskFastReportDataSet()).WarrantyData.Clone());
+                gbValueDataType.DataSource = new List<ValueData>(new ValueData[] {
+                    new ValueData(null, TemplateType.NonFiscalPos), new ValueData(null, frxDataSet, this.Handle),
+                    new ValueData(null, imageConverter), new ValueData(null) });
+                gbValueDataType.SelectedIndex = 0;
+            }
         }
     }
 }
