@@ -397,6 +397,10 @@ namespace DocManager.Tests
 					return AnswerPicker(form, null);
 				}))
 			{
+				// the log's writers (file, SYSLOG) and parameters, as the program sets them after the logon
+				foreach (string step in new string[] { "UpdateLogWriters", "UpdateLogParam" })
+					typeof(FormManager).Assembly.GetType("QuaneRen.MP2003.DocManager.Program")
+						.GetMethod(step, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 				FormManager manager = FormManager.GetUniqueInstance();
 				Form main = manager.GetMainForm().Form;
 				main.Show();
@@ -428,7 +432,52 @@ namespace DocManager.Tests
 					Assert.Equal(given, SellerDb.Scalar("SELECT DOCNUM FROM LOCALDOC WHERE DOCID = " + form.Document.DocID));
 					Assert.Equal(given, main.MdiChildren.OfType<DocumentRegistryForm>().Single().Documents
 						.Single(d => d.Document.DocID == form.Document.DocID).Document.DocNumber);
+					// saved twice, logged created once
+					Assert.Equal(1L, Convert.ToInt64(SellerDb.Scalar("SELECT COUNT(*) FROM SYSLOG WHERE EVENTDATA = 'Документ "
+						+ form.Document.DocID + " создан'")));
 					Assert.Empty(messages);
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+		}
+
+		[Fact]
+		public void AViewOnlyUserOpensASavedInvoiceFromTheRegistryReadOnly()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			Invoice invoice;
+			using (Session session = OpenSession())
+				invoice = CreateInvoice(session);
+			List<string> messages = new List<string>();
+			// Sidorenko may only view invoices: «Открыть» on the invoice's row shows it read-only
+			using (Session session = OpenSession("5678"))
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (!IsMessageBox(form))
+						return false;
+					messages.Add(MessageText(form));
+					form.Close();
+					return true;
+				}))
+			{
+				Form main = FormManager.GetUniqueInstance().GetMainForm().Form;
+				main.Show();
+				try
+				{
+					DocumentRegistryForm registry = main.MdiChildren.OfType<DocumentRegistryForm>().Single();
+					DataGridView docs = (DataGridView)registry.Controls.Find("ctlDocs", true)[0];
+					docs.CurrentCell = docs.Rows.Cast<DataGridViewRow>()
+						.Single(r => ((IDocumentRegistry)r.DataBoundItem).Document.DocID == invoice.DocID).Cells[0];
+					registry.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "Открыть").PerformClick();
+					Assert.Empty(messages);
+					InvoiceForm form = main.MdiChildren.OfType<InvoiceForm>().Single();
+					Assert.Equal(invoice.DocID, form.Document.DocID);
+					Assert.True(((TextBox)form.Controls.Find("ctlDocNum", true)[0]).ReadOnly);
+					Assert.False(form.Controls.Find("btnSave", true)[0].Visible);
 				}
 				finally
 				{

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using QuaneRen.Globals;
 using QuaneRen.Globals.Forms;
+using QuaneRen.MP2003.Globals.UserPermission;
 using QuaneRen.MP2003.Documents;
 using QuaneRen.MP2003.Documents.Domain;
 using QuaneRen.MP2003.DocManager.Controls;
@@ -89,7 +90,11 @@ namespace QuaneRen.MP2003.DocManager.Forms
 				return;
 			try
 			{
-				FormManager.GetUniqueInstance().EditDocument(current.Document);
+				// право изменения - редактирование, иначе просмотр (без права просмотра - отказ)
+				if (Program.UserSession.CheckPermission(current.Document, Permission.Edit))
+					FormManager.GetUniqueInstance().EditDocument(current.Document);
+				else
+					FormManager.GetUniqueInstance().ViewDocument(current.Document);
 			}
 			catch (DocumentException ex)
 			{

@@ -122,12 +122,12 @@ namespace QuaneRen.MP2003.DocManager.Forms
 				ReadHeader();
 				bool hasChanges = document.HasChanges;
 				document.Save();
-				if (isNewDocument)
-					documentCreated = true;
-				if (hasChanges && !DocumentCreated)
+				// создание пишется в журнал при первом сохранении; documentCreated остаётся для FormManager
+				if (hasChanges && !isNewDocument)
 					LogActionHelper.LogDocumentChanged(document.DocID, document.SArea.SAreaID);
-				if (DocumentCreated)
+				if (isNewDocument)
 				{
+					documentCreated = true;
 					LogActionHelper.LogDocumentCreated(document.DocID, document.SArea.SAreaID);
 					isNewDocument = false;
 				}
