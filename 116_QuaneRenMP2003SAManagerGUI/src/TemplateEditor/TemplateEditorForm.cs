@@ -1,19 +1,18 @@
 using System.Drawing;
 using System.Windows.Forms;
-using QuaneRen.Globals.PrintService.Templates;
 using QuaneRen.Globals.PrintService.Templates.Cheque;
 
 namespace TemplateEditor
 {
     /// <summary>
-    /// Receipt template editor: the template's bands and items as a tree, the chosen item's
-    /// properties beside it. OK keeps the edits in Template.
+    /// Receipt template editor: the template's bands and items in 142's editor (ChequeTemplateEditor),
+    /// where items are dropped from the toolbox, moved, resized and removed. OK keeps the edits in Template.
     /// </summary>
     public class TemplateEditorForm : Form
     {
         private readonly ChequeBodyTemplate template;
-        private TreeView itemsTreeView;
-        private PropertyGrid propertyGrid;
+        private ChequeTemplateEditor editor;
+        private Panel buttonsPanel;
         private Button okButton;
         private Button cancelButton;
 
@@ -21,9 +20,7 @@ namespace TemplateEditor
         {
             this.template = template;
             InitializeComponent();
-            TreeNode root = AddNode(itemsTreeView.Nodes, template);
-            root.ExpandAll();
-            itemsTreeView.SelectedNode = root;
+            editor.BodyTemplate = template;
         }
 
         public ChequeBodyTemplate Template
@@ -31,62 +28,38 @@ namespace TemplateEditor
             get { return template; }
         }
 
-        private static TreeNode AddNode(TreeNodeCollection nodes, TemplateItem item)
-        {
-            string text = string.IsNullOrEmpty(item.Name) ? item.GetType().Name : item.Name;
-            TreeNode node = nodes.Add(text);
-            node.Tag = item;
-            TemplateBand band = item as TemplateBand;
-            if (band != null)
-            {
-                foreach (TemplateItem child in band.Childs)
-                    AddNode(node.Nodes, child);
-            }
-            return node;
-        }
-
-        private void itemsTreeView_AfterSelect(object sender, TreeViewEventArgs e)
-        {
-            propertyGrid.SelectedObject = e.Node == null ? null : e.Node.Tag;
-        }
-
         private void InitializeComponent()
         {
-            itemsTreeView = new TreeView();
-            propertyGrid = new PropertyGrid();
+            editor = new ChequeTemplateEditor();
+            buttonsPanel = new Panel();
             okButton = new Button();
             cancelButton = new Button();
             SuspendLayout();
 
-            itemsTreeView.Location = new Point(8, 8);
-            itemsTreeView.Size = new Size(220, 380);
-            itemsTreeView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
-            itemsTreeView.HideSelection = false;
-            itemsTreeView.AfterSelect += itemsTreeView_AfterSelect;
-
-            propertyGrid.Location = new Point(236, 8);
-            propertyGrid.Size = new Size(340, 380);
-            propertyGrid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            editor.Dock = DockStyle.Fill;
 
             okButton.Text = "ОК";
             okButton.DialogResult = DialogResult.OK;
-            okButton.Location = new Point(400, 396);
+            okButton.Location = new Point(956, 6);
             okButton.Size = new Size(84, 24);
-            okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            okButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 
             cancelButton.Text = "Отмена";
             cancelButton.DialogResult = DialogResult.Cancel;
-            cancelButton.Location = new Point(492, 396);
+            cancelButton.Location = new Point(1048, 6);
             cancelButton.Size = new Size(84, 24);
-            cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            cancelButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+
+            buttonsPanel.Dock = DockStyle.Bottom;
+            buttonsPanel.Size = new Size(1140, 36);
+            buttonsPanel.Controls.Add(okButton);
+            buttonsPanel.Controls.Add(cancelButton);
 
             AcceptButton = okButton;
             CancelButton = cancelButton;
-            ClientSize = new Size(584, 428);
-            Controls.Add(itemsTreeView);
-            Controls.Add(propertyGrid);
-            Controls.Add(okButton);
-            Controls.Add(cancelButton);
+            ClientSize = new Size(1140, 620);
+            Controls.Add(editor);
+            Controls.Add(buttonsPanel);
             StartPosition = FormStartPosition.CenterParent;
             Text = "Шаблон";
             ResumeLayout(false);
