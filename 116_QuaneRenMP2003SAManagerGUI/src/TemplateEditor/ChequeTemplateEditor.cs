@@ -114,7 +114,7 @@ namespace TemplateEditor
 
             toolboxTreeView.Name = "toolboxTreeView";
             toolboxTreeView.Dock = DockStyle.Left;
-            toolboxTreeView.Width = 180;
+            toolboxTreeView.Width = 200;
             toolboxTreeView.MouseDown += toolboxTreeView_MouseDown;
 
             designPanel.Dock = DockStyle.Fill;

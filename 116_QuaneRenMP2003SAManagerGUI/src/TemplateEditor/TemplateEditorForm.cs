@@ -40,24 +40,24 @@ namespace TemplateEditor
 
             okButton.Text = "ОК";
             okButton.DialogResult = DialogResult.OK;
-            okButton.Location = new Point(956, 6);
+            okButton.Location = new Point(976, 6);
             okButton.Size = new Size(84, 24);
             okButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 
             cancelButton.Text = "Отмена";
             cancelButton.DialogResult = DialogResult.Cancel;
-            cancelButton.Location = new Point(1048, 6);
+            cancelButton.Location = new Point(1068, 6);
             cancelButton.Size = new Size(84, 24);
             cancelButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 
             buttonsPanel.Dock = DockStyle.Bottom;
-            buttonsPanel.Size = new Size(1140, 36);
+            buttonsPanel.Size = new Size(1160, 36);
             buttonsPanel.Controls.Add(okButton);
             buttonsPanel.Controls.Add(cancelButton);
 
             AcceptButton = okButton;
             CancelButton = cancelButton;
-            ClientSize = new Size(1140, 620);
+            ClientSize = new Size(1160, 620);
             Controls.Add(editor);
             Controls.Add(buttonsPanel);
             StartPosition = FormStartPosition.CenterParent;
