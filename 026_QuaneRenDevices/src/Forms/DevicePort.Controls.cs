@@ -290,7 +290,6 @@ namespace QuaneRen.Devices.Forms
 			// cbPortNumber
 			// 
 			this.cbPortNumber.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.cbPortNumber.ItemHeight = 13;
 			this.cbPortNumber.Location = new System.Drawing.Point(180, 5);
 			this.cbPortNumber.Name = "cbPortNumber";
 			this.cbPortNumber.Size = new System.Drawing.Size(63, 21);
@@ -299,7 +298,6 @@ namespace QuaneRen.Devices.Forms
 			// cbPortType
 			// 
 			this.cbPortType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.cbPortType.ItemHeight = 13;
 			this.cbPortType.Location = new System.Drawing.Point(4, 5);
 			this.cbPortType.Name = "cbPortType";
 			this.cbPortType.Size = new System.Drawing.Size(168, 21);

@@ -265,7 +265,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 			_packComboBox.Anchor = ((AnchorStyles.Top | AnchorStyles.Left) |
 											(AnchorStyles.Right));
 			_packComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-			_packComboBox.ItemHeight = 13;
 			_packComboBox.Location = new Point(100, 147);
 			_packComboBox.Name = "_packComboBox";
 			_packComboBox.Size = new Size(259, 21);

@@ -319,7 +319,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.gbValueDataType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.gbValueDataType.DropDownWidth = 228;
-            this.gbValueDataType.ItemHeight = 13;
             this.gbValueDataType.Location = new System.Drawing.Point(96, 45);
             this.gbValueDataType.Name = "gbValueDataType";
             this.gbValueDataType.Size = new System.Drawing.Size(184, 21);

@@ -336,7 +336,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             | System.Windows.Forms.AnchorStyles.Right)));
             this.cashierGrpComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cashierGrpComboBox.DropDownWidth = 228;
-            this.cashierGrpComboBox.ItemHeight = 13;
             this.cashierGrpComboBox.Location = new System.Drawing.Point(158, 38);
             this.cashierGrpComboBox.Name = "cashierGrpComboBox";
             this.cashierGrpComboBox.Size = new System.Drawing.Size(227, 21);

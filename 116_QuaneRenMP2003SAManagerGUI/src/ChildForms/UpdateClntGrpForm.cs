@@ -245,7 +245,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
             | System.Windows.Forms.AnchorStyles.Right)));
             this.cbClntType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbClntType.DropDownWidth = 211;
-            this.cbClntType.ItemHeight = 13;
             this.cbClntType.Items.AddRange(new object[] {
             "Анонимный",
             "Обычный"});
@@ -261,7 +260,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
             this.defaultBonusComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.defaultBonusComboBox.DropDownWidth = 211;
             this.defaultBonusComboBox.Enabled = false;
-            this.defaultBonusComboBox.ItemHeight = 13;
             this.defaultBonusComboBox.Location = new System.Drawing.Point(169, 105);
             this.defaultBonusComboBox.Name = "defaultBonusComboBox";
             this.defaultBonusComboBox.Size = new System.Drawing.Size(230, 21);
@@ -296,7 +294,6 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
             this.defaultDiscComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.defaultDiscComboBox.DropDownWidth = 211;
             this.defaultDiscComboBox.Enabled = false;
-            this.defaultDiscComboBox.ItemHeight = 13;
             this.defaultDiscComboBox.Location = new System.Drawing.Point(169, 72);
             this.defaultDiscComboBox.Name = "defaultDiscComboBox";
             this.defaultDiscComboBox.Size = new System.Drawing.Size(230, 21);

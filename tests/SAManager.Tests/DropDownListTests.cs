@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using QuaneRen.MP2003.SAManager.Domain;
+using QuaneRen.MP2003.SAManager.GUI;
+using QuaneRen.MP2003.SAManager.GUI.ChildForms;
+using Xunit;
+
+namespace SAManager.Tests
+{
+	/// <summary>
+	/// Issue 67 job 1: the drop-down lists of the dialogs that «Добавить» opens in the binary data, hot key, cashier and
+	/// client group windows have items high enough for a line of their font, as Mono lays an item's text out (a whole
+	/// line or nothing: a designer's ItemHeight = 13 left every item blank). Needs an X display.
+	/// </summary>
+	[Collection("SAManager")]
+	public class DropDownListTests
+	{
+		public DropDownListTests(SAManagerFixture fixture)
+		{
+		}
+
+		[Fact]
+		public void TheAddDialogsListsHaveRoomForALineOfTheirFont()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			List<string> blank = new List<string>();
+			List<string> opened = new List<string>();
+			string log = "";
+			Thread thread = new Thread(delegate()
+			{
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form open in Application.OpenForms)
+						if (open.Visible && open.Modal && open.CancelButton != null && !opened.Contains(open.GetType().Name))
+						{
+							opened.Add(open.GetType().Name);
+							foreach (ComboBox list in Lists(open))
+								using (Graphics g = list.CreateGraphics())
+								using (StringFormat format = new StringFormat(StringFormatFlags.LineLimit))
+								{
+									int chars, lines;
+									g.MeasureString("Ag", list.Font, new SizeF(list.DropDownWidth, list.ItemHeight), format, out chars, out lines);
+									if (lines == 0)
+										blank.Add(open.GetType().Name + "." + list.Name);
+								}
+							open.BeginInvoke(new MethodInvoker(((Button)open.CancelButton).PerformClick));
+						}
+				};
+				timer.Start();
+				Form[] windows =
+				{
+					new BinaryDataForm(DomainsManager.GetInstance().BinaryDataFormDomain),
+					new ArtHotKeyForm(DomainsManager.GetInstance().ArtHotKeyFormDomain),
+					new CashierForm(DomainsManager.GetInstance().CashierFormDomain),
+					new ClntGrpForm(DomainsManager.GetInstance().ClntGrpFormDomain)
+				};
+				try
+				{
+					foreach (Form window in windows)
+					{
+						window.Show();
+						Application.DoEvents();
+						((Button)window.Controls.Find("addButton", true)[0]).PerformClick();
+						window.Close();
+					}
+				}
+				catch (Exception ex)
+				{
+					log = ex.ToString();
+				}
+				timer.Dispose();
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(90000));
+			Assert.Equal("", log);
+			Assert.Equal(4, opened.Count);
+			Assert.Equal(new string[0], blank);
+		}
+
+		private static IEnumerable<ComboBox> Lists(Control parent)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				if (control is ComboBox)
+					yield return (ComboBox)control;
+				foreach (ComboBox inner in Lists(control))
+					yield return inner;
+			}
+		}
+	}
+}
