@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using QuaneRen.MP2003.SAManager.Domain;
 using QuaneRen.MP2003.SAManager.GUI;
 using QuaneRen.MP2003.SAManager.GUI.ChildForms;
+using QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Controls;
 using Xunit;
 
 namespace SAManager.Tests
@@ -29,12 +30,17 @@ namespace SAManager.Tests
 			List<string> blank = new List<string>();
 			List<string> opened = new List<string>();
 			string log = "";
+			int quiet = 0;
 			Thread thread = new Thread(delegate()
 			{
 				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 				timer.Interval = 200;
 				timer.Tick += delegate
 				{
+					// As a user, act on a dialog once its data is in: no progress window for three ticks.
+					quiet = Busy() ? 0 : quiet + 1;
+					if (quiet < 3)
+						return;
 					foreach (Form open in Application.OpenForms)
 						if (open.Visible && open.Modal && open.CancelButton != null && !opened.Contains(open.GetType().Name))
 						{
@@ -49,6 +55,7 @@ namespace SAManager.Tests
 										blank.Add(open.GetType().Name + "." + list.Name);
 								}
 							open.BeginInvoke(new MethodInvoker(((Button)open.CancelButton).PerformClick));
+							quiet = 0;
 						}
 				};
 				timer.Start();
@@ -63,8 +70,14 @@ namespace SAManager.Tests
 				{
 					foreach (Form window in windows)
 					{
+						// The window loads its list behind a progress window; «Добавить» is pressed once that has gone.
 						window.Show();
-						Application.DoEvents();
+						for (int still = 0; still < 30; still = Busy() ? 0 : still + 1)
+						{
+							Application.DoEvents();
+							Thread.Sleep(20);
+						}
+						quiet = 0;
 						((Button)window.Controls.Find("addButton", true)[0]).PerformClick();
 						window.Close();
 					}
@@ -81,6 +94,14 @@ namespace SAManager.Tests
 			Assert.Equal("", log);
 			Assert.Equal(4, opened.Count);
 			Assert.Equal(new string[0], blank);
+		}
+
+		private static bool Busy()
+		{
+			foreach (Form open in Application.OpenForms)
+				if (open.Visible && open is SplashForm)
+					return true;
+			return false;
 		}
 
 		private static IEnumerable<ComboBox> Lists(Control parent)
