@@ -31,6 +31,9 @@ namespace SAManager.Tests
 			List<string> opened = new List<string>();
 			string log = "";
 			int quiet = 0;
+			// A progress window an earlier test left open is not this test's.
+			foreach (Form open in Application.OpenForms)
+				earlier.Add(open);
 			Thread thread = new Thread(delegate()
 			{
 				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -96,10 +99,12 @@ namespace SAManager.Tests
 			Assert.Equal(new string[0], blank);
 		}
 
-		private static bool Busy()
+		private readonly List<Form> earlier = new List<Form>();
+
+		private bool Busy()
 		{
 			foreach (Form open in Application.OpenForms)
-				if (open.Visible && open is SplashForm)
+				if (open.Visible && open is SplashForm && !earlier.Contains(open))
 					return true;
 			return false;
 		}
