@@ -26,7 +26,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// (no article chosen for the packs' grid) ends on Leave the edit of a list it hasn't (NullReference; Windows does
         /// nothing then): it is lent an empty list for that Leave. Over a list that allows no new rows Mono's DataGrid moves
         /// to the first row added to an empty list before it builds that row (IndexOutOfRange, which the DataView swallows),
-        /// so that the row never shows (a new article's first pack): the list is refreshed once that row is there.
+        /// so that the row never shows (a new article's first pack): the list is refreshed once that row is there. Mono's
+        /// DataGrid makes this style its current one while it binds a new list, before it builds that list's rows; told
+        /// then, the list's reset moves the grid to a row it hasn't built (IndexOutOfRange) and the grid ignores every
+        /// later move. So the list is told once the grid has bound it (DataSourceChanged).
         /// </summary>
         public override System.Windows.Forms.DataGrid DataGrid
         {
@@ -47,10 +50,14 @@ namespace QuaneRen.MP2003.SAManager.GUI
                     value.BindingContextChanged += new EventHandler(this.dataGrid_ListChanged);
                     value.ReadOnlyChanged += new EventHandler(this.dataGrid_ListChanged);
                     value.Leave += new EventHandler(this.dataGrid_Leave);
-                    this.dataGrid_ListChanged(value, EventArgs.Empty);
+                    if (settingDataSourceField == null || !(bool)settingDataSourceField.GetValue(value))
+                        this.dataGrid_ListChanged(value, EventArgs.Empty);
                 }
             }
         }
+
+        private static readonly System.Reflection.FieldInfo settingDataSourceField = typeof(System.Windows.Forms.DataGrid).GetField(
+            "in_setdatasource", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
         private static readonly System.Reflection.FieldInfo listManagerField = typeof(System.Windows.Forms.DataGrid).GetField(
             "list_manager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);

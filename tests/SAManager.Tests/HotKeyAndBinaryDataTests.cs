@@ -316,5 +316,69 @@ namespace SAManager.Tests
 			template.LoadState(new MemoryStream(stored.BinaryDataValue));
 			Assert.Equal(3, template.Childs.Count);
 		}
+
+		/// <summary>
+		/// Issue 70: the hot key sets' window, opened over two sets, moves to the second (as its click handler moves the
+		/// grid) and «Изменить» opens that set. Under Mono the grid ignored every move once its table style had told the
+		/// list, while the grid bound it, to allow no new rows. Needs an X display.
+		/// </summary>
+		[Fact]
+		public void AListWindowOpenedOverTwoRowsMovesToTheSecondAndModifiesThatRow()
+		{
+			SAManagerProfile.GetInstance().LoadSettings();
+			IUpdateArtHotKeySetFormDomain add = DomainsManager.GetInstance().ArtHotKeySetFormDomain.IUpdateArtHotKeySetFormDomain;
+			foreach (string name in new[] { "Набор 1", "Набор 2" })
+			{
+				add.IArtHotKeySetDomain.IAdd.Add(name);
+				add.Save();
+			}
+			string log = "", second = null, opened = null;
+			int current = -1;
+			Thread thread = new Thread(delegate()
+			{
+				ArtHotKeySetForm list = new ArtHotKeySetForm(DomainsManager.GetInstance().ArtHotKeySetFormDomain);
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					foreach (Form open in Application.OpenForms)
+						if (open.Visible && open is UpdateArtHotKeySetForm && opened == null &&
+							open.Controls.Find("artHotKeySetNameTextBox", true)[0].Text != "")
+						{
+							opened = open.Controls.Find("artHotKeySetNameTextBox", true)[0].Text;
+							open.BeginInvoke(new MethodInvoker(((Button)open.Controls.Find("cancelButton", true)[0]).PerformClick));
+						}
+				};
+				try
+				{
+					list.Show();
+					DataGrid grid = (DataGrid)list.Controls.Find("artHotKeySetDataGrid", true)[0];
+					// The window loads its list on a pool thread and binds it to the grid when it is in.
+					for (int i = 0; i < 500 && (grid.DataSource == null || list.BindingContext[grid.DataSource].Count < 2); i++)
+					{
+						Application.DoEvents();
+						Thread.Sleep(20);
+					}
+					Application.DoEvents();
+					grid.CurrentRowIndex = 1;
+					current = grid.CurrentRowIndex;
+					second = Convert.ToString(grid[1, 0]);
+					timer.Start();
+					((Button)list.Controls.Find("modifyButton", true)[0]).PerformClick();
+				}
+				catch (Exception ex)
+				{
+					log = ex.ToString();
+				}
+				timer.Dispose();
+				list.Close();
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000));
+			Assert.Equal("", log);
+			Assert.Equal(1, current);
+			Assert.Equal(second, opened);
+		}
 	}
 }
