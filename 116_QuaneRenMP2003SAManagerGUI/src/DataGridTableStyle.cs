@@ -26,7 +26,8 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// (no article chosen for the packs' grid) ends on Leave the edit of a list it hasn't (NullReference; Windows does
         /// nothing then): it is lent an empty list for that Leave. Over a list that allows no new rows Mono's DataGrid moves
         /// to the first row added to an empty list before it builds that row (IndexOutOfRange, which the DataView swallows),
-        /// so that the row never shows (a new article's first pack): the list is refreshed once that row is there. Mono's
+        /// so that the row never shows (a new article's first pack) and the grid, left "setting" its current cell, takes
+        /// no later move: the grid is let go of that move and the list is refreshed once that row is there. Mono's
         /// DataGrid makes this style its current one while it binds a new list, before it builds that list's rows; told
         /// then, the list's reset moves the grid to a row it hasn't built (IndexOutOfRange) and the grid ignores every
         /// later move. So the list is told once the grid has bound it (DataSourceChanged).
@@ -42,6 +43,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
                     base.DataGrid.BindingContextChanged -= new EventHandler(this.dataGrid_ListChanged);
                     base.DataGrid.ReadOnlyChanged -= new EventHandler(this.dataGrid_ListChanged);
                     base.DataGrid.Leave -= new EventHandler(this.dataGrid_Leave);
+                    base.DataGrid.PreviewKeyDown -= new PreviewKeyDownEventHandler(this.dataGrid_PreviewKeyDown);
                 }
                 base.DataGrid = value;
                 if (value != null)
@@ -50,6 +52,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
                     value.BindingContextChanged += new EventHandler(this.dataGrid_ListChanged);
                     value.ReadOnlyChanged += new EventHandler(this.dataGrid_ListChanged);
                     value.Leave += new EventHandler(this.dataGrid_Leave);
+                    value.PreviewKeyDown += new PreviewKeyDownEventHandler(this.dataGrid_PreviewKeyDown);
                     if (settingDataSourceField == null || !(bool)settingDataSourceField.GetValue(value))
                         this.dataGrid_ListChanged(value, EventArgs.Empty);
                 }
@@ -58,6 +61,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
 
         private static readonly System.Reflection.FieldInfo settingDataSourceField = typeof(System.Windows.Forms.DataGrid).GetField(
             "in_setdatasource", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        private static readonly System.Reflection.FieldInfo settingCurrentCellField = typeof(System.Windows.Forms.DataGrid).GetField(
+            "setting_current_cell", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
         private static readonly System.Reflection.FieldInfo listManagerField = typeof(System.Windows.Forms.DataGrid).GetField(
             "list_manager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
@@ -75,6 +81,22 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 if (listManagerField.GetValue(grid) == lent)
                     listManagerField.SetValue(grid, null);
             }));
+        }
+
+        /// <summary>
+        /// Mono's DataGrid moves its current cell on Tab and the arrow, page, Home and End keys; a grid without rows fails
+        /// there (EnsureCellVisibility: IndexOutOfRange, which ends the program). A read-only grid without rows takes
+        /// those keys as its own input, which it leaves alone, and Tab moves the focus on.
+        /// </summary>
+        private void dataGrid_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+        {
+            System.Windows.Forms.DataGrid grid = (System.Windows.Forms.DataGrid)sender;
+            if (!grid.ReadOnly || (grid.DataSource != null && grid.BindingContext != null &&
+                grid.BindingContext[grid.DataSource, grid.DataMember].Count > 0))
+                return;
+            if (e.KeyCode == Keys.Tab && grid.FindForm() != null)
+                grid.FindForm().SelectNextControl(grid, !e.Shift, true, true, true);
+            e.IsInputKey = e.KeyCode == Keys.Tab || (e.KeyCode >= Keys.PageUp && e.KeyCode <= Keys.Down);
         }
 
         private void dataGrid_ListChanged(object sender, EventArgs e)
@@ -108,7 +130,11 @@ namespace QuaneRen.MP2003.SAManager.GUI
             this.firstRowAdded = delegate(object sender, System.Data.DataRowChangeEventArgs e)
             {
                 if (e.Action == System.Data.DataRowAction.Add && manager.Count == 1 && !grid.InvokeRequired)
+                {
+                    if (settingCurrentCellField != null)
+                        settingCurrentCellField.SetValue(grid, false);
                     manager.Refresh();
+                }
             };
             if (this.watchedTable != null)
                 this.watchedTable.RowChanged += this.firstRowAdded;

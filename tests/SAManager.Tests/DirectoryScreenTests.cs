@@ -336,8 +336,8 @@ namespace SAManager.Tests
 
 		/// <summary>
 		/// Under Mono an empty read-only DataGrid took focus changes for an edit of a row that isn't there, and one
-		/// without a list failed on Leave: the empty price level, barcode mask, client, article and pack lists and this
-		/// screen's are entered and left without an error.
+		/// without a list failed on Leave (and a Tab in either ended the program): the empty price level, barcode mask,
+		/// client, article and pack lists and this screen's are entered, tabbed in and left without an error.
 		/// </summary>
 		[Fact]
 		public void EmptyListsTakeTheFocusAndGiveItBack()
@@ -363,6 +363,10 @@ namespace SAManager.Tests
 						foreach (Control grid in AllControls(form).FindAll(delegate(Control c) { return c is DataGrid; }))
 						{
 							grid.Focus();
+							Application.DoEvents();
+							// Tab, as the message loop hands a key to the focused control.
+							Message tab = Message.Create(grid.Handle, 0x0100, (IntPtr)(int)Keys.Tab, IntPtr.Zero);
+							grid.PreProcessControlMessage(ref tab);
 							Application.DoEvents();
 							button.Focus();
 							Application.DoEvents();
@@ -608,7 +612,7 @@ namespace SAManager.Tests
 		/// <summary>
 		/// Issue 46 job 1: «Шаблоны штрихкодов» and «Числа» open as the menu opens them (windows of the main window, their
 		/// lists loaded in the background) without «Ошибка приложения»; a new article's first pack shows in its grid and
-		/// takes a click; «Отчеты» starts the report program the build makes.
+		/// takes a click, and a second pack a move to its row; «Отчеты» starts the report program the build makes.
 		/// </summary>
 		[Fact]
 		public void TheBarcodeAndNumberScreensOpenAndANewArticlesPackShows()
@@ -616,7 +620,7 @@ namespace SAManager.Tests
 			SAManagerProfile.GetInstance().LoadSettings();
 			System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
 			ThreadExceptionEventHandler handler = delegate(object sender, ThreadExceptionEventArgs e) { errors.Add(e.Exception.ToString()); };
-			int packRows = -1;
+			int packRows = -1, secondPackRow = -1;
 			Exception error = null;
 			Thread thread = new Thread(delegate()
 			{
@@ -653,6 +657,14 @@ namespace SAManager.Tests
 						grid.Focus();
 						grid.CurrentCell = new DataGridCell(0, 0);
 						Pump(300);
+						// A second pack is chosen by a move to its row.
+						pack.PackId = domain.IUpdatePackFormDomain.IPackDomain.IAdd.GetLatestPrimaryKey();
+						pack.PackName = "уп";
+						pack.IsDefault = false;
+						domain.IUpdatePackFormDomain.IPackDomain.IAdd.AddPack(pack);
+						Pump(500);
+						grid.CurrentCell = new DataGridCell(1, 0);
+						secondPackRow = grid.CurrentRowIndex;
 						art.Hide();
 						art.Dispose();
 					}
@@ -676,6 +688,7 @@ namespace SAManager.Tests
 			Assert.Null(error);
 			Assert.Empty(errors);
 			Assert.Equal(1, packRows);
+			Assert.Equal(1, secondPackRow);
 			// «Отчеты» starts ReportModulePath, by default this file of the program's folder: the one the build puts in bin/.
 			string report = Path.GetFileName((string)typeof(SAManagerProfile).Assembly.GetType("QuaneRen.MP2003.SAManager.GUI.Consts")
 				.GetProperty("DefaultReportModulePath").GetValue(null, null));
