@@ -8,8 +8,21 @@ need=()
 command -v mono >/dev/null 2>&1 || need+=(mono-complete)
 command -v xvfb-run >/dev/null 2>&1 || need+=(xvfb xauth)
 command -v gcc >/dev/null 2>&1 || need+=(gcc libc6-dev)
+fc-list 2>/dev/null | grep -q "Liberation Sans" || need+=(fonts-liberation fontconfig)
 if [ ${#need[@]} -gt 0 ]; then
 	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
+fi
+# The forms were laid out for Windows' Microsoft Sans Serif; Mono's default, DejaVu Sans, is 16 % wider and cuts them.
+# Liberation Sans (Arial's metrics) stands for it and for sans-serif in the machine's local fontconfig settings.
+if ! grep -qs "Liberation Sans" /etc/fonts/local.conf; then
+	cat > /etc/fonts/local.conf <<'EOF'
+<?xml version="1.0"?>
+<!DOCTYPE fontconfig SYSTEM "fonts.dtd">
+<fontconfig>
+	<alias binding="same"><family>Microsoft Sans Serif</family><prefer><family>Liberation Sans</family></prefer></alias>
+	<alias binding="same"><family>sans-serif</family><prefer><family>Liberation Sans</family></prefer></alias>
+</fontconfig>
+EOF
 fi
 
 export MONO_IOMAP=all

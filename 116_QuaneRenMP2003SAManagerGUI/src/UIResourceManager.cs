@@ -18,6 +18,8 @@ namespace QuaneRen.MP2003.SAManager.GUI
         {
             _cultureInfo = cultureInfo;
             _resourceManager = new ResourceManager("QuaneRen.MP2003.SAManager.GUI.UIResurces", Assembly.GetExecutingAssembly());
+            // Screens spell some names in another case ("showDeletedRecords", "ShowDeletedRecords"): one entry serves both.
+            _resourceManager.IgnoreCase = true;
         }
 
         public static string GetString(int key)
@@ -28,7 +30,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
         }
 
         /// <summary>
-        /// Named keys ("MessageConnectToDataBaseServer") are looked up as they are spelled.
+        /// Named keys ("MessageConnectToDataBaseServer") are looked up without regard to case.
         /// </summary>
         public static string GetString(string key)
         {

@@ -360,6 +360,9 @@ namespace SAManager.Tests
 							Thread.Sleep(20);
 						}
 						Control button = AllControls(form).Find(delegate(Control c) { return c is Button && c.Visible; });
+						// Issue 73: the show-deleted button of a directory window and of the price levels reads its text.
+						if ((form is DirectoryForm || form is PrcLevelForm) && !AllControls(form).Exists(delegate(Control c) { return c is Button && c.Text == "Показать удаленные"; }))
+							log += form.Name + ": no «Показать удаленные»\n";
 						foreach (Control grid in AllControls(form).FindAll(delegate(Control c) { return c is DataGrid; }))
 						{
 							grid.Focus();
