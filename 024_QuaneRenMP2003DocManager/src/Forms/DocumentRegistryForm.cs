@@ -283,7 +283,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 			AddColumn("PrimaryWarehouseName", "Склад", 100);
 			AddColumn("SumTotalVAT", "Сумма с НДС", 90);
 			AddColumn("OwnerUserFullName", "Автор", 110);
-			this.ClientSize = new Size(760, 400);
+			this.ClientSize = new Size(760, 390);
 			this.Controls.Add(this.ctlDocs);
 			this.Controls.Add(this.toolStrip);
 			this.Name = "DocumentRegistryForm";
