@@ -17,9 +17,11 @@ namespace QuaneRen.MP2003.SAManager.GUI
         public static void SetCultureInfo(CultureInfo cultureInfo)
         {
             _cultureInfo = cultureInfo;
-            _resourceManager = new ResourceManager("QuaneRen.MP2003.SAManager.GUI.UIResurces", Assembly.GetExecutingAssembly());
+            ResourceManager resourceManager = new ResourceManager("QuaneRen.MP2003.SAManager.GUI.UIResurces", Assembly.GetExecutingAssembly());
             // Screens spell some names in another case ("showDeletedRecords", "ShowDeletedRecords"): one entry serves both.
-            _resourceManager.IgnoreCase = true;
+            // The manager is published only once it ignores case, so a screen on another thread never reads it half set.
+            resourceManager.IgnoreCase = true;
+            _resourceManager = resourceManager;
         }
 
         public static string GetString(int key)
