@@ -16,7 +16,8 @@ namespace QuaneRen.MP2003.OnlineServices
     /// receipts that reached the server's SALES (lines SALESTAG 0, payments 1, the receipt row 2, as 181 writes
     /// them), found by receipt barcode, cash desk, sales area, date, fiscal (FRECNUM) or system (SRECNUM) number, or
     /// by the processing center's account documents that paid them (the payment row's SALESBARC). Searches return
-    /// the sold receipts (SALESREFUND 0); an OfflineReceiptDataSet search that finds nothing returns null.
+    /// the sold receipts (SALESREFUND 0); an OfflineReceiptDataSet search for a receipt that finds nothing returns
+    /// null, one by account documents an empty set.
     /// </summary>
     public class RefundRec : MarshalByRefObject, RefundService
     {
@@ -112,7 +113,13 @@ namespace QuaneRen.MP2003.OnlineServices
 
         public OfflineReceiptDataSet GetReceiptData(Guid[] accountDocIds)
         {
-            return ToOffline(LoadByAccountDocs(accountDocIds));
+            OfflineReceiptDataSet result = ToOffline(LoadByAccountDocs(accountDocIds));
+            if (result == null)
+            {
+                result = new OfflineReceiptDataSet();
+                result.RemotingFormat = SerializationFormat.Xml;
+            }
+            return result;
         }
 
         #endregion

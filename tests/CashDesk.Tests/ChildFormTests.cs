@@ -122,6 +122,9 @@ namespace CashDesk.Tests
 					{
 						ChildBaseForm terminal = form.OpenBankTerminalForm();
 						Assert.Equal("BankTerminalUserForm", terminal.Name);
+						// two columns side by side: 1, 3, 5 on the left of 2, 4, 6, none laid over another
+						Control left = terminal.Controls.Find("btnReport1", true)[0], right = terminal.Controls.Find("btnReport2", true)[0];
+						Assert.True(left.RectangleToScreen(left.ClientRectangle).Right <= right.RectangleToScreen(right.ClientRectangle).Left);
 						Assert.True(terminal.PressFastKey(Keys.D1));
 						WaitFor(() => messages.Texts.Count > 0);
 						Assert.Equal("REPORT 0 0", host.WaitFor("REPORT"));

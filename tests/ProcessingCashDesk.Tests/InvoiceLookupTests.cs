@@ -18,16 +18,19 @@ namespace ProcessingCashDesk.Tests
 	/// <summary>
 	/// The client's invoice (095 ClosedLoopController.ShowInvoices): the account's documents come from the running
 	/// processing center, their sales from the data server's refund service - which answers nowhere here, so the lookup
-	/// stops with the online service's error and no invoices window opens.
+	/// stops with the online service's error and no invoices window opens; a deposit whose documents paid no sales on
+	/// the running data server has no invoice receipt.
 	/// </summary>
 	[Collection("center")]
-	public class InvoiceLookupTests
+	public class InvoiceLookupTests : IClassFixture<DataServerProcess>
 	{
 		readonly ProcessingCenter center;
+		readonly DataServerProcess dataServer;
 
-		public InvoiceLookupTests(ProcessingCenter center)
+		public InvoiceLookupTests(ProcessingCenter center, DataServerProcess dataServer)
 		{
 			this.center = center;
+			this.dataServer = dataServer;
 			ImplementationManager.RegisterAssembly(typeof(InvoiceLookupTests).Assembly);
 		}
 
@@ -68,6 +71,50 @@ namespace ProcessingCashDesk.Tests
 				InvoicesWindow.Last = null;
 
 				Assert.Throws<MPOnlineServiceException>(delegate { loop.ShowInvoices(); });
+				Assert.Null(InvoicesWindow.Last);
+			}
+			finally
+			{
+				DeviceManager.GetUniqueInstance().CloseDevices();
+				SessionManager.Instance.CloseSession();
+			}
+		}
+
+		[Fact]
+		public void ADepositWithATopUpAndNoSalesHasNoInvoiceReceipt()
+		{
+			ProcessingCenter.Execute(
+				"INSERT INTO CLNTGRP (CLNTGRPID, CLNTGRPNAME, CLNTGRPTYPE) VALUES (40, 'Local', 4) ON CONFLICT DO NOTHING;" +
+				"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (171, 40, 'Client 171', 0) ON CONFLICT DO NOTHING;");
+			IAccountService accounts = AccountFactory.CreateRemoteService(center.Address, 30);
+			Guid basic = accounts.OpenAccount(10, 1, 171, "", false);
+			accounts.OpenAccount(11, 1, 171, "", false);
+			accounts.OpenAccount(12, 1, 171, "", false);
+			accounts.ProcessDocument(new AddDocument(AccountDocSource.CashDeskService, Guid.NewGuid(), basic, 30000m), false);
+			OpenDepositTests till = new OpenDepositTests(center);
+			PCashSession session = till.OpenTill("invoices_none",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, " + (int)CashPvg.CP_Loop_RefundTimeDeviation + ", 48)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, " + (int)CashPvg.OnlineCheckTimeout + ", 20)",
+				"UPDATE LOCALPROFILE SET DATASERVERPATH = '" + dataServer.Address + "' WHERE PROFILEID = 2",
+				"INSERT INTO CLNTGRP (CLNTGRPID, CLNTGRPNAME, CLNTGRPTYPE, CLNTGRPMANUAL) VALUES (40, 'Group', 4, 0)",
+				"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (171, 40, 'Client 171', 0)",
+				"INSERT INTO DCARD (DCARDID, DCARDCODE, DCARDNAME, CLNTID, LOCKED, ISPAYMENT) VALUES ('k171', '7171', '7171', 171, 0, 1)");
+			DataBaseService.GetUniqueInstance().Execute(till.Till.ConParam(), 1);
+			WorkDayManager.GetUniqueInstance().Session = null;
+			WorkDayManager.GetUniqueInstance().WorkDay = null;
+			ControllerEnvironment.ApplicationController = new TillApplication();
+			DeviceManager.GetUniqueInstance().Init(PCashProfile.UniqueInstance);
+			OnlineServiceManager.GetUniqueInstance().Init(PCashProfile.UniqueInstance);
+			CashierAnswers.Current.Reset(true);
+			try
+			{
+				ClosedLoopController loop = new ClosedLoopController(session);
+				loop.Show();
+				Assert.True(loop.SearchCard("7171"));
+				InvoicesWindow.Last = null;
+
+				loop.ShowInvoices();
+				Assert.Equal(new string[] { "Чек накладной не найден" }, CashierAnswers.Current.Errors.ToArray());
 				Assert.Null(InvoicesWindow.Last);
 			}
 			finally

@@ -45,7 +45,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.ManagmentConsole.ConnectionsDivisionS
 			connectionsListView.Columns.Add("Соединение", 200);
 			connectionsListView.Columns.Add("Сервер", 160);
 			connectionsListView.Columns.Add("Порт", 70);
-			connectionsListView.Columns.Add("Служба", 200);
+			connectionsListView.Columns.Add("Служба", 260);
 			connectionsListView.Dock = DockStyle.Fill;
 			connectionsListView.DoubleClick += new EventHandler(connect_Click);
 
