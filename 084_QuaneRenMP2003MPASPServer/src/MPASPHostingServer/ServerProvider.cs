@@ -96,7 +96,7 @@ namespace QuaneRen.MP2003.MPASPHostingServer
                     {
                         try
                         {
-                            host.Unload();
+                            AppDomain.Unload(host.Domain);
                         }
                         catch (Exception e)
                         {
@@ -472,11 +472,12 @@ namespace QuaneRen.MP2003.MPASPHostingServer
         }
 
         /// <summary>
-        /// Выгружает домен приложения
+        /// Домен приложения: сервер выгружает его сам и дожидается выгрузки (HttpRuntime.UnloadAppDomain
+        /// выгружает домен позже, в пуле потоков, и под Mono обрывает при этом соединение удаленного управления)
         /// </summary>
-        public void Unload()
+        public AppDomain Domain
         {
-            HttpRuntime.UnloadAppDomain();
+            get { return AppDomain.CurrentDomain; }
         }
 
         public override object InitializeLifetimeService()
