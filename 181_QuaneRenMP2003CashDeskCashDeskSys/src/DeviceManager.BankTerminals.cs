@@ -97,7 +97,8 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys
 				}
 				if (slips.Count > 0)
 				{
-					return "2|" + string.Join(Environment.NewLine, slips.ToArray());
+					// строки слипа кончаются 0x1A (002): кассиру - переводы строк
+					return "2|" + string.Join(Environment.NewLine, slips.ConvertAll<string>(delegate(string slip) { return slip.TrimEnd('\x1A').Replace("\x1A", Environment.NewLine); }).ToArray());
 				}
 				return answer;
 			}

@@ -128,7 +128,10 @@ namespace CashDesk.Tests
 						Assert.True(terminal.PressFastKey(Keys.D1));
 						WaitFor(() => messages.Texts.Count > 0);
 						Assert.Equal("REPORT 0 0", host.WaitFor("REPORT"));
-						Assert.Contains("КРАТКИЙ ОТЧЕТ", Assert.Single(messages.Texts));
+						// the slip's 0x1A line ends reach the cashier as line breaks
+						string report = Assert.Single(messages.Texts);
+						Assert.StartsWith("КРАТКИЙ ОТЧЕТ" + Environment.NewLine + "ТЕРМИНАЛ ", report);
+						Assert.DoesNotContain("\x1A", report);
 						Assert.True(terminal.PressFastKey(Keys.Left));
 						Assert.False(terminal.Visible);
 					}

@@ -97,7 +97,8 @@ namespace ProcessingCashDesk.Tests
 
 		/// <summary>
 		/// A refund of this till's own sale (the profile searches the till's SALES): the receipt found, all its lines
-		/// taken back and paid out in cash, the refund prints on 038 and is written with the refund flag.
+		/// taken back and paid out in cash, the refund prints on 038 and is written with the refund flag; a deposit's
+		/// top-up after it and the sale after an earlier top-up (270's receipt counter) take numbers of their own.
 		/// </summary>
 		[Fact]
 		public void ARefundOfTheTillsSaleIsPaidOutInCashAndPrinted()
@@ -105,9 +106,14 @@ namespace ProcessingCashDesk.Tests
 			OpenDepositTests till = new OpenDepositTests(center);
 			PCashSession session = till.OpenTill("refund_local",
 				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, " + (int)CashPvg.RefundSearchByCashDeskNumberActive + ", 1)",
+				"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (7, 480, 900)",
+				// an earlier top-up's number 1, taken from the till's receipt counter
+				"INSERT INTO CASHREQ (SAREAID, SYSTEMID, REQKEY, REQVALUE) VALUES (2, 3, 1, 1)",
 				"INSERT INTO UNIT (UNITID, UNITNAME) VALUES (1, 'шт')",
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, TAXGRPID) VALUES (5, 500, 'Чай', 'Чай', 1, 1)",
 				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKQUANT, QUANTMASK, PACKSHELFLIFE, PACKDTYPE) VALUES (50, 5, 'шт', 1, 1, 1, 0, 0, 0)",
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, TAXGRPID) VALUES (9, 900, 'Пополнение счёта', 'Пополнение', 1, 1)",
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKQUANT, QUANTMASK, PACKSHELFLIFE, PACKDTYPE) VALUES (90, 9, 'шт', 1, 1, 1, 0, 0, 0)",
 				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (50, 1, 12000, 0)",
 				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 4, 1, 'BDA1C227-3FE0-4156-8929-00B5AF8CC025', 0, 1)",
 				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 105, 4)",
@@ -123,6 +129,8 @@ namespace ProcessingCashDesk.Tests
 			try
 			{
 				CashierAnswers.Current.Reset(true);
+				// as in a till that has just started: no receipt numbered by this process yet
+				typeof(Receipt).GetField("lastSystemNumber", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
 				Receipt sale = new Receipt(new ReceiptController(session), Receipt.ReceiptType.Sale, 0, true, SystemType.CashDesk);
 				Assert.True(sale.AddReceiptItem("500", new CashProfile.Device(), null, false, false));
 				Assert.True(sale.Payment(sale.RestSum, null, null, null));
@@ -147,6 +155,12 @@ namespace ProcessingCashDesk.Tests
 				Assert.Equal(12000m, Convert.ToDecimal(till.Till.Column("SELECT SALESSUM FROM SALES WHERE SALESTAG = 0 AND SALESREFUND = 1")[0]));
 				// Paid out: nothing is left in the refund's slot to be offered after a restart.
 				Assert.Null(QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement.ActionDocumentService.UniqueInstance.RefundReceiptActionDocument.CurrentDocument);
+
+				new QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop.CommonOpenLoopController(session).PrintChargeAccountDocument(new Money(500m),
+					new QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint.PaymentInfo(QuaneRen.MP2003.ProcessingCashDesk.Entities.DocumentPrint.PaymentType.Cash, new Money(500m)), true);
+				object topUpNumber = till.Till.Column("SELECT SALESNUM FROM SALES WHERE SALESCODE = 900")[0];
+				Assert.NotEqual(refundNumber.ToString(), topUpNumber.ToString());
+				Assert.NotEqual(1, sale.SystemNumber);
 			}
 			finally
 			{

@@ -1171,7 +1171,7 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 		private static int lastSystemNumber;
 
 		/// <summary>
-		/// Следующий номер чека кассы (по SALES и чекам, уже открытым программой).
+		/// Следующий номер чека кассы (по SALES, счётчику CASHREQ и чекам, уже открытым программой).
 		/// </summary>
 		private int NextSystemNumber()
 		{
@@ -1193,10 +1193,13 @@ namespace QuaneRen.MP2003.CashDesk.CashDeskSys.Domain
 			qp.Add(new QueryParam("SALES", "SAREAID", "SAREA", CurrentCashProfile.SareaId));
 			qp.Add(new QueryParam("SALES", "SYSTEMID", "SYS", CurrentCashProfile.CashDeskId));
 			DataTable max = db.GetDir(new PrepQuery("SELECT MAX(SALESNUM) AS NUM FROM SALES WHERE SAREAID = :SAREA AND SYSTEMID = :SYS", qp), false);
+			// счётчик номеров чеков CASHREQ (REQKEY 1 - CashReqKey.Receipt): и документы кассы процессинга (270) вне SALES
+			qp.Add(new QueryParam("CASHREQ", "REQKEY", "KEY", 1));
+			DataTable req = db.GetDir(new PrepQuery("SELECT MAX(REQVALUE) AS NUM FROM CASHREQ WHERE SAREAID = :SAREA AND SYSTEMID = :SYS AND REQKEY = :KEY", qp), false);
 			// чеки, открытые одновременно (в разных слотах), получают разные номера
 			lock (numberSync)
 			{
-				lastSystemNumber = Math.Max(lastSystemNumber, DomainDb.Int(max.Rows[0]["NUM"])) + 1;
+				lastSystemNumber = Math.Max(Math.Max(lastSystemNumber, DomainDb.Int(max.Rows[0]["NUM"])), DomainDb.Int(req.Rows[0]["NUM"])) + 1;
 				return lastSystemNumber;
 			}
 		}

@@ -9,7 +9,8 @@ using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 namespace QuaneRen.MP2003.ProcessingCashDesk.DBAccess
 {
 	/// <summary>
-	/// Счётчики номеров кассы: CASHREQ (SAREAID, SYSTEMID, REQKEY, REQVALUE = последний выданный номер).
+	/// Счётчики номеров кассы: CASHREQ (SAREAID, SYSTEMID, REQKEY, REQVALUE = последний выданный номер);
+	/// номер чека идёт и после чеков SALES.
 	/// </summary>
 	public class CashReqGateway : PCashDbGateway, ICashReqGateway
 	{
@@ -36,6 +37,12 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DBAccess
 				DataTable table = Select(String.Format("select {0} from {1} where {2}", ReqValue, TableName, where),
 					Params(TableName, SAreaID, sareaID, SystemID, systemID, ReqKey, (int)key));
 				int last = table.Rows.Count == 0 ? 0 : ToInt(table.Rows[0][0]);
+				if (key == CashReqKey.Receipt)
+				{
+					// номера чеков, которые ядро кассы (181 Receipt) берёт по SALES, тоже заняты
+					last = Math.Max(last, ToInt(Select("select max(SALESNUM) from SALES where SAREAID=:SAREAID and SYSTEMID=:SYSTEMID",
+						Params("SALES", SAreaID, sareaID, SystemID, systemID)).Rows[0][0]));
+				}
 				QueryParamCollectionBuilder p = new QueryParamCollectionBuilder(TableName);
 				p.Add(SAreaID, sareaID);
 				p.Add(SystemID, systemID);
