@@ -132,6 +132,9 @@ namespace CashDesk.Tests
 						string report = Assert.Single(messages.Texts);
 						Assert.StartsWith("КРАТКИЙ ОТЧЕТ" + Environment.NewLine + "ТЕРМИНАЛ ", report);
 						Assert.DoesNotContain("\x1A", report);
+						// a register of twice the lines, as after a few operations, is shown whole
+						form.ShowDomainMessage(MessageType.Info, report + Environment.NewLine + report);
+						Assert.Empty(messages.Cut);
 						Assert.True(terminal.PressFastKey(Keys.Left));
 						Assert.False(terminal.Visible);
 					}

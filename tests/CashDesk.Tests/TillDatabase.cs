@@ -68,6 +68,8 @@ namespace CashDesk.Tests
 	internal sealed class MessageCatcher : IDisposable
 	{
 		public readonly List<string> Texts = new List<string>();
+		/// <summary>The texts whose lines the box showed cut (its label lower than the text).</summary>
+		public readonly List<string> Cut = new List<string>();
 		readonly Timer timer = new Timer();
 
 		public MessageCatcher()
@@ -81,6 +83,11 @@ namespace CashDesk.Tests
 					if (message != null && message.Visible)
 					{
 						Texts.Add(message.MessageText);
+						Label label = message.Controls.OfType<Label>().First();
+						if (TextRenderer.MeasureText(message.MessageText, label.Font, new System.Drawing.Size(label.Width, 0), TextFormatFlags.WordBreak).Height > label.Height)
+						{
+							Cut.Add(message.MessageText);
+						}
 						message.DialogResult = DialogResult.Cancel;
 					}
 				}

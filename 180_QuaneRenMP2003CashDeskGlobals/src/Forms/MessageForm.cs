@@ -66,6 +66,12 @@ namespace QuaneRen.MP2003.CashDesk.Globals.Forms
 		{
 			Text = caption;
 			messageLabel.Text = text;
+			// длинный текст (отчёт банковского терминала) - окно выше, в пределах экрана
+			int height = Math.Max(96, Math.Min(TextRenderer.MeasureText(text, messageLabel.Font, new Size(messageLabel.Width, 0), TextFormatFlags.WordBreak).Height,
+				Screen.FromControl(this).WorkingArea.Height - 100));
+			messageLabel.Height = height;
+			okButton.Top = cancelButton.Top = height + 20;
+			ClientSize = new Size(ClientSize.Width, height + 60);
 			if (confirm)
 			{
 				okButton.Left = 108;
