@@ -354,14 +354,18 @@ namespace SAManager.Tests
 					try
 					{
 						form.Show();
-						for (int i = 0; i < 100 && AllControls(form).Find(delegate(Control c) { return c is DataGrid && ((DataGrid)c).DataSource != null; }) == null; i++)
+						// The loading thread binds the grid and then, in a second Invoke, sets the buttons' texts: both are awaited.
+						Predicate<Control> bound = delegate(Control c) { return c is DataGrid && ((DataGrid)c).DataSource != null; };
+						Predicate<Control> showDeleted = delegate(Control c) { return c is Button && c.Text == "Показать удаленные"; };
+						bool directory = form is DirectoryForm || form is PrcLevelForm;
+						for (int i = 0; i < 250 && (!AllControls(form).Exists(bound) || directory && !AllControls(form).Exists(showDeleted)); i++)
 						{
 							Application.DoEvents();
 							Thread.Sleep(20);
 						}
 						Control button = AllControls(form).Find(delegate(Control c) { return c is Button && c.Visible; });
 						// Issue 73: the show-deleted button of a directory window and of the price levels reads its text.
-						if ((form is DirectoryForm || form is PrcLevelForm) && !AllControls(form).Exists(delegate(Control c) { return c is Button && c.Text == "Показать удаленные"; }))
+						if (directory && !AllControls(form).Exists(showDeleted))
 							log += form.Name + ": no «Показать удаленные»\n";
 						foreach (Control grid in AllControls(form).FindAll(delegate(Control c) { return c is DataGrid; }))
 						{
