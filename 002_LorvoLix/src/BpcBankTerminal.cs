@@ -100,8 +100,10 @@ namespace LorvoLix
 
         public void Close()
         {
-            // Throws if Open was never called, because _bank is still null.
-            _bank.Dispose();
+            // Does nothing to the bank if Open was never called or Close already ran.
+            _bank?.Dispose();
+            _bank = null;
+            _isOpen = false;
         }
 
         public Parameter[] GetParameters(PortType portType)
