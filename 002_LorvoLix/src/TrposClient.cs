@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Timers;
@@ -82,10 +83,18 @@ namespace LorvoLix
             if (_clientSocket.Connected)
             {
                 var bytes = new byte[65536];
-                // A single Receive call is made, so the reply is what arrived in the first read,
-                // at most 65536 bytes.
-                var bytesReceived = _clientSocket.Receive(bytes);
-                return ChangeToCorrect(bytes, bytesReceived);
+                // The first Receive blocks for the reply; further reads take whatever else of it
+                // is already available on the socket.
+                using (var stream = new MemoryStream())
+                {
+                    int bytesReceived;
+                    do
+                    {
+                        bytesReceived = _clientSocket.Receive(bytes);
+                        stream.Write(ChangeToCorrect(bytes, bytesReceived), 0, bytesReceived);
+                    } while (bytesReceived > 0 && _clientSocket.Available > 0);
+                    return stream.ToArray();
+                }
             }
             return new byte[0];
         }
