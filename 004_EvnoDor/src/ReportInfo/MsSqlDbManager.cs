@@ -79,9 +79,9 @@ namespace EvnoDor.ReportInfo
 
                     if (isReportNumber)
                     {
-                        // The rename names the CashDesk catalog explicitly, so it acts on that
-                        // database's REPORTINFO, whatever catalog the connection string selects.
-                        using (var cmd = new SqlCommand("EXEC sp_rename 'CashDesk.dbo.REPORTINFO.REPORTNUMBER', 'REPORTNUMBERFIX', 'COLUMN';", _db))
+                        // The rename names no catalog, so it acts on the REPORTINFO of the
+                        // catalog the connection string selects.
+                        using (var cmd = new SqlCommand("EXEC sp_rename 'REPORTINFO.REPORTNUMBER', 'REPORTNUMBERFIX', 'COLUMN';", _db))
                         {
                             cmd.ExecuteNonQuery();
                         }
