@@ -69,9 +69,9 @@ namespace AlveTix.ReportInfo
 					// earlier.
 					if (oldFieldExist)
 					{
-						// The rename names the database in the object path, so it only touches a
-						// table in that catalog.
-						using (var command = new System.Data.SqlClient.SqlCommand("EXEC sp_rename 'CashDesk.dbo.REPORTINFO.REPORTNUMBER', 'REPORTNUMBERFIX', 'COLUMN';", _db))
+						// The rename leaves the database out of the object path, so it touches the
+						// table in the catalog the connection is opened on.
+						using (var command = new System.Data.SqlClient.SqlCommand("EXEC sp_rename 'REPORTINFO.REPORTNUMBER', 'REPORTNUMBERFIX', 'COLUMN';", _db))
 						{
 							command.ExecuteNonQuery();
 						}
