@@ -33,6 +33,7 @@ namespace QuaneRen.Globals.PrintService.Templates.Cheque.Positions {
                 resultPosition = null;
             else {
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new PositionBinder();
                 MemoryStream stream = new MemoryStream(data);
                 try {
                     resultPosition = bf.Deserialize(stream) as ChequeBasePosition;
@@ -47,6 +48,34 @@ namespace QuaneRen.Globals.PrintService.Templates.Cheque.Positions {
                 }
             }
             return resultPosition;
+        }
+
+        internal sealed class PositionBinder : SerializationBinder {
+            public override Type BindToType(string assemblyName, string typeName) {
+                Type type = null;
+                try {
+                    type = Type.GetType(typeName + ", " + assemblyName, false);
+                } catch(Exception) {
+                    type = null;
+                }
+                if(!IsAllowedType(type))
+                    throw new SerializationException("Type is not allowed: " + typeName);
+                return type;
+            }
+
+            private static bool IsAllowedType(Type type) {
+                if(type == null)
+                    return false;
+                if(type.IsArray)
+                    return IsAllowedType(type.GetElementType());
+                if(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                    return IsAllowedType(type.GetGenericArguments()[0]);
+                if(typeof(Delegate).IsAssignableFrom(type))
+                    return false;
+                if(type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime))
+                    return true;
+                return type.Namespace != null && type.Namespace.StartsWith("QuaneRen.", StringComparison.Ordinal);
+            }
         }
 
         internal abstract object GetDataForPrint(FontRatio fontRatio);
