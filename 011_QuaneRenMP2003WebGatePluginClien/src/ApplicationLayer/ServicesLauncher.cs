@@ -245,8 +245,11 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ApplicationLayer
         if(!isLaunched)
           throw new InvalidOperationException(CultureStrings.ServicesAreNotRunning);
 
-        // Stopping releases only the session storage. The next start creates a new pool and a new
-        // profile controller.
+        // Stopping releases the session storage and the database context pool. The next start
+        // creates a new pool and a new profile controller.
+        dbContextManagerPool.StopTimer();
+        dbContextManagerPool.Dispose();
+        dbContextManagerPool = null;
         userSessionStorage.StopTimer();
         userSessionStorage.Dispose();
         userSessionStorage = null;
