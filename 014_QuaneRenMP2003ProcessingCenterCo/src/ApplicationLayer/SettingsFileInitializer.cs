@@ -102,8 +102,8 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.ApplicationLayer
 						new Exception(CultureStrings.SettingsFileIsCorrupted, e),
 						Log.MessageType.Error,
 						this);
-					// After renaming, fileName points to the new name, so later calls to
-					// Initialize work on that file.
+					// After renaming, fileName keeps the original name, so later calls to
+					// Initialize work on the newly created default file.
 					RenameFile();
 				}
 			}
@@ -135,15 +135,14 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.ApplicationLayer
 				Log.MessageType.Warning,
 				this);
 
-			// fileName takes the new tilde name, so defaults are written to a new file under that
-			// name while the damaged file keeps its original name. OnFileRenaming receives this
+			// fileName keeps the original name, so defaults are written to a new file under that
+			// name while the damaged file keeps the tilde name. OnFileRenaming receives this
 			// new name.
-			fileName = newFileName;
 
 			//Creating new settings file
 			CreateNewFile(AppDomain.CurrentDomain.BaseDirectory + fileName);
 			SaveDefaultSettings();
-			OnFileRenaming(fileName);
+			OnFileRenaming(newFileName);
 		}
 		#endregion
 	}
