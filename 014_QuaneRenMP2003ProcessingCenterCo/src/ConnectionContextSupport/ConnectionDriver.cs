@@ -234,13 +234,13 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.ConnectionContextSupport
 							connectionInformation.SystemType = systemType;
 					}
 
-					// Creating interface
-					IServicePlugin plugin = 
+					// Creating interface; a reconnect keeps the active context and its plugin
+					IServicePlugin plugin = activeContext != null ? null :
 						ConnectionServicesHelper.Instance.ServicePluginController.
 													CreatePluginInstance(
 														systemType);
 
-					if (plugin == null)
+					if (activeContext == null && plugin == null)
 					{
 						foreach (IConnectionProcessListener listener in listeners)
 							listener.UnableToGetPluginInstance(systemType);
@@ -249,20 +249,19 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.ConnectionContextSupport
 						return;
 					}
 
-					plugin.SetShellInterface(this);
+					if (plugin != null)
+						plugin.SetShellInterface(this);
 
 					if (!cancelFlag)
 					{
 						ContextManager contextManager = 
 									ConnectionServicesHelper.Instance.ContextManager;
 
-						ConnectionContext context = contextManager.CreateContext(
-								connectionInformation, plugin,
-								this, GetActions());
-
 						if (activeContext == null)
 						{
-							activeContext = context;
+							activeContext = contextManager.CreateContext(
+								connectionInformation, plugin,
+								this, GetActions());
 							activeContext.Activate();
 						}
 						
