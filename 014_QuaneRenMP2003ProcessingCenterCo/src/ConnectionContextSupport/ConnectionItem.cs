@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
@@ -29,7 +30,9 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.ConnectionContextSupport
 			this.connectionInformation = connectionInformation;
 
 			// Creating channel
-			channel = new TcpChannel();
+			Hashtable channelProperties = new Hashtable();
+			channelProperties["name"] = Guid.NewGuid().ToString();
+			channel = new TcpChannel(channelProperties, null, null);
 
 			try
 			{
