@@ -88,9 +88,9 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.DivisionSupport
         {
             int index = modes.IndexOf(currentMode);
 
-            // With no current mode the index is -1, which is not 0, so modes[-2] is requested and
-            // throws.
-            if (index != 0)
+            // With no current mode the index is -1, so the move goes to the last mode, as it does
+            // from index 0.
+            if (index > 0)
             {
                 SetMode(modes[--index]);
             }
@@ -187,10 +187,11 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.DivisionSupport
                 {
                     throw new InvalidOperationException("Invalid state of the modes controller!");
                 }
+                return false;
             }
 
-            // Reached when the old mode was re-entered after a refusal: it is hidden and the
-            // rejected mode shown, yet true is returned.
+            // Reached only when the new mode entered: the old mode is hidden and the new one
+            // shown.
             if (currentMode != null)
             {
                 currentMode.Control.Visible = false;
