@@ -91,6 +91,10 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.DivisionSupport
             {
                 DisconnectDivision(tabDivision);
             }
+            foreach (Division division in divisions)
+            {
+                division.OnVisibleChanged -= division_OnVisibleChanged;
+            }
         }
 
         /// <summary>
@@ -115,6 +119,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.DivisionSupport
             foreach (Division division in divisionsToRemove)
             {
                 this.divisions.Remove(division);
+                division.OnVisibleChanged -= division_OnVisibleChanged;
                 TabDivision tabDivision = FindTabDivision(division);
                 if (tabDivision != null)
                 {
