@@ -80,6 +80,13 @@ namespace CustomDiscount.A1
                 // msg becomes the abort state object, readable from
                 // ThreadAbortException.ExceptionState.
                 _thread?.Abort(msg);
+                if (_timer != null)
+                {
+                    _timer.Elapsed -= TimerElapsed;
+                    _timer.Stop();
+                    _timer.Dispose();
+                    _timer = null;
+                }
             }
         }
 
@@ -92,6 +99,8 @@ namespace CustomDiscount.A1
         {
             lock (Synch)
             {
+                if (_timer == null)
+                    return;
                 try
                 {
                     // The timer is paused while an exchange runs, so a slow request cannot overlap
