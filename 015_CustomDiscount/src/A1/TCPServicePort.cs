@@ -83,13 +83,14 @@ namespace CustomDiscount.A1
         /// <returns>данные</returns>
         private byte[] ReadData(NetworkStream stream, TcpClient client)
         {
+            stream.ReadTimeout = 5000;
             List<byte> readData = new List<byte>();
             int readBufferSize = 1024;
             byte[] readBuffer = new byte[readBufferSize];
 
             DateTime startTime = DateTime.Now;
             int readBytes;
-            // The 5-second limit is checked only between iterations, not during a Read call.
+            // The 5-second limit is checked between iterations; ReadTimeout bounds each Read call.
             while ((DateTime.Now - startTime).TotalSeconds <= 5)
             {
                 // While the socket looks closed, the loop keeps waiting until the deadline instead
