@@ -98,16 +98,16 @@ namespace CustomDiscount
 				private DiscountHelper()
 				{
 						// Loaded before the profile is read so the chain can be resolved even if
-						// reading the profile throws and the names stay null.
+						// reading the profile throws and the names stay empty.
 						LoadDiscountStd();
 						try
 						{
 								_rootDiscountName =
 										CashDeskDomainService.GetUniqueInstance()
-												.CurrentCashProfile.Parameters.GetStringParameter(CashSPvg.DiscountName);
+												.CurrentCashProfile.Parameters.GetStringParameter(CashSPvg.DiscountName) ?? string.Empty;
 								_childDiscountName =
 										CashDeskDomainService.GetUniqueInstance()
-												.CurrentCashProfile.Parameters.GetStringParameter(CashSPvg.ChildDiscountName);
+												.CurrentCashProfile.Parameters.GetStringParameter(CashSPvg.ChildDiscountName) ?? string.Empty;
 
 								// With the CashDeskDontUseDiscount flag set to 1, A1Discount is
 								// forced into the chain: as root if none is set, otherwise
@@ -136,6 +136,8 @@ namespace CustomDiscount
 						}
 						catch(System.Exception)
 						{
+								_rootDiscountName = _rootDiscountName ?? string.Empty;
+								_childDiscountName = _childDiscountName ?? string.Empty;
 						}
 				}
 				#endregion
