@@ -393,10 +393,25 @@ namespace CustomDiscount.MeltaZa
         {
             MemoryStream ms = new MemoryStream(data);
             System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            formatter.Binder = new MessageBinder<T>();
             T obj = (T)formatter.Deserialize(ms);
             ms.Close();
 
             return obj;
+        }
+
+        private sealed class MessageBinder<TAllowed> : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(TAllowed).FullName)
+                    return typeof(TAllowed);
+                var type = Type.GetType($"{typeName}, {assemblyName}", false);
+                if (type != null && (type.IsPrimitive || type.IsEnum || type == typeof(string)
+                    || type == typeof(decimal) || type == typeof(DateTime)))
+                    return type;
+                throw new System.Runtime.Serialization.SerializationException($"Type {typeName} is not allowed.");
+            }
         }
 
         private MessageInfo SendMessage(MessageInfo message)
