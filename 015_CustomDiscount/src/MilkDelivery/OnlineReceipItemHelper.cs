@@ -188,6 +188,16 @@ namespace CustomDiscount.MilkDelivery
                             }
                             
                             Log.Write(Ex, this);
+
+                            if (receipt.ReceiptTmpEnvironment.ContainsKey(_oldRecieptItems))
+                            {
+                                receipt.ReceiptTmpEnvironment.Remove(_oldRecieptItems);
+                            }
+
+                            if (receipt.ReceiptTmpEnvironment.ContainsKey(_oldClientId))
+                            {
+                                receipt.ReceiptTmpEnvironment.Remove(_oldClientId);
+                            }
                         }
                     }
                 }
