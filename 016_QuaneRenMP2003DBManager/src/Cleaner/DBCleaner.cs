@@ -105,7 +105,7 @@ namespace QuaneRen.MP2003.DBManager.Cleaner
 
 			// A Thread object cannot be restarted once it has stopped, so a finished worker is
 			// replaced with a new one; an unstarted one is reused.
-			if (( cleanerThread == null )||( cleanerThread.ThreadState == ThreadState.Stopped ))
+			if (( cleanerThread == null )||(( cleanerThread.ThreadState & ThreadState.Stopped ) != 0 ))
 				cleanerThread = new Thread(new ThreadStart(Execute));
 			
 			// запускаем новый поток, если это необходимо
