@@ -177,7 +177,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 						
 			try
 			{
-				this.markRecordsAsRead		= markBaseRecordsAsRead;
+				this.markRecordsAsRead		= markBaseRecordsAsRead && DbfOleDBHelper.HasUpdateNum(dirName, cnParam);
 				this.dbConnParam			= cnParam;
 				this.cpSource				= pageSource;
 
