@@ -317,6 +317,15 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 				{
 					if (row.RowState != DataRowState.Deleted)
 					{
+						resultSet.Clear();
+						if (dbTableSchema.PrimaryKey.Length > 0)
+						{
+							cmd.CommandText = CreateSelectQuery(row);
+							cmd.Parameters.Clear();
+							AddKeyParameters(cmd, row);
+							OleDbDataAdapter selAdapter = new OleDbDataAdapter(cmd);
+							selAdapter.Fill(resultSet);
+						}
 						DataRowCollection resultRows = resultSet.Rows;
 						if (resultRows.Count == 0)
 						{
