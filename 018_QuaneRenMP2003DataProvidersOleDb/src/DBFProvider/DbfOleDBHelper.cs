@@ -3,6 +3,7 @@ using System.Collections;
 using System.Text;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.DataProviders.OleDbProviders;
 using QuaneRen.Globals;
@@ -399,8 +400,8 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 					string paramName2 = QueryParam.ParamsPref + param.ParamName.Trim() + ",";
 					if (param.ParamValue is string)
 					{
-						query = query.Replace(paramName, "'" + NormalizeString((string)param.ParamValue) + " " + "'");
-						query = query.Replace(paramName2, "'" + NormalizeString((string)param.ParamValue) + "," + "'");
+						query = query.Replace(paramName, "'" + NormalizeString((string)param.ParamValue) + "'" + " ");
+						query = query.Replace(paramName2, "'" + NormalizeString((string)param.ParamValue) + "'" + ",");
 						continue;
 					}
 					if (param.ParamValue is System.DBNull)
@@ -410,12 +411,22 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 					}
 					else
 					{
-						query = query.Replace(paramName, param.ParamValue.ToString() + " ");
-						query = query.Replace(paramName2, param.ParamValue.ToString() + ",");
+						query = query.Replace(paramName, FormatValue(param.ParamValue) + " ");
+						query = query.Replace(paramName2, FormatValue(param.ParamValue) + ",");
 					}
 				}
 			}
 			return query;
+		}
+
+		/// <summary>
+		/// Формирует литерал значения для запроса независимо от текущей культуры
+		/// </summary>
+		private static string FormatValue(object val)
+		{
+			if (val is DateTime)
+				return "#" + ((DateTime)val).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "#";
+			return Convert.ToString(val, CultureInfo.InvariantCulture);
 		}
 
 	}
