@@ -119,6 +119,10 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 				dbConnParam.inTransaction = false;
 				dbConnParam.dbConn = new OleDbConnection(connString);
 				dbConnParam.dbConn.Open();
+				if (basePath.Length == 0 && dbConnParam.dbConn.DataSource != null)
+				{
+					basePath = dbConnParam.dbConn.DataSource.Trim();
+				}
 
 				// The parameters are copied only after a successful open, so a failed open never
 				// leaves them set.
@@ -360,6 +364,10 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 				{
 					this.EndTransaction(false);
 				}
+				if (this.IsWriteStreamOpened())
+				{
+					this.baseWS.Close();
+				}
 				string erMsg = DbfOleDBHelper.FormatError(oleDB);
 				Log.Write(oleDB, this);
 				throw new MPDbException(erMsg, oleDB);
@@ -441,6 +449,19 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 		/// <returns>Requested table subset.</returns>
 		public DataTable GetDir(string dirName, int topCount)
 		{			
+			if (topCount > 0)
+			{
+				OpenReadStream(dirName, "", "", "", false);
+				try
+				{
+					bool isEof;
+					return(ReadRecords(topCount, out isEof));
+				}
+				finally
+				{
+					FinishReading();
+				}
+			}
 			return GetDir(dirName, "", "", "", false);
 		}
 
@@ -709,7 +730,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 
 				// A separator is added only when basePath does not already end with one. Example:
 				// "C:\data" and "GOODS" give "C:\data\GOODS.dbf".
-				if (basePath[basePath.Length-1] != Path.DirectorySeparatorChar)
+				if (basePath.Length > 0 && basePath[basePath.Length-1] != Path.DirectorySeparatorChar)
 				{
 					char chDS = Path.DirectorySeparatorChar;
 					dirName = chDS + dirName + dbfExtension;
@@ -858,6 +879,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 					throw new MPDbException(erMsg);
 				}
 				
+				comm = DbfOleDBHelper.CreateNewCommand(dbConnParam);
 				DataColumn [] pk = dirToDel.PrimaryKey;
 				CodePages cp = this.GetDBTableCodePage(dirToDel.TableName);
 				
@@ -1732,8 +1754,8 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 				return "INT";			
 			else if (dataType == typeof(string))				
 			{
-				// A string column with size 0 becomes CHAR with no length.
-				if (size == 0)
+				// A string column with size 0 or an unset size (-1) becomes CHAR with no length.
+				if (size <= 0)
 				{
 					return "CHAR";
 				}
@@ -1775,7 +1797,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 					if (string.Compare(tabPrefix, DBConst.CodePagePrefix, true) == 0)
 					{
 						// cp prefix in connect string detected
-						rez[tabName.Substring(DBConst.CodePagePrefix.Length).ToUpper()] = de.Value;
+						rez[tabName.Substring(DBConst.CodePagePrefix.Length).ToUpper()] = (CodePages) System.Enum.Parse(typeof(CodePages), Convert.ToString(de.Value), true);
 					}
 				}
 			}
