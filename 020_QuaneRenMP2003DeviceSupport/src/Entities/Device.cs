@@ -151,7 +151,7 @@ namespace QuaneRen.MP2003.DeviceSupport.Entities {
 
 			// Without a loaded driver the driver-side fields may be null, so only the flag of the
 			// other device is compared.
-			if (wasDriverLoaded == false) {
+			if (wasDriverLoaded == false || target.wasDriverLoaded == false) {
 				return wasDriverLoaded == target.wasDriverLoaded;
 			}
 
