@@ -346,9 +346,9 @@ namespace QuaneRen.MP2003.Documents.Gateways
             lock (dataProvider)
             {
                 table.Clear();
-                // The key is the link table's ArtID constant; the parameter is declared under the
-                // product table's ArtID name.
-                loadArtExtGrpQuery.Parameters.SetValue(SyncConst.ArtExtGrp.ArtID, artID);
+                // The key is the product table's ArtID constant, the name the parameter is declared
+                // under.
+                loadArtExtGrpQuery.Parameters.SetValue(SyncConst.ART.ArtID, artID);
                 dataProvider.LoadData(table, loadArtExtGrpQuery);
             }
         }
