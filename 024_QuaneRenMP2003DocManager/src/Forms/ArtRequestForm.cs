@@ -446,6 +446,18 @@ namespace QuaneRen.MP2003.DocManager.Forms
                 return false;
             }
 
+            if (ctlSArea.Tag == null)
+            {
+                MPMessage.ShowWarning(CultureStrings.SAreaNotSelected);
+                return false;
+            }
+
+            if (GetSelectedPrcLevel() == null)
+            {
+                MPMessage.ShowWarning(CultureStrings.PrcLevelNotSelected);
+                return false;
+            }
+
             ctlArtName.Text = ctlArtName.Text.Trim();
             ctlArtSName.Text = ctlArtSName.Text.Trim();
 
@@ -552,6 +564,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 
             // Init reloads all controls from the request, including the price level list for
             // request.SAreaID.
+            request.SAreaID = (int?)ctlSArea.Tag;
             Init(request);
         }
 
