@@ -125,7 +125,8 @@ namespace QuaneRen.MP2003.DocManager.Forms
             {
                 // Выделенная заявка
                 ArtRequest currentRequest = (ArtRequest)requestBiSource.Current;
-                if (currentRequest == null)
+                if (currentRequest == null || currentRequest.IsSent
+                    || !Program.UserSession.CheckPermission(PermissionObject.ArtRequest, Permission.Edit))
                     return;
                 // Создадим форму
                 ArtRequestForm form = new ArtRequestForm();
