@@ -626,7 +626,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
             {
                 // isReadonly is checked again inside the try because the method can be reached
                 // from both the toolbar and the keyboard.
-                if (isReadonly || goodsBiSource.Current == null)
+                if (isReadonly || hasLinkedDocuments || goodsBiSource.Current == null)
                 {
                     return;
                 }
