@@ -22,6 +22,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
         private Button btnCancel;
         private Button btnOK;
         private Panel panel3;
+        private bool closed;
 
         public CommentForm()
         {
@@ -48,12 +49,14 @@ namespace QuaneRen.MP2003.DocManager.Forms
         {
             // Subscribed in Load because the window handle exists by then, and OnArticleMessage
             // relies on BeginInvoke, which needs that handle.
+            closed = false;
             RegisterDeviceEvents();
         }
 
         private void CommentForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             // Unsubscribing on close stops the device manager from calling into a closed form.
+            closed = true;
             UnRegisterDeviceEvents();
         }
 
@@ -75,7 +78,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
             try
             {
                 // Scanner events are detached while the text is written and reattached in finally,
-                // even if the write fails.
+                // even if the write fails, unless the form has been closed meanwhile.
                 UnRegisterDeviceEvents();
                 // A scan replaces the whole comment. MaxLength limits only typing, so a longer
                 // scanned message is kept in full.
@@ -88,7 +91,8 @@ namespace QuaneRen.MP2003.DocManager.Forms
             }
             finally
             {
-                RegisterDeviceEvents();
+                if (!closed)
+                    RegisterDeviceEvents();
             }
         }
 
