@@ -595,7 +595,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 
         private void OnNewGood(ArticleForm.BrowseType browseType)
         {
-            if (isReadonly) { return; }
+            if (isReadonly || canModifyBody == false) { return; }
 
             try
             {
@@ -650,7 +650,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
 
         private void OnDelGood()
         {
-            if (isReadonly) { return; }
+            if (isReadonly || canModifyBody == false) { return; }
 
             try
             {
