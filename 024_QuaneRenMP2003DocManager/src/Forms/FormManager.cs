@@ -420,11 +420,14 @@ namespace QuaneRen.MP2003.DocManager.Forms
         /// <param name="sourceDocument">Документ - источник создания копии</param>
         public void CreateDocumentCopy(ICopyProvider sourceDocument)
         {
-            // The right is checked against the source document's type, while the form is built for
-            // the type returned by GetCopiedDocType, so the two types can differ.
+            // The right is checked against the source document's type and against the type
+            // returned by GetCopiedDocType, for which the form is built; the two types can differ.
             DocumentType sourceType = ((Document)sourceDocument).DocType;
             Program.UserSession.DemandPermission(
                 sourceType,
+                Permission.Create);
+            Program.UserSession.DemandPermission(
+                sourceDocument.GetCopiedDocType(),
                 Permission.Create);
             // The cast to Document above throws InvalidCastException when the copy provider is not
             // a Document, before any rights check.
