@@ -394,6 +394,8 @@ namespace QuaneRen.MP2003.DocManager.Forms
                             .SaveDBSettings(connForm.DBSettings);
                         handled = true;
                     }
+                    else
+                        EnviromentFactory.GetDeviceManager().Start();
                 }
 
                 // New settings take effect only after a restart. The flag is set before Close, so
