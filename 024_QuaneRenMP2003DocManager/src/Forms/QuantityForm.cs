@@ -75,12 +75,13 @@ namespace QuaneRen.MP2003.DocManager.Forms
             Quantity.PartialTypes partialType
             )
         {
-            // Starts from zero, so pressing OK without typing a value is rejected as empty.
+            // Starts from zero for the quantity and partial types; the passed text is then shown.
             this.initialQuantity = new Quantity(0, quantityType, partialType);
 
             this.lblUnitName.Text = unitName;
 
             this.ctlQuantity.Quantity = initialQuantity;
+            this.ctlQuantity.Text = quantity;
             this.ctlQuantity.SelectAll();
             this.ctlQuantity.Focus();
 
