@@ -204,8 +204,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
                 SArea sArea = SArea.Find(request.SAreaID.Value, Program.UserSession);
                 if (sArea == null)
                 {
-                    // A null Tag here makes ValidateData refuse OK until an area is picked again,
-                    // unless the scope is all goods.
+                    // A null Tag here makes ValidateData refuse OK until an area is picked again.
                     ctlSArea.Text = "not found";
                     ctlSArea.Tag = null;
                 }
@@ -329,9 +328,14 @@ namespace QuaneRen.MP2003.DocManager.Forms
 
         private bool ValidateData()
         {
-            // For all goods no item is needed, and the method returns before any field is checked.
+            // For all goods no item is needed, so only the sales area and warehouse are checked.
             if (SelectedItemType == QuaneRen.MP2003.Documents.Domain.RestRequest.ItemIdType.AllGoods)
             {
+                if (ctlSArea.Tag == null || ctlWarehouse.Tag == null)
+                {
+                    MPMessage.ShowWarning(CultureStrings.RequestDataIsEmpty);
+                    return false;
+                }
                 return true;
             }
             // Tag is the only sign of a selection. A null Tag means nothing was picked or the
