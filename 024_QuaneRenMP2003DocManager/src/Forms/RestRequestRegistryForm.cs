@@ -399,6 +399,8 @@ namespace QuaneRen.MP2003.DocManager.Forms
         /// </summary>
         private void ctlRestRequest_MouseDoubleClick(object sender, MouseEventArgs e)
         {
+            if (!btnEditRequest.Enabled)
+                return;
             OnEditRequest();
         }
 
