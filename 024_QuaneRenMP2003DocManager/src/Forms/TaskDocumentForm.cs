@@ -342,6 +342,9 @@ namespace QuaneRen.MP2003.DocManager.Forms
                 if (isReadonly || goodsBiSource.Current == null)
                     return;
 
+                if (!GetDocument().CanModifyDocGoodsList)
+                    DemandCanModifyTaskGoodsList();
+
                 if (MPMessage.YesNoQuestion(CultureStrings.AskDocItemDelete) != DialogResult.Yes)
                     return;
 
@@ -744,7 +747,7 @@ namespace QuaneRen.MP2003.DocManager.Forms
                     // resolved to a pack already in the task. Answering Yes skips just that row;
                     // any other answer aborts the whole import, and nothing is written to the
                     // document because new items are only collected so far.
-                    if (!GetDocument().CanModifyDocGoodsList)
+                    if (!GetDocument().CanModifyDocGoodsList && !CheckCanModifyTaskGoodsList())
                     {
                         if (newGoodItem.IsUnknown || !GetDocument().HasPack(newGoodItem.PackID))
                         {
