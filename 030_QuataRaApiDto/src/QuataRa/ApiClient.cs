@@ -32,6 +32,11 @@ namespace QuataRa
         private int _timeout = 90000;
 
         /// <summary>
+        /// Number of nested repeats of the shift close currently in progress.
+        /// </summary>
+        private int _closeWorkDayRetries;
+
+        /// <summary>
         /// Logs in right away, so a constructed client already holds a session id. A failed login
         /// throws from the constructor.
         /// </summary>
@@ -373,7 +378,7 @@ namespace QuataRa
                     // again.
                     var info = CheckError(responseDto, true);
                     if (info.IsRepeat)
-                        return CloseWorkDay();
+                        return RetryCloseWorkDay();
                     return new ResultOperation()
                     {
                         StatusCode = responseDto.StatusCode,
@@ -384,14 +389,29 @@ namespace QuataRa
             }
             catch (WebException ex)
             {
-                // Closing retries on 401, 5xx, "998" or a timeout. Unlike the reversals, there is
-                // no counter here, so it keeps calling until some other reply or error occurs.
+                // Closing retries on 401, 5xx, "998" or a timeout. As with the reversals, a counter
+                // limits the repeats to 20 before giving up.
                 var info = CheckError(ex, true);
                 if (info.IsUnauthorized || info.IsRepeat || ex.Status == WebExceptionStatus.Timeout)
-                    return CloseWorkDay();
+                    return RetryCloseWorkDay();
                 throw ex;
             }
 
+        }
+
+        private ResultOperation RetryCloseWorkDay()
+        {
+            if (_closeWorkDayRetries >= 20)
+                throw new Exception("Не удается выполнить закрытие смены!");
+            _closeWorkDayRetries++;
+            try
+            {
+                return CloseWorkDay();
+            }
+            finally
+            {
+                _closeWorkDayRetries--;
+            }
         }
 
         #region операции по картам
@@ -892,9 +912,10 @@ namespace QuataRa
             }
             catch (WebException ex)
             {
-                // Called only to turn an error body into a readable exception. A 401 here would
-                // call Login again from inside CheckError.
-                CheckError(ex, false);
+                // Called only to turn an error body into a readable exception. A 401 is rethrown
+                // as is, since CheckError would call Login again.
+                if ((ex.Response as HttpWebResponse)?.StatusCode != HttpStatusCode.Unauthorized)
+                    CheckError(ex, false);
                 throw ex;
             }
         }
