@@ -45,9 +45,9 @@ namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 		{
 			get
 			{
-				// A missing key reads as null; setting null keeps the key, and Convert.ToInt32
-				// then returns 0 instead of null.
-				if (!DocParameters.ContainsKey(KeySAreaID)) return null;
+				// A missing key reads as null; setting null keeps the key, which also reads as
+				// null.
+				if (!DocParameters.ContainsKey(KeySAreaID) || DocParameters[KeySAreaID] == null) return null;
 				return Convert.ToInt32(DocParameters[KeySAreaID]);
 			}
 			set
@@ -60,7 +60,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.AccountManagement
 		{
 			get
 			{
-				if (!DocParameters.ContainsKey(KeySystemID)) return null;
+				if (!DocParameters.ContainsKey(KeySystemID) || DocParameters[KeySystemID] == null) return null;
 				return Convert.ToInt32(DocParameters[KeySystemID]);
 			}
 			set
