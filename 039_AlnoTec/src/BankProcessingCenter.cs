@@ -87,7 +87,7 @@ namespace AlnoTec
                 var responseCode = ProcessingResponseCode.ProcessingResponse(_trposClient.SendAndReceiveMessage(message), summ);
 
                 // A mismatch only marks the result as an error and does not stop processing. A
-                // later Approved branch can still set Success and keep the Error object.
+                // later Approved branch checks the amount again before it sets Success.
                 if (!responseCode.MatchTags)
                     ErrorInitial(ref transactionResult, "Ошибка совпадения сумм в запросе и ответе!");
 
@@ -119,7 +119,10 @@ namespace AlnoTec
                     ErrorInitial(ref transactionResult, "Ошибка! Результат операции не определен. Операция не выполнена!");
                 else
                     if (responseCode.Approved)
-                        transactionResult.Result = TransactionResultTypeEnum.Success;
+                        if (responseCode.MatchTags)
+                            transactionResult.Result = TransactionResultTypeEnum.Success;
+                        else
+                            ErrorInitial(ref transactionResult, "Ошибка совпадения сумм в запросе и ответе!");
                     else
                         ErrorInitial(ref transactionResult, $"Ошибка! Отказано! Операция не выполнена!{"Код " + responseCode.B9Code + " : " + responseCode.VisualHostResponse}");
 
@@ -165,7 +168,8 @@ namespace AlnoTec
 
                 if (responseCode.Approved)
                 {
-                    transactionResult.Result = TransactionResultTypeEnum.Success;
+                    if (responseCode.MatchTags)
+                        transactionResult.Result = TransactionResultTypeEnum.Success;
                 }
                 else
                     if (responseCode.NotDefined)
