@@ -14,12 +14,13 @@ namespace AlnoTec
 
         internal CounterEcrRecNumber()
         {
-            // dbTypeCashDesk takes precedence: anything other than the MS SQL value selects
+            // dbTypeCashDesk takes precedence: anything other than the MS SQL or Postgres value selects
             // Firebird. Under dbType an unknown value leaves _dbManager null, and the first
             // counter access then throws.
             if (FileSettings.IsParameterExist("dbTypeCashDesk"))
             {
-                _dbManager = (string)FileSettings.GetString("dbTypeCashDesk") == "dbMSSqlServer2000" ? new MsSqlDbManager() : (IDbManager) new FbDbManager();
+                string cashDeskDbType = (string)FileSettings.GetString("dbTypeCashDesk");
+                _dbManager = cashDeskDbType == "dbMSSqlServer2000" ? new MsSqlDbManager() : cashDeskDbType == "dbPostgre" ? new PgSqlDbManager() : (IDbManager) new FbDbManager();
             }
             else
             {
