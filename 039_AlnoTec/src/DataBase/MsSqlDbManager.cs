@@ -50,11 +50,11 @@ namespace AlnoTec.DataBase
 
                     if (exitsColumn)
                     {
-                        // The rename names the CashDesk database explicitly, whatever dbName the
-                        // connection uses.
+                        // The rename applies to the database the connection uses, as set by
+                        // dbName.
                         using (SqlCommand comm =
                             new SqlCommand(
-                                "EXEC sp_rename 'CashDesk.dbo.REPORTINFO.REPORTNUMBER', 'REPORTNUMBERFIX', 'COLUMN';",
+                                "EXEC sp_rename 'dbo.REPORTINFO.REPORTNUMBER', 'REPORTNUMBERFIX', 'COLUMN';",
                                 _db))
                             comm.ExecuteNonQuery();
                     }
