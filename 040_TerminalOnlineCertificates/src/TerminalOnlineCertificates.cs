@@ -491,8 +491,27 @@ namespace TerminalOnlineCertificates
 				{
 					string key = keyValuePair.Key;
 					// Payments are posted one by one; if a later one fails, the earlier ones are
-					// already recorded on the server.
-					int paymentId = SaveExecutePayment(key, ((Money)((object[])keyValuePair.Value)[0]).Amount, sareaId, cashDeskId, sessId, receiptNumber, IsRemoveCertificate);
+					// deleted on the server before the failure is passed on.
+					int paymentId;
+					try
+					{
+						paymentId = SaveExecutePayment(key, ((Money)((object[])keyValuePair.Value)[0]).Amount, sareaId, cashDeskId, sessId, receiptNumber, IsRemoveCertificate);
+					}
+					catch (DeviceException)
+					{
+						foreach (PaymentParameters postedParameter in resultParameters.ChildPaymentParameters)
+						{
+							try
+							{
+								DeletePayment(int.Parse(postedParameter.ACode), IsRemoveCertificate);
+							}
+							catch (DeviceException ex)
+							{
+								Log.Write(ex, this);
+							}
+						}
+						throw;
+					}
 					text += $"{keyValuePair.Key} [{new Money((int)((object[])keyValuePair.Value)[1]).ToString("C")}]: {((Money)((object[])keyValuePair.Value)[0]).ToString("C")}{'\u001a'}";
 					resultParameters.ChildPaymentParameters.Add(new PaymentParameters((Money)((object[])keyValuePair.Value)[0], paymentId.ToString(), keyValuePair.Key, keyValuePair.Key, _bankName, transactionType));
 				}
