@@ -133,7 +133,7 @@ namespace QuaneRen.Devices.Printers.TextPrinters
             {
                 List<byte> result = new List<byte>();
                 foreach (char ch in data)
-                    result.Add(Encoding.Unicode.GetBytes(new char[] { ch })[0]);
+                    result.Add(ch > (char)0x00FF ? (byte)'?' : Encoding.Unicode.GetBytes(new char[] { ch })[0]);
 
                 return result.ToArray();
             }
@@ -822,11 +822,11 @@ namespace QuaneRen.Devices.Printers.TextPrinters
                 int x = 0;
                 byte[] dig = new byte[8];
                 // Exactly 24 rows are read, which matches the height sent above. Taller images are
-                // cut off, and images shorter than 24 pixels make GetPixel throw.
+                // cut off, and rows below images shorter than 24 pixels are padded white.
                 for (int h = 0; h < 24; h++)
                     for (int i = 0; i < width; i++)
                     {
-                        if (i < bmp.Width)
+                        if (i < bmp.Width && h < bmp.Height)
                         {
                             Color c = bmp.GetPixel(i, h);
                             int Argb = c.ToArgb();
