@@ -372,6 +372,11 @@ namespace QuaneRen.MP2003.CashDesk.DrataTor{
                             : DateTime.ParseExact(DateTime.Now.Date.ToString(dateTimeFormat), dateTimeFormat, CultureInfo.InvariantCulture);
                     DateTime? intevalStartDate = null;
                     DateTime? intevalEndDate = null;
+                    // A customer with no stored answer cannot match a date condition.
+                    if (string.IsNullOrEmpty(value.Trim()))
+                    {
+                        return false;
+                    }
                     // An 8-digit stored answer is a date only. "0000" is added so it reads as
                     // midnight.
                     var valueDate = DateTime.ParseExact(value.Trim().Length == 8? value.Trim() + "0000" : value.Trim(), dateTimeFormat,
