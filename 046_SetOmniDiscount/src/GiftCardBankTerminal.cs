@@ -530,11 +530,11 @@ namespace SetOmniDiscount {
         }
 
         public void Open(Port port) {
+            IsOpen = _configuration != null;
         }
 
         /// <summary>
-        /// Open does nothing. Whether the device is usable depends only on whether the constructor
-        /// loaded its configuration.
+        /// Open makes the device usable again only if the constructor loaded its configuration.
         /// </summary>
         public void Close() {
             IsOpen = false;
