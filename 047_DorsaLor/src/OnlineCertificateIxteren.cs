@@ -67,31 +67,31 @@ namespace DorsaLor
                 var certNumber = GetCertificateNumber(transactionInfo);
 
                 Receipt receipt = _cashDeskService.Slots.CurrentReceipt;
-                // With no open receipt, nothing is checked and the number passes unvalidated.
-                if (receipt != null && receipt.IsOpen)
-                {
-                    IList<CertificateReceiptEntry> receiptEntries = CertificateReceiptUtility.GetEntries(receipt);
-                    // Refuses a second entry of the same number in one receipt; entries of both
-                    // Validation and Activation type count.
-                    if (receiptEntries.Any(entry => entry.CertificateNumber == certNumber))
-                        throw new IxterenServiceException($"Сертификат [{certNumber}] уже добавлен в чек");
+                // With no open receipt there are no entries to compare or record, but the number is
+                // still validated.
+                IList<CertificateReceiptEntry> receiptEntries = receipt != null && receipt.IsOpen
+                    ? CertificateReceiptUtility.GetEntries(receipt)
+                    : null;
+                // Refuses a second entry of the same number in one receipt; entries of both
+                // Validation and Activation type count.
+                if (receiptEntries != null && receiptEntries.Any(entry => entry.CertificateNumber == certNumber))
+                    throw new IxterenServiceException($"Сертификат [{certNumber}] уже добавлен в чек");
 
-                    // The remote validation runs before the local activated check, so a remote
-                    // failure is reported first.
-                    var validateInfo = _serviceLocator.RemoteService.ValidateCertificateForActivation(certNumber);
-                    if (_serviceLocator.TransactionStorage.IsCertificateActivated(certNumber))
-                        throw new IxterenServiceException($"Сертификат [{certNumber}] уже активирован");
+                // The remote validation runs before the local activated check, so a remote
+                // failure is reported first.
+                var validateInfo = _serviceLocator.RemoteService.ValidateCertificateForActivation(certNumber);
+                if (_serviceLocator.TransactionStorage.IsCertificateActivated(certNumber))
+                    throw new IxterenServiceException($"Сертификат [{certNumber}] уже активирован");
 
-                    // The validated value becomes both default and minimum price, fixing the sale
-                    // amount to the certificate's value.
-                    Money value = new Money(validateInfo.Value);
-                    transactionInfo.ExtParameters[ExtParameterKey.DefaultValue] = value;
-                    transactionInfo.ExtParameters[ExtParameterKey.DefaultMinValue] = value;
+                // The validated value becomes both default and minimum price, fixing the sale
+                // amount to the certificate's value.
+                Money value = new Money(validateInfo.Value);
+                transactionInfo.ExtParameters[ExtParameterKey.DefaultValue] = value;
+                transactionInfo.ExtParameters[ExtParameterKey.DefaultMinValue] = value;
 
-                    // Recorded only after all checks pass, so a refused number leaves no entry in
-                    // the receipt.
-                    receiptEntries.Add(new CertificateReceiptEntry { CertificateNumber = certNumber, TransactionType = CertificateTransactionType.Validation });
-                }
+                // Recorded only after all checks pass, so a refused number leaves no entry in
+                // the receipt.
+                receiptEntries?.Add(new CertificateReceiptEntry { CertificateNumber = certNumber, TransactionType = CertificateTransactionType.Validation });
             }
             catch (Exception ex)
             {
