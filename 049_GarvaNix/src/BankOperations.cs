@@ -103,7 +103,7 @@ namespace GarvaNix
             _xmlWriter.WriteElementString("OperationType", op.OperationType.ToString());
 			// At most two decimals, trailing zeros dropped: 100m becomes "100", 12.5m becomes
 			// "12.5", 12.345m becomes "12.35".
-			if (op.Amount != null) _xmlWriter.WriteElementString("Amount", op.Amount.Value.ToString("0.##"));
+			if (op.Amount != null) _xmlWriter.WriteElementString("Amount", op.Amount.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
             if (!String.IsNullOrEmpty(op.Currency)) _xmlWriter.WriteElementString("Currency", op.Currency);
             // Absent values are left out entirely rather than written empty.
             if (op.OriginalCode != null) _xmlWriter.WriteElementString("OriginalCode", op.OriginalCode.Value.ToString("D"));
@@ -200,19 +200,19 @@ namespace GarvaNix
             {
                 Totals totals = new Totals();
                 XmlNode totalsNode = currentNode.SelectSingleNode("//SaleAmt");
-                if (totalsNode!=null)totals.SaleAmt=Convert.ToDecimal(totalsNode.InnerText);
+                if (totalsNode!=null)totals.SaleAmt=Convert.ToDecimal(totalsNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 totalsNode = currentNode.SelectSingleNode("//SaleCount");
                 if (totalsNode != null) totals.SaleCount = Convert.ToDecimal(totalsNode.InnerText);
                 totalsNode = currentNode.SelectSingleNode("//ReversalAmt");
-                if (totalsNode != null) totals.ReversalAmt = Convert.ToDecimal(totalsNode.InnerText);
+                if (totalsNode != null) totals.ReversalAmt = Convert.ToDecimal(totalsNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 totalsNode = currentNode.SelectSingleNode("//ReversalCount");
                 if (totalsNode != null) totals.ReversalCount = Convert.ToDecimal(totalsNode.InnerText);
                 totalsNode = currentNode.SelectSingleNode("//ReturnAmt");
-                if (totalsNode != null) totals.ReturnAmt = Convert.ToDecimal(totalsNode.InnerText);
+                if (totalsNode != null) totals.ReturnAmt = Convert.ToDecimal(totalsNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 totalsNode = currentNode.SelectSingleNode("//ReturnCount");
                 if (totalsNode != null) totals.ReturnCount = Convert.ToDecimal(totalsNode.InnerText);
                 totalsNode = currentNode.SelectSingleNode("//TotalAmt");
-                if (totalsNode != null) totals.TotalAmt = Convert.ToDecimal(totalsNode.InnerText);
+                if (totalsNode != null) totals.TotalAmt = Convert.ToDecimal(totalsNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 totalsNode = currentNode.SelectSingleNode("//TotalCount");
                 if (totalsNode != null) totals.TotalCount = Convert.ToDecimal(totalsNode.InnerText);
                 result.Total = totals;
