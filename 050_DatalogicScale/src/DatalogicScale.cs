@@ -75,7 +75,7 @@ namespace DatalogicScale
                 // range from 5 to 8.
                 param.Add(new Parameter((int)SettingsParameter.Baudrate, (int)_baudrate, new int[] { 1200, 2400, 4800, 9600, 14400, 19200 }, "Скорость"));
                 param.Add(new Parameter((int)SettingsParameter.Databits, (int)_databits, 5, 8, "Размер байта"));
-                param.Add(new Parameter((int)SettingsParameter.StopBits, _stopbits.ToString(), new string[] { StopBits.None.ToString(), StopBits.One.ToString(), StopBits.OnePointFive.ToString(), StopBits.Two.ToString() }, "Стоповые биты"));
+                param.Add(new Parameter((int)SettingsParameter.StopBits, _stopbits.ToString(), new string[] { StopBits.One.ToString(), StopBits.OnePointFive.ToString(), StopBits.Two.ToString() }, "Стоповые биты"));
                 param.Add(new Parameter((int)SettingsParameter.Parity, _parity.ToString(), new string[] { Parity.Even.ToString(), Parity.Mark.ToString(), Parity.None.ToString(), Parity.Odd.ToString(), Parity.Space.ToString() }, "Четность"));
 
                 return param.ToArray();
