@@ -865,7 +865,10 @@ namespace TerminalOnlineCertificatesSco
                     while (String.IsNullOrEmpty(virtualPortMessage))
                     {
                         if (IsStop)
+                        {
+                            IsStop = false;
                             throw new DeviceException(ErrorStopStr);
+                        }
                         Thread.Sleep(50);
                     }
                     var certKey = virtualPortMessage;
