@@ -161,7 +161,7 @@ namespace QuaneRen.Devices.BankTerminals
                 if (!this.CanExecuteTransaction(transactionType))
                     throw new DeviceException(string.Format(CultureStrings.TransactionNotSupported, transactionType));
 
-                if (this.IsBlockDiscount && (CashDeskDomainService.GetUniqueInstance().Slots?.CurrentReceipt.TotalDiscount ?? new Money(0)) > new Money(0))
+                if (this.IsBlockDiscount && (CashDeskDomainService.GetUniqueInstance().Slots?.CurrentReceipt?.TotalDiscount ?? new Money(0)) > new Money(0))
                     throw new DeviceException(CultureStrings.BlockDiscountError);
 
                 if (File.Exists(this._tempXmlDataFileName))
