@@ -353,8 +353,8 @@ namespace AlriLia
         }
 
         /// <summary>
-        /// Closes the terminal's working day. The local journal is cleared after any processed
-        /// reply, even a declined one, so a failed close still discards the session's report data.
+        /// Closes the terminal's working day. The local journal is cleared only after an approved
+        /// reply, so a declined close keeps the session's report data.
         /// </summary>
         public TransactionResult SessionClose(string bankName)
         {
@@ -382,7 +382,10 @@ namespace AlriLia
                 transactionResult.ResponseCode = response;
                 // Clearing the journal only on the success path keeps the journal intact when the
                 // exchange with the terminal throws.
-                _journalOperatoinManager.ClearJournal();
+                if (response.Approved)
+                {
+                    _journalOperatoinManager.ClearJournal();
+                }
                 return transactionResult;
             }
             catch (CheckConnectionException)
