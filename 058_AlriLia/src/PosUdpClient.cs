@@ -464,6 +464,7 @@ namespace AlriLia
 
         private void Connect()
         {
+            Disconnect();
             _ipEndPoint = new IPEndPoint(_ipAddress, _port);
             _udp = new UdpClient
             {
