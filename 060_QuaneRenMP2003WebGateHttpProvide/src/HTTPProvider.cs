@@ -330,7 +330,7 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
                 }
                 IPEndPoint endPoint = (IPEndPoint)socket.RemoteEndPoint;
 
-                // A rejected client's socket is neither stored nor closed here.
+                // A rejected client's socket is closed here without being stored.
                 if (CheckAddressAuthorization(endPoint.Address))
                 {
                     // create the state object
@@ -344,6 +344,8 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
 
                     socket.BeginReceive(connectionInfo.ReceiveDataBuffer, 0, connectionInfo.ReceiveDataBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), connectionInfo);
                 }
+                else
+                    socket.Close();
             }
             catch (Exception ex)
             {
