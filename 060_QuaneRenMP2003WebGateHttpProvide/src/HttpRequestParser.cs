@@ -164,7 +164,11 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
 									try
 									{
 										this.bodySize = Convert.ToInt32(headers[HttpConst.ContentLength]);
-										paramType = ParamType.Body;
+										if (this.bodySize < 0)
+										{
+											throw new FormatException();
+										}
+										paramType = this.bodySize == 0 ? ParamType.Eof : ParamType.Body;
 									}
 									catch (Exception exc)
 									{
@@ -182,6 +186,8 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
 							else if (buffer[i] == (int)':')
 							{
 								i++;
+								headerValue = "";
+								paramType = ParamType.HeaderValue;
 							}
 							else if (buffer[i] == (int)' ')
 							{
@@ -215,6 +221,10 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
 
 								headerKey = "";
 								paramType = ParamType.HeaderKey;
+							}
+							else if (buffer[i] == (int)' ' && headerValue.Length == 0)
+							{
+								i++;
 							}
 							else
 							{
@@ -321,6 +331,10 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
 					catch (Exception exc)
 					{
 						Log.Write(exc);
+						HttpRequestPacket badPacket = new HttpRequestPacket(this.socketID);
+						badPacket.RemoteEndPoint = this.ipEndPoint;
+						badPacket.ResponseStatusCode = 400;
+						packetList.Add(badPacket);
 					}
 
 					this.ResetState();
@@ -473,7 +487,7 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
 
 			foreach (string cookie in cookies)
 			{
-				string[] temp = cookie.Split(tempdiv);
+				string[] temp = cookie.Split(tempdiv, 2);
 
 				if (temp.Length == 2)
 				{
