@@ -34,8 +34,8 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
                 //On Headers
                 foreach (string key in responsePacket.Headers.Keys)
                 {
-                    // Set-Cookie is left out here and written once from the Cookies collection
-                    // below, so it never appears twice.
+                    // Set-Cookie is left out here and written from the Cookies collection
+                    // below, one line per cookie.
                     if(key != HttpConst.SetCookie)
                     {
                         sb.AppendFormat("{0}: {1}", key, responsePacket.Headers[key]);
@@ -46,40 +46,36 @@ namespace QuaneRen.MP2003.WebGate.HttpProvider
                 //On cookies
                 if (responsePacket.Cookies.Count > 0)
                 {
-                    sb.Append(HttpConst.SetCookie);
-                    sb.Append(": ");
-                    // All cookies go on one Set-Cookie line as name=value pairs separated by "; ".
-                    // The attributes that follow come only from the first cookie and apply to the
-                    // whole line.
+                    // Each cookie goes on its own Set-Cookie line, followed by its own attributes.
                     for (int i = 0; i < responsePacket.Cookies.Count; i++)
                     {
-                        if (i > 0)
-                            sb.Append("; ");
+                        sb.Append(HttpConst.SetCookie);
+                        sb.Append(": ");
                         sb.Append(responsePacket.Cookies[i].Name);
                         sb.Append("=");
                         sb.Append(responsePacket.Cookies[i].Value);
-                    }
 
-                    if(responsePacket.Cookies[0].Domain != String.Empty)
-                        ConcutStrings(sb, HttpConst.Domain, responsePacket.Cookies[0].Domain);
-                    if (responsePacket.Cookies[0].Path != String.Empty)
-                        ConcutStrings(sb, HttpConst.Path, responsePacket.Cookies[0].Path);
-                    if (responsePacket.Cookies[0].Comment != String.Empty)
-                        ConcutStrings(sb, HttpConst.Comment, responsePacket.Cookies[0].Comment);
-                    if (responsePacket.Cookies[0].Port != String.Empty)
-                        ConcutStrings(sb, HttpConst.Port, responsePacket.Cookies[0].Port);
-                    if (responsePacket.Cookies[0].Expires != DateTime.MinValue)
-                    {
-                        // Expires becomes Max-Age in seconds from now, truncated. A past date
-                        // gives zero or a negative number.
-                        TimeSpan ts = responsePacket.Cookies[0].Expires.Subtract(DateTime.Now);
-                        ConcutStrings(sb, HttpConst.MaxAge, ((int)ts.TotalSeconds).ToString());
+                        if(responsePacket.Cookies[i].Domain != String.Empty)
+                            ConcutStrings(sb, HttpConst.Domain, responsePacket.Cookies[i].Domain);
+                        if (responsePacket.Cookies[i].Path != String.Empty)
+                            ConcutStrings(sb, HttpConst.Path, responsePacket.Cookies[i].Path);
+                        if (responsePacket.Cookies[i].Comment != String.Empty)
+                            ConcutStrings(sb, HttpConst.Comment, responsePacket.Cookies[i].Comment);
+                        if (responsePacket.Cookies[i].Port != String.Empty)
+                            ConcutStrings(sb, HttpConst.Port, responsePacket.Cookies[i].Port);
+                        if (responsePacket.Cookies[i].Expires != DateTime.MinValue)
+                        {
+                            // Expires becomes Max-Age in seconds from now, truncated. A past date
+                            // gives zero or a negative number.
+                            TimeSpan ts = responsePacket.Cookies[i].Expires.Subtract(DateTime.Now);
+                            ConcutStrings(sb, HttpConst.MaxAge, ((int)ts.TotalSeconds).ToString());
+                        }
+                        if (responsePacket.Cookies[i].Secure )
+                            ConcutStrings(sb, HttpConst.Secure, String.Empty);
+                        if (responsePacket.Cookies[i].HttpOnly)
+                            ConcutStrings(sb, HttpConst.HttpOnly, String.Empty);
+                        sb.Append(Environment.NewLine);
                     }
-                    if (responsePacket.Cookies[0].Secure )
-                        ConcutStrings(sb, HttpConst.Secure, String.Empty);
-                    if (responsePacket.Cookies[0].HttpOnly)
-                        ConcutStrings(sb, HttpConst.HttpOnly, String.Empty);
-                    sb.Append(Environment.NewLine);
                 }
                 
                 //On empty line
