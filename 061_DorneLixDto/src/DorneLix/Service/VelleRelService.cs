@@ -1832,7 +1832,7 @@ namespace DorneLix.Service
                     Address = "ik.service.token.sales.rest",
                     ReplyAddress = _replyAddress,
                     Data = orderId,
-                    Headers = {{"token", _serial}, {"sid", LocalSessionId}, {"action", "get_orders_ids"}}
+                    Headers = {{"token", _serial}, {"sid", LocalSessionId}, {"action", "get_order"}}
                 };
                 var data = JsonConvert.SerializeObject(request);
                 streamWriter.Write(data);
