@@ -267,6 +267,7 @@ namespace MidaRexVelralin
                 try
                 {
                     _driverManager.Close();
+                    _driverManager = null;
                 }
                 catch (Exception ex)
                 {
