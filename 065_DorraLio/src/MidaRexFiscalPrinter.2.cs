@@ -163,10 +163,10 @@ namespace DorraLio
                             // Six comma-separated values with '.' decimals whatever the culture:
                             // other sales, a fixed 0.00, drawer cash, refunds and two fixed 0.00
                             // values. The drawer cash uses the first GetCashIn entry, and an empty
-                            // list throws and is reported as a read error.
+                            // list reads as 0.00.
                             if (item != null)
                                 return item.Sales.Other.ToString(_moneyFormat).Replace(',', '.') + ",0.00,"
-                                       + (_driverManager.Service.GetCashIn(_fisclCurrencyType.GetValueOrDefault())[0].Sum.ToString(_moneyFormat).Replace(',', '.') ?? "0.00")
+                                       + (_driverManager.Service.GetCashIn(_fisclCurrencyType.GetValueOrDefault()).Select(c => c.Sum.ToString(_moneyFormat).Replace(',', '.')).FirstOrDefault() ?? "0.00")
                                        + "," + item.MoneyBacks.Sum.ToString(_moneyFormat).Replace(',', '.') + ",0.00,0.00";
                         }
 
