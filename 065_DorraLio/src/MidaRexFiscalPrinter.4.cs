@@ -235,10 +235,10 @@ namespace DorraLio
                                     decimal cashierBonus = (_dbManagerReoprt.GetSumPayment(session.SessId, cashier.CashierId, 0, false, date2[0], date2[1], 9));
                                     bonusTotal += cashierBonus;
                                     // The waybill amount is the remainder of turnover after cash,
-                                    // kind 3 and kinds 6 to 9 are taken off. Kinds 2 and 4 are not
-                                    // subtracted. For example, a turnover of 1000 with 600 in cash
+                                    // kinds 2 to 4 and kinds 6 to 9 are taken off. For example, a
+                                    // turnover of 1000 with 600 in cash
                                     // and no other kinds leaves 400.
-                                    decimal cashierWaybil = cashiercheckCheck - cashierPaymentNal - cashierNonFiscal - cashierNonCashFunds - cashierBonusClosure - cashierBankTran - cashierBonus;
+                                    decimal cashierWaybil = cashiercheckCheck - cashierPaymentNal - cashierBeznal1 - cashierNonFiscal - cashierBeznal2 - cashierNonCashFunds - cashierBonusClosure - cashierBankTran - cashierBonus;
 									waybillTotal += cashierWaybil;
 									decimal cashierDiscountSum = _dbManagerReoprt.GetSumDiscount(session.SessId, cashier.CashierId, 0, false, date2[0], date2[1]);
 									sumDiscount += cashierDiscountSum;
