@@ -323,7 +323,7 @@ namespace DorraLio
                     if (_headersNotFiscal.Count > 0)
                         _textReceipt.AddRange(_headersNotFiscal);
 
-                    _textReceipt.Add(new LineEscPosReqInfo(LineEscPosType.TwoColIdeal)
+                    _textReceipt.Add(new LineEscPosReqInfo(LineEscPosType.Text)
                     {
                         Text = "Нулевой чек",
                         Symbol = ' ',
