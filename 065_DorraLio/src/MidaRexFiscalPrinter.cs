@@ -253,6 +253,8 @@ namespace DorraLio
                     // Init.
                     _headers.Clear();
                     _footers.Clear();
+                    _headersNotFiscal.Clear();
+                    _footersNotFiscal.Clear();
                     _tradeInfo = string.Empty;
 
                     // First-header lines become centred comments printed before the header, and
