@@ -51,6 +51,7 @@ namespace Caldavex
         private readonly DeviceApiClient _apiClient = new DeviceApiClient();
 
         private bool _isOpen;
+        private bool _isConfigured;
         private readonly string _login;
         private string _bankName = "ПС Caldavex";
         private string _bankMfo = string.Empty;
@@ -108,6 +109,7 @@ namespace Caldavex
                 // yields text from bytes 3 through 199 (197 bytes).
                 string xmlString = Encoding.UTF8.GetString(binXmlConfig, index, (int)length);
                 _apiClient.ConfigureFromXmlString(xmlString);
+                _isConfigured = true;
                 IsOpen = true;
             }
             catch (Exception)
@@ -555,12 +557,15 @@ namespace Caldavex
 
         public PortType[] PortTypes => new[] { PortType.VirtualPort };
 
-        public void Open(Port port) { }
+        public void Open(Port port)
+        {
+            IsOpen = _isConfigured;
+        }
 
         public void Close()
         {
-            // Closing only clears the flag, so later transactions fail until a new instance is
-            // configured.
+            // Closing only clears the flag, so later transactions fail until Open is called
+            // again.
             IsOpen = false;
         }
 
