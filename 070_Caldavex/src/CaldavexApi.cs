@@ -494,7 +494,7 @@ namespace Caldavex
             {
                 SetTls();
 
-                var req = (HttpWebRequest)WebRequest.Create(this._url + "/v1/User/Questions?filter.onlyRequired=true");
+                var req = (HttpWebRequest)WebRequest.Create(this._url + "v1/User/Questions?filter.onlyRequired=true");
                 req.Method = "GET";
                 req.ContentType = "application/json";
                 req.Accept = "application/json";
@@ -817,10 +817,10 @@ namespace Caldavex
                 req.Timeout = this._timeout;
                 req.ReadWriteTimeout = this._timeout;
 
-                // Client id and secret are sent as empty fields. The phone and code are inserted
-                // into the text exactly as passed.
+                // Client id and secret are sent as empty fields. The phone and code are URL-encoded
+                // before they are inserted into the text.
                 const string DATA = "grant_type=password&username=" + "{0}" + "&password=" + "{1}" + "&client_id=&client_secret=&";
-                string jsonI = string.Format(DATA, phone, confirmCode);
+                string jsonI = string.Format(DATA, Uri.EscapeDataString(phone), Uri.EscapeDataString(confirmCode));
 
                 using (var sw = new StreamWriter(req.GetRequestStream()))
                 {
