@@ -445,7 +445,7 @@ namespace Caldavex
                             }
                         }
                     }
-                    else if (isPaymentMode && receipt.Type == Receipt.ReceiptType.RevokedBackOfGoods)
+                    else if (receipt.Type == Receipt.ReceiptType.RevokedBackOfGoods)
                     {
                         if (isPaymentMode)
                         {
