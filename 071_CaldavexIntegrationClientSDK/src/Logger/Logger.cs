@@ -27,6 +27,8 @@ namespace Caldavex.Integration.ClientSDK.Logger
 
         private static Logger logger;
 
+        private static readonly object LogSyncRoot = new object();
+
         private Logger(string configFilePath)
         {
             // ConfigureAndWatch reloads the log4net settings whenever the file changes on disk.
@@ -124,6 +126,8 @@ namespace Caldavex.Integration.ClientSDK.Logger
             string filePath = string.Format("{0}_{1}.log", source, type);
             FileAppender appender = null;
 
+            lock (LogSyncRoot)
+            {
             foreach (var currAppender in LogManager.GetRepository().GetAppenders())
             {
                 if (currAppender.Name == FileAppenderName)
@@ -160,6 +164,7 @@ namespace Caldavex.Integration.ClientSDK.Logger
                 default:
                     // Only the five listed event types are accepted.
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
+            }
             }
         }
 
