@@ -282,7 +282,7 @@ namespace Caldavex.Integration.ClientSDK.OfflineMode
                     // True means the file was rejected and already moved to the failed folder.
                     bool check = CheckResponseErrors(response, fileNames[0]);
 
-                    if (!check)
+                    if (!check && response.ErrorCode != ErrorCode.SystemError)
                     {
                         logger.LogEvent(EventSource.OfflineModeCommon, EventType.Debug, "Переход в режим online", string.Empty);
                         // One accepted resend marks the service online and starts draining the
@@ -395,7 +395,7 @@ namespace Caldavex.Integration.ClientSDK.OfflineMode
 
                     // On rejection the rest of this folder is skipped; subfolders are still
                     // visited unless IsOffline is set.
-                    if (CheckResponseErrors(response, file.FullName))
+                    if (CheckResponseErrors(response, file.FullName) || response.ErrorCode == ErrorCode.SystemError)
                     {
                         logger.LogEvent(EventSource.OfflineModeComToProcessing, EventType.Error, "Получен ответ с сервера c ошибкой при отправке файла " + file.Name, string.Empty);
                         break;
