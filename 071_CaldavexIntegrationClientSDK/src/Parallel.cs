@@ -11,6 +11,7 @@ namespace Caldavex.Integration.ClientSDK
         {
             var output = new TO[items.Count];
             List<ManualResetEvent> events = new List<ManualResetEvent>();
+            Exception error = null;
 
             for (int i = 0; i < items.Count; i++)
             {
@@ -24,11 +25,15 @@ namespace Caldavex.Integration.ClientSDK
                             {
                                 ThreadKeeper.Set(Thread.CurrentThread);
                                 output[currentIndex] = func((T)x);
-                                evt.Set();
+                            }
+                            catch (Exception ex)
+                            {
+                                error = ex;
                             }
                             finally
                             {
                                 ThreadKeeper.Delete(Thread.CurrentThread);
+                                evt.Set();
                             }
                         },
                     items[currentIndex]);
@@ -39,6 +44,11 @@ namespace Caldavex.Integration.ClientSDK
             foreach (var manualResetEvent in events)
             {
                 manualResetEvent.WaitOne();
+            }
+
+            if (error != null)
+            {
+                throw error;
             }
 
             return output;
