@@ -155,6 +155,10 @@ namespace Caldavex.Integration.ClientSDK
             else
             {
                 logger.LogEvent("XMLProcessor-Com-To-Processing", EventType.Debug, "Sign", "SendRequest32: в ответе отсутсвует ЭЦП");
+                if (!string.IsNullOrEmpty(config.CaldavexPemPublicKeyPath) && GetMessageRegex.Matches(responseString).Count > 0)
+                {
+                    throw new Exception("SendRequest32: в ответе отсутсвует ЭЦП");
+                }
             }
         }        
     }
