@@ -220,6 +220,7 @@ namespace QuaneRen.MP2003.Mask
             // Selects the non-sales view of the back directories. SetFilter maps index 0 to "Sales
             // = 0".
             backFilter.SelectedIndex = 0;
+            SetFilter();
         }
 
         private void ResizeAllGrid()
