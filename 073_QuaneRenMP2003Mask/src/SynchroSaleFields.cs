@@ -447,7 +447,7 @@ namespace QuaneRen.MP2003.Mask
 
 		private void defaultValue_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if(backField.FieldType == (int)FieldTypeEnum.SingleInt)
+			if(!backField.IsFieldTypeNull() && backField.FieldType == (int)FieldTypeEnum.SingleInt)
 			{
 				// Character 8 is backspace, kept so digits can be deleted.
 				if((e.KeyChar >= '0' && e.KeyChar <= '9') || e.KeyChar == 8)
@@ -463,7 +463,7 @@ namespace QuaneRen.MP2003.Mask
 
 		private bool CheckData()
 		{
-			if(backField.FieldType == (int)FieldTypeEnum.SingleInt && useDefault.Checked && !defaultIsEmpty.Checked)
+			if(!backField.IsFieldTypeNull() && backField.FieldType == (int)FieldTypeEnum.SingleInt && useDefault.Checked && !defaultIsEmpty.Checked)
 			{
 				try
 				{
