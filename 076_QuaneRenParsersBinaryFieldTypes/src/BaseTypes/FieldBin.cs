@@ -57,8 +57,9 @@ namespace QuaneRen.Parsers.Binary.FieldTypes.BaseTypes {
 
 		public override void LoadVal(byte[] arr, int pos) {
 			int dataLength = BitConverter.ToInt32(arr, pos);
-			// Copies into the existing val buffer, so its length, not dataLength, is what
-			// DataLength reports afterwards; dataLength larger than val throws.
+			// Copies into a new val buffer of dataLength bytes, so DataLength reports dataLength
+			// afterwards.
+			val = new byte[dataLength];
 			Array.Copy(arr, pos + 4, val, 0, dataLength);
 		}
 
@@ -83,7 +84,8 @@ namespace QuaneRen.Parsers.Binary.FieldTypes.BaseTypes {
 			fileStream.Seek(pos, SeekOrigin.Begin);
 			fileStream.Read(dataLength, 0, 4);
 			int length = BitConverter.ToInt32(dataLength, 0);
-			// Continues from pos + 4 into val, which must be at least length bytes long.
+			// Continues from pos + 4 into a new val buffer of length bytes.
+			val = new byte[length];
 			fileStream.Read(val, 0, length);
 		}
 
