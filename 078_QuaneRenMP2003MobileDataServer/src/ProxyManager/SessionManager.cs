@@ -226,6 +226,7 @@ namespace QuaneRen.MP2003.MobileDataServer.ProxyManager
 
 			lock(sessionList.SyncRoot)
 			{
+				CheckIsStopping();
 				sessionList.Add(sessionServer);
 				sessionServer.EndEvent += new SafeThread.EndEventHandler(OnEndSessionEvent);
 				sessionServer.RegisterClientEvent += new SessionServer.RegisterClientEventHandler(OnRegisterClientEvent);
