@@ -82,16 +82,20 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy
             // the key.
             settingsDictionary.Add(typeof(SettingsProxy).ToString(), settingsProxy);
             sessionManager.Settings = settingsDictionary;
+            bool sessionStarted = false;
             try
             {
                 // The session manager starts before the device listeners.
                 sessionManager.Start();
+                sessionStarted = true;
                 sessionManager.DeviceManager.StartService();
                 ServiceStatus = ProxyServiceStatus.Started;
             }
             catch (Exception e)
             {
                 Log.Write(e, null);
+                if (sessionStarted)
+                    sessionManager.Stop();
                 // On failure the status goes back to Stoped and the error is logged, then rethrown
                 // wrapped so callers see one exception type.
                 ServiceStatus = ProxyServiceStatus.Stoped;
