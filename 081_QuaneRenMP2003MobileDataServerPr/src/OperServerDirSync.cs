@@ -164,10 +164,9 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy.ReceiptServiceProxy
 			int startNum		= -1;
 			int countRec		= -1;
 
-			if (this.state == State.eNone)
+			if (this.state != State.eSendFileList)
 			{
 				// First request. Send list of files
-				this.state = State.eSendFileList;
 
 				// Init
 				InitSettings();
@@ -190,6 +189,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy.ReceiptServiceProxy
 				// Ceiling division: 7 files at 3 per packet gives (7+3-1)/3 = 3 packets; an empty
 				// folder gives 0.
 				packAmount   = (fileInfoList.Length + maxRecInPack - 1) / maxRecInPack;
+				this.state = State.eSendFileList;
 			}
 			else
 			{
@@ -237,11 +237,13 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy.ReceiptServiceProxy
 		{
 			int curPackNumber = -1;
 
-			if (this.state == State.eNone)
+			if (this.state != State.eSendFile)
 			{
 				// First request. Send file
-				this.state = State.eSendFile;
 				this.fileInfo = null;
+
+				if (fileInfoList == null || fieldBin == null)
+					throw new BusinessLogicException(CultureStrings.InvalidState);
 
 				// Pack information
 				string fileName = "";
@@ -263,6 +265,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Proxy.ReceiptServiceProxy
 
 				// Pack information
 				packAmount = (int)((fileInfo.Length + fieldBin.MaxLength - 1) / fieldBin.MaxLength);
+				this.state = State.eSendFile;
 			}
 			else
 			{
