@@ -48,19 +48,22 @@ namespace QuaneRen.MP2003.MobileDataServer
             if (message == null)
                 return;
 
+            if (postSynchronous)
+            {
+                syncContext.Send((state) =>
+                {
+                    message();
+
+                }, null);
+                return;
+            }
+
             lock (lockPostQueue)
             {
-                if (postSynchronous)
-                    syncContext.Send((state) =>
-                    {
-                        message();
-
-                    }, null);
-                else
-                    syncContext.Post((state) =>
-                    {
-                        message();
-                    }, null);
+                syncContext.Post((state) =>
+                {
+                    message();
+                }, null);
             }
         }
     }
