@@ -387,7 +387,12 @@ public partial class MPSyncMediator : MarshalByRefObject, IMPSyncMediator, ICAOI
 			{
 				this.dataBase.Open(null, usePool, useSysLog);
 
-				if (curClientSAreaID != (string)clientInfo[SyncConst.ClientInfo.SalesArea])
+				string pingSAreaID = (string)clientInfo[SyncConst.ClientInfo.SalesArea];
+				if (pingSAreaID != null && pingSAreaID.Trim().Length == 0)
+				{
+					pingSAreaID = "0";
+				}
+				if (curClientSAreaID != pingSAreaID)
 				{
 					string errMsg = string.Format(
 						CultureStrings.PingSAreaError,
