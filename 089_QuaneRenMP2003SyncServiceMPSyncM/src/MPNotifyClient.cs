@@ -38,6 +38,9 @@ namespace QuaneRen.MP2003.SyncService.MPSyncManager
 		public SyncProcessStatus GetSyncProcessStatus()
 		{
 			IMPSyncNotify syncNotify = SyncManager.GetIMPSyncNotify();
+			if (syncNotify == null)
+				throw new MPSyncException(CultureString.ScheduleSyncNotRunning);
+
 			return syncNotify.GetSyncProcessStatus();
 		}
 	
