@@ -515,7 +515,10 @@ namespace QuaneRen.MP2003.SyncService.MPSyncManager
 
 						TimeSpan span = now - syncTime;
 						if (span.TotalMinutes < 0 || span.TotalMinutes > 10)
+						{
+							syncTime = RecalculateNextSyncTime();
 							continue;
+						}
 
 						if (clientsList == null)
 							clientsList = allClientsList;
