@@ -103,13 +103,13 @@ namespace QuaneRen.MP2003.SyncService.MPSyncManager
                 }
 
 
+                clientsSyncType = (ClientsSyncType)syncParam[DBConst.ClientsSyncType];
+
                 if (clientsSyncType == ClientsSyncType.cstScheduled &&
                     !syncParam.ContainsKey(DBConst.ScheduledSyncPort))
                 {
                     throw new MPException(CultureString.ParamAbsent + DBConst.ScheduledSyncPort);
                 }
-
-                clientsSyncType = (ClientsSyncType)syncParam[DBConst.ClientsSyncType];
 
                 StartDataSync(syncParam, startType);
 
@@ -205,6 +205,11 @@ namespace QuaneRen.MP2003.SyncService.MPSyncManager
                 {
                     dataSync.Stop();
                     UnRegisterSyncMsg();
+                }
+                if (dataPump.IsRunning)
+                {
+                    dataPump.Stop();
+                    UnRegisterPumpMsg();
                 }
                 throw;
             }
