@@ -36,10 +36,9 @@ namespace NextMGP800TL
         Parametr2 = 1 << 1,
         Parametr3 = 1 << 2,
         /// <summary>
-        /// Parametr4 is bits 0 and 2 together, so it equals Parametr1 | Parametr3 rather than being
-        /// a separate bit. Bit 3 is not defined.
+        /// Parametr4 is bit 3, a separate bit like the others.
         /// </summary>
-        Parametr4 = 1 << 0 | 1 << 2,
+        Parametr4 = 1 << 3,
 
         Parametr5 = 1 << 4,
         Parametr6 = 1 << 5,
