@@ -316,6 +316,7 @@ namespace QuaneRen.MP2003.DataProviders.OleDb
 				case OleDbType.Decimal: return typeof( decimal );
 				case OleDbType.Currency: return typeof( decimal );
 				case OleDbType.Single: return typeof( float );
+				case OleDbType.Double: return typeof( double );
 				case OleDbType.Guid: return typeof( Guid );
 				case OleDbType.Binary: 
 				case OleDbType.VarBinary: return typeof( byte[] );
