@@ -123,7 +123,10 @@ namespace QuaneRen.MP2003.DataProviders.OracleDataProvider {
 
 				if (topCount > 0) {
 					topCount++;
-					if (condWhere.Length != 0)
+					if (condOrder.Length != 0) {
+						tmpQuery = "select * from (" + tmpQuery + " order by " + condOrder + ") where ROWNUM<" + topCount.ToString();
+						condOrder = "";
+					} else if (condWhere.Length != 0)
 						tmpQuery = tmpQuery + " and ROWNUM<" + topCount.ToString();
 					else
 						tmpQuery = tmpQuery + " where ROWNUM<" + topCount.ToString();
@@ -412,7 +415,7 @@ namespace QuaneRen.MP2003.DataProviders.OracleDataProvider {
 				return OracleType.NVarChar;
 			if (typeName == "rowid")
 				return OracleType.RowId;
-			if (typeName == "timestamp")
+			if ((typeName == "timestamp") || (typeName.StartsWith("timestamp(") && typeName.EndsWith(")")))
 				return OracleType.Timestamp;
 			if (typeName == "clob")
 				return OracleType.Clob;
