@@ -398,7 +398,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 		{
 			Hashtable globalEvent = new Hashtable();
 			globalEvent.Add( CashDeskEventInfo.ClientInfo, currentClient );
-			globalEvent.Add( CashDeskEventInfo.SourceAccountInfo, currentAccount );
+			globalEvent.Add( CashDeskEventInfo.SourceAccountInfo, shiftingAccount );
 
 			try
 			{
@@ -426,7 +426,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
 							this.AccountService.ProcessDocument( doc, false );
 						} ) );
 
-					globalEvent.Add( CashDeskEventInfo.TargetAccountInfo, shiftingAccount );
+					globalEvent.Add( CashDeskEventInfo.TargetAccountInfo, currentAccount );
 					globalEvent.Add( CashDeskEventInfo.AccountSum, sum );
 					CashDeskSys.EventCenter.SendEvent( CashDeskEvents.AccountShifted, globalEvent );
 				}
