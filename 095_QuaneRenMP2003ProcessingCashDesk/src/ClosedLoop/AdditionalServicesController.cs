@@ -156,11 +156,12 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
                 while (receipt.NeedPayment == true);
 
                 // A receipt still open after paying is treated as a failed sale. The payment is
-                // cancelled and the form stays open, but the success event is still sent.
+                // cancelled and the form stays open, and no success event is sent.
                 if (receipt.IsOpen)
                 {
                     receipt.CancelPayment();
                     this.FormResult = FormResult.Cancel;
+                    return;
                 }
                 else
                 {
