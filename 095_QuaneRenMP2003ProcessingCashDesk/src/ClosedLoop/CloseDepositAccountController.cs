@@ -212,7 +212,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop
             this.BasicAccount = basicAccount;
             this.BonusAccount = bonusAccount;
             this.PawningAccount = pawningAccount;
-            int num = this.Profile.Parameters.GetIntParameter(QuaneRen.MP2003.Globals.CashDesk.CashPvg.OpenLoopReport).Value;
+            int num = this.Profile.Parameters.GetIntParameter(QuaneRen.MP2003.Globals.CashDesk.CashPvg.OpenLoopReport) ?? 0;
             // For an account that is not local, and when the report window is above zero, only the
             // last given number of hours is summed. For example, with 24 and the time at 12:00,
             // the window runs from 12:00 the day before to now.
