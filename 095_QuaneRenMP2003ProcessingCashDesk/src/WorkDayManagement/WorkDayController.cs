@@ -200,9 +200,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.WorkDayManagement
                     if (MessageService.ShowQuestion(
                         CultureStrings.SessionNotOpenedQuestion))
                     {
-                        // After BeginSession, true is returned even if permission was refused and
-                        // no session opened; callers may need to check IsSessionOpen again.
+                        // After BeginSession, the result reflects whether a session is now open.
                         this.BeginSession();
+
+                        return workDayManager.IsSessionOpen;
                     }
                     else
                     {
