@@ -61,7 +61,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms
                 HideWait();
             }
             waitForm = new WaitForm();
-            waitForm.Profile = Profile;
+            waitForm.Profile = Profile ?? PCashProfile.GetDefaultProfile();
             waitForm.Load += new EventHandler(WaitForm_Load);
             waitForm.Execute(message);
         }
@@ -77,6 +77,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.CashDeskGUI.GUIForms
         {
             // The wait form is built on a pool thread. This call holds the presenter lock until
             // that form's Load sets the event, so callers continue only once the panel is up.
+            if (waitForm != null)
+            {
+                HideWait();
+            }
             waitFormLoadEvent = new System.Threading.AutoResetEvent(false);
             MethodInvoker wait = delegate
             {
