@@ -359,6 +359,11 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement
             //инициализация менеджера печати
             printManager = new PrintManager(profile);
             //закрываем устройства
+            if (InputDevicesThread != null)
+            {
+                InputDevicesThread.Abort();
+                InputDevicesThread.Join();
+            }
 
             CloseDevices();
             //чистка карт
@@ -534,6 +539,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement
                 if (device is IIndicator)
                 {
                     ((IIndicator)device).Close();
+                }
+                if (device is IRemoteDevice)
+                {
+                    ((IRemoteDevice)device).Close();
                 }
             }
             // The list is cleared after closing, so a second call does not close the same drivers
@@ -944,9 +953,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement
                 // the driver.
                 for (int i = 0; i < inputDevices.Count;i++)
                 {
-                   tempinfo = (InputDeviceInfo)inputDevices[i];
-                    if (tempinfo.Driver == (IDeviceMessage)sender)
+                   InputDeviceInfo info = (InputDeviceInfo)inputDevices[i];
+                    if (info.Driver == (IDeviceMessage)sender)
                     {
+                        tempinfo = info;
                         break;
                     }
                 }
@@ -955,6 +965,8 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement
                 {
                     device = tempinfo.Device;
                 }
+                if (device == null)
+                    return;
                 //проверяем них наодится ли устройство сейчас в режиме 
                 //виртуального устройства ввода
                 if (VirtualPortManager.GetUniqueInstance().VirtualPortEnter(e.Message, e.PieceOfMessage, device))
