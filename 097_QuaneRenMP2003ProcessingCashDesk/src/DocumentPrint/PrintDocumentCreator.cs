@@ -860,7 +860,7 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.DocumentPrint
             errorString = string.Format(CultureStrings.CashierName, this.systemNumbersService.GetCashierName());
             invoiceTextBody.Add(this.SetCorrectLength(errorString, lineLength));
 
-            errorString = string.Format(CultureStrings.CashDeskNumber, this.systemNumbersService.GetCashierId());
+            errorString = string.Format(CultureStrings.CashDeskNumber, this.profile.CashDeskId);
             invoiceTextBody.Add(this.SetCorrectLength(errorString, lineLength));
 
             if (client != null)
