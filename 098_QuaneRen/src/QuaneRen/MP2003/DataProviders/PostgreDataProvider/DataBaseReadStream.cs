@@ -337,6 +337,7 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 						dbDataReader = dbCommand.ExecuteReader();
 					}
 				}
+				DataRow pendingRow = null;
 				try
 				{
 					for (int i = 0; i < maxRecCount; i++)
@@ -351,7 +352,9 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 						{
 							row[j] = dbDataReader[j];
 						}
+						pendingRow = row;
 						table.Rows.Add(row);
+						pendingRow = null;
 					}
 				}
 				catch (ConstraintException )
@@ -361,6 +364,9 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 					// So just try to read in table without primary key
 					if (markRecordsAsRead)
 					{
+						dbDataReader.Close();
+						dbDataReader = null;
+						table.Rows.Clear();
 						using (NpgsqlCommand dbCommand = PostgreBaseHelper.CreateNewCommand(dbConnParam))
 						{
 							dbCommand.CommandText = PostgreBaseHelper.GetDirBuildQuery(tableSchema.TableName, queryFilter.condWhere, queryFilter.condOrder, queryFilter.saleAreaID, maxRecCount);
@@ -372,6 +378,10 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 					// before the error are not read again.
 					table.PrimaryKey = new DataColumn[0];
 					RDMSCommon.ClearUniqueColumns(table);
+					if (!markRecordsAsRead && pendingRow != null)
+					{
+						table.Rows.Add(pendingRow);
+					}
 				
 					for (int i = 0; i < maxRecCount; i++)
 					{
