@@ -373,8 +373,10 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 				return NpgsqlDbType.Boolean;
 			if (typeName.ToLower() == "\"char\"" || typeName.ToLower() == "character")
 				return NpgsqlDbType.Char;
-			if (typeName.ToLower() == "datetime")
+			if (typeName.ToLower() == "datetime" || typeName.ToLower() == "date")
 				return NpgsqlDbType.Date;
+			if (typeName.ToLower() == "double precision")
+				return NpgsqlDbType.Double;
 			if (typeName.ToLower() == "numeric")
 				return NpgsqlDbType.Numeric;
 			if (typeName.ToLower() == "integer")
@@ -394,6 +396,8 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 			if (typeName.ToLower() == "xml")
 				return NpgsqlDbType.Xml;
             if (typeName.ToLower() == "timestamp without time zone")
+                return NpgsqlDbType.Timestamp;
+            if (typeName.ToLower() == "timestamp with time zone")
                 return NpgsqlDbType.TimestampTZ;
 
             string msgNotFound = CultureStrings.UnknownFldType + typeName;
