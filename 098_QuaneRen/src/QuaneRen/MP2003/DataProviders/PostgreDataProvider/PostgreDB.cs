@@ -353,6 +353,8 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 				{
 					EndTransaction(false);
 				}
+				if (IsWriteStreamOpened())
+					baseWS.Close();
 				String erMess=PostgreBaseHelper.FormatError(ex);
 				Log.Write(ex, this);
 				throw new MPDbException(erMess, ex);
