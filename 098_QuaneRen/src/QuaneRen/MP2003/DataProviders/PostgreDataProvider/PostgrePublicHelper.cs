@@ -31,9 +31,9 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
             // No Database key is set here; callers append "Database = ...;" themselves.
             // COMMANDTIMEOUT = 0 lets long-running script commands run without a timeout.
             return string.Format(
-                                    "User ID = {0}; Password = {1}; Host = {2}; Port = {3}; COMMANDTIMEOUT = 0;",
+                                    "User ID = {0}; Password = \"{1}\"; Host = {2}; Port = {3}; COMMANDTIMEOUT = 0;",
                                     dbParam.Login,
-                                    dbParam.Password,
+                                    (dbParam.Password ?? "").Replace("\"", "\"\""),
                                     LocationInfo[0],
                                     LocationInfo[1]
                                    );
