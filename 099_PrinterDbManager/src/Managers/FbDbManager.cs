@@ -1094,7 +1094,7 @@ namespace PrinterDbManager.Managers
                             };
 
 
-                            multiPayment.BaseSum = reader.GetDecimal(0) / 100;
+                            multiPayment.BaseSum = reader.GetDecimal(0);
                             multiPayment.FRecNum = reader.GetString(1);
                             multiPayment.SessId = reader.GetInt32(2);
                             multiPayment.SRecNum = reader.GetInt32(3);
