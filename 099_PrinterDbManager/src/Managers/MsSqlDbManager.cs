@@ -28,8 +28,8 @@ namespace PrinterDbManager.Managers {
 
         /// <summary>
         /// This creates REPORTINFO and ORDERCANCELINFO if they are missing, and renames the legacy
-        /// REPORTNUMBER column to REPORTNUMBERFIX. The rename uses a fixed CashDesk.dbo path, so it
-        /// only works when the database is named CashDesk. The column types MP_ID and MP_NAME must
+        /// REPORTNUMBER column to REPORTNUMBERFIX. The rename uses a dbo path in the connected
+        /// database. The column types MP_ID and MP_NAME must
         /// already exist as types in the database.
         /// </summary>
         private void CreateTable() {
@@ -63,7 +63,7 @@ namespace PrinterDbManager.Managers {
                         }
                     }
                     if (isNeedUpdate) {
-                        using (SqlCommand cmd = new SqlCommand("EXEC sp_rename 'CashDesk.dbo.REPORTINFO.REPORTNUMBER', 'REPORTNUMBERFIX', 'COLUMN';", _db)) {
+                        using (SqlCommand cmd = new SqlCommand("EXEC sp_rename 'dbo.REPORTINFO.REPORTNUMBER', 'REPORTNUMBERFIX', 'COLUMN';", _db)) {
                             cmd.ExecuteNonQuery();
                         }
                     }
