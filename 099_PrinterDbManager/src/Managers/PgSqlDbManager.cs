@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Npgsql;
 using PrinterDbManager.Entities;
 using PrinterDbManager.Enums;
@@ -1092,13 +1093,12 @@ namespace PrinterDbManager.Managers
 								var count = spInfo.Length / 4;
 								for (int i = 0; i < count; i++)
 								{
-									// The parse calls use the current culture, so a decimal
-									// separator that differs from the machine setting makes
-									// Decimal.Parse throw or misread the amount.
-									var key = Int32.Parse(spInfo[i * 4]);
-									var emv = Decimal.Parse(spInfo[i * 4 + 1]);
-									var baseCurr = Decimal.Parse(spInfo[i * 4 + 2]);
-									var emvCurr = Decimal.Parse(spInfo[i * 4 + 3]);
+									// The parse calls use the invariant culture, so the stored
+									// values read the same whatever the machine setting is.
+									var key = Int32.Parse(spInfo[i * 4], CultureInfo.InvariantCulture);
+									var emv = Decimal.Parse(spInfo[i * 4 + 1], CultureInfo.InvariantCulture);
+									var baseCurr = Decimal.Parse(spInfo[i * 4 + 2], CultureInfo.InvariantCulture);
+									var emvCurr = Decimal.Parse(spInfo[i * 4 + 3], CultureInfo.InvariantCulture);
 									// Only positive amounts are stored, so a key whose base amount
 									// is zero appears in RateInfo but not in PaymentInfo.
 									if (baseCurr > 0)
