@@ -205,16 +205,20 @@ namespace QuaneRen.MP2003.PrintServer.PrintServerPlugin.PrintersManagment
             // This handler is called directly because SelectedIndex raises no event when the new
             // device lands on the same index as the previous one. Without this call, the field
             // visibility and the parameter set would stay as they were for the old device.
-            if (portTypeComboBox.Items.Count > 0)
+            if (portTypeComboBox.SelectedIndex >= 0)
             {
                 portTypeComboBox_SelectedIndexChanged(this, EventArgs.Empty);
             }
+            else
+            {
+                parametersPanel.Parameters = new Parameter[0];
+            }
 
             // проверка существования параметров у устройства
-            parametersPanel.Visible = device.Parameters.Count > 0;
-            // This runs after the port handler above, so visibility here follows the device's
-            // total parameter count.
-            parametersGroupBox.Visible = device.Parameters.Count > 0;
+            parametersPanel.Visible = parametersPanel.Parameters.Length > 0;
+            // This runs after the port handler above, so visibility here follows the parameters
+            // the panel holds for the selected port.
+            parametersGroupBox.Visible = parametersPanel.Parameters.Length > 0;
 
             // The argument false means only the values changed and not the property list, so the
             // controls just re-read the current device.
@@ -230,8 +234,9 @@ namespace QuaneRen.MP2003.PrintServer.PrintServerPlugin.PrintersManagment
         /// </summary>
         private void portTypeComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // This can fire while the designer fills the combo box or after Device is set to null.
-            if (device == null)
+            // This can fire while the designer fills the combo box, after Device is set to null,
+            // or with no port selected.
+            if (device == null || portTypeComboBox.SelectedIndex < 0)
             {
                 return;
             }
