@@ -107,7 +107,7 @@ namespace QuaneRen.MP2003.PrintServer.PrintServerPlugin.PrintersManagment
                 return false;
             }
 
-            return false;
+            return true;
         }
 
 
