@@ -41,12 +41,13 @@ namespace QuaneRen.PrintService {
 
         public void StartWorking(CultureInfo cultureInfo) {
             this.cultureInfo = cultureInfo;
+            stopScanQueue = false;
+            scanningStoped = false;
             MethodInvoker method = new MethodInvoker(this._StartWorking);
             method.BeginInvoke(null, null);
         }
 
         public void _StartWorking() {
-            stopScanQueue = false;
             scanningStoped = false;
 
             InitializePrinter();
