@@ -83,10 +83,14 @@ namespace QuaneRen.PrintService.Globals
             BindingList<PrinterInfo> printers = new BindingList<PrinterInfo>();
 
             // A row whose DeviceName matches no loaded driver gets a null printer from
-            // CreatePrinter, and the next line then throws.
+            // CreatePrinter and is skipped.
             foreach (SettingsDataSet.PrinterRow row in settingsDataSet.Printer.Rows)
             {
+                if (row.RowState == DataRowState.Deleted)
+                    continue;
                 IFiscalPrinter printer = CreatePrinter(row.DeviceName);
+                if (printer == null)
+                    continue;
                 Guid id = row.PrinterId;
                 string name = row.PrinterName;
                 // Driver defaults come first and stored values overwrite them, so a parameter a
@@ -364,7 +368,7 @@ namespace QuaneRen.PrintService.Globals
             {
                 SetApplicationParameter(
                     ApplicationParameters.TaskExpirationPeriod,
-                    value.TotalMinutes.ToString());
+                    Convert.ToInt32(value.TotalMinutes).ToString());
             }
         }
 
