@@ -94,6 +94,12 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
                     {
                         Log.Write(e, null);
                         this.dataBase.Close();
+
+                        if (item != null)
+                        {
+                            item.RuntimeException = e;
+                            item.NotifyActionFinished();
+                        }
                     }
                     catch (Exception ex)
                     {
