@@ -15,6 +15,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
         private IMPDataBase dataBase;
         private int packetSize;
         private int maxPacketsCount;
+        private int removedCount;
 
         /// <summary>
         /// Constructor with initialization
@@ -93,9 +94,9 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
                     packetQuery.Parameters[SyncConst.BackAccountTrans.TransTime + "Type31"].ParamValue = month31To;
                     packetQuery.Parameters[SyncConst.BackAccountTrans.TransTime + "Type40"].ParamValue = scMonth30To;
                     packetQuery.Parameters[SyncConst.BackAccountTrans.TransTime + "Type41"].ParamValue = scMonth31To;
-                    // The query is run again for each packet. The loop only ends because
+                    // The query is run again for each packet. The loop ends because
                     // ProcessDocument deletes each row it handles, so the next query returns fresh
-                    // rows.
+                    // rows, or when a packet removes no row from the queue.
                     DataTable backAccountTransTable = dataBase.GetDir(packetQuery, packetSize);
 
                     //if nothing - all is processed
@@ -112,6 +113,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
 
                     // A row whose processing throws is logged inside ProcessDocument and left in
                     // the queue, so a later packet or run can fetch it again.
+                    int removedBefore = removedCount;
                     foreach (DataRow backAccountTransRow in backAccountTransTable.Rows)
                     {
                         if (IsTerminated)
@@ -120,6 +122,10 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
                         //process one account
                         ProcessDocument(backAccountTransRow);
                     }
+
+                    //no row left the queue - the next packet would fetch the same rows
+                    if (removedCount == removedBefore)
+                        finished = true;
 
                     //next packet
                     currentPacketNum++;
@@ -179,6 +185,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
                 // skips this delete.
                 docUpdRest.Parameters[SyncConst.BackAccountTrans.BackAccountTransID].ParamValue = rowBackTrans[SyncConst.BackAccountTrans.BackAccountTransID];
                 ((IMPDbCommandExecuter)dataBase).ExecuteNonQuery(docUpdRest);
+                removedCount++;
             }
             //processing errors
             catch (TimeoutException tex)
@@ -190,6 +197,8 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
             catch (ProcessingException pex)
             {
                 Log.Write(pex, Log.MessageType.Warning, null);
+                //the action has logged the row in the import log, which the packet query leaves out
+                removedCount++;
             }
             //global exception
             catch (Exception ex)
