@@ -45,11 +45,25 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
 				}
 			}
 
-			// The read happens under the database lock, but the account's client is then held
-			// separately; the sum and flags come from that earlier read.
+			// The read happens under the database lock, and the row is read again once the
+			// account's client is held; the sum and flags come from that second read.
 			using(ClientAccountsAccessContext caac = new ClientAccountsAccessContext(Convert.ToInt32(accountRow[SyncConst.Account.ClntID])))
 			{
 				IMPDbCommandExecuter executer = (IMPDbCommandExecuter)dataBase;
+				lock (dataBase)
+				{
+					DataTable dirAccount = dataBase.GetDir(BuildGetAccountByIDQuery(), false);
+					if (dirAccount.Rows.Count == 0)
+					{
+						throw new ProcessingException(string.Format(CultureStrings.CloseAccountNotFound, accountID), 147002);
+					}
+					accountRow = dirAccount.Rows[0];
+					if (Convert.ToInt32(accountRow[SyncConst.Account.IsClosed]) != 0)
+					{
+						// счет уже закрыт
+						return;
+					}
+				}
 				decimal accountSum = Convert.ToDecimal(accountRow[SyncConst.Account.AccountSum]);
 				// IsLocal counts as local only when it equals exactly 1.
 				bool isLocalAccount = (Convert.ToInt32(accountRow[SyncConst.Account.IsLocal]) == 1);
