@@ -128,10 +128,10 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
 			// The four bound parameters share one column and are told apart by the
 			// Type30/Type31/Type40/Type41 suffix on the name; these names must match the
 			// placeholders in the text above.
-			queryParams.Add(new QueryParam(BackAccountTrans.TableName, BackAccountTrans.BackAccountTransID, BackAccountTrans.TransTime+"Type30"));
-			queryParams.Add(new QueryParam(BackAccountTrans.TableName, BackAccountTrans.BackAccountTransID, BackAccountTrans.TransTime+"Type31"));
-			queryParams.Add(new QueryParam(BackAccountTrans.TableName, BackAccountTrans.BackAccountTransID, BackAccountTrans.TransTime+"Type40"));
-			queryParams.Add(new QueryParam(BackAccountTrans.TableName, BackAccountTrans.BackAccountTransID, BackAccountTrans.TransTime+"Type41"));
+			queryParams.Add(new QueryParam(BackAccountTrans.TableName, BackAccountTrans.TransTime, BackAccountTrans.TransTime+"Type30"));
+			queryParams.Add(new QueryParam(BackAccountTrans.TableName, BackAccountTrans.TransTime, BackAccountTrans.TransTime+"Type31"));
+			queryParams.Add(new QueryParam(BackAccountTrans.TableName, BackAccountTrans.TransTime, BackAccountTrans.TransTime+"Type40"));
+			queryParams.Add(new QueryParam(BackAccountTrans.TableName, BackAccountTrans.TransTime, BackAccountTrans.TransTime+"Type41"));
 			return new PrepQuery(query, queryParams);
 		}
 		#endregion
