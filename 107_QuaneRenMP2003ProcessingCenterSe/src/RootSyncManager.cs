@@ -44,12 +44,23 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
                 if (connectionList.Count == 0)
                 {
                     IMPDataBase localDB = CreateLocalConnection();
-                    for (int i = 0; i < initialThreadsCount; i++)
+                    try
                     {
-                        ConnectionPair pair = new ConnectionPair();
-                        pair.DataBaseLocal = localDB;
-                        pair.DataBaseRoot = CreateRootConnection();
-                        connectionList.Add(pair);
+                        for (int i = 0; i < initialThreadsCount; i++)
+                        {
+                            ConnectionPair pair = new ConnectionPair();
+                            pair.DataBaseLocal = localDB;
+                            pair.DataBaseRoot = CreateRootConnection();
+                            connectionList.Add(pair);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        if (connectionList.Count == 0)
+                        {
+                            localDB.Close();
+                        }
+                        throw;
                     }
                     return true;
                 }
