@@ -134,9 +134,14 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
         /// </summary>
         private void SendFinished()
         {
-            if (finishedHandler != null)
+            EventHandler<EventArgs> handler;
+            lock (eventGuard)
             {
-                finishedHandler(this, new EventArgs());
+                handler = finishedHandler;
+            }
+            if (handler != null)
+            {
+                handler(this, new EventArgs());
             }
         }
     }
