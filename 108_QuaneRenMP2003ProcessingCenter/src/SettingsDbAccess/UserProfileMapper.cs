@@ -219,10 +219,10 @@ namespace QuaneRen.MP2003.ProcessingCenter.SettingsDbAccess
             }
             catch (Exception exc)
             {
-                // This conversion sits inside the catch block, so if it fails too, that new
-                // exception replaces the MappingConvertException.
+                // The key of this table is text, so the exception carries the row's integer
+                // profile id.
                 throw new MappingConvertException(
-                    Convert.ToInt32(row[SyncConst.PCServerCfg.Key]), exc);
+                    Convert.ToInt32(row[SyncConst.DataPumpConfig.ProfileID]), exc);
             }
         }
 
