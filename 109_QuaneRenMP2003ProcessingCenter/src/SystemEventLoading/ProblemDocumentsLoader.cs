@@ -29,9 +29,9 @@ namespace QuaneRen.MP2003.ProcessingCenter.SystemEventLoading {
 				dataBase.Open(null);
 
 				// Only log rows with a positive error code count as problems. They are sorted
-				// ascending by parse time and limited by topCount in GetDir.
+				// descending by parse time and limited by topCount in GetDir.
 				String queryString = String.Format(
-					"SELECT * FROM {0} WHERE {2} > 0 ORDER BY {1}",
+					"SELECT * FROM {0} WHERE {2} > 0 ORDER BY {1} DESC",
 					SyncConst.ImportTransLog.TableName,
 					SyncConst.ImportTransLog.TimeParsed,
 					SyncConst.ImportTransLog.ErrorCode);
@@ -90,8 +90,7 @@ namespace QuaneRen.MP2003.ProcessingCenter.SystemEventLoading {
 					totalRecordCount = LoadTotalRecordsCount();
 				}
 
-				// Reverses the ascending query order, so the newest parse time comes first.
-				docs.Reverse();
+				// The descending query order already puts the newest parse time first.
 				return docs;
 			} finally {
 				dataBase.Close();
