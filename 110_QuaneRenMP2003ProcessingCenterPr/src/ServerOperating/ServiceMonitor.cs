@@ -260,6 +260,12 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.ServerOperati
                     LastErrorStringChanged( this, new ServiceMonitorEventArgs( monitorEvent, currentState ) );
                 }
 
+                // A handler above may have disposed the monitor, and then nothing more is pushed.
+                if ( synchronizationStateChannel == null )
+                {
+                    return;
+                }
+
                 // The launched or stopped state is pushed on every poll. An error state follows
                 // it, so when an error is present it is the last state the channel receives.
                 if ( currentState.IsSynchronizationLaunched )
