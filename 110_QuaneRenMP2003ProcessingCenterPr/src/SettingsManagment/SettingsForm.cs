@@ -582,6 +582,8 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.SettingsManag
 		void MapProfile(object sender, EventArgs e)
 		{
 			UserProfile profile = (UserProfile)profileComboBox.SelectedItem;
+			if (profile == null)
+				return;
 			// Stores the chosen profile in the clone, so it is saved on OK.
 			settingsContainer.DeliverySettings.CurrentProfileId = profile.ProfileId;
 			currentProfileBindingSource.DataSource = profile;
