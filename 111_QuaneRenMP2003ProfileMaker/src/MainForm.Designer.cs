@@ -959,6 +959,8 @@ namespace QuaneRen.MP2003.ProfileMaker
 				}
 				mpDatabase.UpdateDir(aSchema1);
 				mpDatabase.UpdateDir(aSchema2);
+				SetUpdateNumForDataSyncDirs(SyncConst.SAMgrAction.TableName, nUpdateNum1);
+				SetUpdateNumForDataSyncDirs(SyncConst.SAMgrActionFields.TableName, nUpdateNum2);
 				mpDatabase.EndTransaction(true);
 				return true;
 			}
