@@ -416,6 +416,7 @@ namespace QuaneRen.MP2003.Wrappers {
 			if ( quantity.Amount == 0 ) {
 				throw new ArgumentOutOfRangeException("quantity can't be 0");
 			}
+			domainMessageFlag = false;
 			GetCashDeskReceiptItem(itemID).Count = quantity;
 			if ( domainMessageFlag ) {
 				return false;
@@ -507,6 +508,7 @@ namespace QuaneRen.MP2003.Wrappers {
 			// The web restaurant flag is cleared only for the length of serialization and is
 			// restored in finally, so an exception from the formatter still leaves the receipt
 			// flagged as before.
+			bool wasWebRestaurant = Receipt.IsWebRestaurant;
 			Receipt.IsWebRestaurant = false;
 			byte[] result;
 			try {
@@ -517,7 +519,7 @@ namespace QuaneRen.MP2003.Wrappers {
 				stream.Close();
 				result = stream.GetBuffer();
 			} finally {
-				Receipt.IsWebRestaurant = true;
+				Receipt.IsWebRestaurant = wasWebRestaurant;
 			}
 			return result;
 		}
@@ -601,6 +603,7 @@ namespace QuaneRen.MP2003.Wrappers {
 
 		internal virtual bool CancelReceiptItem(int itemID, TxtBinInfo txtBinInfo) {
 			CheckCreated();
+			domainMessageFlag = false;
 			for ( int i = 0; i < Receipt.ReceiptItems.Length; i++ ) {
 				Receipt.ReceiptItem curReceiptItem = Receipt.ReceiptItems[i];
 				if ( curReceiptItem.ItemId == itemID ) {
@@ -612,7 +615,9 @@ namespace QuaneRen.MP2003.Wrappers {
 					return true;
 				}
 			}
-			return true;
+			messageType = ActionMessageType.Error;
+			message = CultureStrings.ErrItemNotFound;
+			return false;
 		}
 
 		internal virtual bool CancelReceipt(TxtBinInfo txtBinInfo) {
