@@ -146,9 +146,8 @@ namespace RegulaReader
                             // referenced by the scanner XML.
                             tempXmlDocument.XmlResolver = null;
                             // If anything in a result throws, such as a missing node, a bad date
-                            // or a short string, the outer catch swallows it. Fields appended
-                            // before the failure stay in _message and CheckMessage can still send
-                            // them.
+                            // or a short string, the outer catch clears _message, so no part of
+                            // the result is sent.
                             tempXmlDocument.LoadXml(resXML.ToString());
 
                             XmlNodeList xnList = tempXmlDocument.GetElementsByTagName("Document_Field_Analysis_Info");
@@ -281,8 +280,8 @@ namespace RegulaReader
                                                     string datet = tempXmlDocument.GetElementsByTagName("DateFormat").Item(0)?.InnerText;
                                                     // In this mode the expiry date is parsed even when
                                                     // checking is off, because it is always part of the
-                                                    // output. A value that cannot be parsed aborts the
-                                                    // rest of the result.
+                                                    // output. A value that cannot be parsed drops the
+                                                    // whole result.
                                                     DateTime dt = DateTime.ParseExact(xe.GetElementsByTagName("Field_MRZ").Item(0)?.InnerText, datet, CultureInfo.InvariantCulture);
                                                     if (_isCheckExpDate)
                                                     {
@@ -325,6 +324,7 @@ namespace RegulaReader
             }
             catch (Exception)
             {
+                ClearMessage();
             }
         }
         
@@ -487,7 +487,7 @@ namespace RegulaReader
                     }
                 }
             }
-            catch { }
+            catch { ClearMessage(); }
         }
 
         public void Close()
