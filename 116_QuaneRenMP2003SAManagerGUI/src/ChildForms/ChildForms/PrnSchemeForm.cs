@@ -363,7 +363,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.ChildForms {
         private void dgvPrnSchemes_MouseClick(
             object sender, MouseEventArgs e
         ) {
-            if (e.Button ==  MouseButtons.Right) {
+            if (e.Button ==  MouseButtons.Right && dgvPrnSchemes.ContextMenu != null) {
                 dgvPrnSchemes.ContextMenu.Show(dgvPrnSchemes, new Point(e.X, e.Y));
             }
         }
