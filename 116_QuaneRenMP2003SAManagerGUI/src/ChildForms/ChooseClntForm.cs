@@ -632,7 +632,10 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
 		private void clntDataGrid_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			this.ReturnData();
+			if ( e.KeyCode == Keys.Enter )
+			{
+				this.ReturnData();
+			}
 		}
 
 
