@@ -80,13 +80,19 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.ClientDistributeManagement
 					report.MainWindowHandle = Handle.ToInt32();
 					axTfrxPreviewX1.Report = report;
 					axTfrxPreviewX1.Init();
-					// The preview stays locked while the report loads and prepares; an exception
-					// skips Unlock, is logged and shown as a message.
+					// The preview stays locked while the report loads and prepares; it is unlocked
+					// even if an exception occurs, which is logged and shown as a message.
 					axTfrxPreviewX1.Lock();
-					report.LoadReportFromFile(CurrentReportInfo.FullName);
-					report.PrepareReport(true);
-					axTfrxPreviewX1.ZoomMode = FastReport.frxZoomMode.zmPageWidth;
-					axTfrxPreviewX1.Unlock();
+					try
+					{
+						report.LoadReportFromFile(CurrentReportInfo.FullName);
+						report.PrepareReport(true);
+						axTfrxPreviewX1.ZoomMode = FastReport.frxZoomMode.zmPageWidth;
+					}
+					finally
+					{
+						axTfrxPreviewX1.Unlock();
+					}
 					axTfrxPreviewX1.Update();
 				}
 				catch (System.Exception e)
