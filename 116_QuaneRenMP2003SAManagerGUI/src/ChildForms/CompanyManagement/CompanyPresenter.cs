@@ -269,7 +269,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms.CompanyManagement
             bool hasBeenUpdated = ModificationManager.UpdateList(notDeletedCompanyObjects);
             if (hasBeenUpdated)
             {
-                // The view gets the copy, but companyObjects still refers to the old list.
+                // The view and companyObjects both get the updated copy.
+                companyObjects = notDeletedCompanyObjects;
                 View.CompanyObjects = notDeletedCompanyObjects;
             }
 
