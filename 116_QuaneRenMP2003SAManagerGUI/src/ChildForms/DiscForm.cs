@@ -156,6 +156,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             // discDataGrid
             // 
             this.discDataGrid.AllowNavigation = false;
+            this.discDataGrid.ContextMenu = this.contextMenu;
             this.discDataGrid.DataMember = "";
             this.discDataGrid.Dock = System.Windows.Forms.DockStyle.Fill;
             this.discDataGrid.HeaderForeColor = System.Drawing.SystemColors.ControlText;
