@@ -35,6 +35,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 		private IFirmFormShowFirmDomain showFirmDomain;
 		private Splash splash;
 		private bool deletedRecordsAreShown;
+		private int firmIdToDelete;
 
 
 		public FirmForm(
@@ -241,11 +242,9 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
         private void UpdateFirmSource()
         {
-            // Buttons and menu items are refreshed only when the reloaded source has rows.
-            bool isNotEmpty = this.showFirmDomain.UpdateSource();
-            if( isNotEmpty ) {
-                this.UpdateMenuAndButtonsState();
-            }
+            // Buttons and menu items are refreshed after every reload, empty or not.
+            this.showFirmDomain.UpdateSource();
+            this.UpdateMenuAndButtonsState();
         }
 
         //------------------------------------------------------------------
@@ -318,8 +317,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 				return;
 			}
 
-			// Reads the id again on the worker thread, so it comes from whatever row is current
-			// when the delete actually runs, not when the button was clicked.
+			// The worker thread deletes the id checked above, taken when the button was clicked.
+			this.firmIdToDelete = firmId;
 			MethodInvoker methodInvoker = new MethodInvoker( _DeleteRecord );
 			// Runs _DeleteRecord on a thread-pool thread so the splash can show while the window
 			// stays responsive. No EndInvoke is called, so _DeleteRecord must catch its own errors
@@ -333,7 +332,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             {
                 this.splash.Show();
 
-                int firmId = this.GetCurrentFirmId();				
+                int firmId = this.firmIdToDelete;
 
 			    IFirmFormDeleteFirmDomain deleteFirmDomain = 
 				    this.firmDomain.IDelete;
