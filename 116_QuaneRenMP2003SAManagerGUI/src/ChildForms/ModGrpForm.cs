@@ -916,6 +916,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 
 					// Обновляем sources
 					dataLoader.Track(true);
+					dataLoader.ReloadArtAndModArtGrp(true);
 				} else
 				{
 					// Blocking reload for the same reason: the finally must not hide the splash
@@ -990,6 +991,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 
 					// Обновляем sources
 					dataLoader.Track(true);
+					dataLoader.ReloadArtAndModArtGrp(true);
 				}
 				else
 				{
@@ -1066,6 +1068,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 
 					// Обновляем sources
 					dataLoader.Track(true);
+					dataLoader.ReloadArtAndModArtGrp(true);
 				} else {
 					dataLoader.ReloadArtAndModArtGrp(true);
 				}
@@ -1132,6 +1135,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 
 					// Обновляем sources
 					dataLoader.Track(true);
+					dataLoader.ReloadArtAndModArtGrp(true);
 				}
 				else
 				{
@@ -2194,10 +2198,11 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 							// Грид модификаторов очищается
 							OnClearArtModGrpGrid();
 						} else {
-							// Reloads only when the selected modifier group id differs from the
-							// one recorded at the end of the previous pass; selecting the same
-							// group again does nothing.
-							if(formPrevStateHolder.IsModGrpIdChanged(modGrpId)) {
+							// Reloads when the selected modifier group id differs from the
+							// one recorded at the end of the previous pass, or when the grid was
+							// cleared because deleted groups were shown.
+							if(formPrevStateHolder.IsModGrpIdChanged(modGrpId)
+								|| formPrevStateHolder.IsDeletedRecordsAreShownChanged(deletedRecordsAreShown)) {
 								// Инициализируем грид модификаторов группы товаров
 
 								OnShowSplash();
