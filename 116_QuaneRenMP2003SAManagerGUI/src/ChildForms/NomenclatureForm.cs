@@ -2997,7 +2997,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
       }
 
       /// <summary>
-      /// Pass true to run the comparison on the calling thread and return after it finishes. Pass
+      /// Pass true to return only after the comparison finishes; a thread with a message loop keeps
+      /// pumping messages while it waits, so Invoke calls from the worker can complete. Pass
       /// false to queue it on a thread-pool thread and return at once. Callers that read the grids
       /// right afterwards, such as LoadAndEmphasizeArt, pass true.
       /// </summary>
@@ -3007,6 +3008,16 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
         if (wait)
         {
+          if (Application.MessageLoop)
+          {
+            IAsyncResult result = tracker.BeginInvoke(null, null);
+            while (!result.AsyncWaitHandle.WaitOne(10, false))
+            {
+              Application.DoEvents();
+            }
+            tracker.EndInvoke(result);
+            return;
+          }
           tracker();
           return;
         }
