@@ -191,7 +191,14 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
             // Image.FromFile keeps the file open while the image lives, and it throws for files
             // that are not images. A cancelled dialog keeps the current icon.
-            pictureBox1.Image = Image.FromFile(openImageDialog.FileName);
+            try
+            {
+                pictureBox1.Image = Image.FromFile(openImageDialog.FileName);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
 #region Component Designer generated code
