@@ -313,7 +313,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
         }
         private void InitCalcSettings(Dictionary<CashBPvg, byte[]> bPvgHashtable)
         {
-            if (bPvgHashtable.ContainsKey(CashBPvg.CalcSettings))
+            if (bPvgHashtable.ContainsKey(CashBPvg.CalcSettings) && bPvgHashtable[CashBPvg.CalcSettings] != null)
             {
                 MemoryStream serializationStream = new MemoryStream(bPvgHashtable[CashBPvg.CalcSettings]);
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
