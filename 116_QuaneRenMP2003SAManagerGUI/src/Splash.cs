@@ -5,13 +5,14 @@ using QuaneRen.Globals;
 
 namespace QuaneRen.MP2003.SAManager.GUI{
     /// <summary>
-    /// Shows a SplashForm on the owner's thread. All form calls are posted through
-    /// owner.BeginInvoke.
+    /// Shows a SplashForm on the owner's thread. Form calls from another thread are posted
+    /// through owner.BeginInvoke; on the owner's thread they run at once.
     /// </summary>
     public class Splash{
         private bool splashIsShown = false;
         private SplashForm splash = null;
         private readonly Form owner;
+        private readonly System.Threading.Thread ownerThread = System.Threading.Thread.CurrentThread;
 
 
         public Splash(Form owner){
@@ -26,7 +27,10 @@ namespace QuaneRen.MP2003.SAManager.GUI{
                     // The flag is set before the post, so repeated Show calls do nothing while the
                     // form is still pending.
                     splashIsShown = true;
-                    owner.BeginInvoke(del);
+                    if (OnOwnerThread)
+                        del();
+                    else
+                        owner.BeginInvoke(del);
                 }
                 catch (Exception ex){
                     Log.Write(ex, null);
@@ -43,6 +47,10 @@ namespace QuaneRen.MP2003.SAManager.GUI{
                     splashIsShown = false;
                     if (splash != null){
                         ActionDelegate del = splash.HideSplash;
+                        if (OnOwnerThread){
+                            del();
+                            return;
+                        }
                         IAsyncResult result = owner.BeginInvoke(del);
                         // Blocks until HideSplash has run on the owner's thread.
                         result.AsyncWaitHandle.WaitOne();
@@ -65,6 +73,11 @@ namespace QuaneRen.MP2003.SAManager.GUI{
                     Log.Write(ex, null);
                 }
             }
+        }
+
+        // The owner makes its Splash on its own thread (in its constructor).
+        private bool OnOwnerThread{
+            get { return System.Threading.Thread.CurrentThread == ownerThread; }
         }
 
         public bool IsShown{

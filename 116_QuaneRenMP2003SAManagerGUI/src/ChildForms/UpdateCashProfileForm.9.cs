@@ -644,15 +644,14 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
         #region Сохранение и загрузка данных
         private void LoadData()
         {
-            // Runs the load on a thread-pool thread through the delegate's BeginInvoke, so this
-            // method returns before any data is loaded. No end call is ever made, so an exception
-            // that escapes _LoadData is lost, and the completion is never observed here.
+            // Runs the load on the calling thread, so this method returns only after the load
+            // has finished.
             MethodInvoker invoker = _LoadData;
-            invoker.BeginInvoke(null, null);
+            invoker();
         }
 
         /// <summary>
-        /// Runs off the UI thread. Only Modify reads the stored profile; Add just reserves a new
+        /// Runs on the calling thread. Only Modify reads the stored profile; Add just reserves a new
         /// profile id. Any failure is shown and logged, and the form stays open with whatever state
         /// it had.
         /// </summary>
@@ -695,10 +694,10 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 
         private void SaveData()
         {
-            // Saving also runs on a thread-pool thread and returns at once. The dialog result is
+            // Saving runs on the calling thread and returns when it ends. The dialog result is
             // set only from inside _SaveData, and only after every step has succeeded.
             MethodInvoker invoker = _SaveData;
-            invoker.BeginInvoke(null, null);
+            invoker();
         }
 
         /// <summary>
