@@ -84,6 +84,9 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
                     Text = UIResourceManager.GetString("UpdateClntForm_UpdateClntForm_Modify");
                     currentClntId = clntId;
                     break;
+                case UserActionType.Restore:
+                    currentClntId = clntId;
+                    break;
             }
 
             splash = new Splash(this);
