@@ -1215,6 +1215,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 				else {
 					sareaClntGrpRow.BeginEdit();
 					sareaClntGrpRow[showSareaClntGrpDomain.DelflagColumnName] = 1;
+					sareaClntGrpRow[showSareaClntGrpDomain.DiscIdColumnName] = DBNull.Value;
 					sareaClntGrpRow.EndEdit();
 				}
 			}
@@ -1245,6 +1246,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 				else {
 					sareaClntGrpRow.BeginEdit();
 					sareaClntGrpRow[showSareaClntGrpDomain.DelflagColumnName] = 1;
+					sareaClntGrpRow[showSareaClntGrpDomain.BonusIdColumnName] = DBNull.Value;
 					sareaClntGrpRow.EndEdit();
 				}
 			}
@@ -1414,7 +1416,9 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms {
 		private void UpdateClntGrpForm_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
 			// Unsubscribing keeps the domain objects from calling into this form after it closes.
 			// Unbinding the controls detaches them from the domain tables before mainDomain.Clear.
-			sareaClntGrpDataView.ListChanged -= new System.ComponentModel.ListChangedEventHandler(sareaClntGrpDataView_ListChanged);
+			if(sareaClntGrpDataView != null) {
+				sareaClntGrpDataView.ListChanged -= new System.ComponentModel.ListChangedEventHandler(sareaClntGrpDataView_ListChanged);
+			}
 
 			mainDomain.NeedToUpdateDBOperationInformation -= new InfoEventHandler(mainDomain_NeedToUpdateDBOperationInformation);
 
