@@ -986,8 +986,8 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
         }
       }
 
-      // A single added card is checked only when creating. Update and restore keep the card's own
-      // code, so they skip this check.
+      // A single added card is checked when creating. An updated card's code is checked against
+      // the other cards' codes, and restore skips this check.
       if((ButtonTags)this.laterPushedButton.Tag == ButtonTags.ADD ||
         (ButtonTags)this.laterPushedButton.Tag == ButtonTags.OK)
       {
@@ -999,6 +999,13 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
           }
 
           if(!LookForDCardByCardIdForAdd())
+          {
+            return false;
+          }
+        }
+        else if(userAction == UserActionType.UPDATE)
+        {
+          if(!LookForDCardByCardCodeForAdd())
           {
             return false;
           }
@@ -1265,6 +1272,11 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
         ("{0} = '{1}' AND {2} = 0",this.showDcardDomain.DCardCodeColumnName,
         EscapeLiteral(newDCardCode),this.showDcardDomain.DelflagColumnName);
         
+      if(this.userAction != UserActionType.CREATE)
+      {
+        cardCodePredicate += string.Format(" AND {0} <> '{1}'",
+          this.showDcardDomain.DCardIdColumnName,EscapeLiteral(this.currentDCardId));
+      }
       DataTable tmp = this.dCardDomain.GetData(cardCodePredicate);
       if(tmp.Rows.Count != 0)
       {
