@@ -1309,7 +1309,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             for (int i = 0; i < valueClausesLength; i++)
             {
                 String value = valueClauses[i];
-                String condition = conditionClausesLength == 0 ? string.Empty : conditionClauses[i];
+                String condition = (conditionClausesLength == 0 || i >= conditionClauses.Length) ? string.Empty : conditionClauses[i];
 
                 DataRow dataRow = valCondTable.NewRow();
                 dataRow[valCondValueColumnName] = value;
