@@ -255,7 +255,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
 			this.MinimizeBox = false;
 			this.Name = "UpdateExtGrpForm";
 			this.Load += new System.EventHandler(this.UpdateExtGrpForm_Load);
-			this.Click += new System.EventHandler(this.cancelButton_Click);
+			this.button1.Click += new System.EventHandler(this.cancelButton_Click);
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.UpdateExtGrpForm_Closing);
 			this.infoGroupBox.ResumeLayout(false);
 			this.infoGroupBox.PerformLayout();
