@@ -247,7 +247,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "UpdateGroupForm";
-            this.Click += new System.EventHandler(this.cancelButton_Click);
+            this.button1.Click += new System.EventHandler(this.cancelButton_Click);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.UpdateGroupForm_Closing);
             this.Load += new System.EventHandler(this.UpdateGroupForm_Load);
             this.infoGroupBox.ResumeLayout(false);
