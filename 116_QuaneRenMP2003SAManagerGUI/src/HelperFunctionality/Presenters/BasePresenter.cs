@@ -20,12 +20,15 @@ namespace QuaneRen.MP2003.SAManager.GUI.HelperFunctionality.Presenters
         protected abstract void OnStart();
 
         /// <summary>
-        /// This constructor leaves view unset, so View is the default for T when the event is
-        /// subscribed.
+        /// This constructor leaves view unset, so the event is subscribed only when View is not
+        /// null.
         /// </summary>
         protected BasePresenter()
         {
-            View.Sart += new System.EventHandler(View_Sart);
+            if (View != null)
+            {
+                View.Sart += new System.EventHandler(View_Sart);
+            }
         }
 
         protected BasePresenter(T view)
