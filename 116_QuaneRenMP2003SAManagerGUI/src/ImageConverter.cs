@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 
 namespace QuaneRen.MP2003.SAManager.GUI {
@@ -23,7 +24,7 @@ namespace QuaneRen.MP2003.SAManager.GUI {
 
         public Byte[] ImageToBytes(Image image) {
             MemoryStream m = new MemoryStream();
-            image.Save(m, image.RawFormat);
+            image.Save(m, image.RawFormat.Equals(ImageFormat.MemoryBmp) ? ImageFormat.Png : image.RawFormat);
             streamList.Add(m);
             return m.ToArray();
         }
