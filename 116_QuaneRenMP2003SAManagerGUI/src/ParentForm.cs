@@ -476,11 +476,19 @@ namespace QuaneRen.MP2003.SAManager.GUI
             int firmId = this.GetCurrentFirmId();
             this.showParentSareaDomain.UpdateSource(firmId);
             int? sareaId = this.GetCurrentSareaId();
-            if (sareaId != this.shownSareaId)
+            if (sareaId != this.GetShownSareaId())
             {
                 // Asynchronous: the handler returns at once and the children are updated from the
                 // pool thread.
                 this.loadDataBySareaIdDelegate.BeginInvoke(sareaId, null, null);
+            }
+        }
+
+        private int? GetShownSareaId()
+        {
+            lock (this.viewPresenters)
+            {
+                return this.shownSareaId;
             }
         }
 
@@ -499,7 +507,7 @@ namespace QuaneRen.MP2003.SAManager.GUI
             this.sareaComboBox.DisplayMember = this.showParentSareaDomain.SareaNameColumnName;
             this.sareaComboBox.DataSource = this.showParentSareaDomain.Source;
             int? sareaId = this.GetCurrentSareaId();
-            if (sareaId != this.shownSareaId)
+            if (sareaId != this.GetShownSareaId())
             {
                 this.loadDataBySareaIdDelegate.BeginInvoke(sareaId, null, null);
             }
@@ -560,7 +568,12 @@ namespace QuaneRen.MP2003.SAManager.GUI
         /// </summary>
         private void LoadDataBySareaId(int? sareaId)
         {
-            this.shownSareaId = sareaId;
+            List<IPresenter> presenters;
+            lock (this.viewPresenters)
+            {
+                this.shownSareaId = sareaId;
+                presenters = new List<IPresenter>(this.viewPresenters.Values);
+            }
 
             NomenclatureForm nomenclatureForm = (NomenclatureForm)this.FindForm(Consts.Forms.Tags.NomenclatureForm);
             if (nomenclatureForm != null)
@@ -593,9 +606,9 @@ namespace QuaneRen.MP2003.SAManager.GUI
                 hallForm.SetSareaId(sareaId);
             }
 
-            foreach (var view in this.viewPresenters.Keys)
+            foreach (var presenter in presenters)
             {
-                this.viewPresenters[view].SetSareaId(sareaId);
+                presenter.SetSareaId(sareaId);
             }
         }
 
@@ -685,7 +698,8 @@ namespace QuaneRen.MP2003.SAManager.GUI
             this.separatorMenuItem4.Visible = group1 && (group2 || group3 || group4);
             this.separatorMenuItem5.Visible = group2 && (group3 || group4);
             this.separatorMenuItem6.Visible = group3 && group4;
-            this.restaurantMenuItem.Visible = group1 || group2 || group3 || group4;
+            this.restaurantMenuItem.Visible = group1 || group2 || group3 || group4 ||
+                this.trfTimeMenuItem.Visible || this.trfSchemeMenuItem.Visible;
         }
 
         /// <summary>
@@ -1021,7 +1035,10 @@ namespace QuaneRen.MP2003.SAManager.GUI
         private void RegisterPresenter(Form view, IPresenter presenter)
         {
             presenter.SetSareaId(this.GetCurrentSareaId());
-            this.viewPresenters.Add(view, presenter);
+            lock (this.viewPresenters)
+            {
+                this.viewPresenters.Add(view, presenter);
+            }
             this.domainManager.RegisterPresenterForNotifications(presenter);
         }
 
@@ -1029,9 +1046,13 @@ namespace QuaneRen.MP2003.SAManager.GUI
         {
             // The indexer throws if the view was never registered; each Closed handler detaches
             // itself first so this runs once per view.
-            IPresenter presenter = this.viewPresenters[view];
+            IPresenter presenter;
+            lock (this.viewPresenters)
+            {
+                presenter = this.viewPresenters[view];
+                this.viewPresenters.Remove(view);
+            }
             this.domainManager.UnregisterPresenter(presenter);
-            this.viewPresenters.Remove(view);
 
             // Closing a presenter view also re-evaluates the sales-area selector lock.
             this.DisableComboboxes();
