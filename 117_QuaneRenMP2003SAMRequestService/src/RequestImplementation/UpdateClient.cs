@@ -76,7 +76,7 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestImplementation
 			}
 
 			// ClntBirthday
-			SAMRequestItem birthdayItem = Request.Items.GetItemByKey(4);
+			SAMRequestItem birthdayItem = CheckNonPKRequestItemForEditing(4, SyncConst.Clnt.TableName, SyncConst.Clnt.ClntBirthday);
 			if (birthdayItem != null)
 			{
 				DateTime birthday = ConvertToDateTime(birthdayItem);
