@@ -138,9 +138,9 @@ namespace QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.ClientFormDi
             }
             else if (columnIndex == 6)
             {
-                // Ordinal, case-insensitive comparison that accepts null. A null message sorts
+                // Ordinal, case-insensitive comparison that accepts null. A null description sorts
                 // before any non-null one.
-                return StringComparer.OrdinalIgnoreCase.Compare(x.Message, y.Message);
+                return StringComparer.OrdinalIgnoreCase.Compare(x.ProblemTypeDescription, y.ProblemTypeDescription);
             }
             return 0;
         }
