@@ -173,6 +173,7 @@ public class DBSettingsForm : System.Windows.Forms.Form
 		this.btnBasePath.Size = new System.Drawing.Size(34, 23);
 		this.btnBasePath.TabIndex = 2;
 		this.btnBasePath.Text = "...";
+		this.btnBasePath.Click += new System.EventHandler(this.btnBasePath_Click);
 		//
 		// fileBrowser
 		//
