@@ -671,6 +671,10 @@ namespace QuaneRen.MP2003.ScaleManager
                     		// pass cannot overlap itself from here.
                     		this.Invoke(msg, new object[]{this.mpSettings.RewriteScales});
                     }
+                    else
+                    {
+                        this.RecalculateNextCleaningTime();
+                    }
                 }
                 catch(ThreadAbortException )
                 {
@@ -905,7 +909,7 @@ namespace QuaneRen.MP2003.ScaleManager
             {
                 // The flag and thread are reset even after an exception, so a later
                 // StartBaseCleaner creates a new thread.
-                this.isCleanerTerminated = true;
+                this.isCleanerTerminated = false;
                 this.baseCleanerThread = null;
             }
         }
