@@ -99,6 +99,7 @@ namespace QuaneRen.MP2003.ScaleManager.Domain
 				Scale scale = new Scale();
 				scale.mpDatabase = mpDatabase;
 				scale.scaleID = scaleID;
+				scale.CreateQueries();
 				scale.scaleModelName = scaleModelName;
 				// A new scale starts as MapClear; the Port setter below leaves MapClear unchanged.
 				scale.scaleStatus = ScaleStatus.MapClear;
