@@ -282,8 +282,8 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
 	
 		/// <summary>
 		/// Departments are processed in order of reload type: full reload first, then nulling, then
-		/// the rest. Nulling departments are passed with ReloadType.None, so they read only rows
-		/// changed since the last bound, like the remaining departments.
+		/// the rest. Nulling departments are passed with ReloadType.Nulling, so they read all alive
+		/// linked texts, like full reload departments.
 		/// </summary>
 		public void PrepareScaleTxtEx() 
 		{
@@ -291,7 +291,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager.Parser
 			PrepareScaleETxtEx(GetModifyDeps(ReloadType.Full), ReloadType.Full);
 
 			// дальше с обнуляемыми...
-			PrepareScaleETxtEx(GetModifyDeps(ReloadType.Nulling), ReloadType.None);
+			PrepareScaleETxtEx(GetModifyDeps(ReloadType.Nulling), ReloadType.Nulling);
 			
 			// потом с остальными...
 			PrepareScaleETxtEx(GetModifyDeps(ReloadType.None), ReloadType.None);
