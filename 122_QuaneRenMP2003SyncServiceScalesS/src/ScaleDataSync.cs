@@ -862,6 +862,7 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
                     this.SetError(null);
                     this.SetScaleError(0, ""); // no error with last sync
                 }
+                isSuccessful = true;
                 this.SendSyncInfo("");
                 return;
             } catch (ThreadAbortException) { // aborted
