@@ -267,8 +267,8 @@ namespace ScoPlugin.ReceiptWrapper
 
         /// <summary>
         /// Same as Payment but it never waits for the receipt to finish paying: messages are read
-        /// once, right after the terminal step. A cancel request also falls through to the
-        /// new-payment path below.
+        /// once, right after the terminal step. A cancel request does not send a new
+        /// payment.
         /// </summary>
         public virtual bool PaymentNotWhile(CashDeskPaymentType? paymentType, decimal sum, bool isCancel, out bool isPrintError, string certtificateCode = null)
         {
@@ -298,8 +298,9 @@ namespace ScoPlugin.ReceiptWrapper
                     }
                 }
             }
-                // This block runs even when isCancel is true, because there is no else branch
-                // here.
+            else
+            {
+                // This block runs only when isCancel is false.
                 var isZeroPayment = false;
                 if (paymentType != null)
                 {
@@ -329,6 +330,7 @@ namespace ScoPlugin.ReceiptWrapper
                     }
                     Receipt.Payment(new Money(sum * 100), null, null, null);
                 }
+            }
             Thread.Sleep(500);
             if (!string.IsNullOrEmpty(certtificateCode))
             {
