@@ -92,7 +92,7 @@ namespace QuaneRen.Devices.Forms
 
 				if ((PortType)this.portTypeComboBox.SelectedItem != value.Type)
 				{
-                    this.portTypeComboBox.SelectedValue = value.Type;
+                    this.portTypeComboBox.SelectedItem = value.Type;
 				}
 				switch (value.Type)
 				{
@@ -258,7 +258,8 @@ namespace QuaneRen.Devices.Forms
 
 		private void portTypeComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if ((PortType)this.portTypeComboBox.SelectedItem != this.CurrentPort.Type)
+			if (this.portTypeComboBox.SelectedItem != null
+				&& (PortType)this.portTypeComboBox.SelectedItem != this.CurrentPort.Type)
 			{
 				CurrentPort = new Port((PortType)this.portTypeComboBox.SelectedItem);
 			}
