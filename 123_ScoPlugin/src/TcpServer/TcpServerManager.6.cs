@@ -87,11 +87,10 @@ namespace ScoPlugin.TcpServer
                                 {
                                     // The answer is applied, cleared so the recursive call cannot
                                     // reuse it, and validation runs again; the recursive call's
-                                    // result is not returned, so this call goes on to create a
-                                    // Sale receipt.
+                                    // result is returned as this call's result.
                                     _curentReceipt.ResetReceiptError(param.QuestionResult.Value);
                                     param.QuestionResult = null;
-                                    ReceiptStateValidate(param);
+                                    return ReceiptStateValidate(param);
                                 }
                                 else
                                 {
@@ -140,7 +139,7 @@ namespace ScoPlugin.TcpServer
                             {
                                 _curentReceipt.ResetReceiptError(param.QuestionResult.Value);
                                 param.QuestionResult = null;
-                                ReceiptStateValidate(param);
+                                return ReceiptStateValidate(param);
                             }
                             else
                             {
@@ -188,7 +187,7 @@ namespace ScoPlugin.TcpServer
                                     {
                                         _curentReceipt.ResetReceiptError(param.QuestionResult.Value);
                                         param.QuestionResult = null;
-                                        ReceiptStateValidate(param);
+                                        return ReceiptStateValidate(param);
                                     }
                                     else
                                     {
@@ -228,7 +227,7 @@ namespace ScoPlugin.TcpServer
                                 {
                                     _curentReceipt.ResetReceiptError(param.QuestionResult.Value);
                                     param.QuestionResult = null;
-                                    ReceiptStateValidate(param);
+                                    return ReceiptStateValidate(param);
                                 }
                                 else
                                 {
