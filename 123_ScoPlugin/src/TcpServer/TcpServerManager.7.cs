@@ -557,9 +557,15 @@ namespace ScoPlugin.TcpServer
                                 throw new ScoPlugin.Exceptions.ScoException(ScoPlugin.Common.BaseTypes.Enums.ErrorType.Base, GetErrorMessage());
                             }
                             _curentReceipt.CurentReceiptItem.IsTare = true;
-                            // Add is used here without a key check, so a packaging ItemId that is
-                            // already present throws ArgumentException.
-                            dictionary.Add(_curentReceipt.CurentReceiptItem.ItemId, new QuaneRen.Globals.Units.Quantity(1m, QuaneRen.Globals.Units.Quantity.QuantityTypes.Piece));
+                            // A packaging ItemId that is already present has its quantity summed.
+                            if (dictionary.ContainsKey(_curentReceipt.CurentReceiptItem.ItemId))
+                            {
+                                dictionary[_curentReceipt.CurentReceiptItem.ItemId] += new QuaneRen.Globals.Units.Quantity(1m, QuaneRen.Globals.Units.Quantity.QuantityTypes.Piece);
+                            }
+                            else
+                            {
+                                dictionary.Add(_curentReceipt.CurentReceiptItem.ItemId, new QuaneRen.Globals.Units.Quantity(1m, QuaneRen.Globals.Units.Quantity.QuantityTypes.Piece));
+                            }
                         }
                     }
                     else
