@@ -71,11 +71,11 @@ namespace ScoPlugin.TcpServer
 
             if (value != null)
             {
-                // Both flags are set to the inverse of IsNotPrint, so they always change together.
-                // IsNotPrint = true sets both to false.
+                // IsPrintToQrLink is set to the inverse of IsNotPrint and IsNotPrinting follows it.
+                // IsNotPrint = true sets IsPrintToQrLink to false and IsNotPrinting to true.
                 bool isNotPrinting = Convert.ToBoolean(value);
                 this._curentReceipt.IsPrintToQrLink = !isNotPrinting;
-                this._curentReceipt.IsNotPrinting = !isNotPrinting;
+                this._curentReceipt.IsNotPrinting = isNotPrinting;
             }
 
             return result;
