@@ -742,6 +742,7 @@ namespace QuaneRen.Globals.PrintService.Templates.Cheque
 				return;
 			}
 			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Binder = new ChequeBasePosition.PositionBinder();
 			using (MemoryStream stream = new MemoryStream(data))
 			{
 				this.chequeItemPositions = formatter.Deserialize(stream) as List<GroupItem>;
