@@ -447,6 +447,8 @@ namespace QuaneRen.MP2003.DocManager.Forms
         }
         private void ctlBarcodeRequest_MouseDoubleClick(object sender, MouseEventArgs e)
         {
+            if (!btnEditRequest.Enabled)
+                return;
             OnEditRequest();
         }
         #endregion
