@@ -274,6 +274,8 @@ namespace QuaneRen.MP2003.DocManager.Forms
 
 		private void ctlCompanyRequest_DoubleClick(object sender, EventArgs e)
 		{
+			if (!btnEditRequest.Enabled)
+				return;
 			OnEditRequest();
 		}
 
