@@ -300,7 +300,7 @@ namespace OplatiBank
         {
             if (_isBlockDiscount)
             {
-                if ((decimal)(CashDeskDomainService.GetUniqueInstance().Slots?.CurrentReceipt.TotalDiscount.DecimalAmount ?? 0) > 0)
+                if ((decimal)(CashDeskDomainService.GetUniqueInstance().Slots?.CurrentReceipt?.TotalDiscount.DecimalAmount ?? 0) > 0)
                 {
                     throw new DeviceException("Чек содержит скидки. Использование типа оплаты запрещено.");
                 }
