@@ -403,7 +403,7 @@ namespace QuataRa
                 if (_isBlockDiscount)
                 {
                     var slots = CashDeskDomainService.GetUniqueInstance().Slots;
-                    var discount = slots?.CurrentReceipt.TotalDiscount.DecimalAmount ?? decimal.Zero;
+                    var discount = slots?.CurrentReceipt?.TotalDiscount.DecimalAmount ?? decimal.Zero;
                     if (discount > decimal.Zero)
                     {
                         throw new DeviceException(
