@@ -622,7 +622,7 @@ namespace GarvaNix
                     // Reads the receipt open on the till right now. No slots counts as no
                     // discount, and any discount above zero refuses card payment before the bank
                     // is contacted.
-                    decimal totalDiscount = CashDeskDomainService.GetUniqueInstance().Slots?.CurrentReceipt.TotalDiscount.DecimalAmount ?? 0m;
+                    decimal totalDiscount = CashDeskDomainService.GetUniqueInstance().Slots?.CurrentReceipt?.TotalDiscount.DecimalAmount ?? 0m;
                     if (totalDiscount > 0)
                     {
                         throw new DeviceException("Чек содержит скидки. Использование типа оплаты запрещено.");
