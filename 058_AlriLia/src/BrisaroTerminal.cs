@@ -730,7 +730,7 @@ namespace AlriLia
                 if (_isBlockDiscount)
                 {
                     var slotManager = CashDeskDomainService.GetUniqueInstance().Slots;
-                    if (slotManager?.CurrentReceipt.TotalDiscount.DecimalAmount > Decimal.Zero)
+                    if (slotManager?.CurrentReceipt?.TotalDiscount.DecimalAmount > Decimal.Zero)
                     {
                         throw new DeviceException("Чек содержит скидки. Использование типа оплаты запрещено.");
                     }
