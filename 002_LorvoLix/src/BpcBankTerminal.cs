@@ -260,8 +260,8 @@ namespace LorvoLix
                 if (_isBlockDiscount)
                 {
                     var slotManager = CashDeskDomainService.GetUniqueInstance().Slots;
-                    // Without a slot manager the discount counts as zero and the payment goes on.
-                    var totalDiscount = slotManager == null ? 0 : slotManager.CurrentReceipt.TotalDiscount.DecimalAmount;
+                    // Without a slot manager or a receipt the discount counts as zero and the payment goes on.
+                    var totalDiscount = slotManager?.CurrentReceipt?.TotalDiscount.DecimalAmount ?? 0;
                     if (totalDiscount > 0)
                     {
                         throw new DeviceException("Чек содержит скидки. Использование типа оплаты запрещено.");
