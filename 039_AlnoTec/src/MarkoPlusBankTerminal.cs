@@ -78,9 +78,10 @@ namespace AlnoTec
 
         public void Close()
         {
-            // Throws if Open was never called, because _bank is still null. _isOpen is not reset
-            // here.
-            _bank.Dispose();
+            // Does nothing to the bank if Open was never called or Close already ran.
+            _bank?.Dispose();
+            _bank = null;
+            _isOpen = false;
         }
 
         public QuaneRen.Globals.Parameter[] GetParameters(PortType portType)
@@ -268,7 +269,7 @@ namespace AlnoTec
                 {
                     QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService.ReceiptSlots receipt = QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.CashDeskDomainService.GetUniqueInstance().Slots;
                     // If Slots is null the check is skipped and the payment goes ahead.
-                    if (receipt?.CurrentReceipt.TotalDiscount.DecimalAmount > 0)
+                    if (receipt?.CurrentReceipt?.TotalDiscount.DecimalAmount > 0)
                     {
                         throw new DeviceException("Чек содержит скидки. Использование типа оплаты запрещено.");
                     }
