@@ -27,7 +27,10 @@ namespace AlnoTec
                 if (responseCode.NotDefined || responseCode.ToAutoCancel)
                     ErrorInitial(ref transactionResult, "Ошибка! Результат операции не определен. Операция не выполнена!");
                 else if (responseCode.Approved)
-                    transactionResult.Result = TransactionResultTypeEnum.Success;
+                {
+                    if (responseCode.MatchTags)
+                        transactionResult.Result = TransactionResultTypeEnum.Success;
+                }
                 else
                     ErrorInitial(ref transactionResult, $"Ошибка! Отказано! Операция не выполнена!{"Код " + responseCode.B9Code + " : " + responseCode.VisualHostResponse}");
 
