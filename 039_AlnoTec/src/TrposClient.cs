@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Timers;
@@ -77,10 +78,18 @@ namespace AlnoTec
             if (_clientSocket.Connected)
             {
                 byte[] receiveBytes = new byte[65536];
-                // A single Receive call with a 64 KB buffer; a reply split across TCP segments
-                // comes back only partially.
-                int bytesRec = _clientSocket.Receive(receiveBytes);
-                return ChangeToCorrect(receiveBytes, bytesRec);
+                // The first Receive blocks for the reply; further reads take whatever else of it
+                // is already available on the socket.
+                using (var stream = new MemoryStream())
+                {
+                    int bytesRec;
+                    do
+                    {
+                        bytesRec = _clientSocket.Receive(receiveBytes);
+                        stream.Write(ChangeToCorrect(receiveBytes, bytesRec), 0, bytesRec);
+                    } while (bytesRec > 0 && _clientSocket.Available > 0);
+                    return stream.ToArray();
+                }
             }
             return new byte[0];
         }
