@@ -531,12 +531,13 @@ namespace SetOmniDiscount
 
         public void Open(Port port)
         {
+            IsOpen = _configuration != null;
         }
 
         public void Close()
         {
-            // Open does nothing, so once closed the terminal stays closed unless IsOpen is set
-            // again from outside.
+            // Open makes the terminal usable again only if the constructor loaded its
+            // configuration.
             IsOpen = false;
         }
 
