@@ -21,6 +21,7 @@ namespace Caldavex
 			TransactionMode = 3
 		}
 		private bool _isOpen;
+		private bool _isConfigured;
 		private readonly DeviceApiClient _apiClient = new DeviceApiClient();
 		private string _bankName = "Бонусы Caldavex";
 		private string _bankMfo = string.Empty;
@@ -55,6 +56,7 @@ namespace Caldavex
 				}
 				var configString = System.Text.Encoding.UTF8.GetString(config, startIndex, count);
 				_apiClient.ConfigureFromXmlString(configString);
+				_isConfigured = true;
 				IsOpen = true;
 			}
 			catch (Exception)
@@ -456,11 +458,11 @@ namespace Caldavex
 		public PortType[] PortTypes { get { return new[] { PortType.Simulation }; } }
 		public void Open(Port port)
 		{
+			IsOpen = _isConfigured;
 		}
 		public void Close()
 		{
-			// Closing only clears the flag; the constructor is the only place that sets it back to
-			// true.
+			// Closing only clears the flag; Open sets it back to true.
 			IsOpen = false;
 		}
 		public Parameter[] GetParameters(PortType portType)
