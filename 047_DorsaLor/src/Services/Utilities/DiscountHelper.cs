@@ -25,14 +25,13 @@ namespace DorsaLor.Services.Utilities
 
             try
             {
-                // Any exception in this block is swallowed, so both names may stay null and later
-                // Trim or Split calls throw.
+                // Any exception in this block is swallowed; the names then stay empty.
                 _rootDiscountName = CashDeskDomainService.GetUniqueInstance().CurrentCashProfile.Parameters
                     .GetStringParameter(CashSPvg
-                        .DefaultDiscountSystem); //имя скидочной системы, которая запускается по умолчанию
+                        .DefaultDiscountSystem) ?? string.Empty; //имя скидочной системы, которая запускается по умолчанию
                 _childDiscountName = CashDeskDomainService.GetUniqueInstance().CurrentCashProfile.Parameters
                     .GetStringParameter(CashSPvg
-                        .ChildDiscountSystems); // имена скидочных системы, которые запускаются как дополнительные (если в чеке есть хотя бы одна позиция, на которую нельзя применить основную скидочную систему, то срабатывают дополнительные системы)
+                        .ChildDiscountSystems) ?? string.Empty; // имена скидочных системы, которые запускаются как дополнительные (если в чеке есть хотя бы одна позиция, на которую нельзя применить основную скидочную систему, то срабатывают дополнительные системы)
                 if (CashDeskDomainService.GetUniqueInstance().CurrentCashProfile.Parameters
                         .GetNumberParameter(CashPvg.EnableA1DiscountSystem).GetValueOrDefault() == 1
                 ) //использование A1Discount
