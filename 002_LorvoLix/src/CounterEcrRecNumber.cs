@@ -11,14 +11,17 @@ namespace LorvoLix
         private readonly AlnoTec.DataBase.IDbManager _dbManager; 
         internal CounterEcrRecNumber()
         {
-            // dbTypeCashDesk wins over dbType; any value other than MS SQL 2000 falls back to
-            // Firebird.
+            // dbTypeCashDesk wins over dbType; any value other than MS SQL 2000 or Postgres falls
+            // back to Firebird.
             if (FileSettings.IsParameterExist("dbTypeCashDesk"))
             {
                 switch (FileSettings.GetString("dbTypeCashDesk"))
                 {
                     case "dbMSSqlServer2000":
                         _dbManager = new AlnoTec.DataBase.MsSqlDbManager();
+                        break;
+                    case "dbPostgre":
+                        _dbManager = new AlnoTec.DataBase.PgSqlDbManager();
                         break;
                     default:
                         _dbManager = new AlnoTec.DataBase.FbDbManager();
