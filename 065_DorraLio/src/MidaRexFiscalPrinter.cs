@@ -91,10 +91,11 @@ namespace DorraLio
             _port = port;
             if (FileSettings.IsParameterExist("dbTypeCashDesk"))
             {
-                // Any "dbTypeCashDesk" value other than "dbMSSqlServer2000" selects Firebird.
+                // Any "dbTypeCashDesk" value other than "dbMSSqlServer2000" or "dbPostgre" selects Firebird.
+                string cashDeskDbType = FileSettings.GetString("dbTypeCashDesk");
                 this._dbManagerReoprt =
-                    FileSettings.GetString("dbTypeCashDesk") == "dbMSSqlServer2000" ? 
-                    (IDbManagerReport)new MsSqlDbManager() : new FbDbManager();
+                    cashDeskDbType == "dbMSSqlServer2000" ? 
+                    (IDbManagerReport)new MsSqlDbManager() : cashDeskDbType == "dbPostgre" ? (IDbManagerReport)new PgSqlDbManager() : new FbDbManager();
             }
             else if (FileSettings.IsParameterExist("dbType"))
             {
