@@ -451,7 +451,7 @@ namespace QuaneRen.MP2003.Mask
 
 		private void defaultValue_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if(frontField.FieldType == (int)FieldTypeEnum.SingleInt)
+			if(!frontField.IsFieldTypeNull() && frontField.FieldType == (int)FieldTypeEnum.SingleInt)
 			{
 				// Character 8 is frontspace, kept so digits can be deleted.
 				if((e.KeyChar >= '0' && e.KeyChar <= '9') || e.KeyChar == 8)
@@ -467,7 +467,7 @@ namespace QuaneRen.MP2003.Mask
 
 		private bool CheckData()
 		{
-			if(frontField.FieldType == (int)FieldTypeEnum.SingleInt && useDefault.Checked && !defaultIsEmpty.Checked)
+			if(!frontField.IsFieldTypeNull() && frontField.FieldType == (int)FieldTypeEnum.SingleInt && useDefault.Checked && !defaultIsEmpty.Checked)
 			{
 				try
 				{
