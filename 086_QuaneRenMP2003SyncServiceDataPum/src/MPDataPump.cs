@@ -1848,7 +1848,7 @@ namespace QuaneRen.MP2003.SyncService.DataPump
 
                 // A stopped thread cannot be restarted, so a new one is created. The flags are
                 // reset before Start so the new loop does not see a stale termination.
-                if (thread == null || thread.ThreadState == ThreadState.Stopped)
+                if (thread == null || (thread.ThreadState & ThreadState.Stopped) != 0)
                 {
                     thread = new Thread(new ThreadStart(Execute));
                 }
