@@ -1318,7 +1318,7 @@ namespace QuaneRen.MP2003.SyncService.DataSyncClient {
 				throw new DataSyncClientException(logString);
 			}
 			if (thread == null
-				|| thread.ThreadState == ThreadState.Stopped) {
+				|| (thread.ThreadState & ThreadState.Stopped) != 0) {
 				thread = new Thread(Execute);
 			}
 			if (thread != null && !thread.IsAlive) {
