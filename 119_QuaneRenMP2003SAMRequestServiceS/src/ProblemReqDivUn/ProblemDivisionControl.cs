@@ -119,9 +119,9 @@ namespace QuaneRen.MP2003.SAMRequestService.SAMRequestServicePlugin.ProblemReqDi
                     return 1;
                 
                 case 4:  //  description
-                    // A null Message sorts before any text, and the comparison follows the current
+                    // A null description sorts before any text, and the comparison follows the current
                     // culture.
-                    return String.Compare(x.Message, y.Message);
+                    return String.Compare(x.ProblemTypeDescription, y.ProblemTypeDescription);
 
                 default:
                     break;
