@@ -703,7 +703,7 @@ namespace ScoPlugin.ReceiptWrapper
 		}
 
 		/// <summary>
-		/// Returns true even when no item has the given id.
+		/// Returns false with an error message when no item has the given id.
 		/// </summary>
 		internal virtual bool CancelReceiptItem(int itemId, TxtBinInfo txtBinInfo)
 		{
@@ -723,7 +723,9 @@ namespace ScoPlugin.ReceiptWrapper
 
 				}
             }
-			return true;
+			LastMessageType = ActionMessageType.Error;
+			LastMessage = "Товар не найден";
+			return false;
         }
 		#region Cancel Receipt
 		public virtual bool CancelReceipt(out bool isQuestion)
