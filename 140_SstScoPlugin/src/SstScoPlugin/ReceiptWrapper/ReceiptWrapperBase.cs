@@ -811,8 +811,9 @@ namespace SstScoPlugin.ReceiptWrapper
                     return true;
                 }
             }
-            // An id that is not found still returns true and changes nothing.
-            return true;
+            LastMessageType = ActionMessageType.Error;
+            LastMessage = "Товар не найден";
+            return false;
         }
 
         /// <summary>
