@@ -75,5 +75,44 @@ namespace BankTerminals.Tests
 				}
 			}
 		}
+
+		[Fact]
+		public void ADeclinedDayCloseKeepsTheOperationsOfTheDay()
+		{
+			Till.Ensure();
+			int printerPort = Till.FreePort();
+			using (StandInProcess terminal = new StandInProcess("PosUdpTerminal.exe", "0", printerPort.ToString()))
+			{
+				int port = terminal.Port();
+				IBankTerminal driver = Till.Driver("BRISARO", 6, BankTerminalHelper.BankTerminalTransactionModeToString(BankTerminalTransactionMode.All),
+					5, "BRISARO-1", 8, printerPort, 9, 10, 3, 1000, 13, 300, 10, "Да");
+				List<MessageEventArgs> printed = new List<MessageEventArgs>();
+				driver.PrintMessage += delegate(object sender, MessageEventArgs e) { lock (printed) printed.Add(e); };
+				driver.Init(1, 5, 933, 1);
+				driver.Open(new Port(PortType.TCP, port, "127.0.0.1"));
+				try
+				{
+					PaymentParameters paid = driver.ExecuteTransaction(new Money(2500L), null, TransactionType.Payment, NoExt, 25m, 933, 2);
+					terminal.WaitFor("SALE ");
+
+					// the terminal is busy and does not close the day
+					terminal.Send("busy");
+					terminal.WaitFor("OK busy");
+					Assert.StartsWith("2|Смена не закрыта", (string)driver.ExecuteUserCommand(4, null));
+					// the day is still open: its register still lists the sale
+					lock (printed)
+						printed.Clear();
+					driver.ExecuteUserCommand(2, null);
+					lock (printed)
+						Assert.Contains(printed, e => e.Message.Contains("RRN:" + paid.RCode));
+
+					Assert.Equal("0|Смена по банку закрыта успешно.", driver.ExecuteUserCommand(4, null));
+				}
+				finally
+				{
+					driver.Close();
+				}
+			}
+		}
 	}
 }
