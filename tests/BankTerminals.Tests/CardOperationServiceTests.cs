@@ -68,5 +68,19 @@ namespace BankTerminals.Tests
 				driver.Close();
 			}
 		}
+
+		[Fact]
+		public void AWrongPasswordEndsTheOpenInDeviceException()
+		{
+			Till.Ensure();
+			using (StandInProcess service = new StandInProcess("CardOperationService.exe", "0", "kassa5", "secret"))
+			{
+				int port = service.Port();
+				IBankTerminal driver = Till.Driver("zpos_escat_bel", 2, BankTerminalHelper.BankTerminalTransactionModeToString(BankTerminalTransactionMode.Payment),
+					4, "Да", 6, "kassa5", 7, "wrong");
+				driver.Init(1, 5, 933, 1);
+				Assert.Throws<DeviceException>(() => driver.Open(new Port(PortType.TCPIP, port, "127.0.0.1")));
+			}
+		}
 	}
 }
