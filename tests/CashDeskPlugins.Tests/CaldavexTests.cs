@@ -126,5 +126,40 @@ namespace CashDeskPlugins.Tests
 				till.Stop();
 			}
 		}
+
+		[Fact]
+		public void TheGiftCardTerminalPaysAgainAfterItIsClosedAndOpened()
+		{
+			Service.SetBonuses(GiftCard, 300m);
+			Till till = Till.Start(Database.Value);
+			try
+			{
+				IBankTerminal driver = (IBankTerminal)DeviceInfo.GetDriver(DeviceType.BankTerminal, GiftTerminal);
+				IDevice device = (IDevice)driver;
+				device.Close();
+				device.Open(device.DefaultPort);
+				driver.StatusMessage += delegate(object sender, MessageEventArgs e)
+				{
+					if (e.Message == "Введите подарочный сертификат!")
+						driver.VirtualPort(GiftCard);
+				};
+
+				Receipt receipt = new Receipt(till, Receipt.ReceiptType.Sale, 0);
+				Assert.True(receipt.AddReceiptItem(Cake, null, ArticleInputType.Scanner, false, true));
+				Assert.True(receipt.AddReceiptItem(Cake, null, ArticleInputType.Scanner, false, true));
+				receipt.ReceiptEnvironment[Caldavex.CaldavexHelper.CaldavexPurchaseIdKey] = "purchase-3";
+
+				PaymentParameters paid = driver.ExecuteTransaction(new Money(20000), null, TransactionType.Payment, NoExt, 200m, 933, 2);
+				Assert.Equal(100m, Service.Balance(GiftCard));
+				driver.ExecuteTransaction(paid.Summa, paid, TransactionType.PaymentRollback, NoExt, 200m, 933, 2);
+				Assert.Equal(300m, Service.Balance(GiftCard));
+
+				Assert.True(receipt.Payment(new Money(50000), null, null, null));
+			}
+			finally
+			{
+				till.Stop();
+			}
+		}
 	}
 }
