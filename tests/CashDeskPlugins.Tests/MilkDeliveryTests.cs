@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using MilkDeliveryServer;
 using CustomDiscount.MilkDelivery;
 using QuaneRen.Globals.Units;
@@ -72,6 +73,42 @@ namespace CashDeskPlugins.Tests
 			// group, pack, quantity in steps (no step given: 1000 a piece), a line each
 			Assert.Equal("4,10,1000|4,10,1000", sent["Articles"]);
 			Assert.Empty(Directory.GetFiles("MilkDeliveryReceiptItem", "*.rec"));
+		}
+
+		[Fact]
+		public void CountsOfTheFormerClientAreNotKeptWhenTheNewClientsRequestFails()
+		{
+			MilkDeliveryService own = new MilkDeliveryService(0);
+			own.AddPurchase("5", 4, 2000);
+			// a till started afresh on its own previous-purchases server: the domain's discount module is made anew
+			FieldInfo libName = typeof(CashDeskDomainService).GetField("discountLibName", BindingFlags.NonPublic | BindingFlags.Instance);
+			libName.SetValue(CashDeskDomainService.GetUniqueInstance(), null);
+			Till till = Till.Start(new CashDeskDatabase("qr_plug_milk_failed", Till.Rows(
+				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.DiscountName + ", 'MilkDeliveryDiscount')",
+				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.ChildDiscountName + ", 'Стандартная скидка')",
+				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.OLEStorage + ", '127.0.0.1:" + own.Port + "')",
+				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (1, 100, 'Молоко', 'Молоко', 4, NULL)",
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID) VALUES (10, 1, 'бут.', 1, 1)",
+				"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (1, '" + Milk + "', 10)",
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (10, 1, 5000, 0)")));
+			try
+			{
+				Receipt receipt = new Receipt(till, Receipt.ReceiptType.Sale, 0);
+				receipt.ReceiptDiscount = new DiscValues(0, "Клиент", string.Empty, string.Empty, string.Empty, string.Empty, false) { Client = new Client(5, 1, null) };
+				Assert.True(receipt.AddReceiptItem(Milk, null, ArticleInputType.Scanner, false, true));
+				Assert.Equal(2000, ((Hashtable)receipt.ReceiptTmpEnvironment[OldItems])[4]);
+
+				// the server is gone when another client comes onto the receipt
+				own.Dispose();
+				receipt.ReceiptDiscount = new DiscValues(0, "Клиент", string.Empty, string.Empty, string.Empty, string.Empty, false) { Client = new Client(6, 1, null) };
+				Assert.True(receipt.AddReceiptItem(Milk, null, ArticleInputType.Scanner, false, true));
+				Assert.False(receipt.ReceiptTmpEnvironment.ContainsKey(OldItems));
+			}
+			finally
+			{
+				till.Stop();
+				libName.SetValue(CashDeskDomainService.GetUniqueInstance(), null);
+			}
 		}
 	}
 }
