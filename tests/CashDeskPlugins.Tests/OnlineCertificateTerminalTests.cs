@@ -131,6 +131,43 @@ namespace CashDeskPlugins.Tests
 		}
 
 		[Fact]
+		public void APaymentWhoseSecondCertificateFailsLeavesTheFirstUncharged()
+		{
+			CertificateGate.Execute("INSERT INTO CERTIFICATE (CERTKEY, CERTSUM, LOCKED) VALUES ('CERT-P1', 30000, 0), ('CERT-P2', 50000, 0)");
+			Till till = Till.Start(Database.Value);
+			try
+			{
+				OpenSession(till);
+				IBankTerminal driver = Terminal("7ED25E93-8458-4F43-8CB6-4AF7F1764FC6");
+				Receipt receipt = Sell(till, 2);
+				try
+				{
+					TransactionInfoParameter[] ext = driver.GetExtendedParameters(TransactionType.Deposit);
+					ext[0].Value = "CERT-P1";
+					Assert.Throws<DeviceWarning>(() => driver.CheckExtendedParameters(ext, TransactionType.Deposit));
+					ext[0].Value = "CERT-P2";
+					driver.CheckExtendedParameters(ext, TransactionType.Deposit);
+					// the second certificate is gone from the service before the payment posts it
+					CertificateGate.Execute("DELETE FROM CERTIFICATE WHERE CERTKEY = 'CERT-P2'");
+
+					Assert.Throws<DeviceException>(() => driver.ExecuteTransaction(new Money(80000), null, TransactionType.Deposit, ext, 800m, Byn, 2));
+					Assert.Equal(0L, CertificateGate.Scalar("SELECT COUNT(*) FROM CERTPAYMENT WHERE CERTKEY = 'CERT-P1'"));
+				}
+				finally
+				{
+					receipt.CancelReceipt();
+				}
+				driver.Close();
+			}
+			finally
+			{
+				till.Stop();
+				CertificateGate.Execute("DELETE FROM CERTPAYMENT WHERE CERTKEY IN ('CERT-P1', 'CERT-P2')");
+				CertificateGate.Execute("DELETE FROM CERTIFICATE WHERE CERTKEY IN ('CERT-P1', 'CERT-P2')");
+			}
+		}
+
+		[Fact]
 		public void AnOnlineCertificateIsValidatedSoldAndItsSaleCancelled()
 		{
 			Till till = Till.Start(new CashDeskDatabase("qr_pay_cert044", Till.Rows(
@@ -197,6 +234,52 @@ namespace CashDeskPlugins.Tests
 				finally
 				{
 					nulabel.CancelReceipt();
+				}
+				driver.Close();
+			}
+			finally
+			{
+				till.Stop();
+			}
+		}
+
+		[Fact]
+		public void SelfCheckoutWaitsForTheScanAgainAfterAStoppedPayment()
+		{
+			Till till = Till.Start(Database.Value);
+			try
+			{
+				OpenSession(till);
+				IBankTerminal driver = Terminal("7ED25E93-8458-4F43-8CB6-4AF7F1764F16");
+				bool stop = true;
+				driver.StatusMessage += delegate(object sender, MessageEventArgs e)
+				{
+					if (e.Message != "Отсканируйте сертификат!")
+						return;
+					if (stop)
+						driver.Stop();
+					else
+						// scanned while the terminal waits for it
+						new System.Threading.Thread(delegate()
+						{
+							System.Threading.Thread.Sleep(300);
+							driver.VirtualPort("CERT-C");
+						}).Start();
+					stop = false;
+				};
+
+				Receipt receipt = Sell(till, 2);
+				try
+				{
+					Assert.Equal("Операция прервана",
+						Assert.Throws<DeviceException>(() => driver.ExecuteTransaction(new Money(80000), null, TransactionType.Pay, NoExt, 800m, Byn, 2)).Message);
+					// the next payment is not stopped: the scanned certificate is checked
+					Assert.Equal("На сертификате недостаточно средств!",
+						Assert.Throws<DeviceException>(() => driver.ExecuteTransaction(new Money(80000), null, TransactionType.Pay, NoExt, 800m, Byn, 2)).Message);
+				}
+				finally
+				{
+					receipt.CancelReceipt();
 				}
 				driver.Close();
 			}
