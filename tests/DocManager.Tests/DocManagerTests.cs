@@ -660,6 +660,80 @@ namespace DocManager.Tests
 		}
 
 		[Fact]
+		public void ArticleRequestWithoutASaleAreaIsRefusedWithAWarningAndTheFormStaysOpen()
+		{
+			SellerDb.UseDatabase(SellerDb.DbName);
+			NewFormManager();
+			bool filled = false, okClicked = false;
+			List<string> messages = new List<string>();
+			using (Session session = OpenSession())
+			using (DialogDriver driver = new DialogDriver(delegate(Form form)
+				{
+					if (form is ArtRequestForm && okClicked)
+					{
+						messages.Add("ArtRequestForm stayed open");
+						Click(form, "btnCancel");
+						return true;
+					}
+					if (form is ArtRequestForm)
+					{
+						filled = true;
+						form.Controls.Find("ctlArtCode", true)[0].Text = "556";
+						form.Controls.Find("ctlArtName", true)[0].Text = "Ryazhenka";
+						Click(form, "btnArtGrp");
+						// No sale area picked: OK must be refused, not end in an error.
+						okClicked = true;
+						Click(form, "btnOK");
+						return true;
+					}
+					return false;
+				}))
+			// What opens while the driver above is busy in its tick: the group's picker, the warning, an error dialog.
+			using (DialogDriver pickers = new DialogDriver(delegate(Form form)
+				{
+					if (IsMessageBox(form))
+					{
+						messages.Add(MessageText(form));
+						form.Close();
+						return true;
+					}
+					if (form.GetType().Name.Contains("Exception"))
+					{
+						messages.Add(form.GetType().Name);
+						form.Close();
+						return true;
+					}
+					if (!(form is GrpForm))
+						return false;
+					TreeView tree = (TreeView)form.Controls.Find("ctlGrp", true)[0];
+					if (tree.Nodes.Count == 0)
+						return false;
+					tree.SelectedNode = tree.Nodes[0];
+					Click(form, "btnOK");
+					return true;
+				}))
+			{
+				FormManager manager = FormManager.GetUniqueInstance();
+				Form main = manager.GetMainForm().Form;
+				main.Show();
+				try
+				{
+					manager.ShowArticleRequest();
+					ArtRequestRegistryForm registry = main.MdiChildren.OfType<ArtRequestRegistryForm>().Single(f => f.Visible);
+					((ToolStripButton)registry.Controls.OfType<ToolStrip>().Single().Items["btnNewRequest"]).PerformClick();
+
+					Assert.True(filled);
+					Assert.Equal(new[] { "Не выбрана торговая точка", "ArtRequestForm stayed open" }, messages);
+					Assert.DoesNotContain(ArtRequest.LoadToSend(session), r => r.ArtName == "Ryazhenka");
+				}
+				finally
+				{
+					main.Close();
+				}
+			}
+		}
+
+		[Fact]
 		public void PrintInvoiceWritesNumberDateSupplierAndBothRows()
 		{
 			SellerDb.UseDatabase(SellerDb.DbName);
