@@ -221,6 +221,53 @@ namespace FiscalRegisters.Tests
 			}
 		}
 
+		/// <summary>Issue 82: a sale paid partly by card; 065's cashier report takes the card off the waybill remainder.</summary>
+		[Fact]
+		public void TheCashierReportCountsACardPaymentOnlyOnce()
+		{
+			using (TsrvServer register = TsrvClientsTests.StartRegister(false))
+			{
+				DbFile = "/var/tmp/quaneren-fb/data/qr_fisc2_cashiers.fdb";
+				CreateTill(register);
+				string settings;
+				CashDeskDomainService service = OpenTill(out settings);
+				try
+				{
+					service.Login("111", null);
+					TestDomain ui = new TestDomain();
+					DateTime start = DateTime.Now.AddMinutes(-1);
+
+					Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 0);
+					Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+					Assert.True(receipt.AddReceiptItem(Barcode, null, ArticleInputType.Scanner, false, true));
+					Assert.True(receipt.AddReceiptItem(Barcode2, null, ArticleInputType.Scanner, false, true));
+					// 152.50: 52.50 in cash, 100.00 by card
+					receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
+					Assert.True(receipt.Payment(new Money(5250), null, null, null));
+					receipt.CurrentPaymentType = CashDeskPaymentType.Card;
+					Assert.True(receipt.Payment(new Money(10000), null, null, null));
+					Assert.Empty(ui.Messages);
+					Assert.True(receipt.IsClosed);
+
+					IFiscalPrinter printer = DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter;
+					printer.PrintExtReport(2, new DateTime[] { start, DateTime.Now.AddMinutes(1) });
+
+					string[] printed = register.Printed;
+					Assert.Contains(printed, l => l.Contains("Оборот:") && l.TrimEnd().EndsWith(" 152.50"));
+					Assert.Contains(printed, l => l.Contains("Наличные:") && l.TrimEnd().EndsWith(" 52.50"));
+					// the card's 100.00 is not counted again as a waybill remainder (labelled as cash)
+					Assert.DoesNotContain(printed, l => l.Contains("Наличные:") && l.TrimEnd().EndsWith(" 100.00"));
+					Assert.DoesNotContain(printed, l => l.Contains("ВСЕГО НАЛИЧНЫЕ") && l.TrimEnd().EndsWith(" 100.00"));
+				}
+				finally
+				{
+					service.Logout();
+					DeviceManager.GetUniqueInstance().Close();
+					FileSettings.Init(settings + ".none");
+				}
+			}
+		}
+
 		/// <summary>Issue 31 job 4: the till's sale on 064 (the v1 register) closes with the register's number.</summary>
 		[Fact]
 		public void TheTillsSaleOnTheV1RegisterClosesWithItsNumber()
