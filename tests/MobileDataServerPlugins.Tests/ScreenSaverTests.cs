@@ -149,5 +149,29 @@ namespace MobileDataServerPlugins.Tests
 				client.Close();
 			}
 		}
+
+		[Fact]
+		public void AFileListAskedForDuringAFileDownloadIsSent()
+		{
+			SocketClient client = new SocketClient(new SocketClient.Params("127.0.0.1", fixture.Port));
+			client.Connect();
+			try
+			{
+				stream = client.GetStream();
+				Exchange(Request(RcptScrSvrDataTypeEnum.eGetFileList, 0));
+				byte[] chunk = Exchange(DataPackParserDirSync.CreateFileReqPacket(PacketOperEnum.eReceiptScrSaver,
+					(int)RcptScrSvrDataTypeEnum.eGetFile, "big.jpg", Encoding));
+				Assert.False(DataCommonPackParser.GetIsEof(chunk).Value);
+
+				byte[] list = Exchange(Request(RcptScrSvrDataTypeEnum.eGetFileList, 0));
+				Assert.Equal((int)RcptScrSvrDataTypeEnum.eFileList, DataCommonPackParser.GetDataType(list).Value);
+				PacketFieldProp[] props;
+				Assert.Equal(2, TableDataParser.ReadRecordSet(list, DataCommonPackParser.Size, Encoding, out props).Length);
+			}
+			finally
+			{
+				client.Close();
+			}
+		}
 	}
 }
