@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using QuaneRen.MP2003.WebGate;
 using Xunit;
 
@@ -47,6 +50,20 @@ namespace WebGate.Tests
 			HttpWebResponse response = fixture.Get("/" + InactivePlugin.Id + "/x", out body);
 			Assert.Equal(400, (int)response.StatusCode);
 			Assert.Contains(InactivePlugin.Id, body);
+		}
+
+		[Fact]
+		public void PostWithAnEmptyBodyIsAnswered()
+		{
+			using (TcpClient client = new TcpClient("127.0.0.1", fixture.Port))
+			{
+				client.ReceiveTimeout = 10000;
+				byte[] request = Encoding.ASCII.GetBytes("POST /" + Guid.NewGuid() + "/x HTTP/1.1\r\nHost: 127.0.0.1\r\nContent-Length: 0\r\n\r\n");
+				client.GetStream().Write(request, 0, request.Length);
+				string status = new StreamReader(client.GetStream(), Encoding.ASCII).ReadLine();
+				Assert.StartsWith("HTTP/1.", status);
+				Assert.Contains("400", status);
+			}
 		}
 
 		[Fact]
