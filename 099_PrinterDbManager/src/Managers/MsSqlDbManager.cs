@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
@@ -814,13 +815,12 @@ namespace PrinterDbManager.Managers {
                             if (data != null && data.Length > 0 && data.Length%4 == 0) {
                                 int count = data.Length/4;
                                 for (int i = 0; i < count; i++) {
-                                    // int.Parse and decimal.Parse use the current culture, so
-                                    // whether "75.5" parses depends on the decimal separator of
-                                    // the machine running this code.
-                                    int id = int.Parse(data[i*4]);
-                                    decimal rate = decimal.Parse(data[i*4+1]);
-                                    decimal pay = decimal.Parse(data[i*4+2]);
-                                    decimal ret = decimal.Parse(data[i*4+3]);
+                                    // int.Parse and decimal.Parse use the invariant culture, so
+                                    // "75.5" parses whatever the machine's decimal separator is.
+                                    int id = int.Parse(data[i*4], CultureInfo.InvariantCulture);
+                                    decimal rate = decimal.Parse(data[i*4+1], CultureInfo.InvariantCulture);
+                                    decimal pay = decimal.Parse(data[i*4+2], CultureInfo.InvariantCulture);
+                                    decimal ret = decimal.Parse(data[i*4+3], CultureInfo.InvariantCulture);
 
                                     // A zero or negative paid amount is left out of PaymentInfo. A
                                     // currency id that repeats with a positive amount makes
