@@ -66,6 +66,35 @@ namespace PrintServer.Tests
 		}
 
 		/// <summary>
+		/// A stored printer whose driver is no longer in the drivers folder is left out, and the others still load, as the
+		/// service needs them at its start.
+		/// </summary>
+		[Fact]
+		public void PrinterWithoutItsDriverIsSkipped()
+		{
+			string drivers = Path.Combine(folder, "drivers");
+			Directory.CreateDirectory(drivers);
+			string emuDll = typeof(QuaneRen.Devices.Printers.FiscalEmu.FiscalPrinterEmu).Assembly.Location;
+			File.Copy(emuDll, Path.Combine(drivers, Path.GetFileName(emuDll)));
+			string file = Path.Combine(folder, "PrintServer.xml");
+
+			IPrinterParametersManager manager = Load(file, drivers);
+			IFiscalPrinter[] available = manager.GetAvailablePrinters();
+			IFiscalPrinter emu = available.First(p => p.GetType().Name == "FiscalPrinterEmu");
+			IFiscalPrinter pks = available.First(p => p.GetType().Name == "FiscalPrinterEmuPks");
+			Guid kitchen = Guid.NewGuid();
+			manager.AddPrinter(new PrinterInfo(kitchen, "Kitchen", new Port(PortType.COM, 3), emu));
+			manager.AddPrinter(new PrinterInfo(Guid.NewGuid(), "Bar", new Port(PortType.COM, 4), pks));
+			((SettingsManager)manager).Save();
+			// the Bar printer's driver has gone from the folder
+			File.WriteAllText(file, File.ReadAllText(file).Replace(pks.DeviceName, "Removed.Driver"));
+
+			PrinterInfo saved = Load(file, drivers).GetRegisteredPrinters().Single();
+			Assert.Equal(kitchen, saved.Id);
+			Assert.Equal(emu.DeviceName, saved.Printer.DeviceName);
+		}
+
+		/// <summary>
 		/// Service options and the FileSettings entries of the same file survive each other's writes.
 		/// </summary>
 		[Fact]
