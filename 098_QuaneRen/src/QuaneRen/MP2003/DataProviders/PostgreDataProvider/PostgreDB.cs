@@ -2073,7 +2073,7 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 				maxPoolSize = conParam[DBConst.maxPoolSize].ToString();
 			}
 
-			return string.Format("User ID={1}; Password={2}; Database={0}; Pooling=true; MINPOOLSIZE = 1; MAXPOOLSIZE = {6}; Host = {3}; Port = {4}; COMMANDTIMEOUT = 0;", conParam[DBConst.dbName], conParam[DBConst.login], conParam[DBConst.psw], saSrvPort[0], saSrvPort[1], usePool, maxPoolSize);
+			return string.Format("User ID={1}; Password=\"{2}\"; Database={0}; Pooling=true; MINPOOLSIZE = 1; MAXPOOLSIZE = {6}; Host = {3}; Port = {4}; COMMANDTIMEOUT = 0;", conParam[DBConst.dbName], conParam[DBConst.login], Convert.ToString(conParam[DBConst.psw]).Replace("\"", "\"\""), saSrvPort[0], saSrvPort[1], usePool, maxPoolSize);
 		}
 
 
