@@ -2107,9 +2107,9 @@ namespace QuaneRen.MP2003.DataProviders.OracleDataProvider
 
 			this.CheckConnParam(conParam);
 			// A bool is written as "True" or "False". For example: "Data Source=DB; User ID=U;
-			// Password=P;Pooling=True".
-			string cs = string.Format("Data Source={0}; User ID={1}; Password={2};Pooling={3}", 
-				conParam[DBConst.dbName], conParam[DBConst.login], conParam[DBConst.psw], usePool);
+			// Password="P";Pooling=True".
+			string cs = string.Format("Data Source={0}; User ID={1}; Password=\"{2}\";Pooling={3}", 
+				conParam[DBConst.dbName], conParam[DBConst.login], Convert.ToString(conParam[DBConst.psw]).Replace("\"", "\"\""), usePool);
 
 			return cs;
 		}
