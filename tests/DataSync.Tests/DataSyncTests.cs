@@ -122,6 +122,23 @@ namespace DataSync.Tests
 		}
 
 		[Fact]
+		public void ClientWithABlankSalesAreaIsRegisteredAsZeroAndPings()
+		{
+			IMPSyncMediator mediator = fixture.Connect();
+			System.Collections.Hashtable info = DataSyncFixture.ClientInfo(SystemType.Ether, " ", new Dictionary<int, int>());
+			mediator.RegClient("71", info);
+			try
+			{
+				Assert.True(mediator.IsClientRegistered("71", "0", Environment.MachineName));
+				Assert.Equal("0", mediator.Ping(info)[SyncConst.ClientInfo.Locked]);
+			}
+			finally
+			{
+				mediator.UnRegClient();
+			}
+		}
+
+		[Fact]
 		public void SameClientFromAnotherHostIsRefused()
 		{
 			IMPSyncMediator first = fixture.Connect();
