@@ -288,6 +288,24 @@ namespace SAManager.Tests
 			return id;
 		}
 
+		/// <summary>Issue 82: a profile whose calculator settings row holds no value opens and saves.</summary>
+		[Fact]
+		public void AProfileWithAnEmptyCalculatorSettingsRowOpens()
+		{
+			QuaneRen.MP2003.SAManager.GUI.SAManagerProfile.GetInstance().LoadSettings();
+			int id = AddProfile("Касса ТП-82", "8282");
+			fixture.Execute("INSERT INTO CASHPROFILEBPVG (CASHPROFILEID, CASHPROFILEBPVGKEY, CASHPROFILEBPVGVALUE) VALUES (" + id + ", " +
+				(int)CashBPvg.CalcSettings + ", NULL)");
+			DialogResult result;
+			List<string> messages = RunEditor(
+				delegate { return new UpdateCashProfileForm(fixture.Manager.CashProfileFormDomain.IUpdateCashProfileFormDomain, UserActionType.Modify, id); },
+				delegate(UpdateCashProfileForm form) { return Field<TextBox>(form, "adminPasswordTextBox").Text.Length > 0; },
+				delegate(UpdateCashProfileForm form) { },
+				out result);
+			Assert.Empty(messages);
+			Assert.Equal(DialogResult.OK, result);
+		}
+
 		/// <summary>Issue 46 job 1: a profile added while the list window is open shows in the list at once.</summary>
 		[Fact]
 		public void AProfileAddedShowsInTheOpenListAtOnce()
