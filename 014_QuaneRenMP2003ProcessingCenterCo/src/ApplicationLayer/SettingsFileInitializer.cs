@@ -136,9 +136,8 @@ namespace QuaneRen.MP2003.ProcessingCenter.ConsoleBase.ApplicationLayer
 				this);
 
 			// fileName keeps the original name, so defaults are written to a new file under that
-			// name while the damaged file keeps the tilde name. OnFileRenaming receives this
-			// new name.
-
+			// name while the damaged file keeps the tilde name. OnFileRenaming receives the
+			// tilde name.
 			//Creating new settings file
 			CreateNewFile(AppDomain.CurrentDomain.BaseDirectory + fileName);
 			SaveDefaultSettings();
