@@ -456,6 +456,15 @@ namespace ScoPlugin.TcpServer
 					throw new ScoException(ErrorType.Base, "Нет выбранного чека возврата!");
 				}
 
+				if (_curentReceipt.StartPayments.ContainsKey(param.PaymentKey))
+				{
+					if (_curentReceipt.IsPaymenting)
+					{
+						result.ResultType = ResultType.Wait;
+					}
+					return result;
+				}
+
 				var isSelected = false;
 
 				foreach(var check in _curentReceipt.RefundReceiptItems)
@@ -571,8 +580,8 @@ namespace ScoPlugin.TcpServer
 					};
 				}
 
-				// Add throws if the same PaymentKey was already started. That happens after
-				// payment has begun, so a repeated key fails at this point.
+				// A PaymentKey that was already started returns earlier, before payment runs
+				// again, so each key reaches this Add only once.
 				_curentReceipt.StartPayments.Add(param.PaymentKey, true);
 				return result;
 			}
