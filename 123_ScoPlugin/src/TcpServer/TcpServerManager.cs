@@ -133,7 +133,7 @@ namespace ScoPlugin.TcpServer
                         }
                         while (client.Client.Connected)
                         {
-                            using (var stream = client.GetStream())
+                            var stream = client.GetStream();
                             {
                                 var strData = ReadData(stream, client);
                                 var req = JsonConvert.DeserializeObject<Request>(strData);
@@ -218,8 +218,8 @@ namespace ScoPlugin.TcpServer
             while (SockeHelper.IsConnected(client.Client))
             {
                 var len = stream.Read(buffer, 0, buffer.Length);
-                var begIndex = Array.IndexOf(buffer, (byte)0x02);
-                var endIndex = Array.LastIndexOf(buffer, (byte)0x03);
+                var begIndex = Array.IndexOf(buffer, (byte)0x02, 0, len);
+                var endIndex = len > 0 ? Array.LastIndexOf(buffer, (byte)0x03, len - 1, len) : -1;
                 if (begIndex >= 0)
                 {
                     if (endIndex >= 0 && endIndex < begIndex)
@@ -241,7 +241,7 @@ namespace ScoPlugin.TcpServer
                         return strData;
                     }
 
-                    var tempData1 = new byte[len - 1];
+                    var tempData1 = new byte[len - begIndex - 1];
                     Array.Copy(buffer, begIndex + 1, tempData1, 0, tempData1.Length);
                     data.AddRange(tempData1);
                 }
