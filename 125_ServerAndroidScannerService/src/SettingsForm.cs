@@ -33,8 +33,9 @@ namespace ServerAndroidScannerService {
 
 		public DialogResult Execute(SettingsMain settingsMain, bool isReadonly) {
 			_settingsMain = settingsMain;
-			// Disabling the form blocks edits in every child control.
-			Enabled = !isReadonly;
+			// Disabling the edit panels blocks edits in every child control.
+			panel2.Enabled = !isReadonly;
+			panel3.Enabled = !isReadonly;
 			buttonOk.Visible = !isReadonly;
 			_cashProfileList = settingsMain.GetCashProfileList();
 			InitControls();
