@@ -60,7 +60,7 @@ namespace ServerAndroidScannerService
             if (row != null)
                 cashProfileId = row[SystemTables.Value];
             // No stored profile leaves the ID null, and then no receipt profile is used.
-            if (cashProfileId is DBNull)
+            if (cashProfileId is DBNull || (cashProfileId as string) == "")
                 _cashProfileId = null;
             else
                 _cashProfileId = System.Convert.ToInt32(cashProfileId);
@@ -161,11 +161,11 @@ namespace ServerAndroidScannerService
         public int? GetDeviceSArea(string clientId)
         {
             clientId = clientId.ToUpper();
-            // The prepared query is shared, so setting the parameter here is also covered by the
+            // The prepared query is shared, so setting the parameter is also covered by the
             // lock below.
-            _getSAreaByClientIdQuery.Parameters.SetValue(SyncConst.MDSClient.MDSClientID, clientId);
             lock (_baseAccessor)
             {
+                _getSAreaByClientIdQuery.Parameters.SetValue(SyncConst.MDSClient.MDSClientID, clientId);
                 var scalar = _baseAccessor.GetScalar(_getSAreaByClientIdQuery);
                 return (scalar == null || scalar is DBNull) ? null : (int?)System.Convert.ToInt32(scalar);
             }
