@@ -60,9 +60,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ServerMonitorPlugin.Launcher
 		{
 			lock(locker)
 			{
+				IMPDataBase db = null;
 				try
 				{
-					IMPDataBase db = new MPBaseMediator();
+					db = new MPBaseMediator();
 					db.Open((Hashtable)null, false, false);
 					DbSerializationSettingsController<MonitorSettings> settingsController =
 						new DbSerializationSettingsController<MonitorSettings>(new SettingsConsumer(), db);
@@ -74,6 +75,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ServerMonitorPlugin.Launcher
 						Log.MessageType.Error, this);
 					throw new MPException(ApplicationLayerStrings.UnableToLoadSettings, ex);
 				}
+				finally
+				{
+					if(db != null) db.Close();
+				}
 			}
 		}
 
@@ -81,11 +86,12 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ServerMonitorPlugin.Launcher
 		{
 			lock(locker)
 			{
+				IMPDataBase db = null;
 				try
 				{
 					// A non-MonitorSettings argument fails here and surfaces as MPException.
 					MonitorSettings s = (MonitorSettings)eSettings;
-					IMPDataBase db = new MPBaseMediator();
+					db = new MPBaseMediator();
 					db.Open((Hashtable)null, false, false);
 					DbSerializationSettingsController<MonitorSettings> settingsController =
 						new DbSerializationSettingsController<MonitorSettings>(new SettingsConsumer(), db);
@@ -99,6 +105,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ServerMonitorPlugin.Launcher
 					Log.Write(new Exception(ApplicationLayerStrings.SaveSettingsError, ex),
 						Log.MessageType.Error, this);
 					throw new MPException(ApplicationLayerStrings.UnableToSaveSettings, ex);
+				}
+				finally
+				{
+					if(db != null) db.Close();
 				}
 			}
 		}
