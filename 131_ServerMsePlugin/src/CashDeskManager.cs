@@ -145,6 +145,7 @@ namespace ServerMsePlugin
         /// </summary>
         private void OnAcceptMseHost(IAsyncResult result)
         {
+            HttpListenerContext context = null;
             try
             {
                 if (!_doContinue)
@@ -155,7 +156,7 @@ namespace ServerMsePlugin
                     return;
 
                 listener.BeginGetContext(OnAcceptMseHost, listener);
-                HttpListenerContext context = listener.EndGetContext(result);
+                context = listener.EndGetContext(result);
                 HttpListenerRequest request = context.Request;
 
                 if (!request.HasEntityBody)
@@ -214,6 +215,18 @@ namespace ServerMsePlugin
             catch (Exception exc)
             {
                 Log.Write(exc, this);
+                if (context != null)
+                {
+                    try
+                    {
+                        context.Response.StatusCode = 500;
+                        context.Response.Close();
+                    }
+                    catch
+                    {
+                        context.Response.Abort();
+                    }
+                }
             }
         }
 
