@@ -44,7 +44,7 @@ namespace ServerMsePlugin.Settings
             _settingsMain = settingsMain;
 
             // Read-only mode disables input and hides OK.
-            Enabled = !isReadonly;
+            groupBoxLocalCashProfile.Enabled = !isReadonly;
             buttonOk.Visible = !isReadonly;
 
             _cashProfileList = settingsMain.GetCashProfileList();
