@@ -53,9 +53,10 @@ namespace ServerNewlandService
 		public DialogResult Execute(SettingsMain settingsMain, bool isReadonly)
 		{
 			_settingsMain = settingsMain;
-			// Disabling the form disables every child control, and OK is hidden, so nothing is
+			// Disabling the input panels disables their controls, and OK is hidden, so nothing is
 			// saved.
-			Enabled = !isReadonly;
+			panel2.Enabled = !isReadonly;
+			panel3.Enabled = !isReadonly;
 			buttonOk.Visible = !isReadonly;
 
 			_cashProfileList = settingsMain.GetCashProfileList();
