@@ -280,19 +280,22 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Restaurant
         }
 
         /// <summary>
-        /// Runs without the database lock, unlike the other public methods; each call reserves a
+        /// Runs under the database lock, like the other public methods; each call reserves a
         /// fresh key.
         /// </summary>
         public int GetNextOrderNum()
         {
-            try
+            lock (dataBase)
             {
-                OpenDataBase();
-                return NextOrderNum;
-            }
-            finally
-            {
-                dataBase.Close();
+                try
+                {
+                    OpenDataBase();
+                    return NextOrderNum;
+                }
+                finally
+                {
+                    dataBase.Close();
+                }
             }
         }
 
