@@ -268,7 +268,16 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Tariffication
 
 			// Devices must be open before active sessions can restart their channels, hence this
 			// order.
-			this.StartNoClosedSession();
+			try
+			{
+				this.StartNoClosedSession();
+			}
+			catch
+			{
+				this.CloseDevices();
+
+				throw;
+			}
 			this.isInit = true;
 		}
 
