@@ -221,7 +221,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.WebGate
             Mode = PoolMode.BlockingAll;
             PoolSize = 300;
             QueueSize = 300000;
-            PluginTypeList = null;
+            PluginTypeList = new KeyValuePair<string, int>[0];
             IPFilter = null;
             // Used as the provider ID whenever the configuration table holds no HTTP provider row
             // or its value is null.
@@ -358,7 +358,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.WebGate
             if (plugins.Length == 0)
             {
                 // PluginTypeList keeps its earlier value here; after the constructor that value is
-                // null, not an empty array.
+                // an empty array.
                 return;
             }
             List<KeyValuePair<string, int>> typeAndPoolSizeList = new List<KeyValuePair<string, int>>(plugins.Length);
