@@ -718,7 +718,15 @@ namespace QuaneRen.MP2003.ManagmentConsole.ServiceManagerBase
 				if (period.Ticks > 0 && period.TotalMinutes < 10)
 				{
 					launchdbCleaning = false;
-					CleanDb(daysCount);
+					try
+					{
+						CleanDb(daysCount);
+					}
+					catch (Exception exc)
+					{
+						launchdbCleaning = true;
+						Log.Write(exc, Log.MessageType.Error, this);
+					}
 				}
 			}
 		}
