@@ -208,7 +208,7 @@ namespace SstScoPlugin.TcpServer
                         while (client.Client.Connected)
                         {
                             // Получаем входящий поток
-                            using (System.Net.Sockets.NetworkStream stream = client.GetStream())
+                            System.Net.Sockets.NetworkStream stream = client.GetStream();
                             {
                                 // Считывваем запрос
                                 string strRequest = ReadData(stream, client);
@@ -1491,11 +1491,12 @@ namespace SstScoPlugin.TcpServer
                                 {
                                     if (removeParams.Data.ItemType == ItemType.Article || removeParams.Data.ItemType == ItemType.Undefined)
                                     {
-                                        if (removeParams.Data.Id < 1 || _curentReceipt.ReceiptItems.Length < removeParams.Data.Id)
+                                        ReceiptItem[] activeItems = _curentReceipt.ReceiptItems.Where(i => !i.IsCancel).ToArray();
+                                        if (removeParams.Data.Id < 1 || activeItems.Length < removeParams.Data.Id)
                                         {
                                             throw new Exception("Не удается найти позицию в чеке чек!");
                                         }
-                                        ReceiptItem itemTemp = _curentReceipt.ReceiptItems[_curentReceipt.ReceiptItems.Length - removeParams.Data.Id];
+                                        ReceiptItem itemTemp = activeItems[activeItems.Length - removeParams.Data.Id];
                                         // Отменяем позицию
                                         if (_curentReceipt.CancelReceiptItem(itemTemp.ItemId))
                                         {
@@ -1578,11 +1579,12 @@ namespace SstScoPlugin.TcpServer
                                 }
                                 if (_curentReceipt != null && _curentReceipt.IsOpen)
                                 {
-                                    if (changeparams.Data.Id < 1 || _curentReceipt.ReceiptItems.Length < changeparams.Data.Id)
+                                    ReceiptItem[] activeItems = _curentReceipt.ReceiptItems.Where(i => !i.IsCancel).ToArray();
+                                    if (changeparams.Data.Id < 1 || activeItems.Length < changeparams.Data.Id)
                                     {
                                         throw new Exception("Не удается найти позицию в чеке чек!");
                                     }
-                                    ReceiptItem itemTemp = _curentReceipt.ReceiptItems[_curentReceipt.ReceiptItems.Length - changeparams.Data.Id];
+                                    ReceiptItem itemTemp = activeItems[activeItems.Length - changeparams.Data.Id];
                                     if (changeparams.Data.Quantity != 0)
                                     {
                                         itemTemp.Count = new Quantity(
