@@ -175,7 +175,7 @@ namespace QuaneRen.MP2003.CashDesk.Discount.DiscParser.ConditionNode
 					// [0] is read after Trim.
 					if (experDatas[i].Trim()[0] == 'G')
 					{
-						if (!int.TryParse(experDatas[i].Substring(1, experDatas[i].Length - 1).Trim(),
+						if (!int.TryParse(experDatas[i].Trim().Substring(1).Trim(),
 							out tei))
 							throw new MPDiscountException(string.Format(CultureStrings.ExpressionStringCorrupt, i));
 
