@@ -42,7 +42,12 @@ namespace QuaneRen.MP2003.CashDesk.Discount.DiscParser
             DataPosition = 0;
 
             if (!isEndData)
+            {
                 Parse();
+                // A ')' with no matching '(' stops the top-level parse before the end of the text.
+                if (!isEndData)
+                    throw new MPDiscountException(ErrorString);
+            }
         }
         
         public delegate bool CalcExpressionObjectDelegate(ExpressionObject expressionObject);
