@@ -1035,9 +1035,10 @@ namespace QuaneRen.MP2003.CashDesk.Discount
         /// <summary>
         /// The client's birthday is moved into the receipt year, and the day is capped to the month
         /// length. A 29 February birthday becomes 28 February in a non-leap year. Then ±DayPeriod
-        /// days are allowed around it. The same window one year later is also checked. For example,
-        /// a 2 January birthday with 5 days matches 30 December, because the next-year window runs
-        /// from 28 December to 7 January. Clients without a birthday never match.
+        /// days are allowed around it. The same window one year earlier and one year later is also
+        /// checked. For example, a 2 January birthday with 5 days matches 30 December, because the
+        /// next-year window runs from 28 December to 7 January, and a 30 December birthday matches
+        /// 2 January through the previous-year window. Clients without a birthday never match.
         /// </summary>
         private bool ParseHappyBirthdayCondition(ExpressionObject expressionObject)
         {
@@ -1061,6 +1062,7 @@ namespace QuaneRen.MP2003.CashDesk.Discount
 
             return (happyBirthday.Groups.Count == 0 || happyBirthday.Groups.Contains(this.receipt.ReceiptDiscount.Client.ClientGroupId)) &&
                    ((today >= birthDayMin && today <= birthDayMax) ||
+                    (today >= birthDayMin.AddYears(-1) && today <= birthDayMax.AddYears(-1)) ||
                     (today >= birthDayMin.AddYears(1) && today <= birthDayMax.AddYears(1)));
         }
 
@@ -1606,7 +1608,7 @@ namespace QuaneRen.MP2003.CashDesk.Discount
                 // Sets are recovered by dividing by the free part per group. The booking then uses
                 // M per set, because the whole group is used up, not only the free articles. No
                 // rest dictionary is passed, so M-by-N never carries a rest between lines.
-                SetArtSetCounts((decimal)(articleSetQuantity.Amount / (artCountM - artCountN)), artSetInfos, artSetCounts, null, null, null);
+                SetArtSetCounts((decimal)articleSetQuantity.Amount / (artCountM - artCountN), artSetInfos, artSetCounts, null, null, null);
 
                 this.isSetArticle = true;
                 this.isMbyN = true;
@@ -1677,6 +1679,7 @@ namespace QuaneRen.MP2003.CashDesk.Discount
 
             return (happyBirthday.Groups.Count == 0 || happyBirthday.Groups.Contains(this.closedLoopBonusData.Client.ClientGroup.ClientGroupID)) &&
                    ((today >= birthDayMin && today <= birthDayMax) ||
+                    (today >= birthDayMin.AddYears(-1) && today <= birthDayMax.AddYears(-1)) ||
                     (today >= birthDayMin.AddYears(1) && today <= birthDayMax.AddYears(1)));
         }
 
