@@ -225,9 +225,9 @@ namespace QuaneRen.MP2003.CashDesk.Discount
 			Money discSum = discValuesForAbsDiscout.MoneyValue;
 
 			// The discountable room is each line's total cost above its minimum cost, summed over
-			// all receipt lines. The discount is capped at that room so it cannot push lines below
+			// the lines the discount applies to. The discount is capped at that room so it cannot push lines below
 			// their minimum prices.
-			foreach (Receipt.ReceiptItem item in receipt.ReceiptItems)
+			foreach (Receipt.ReceiptItem item in itemsForAbsDiscount)
 			{
 				itemsSum += item.TotalCost - item.MinPrice*item.Count;
 			}
@@ -239,7 +239,7 @@ namespace QuaneRen.MP2003.CashDesk.Discount
 
 			if (itemsSum > new Money(0))
 			{
-				foreach (Receipt.ReceiptItem item in receipt.ReceiptItems)
+				foreach (Receipt.ReceiptItem item in itemsForAbsDiscount)
 				{
 					Money priceDifference = item.TotalCost - item.MinPrice * item.Count;
 					// Each line gets a share in proportion to its room. Example: discount 30,
@@ -251,10 +251,10 @@ namespace QuaneRen.MP2003.CashDesk.Discount
 				}
 
 				// Rounding in the shares can leave a remainder. The second pass gives it to lines
-				// in receipt order, each taking up to its full room, until the total matches.
+				// in calculation order, each taking up to its full room, until the total matches.
 				if (alreadyDiscountedSum != discSum)
 				{
-					foreach (Receipt.ReceiptItem item in receipt.ReceiptItems)
+					foreach (Receipt.ReceiptItem item in itemsForAbsDiscount)
 					{
 						Money priceDifference = item.TotalCost - item.MinPrice * item.Count;
 						if (priceDifference < discSum - alreadyDiscountedSum)
