@@ -810,7 +810,14 @@ namespace QuaneRen.MP2003.CashDesk.Discount
                         string cuponValue;
                         try
                         {
-                            SendNotSendedCupon();
+                            try
+                            {
+                                SendNotSendedCupon();
+                            }
+                            catch (Exception sendEx)
+                            {
+                                Log.Write(sendEx, this);
+                            }
                             cuponValue = GetCuponValue(cuponCode).Trim();
                         }
                         catch (Exception ex)
