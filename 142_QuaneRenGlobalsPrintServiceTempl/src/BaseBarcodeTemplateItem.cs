@@ -82,7 +82,11 @@ namespace QuaneRen.Globals.PrintService.Templates
 
 		protected override void DrawItem(Graphics g)
 		{
-			g.DrawImage(this.Picture, new Point(0, 0));
+			Bitmap picture = this.Picture;
+			if (picture != null)
+			{
+				g.DrawImage(picture, new Point(0, 0));
+			}
 			base.DrawItem(g);
 		}
 
