@@ -82,7 +82,8 @@ namespace QuaneRen.Globals.PrintService.Templates
 					stream.Position = 0;
 					try
 					{
-						picture = new Bitmap(stream);
+						using (Bitmap loaded = new Bitmap(stream))
+							picture = new Bitmap(loaded);
 					}
 					catch (ArgumentException ex)
 					{
