@@ -280,7 +280,7 @@ namespace QuaneRen.Globals.PrintService.Templates.Editor
             get
             {
                 int ans = (int)((this.BodyTemplate.CharSize.Width - 5) / 1.2);
-                if (ans != MaxZoom) ans++;
+                if ((ans != MaxZoom) && (5 + (int)(1.2 * ans) != this.BodyTemplate.CharSize.Width)) ans++;
                 return ans;
             }
             set
