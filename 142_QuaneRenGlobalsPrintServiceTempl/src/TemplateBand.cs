@@ -269,9 +269,10 @@ namespace QuaneRen.Globals.PrintService.Templates
 		//рисует точки по разбивке на шаги положения и размера
 		private void DrawStepPoints(Graphics g)
 		{
+			using (Pen pen = new Pen(Color.Black))
 			for (int i = 0; i < TextSize.Width; i++)
 				for (int j = 0; j < TextSize.Height; j++)
-					g.DrawArc(new Pen(new SolidBrush(Color.Black)), new Rectangle(i * CharSize.Width, j * CharSize.Height,
+					g.DrawArc(pen, new Rectangle(i * CharSize.Width, j * CharSize.Height,
 						1, 1), 0, 360);
 		}
 
