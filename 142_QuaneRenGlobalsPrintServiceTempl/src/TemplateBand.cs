@@ -444,9 +444,13 @@ namespace QuaneRen.Globals.PrintService.Templates
 			foreach (KeyValuePair<int, TemplateItem> pair in orderedItems)
 				Childs.Add(pair.Value);
 			// State is loaded only after all children are added, since adding resets each child's
-			// position below the previous ones.
+			// position below the previous ones. Overlap checks are off meanwhile, since the children
+			// not yet loaded still stand at those positions.
+			bool oldValue = AllowIntersect;
+			AllowIntersect = true;
 			foreach (TemplateItem child in Childs)
 				child.LoadStateInternal(file, factory);
+			AllowIntersect = oldValue;
 			file.RootSection = currentRootSection;
 		}
 

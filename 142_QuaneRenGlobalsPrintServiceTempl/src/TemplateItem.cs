@@ -318,6 +318,8 @@ namespace QuaneRen.Globals.PrintService.Templates
                     DrawMark(TemplateResizeMark.Right, g);
                     DrawMark(TemplateResizeMark.Top, g);
                     break;
+                case TemplateResizeMark.None:
+                    break;
                 default:
                     DrawMark(ResizeMarks, g);
                     break;
@@ -496,8 +498,8 @@ namespace QuaneRen.Globals.PrintService.Templates
         internal static bool IsResizeMarkIncluded(TemplateResizeMark resizeMark,
             TemplateResizeMark valueToCheck)
         {
-            // True only when every flag in valueToCheck is set. With None (zero) as valueToCheck
-            // this is always true.
+            // True only when every flag in valueToCheck is set. None is its own bit (1), not zero,
+            // so checking for None is true only when that bit is set.
             return (resizeMark & valueToCheck) == valueToCheck;
         }
 
@@ -580,8 +582,8 @@ namespace QuaneRen.Globals.PrintService.Templates
         protected internal TemplateResizeMark ResizeMarks
         {
             get { return resizeMarks; }
-            // None is zero, so IsResizeMarkIncluded is true for any value here, and every
-            // assignment stores None. The constructor's four-way marks are not kept.
+            // None is its own bit (1), so a value that includes None is stored as None alone; any
+            // other value is kept as given, including the constructor's four-way marks.
             protected set
             {
                 if (IsResizeMarkIncluded(value, TemplateResizeMark.None))
@@ -724,12 +726,13 @@ namespace QuaneRen.Globals.PrintService.Templates
 
         /// <summary>
         /// Projects this item and each sibling across the band's full width and compares their
-        /// vertical spans. The fill is refused only when one overlaps and the band allows
-        /// intersection. The item itself is among the Childs, so it counts as one of them.
+        /// vertical spans. Turning the fill on is refused only when one overlaps and the band does
+        /// not allow intersection; turning it off is never refused. The item itself is among the
+        /// Childs, so it is skipped.
         /// </summary>
         private bool CheckHorizantalFill(bool value)
         {
-            if (Parent == null) return true;
+            if (Parent == null || !value) return true;
             TemplateBand tempParent = Parent as TemplateBand;
             if (tempParent == null) return true;
             Rectangle bandRectangle = new Rectangle(
@@ -738,11 +741,12 @@ namespace QuaneRen.Globals.PrintService.Templates
 
             foreach (TemplateItem child in tempParent.Childs)
             {
+                if (child == this) continue;
                 Rectangle childRectangle = new Rectangle(
                     new Point(0, child.PixelLocation.Y),
                     new Size(Parent.PixelSize.Width, child.PixelSize.Height));
                 if (childRectangle.IntersectsWith(bandRectangle)
-                    && tempParent.AllowIntersect)
+                    && !tempParent.AllowIntersect)
                     return false;
             }
             return true;
