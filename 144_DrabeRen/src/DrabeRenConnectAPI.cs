@@ -54,6 +54,8 @@ namespace DrabeRen
         private HttpWebRequest NewAutorizationRequest(string dir)
         {
             var connection = (HttpWebRequest)WebRequest.Create(new Uri(_host + dir));
+            connection.Timeout = _timeout;
+            connection.ReadWriteTimeout = _timeout;
             return connection;
         }
 
