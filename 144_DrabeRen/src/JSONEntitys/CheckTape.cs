@@ -49,9 +49,9 @@ namespace DrabeRen.JSONEntitys
                     // Служебное внесение/выдача средств
                     if (IO.Any(i => i.IO != null))
                     {
-                        // Only the first row is read, so it must carry IO, or this throws; a
+                        // Only the first row that carries IO is read; a
                         // positive sum means deposit, zero or negative means withdrawal.
-                        if (IO.FirstOrDefault().IO.sum > 0)  // Проверяем первый елемент (самый первый)
+                        if (IO.First(i => i.IO != null).IO.sum > 0)  // Проверяем первый елемент с IO
                             return "ДОКУМЕНТ СЛУЖЕБНОГО ВНЕСЕНИЯ ДЕНЕГ";
                         else
                             return "ДОКУМЕНТ СЛУЖЕБНОЙ ВЫДАЧИ ДЕНЕГ";
