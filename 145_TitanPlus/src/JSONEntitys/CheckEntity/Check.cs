@@ -35,7 +35,7 @@ namespace TitanPlus.JSONEntitys.CheckEntity
         {
             // Returns the first non-null record in the fixed order below, so a row that carries
             // several records exposes only the earliest one. Remark, Barcode and LoyaltyCard are
-            // not checked, so a row holding only one of them returns null.
+            // checked last, after all the other records.
             get
             {
                 // Проверяем в порядке приоритета 
@@ -46,6 +46,9 @@ namespace TitanPlus.JSONEntitys.CheckEntity
                 if (Comment != null) return Comment;
                 if (VoidDocument != null) return VoidDocument;
                 if (ItemCode != null) return ItemCode;
+                if (Remark != null) return Remark;
+                if (Barcode != null) return Barcode;
+                if (LoyaltyCard != null) return LoyaltyCard;
                 return null;
             }
         }
