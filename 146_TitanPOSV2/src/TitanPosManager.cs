@@ -32,14 +32,17 @@ namespace TitanPOS_V2
 
         /// <summary>
         /// A certificate check that throws triggers one full re-init, then a second check. An
-        /// exception from that retry is not caught. A check that returns false without throwing
-        /// does not stop the method here. The printer is checked only after the session is back.
+        /// exception from that retry is not caught. A check that returns false is treated the same
+        /// as one that throws. The printer is checked only after the session is back.
         /// </summary>
         public void CheckSession()
         {
             try
             {
-                _service.CheckCertificate();
+                if (!_service.CheckCertificate())
+                {
+                    throw new TitanPosException(-1, "Проверка сертификата ТСОК завершилась неудачей!");
+                }
             }
             catch (Exception)
             {
