@@ -672,7 +672,17 @@ namespace TitanPOS_V2
                 // The drawer opens only for a receipt that is not printed and has no cloud print
                 // link. It runs after the lock is released, as a separate request.
                 if (check.NoPrint && !check.ElCheckPrintCloudUrl)
-                    OpenBox();
+                {
+                    // The sale is already recorded at this point, so a drawer error does not
+                    // replace the sale result.
+                    try
+                    {
+                        OpenBox();
+                    }
+                    catch
+                    {
+                    }
+                }
 
                 // checkInfo stays null only if the OK branch was not taken, which ends in the
                 // generic error below.
