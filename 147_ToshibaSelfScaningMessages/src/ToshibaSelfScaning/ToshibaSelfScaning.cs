@@ -403,7 +403,8 @@ namespace ToshibaSelfScaning
                         }
 
                         // Each line is expanded into Count identical receipt items, each carrying
-                        // the full line amounts. Count 0 or less adds nothing.
+                        // the line's per-item Quantity and an equal share of the line amounts. Count 0
+                        // or less adds nothing.
                         for (int i = 0; i < item.Count; i++)
                         {
                             var ici = new ExtReceiptItemInfo
@@ -412,8 +413,8 @@ namespace ToshibaSelfScaning
                                     Barcode = item.RawBarcode,
 
                                     Price = new Money(item.UnitAmount*100),
-                                    Discount = new Money(item.ManualDiscountAmount*100),
-                                    TotalSum = new Money(item.Amount*100),
+                                    Discount = new Money(item.ManualDiscountAmount*100/item.Count),
+                                    TotalSum = new Money(item.Amount*100/item.Count),
                                 };
 
                             // An unknown pack type leaves the PackId set and the Qty unassigned.
