@@ -77,9 +77,9 @@ namespace QuaneRen.MP2003.TSServer.Service
         /// </summary>
         public void Reload()
         {
-            // This locks instanceGuard, while the per-device methods lock deviceGuard, so a reload
-            // does not exclude a concurrent ReloadDevice or DeleteVirtualDevice.
-            lock (instanceGuard)
+            // This locks deviceGuard, like the per-device methods, so a reload
+            // excludes a concurrent ReloadDevice or DeleteVirtualDevice.
+            lock (deviceGuard)
             {
                 // Everything is torn down first, so physical devices are recreated only when a
                 // terminal needs them and unused ones do not survive the reload.
@@ -111,7 +111,7 @@ namespace QuaneRen.MP2003.TSServer.Service
         public void Clear()
         {
             // Terminals are detached before the physical devices they wrap are closed.
-            lock (instanceGuard)
+            lock (deviceGuard)
             {
                 foreach (int deviceID in virtualDeviceList.Keys)
                     virtualDeviceList[deviceID].Detach();
