@@ -314,7 +314,7 @@ namespace QuaneRen.MP2003.TSServer.Service
 		{
 			try
 			{
-				// TransID is read but not passed to the payment parameters.
+				// TransID is read and passed to the payment parameters.
 				int transLogID = Convert.ToInt32(row[SyncConst.TSTransLog.TransLogID]);
 				TransactionType transactionType = (TransactionType)Convert.ToInt32(row[SyncConst.TSTransLog.TransType]);
 				int virtualDeviceId = Convert.ToInt32(row[SyncConst.TSTransLog.VirtualDeviceId]);
@@ -339,6 +339,7 @@ namespace QuaneRen.MP2003.TSServer.Service
 				VirtualDevice virtualDevice = DeviceRepository.Instance.GetVirtualDevice(virtualDeviceId);
 				PaymentParameters paymentParameters = new PaymentParameters(transSum, aCode, rCode, cardNumber, mfo, transactionType);
 				paymentParameters.TransactionInfo = transInfo;
+				paymentParameters.TransactionId = transID;
 
 				// Rows come from the database, so the item is already saved.
 				RollbackActionItem rollbackActionItem = new RollbackActionItem(transLogID, virtualDevice, paymentParameters, true);
