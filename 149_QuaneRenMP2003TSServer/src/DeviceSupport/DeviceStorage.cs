@@ -263,12 +263,13 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
 
             // The devices are released before removal. If any device is missing, the call throws
             // and the virtual device stays in the list.
-            SetNotInUseServedDevice(device.ActionDevice);
-            SetNotInUseServedDevice(device.InputDevice);
-            SetNotInUseServedDevice(device.OutputDevice);
-            SetNotInUseServedDevice(device.PaymentDevice);
-            SetNotInUseServedDevice(device.ReceiptPrinter);
-            SetNotInUseServedDevice(device.TicketDevice);
+            VirtualDevice storedDevice = virtualDevices[deviceIndex];
+            SetNotInUseServedDevice(storedDevice.ActionDevice);
+            SetNotInUseServedDevice(storedDevice.InputDevice);
+            SetNotInUseServedDevice(storedDevice.OutputDevice);
+            SetNotInUseServedDevice(storedDevice.PaymentDevice);
+            SetNotInUseServedDevice(storedDevice.ReceiptPrinter);
+            SetNotInUseServedDevice(storedDevice.TicketDevice);
 
             if (!virtualDevices.Remove(device))
             {
@@ -449,6 +450,13 @@ namespace QuaneRen.MP2003.TSServer.DeviceSupport
         {
             foreach (Device deletedDevice in deletedDevices)
             {
+                if (IsDeviceInUse(deletedDevice.WasDriverLoaded
+                    ? new ServedDevice(deletedDevice, null)
+                    : new ServedDevice((StoredDevice)deletedDevice, null)))
+                {
+                    throw new IntegrityException(CultureStrings.IntegrityFailure);
+                }
+
                 if (!devices.Remove(deletedDevice))
                 {
                     throw new IntegrityException(CultureStrings.IntegrityFailure);
