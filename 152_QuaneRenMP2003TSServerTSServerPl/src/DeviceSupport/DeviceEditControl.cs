@@ -153,12 +153,17 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.DeviceSupport
                 parentVirtualDeviceTextBox.Visible = device.IsDeviceInUse;
                 virtualDevicePicturBox.Visible = device.IsDeviceInUse && virtualDeviceInfoEnabled;
 
-                if ( portTypeComboBox.Items.Count > 0 )
+                if ( portTypeComboBox.SelectedIndex >= 0 )
                 {
                     // Runs the handler even if setting SelectedIndex raised no change event. The
                     // lines above show both the number and the address fields, and the handler
                     // hides whichever one the current type does not use.
                     portTypeComboBox_SelectedIndexChanged( this, EventArgs.Empty );
+                }
+                else
+                {
+                    // No port type selected: the previous device's parameters are not shown.
+                    parametersPanel.Parameters = new Parameter[0];
                 }
 
                 parametersPanel.Visible = device.Parameters.Count > 0;
@@ -178,7 +183,7 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.DeviceSupport
 
         private void portTypeComboBox_SelectedIndexChanged( object sender, EventArgs e )
         {
-            if ( device == null )
+            if ( device == null || portTypeComboBox.SelectedIndex < 0 )
                 return;
 
             PortType currentPortType = portTypes[portTypeComboBox.SelectedIndex];
