@@ -109,10 +109,20 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
             UpdateInitialDevicesList(newDevice);
             newDevice.Name = CultureStrings.NewVirtualDeviceDefaultName;
 
-            SettingsContainer settings = deviceStorage.LoadSettings();
-            // A new device starts with the server's card-code timeout as its blocking time, which
-            // costs a settings load before the dialog appears.
-            newDevice.BlockingTime = settings.ServiceSettings.CardCodeTimeout;
+            try {
+                SettingsContainer settings = deviceStorage.LoadSettings();
+                // A new device starts with the server's card-code timeout as its blocking time, which
+                // costs a settings load before the dialog appears.
+                newDevice.BlockingTime = settings.ServiceSettings.CardCodeTimeout;
+            }
+            catch( RemoteServerTimeoutException ) {
+                QuaneRen.Globals.Forms.MPMessage.ShowError(shellInterface.TopControl, CultureStrings.RemoteServerTimeout);
+                return false;
+            }
+            catch( Exception exception ) {
+                QuaneRen.Globals.Forms.MPMessage.ShowErrorEx(shellInterface.TopControl, exception.Message, exception);
+                return false;
+            }
 
             VirtualDeviceEditForm editForm = new VirtualDeviceEditForm(VirtualDeviceEditForm.FormState.Creating, newDevice, this, shellInterface, devices);
             DialogResult result = shellInterface.ShowDialog(editForm);
