@@ -268,8 +268,9 @@ namespace QuaneRen.Devices.IO.COMPort {
       // An empty address means no packet has arrived since Open, so no disconnect is reported for
       // a peer never seen.
       if (args.IPAddress != ipAddress || ipAddress.Length == 0) return; //отключение не нашего мощя либо еще не удалось подключиться
-      // Marks the port closed without unregistering channel events; Close afterwards returns early
-      // because IsOpen is false.
+      // Marks the port closed and unregisters channel events here, since Close afterwards returns
+      // early because IsOpen is false.
+      UnregisterU3Events();
       isOpened = false;
       if (!useConnectionNotification) return;
       SendDisconnected();
