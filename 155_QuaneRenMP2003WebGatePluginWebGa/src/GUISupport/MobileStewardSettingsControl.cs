@@ -62,7 +62,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.GUISupport
 		// Доступен ли текстбокс для работы с кол-вом сессий
 		public bool SessionLimitTextBoxAccessible
 		{
-			get { return !isReadOnly && !vkSettings.AllowSessionClosing; }
+			get { return !isReadOnly && vkSettings.AllowSessionClosing; }
 		}
 
 		public bool AllowSessionClosing
@@ -348,7 +348,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.GUISupport
 			// 
 			// outOfUseLimitTextBox
 			// 
-			this.outOfUseLimitTextBox.DataBindings.Add(new Binding("ReadOnly", this.readOnlyBindingSource, "SessionLimitTextBoxAccessible", true));
+			this.outOfUseLimitTextBox.DataBindings.Add(new Binding("Enabled", this.readOnlyBindingSource, "SessionLimitTextBoxAccessible", true));
 			this.outOfUseLimitTextBox.DataBindings.Add(new Binding("Text", this.readOnlyBindingSource, "OutOfUseLimitBeforeSessionClosingSeconds", true));
 			this.outOfUseLimitTextBox.Location = new Point(211, 267);
 			this.outOfUseLimitTextBox.Name = "outOfUseLimitTextBox";
