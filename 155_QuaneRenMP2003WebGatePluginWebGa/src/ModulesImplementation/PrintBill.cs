@@ -46,10 +46,15 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ModulesImplementa
 			{
 				Int32 orderNumber = orderNumberParameter.AsInteger.IntValue;
 				MSUserSession.EnterOrderEditState(orderNumber);
-				MSUserSession.OrderEditState.PrintBill();
-				// This call is skipped if printing throws, so the session may stay in edit state
-				// for that order.
-				MSUserSession.ExitOrderEditState();
+				try
+				{
+					MSUserSession.OrderEditState.PrintBill();
+				}
+				finally
+				{
+					// The edit state for that order is left even if printing throws.
+					MSUserSession.ExitOrderEditState();
+				}
 			}
 			else
 			{
