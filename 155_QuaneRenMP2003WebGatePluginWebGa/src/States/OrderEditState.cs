@@ -333,7 +333,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.States
                     }
 
                     // Удаляем заказ с сервера
-                    RestaurantServiceExecutor.DeleteOrder(CashDeskId, savedOrderData);
+                    RestaurantServiceExecutor.DeleteOrder(CashDeskId, savedOrder);
                     FiscalService.CancelOrder(savedOrder.OrderNum.ToString());
                 }
                 else
