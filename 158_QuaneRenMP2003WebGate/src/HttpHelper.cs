@@ -21,7 +21,7 @@ namespace QuaneRen.MP2003.WebGate {
 
 		public static string[] GetSegments (string url){
 			// разобьем на схема-url
-			string [] hosturl = url.Split(schemeDelimiter,System.StringSplitOptions.None);
+			string [] hosturl = url.Split(paramDelimiter)[0].Split(schemeDelimiter,System.StringSplitOptions.None);
 
 			if (hosturl.Length>2)
 				// ошибка сли получилось more then 2
