@@ -174,6 +174,7 @@ namespace QuaneRen.MP2003.WebGate.Settings {
 			// The cache changes only after storage succeeded, so a failed save leaves the previous
 			// settings in place.
 			this.settings = settingsToSave;
+			this.settingsData = dataToSave;
 		}
 		#endregion
 	}
