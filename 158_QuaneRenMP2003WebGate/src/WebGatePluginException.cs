@@ -9,6 +9,7 @@ namespace QuaneRen.MP2003.WebGate
 	/// <summary>
 	/// Базовый класс для исключений плагинов webgate.
 	/// </summary>
+	[Serializable]
 	public class WebGatePluginException : WebGateException,ISerializable
 	{
 		#region Constructors/Destructors/Cctors
