@@ -385,7 +385,7 @@ namespace QuaneRen.MP2003.WebGate
 			CheckParamToAdd(paramName);
 
 			xmlWriter.WriteStartElement(paramName);
-			xmlWriter.WriteValue(value);
+			xmlWriter.WriteValue(value.ToString());
 			xmlWriter.WriteEndElement();
 		}
 
