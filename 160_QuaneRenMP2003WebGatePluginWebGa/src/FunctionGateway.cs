@@ -166,11 +166,16 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateSqlDBDataAccess {
 		}
 
 		public void Delete(Function function) {
-			// The commit happens only if ExecuteNonQuery returns normally. Only the function row
-			// is deleted here; any parameter rows are left to the database.
+			// A failed delete is rolled back; the commit follows only a delete that succeeded. Only
+			// the function row is deleted here; any parameter rows are left to the database.
 			DataProvider.Instance.BeginTransaction();
-			deleteFunctionQuery.Parameters.SetValue(SyncConst.WGPluginFunc.FuncID, function.DbId);
-			DataProvider.Instance.ExecuteNonQuery(deleteFunctionQuery);
+			try {
+				deleteFunctionQuery.Parameters.SetValue(SyncConst.WGPluginFunc.FuncID, function.DbId);
+				DataProvider.Instance.ExecuteNonQuery(deleteFunctionQuery);
+			} catch {
+				DataProvider.Instance.Rollback();
+				throw;
+			}
 			DataProvider.Instance.Commit();
 		}
 
