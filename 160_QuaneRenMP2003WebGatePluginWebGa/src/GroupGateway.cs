@@ -74,11 +74,16 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateSqlDBDataAccess {
 		}
 		
 		public void DeleteGroup(Group group) {
-			// The commit runs only after the delete succeeds. Functions of the group are not
-			// deleted here.
+			// The commit runs only after the delete succeeds; a failed delete is rolled back.
+			// Functions of the group are not deleted here.
 			DataProvider.Instance.BeginTransaction();
-			deleteGroupQuery.Parameters.SetValue(SyncConst.WGPluginGrp.PluginGrpID, group.DbId);
-			DataProvider.Instance.ExecuteNonQuery(deleteGroupQuery);
+			try {
+				deleteGroupQuery.Parameters.SetValue(SyncConst.WGPluginGrp.PluginGrpID, group.DbId);
+				DataProvider.Instance.ExecuteNonQuery(deleteGroupQuery);
+			} catch {
+				DataProvider.Instance.Rollback();
+				throw;
+			}
 			DataProvider.Instance.Commit();
 		}
 
