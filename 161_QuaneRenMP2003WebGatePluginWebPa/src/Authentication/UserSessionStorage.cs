@@ -50,7 +50,9 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.Authentication
             {
                 lock (locker)
                 {
-                    if (timer == null)
+                    if (value == false)
+                        StopTimer();
+                    else if (timer == null)
                         StartTimer();
                 }
             }
