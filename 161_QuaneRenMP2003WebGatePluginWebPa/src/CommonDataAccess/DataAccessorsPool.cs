@@ -237,6 +237,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.CommonDataAccess
                                 {
                                     DisposeAccessor(idleAccessors[i]);
                                 }
+
+                                idleAccessors.Clear();
                             }
                         }
                     } catch 
