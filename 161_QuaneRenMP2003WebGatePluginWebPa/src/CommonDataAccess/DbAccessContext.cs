@@ -147,6 +147,19 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.CommonDataAccess
             }
         }
 
+        // Copies output and return values from the prepared command back to the caller's command
+        private void CopyOutputValues(IDbCommand preparedCommand, IDbCommand dbCommand)
+        {
+            foreach (IDbDataParameter parameter in preparedCommand.Parameters)
+            {
+                if (parameter.Direction != ParameterDirection.Input)
+                {
+                    String dbCommandParameterName = parameter.ParameterName.Substring(dbAccessor.ParameterPrefix.Length);
+                    (dbCommand.Parameters[dbCommandParameterName] as IDbDataParameter).Value = parameter.Value;
+                }
+            }
+        }
+
         #region ITransactionManagement Members
 
         public void BeginTransaction()
@@ -198,17 +211,26 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.CommonDataAccess
 
         public DataTable SelectSQL(IDbCommand dbCommand)
         {
-            return dbAccessor.SelectSQL(GetPreparedCommand(dbCommand));
+            IDbCommand preparedCommand = GetPreparedCommand(dbCommand);
+            DataTable result = dbAccessor.SelectSQL(preparedCommand);
+            CopyOutputValues(preparedCommand, dbCommand);
+            return result;
         }
 
         public int ExecuteNonQuery(IDbCommand dbCommand)
         {
-            return dbAccessor.ExecuteNonQuery(GetPreparedCommand(dbCommand));
+            IDbCommand preparedCommand = GetPreparedCommand(dbCommand);
+            int result = dbAccessor.ExecuteNonQuery(preparedCommand);
+            CopyOutputValues(preparedCommand, dbCommand);
+            return result;
         }
 
         public object ExecuteScalar(IDbCommand dbCommand)
         {
-            return dbAccessor.ExecuteScalar(GetPreparedCommand(dbCommand));
+            IDbCommand preparedCommand = GetPreparedCommand(dbCommand);
+            object result = dbAccessor.ExecuteScalar(preparedCommand);
+            CopyOutputValues(preparedCommand, dbCommand);
+            return result;
         }
 
         public string ParameterPrefix
