@@ -214,7 +214,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.CommonDataAccess
             {
                 isDisposed = true;
 
-                for (int i = 0; i < idleAccessors.Count; i++)
+                // Backwards: disposing an accessor may remove it from this list.
+                for (int i = idleAccessors.Count - 1; i >= 0; i--)
                 {
                     DisposeAccessor(idleAccessors[i]);
                 }
@@ -233,7 +234,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.CommonDataAccess
 
                             lock (accessorListsLocker)
                             {
-                                for (int i = 0; i < idleAccessors.Count; i++)
+                                for (int i = idleAccessors.Count - 1; i >= 0; i--)
                                 {
                                     DisposeAccessor(idleAccessors[i]);
                                 }

@@ -32,6 +32,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.CommonDataAccess
 		protected override void DisposeAccessor(PooledAccessor accessor)
 		{
 			accessor.Close();
+			accessor.NeedToRemoveFromPool = true;
 			accessor.Dispose();
 		}
 
@@ -47,7 +48,9 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.CommonDataAccess
 			{
                 lock (accessorListsLocker)
                 {
-                    if (timer == null)
+                    if (!value)
+                        StopTimer();
+                    else if (timer == null)
                         LaunchTimer();
                 }
 			}
