@@ -81,9 +81,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.GUI
             {
                 settings = value;
                 // The bindings point at this control, not at the settings object, so they go
-                // through the second-to-millisecond properties below. Reassigning the source makes
+                // through the second-to-millisecond properties below. Resetting the bindings makes
                 // them re-read the new settings.
                 bindingSource.DataSource = this;
+                bindingSource.ResetBindings(false);
             }
         }
 
