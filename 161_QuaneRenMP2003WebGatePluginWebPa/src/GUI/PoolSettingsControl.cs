@@ -114,6 +114,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.GUI
 			set
 			{
 				settings.UseDbPoolMonitorPeriod = value;
+				// EnablePoolEdit follows this value: the bindings re-read it.
+				this.bindingSource.ResetBindings(false);
 			}
 		}
 
@@ -195,9 +197,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.GUI
 			set
 			{
 				this.settings = value;
-				// Reassigning the data source makes the bindings re-read from the new settings
-				// object. Without it the inputs keep showing the previous values.
+				// Assigning the data source and resetting the bindings makes them re-read from the
+				// new settings object. Without it the inputs keep showing the previous values.
 				this.bindingSource.DataSource = this;
+				this.bindingSource.ResetBindings(false);
 			}
 		}
 
