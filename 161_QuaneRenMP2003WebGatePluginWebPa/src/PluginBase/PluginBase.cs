@@ -106,6 +106,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.PluginBase
 
             // Runs after the encoding is chosen, so it can already use WebGateEncoding.
             ProceedInitialize();
+            isInitialized = true;
         }
 
         public virtual bool IsInitialized
