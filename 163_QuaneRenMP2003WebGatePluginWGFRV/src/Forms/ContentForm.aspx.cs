@@ -28,6 +28,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGFRViewerWebClient.Forms
 
             // Cleared after one display, so a reload finds null and returns early.
             SettingsProvider.Instance.ReportHtmlContent = null;
+            Response.End();
         }
     }
 }
