@@ -493,6 +493,16 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGFRViewerWebClient
                 return null;
             }
 
+            if (response.ContentLength < 0)
+            {
+                using (Stream stream = response.GetResponseStream())
+                using (MemoryStream buffer = new MemoryStream())
+                {
+                    stream.CopyTo(buffer);
+                    return buffer.Length == 0 ? null : buffer.ToArray();
+                }
+            }
+
             byte[] result = new byte[response.ContentLength];
 
             int readCount = 0;
