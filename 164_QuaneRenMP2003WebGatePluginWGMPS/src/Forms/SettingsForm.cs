@@ -86,8 +86,13 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Forms
 		/// </summary>
 		private void SetComboBoxValue(ComboBox comboBox, string dbTypeName)
 		{
-			// Enum.Parse throws on an empty string or an unknown name. Known types not listed
-			// below clear the selection with -1.
+			// An empty name clears the selection with -1. Enum.Parse throws on an unknown name.
+			// Known types not listed below clear the selection with -1.
+			if (String.IsNullOrEmpty(dbTypeName))
+			{
+				comboBox.SelectedIndex = -1;
+				return;
+			}
 			switch ((DBType)Enum.Parse(typeof(DBType), dbTypeName))
 			{
 				case (DBType.Sql):
