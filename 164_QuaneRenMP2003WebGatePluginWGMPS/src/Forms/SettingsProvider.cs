@@ -29,8 +29,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Forms
 		}
 
 		/// <summary>
-		/// Shows the dialog modally and saves only on OK; any other result leaves stored settings
-		/// unchanged. Returns Abort if construction or the dialog throws.
+		/// Shows the dialog modally and saves only on OK when not read-only; anything else leaves
+		/// stored settings unchanged. Returns Abort if construction or the dialog throws.
 		/// </summary>
 		public DialogResult ShowSettingsDialog(bool isReadonly)
 		{
@@ -41,7 +41,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Forms
 				settings = new SettingsManager(PluginID);
 				SettingsForm form = new SettingsForm(settings);
 				result = form.ShowDialog();
-        if (result == DialogResult.OK)
+        if (result == DialogResult.OK && !isReadonly)
         {
           settings.SaveSettings();
         }
