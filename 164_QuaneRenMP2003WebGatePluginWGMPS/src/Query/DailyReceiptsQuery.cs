@@ -215,6 +215,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Query
                   AND SALES.SYSTEMID = sales_empty_back.SYSTEMID AND SALES.SAREAID = sales_empty_back.SAREAID
                   AND sales_empty_back.SALESTAG = 1 AND sales_empty_back.SALESREFUND = 1 AND sales_empty_back.SALESTYPE = 4" +
 				"  WHERE SALES.DELFLAG = 0 " +
+				"   AND SALES.SALESTAG = 2 " +
 				"   AND SALES.SALESCANC = 0 " +
 				"   AND SALES.SAREAID = {0}{3} " +
 				"   AND SALES.SALESTIME >= {0}{1} " +
