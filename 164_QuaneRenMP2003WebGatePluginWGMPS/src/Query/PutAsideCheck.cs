@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Data;
+using System.Globalization;
 using System.Xml;
 
 using QuaneRen.Globals;
@@ -203,7 +204,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Query
 
 						if ((aItem.NodeType == XmlNodeType.Element) && (aItem.Name == this.quantity))
 						{
-							validQuantity = decimal.TryParse(aItem.InnerText, out decQuantity);
+							validQuantity = decimal.TryParse(aItem.InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out decQuantity)
+								|| decimal.TryParse(aItem.InnerText, out decQuantity);
 						}
 
 						if (validPackID && validQuantity)
