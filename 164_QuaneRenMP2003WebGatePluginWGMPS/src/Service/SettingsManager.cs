@@ -40,6 +40,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Service
         private static object conListLock = new object();
 
         private static object initLock = new object();
+        private static int instanceCount = 0;
+        private bool disposed = false;
 
         private IWGMPStateQuery[] queryList;
         private DBConnection[] connectionList;
@@ -63,7 +65,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Service
             // The shared lock keeps two constructors from rebuilding the static connection list
             // and parameters at the same time.
             lock(initLock)
+            {
                 Iniialize();
+                instanceCount++;
+            }
         }
 
         #endregion
@@ -264,15 +269,23 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Service
         }
 
         /// <summary>
-        /// Disposes this instance's queries and clears the shared cache, so the next GetQueryList
-        /// call creates fresh instances.
+        /// When the last live manager is disposed, disposes the shared queries and clears the cache,
+        /// so the next GetQueryList call creates fresh instances.
         /// </summary>
         public void Dispose()
         {
-            foreach(IWGMPStateQuery q in queryList)
-                q.Dispose();
-            lock(queries)
-                queries.Clear();
+            lock(initLock)
+            {
+                if(disposed)
+                    return;
+                disposed = true;
+                if(--instanceCount > 0)
+                    return;
+                foreach(IWGMPStateQuery q in queryList)
+                    q.Dispose();
+                lock(queries)
+                    queries.Clear();
+            }
         }
 
         public DBConnection FindConnectionByID(int connectionID)
