@@ -188,9 +188,9 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState
                 return null;
             if (body.Length == 0)
                 return null;
-            // The whole body is URL-decoded as UTF-8 before parsing. For example, "a=1&b=x%26y"
-            // decodes to "a=1&b=x&y", which yields three keys.
-            return HttpUtility.ParseQueryString(HttpUtility.UrlDecode(body, Encoding.UTF8).Trim());        
+            // The body is read as UTF-8 text and each key and value is URL-decoded once while
+            // parsing. For example, "a=1&b=x%26y" yields two keys, with b set to "x&y".
+            return HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body).Trim(), Encoding.UTF8);        
         }
 
         private HttpResponsePacketBase GetResponsePacket(int statusCode, IHttpRequestPacket request)
