@@ -265,9 +265,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ApplicationLayer
     {
       lock(locker)
       {
+        IMPDataBase database = null;
         try
         {
-          IMPDataBase database = new MPBaseMediator();
+          database = new MPBaseMediator();
           // Each load or save opens its own database connection through a new mediator.
           database.Open(null, false, false);
           var loader = new DbSerializationSettingsController<ClientFormsPluginSettings>(new SettingsConsumer(), database);
@@ -280,6 +281,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ApplicationLayer
           // the inner exception.
           throw new MPException(CultureStrings.UnableToLoadSettings, ex);
         }
+        finally
+        {
+          if(database != null) database.Close();
+        }
       }
     }
 
@@ -291,13 +296,14 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ApplicationLayer
     {
       lock(locker)
       {
+        IMPDataBase database = null;
         try
         {
           // Any other BasicSettings type fails this cast. The catch below rethrows it as
           // MPException.
           ClientFormsPluginSettings _settings = (ClientFormsPluginSettings) eSettings;
 
-          IMPDataBase database = new MPBaseMediator();
+          database = new MPBaseMediator();
           database.Open(null, false, false);
           var saver = new DbSerializationSettingsController<ClientFormsPluginSettings>(new SettingsConsumer(), database);
           saver.SaveSettings(_settings);
@@ -310,6 +316,10 @@ namespace QuaneRen.MP2003.WebGate.Plugin.ClientFormsPlugin.ApplicationLayer
         {
           Log.Write(new Exception(CultureStrings.SaveSettingsError, ex), Log.MessageType.Error, this);
           throw new MPException(CultureStrings.UnableToSaveSettings, ex);
+        }
+        finally
+        {
+          if(database != null) database.Close();
         }
       }
     }
