@@ -166,8 +166,7 @@ namespace NextMGP800TL.JSONEntitys.InType
 
         [JsonIgnore]
         public ICheckRowValue Value {
-            // Note, Barcode and Loyalty are not checked here, so a row holding only one of them
-            // gives Value as null.
+            // Note, Barcode and Loyalty are checked last, after all the other values.
             get {
                 if (this.SaleItem != null) return this.SaleItem;
                 if (this.Discount != null) return this.Discount;
@@ -176,6 +175,9 @@ namespace NextMGP800TL.JSONEntitys.InType
                 if (this.Comment != null) return this.Comment;
                 if (this.Void != null) return this.Void;
                 if (this.ProductCode != null) return this.ProductCode;
+                if (this.Note != null) return this.Note;
+                if (this.Barcode != null) return this.Barcode;
+                if (this.Loyalty != null) return this.Loyalty;
                 return null;
             }
         }
