@@ -79,9 +79,9 @@ namespace ScoPlugin.Settings
         {
             _settingsMain = settingsMain;
 
-            // In read-only mode the whole form is disabled and the OK button is hidden, so
+            // In read-only mode the settings group is disabled and the OK button is hidden, so
             // DialogResult.OK can't be reached and FormClosing never writes anything back.
-            this.Enabled = !isReadonly;
+            this.groupBoxLocalCashProfile.Enabled = !isReadonly;
             buttonOk.Visible = !isReadonly;
 
             _cashProfileList = settingsMain.GetCashProfileList();
