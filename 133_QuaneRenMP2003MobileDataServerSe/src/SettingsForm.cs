@@ -55,7 +55,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Receipt
         {
             this.settingsMain = settingsMain;
 
-            Enabled = !isReadonly;
+            panel2.Enabled = !isReadonly;
             buttonOk.Visible = !isReadonly;
 
             // Must run before InitReceiptCalcSettControls, which fills the controls from these
