@@ -369,6 +369,16 @@ namespace ScoPlugin.TcpServer
                 if (paymentType.PaymentType == PaymentType.Postponed || paymentType.PaymentType == PaymentType.Cash ||
                     paymentType.PaymentType == PaymentType.Card || paymentType.PaymentType == PaymentType.Card)
                 {
+                    // A key that was already started is not paid again; its state is reported.
+                    if (_curentReceipt.StartPayments.ContainsKey(param.PaymentKey))
+                    {
+                        if (_curentReceipt.IsPaymenting)
+                        {
+                            answer.ResultType = ResultType.Wait;
+                        }
+                        return answer;
+                    }
+
                     if (
                         !_curentReceipt.PaymentNotWhile(
                             _paymentTypes.Find((p) => { return p.PaymentId == param.PaymentId; })
@@ -398,8 +408,7 @@ namespace ScoPlugin.TcpServer
                         };
                     }
 
-                    // Dictionary.Add throws if the key is already present, so starting the same
-                    // key twice fails here, after the payment itself has started.
+                    // A key that was already started has returned above, so each key is added once.
                     _curentReceipt.StartPayments.Add(param.PaymentKey, true);
                 }
                 else
