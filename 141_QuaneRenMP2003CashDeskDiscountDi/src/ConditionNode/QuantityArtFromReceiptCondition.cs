@@ -162,7 +162,7 @@ namespace QuaneRen.MP2003.CashDesk.Discount.DiscParser.ConditionNode
           if (parts[i].Trim()[0] == 'G')
           {
             // это код группы
-            if (!int.TryParse(parts[i].Substring(1, parts[i].Length - 1).Trim(), out value))
+            if (!int.TryParse(parts[i].Trim().Substring(1).Trim(), out value))
             {
               // The message is given i, the position of the bad part in the list.
               throw new MPDiscountException(string.Format(CultureStrings.ExpressionStringCorrupt, i));
