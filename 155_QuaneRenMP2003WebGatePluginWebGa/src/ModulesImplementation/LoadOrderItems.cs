@@ -42,12 +42,16 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.ModulesImplementa
 				// The session enters edit state for the requested order, reads its items and then
 				// leaves again, so the call does not leave that order open.
 				MSUserSession.EnterOrderEditState(orderId);
-
-				items = MSUserSession.OrderEditState.GetOrderItems(context);
-
-				// Leaving here also means any order that was open before this request is not
-				// restored.
-				MSUserSession.ExitOrderEditState();
+				try
+				{
+					items = MSUserSession.OrderEditState.GetOrderItems(context);
+				}
+				finally
+				{
+					// Left even if reading throws. Leaving here also means any order that was open
+					// before this request is not restored.
+					MSUserSession.ExitOrderEditState();
+				}
 			}
 			else
 			{
