@@ -68,7 +68,12 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.GUISupport
 		public bool AllowSessionClosing
 		{
 			get { return vkSettings.AllowSessionClosing; }
-			set { vkSettings.AllowSessionClosing = value; }
+			set
+			{
+				vkSettings.AllowSessionClosing = value;
+				// SessionLimitTextBoxAccessible follows this value: the bindings re-read it.
+				readOnlyBindingSource.ResetBindings(false);
+			}
 		}
 
 		public int OutOfUseLimitBeforeSessionClosingSeconds
@@ -123,6 +128,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.GUISupport
 				// is set before the data sources because the bound properties read vkSettings.
 				this.vkSettings = (MPCashDeskPluginSettings)value;
 				this.readOnlyBindingSource.DataSource = this;
+				this.readOnlyBindingSource.ResetBindings(false);
 				this.bindingSource.DataSource = this.vkSettings;
 			}
 		}
