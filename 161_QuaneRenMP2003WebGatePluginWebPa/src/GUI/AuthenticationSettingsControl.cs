@@ -131,6 +131,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.GUI
             set
             {
                 settings.UseUserSessionStorageMonitor = value;
+                // The Enabled properties below follow this value: the bindings re-read them.
+                bindingSource.ResetBindings(false);
             }
         }
 
@@ -172,6 +174,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.GUI
             set
             {
                 settings.UseUserSessionGlobalLifePeriod = value;
+                // The Enabled properties below follow this value: the bindings re-read them.
+                bindingSource.ResetBindings(false);
             }
         }
 
@@ -215,6 +219,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.GUI
             set
             {
                 settings.UseUserOutOfUseLifePeriod = value;
+                // The Enabled properties below follow this value: the bindings re-read them.
+                bindingSource.ResetBindings(false);
             }
         }
 
