@@ -8,6 +8,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebPartCore.CommonDataAccess
     /// Carries the class and method name where a data-access failure happened; both are stored in
     /// the serialization info so they survive crossing a remoting or AppDomain boundary.
     /// </summary>
+    [Serializable]
     public class DataAccessException : Exception, ISerializable
     {
         private static readonly String classNameKey = "ClassNameKey";
