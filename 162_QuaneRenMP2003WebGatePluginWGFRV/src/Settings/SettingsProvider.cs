@@ -31,9 +31,9 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGFRViewer.Settings
 				SettingsForm sf = new SettingsForm(settingsManager);
 				dr = sf.ShowDialog();
 
-				// Settings are written only when the dialog is confirmed; a failed save is logged
-				// and shown but still returns OK.
-				if (dr == DialogResult.OK)
+				// Settings are written only when the dialog is confirmed and not read-only; a failed
+				// save is logged and shown but still returns OK.
+				if (dr == DialogResult.OK && !isReadonly)
 				{
 					settingsManager.SaveSettings();
 				}
