@@ -278,7 +278,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGFRViewer {
             if (body.Length == 0)
                 return null;
             return HttpUtility.ParseQueryString(
-					HttpUtility.UrlDecode(body, Encoding.UTF8).Trim());
+					Encoding.UTF8.GetString(body).Trim(), Encoding.UTF8);
 		}
 
         /// <summary>
