@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Xml;
 
 using QuaneRen.Globals;
@@ -169,7 +170,8 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGMPState.Query
 						if(node.NodeType == XmlNodeType.Element && node.Name == packID)
 							packIDVal = Int32.TryParse(node.InnerText, out packId);
 						if(node.NodeType == XmlNodeType.Element && node.Name == quantity)
-							quantityVal = Decimal.TryParse(node.InnerText, out quant);
+							quantityVal = Decimal.TryParse(node.InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out quant)
+								|| Decimal.TryParse(node.InnerText, out quant);
 						if(quantityVal && packIDVal)
 						{
 							// Rejected items are reported in the ServiceMessage table with the
