@@ -303,5 +303,51 @@ namespace CashDesk.Tests
 				DeviceManager.GetUniqueInstance().Close();
 			}
 		}
+
+		/// <summary>
+		/// Issue 84: the card's receipt discount (rule, condition) on a cheese (100.00) and two kefirs; the receipt is
+		/// recalculated and gives each line its receipt discount.
+		/// </summary>
+		static Receipt CardReceipt(TestDomain ui, string value, string condition, DateTime time, DateTime? birthday)
+		{
+			Receipt receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 3);
+			Assert.True(receipt.AddReceiptItem("300", null, ArticleInputType.Keyboard, false, true));
+			Assert.True(receipt.AddReceiptItem(Pair, null, ArticleInputType.Scanner, false, true));
+			Assert.True(receipt.AddReceiptItem(Pair, null, ArticleInputType.Scanner, false, true));
+			receipt.ReceiptDiscount = new DiscValues(9, "Карта", value, condition, "", "", false)
+			{
+				Client = new QuaneRen.MP2003.Entities.Client(1, 1, null, "Петров", birthday, false, 0, null, null, null)
+			};
+			receipt.DiscountDateTime = time;
+			receipt.Recalc();
+			return receipt;
+		}
+
+		[Fact]
+		public void ACardDiscountFollowsItsConditionAcrossTheNewYearAndItsLines()
+		{
+			TestDomain ui = Start();
+			try
+			{
+				// a birthday on 30 December with 5 days around it: 2 January is in the window
+				Receipt receipt = CardReceipt(ui, "10%", "H(5)", new DateTime(2027, 1, 2, 12, 0, 0), new DateTime(1990, 12, 30));
+				Assert.Equal(new Money(1000), receipt.ReceiptItems[0].ReceiptDiscountSum);
+				receipt.CancelReceipt();
+				// 10.00 off the receipt, shared only by the kefirs (two of them); the cheese gets none
+				receipt = CardReceipt(ui, "S10", "Q(2,)", DateTime.Now, null);
+				Assert.Equal(new Money(0), receipt.ReceiptItems[0].ReceiptDiscountSum);
+				Assert.Equal(new Money(1000), receipt.ReceiptItems[1].ReceiptDiscountSum + receipt.ReceiptItems[2].ReceiptDiscountSum);
+				receipt.CancelReceipt();
+				// a stray ')' refuses the condition rather than keeping its first part (Q(1,) takes the cheese)
+				receipt = CardReceipt(ui, "10%", "Q(1,))&Q(2,)", DateTime.Now, null);
+				Assert.Equal(new Money(0), receipt.ReceiptItems[0].ReceiptDiscountSum);
+				receipt.CancelReceipt();
+			}
+			finally
+			{
+				CashDeskDomainService.GetUniqueInstance().Logout();
+				DeviceManager.GetUniqueInstance().Close();
+			}
+		}
 	}
 }
