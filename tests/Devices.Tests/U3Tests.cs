@@ -84,6 +84,65 @@ namespace Devices.Tests
 			}
 		}
 
+		/// <summary>
+		/// The device drops, its port is closed and opened again as usual, and the device comes back: each of its
+		/// packets reaches the port once.
+		/// </summary>
+		[Fact]
+		public void AfterADropAndAReopenEachPacketComesOnce()
+		{
+			int tcpPort = FreePort();
+			FileSettings.Init(Path.Combine(Path.GetTempPath(), "u3-" + Guid.NewGuid().ToString("N") + ".xml"));
+			FileSettings.SetParameter("U3ServerAddress", "127.0.0.1");
+			U3Server server = new U3Server();
+			server.Start(tcpPort, 60, 0, 0);
+			try
+			{
+				U3ComPort port = new U3ComPort();
+				port.RegisterU3(server);
+				AutoResetEvent connected = new AutoResetEvent(false);
+				ManualResetEvent dropped = new ManualResetEvent(false);
+				ManualResetEvent lastCame = new ManualResetEvent(false);
+				StringBuilder data = new StringBuilder();
+				port.Connected += delegate { connected.Set(); };
+				port.Disconnected += delegate { dropped.Set(); };
+				port.BinaryDataInputed += delegate(object sender, BinaryDataInputedEventArgs e)
+				{
+					lock (data)
+						data.Append(Encoding.ASCII.GetString(e.Data));
+					if (Encoding.ASCII.GetString(e.Data) == "2")
+						lastCame.Set();
+				};
+				port.Open(519);
+				using (new StandInProcess("U3Device.exe", "127.0.0.1", tcpPort.ToString(), "519"))
+					Assert.True(connected.WaitOne(5000));
+				Assert.True(dropped.WaitOne(5000));
+				port.Close();
+				port.Open(519);
+				try
+				{
+					using (StandInProcess device = new StandInProcess("U3Device.exe", "127.0.0.1", tcpPort.ToString(), "519"))
+					{
+						Assert.True(connected.WaitOne(5000));
+						device.Send("rxd 1");
+						device.WaitFor("OK");
+						device.Send("rxd 2");
+						Assert.True(lastCame.WaitOne(5000));
+						lock (data)
+							Assert.Equal("12", data.ToString());
+					}
+				}
+				finally
+				{
+					port.Close();
+				}
+			}
+			finally
+			{
+				server.Stop();
+			}
+		}
+
 		[Fact]
 		public void WritingToAU3DeviceNotConnectedEndsInDeviceException()
 		{
