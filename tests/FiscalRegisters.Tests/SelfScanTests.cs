@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Net;
+using System.Reflection;
+using System.Xml.Linq;
 using QuaneRen.Devices;
 using QuaneRen.Devices.ExtReceiptSystem;
 using QuaneRen.MP2003.CashDesk.CashDeskSys;
@@ -81,6 +83,26 @@ namespace FiscalRegisters.Tests
 				system.CancelReceipt(other);
 				Assert.Null(server.Claimed("12"));
 				Assert.Empty(till.Messages);
+			}
+		}
+
+		[Fact]
+		public void LineOfSeveralItemsSharesItsAmountAmongThem()
+		{
+			using (MseServer server = new MseServer(IPAddress.Loopback, 0, "secret"))
+			{
+				// one article scanned three times: Count 3, Quantity 1 per item, Amount for the whole line
+				server.AddLine("12", "1234", 1, 1.50m, null);
+				XElement line = ((Dictionary<string, List<XElement>>)typeof(MseServer)
+					.GetField("waiting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server))["12"][0];
+				line.Element(line.Name.Namespace + "Count").Value = "3";
+				line.Element(line.Name.Namespace + "Amount").Value = "4.50";
+				var system = SystemFor(server, "secret");
+
+				ExtReceiptInfo receipt = system.LoadReceipt(system.GetLoadParametrs());
+				Assert.Equal(3, receipt.Items.Count);
+				Assert.All(receipt.Items, item => Assert.Equal(150, item.TotalSum.Amount));
+				Assert.All(receipt.Items, item => Assert.Equal(1, item.Qty.Value.Amount));
 			}
 		}
 
