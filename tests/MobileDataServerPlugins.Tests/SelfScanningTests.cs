@@ -275,6 +275,19 @@ namespace MobileDataServerPlugins.Tests
 			}
 		}
 
+		[Fact]
+		public void ARequestWithoutABodyGetsAServerErrorAtOnce()
+		{
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + host.Port + "/IntegratorHost/WebService/service.do/msehost/");
+			request.Method = "POST";
+			request.Proxy = null;
+			request.Timeout = 10000;
+			request.ContentLength = 0;
+			WebException error = Assert.Throws<WebException>(() => request.GetResponse().Close());
+			Assert.Equal(WebExceptionStatus.ProtocolError, error.Status);
+			Assert.Equal(HttpStatusCode.InternalServerError, ((HttpWebResponse)error.Response).StatusCode);
+		}
+
 		private static int Status(XElement answer)
 		{
 			return (int)answer.Element(ns + "StatusCode");
