@@ -154,6 +154,16 @@ namespace ScoPlugin.Tests
 		}
 
 		[Fact]
+		public void KioskSendsTwoRequestsOnOneConnection()
+		{
+			using (TcpClient client = kiosk.Connect())
+			{
+				Ok(ScoKiosk.Call(client.GetStream(), MethodType.CheckAssistant, new { AssistantBarcode = "1" }));
+				Ok(ScoKiosk.Call(client.GetStream(), MethodType.GetWorkDayState, null));
+			}
+		}
+
+		[Fact]
 		public void UnknownAssistantCannotOpenTheWorkDay()
 		{
 			JObject reply = kiosk.Call(MethodType.OpenWorkDay, new { AssistantBarcode = "999", Time = DateTime.Now });
