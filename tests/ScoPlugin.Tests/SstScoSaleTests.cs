@@ -152,17 +152,17 @@ namespace ScoPlugin.Tests
 			}
 		}
 
-		[Fact]
-		public void KioskOpensTheWorkDayAddsAnItemPaysAndClosesTheReceipt()
+		private static IMDSServiceProvider Start()
 		{
-			int port = FreePort();
-			CreateDatabase(port);
 			FileSettings.Init(Path.Combine(Path.GetTempPath(), DbName + ".xml"));
 			FileSettings.SetParameter(DBConst.dbType, DBType.PostgreSQL.ToString());
 			FileSettings.SetParameter(DBConst.srvLocation, "127.0.0.1:54329");
 			FileSettings.SetParameter(DBConst.dbName, DbName);
 			FileSettings.SetParameter(DBConst.login, "quaneren");
 			FileSettings.SetParameter(DBConst.psw, "quaneren", true);
+			// the till's domain, one a process, connects once: a second start connects it to the database made anew
+			NpgsqlConnection.ClearAllPools();
+			QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway.DataHolder.GetUniqueInstance().Connect();
 
 			// as 082's Plugin starts a plug-in found in bin/
 			// profiles are cached per process by profile and area: another plug-in's test may have loaded profile 1 of its own database
@@ -171,6 +171,15 @@ namespace ScoPlugin.Tests
 			Assert.Equal("SST_SCO_PROXY_SERVISE", provider.ServiceID);
 			provider.RegisterServiceContainer(new ServiceContainer());
 			provider.RunableService.Start();
+			return provider;
+		}
+
+		[Fact]
+		public void KioskOpensTheWorkDayAddsAnItemPaysAndClosesTheReceipt()
+		{
+			int port = FreePort();
+			CreateDatabase(port);
+			IMDSServiceProvider provider = Start();
 			try
 			{
 				List<JObject> requests = new List<JObject>();
@@ -215,6 +224,36 @@ namespace ScoPlugin.Tests
 				JToken closed = Event(port, MethodType.EvClose, new { Events = new object[0] }, requests);
 				Assert.Equal(0, (int)closed["Result"]);
 				Assert.Equal(1L, Count("SELECT COUNT(*) FROM SALES WHERE SALESTAG = 0"));
+			}
+			finally
+			{
+				provider.RunableService.Stop();
+			}
+		}
+
+		[Fact]
+		public void RemovingTheShownPositionOneAfterACancelledOneCancelsTheRightItem()
+		{
+			int port = FreePort();
+			CreateDatabase(port);
+			Execute("INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (2, 200, 'Хлеб', 'Хлеб', 1), (3, 300, 'Кефир', 'Кефир', 1);" +
+				"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PACKDTYPE) VALUES (20, 2, 'бут.', 1, 1, 1), (30, 3, 'бут.', 1, 1, 1);" +
+				"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (2, '4600000000024', 20), (3, '4600000000031', 30);" +
+				"INSERT INTO PACKPRC (PACKID, PRCLEVELID, PACKPRICE, PACKMINPRICE) VALUES (20, 1, 3000, 0), (30, 1, 6000, 0);");
+			IMDSServiceProvider provider = Start();
+			try
+			{
+				List<JObject> requests = new List<JObject>();
+				Event(port, MethodType.EvInit, new { Lang = "ru" }, requests);
+				Event(port, MethodType.EvAuth, new { InputValue = "1234", InputSource = 0, AuthType = 0 }, requests);
+				foreach (string code in new[] { Milk, "4600000000024", "4600000000031" })
+					Event(port, MethodType.EvAddItem, new { InputCode = code, InputSource = 1, Quantity = 1, ItemType = 0 }, requests);
+				// the last added position is shown as 1: the kefir is cancelled, then the bread is shown as 1
+				Assert.Equal(0, (int)Event(port, MethodType.EvRemoveItem, new { ItemType = 5, Id = 1 }, requests)["Result"]);
+				requests.Clear();
+				Assert.Equal(0, (int)Event(port, MethodType.EvRemoveItem, new { ItemType = 5, Id = 1 }, requests)["Result"]);
+				JToken left = Assert.Single(requests[requests.Count - 1]["Data"]["Positions"]);
+				Assert.Equal("Молоко бут.", (string)left["Name"]);
 			}
 			finally
 			{
