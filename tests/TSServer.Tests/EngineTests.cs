@@ -120,6 +120,19 @@ namespace TSServer.Tests
 		}
 
 		/// <summary>
+		/// A refund left in TSTRANSLOG is cancelled after a restart with the terminal's transaction id stored with it.
+		/// </summary>
+		[Fact]
+		public void ARefundLeftInTheLogIsCancelledByItsStoredTransactionId()
+		{
+			Execute("INSERT INTO TSTRANSLOG (TRANSLOGID, VIRTUALDEVICEID, TRANSID, TRANSTYPE, TRANSSUM, CARDNUMBER) " +
+				"VALUES (8, 1, 'T8', 0, 250, '0001')");
+			TestTerminal.LastTransactionId = null;
+			RunEngine(() => Assert.True(TsService.WaitFor(() => Scalar("SELECT COUNT(*) FROM TSTRANSLOG") == 0, 20)));
+			Assert.Equal("T8", TestTerminal.LastTransactionId);
+		}
+
+		/// <summary>
 		/// The engine as TSServer.Start runs it: requests, devices, then the rollback thread.
 		/// </summary>
 		private static void RunEngine(Action check)

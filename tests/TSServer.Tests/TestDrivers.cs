@@ -209,9 +209,13 @@ namespace TSServer.Tests
 		/// <summary>Not 0 - a refusal of the processing center with this code (147005: not enough money).</summary>
 		public static int RefusalCode;
 
+		/// <summary>The transaction id of the parameters the last transaction was given.</summary>
+		public static string LastTransactionId;
+
 		public PaymentParameters ExecuteTransaction(Money summa, PaymentParameters paymentParameters, TransactionType transactionType,
 			TransactionInfoParameter[] extParameters, decimal currencySum, int currencyCode, byte decimalPlace)
 		{
+			LastTransactionId = paymentParameters == null ? null : paymentParameters.TransactionId;
 			Record(string.Format("{0} {1} {2}", transactionType, summa.Amount, paymentParameters == null ? "" : paymentParameters.CardNumber));
 			if (!Accepts)
 				throw new DeviceException("the terminal refuses", RefusalCode == 0 ? null
