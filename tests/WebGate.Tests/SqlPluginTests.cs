@@ -85,5 +85,15 @@ namespace WebGate.Tests
 			gateway.Delete(function);
 			Assert.Null(gateway.GetFunction(function.DbId));
 		}
+
+		/// <summary>A group that still has functions can't be deleted; the plug-in's database stays usable.</summary>
+		[Fact]
+		public void FailedGroupDeleteLeavesTheDatabaseUsable()
+		{
+			IGroupGateway gateway = DBInterfacesFactory.Instance.GroupGateway;
+			Group group = gateway.GetGroups()[0];
+			Assert.ThrowsAny<System.Exception>(() => gateway.DeleteGroup(group));
+			Assert.Single(gateway.GetGroups());
+		}
 	}
 }
