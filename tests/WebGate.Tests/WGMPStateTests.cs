@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Web;
 using Npgsql;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.DataProviders;
@@ -61,6 +62,12 @@ namespace WebGate.Tests
 			{
 				conn.Open();
 				new NpgsqlCommand("INSERT INTO SAREA (SAREAID, SAREANAME, SAREAADDR, DELFLAG) VALUES (1, 'Shop 1', 'Main st. 1', 0), (2, 'Shop 2', 'Side st. 2', 0), (3, 'Closed', '', 1)", conn).ExecuteNonQuery();
+				// The card tables the IdentificationCard query reads (the data server's, synced to the mobile data server).
+				new NpgsqlCommand("CREATE TABLE DCARD (DCARDID varchar(40), DCARDNAME varchar(100), CLNTID integer, DELFLAG integer DEFAULT 0); " +
+					"CREATE TABLE CLNT (CLNTID integer, CLNTNAME varchar(100), CLNTGRPID integer, CLNTBIRTHDAY timestamp, DELFLAG integer DEFAULT 0); " +
+					"CREATE TABLE CLNTGRP (CLNTGRPID integer, CLNTGRPNAME varchar(100), DELFLAG integer DEFAULT 0); " +
+					"CREATE TABLE CLNTSUM (CLNTID integer, CLNTSUM numeric(15,2), DELFLAG integer DEFAULT 0); " +
+					"INSERT INTO CLNT (CLNTID, CLNTNAME) VALUES (1, 'Ann Lee'); INSERT INTO DCARD (DCARDID, DCARDNAME, CLNTID) VALUES ('12%34', 'Gold', 1)", conn).ExecuteNonQuery();
 			}
 
 			string settingsPath = Path.Combine(Path.GetTempPath(), "qr_recv_webgate.xml");
@@ -87,6 +94,14 @@ namespace WebGate.Tests
 			query.QUERYID = "57A211C2-C0D9-4fd6-8A58-F5F8303416B2";
 			query.QUERYNAME = "SaleAreas";
 			query.DESCRIPTION = "Service areas";
+			query.ISACTIVE = 1;
+			query.CONNECTIONID = 2;
+			query.MARKERS = "kiosk";
+			settings.QUERY.AddQUERYRow(query);
+			query = settings.QUERY.NewQUERYRow();
+			query.QUERYID = "48B943A4-9A33-4746-8587-8C321AB1CB8E";
+			query.QUERYNAME = "IdentificationCard";
+			query.DESCRIPTION = "Card holder";
 			query.ISACTIVE = 1;
 			query.CONNECTIONID = 2;
 			query.MARKERS = "kiosk";
@@ -118,8 +133,27 @@ namespace WebGate.Tests
 
 		public HttpWebResponse Get(string pathAndQuery, out string body)
 		{
+			return Send(pathAndQuery, null, out body);
+		}
+
+		/// <summary>A POST of form fields, URL-encoded as a browser sends them.</summary>
+		public HttpWebResponse Post(string pathAndQuery, string form, out string body)
+		{
+			return Send(pathAndQuery, form, out body);
+		}
+
+		HttpWebResponse Send(string pathAndQuery, string form, out string body)
+		{
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + Port + "/" + PluginId + "/" + pathAndQuery);
 			request.Timeout = 20000;
+			if (form != null)
+			{
+				byte[] bytes = Encoding.UTF8.GetBytes(form);
+				request.Method = "POST";
+				request.ContentType = "application/x-www-form-urlencoded";
+				using (Stream stream = request.GetRequestStream())
+					stream.Write(bytes, 0, bytes.Length);
+			}
 			HttpWebResponse response;
 			try
 			{
@@ -180,6 +214,17 @@ namespace WebGate.Tests
 			response = fixture.Get("SaleAreas?AccessID=other", out body);
 			Assert.Equal(503, (int)response.StatusCode);
 			Assert.Contains("'other'", body);
+		}
+
+		/// <summary>Issue 84: a posted field is URL-decoded once: a card code with a percent sign (a Code 39 character)
+		/// finds its card.</summary>
+		[Fact]
+		public void APostedCardCodeIsDecodedOnce()
+		{
+			string body;
+			HttpWebResponse response = fixture.Post("IdentificationCard?AccessID=kiosk", "DCardID=" + HttpUtility.UrlEncode("12%34"), out body);
+			Assert.Equal(200, (int)response.StatusCode);
+			Assert.Contains("Ann Lee", body);
 		}
 
 		[Theory]
