@@ -676,7 +676,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.Documents.Gateways
 		{
 			QueryParamCollection paramColl = new QueryParamCollection();
 			string commandStr = "";
-			// Matches opened delivery orders or closed invoices whose number contains docNum,
+			// Matches closed delivery orders or opened invoices whose number contains docNum,
 			// excluding deleted rows. The number is passed as a parameter wrapped in % wildcards,
 			// so "12" matches "A-120".
 			commandStr = string.Format(
