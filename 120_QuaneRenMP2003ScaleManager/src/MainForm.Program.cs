@@ -288,41 +288,38 @@ namespace QuaneRen.MP2003.ScaleManager
 
         private void PrepareSyncReport()
         {
-            DataColumn dataColumn = null;
 			// EventTime is stored as a string, so sorting or filtering by this column compares
 			// text, not dates.
 			tblSyncLog = new DataTable(SyncConst.SysLog.TableName);
 
-            dataColumn = tblSyncLog.Columns.Add(SyncConst.SysLog.EventTime, typeof(string));            
-            dataColumn = tblSyncLog.Columns.Add(SyncConst.SysLog.EventCode, typeof(int));
-            dataColumn = tblSyncLog.Columns.Add(SyncConst.SysLog.EventData, typeof(string));
-            dataColumn = tblSyncLog.Columns.Add(SyncConst.SysLog.Seq, typeof(string));            
+            tblSyncLog.Columns.Add(SyncConst.SysLog.EventTime, typeof(string));            
+            tblSyncLog.Columns.Add(SyncConst.SysLog.EventCode, typeof(int));
+            tblSyncLog.Columns.Add(SyncConst.SysLog.EventData, typeof(string));
+            tblSyncLog.Columns.Add(SyncConst.SysLog.Seq, typeof(string));            
 
 			ctlSyncLog.DataSource = tblSyncLog;
         }
 
 		private void PreparePumpReport()
         {
-            DataColumn dataColumn = null;
 			tblPumpLog = new DataTable(SyncConst.SysLog.TableName);
 
-            dataColumn = tblPumpLog.Columns.Add(SyncConst.SysLog.EventTime, typeof(string));            
-            dataColumn = tblPumpLog.Columns.Add(SyncConst.SysLog.EventCode, typeof(int));
-            dataColumn = tblPumpLog.Columns.Add(SyncConst.SysLog.EventData, typeof(string));
-            dataColumn = tblPumpLog.Columns.Add(SyncConst.SysLog.Seq, typeof(string));           
+            tblPumpLog.Columns.Add(SyncConst.SysLog.EventTime, typeof(string));            
+            tblPumpLog.Columns.Add(SyncConst.SysLog.EventCode, typeof(int));
+            tblPumpLog.Columns.Add(SyncConst.SysLog.EventData, typeof(string));
+            tblPumpLog.Columns.Add(SyncConst.SysLog.Seq, typeof(string));           
 
 			ctlPumpLog.DataSource = tblPumpLog;
         }
 
         private void PrepareScaleMgrReport()
         {
-            DataColumn dataColumn = null;
 			tblScaleMgrLog = new DataTable(SyncConst.SysLog.TableName);
 
-            dataColumn = tblScaleMgrLog.Columns.Add(SyncConst.SysLog.EventTime, typeof(string));            
-            dataColumn = tblScaleMgrLog.Columns.Add(SyncConst.SysLog.EventCode, typeof(int));
-            dataColumn = tblScaleMgrLog.Columns.Add(SyncConst.SysLog.EventData, typeof(string));
-            dataColumn = tblScaleMgrLog.Columns.Add(SyncConst.SysLog.Seq, typeof(string));          
+            tblScaleMgrLog.Columns.Add(SyncConst.SysLog.EventTime, typeof(string));            
+            tblScaleMgrLog.Columns.Add(SyncConst.SysLog.EventCode, typeof(int));
+            tblScaleMgrLog.Columns.Add(SyncConst.SysLog.EventData, typeof(string));
+            tblScaleMgrLog.Columns.Add(SyncConst.SysLog.Seq, typeof(string));          
 
 			ctlScaleMgrLog.DataSource = tblScaleMgrLog;
         }                
@@ -477,9 +474,8 @@ namespace QuaneRen.MP2003.ScaleManager
 			}
 			catch(Exception x)
 			{
-				string errorMsg = CultureStrings.UnknownError;
 				Log.Write(x, MPLogInfoHolder.GetLogInfo(LogEventCodes.ScaleManager.UnknownError));
-				MPMessage.ShowErrorEx(errorMsg, x);
+				MPMessage.ShowErrorEx(CultureStrings.UnknownError, x);
 			}
 		}
         
