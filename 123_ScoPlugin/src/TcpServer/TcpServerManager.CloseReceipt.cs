@@ -27,11 +27,10 @@ namespace ScoPlugin.TcpServer
 	{
 		private GetPaymentRefundReceiptResult GetPaymentRefundReceipt(GetPaymentRefundReceiptParams param)
 		{
-			GetPaymentRefundReceiptResult getPaymentRefundReceiptResult = new GetPaymentRefundReceiptResult
+			GetPaymentRefundReceiptResult result = new GetPaymentRefundReceiptResult
 			{
 				ResultType = (ResultType)0
 			};
-			GetPaymentRefundReceiptResult result = getPaymentRefundReceiptResult;
 			try
 			{
 				_domainCommon.Login(param.AssistantBarcode);
@@ -156,7 +155,7 @@ namespace ScoPlugin.TcpServer
 					if (curentReceipt.NeedPrintWarranty && _domainCommon.CurrentCashProfile.Parameters[(CashPvg)321] && !curentReceipt.ReceiptEnvironment.ContainsKey(IsPrintedWarranty))
 					{
 						_domainCommon.PrintReceiptWarrany(curentReceipt.BaseReceipt);
-						curentReceipt.ReceiptEnvironment.Add(IsPrintedWarranty, (object)true);
+						curentReceipt.ReceiptEnvironment.Add(IsPrintedWarranty, true);
 					}
 					return closeReceiptResult;
 				}
@@ -249,12 +248,11 @@ namespace ScoPlugin.TcpServer
 		{
 			// Key -1 marks the root and is passed as null. Child groups are filled recursively
 			// before being added to their parent, so the whole tree is built depth-first.
-			if (_domainCommon.GetExtGroups((rootGrp.Key != -1) ? new int?(rootGrp.Key) : ((int?)null), out var groupInfos))
+			if (_domainCommon.GetExtGroups((rootGrp.Key != -1) ? new int?(rootGrp.Key) : null, out var groupInfos))
 			{
 				if (groupInfos != null)
 				{
-					GrpInfo[] array = groupInfos;
-					foreach (GrpInfo grpInfo in array)
+					foreach (GrpInfo grpInfo in groupInfos)
 					{
 						ArtGroupInfo artGroupInfo = new ArtGroupInfo
 						{
@@ -290,8 +288,7 @@ namespace ScoPlugin.TcpServer
 				{
 					return;
 				}
-				ArtFullScoInfo[] array2 = artFullScoInfos;
-				foreach (ArtFullScoInfo artFullScoInfo in array2)
+				foreach (ArtFullScoInfo artFullScoInfo in artFullScoInfos)
 				{
 					ArtQuickSearchInfo item = new ArtQuickSearchInfo
 					{
@@ -393,9 +390,7 @@ namespace ScoPlugin.TcpServer
 			// A blank or whitespace-only directory setting turns saving off silently.
 			if (!string.IsNullOrEmpty(_settingsMain.DirectoryPostend?.Trim()))
 			{
-				ReceiptType? receiptType = _curentReceipt.ReceiptType;
-				ReceiptType? receiptType2 = (ReceiptType) 0;
-				if (!(receiptType == receiptType2))
+				if (_curentReceipt.ReceiptType != (ReceiptType) 0)
 				{
 					throw new Exception("Отлаживание чека доступно только для чека продажи!");
 				}
@@ -414,11 +409,11 @@ namespace ScoPlugin.TcpServer
 						int valueType = (string.IsNullOrEmpty(receiptItem.Si) ? (string.IsNullOrEmpty(receiptItem.Ukz) ? 0 : 3) : 2);
 						// Quantity types 0 and 2 store thousandths, so 1500 is written as 1.500.
 						// Other types are written as they are.
-						decimal num = ((receiptItem.Count.Type == (QuaneRen.Globals.Units.Quantity.QuantityTypes)0 || receiptItem.Count.Type == (QuaneRen.Globals.Units.Quantity.QuantityTypes)2) ? ((decimal)receiptItem.Count.Amount / 1000m) : ((decimal)receiptItem.Count.Amount));
+						decimal num = ((receiptItem.Count.Type == (QuaneRen.Globals.Units.Quantity.QuantityTypes)0 || receiptItem.Count.Type == (QuaneRen.Globals.Units.Quantity.QuantityTypes)2) ? (receiptItem.Count.Amount / 1000m) : receiptItem.Count.Amount);
 						// Money amounts are in hundredths, so 12345 is written as 123.45. Fields
 						// are pipe-separated with one line per item, and cancelled items are left
 						// out.
-						text += $"{receiptItem.PackId}|{receiptItem.BarCode}|{num:0.000}|{(decimal)receiptItem.Price.DecimalAmount / 100m:0.00}|{(decimal)receiptItem.TotalDiscountSum.DecimalAmount / 100m: 0.00}|{(decimal)receiptItem.TotalCost.DecimalAmount / 100m:0.00}|{text2}|{receiptItem.ArticleNameForView}|{receiptItem.UnitName}|{valueType}";
+						text += $"{receiptItem.PackId}|{receiptItem.BarCode}|{num:0.000}|{receiptItem.Price.DecimalAmount / 100m:0.00}|{receiptItem.TotalDiscountSum.DecimalAmount / 100m: 0.00}|{receiptItem.TotalCost.DecimalAmount / 100m:0.00}|{text2}|{receiptItem.ArticleNameForView}|{receiptItem.UnitName}|{valueType}";
 					}
 				}
 				string text3 = _settingsMain.DirectoryPostend.Trim();
