@@ -29,7 +29,7 @@ namespace ScoPlugin.TcpServer
 		{
 			GetPaymentRefundReceiptResult result = new GetPaymentRefundReceiptResult
 			{
-				ResultType = (ResultType)0
+				ResultType = ResultType.Successful
 			};
 			try
 			{
@@ -37,19 +37,19 @@ namespace ScoPlugin.TcpServer
 			}
 			catch (MPDomainException ex)
 			{
-				throw new ScoException((ErrorType)10, ex.Message);
+				throw new ScoException(ErrorType.AssistantNotFound, ex.Message);
 			}
-			if (!_domainCommon.CheckPermission((CashierPermissions)217))
+			if (!_domainCommon.CheckPermission(CashierPermissions.Pvg217CashDeskForOwnService))
 			{
-				throw new ScoException((ErrorType)11, "Кассир не имеет права работать на кассе самообслуживания!");
+				throw new ScoException(ErrorType.CashierIsNotAssistant, "Кассир не имеет права работать на кассе самообслуживания!");
 			}
-			if (_curentReceipt == null || _curentReceipt.ReceiptType != (ReceiptType)1)
+			if (_curentReceipt == null || _curentReceipt.ReceiptType != ReceiptType.Refund)
 			{
-				throw new ScoException((ErrorType)1, "Нет выбранного чека возврата!");
+				throw new ScoException(ErrorType.Base, "Нет выбранного чека возврата!");
 			}
 			if (!_curentReceipt.PaymentParams.ContainsKey(param.PaymentKey))
 			{
-				throw new ScoException((ErrorType)1, "Данная оплата не была инициализоварована!")
+				throw new ScoException(ErrorType.Base, "Данная оплата не была инициализоварована!")
 				{
 					IsUser = true
 				};
@@ -75,7 +75,7 @@ namespace ScoPlugin.TcpServer
 			// The terminal message is passed back for every payment type except enum value 1. A
 			// payment key missing from _paymentTypes leaves payType null, which fails here only
 			// when a message is present.
-			if (!string.IsNullOrEmpty(bankTerminalMessage) && payType.PaymentType != (Common.BaseTypes.Enums.PaymentType)1)
+			if (!string.IsNullOrEmpty(bankTerminalMessage) && payType.PaymentType != Common.BaseTypes.Enums.PaymentType.Card)
 			{
 				result.Message = bankTerminalMessage;
 			}
@@ -83,17 +83,17 @@ namespace ScoPlugin.TcpServer
 			// settled state rather than the one before the stop.
 			if (_curentReceipt.IsPaymenting)
 			{
-				result.ResultType = (ResultType)2;
+				result.ResultType = ResultType.Wait;
 			}
 			else
 			{
-				result.ResultType = (ResultType)0;
+				result.ResultType = ResultType.Successful;
 			}
 			// An error is thrown only when a sum is still due and the receipt reports a payment
 			// error. A fully paid receipt returns normally even if an error flag is set.
 			if (_curentReceipt.RestSum != 0m && _curentReceipt.GetPaymentError())
 			{
-				throw new ScoException((ErrorType)1, GetErrorMessage())
+				throw new ScoException(ErrorType.Base, GetErrorMessage())
 				{
 					IsUser = true
 				};
@@ -105,23 +105,23 @@ namespace ScoPlugin.TcpServer
 		{
 			CloseReceiptResult closeReceiptResult = new CloseReceiptResult();
 			SimpleReceipt curentReceipt = _curentReceipt;
-			if (param.ReceiptType == (Common.BaseTypes.Enums.ReceiptType)0)
+			if (param.ReceiptType == Common.BaseTypes.Enums.ReceiptType.Sales)
 			{
-				if (curentReceipt != null && curentReceipt.ReceiptType == (ReceiptType)0)
+				if (curentReceipt != null && curentReceipt.ReceiptType == ReceiptType.Sale)
 				{
 					if (!curentReceipt.IsOpen)
 					{
-						closeReceiptResult.ResultType = (ResultType)0;
+						closeReceiptResult.ResultType = ResultType.Successful;
 					}
 					else
 					{
 						if (curentReceipt.RestSum > 0m)
 						{
-							throw new ScoException((ErrorType)1, "Чек не оплачен!");
+							throw new ScoException(ErrorType.Base, "Чек не оплачен!");
 						}
 						if (curentReceipt.IsError || curentReceipt.GetPrintingError())
 						{
-							throw new ScoException((ErrorType)1, curentReceipt.LastMessage);
+							throw new ScoException(ErrorType.Base, curentReceipt.LastMessage);
 						}
 						int num = 0;
 						// This waits for the receipt to start printing or to close. After 200
@@ -137,22 +137,22 @@ namespace ScoPlugin.TcpServer
 								// reported is the one from before the reset.
 								string errorMessage = GetErrorMessage();
 								curentReceipt.ResetReceiptError();
-								throw new ScoException((ErrorType)1, errorMessage);
+								throw new ScoException(ErrorType.Base, errorMessage);
 							}
 						}
 						if (!curentReceipt.IsOpen)
 						{
-							closeReceiptResult.ResultType = (ResultType)0;
+							closeReceiptResult.ResultType = ResultType.Successful;
 						}
 						else
 						{
-							closeReceiptResult.ResultType = (ResultType)2;
+							closeReceiptResult.ResultType = ResultType.Wait;
 						}
 					}
 					// This also runs for a sale receipt that is already closed. The
 					// IsPrintedWarranty entry in ReceiptEnvironment limits the warranty print to
 					// once per receipt across repeated close calls.
-					if (curentReceipt.NeedPrintWarranty && _domainCommon.CurrentCashProfile.Parameters[(CashPvg)321] && !curentReceipt.ReceiptEnvironment.ContainsKey(IsPrintedWarranty))
+					if (curentReceipt.NeedPrintWarranty && _domainCommon.CurrentCashProfile.Parameters[CashPvg.PvgPrnWarrantyCardsOnCheckClose] && !curentReceipt.ReceiptEnvironment.ContainsKey(IsPrintedWarranty))
 					{
 						_domainCommon.PrintReceiptWarrany(curentReceipt.BaseReceipt);
 						curentReceipt.ReceiptEnvironment.Add(IsPrintedWarranty, true);
@@ -160,17 +160,17 @@ namespace ScoPlugin.TcpServer
 					return closeReceiptResult;
 				}
 			}
-			else if (param.ReceiptType == (Common.BaseTypes.Enums.ReceiptType)1 && curentReceipt != null && curentReceipt.ReceiptType == (ReceiptType)1)
+			else if (param.ReceiptType == Common.BaseTypes.Enums.ReceiptType.Return && curentReceipt != null && curentReceipt.ReceiptType == ReceiptType.Refund)
 			{
 				if (!curentReceipt.IsOpen)
 				{
-					closeReceiptResult.ResultType = (ResultType)0;
+					closeReceiptResult.ResultType = ResultType.Successful;
 				}
 				else
 				{
 					if (curentReceipt.RestSum > 0m)
 					{
-						throw new ScoException((ErrorType)1, "Чек не оплачен!");
+						throw new ScoException(ErrorType.Base, "Чек не оплачен!");
 					}
 					if (curentReceipt.IsError || curentReceipt.GetPrintingError())
 					{
@@ -183,7 +183,7 @@ namespace ScoPlugin.TcpServer
 						{
 							text += " Обратитесь в ЦТО для обновления БД.";
 						}
-						throw new ScoException((ErrorType)1, text);
+						throw new ScoException(ErrorType.Base, text);
 					}
 					int num2 = 0;
 					while (!curentReceipt.IsPrinting && curentReceipt.IsOpen)
@@ -194,21 +194,21 @@ namespace ScoPlugin.TcpServer
 						{
 							string errorMessage2 = GetErrorMessage();
 							curentReceipt.ResetReceiptError();
-							throw new ScoException((ErrorType)1, errorMessage2);
+							throw new ScoException(ErrorType.Base, errorMessage2);
 						}
 					}
 					if (!curentReceipt.IsOpen)
 					{
-						closeReceiptResult.ResultType = (ResultType)0;
+						closeReceiptResult.ResultType = ResultType.Successful;
 					}
 					else
 					{
-						closeReceiptResult.ResultType = (ResultType)2;
+						closeReceiptResult.ResultType = ResultType.Wait;
 					}
 				}
 				return closeReceiptResult;
 			}
-			throw new ScoException((ErrorType)1, "Не удается найти чек!");
+			throw new ScoException(ErrorType.Base, "Не удается найти чек!");
 		}
 
 		/// <summary>
@@ -258,7 +258,7 @@ namespace ScoPlugin.TcpServer
 						{
 							Key = grpInfo.GrpId,
 							Name = grpInfo.GrpName,
-							Image = (grpInfo.IsDefaulImage && _domainCommon.CurrentCashProfile.Parameters[(CashPvg)303]) ? null : GetImage(grpInfo.GrpImageArray, grpInfo.GrpImage),
+							Image = (grpInfo.IsDefaulImage && _domainCommon.CurrentCashProfile.Parameters[CashPvg.SsoHideDefaultImage]) ? null : GetImage(grpInfo.GrpImageArray, grpInfo.GrpImage),
 							ChildGroups = new List<ArtGroupInfo>(),
 							Arts = new List<ArtQuickSearchInfo>()
 						};
@@ -269,7 +269,7 @@ namespace ScoPlugin.TcpServer
 			}
 			else
 			{
-				throw new ScoException((ErrorType)1, GetErrorMessage());
+				throw new ScoException(ErrorType.Base, GetErrorMessage());
 			}
 			// Articles are loaded only for real groups. The root (key -1 or below) holds just
 			// child groups.
@@ -279,7 +279,7 @@ namespace ScoPlugin.TcpServer
 			}
 			if (!_domainCommon.GetArtsFromExtGroupNotProperty(rootGrp.Key, out var artFullScoInfos))
 			{
-				throw new ScoException((ErrorType)1, GetErrorMessage());
+				throw new ScoException(ErrorType.Base, GetErrorMessage());
 			}
 			else
 			{
@@ -331,14 +331,14 @@ namespace ScoPlugin.TcpServer
 		{
 			switch (receiptType)
 			{
-			case (Common.BaseTypes.Enums.ReceiptType)0:
-				return (ReceiptType) 0;
-			case (Common.BaseTypes.Enums.ReceiptType)2:
+			case Common.BaseTypes.Enums.ReceiptType.Sales:
+				return ReceiptType.Sale;
+			case Common.BaseTypes.Enums.ReceiptType.Void:
 				return (ReceiptType) 4;
-			case (Common.BaseTypes.Enums.ReceiptType)1:
-				return (ReceiptType) 1;
+			case Common.BaseTypes.Enums.ReceiptType.Return:
+				return ReceiptType.Refund;
 			default:
-				throw new ScoException((ErrorType)1, "Неизвестный тип чека!");
+				throw new ScoException(ErrorType.Base, "Неизвестный тип чека!");
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace ScoPlugin.TcpServer
 			// A blank or whitespace-only directory setting turns saving off silently.
 			if (!string.IsNullOrEmpty(_settingsMain.DirectoryPostend?.Trim()))
 			{
-				if (_curentReceipt.ReceiptType != (ReceiptType) 0)
+				if (_curentReceipt.ReceiptType != ReceiptType.Sale)
 				{
 					throw new Exception("Отлаживание чека доступно только для чека продажи!");
 				}
@@ -409,7 +409,7 @@ namespace ScoPlugin.TcpServer
 						int valueType = (string.IsNullOrEmpty(receiptItem.Si) ? (string.IsNullOrEmpty(receiptItem.Ukz) ? 0 : 3) : 2);
 						// Quantity types 0 and 2 store thousandths, so 1500 is written as 1.500.
 						// Other types are written as they are.
-						decimal num = ((receiptItem.Count.Type == (QuaneRen.Globals.Units.Quantity.QuantityTypes)0 || receiptItem.Count.Type == (QuaneRen.Globals.Units.Quantity.QuantityTypes)2) ? (receiptItem.Count.Amount / 1000m) : receiptItem.Count.Amount);
+						decimal num = ((receiptItem.Count.Type == QuaneRen.Globals.Units.Quantity.QuantityTypes.Weight || receiptItem.Count.Type == QuaneRen.Globals.Units.Quantity.QuantityTypes.Partial) ? (receiptItem.Count.Amount / 1000m) : receiptItem.Count.Amount);
 						// Money amounts are in hundredths, so 12345 is written as 123.45. Fields
 						// are pipe-separated with one line per item, and cancelled items are left
 						// out.
