@@ -276,7 +276,7 @@ namespace SstScoPlugin.TcpServer
                         string strData = Encoding.UTF8.GetString(listData.ToArray());
                         if (_settingsMain.IsLoging)
                         {
-                            Log.Write(strData ?? "", Log.MessageType.Information, MPLogInfoHolder.GetLogInfo((PDTService)145503));
+                            Log.Write(strData ?? "", Log.MessageType.Information, MPLogInfoHolder.GetLogInfo(PDTService.Error));
                         }
                         return strData;
                     }
@@ -301,7 +301,7 @@ namespace SstScoPlugin.TcpServer
                         string strData = Encoding.UTF8.GetString(listData.ToArray());
                         if (_settingsMain.IsLoging)
                         {
-                            Log.Write(strData ?? "", Log.MessageType.Information, MPLogInfoHolder.GetLogInfo((PDTService)145503));
+                            Log.Write(strData ?? "", Log.MessageType.Information, MPLogInfoHolder.GetLogInfo(PDTService.Error));
                         }
                         return strData;
                     }
@@ -325,7 +325,7 @@ namespace SstScoPlugin.TcpServer
             stream.Write(byData.ToArray(), 0, byData.Count);
             if (_settingsMain.IsLoging)
             {
-                Log.Write(strData ?? "", Log.MessageType.Information, MPLogInfoHolder.GetLogInfo((PDTService)145503));
+                Log.Write(strData ?? "", Log.MessageType.Information, MPLogInfoHolder.GetLogInfo(PDTService.Error));
             }
         }
 
