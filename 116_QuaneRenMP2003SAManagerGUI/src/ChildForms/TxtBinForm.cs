@@ -693,22 +693,22 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             // values such as DBNull are displayed unchanged.
             if (e.ColumnIndex == this.TxtBinClsColumn.Index && e.Value is Int32) {
                 switch ((Int32)e.Value) {
-                    case (Int32)1:
+                    case 1:
                         e.Value = UIResourceManager.GetString(6557);
                         break;
-                    case (Int32)2:
+                    case 2:
                         e.Value = UIResourceManager.GetString(6558);
                         break;
-                    case (Int32)3:
+                    case 3:
                         e.Value = UIResourceManager.GetString(6559);
                         break;
-                    case (Int32)4:
+                    case 4:
                         e.Value = UIResourceManager.GetString(6560);
                         break;
-                    case (Int32)5:
+                    case 5:
                         e.Value = UIResourceManager.GetString(6561);
                         break;
-                    case (Int32)6:
+                    case 6:
                         e.Value = UIResourceManager.GetString(6562);
                         break;
                     default:
