@@ -123,15 +123,15 @@ namespace ScoPlugin.TcpServer
 						{
 							throw new ScoException(ErrorType.Base, curentReceipt.LastMessage);
 						}
-						int num = 0;
+						int waitCount = 0;
 						// This waits for the receipt to start printing or to close. After 200
 						// ticks (about 20 s), every further tick also calls PaymentNotWhile, and a
 						// false result ends the wait with an error.
 						while (!curentReceipt.IsPrinting && curentReceipt.IsOpen)
 						{
 							Thread.Sleep(100);
-							num++;
-							if (num > 200 && !curentReceipt.PaymentNotWhile(null, 0m, isCancel: false, out var _))
+							waitCount++;
+							if (waitCount > 200 && !curentReceipt.PaymentNotWhile(null, 0m, isCancel: false, out var _))
 							{
 								// The message is read before ResetReceiptError, so the error
 								// reported is the one from before the reset.
@@ -185,12 +185,12 @@ namespace ScoPlugin.TcpServer
 						}
 						throw new ScoException(ErrorType.Base, text);
 					}
-					int num2 = 0;
+					int waitCount = 0;
 					while (!curentReceipt.IsPrinting && curentReceipt.IsOpen)
 					{
 						Thread.Sleep(100);
-						num2++;
-						if (num2 > 200 && !curentReceipt.PaymentNotWhile(null, 0m, isCancel: false, out var _))
+						waitCount++;
+						if (waitCount > 200 && !curentReceipt.PaymentNotWhile(null, 0m, isCancel: false, out var _))
 						{
 							string errorMessage2 = GetErrorMessage();
 							curentReceipt.ResetReceiptError();
@@ -405,45 +405,45 @@ namespace ScoPlugin.TcpServer
 						}
 						// The mark code prefers Si over Ukz. valueType records which one was used:
 						// 2 for Si, 3 for Ukz, 0 for none.
-						string text2 = (string.IsNullOrEmpty(receiptItem.Si) ? (string.IsNullOrEmpty(receiptItem.Ukz) ? string.Empty : receiptItem.Ukz) : receiptItem.Si);
+						string markCode = (string.IsNullOrEmpty(receiptItem.Si) ? (string.IsNullOrEmpty(receiptItem.Ukz) ? string.Empty : receiptItem.Ukz) : receiptItem.Si);
 						int valueType = (string.IsNullOrEmpty(receiptItem.Si) ? (string.IsNullOrEmpty(receiptItem.Ukz) ? 0 : 3) : 2);
 						// Quantity types 0 and 2 store thousandths, so 1500 is written as 1.500.
 						// Other types are written as they are.
-						decimal num = ((receiptItem.Count.Type == QuaneRen.Globals.Units.Quantity.QuantityTypes.Weight || receiptItem.Count.Type == QuaneRen.Globals.Units.Quantity.QuantityTypes.Partial) ? (receiptItem.Count.Amount / 1000m) : receiptItem.Count.Amount);
+						decimal quantity = ((receiptItem.Count.Type == QuaneRen.Globals.Units.Quantity.QuantityTypes.Weight || receiptItem.Count.Type == QuaneRen.Globals.Units.Quantity.QuantityTypes.Partial) ? (receiptItem.Count.Amount / 1000m) : receiptItem.Count.Amount);
 						// Money amounts are in hundredths, so 12345 is written as 123.45. Fields
 						// are pipe-separated with one line per item, and cancelled items are left
 						// out.
-						text += $"{receiptItem.PackId}|{receiptItem.BarCode}|{num:0.000}|{receiptItem.Price.DecimalAmount / 100m:0.00}|{receiptItem.TotalDiscountSum.DecimalAmount / 100m: 0.00}|{receiptItem.TotalCost.DecimalAmount / 100m:0.00}|{text2}|{receiptItem.ArticleNameForView}|{receiptItem.UnitName}|{valueType}";
+						text += $"{receiptItem.PackId}|{receiptItem.BarCode}|{quantity:0.000}|{receiptItem.Price.DecimalAmount / 100m:0.00}|{receiptItem.TotalDiscountSum.DecimalAmount / 100m: 0.00}|{receiptItem.TotalCost.DecimalAmount / 100m:0.00}|{markCode}|{receiptItem.ArticleNameForView}|{receiptItem.UnitName}|{valueType}";
 					}
 				}
-				string text3 = _settingsMain.DirectoryPostend.Trim();
-				if (!Directory.Exists(text3))
+				string directory = _settingsMain.DirectoryPostend.Trim();
+				if (!Directory.Exists(directory))
 				{
-					Directory.CreateDirectory(text3);
-					if (!Directory.Exists(text3))
+					Directory.CreateDirectory(directory);
+					if (!Directory.Exists(directory))
 					{
 						throw new Exception("Отсутствует указанная директория!");
 					}
 				}
 				// The file name is the receipt barcode, so saving the same receipt again
 				// overwrites its files.
-				string text4 = Path.Combine(text3, _curentReceipt.ReceiptBarcode);
-				if (string.IsNullOrEmpty(text4))
+				string receiptFile = Path.Combine(directory, _curentReceipt.ReceiptBarcode);
+				if (string.IsNullOrEmpty(receiptFile))
 				{
 					throw new Exception("Не удается определить имя файла!");
 				}
 				// Old files are deleted first. The empty .in file is written only after .rec is
 				// complete.
-				if (File.Exists(text4 + ".rec"))
+				if (File.Exists(receiptFile + ".rec"))
 				{
-					File.Delete(text4 + ".rec");
+					File.Delete(receiptFile + ".rec");
 				}
-				if (File.Exists(text4 + ".in"))
+				if (File.Exists(receiptFile + ".in"))
 				{
-					File.Delete(text4 + ".in");
+					File.Delete(receiptFile + ".in");
 				}
-				File.WriteAllText(text4 + ".rec", text, Encoding.UTF8);
-				File.WriteAllText(text4 + ".in", string.Empty, Encoding.UTF8);
+				File.WriteAllText(receiptFile + ".rec", text, Encoding.UTF8);
+				File.WriteAllText(receiptFile + ".in", string.Empty, Encoding.UTF8);
 			}
 		}
 	}
