@@ -113,8 +113,7 @@ namespace TerminalOnlineCertificates
 			}
 			set
 			{
-				Parameter[] array = value;
-				foreach (Parameter param in array)
+				foreach (Parameter param in value)
 				{
 					switch (param.Key)
 					{
