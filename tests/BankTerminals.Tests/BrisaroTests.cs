@@ -7,7 +7,7 @@ using Xunit;
 namespace BankTerminals.Tests
 {
 	/// <summary>
-	/// Issue 19, job 2: 058 (BRISARO) on the UDP terminal stand-in (stubs/PosUdpTerminal), its slips coming through
+	/// 058 (BRISARO) on the UDP terminal stand-in (stubs/PosUdpTerminal), its slips coming through
 	/// the driver's virtual printer.
 	/// </summary>
 	public class BrisaroTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace BankTerminals.Tests
 {
 	/// <summary>
-	/// Issue 19, job 3: 030 (QuataRa) on the card operation service stand-in (stubs/CardOperationService).
+	/// 030 (QuataRa) on the card operation service stand-in (stubs/CardOperationService).
 	/// </summary>
 	public class CardOperationServiceTests
 	{

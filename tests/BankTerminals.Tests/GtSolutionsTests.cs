@@ -9,7 +9,7 @@ using Xunit;
 namespace BankTerminals.Tests
 {
 	/// <summary>
-	/// Issue 19, job 3: 049 (GT) on the bank's native library stand-in (stubs/EBridgeLauncher, loaded through the
+	/// 049 (GT) on the bank's native library stand-in (stubs/EBridgeLauncher, loaded through the
 	/// kernel32 shim that GarvaNix.dll.config maps).
 	/// </summary>
 	public class GtSolutionsTests

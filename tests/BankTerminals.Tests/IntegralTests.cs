@@ -12,7 +12,7 @@ using Xunit;
 namespace BankTerminals.Tests
 {
 	/// <summary>
-	/// Issue 19, job 6: 031 (Integral) pays and refunds a pass through the ESB.AcsCard COM class (stubs/AcsCard, found
+	/// 031 (Integral) pays and refunds a pass through the ESB.AcsCard COM class (stubs/AcsCard, found
 	/// by its ProgId beside the driver); a posting that fails waits under Integral/ until the timer sends it again.
 	/// </summary>
 	public class IntegralTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace BankTerminals.Tests
 {
 	/// <summary>
-	/// Issue 19, jobs 4 and 8: 029 (Oplati) on the payment service stand-in (stubs/OplatiService), its token and
+	/// 029 (Oplati) on the payment service stand-in (stubs/OplatiService), its token and
 	/// pending order kept in a PostgreSQL database of the till (qr_b1_oplati).
 	/// </summary>
 	public class OplatiTests

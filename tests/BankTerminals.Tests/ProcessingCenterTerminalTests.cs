@@ -96,7 +96,7 @@ namespace BankTerminals.Tests
 	}
 
 	/// <summary>
-	/// Issue 19, job 5: 053 (the processing-center terminal) on the running processing center: a bonus payment by the
+	/// 053 (the processing-center terminal) on the running processing center: a bonus payment by the
 	/// receipt's client card, its refund, the card's accounts; a payment the center did not answer is kept and its
 	/// cancel sent at the next Init.
 	/// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace BankTerminals.Tests
 {
 	/// <summary>
-	/// Issue 19, job 1: 039 (MarkoPlus) and 002 (BPC) on the processing host stand-in (stubs/TrposHost), the receipt
+	/// 039 (MarkoPlus) and 002 (BPC) on the processing host stand-in (stubs/TrposHost), the receipt
 	/// number kept in the till's REPORTINFO.
 	/// </summary>
 	public class TrposHostTests
