@@ -24,7 +24,7 @@ using CashProfile = QuaneRen.MP2003.CashDesk.Globals.CashProfile;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 32, job 5: the till's terminal in subsystem 7 is 053 (the processing center's account terminal, bonus mode)
+	/// The till's terminal in subsystem 7 is 053 (the processing center's account terminal, bonus mode)
 	/// on the processing center started in-process (wt_card_processing: currency 933, client 100 with card P100 and an
 	/// account of 500.00, payment scheme 1 in 933). F4 pays from the card's account in the till's currency (SAREA 933).
 	/// </summary>
@@ -139,7 +139,7 @@ namespace CashDesk.Tests
 				Assert.True(form.ExecuteKey(Keys.F4));
 				Assert.True(receipt.IsClosed);
 				Assert.Equal(41000m, center.GetAccountData(account).AccountSum.DecimalAmount);
-				// issue 44 job 2: the payment row keeps the account document's id (TransactionInfo) in SALESBARC
+				// the payment row keeps the account document's id (TransactionInfo) in SALESBARC
 				DataTable rows = form.DataHolder.LocalDB.GetDir(new PrepQuery("SELECT SALESBARC FROM SALES WHERE SALESTAG = 1 AND SALESNUM = "
 					+ receipt.SystemNumber, new QueryParamCollection()), false);
 				Assert.Equal(1, rows.Rows.Count);

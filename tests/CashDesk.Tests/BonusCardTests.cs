@@ -12,7 +12,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 32, jobs 2-3: F2 reads a Caldavex card through the profile's discount module (DiscountName CaldavexDiscount,
+	/// F2 reads a Caldavex card through the profile's discount module (DiscountName CaldavexDiscount,
 	/// 070), Shift+F4 pays part of the receipt by its bonuses through the profile's bonus terminal (device 3, 070's
 	/// Caldavex bonus terminal), both on the ClientSDK service stand-in in-process; F11 cancels the payment at the
 	/// terminal, and closing the receipt sends the purchase's pays and confirms it.

@@ -11,7 +11,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 15, job 1: the cash profile read from a till's database made by the script (the gateway on each DBMS).
+	/// The cash profile read from a till's database made by the script (the gateway on each DBMS).
 	/// </summary>
 	public class CashProfileTests
 	{

@@ -12,7 +12,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 32, job 3: Ctrl+F4 pays part of a receipt by a certificate through the profile's terminal of device 6 (the
+	/// Ctrl+F4 pays part of a receipt by a certificate through the profile's terminal of device 6 (the
 	/// typed sum, then the certificate's number), 040 at the till and 052 (which uses the session during the payment) on
 	/// the web gate's certificate functions (CertificateGate, started in-process); Shift+F4 by the bonuses of the
 	/// receipt's card through 046's bonus terminal (device 3) on the SetRetail stand-in, or, on a receipt without a client
@@ -64,8 +64,8 @@ namespace CashDesk.Tests
 		}
 
 		[Theory]
-		[InlineData("pay32_cert040", "7ED25E93-8458-4F43-8CB6-4AF7F1764FC6", "CERT-A")]
-		[InlineData("pay32_cert052", "7ED25E93-8458-4F43-8CB6-4AF7F1764F16", "CERT-C")]
+		[InlineData("pay_cert040", "7ED25E93-8458-4F43-8CB6-4AF7F1764FC6", "CERT-A")]
+		[InlineData("pay_cert052", "7ED25E93-8458-4F43-8CB6-4AF7F1764F16", "CERT-C")]
 		public void CtrlF4PaysPartByACertificateOnTheFirstReceiptAndF11DeletesThePayment(string till, string terminal, string code)
 		{
 			SaleForm form = ChildFormTests.StartGui(till, Terminal(6, terminal, gate.Port), Pinpad(6));
@@ -98,7 +98,7 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// Issue 45, job 2: on 064 (stubs/TsrvRegister) a receipt of 90.00 paid 20.00 by a certificate (040) and the rest
+		/// On 064 (stubs/TsrvRegister) a receipt of 90.00 paid 20.00 by a certificate (040) and the rest
 		/// in cash: the register gets each kind, so its cash counts 70.00 and the sale adds up (the certificate as other).
 		/// </summary>
 		[Fact]
@@ -106,7 +106,7 @@ namespace CashDesk.Tests
 		{
 			using (TsrvRegister.TsrvServer register = RegisterTillTests.StartRegister())
 			{
-				SaleForm form = RegisterTillTests.StartGui("wt45_till_064_cert", register, Terminal(6, "7ED25E93-8458-4F43-8CB6-4AF7F1764FC6", gate.Port), Pinpad(6));
+				SaleForm form = RegisterTillTests.StartGui("wt_till_064_cert", register, Terminal(6, "7ED25E93-8458-4F43-8CB6-4AF7F1764FC6", gate.Port), Pinpad(6));
 				MessageCatcher messages = new MessageCatcher();
 				try
 				{
@@ -134,7 +134,7 @@ namespace CashDesk.Tests
 			using (SetOmniServices.SetOmniServer service = new SetOmniServices.SetOmniServer(0))
 			{
 				service.SetBonuses(Card, 150m);
-				SaleForm form = ChildFormTests.StartGui("pay32_setomni",
+				SaleForm form = ChildFormTests.StartGui("pay_setomni",
 					"INSERT INTO CASHPROFILEBPVG (CASHPROFILEID, CASHPROFILEBPVGKEY, CASHPROFILEBPVGVALUE) VALUES (1, " + (int)CashBPvg.SlipCheckErrorMessage
 						+ ", '<Configuration><Item Type=\"UrlSetOmni\" Value=\"http://127.0.0.1:" + service.Port + "/SetOmni\" />"
 						+ "<Item Type=\"UrlSetDiscountCards\" Value=\"http://127.0.0.1:" + service.Port + "/SetCards\" /></Configuration>')",
@@ -178,7 +178,7 @@ namespace CashDesk.Tests
 			using (SetOmniServices.SetOmniServer service = new SetOmniServices.SetOmniServer(0))
 			{
 				service.SetGiftCard(Card, 30000, null);
-				SaleForm form = ChildFormTests.StartGui("pay32_setgift",
+				SaleForm form = ChildFormTests.StartGui("pay_setgift",
 					"INSERT INTO CASHPROFILEBPVG (CASHPROFILEID, CASHPROFILEBPVGKEY, CASHPROFILEBPVGVALUE) VALUES (1, " + (int)CashBPvg.BonusCheckVisible
 						+ ", '<Configuration><Item Type=\"UrlSetPresentCards\" Value=\"http://127.0.0.1:" + service.Port + "/SetProcessing\" />"
 						+ "<Item Type=\"RegexPresentCards\" Value=\"^77[0-9]{4}$\" /></Configuration>')",

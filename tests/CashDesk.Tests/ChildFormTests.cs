@@ -16,7 +16,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 21, job 6 (under Xvfb): the Simple GUI's child forms on their keys: 100's printer reports (F7) print the
+	/// The Simple GUI's child forms on their keys (under Xvfb): 100's printer reports (F7) print the
 	/// goods report for a period on 038, 009's terminal commands (F8) show the short report of 002's BPC terminal on
 	/// stubs/TrposHost, 001's second screen (F6) shows the receipt.
 	/// </summary>
@@ -155,7 +155,7 @@ namespace CashDesk.Tests
 				Assert.True(form.ExecuteKey(Keys.F6));
 				AdditionalScreen.AdditionalForm screen = form.AdditionalScreen;
 				Assert.True(screen.Visible);
-				// 2 pieces (issue 31 job 5): the second screen shows the count as typed
+				// 2 pieces: the second screen shows the count as typed
 				form.InputText = "2";
 				Assert.True(form.ExecuteKey(Keys.F3));
 				form.InputText = TillDatabase.Barcode;
@@ -173,7 +173,7 @@ namespace CashDesk.Tests
 			}
 		}
 
-		/// <summary>Issue 32 job 4: the message configured for the till reaches the payment line once the receipt passes its sum.</summary>
+		/// <summary>The message configured for the till reaches the payment line once the receipt passes its sum.</summary>
 		[Fact]
 		public void TheReceiptSumMessageConfiguredInTheTillsDatabaseShowsWhenThePaymentStarts()
 		{
@@ -201,7 +201,7 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// Issue 32 job 1: a sale paid part by card on the BPC terminal (F4) and the rest in cash (F5): the terminal gets
+		/// A sale paid part by card on the BPC terminal (F4) and the rest in cash (F5): the terminal gets
 		/// the sum in the till's currency, the payment and SALES keep the card's data; a declined card leaves the receipt
 		/// open and unpaid; F11 cancels a card payment at the terminal.
 		/// </summary>
@@ -249,7 +249,7 @@ namespace CashDesk.Tests
 						card = Assert.Single(receipt.Payments);
 						Assert.Equal(CashDeskPaymentType.Card, card.PaymentType);
 						Assert.Equal(sale[1], ((QuaneRen.Devices.BankTerminals.PaymentParameters)card.CardPaymentParameters).RCode);
-						// issue 45 job 5: 002 ends its slip's lines with 0x1A; they reach the printer one by one
+						// 002 ends its slip's lines with 0x1A; they reach the printer one by one
 						string[] printed = ((QuaneRen.Devices.Printers.FiscalEmu.FiscalPrinterEmu)DeviceManager.GetUniqueInstance().PrintManager.PrimaryPrinter).PrintedTextLines;
 						Assert.Contains(printed, l => l.Trim() == "КОПИЯ КЛИЕНТА");
 						Assert.Contains(printed, l => l.Trim() == "ЧЕК " + sale[1]);
@@ -277,7 +277,7 @@ namespace CashDesk.Tests
 			}
 		}
 
-		/// <summary>Issue 32 gap 1: F2 asks the profile's discount module for the typed card; F12 cancels the receipt.</summary>
+		/// <summary>F2 asks the profile's discount module for the typed card; F12 cancels the receipt.</summary>
 		[Fact]
 		public void F2LooksTheDiscountCardUpAndF12CancelsTheReceipt()
 		{

@@ -9,7 +9,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 15, job 2: the device manager opens the profile's devices by their drivers found in the folder.
+	/// The device manager opens the profile's devices by their drivers found in the folder.
 	/// </summary>
 	public class DeviceManagerTests
 	{

@@ -15,7 +15,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 32, job 2: F2 of the Simple GUI hands the typed card to the profile's discount chain (015's module by
+	/// F2 of the Simple GUI hands the typed card to the profile's discount chain (015's module by
 	/// DiscountName, down to 141's StdDiscount): a SymeRen card's coupons discount a line and closing sends redeem; a
 	/// MeltaZa code is validated and its use queued on close; a FenneLin card past its date is refused.
 	/// </summary>
@@ -83,7 +83,7 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// Issue 45, job 1: right after the start (no session yet) F2 validates a MeltaZa code and F7 → 5 reaches the
+		/// Right after the start (no session yet) F2 validates a MeltaZa code and F7 → 5 reaches the
 		/// refund's checks; the use queued on close reaches the stand-in once (one sender, though two modules load it).
 		/// </summary>
 		[Fact]
@@ -101,7 +101,7 @@ namespace CashDesk.Tests
 						File.Delete(queued);
 					}
 				}
-				SaleForm form = ChildFormTests.StartGui("wt45_card_meltaza", Profile("MeltaZaDiscount"), Child,
+				SaleForm form = ChildFormTests.StartGui("wt_card_meltaza", Profile("MeltaZaDiscount"), Child,
 					"INSERT INTO CASHIERPVG (CASHIERGRPID, CASHIERPVGKEY, CASHIERPVGVALUE) VALUES (1, " + (int)CashierPermissions.WriteOff + ", 1)",
 					"INSERT INTO CLNT (CLNTID, CLNTGRPID, CLNTNAME, ISLOCKED) VALUES (77, 1, 'Петров', 0)",
 					"INSERT INTO DCARD (DCARDID, DCARDCODE, DCARDNAME, CLNTID, ISPAYMENT, LOCKED) VALUES ('D77', '5001', 'MeltaZa', 77, 0, 0)");

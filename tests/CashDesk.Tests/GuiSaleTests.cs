@@ -16,7 +16,7 @@ using DataHolder = QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway.DataHold
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 16, job 4: a sale in the Simple GUI (250), its IUserInterface and its form's IDomainCommon driven by the
+	/// A sale in the Simple GUI (250), its IUserInterface and its form's IDomainCommon driven by the
 	/// form's keys without the screen: cashier password, quantity 2, the article's barcode, cash above the sum.
 	/// </summary>
 	public class GuiSaleTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 15, job 3's first step: the cashier logs in by password (CASHIER, CASHIERGRP, CASHIERPVG, SAREACASHIER
+	/// The cashier logs in by password (CASHIER, CASHIERGRP, CASHIERPVG, SAREACASHIER
 	/// of a till database made by the script).
 	/// </summary>
 	public class LoginTests

@@ -18,7 +18,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 43: online articles, a pack whose string properties 41 (the service's ServiceName) and 42 (the service id)
+	/// Online articles, a pack whose string properties 41 (the service's ServiceName) and 42 (the service id)
 	/// name an IOnlineArticleService of the till's folder. In the Simple GUI the article's barcode asks for the service's
 	/// parameter (the certificate's number) with the number prompt, Enter adds the line at the service's price, F5 closes
 	/// and runs the service's transaction: 044 on the web gate's certificate functions, 047 on the BKS stand-in, 070's

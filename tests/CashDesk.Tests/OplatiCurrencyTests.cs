@@ -13,7 +13,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 32, job 5 (second half): the till's terminal in subsystem 7 is 029 (Oplati) on stubs/OplatiService. 029
+	/// The till's terminal in subsystem 7 is 029 (Oplati) on stubs/OplatiService. 029
 	/// takes its currency only from Init, which the till calls once at start with its base currency (SAREA.CURRENCYID);
 	/// a payment goes in the base currency read at the time of payment. The store's currency changed under the running
 	/// till (as a sync of SAREA writes it): F4 is refused by 029 with nothing sent, the receipt stays open and unpaid.
@@ -26,7 +26,7 @@ namespace CashDesk.Tests
 			using (StandInProcess service = new StandInProcess("OplatiService.exe", "0", "KASSA-5"))
 			{
 				string port = service.WaitFor("PORT ").Substring(5);
-				SaleForm form = ChildFormTests.StartGui("onl32_till_oplati",
+				SaleForm form = ChildFormTests.StartGui("onl_till_oplati",
 					"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 2, "
 						+ (int)DeviceType.BankTerminal + ", 'Oplati', " + (int)PortType.Virtual + ", 1, '')",
 					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 2, '"
@@ -79,7 +79,7 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// Issue 45, job 3: 029 in its default mode («QR на телефоне») waits for the buyer's QR; the GUI's prompt shows
+		/// 029 in its default mode («QR на телефоне») waits for the buyer's QR; the GUI's prompt shows
 		/// its request, the QR typed there and Enter pay; Esc instead stops the terminal and the receipt stays open.
 		/// </summary>
 		[Fact]
@@ -89,7 +89,7 @@ namespace CashDesk.Tests
 			using (StandInProcess service = new StandInProcess("OplatiService.exe", "0", "KASSA-5"))
 			{
 				string port = service.WaitFor("PORT ").Substring(5);
-				SaleForm form = ChildFormTests.StartGui("wt45_till_oplati_qr",
+				SaleForm form = ChildFormTests.StartGui("wt_till_oplati_qr",
 					"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 2, "
 						+ (int)DeviceType.BankTerminal + ", 'Oplati', " + (int)PortType.Virtual + ", 1, '')",
 					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 2, '"

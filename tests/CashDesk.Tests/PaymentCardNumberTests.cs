@@ -11,7 +11,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 51 job 3: a card payment whose terminal leaves a Guid as its operation (070's Caldavex bonus terminal: the
+	/// A card payment whose terminal leaves a Guid as its operation (070's Caldavex bonus terminal: the
 	/// purchase id, with its operation id as the authorization code) keeps the card number in its SALES row's SALESBARC;
 	/// only a 053 account payment writes its account document there (AccountTerminalTests).
 	/// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 58, job 1: 029 in its static-QR mode («QR стат. на кассе») shows the buyer's code and «Ожидание ввода от
+	/// 029 in its static-QR mode («QR стат. на кассе») shows the buyer's code and «Ожидание ввода от
 	/// покупателя!» as the Simple GUI's prompt, the longest of its messages (the phone-QR «Отсканируйте QR-код на телефоне
 	/// покупателя!» is shorter): the prompt's label on the window holds the whole text.
 	/// </summary>
@@ -23,7 +23,7 @@ namespace CashDesk.Tests
 			using (StandInProcess service = new StandInProcess("OplatiService.exe", "0", "KASSA-5"))
 			{
 				string port = service.WaitFor("PORT ").Substring(5);
-				SaleForm form = ChildFormTests.StartGui("wt58_till_prompt",
+				SaleForm form = ChildFormTests.StartGui("wt_till_prompt",
 					"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 2, "
 						+ (int)DeviceType.BankTerminal + ", 'Oplati', " + (int)PortType.Virtual + ", 1, '')",
 					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 2, '"

@@ -12,8 +12,8 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 45: the till whose primary printer is 064 (driver MidaRex) on stubs/TsrvRegister (in-process): F7 → 5
-	/// refunds a sum on the register and the form closes (job 4).
+	/// The till whose primary printer is 064 (driver MidaRex) on stubs/TsrvRegister (in-process): F7 → 5
+	/// refunds a sum on the register and the form closes.
 	/// </summary>
 	public class RegisterTillTests
 	{
@@ -60,7 +60,7 @@ namespace CashDesk.Tests
 		{
 			using (TsrvServer register = StartRegister())
 			{
-				SaleForm form = StartGui("wt45_till_064_refund", register,
+				SaleForm form = StartGui("wt_till_064_refund", register,
 					"INSERT INTO CASHIERPVG (CASHIERGRPID, CASHIERPVGKEY, CASHIERPVGVALUE) VALUES (1, " + (int)CashierPermissions.WriteOff + ", 1)");
 				try
 				{

@@ -17,7 +17,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 15, jobs 3 and 6: a sale through the receipt domain and a test IDomainCommon, on a till database made by
+	/// A sale through the receipt domain and a test IDomainCommon, on a till database made by
 	/// the script: the cashier logs in, an article is added by barcode at its PACKPRC price, 141's standard discount
 	/// applies the article's DISC row, cash above the sum closes the receipt (printed on 038, written to SALES) and
 	/// leaves the change; an unknown barcode is reported as an error and leaves the receipt as it was.
@@ -137,7 +137,7 @@ namespace CashDesk.Tests
 				Assert.Equal(new Money(4500), receipt.ReceiptSum);
 
 				receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
-				// the session is open from the first payment on (issue 32 gap 5)
+				// the session is open from the first payment on
 				Assert.True(receipt.Payment(new Money(1000), null, null, null));
 				Assert.True(receipt.IsOpen);
 				Assert.NotNull(receipt.Session);
@@ -305,7 +305,7 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// Issue 84: the card's receipt discount (rule, condition) on a cheese (100.00) and two kefirs; the receipt is
+		/// The card's receipt discount (rule, condition) on a cheese (100.00) and two kefirs; the receipt is
 		/// recalculated and gives each line its receipt discount.
 		/// </summary>
 		static Receipt CardReceipt(TestDomain ui, string value, string condition, DateTime time, DateTime? birthday)

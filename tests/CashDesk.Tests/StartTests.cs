@@ -16,7 +16,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 16, jobs 1 and 6: the till's start (033). The program run from a copy of its folder writes its settings
+	/// The till's start (033). The program run from a copy of its folder writes its settings
 	/// file on first start; pointed at a till database, MainForm checks it, loads the profile and the GUI the profile
 	/// names; a database of another system is refused and the start ends.
 	/// </summary>

@@ -11,7 +11,7 @@ using QuaneRen.MP2003.Globals;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 16: a till database like the README's sample (local profile naming the Simple GUI and 038's emulator as
+	/// A till database like the README's sample (local profile naming the Simple GUI and 038's emulator as
 	/// printer, cashier password 1 with the Sale permission, an article with barcode and price 45.00), and the settings
 	/// file 033 writes, pointed at it.
 	/// </summary>

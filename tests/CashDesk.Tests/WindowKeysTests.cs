@@ -21,7 +21,7 @@ using Xunit;
 namespace CashDesk.Tests
 {
 	/// <summary>
-	/// Issue 50: the Simple GUI in its message loop (as 033's Main runs it), keys typed into its window as the X server
+	/// The Simple GUI in its message loop (as 033's Main runs it), keys typed into its window as the X server
 	/// of Xvfb delivers them: Mono hands each to the control that holds its keyboard focus, through the form's own
 	/// handling (ProcessCmdKey, KeyDown), not through ExecuteKey.
 	/// </summary>
@@ -151,7 +151,7 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// Job 1: 029 in its default mode waits for the buyer's QR while F4's key handler runs; Esc typed then stops it
+		/// 029 in its default mode waits for the buyer's QR while F4's key handler runs; Esc typed then stops it
 		/// (the receipt stays open, unpaid), a QR typed and Enter hand it to the terminal and the receipt is paid.
 		/// </summary>
 		[Fact]
@@ -161,7 +161,7 @@ namespace CashDesk.Tests
 			using (StandInProcess service = new StandInProcess("OplatiService.exe", "0", "KASSA-5"))
 			{
 				string port = service.WaitFor("PORT ").Substring(5);
-				SaleForm form = ChildFormTests.StartGui("wt50_till_keys_oplati",
+				SaleForm form = ChildFormTests.StartGui("wt_till_keys_oplati",
 					"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER, PORTADDRESS) VALUES (1, 2, "
 						+ (int)DeviceType.BankTerminal + ", 'Oplati', " + (int)PortType.Virtual + ", 1, '')",
 					"INSERT INTO LOCALDEVICEPARAM (PROFILEID, DEVICEID, PARAMKEY, PARAMVALUE) VALUES (1, 2, 2, '"
@@ -211,14 +211,14 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// Job 2: F7 → 1 and Enter print the goods report, then 2 reaches the menu and Enter prints the cashiers' report;
+		/// F7 → 1 and Enter print the goods report, then 2 reaches the menu and Enter prints the cashiers' report;
 		/// after a message box closed with Enter, and after F6's second screen, the next code typed reaches the sale
 		/// window's field.
 		/// </summary>
 		[Fact]
 		public void AfterAReportAndAfterAMessageBoxTheNextKeysReachTheWindowThatShouldHaveThem()
 		{
-			SaleForm form = ChildFormTests.StartGui("wt50_till_keys_focus");
+			SaleForm form = ChildFormTests.StartGui("wt_till_keys_focus");
 			try
 			{
 				Run(form, delegate(Cashier cashier)
@@ -258,7 +258,7 @@ namespace CashDesk.Tests
 		}
 
 		/// <summary>
-		/// Job 3: 047's closing step fails after the receipt is written (its certificate storage needs a SAREA row): the
+		/// 047's closing step fails after the receipt is written (its certificate storage needs a SAREA row): the
 		/// cashier is told the receipt is closed along with the error, the receipt keeps its payment, SALES holds it.
 		/// </summary>
 		[Fact]
@@ -267,7 +267,7 @@ namespace CashDesk.Tests
 			using (BksCertificateServer service = new BksCertificateServer(0, "key-050"))
 			{
 				service.AddCertificate("5050", 20000, false);
-				SaleForm form = ChildFormTests.StartGui("wt50_till_keys_close",
+				SaleForm form = ChildFormTests.StartGui("wt_till_keys_close",
 					"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID) VALUES (3, 300, 'Сертификат', 'Сертификат', 1)",
 					"INSERT INTO PACK (PACKID, ARTID, PACKNAME, ISDEFAULT, UNITID, PROPERTYGRPID) VALUES (30, 3, 'шт.', 1, 1, 5)",
 					"INSERT INTO EXBARC (EXBARCID, EXBARCBODY, PACKID) VALUES (3, '2000000000015', 30)",
