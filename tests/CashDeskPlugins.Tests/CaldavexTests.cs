@@ -10,7 +10,7 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 5 (070 on 071's ClientSDK): the bonuses of the receipt's card pay part of a receipt through 070's
+	/// 070 on 071's ClientSDK: the bonuses of the receipt's card pay part of a receipt through 070's
 	/// bonus terminal, or a gift card scanned at its gift-card terminal, and the payment is cancelled, on the Caldavex
 	/// processing stand-in; the terminals' ClientSDK settings (Url, Auth of the cash desk's login) are binary parameters
 	/// of the profile (DefaultBankTerminalPort, ClientGiftCardTerminal_XmlConfig_Caldavex), the gift cards' mask is the

@@ -9,7 +9,7 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 7: 044's online certificate with an empty number is refused before anything goes to the
+	/// 044's online certificate with an empty number is refused before anything goes to the
 	/// certificate server the profile names.
 	/// </summary>
 	public class CertificateTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 2: the profile names 015's SymeRenDiscount, which chains down to 141's StdDiscount; a card of the
+	/// The profile names 015's SymeRenDiscount, which chains down to 141's StdDiscount; a card of the
 	/// online mask takes its coupons from the SymeRen proxy stand-in, they discount the line of their barcode, and
 	/// closing the receipt sends them back as "redeem".
 	/// </summary>

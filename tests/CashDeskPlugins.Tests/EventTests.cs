@@ -11,7 +11,7 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 3 (028's part): with RemoteAdminEnabled the event center's 028 client sends the cashier's login
+	/// 028's part: with RemoteAdminEnabled the event center's 028 client sends the cashier's login
 	/// and the committed receipt to the remote-admin stand-in at RemoteAdminServicePath.
 	/// </summary>
 	public class EventTests

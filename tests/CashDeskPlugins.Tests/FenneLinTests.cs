@@ -8,7 +8,7 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 2 (015's FenneLin): the profile names FenneLinDiscount, chained down to 141's StdDiscount; a card
+	/// 015's FenneLin: the profile names FenneLinDiscount, chained down to 141's StdDiscount; a card
 	/// "ExpDate" (an expired passport) is refused before the chain is asked.
 	/// </summary>
 	public class FenneLinTests

@@ -18,7 +18,7 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 5 (047): the profile names IxterenDiscount; a certificate is sold (validated by the BKS service
+	/// 047: the profile names IxterenDiscount; a certificate is sold (validated by the BKS service
 	/// stand-in, activated when the receipt closes), another one pays part of the receipt by a hold, and the timer
 	/// posts the BKSCERTTRANSACTION rows of the till's Firebird database to the service.
 	/// </summary>

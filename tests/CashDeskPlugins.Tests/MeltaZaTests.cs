@@ -16,7 +16,7 @@ using Client = QuaneRen.MP2003.Entities.Client;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 2 (015's MeltaZa): the profile names MeltaZaDiscount, chained down to 141's StdDiscount; a code of
+	/// 015's MeltaZa: the profile names MeltaZaDiscount, chained down to 141's StdDiscount; a code of
 	/// the MeltaZa mask is validated by the proxy stand-in and gives the till's client of that MeltaZa client; closing the
 	/// receipt queues "codewasused", which the plug-in's sender sends to the proxy.
 	/// </summary>

@@ -14,7 +14,7 @@ using Client = QuaneRen.MP2003.Entities.Client;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 2 (015's MilkDelivery): with a client on the receipt the discount takes the client's earlier
+	/// 015's MilkDelivery: with a client on the receipt the discount takes the client's earlier
 	/// purchases per goods group from the previous-purchases stand-in (the profile's OLEStorage) before the chain
 	/// calculates, and the closed receipt's lines are sent back to it.
 	/// </summary>

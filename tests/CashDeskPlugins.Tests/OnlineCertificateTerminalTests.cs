@@ -12,9 +12,9 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 19, job 7: the online-certificate terminals found by the till as bank terminals, 040 at the till and 052 at
+	/// The online-certificate terminals found by the till as bank terminals, 040 at the till and 052 at
 	/// the self-checkout, over HTTP to the web gate's SQL functions plug-in (CertificateGate): certificates pay a
-	/// receipt, an annulment receipt records a negative payment, its cancel deletes it. Issue 21, job 5 (044): an online
+	/// receipt, an annulment receipt records a negative payment, its cancel deletes it. 044: an online
 	/// certificate sold through the same plug-in.
 	/// </summary>
 	[Collection("certificates")]

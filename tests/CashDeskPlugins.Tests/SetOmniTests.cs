@@ -12,7 +12,7 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 5 (046): a SetRetail gift card scanned at the till, or the bonuses of the receipt's card, pay part
+	/// 046: a SetRetail gift card scanned at the till, or the bonuses of the receipt's card, pay part
 	/// of a receipt through 046's terminals and the payment is cancelled, on the SOAP services' stand-in; the terminals'
 	/// configurations are binary parameters of the profile (CASHPROFILEBPVG).
 	/// </summary>

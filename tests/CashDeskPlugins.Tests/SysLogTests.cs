@@ -15,7 +15,7 @@ using Xunit;
 namespace CashDeskPlugins.Tests
 {
 	/// <summary>
-	/// Issue 21, job 3 (027's part): the till's events go through the event center to ECCSysLog, which writes a
+	/// 027's part: the till's events go through the event center to ECCSysLog, which writes a
 	/// SYSLOG row of the till's database through MPDatabaseLog, as 033 sets it up (028's part: EventTests).
 	/// </summary>
 	public class SysLogTests
