@@ -10,7 +10,7 @@ using Xunit;
 namespace Devices.Tests
 {
 	/// <summary>
-	/// Issue 53 job 1: 026's device dialog as 155's «...» opens it for a fiscal printer not chosen yet (the stored name
+	/// 026's device dialog as 155's «...» opens it for a fiscal printer not chosen yet (the stored name
 	/// finds no driver, which 155 logs): DeviceInfo's printers of several classes (038, 064) are listed and drawn, and the
 	/// one picked, the one the list shows too, is taken with «Принять». Needs an X display (xvfb-run -a).
 	/// </summary>
