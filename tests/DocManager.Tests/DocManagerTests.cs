@@ -540,7 +540,7 @@ namespace DocManager.Tests
 					TypeCell(goods, 1, "colPriceVAT", "4.20");
 					Assert.Empty(messages);
 
-					// a quantity that is no number is refused and the row keeps its value (job 5)
+					// a quantity that is no number is refused and the row keeps its value
 					TypeCell(goods, 0, "colPackQuantity", "abc");
 					Assert.Single(messages);
 					messages.Clear();
