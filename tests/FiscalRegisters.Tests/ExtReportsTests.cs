@@ -25,7 +25,7 @@ using Xunit;
 namespace FiscalRegisters.Tests
 {
 	/// <summary>
-	/// Issue 20, job 2: a sale closed through the till's domain on its Firebird database (098's script), printed on the
+	/// A sale closed through the till's domain on its Firebird database (098's script), printed on the
 	/// software register 065 that the till's profile names, then the register's extended reports 1-3 (goods, cashiers,
 	/// departments) that 065 builds through 099 from the till's SALES/SESS/CASHIER tables, their numbers kept in
 	/// REPORTINFO.
@@ -202,7 +202,7 @@ namespace FiscalRegisters.Tests
 					Assert.True(department >= 0);
 					Assert.Contains(printed.Skip(department + 1).Take(2), l => l.Contains("СУММА") && l.TrimEnd().EndsWith(" 152.50"));
 					Assert.DoesNotContain(printed, l => l.Contains("Без отдела"));
-					// issue 31 job 1: the sums in roubles, one sale receipt, its cash payment (net of the change)
+					// the sums in roubles, one sale receipt, its cash payment (net of the change)
 					Assert.Contains(printed, l => l.Contains("ОБЩАЯ СУММА") && l.TrimEnd().EndsWith(" 152.50"));
 					Assert.Contains(printed, l => l.Contains("Чеков продаж:") && l.TrimEnd().EndsWith(" 1"));
 					Assert.Contains(printed, l => l.Contains("Наличные:") && l.TrimEnd().EndsWith(" 152.50"));
@@ -221,7 +221,7 @@ namespace FiscalRegisters.Tests
 			}
 		}
 
-		/// <summary>Issue 82: a sale paid partly by card; 065's cashier report takes the card off the waybill remainder.</summary>
+		/// <summary>A sale paid partly by card; 065's cashier report takes the card off the waybill remainder.</summary>
 		[Fact]
 		public void TheCashierReportCountsACardPaymentOnlyOnce()
 		{
@@ -268,7 +268,7 @@ namespace FiscalRegisters.Tests
 			}
 		}
 
-		/// <summary>Issue 31 job 4: the till's sale on 064 (the v1 register) closes with the register's number.</summary>
+		/// <summary>The till's sale on 064 (the v1 register) closes with the register's number.</summary>
 		[Fact]
 		public void TheTillsSaleOnTheV1RegisterClosesWithItsNumber()
 		{

@@ -69,7 +69,7 @@ namespace FiscalRegisters.Tests
 		}
 
 		/// <summary>Sale with its QR link, refund, annulment, cash in/out, X, Z and the next sale in shift 2.</summary>
-		private static void Job1(string driver, bool v1, PaymentType card, ReceiptType annul, ReportType x)
+		private static void CheckReceiptsCashAndShifts(string driver, bool v1, PaymentType card, ReceiptType annul, ReportType x)
 		{
 			using (TsrvServer register = TsrvClientsTests.StartRegister(v1))
 			{
@@ -118,13 +118,13 @@ namespace FiscalRegisters.Tests
 		public void V1DriverReceiptsCashAndShifts()
 		{
 			// the names 065 and the callers use (Annul, X_Z) reach 064 as its own (OpenShiftWithoutFP, TermReport)
-			Job1("MidaRex", true, PaymentType.Cashless, ReceiptType.Annul, ReportType.X_Z);
+			CheckReceiptsCashAndShifts("MidaRex", true, PaymentType.Cashless, ReceiptType.Annul, ReportType.X_Z);
 		}
 
 		[Fact]
 		public void V2DriverReceiptsCashAndShifts()
 		{
-			Job1("JalveVik", false, PaymentType.Credit1, ReceiptType.Annul, ReportType.X_Z);
+			CheckReceiptsCashAndShifts("JalveVik", false, PaymentType.Credit1, ReceiptType.Annul, ReportType.X_Z);
 		}
 
 		private static PrinterOrderInfo Order(string number)
