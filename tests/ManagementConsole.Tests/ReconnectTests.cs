@@ -16,7 +16,7 @@ using Xunit;
 namespace ManagementConsole.Tests
 {
 	/// <summary>
-	/// Issue 59 job 4: a server connected from the connection dialog, the connection closed, then opened again from the
+	/// A server connected from the connection dialog, the connection closed, then opened again from the
 	/// saved connections' «Подключиться» asks nothing about the server's type.
 	/// </summary>
 	public class ReconnectTests
