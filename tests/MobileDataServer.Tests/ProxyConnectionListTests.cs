@@ -11,10 +11,10 @@ using Xunit;
 namespace MobileDataServer.Tests
 {
 	/// <summary>
-	/// 079's connection list from the program's start (issue 59 job 1): a TCP/IP and an IrDA connection added through
+	/// 079's connection list from the program's start: a TCP/IP and an IrDA connection added through
 	/// «Добавить», each shown under its headings; the first one's port changed with «Редактировать», the second removed
 	/// with «Удалить», and bin/ProxyServerSettings.xml follows; started again over that file, the program lists the kept
-	/// row, selected, with «Редактировать», «Удалить», the block check box and the grid's menu enabled (issue 62 item 1).
+	/// row, selected, with «Редактировать», «Удалить», the block check box and the grid's menu enabled.
 	/// Needs an X display (xvfb-run -a).
 	/// </summary>
 	[Collection("ProxySettingsFile")]

@@ -10,7 +10,7 @@ using Xunit;
 namespace MobileDataServer.Tests
 {
 	/// <summary>
-	/// 079's settings and device dialogs (issue 36 job 4): a bad address is refused with «Настройки заданы неверно» and
+	/// 079's settings and device dialogs: a bad address is refused with «Настройки заданы неверно» and
 	/// the dialog stays open with the input; the mended entry closes it with OK. Needs an X display (xvfb-run -a).
 	/// </summary>
 	[Collection("ProxySettingsFile")]
