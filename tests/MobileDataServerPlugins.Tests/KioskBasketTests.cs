@@ -16,7 +16,7 @@ using Xunit;
 namespace MobileDataServerPlugins.Tests
 {
 	/// <summary>
-	/// Job 4's kiosk basket (128 KioskTerm over 026's KioskServer, 113's SimpleReceipt, 181's work day): a fresh database
+	/// The kiosk basket (128 KioskTerm over 026's KioskServer, 113's SimpleReceipt, 181's work day): a fresh database
 	/// (qr_kiosk_mds) of the till's PostgreSQL script with the cards' tables of the Seller script and the server's MDSCLIENT
 	/// (the kiosk at 127.0.0.1 is a device of sales area 1) and MDSICHECKCFG (KioskTerm's port, cash profile, the data server
 	/// at the online channel); POSTPONEDREC, the data server's table (no script holds it), for 054's PostponedRec published
@@ -130,7 +130,7 @@ namespace MobileDataServerPlugins.Tests
 		}
 	}
 
-	/// <summary>Job 4: a kiosk at 127.0.0.1 speaks 026's frames (STX body ETX, FS between fields) to KioskTerm.</summary>
+	/// <summary>A kiosk at 127.0.0.1 speaks 026's frames (STX body ETX, FS between fields) to KioskTerm.</summary>
 	public class KioskBasketTests : IClassFixture<KioskBasketFixture>
 	{
 		private readonly KioskBasketFixture fixture;

@@ -94,7 +94,7 @@ namespace MobileDataServerPlugins.Tests
 		}
 	}
 
-	/// <summary>Job 2's kiosk receipt: a new receipt, items added by barcode, one cancelled, the sums.</summary>
+	/// <summary>The kiosk receipt: a new receipt, items added by barcode, one cancelled, the sums.</summary>
 	public class KioskReceiptTests : IClassFixture<KioskReceiptFixture>
 	{
 		private const int Encoding = 1200;
@@ -189,7 +189,7 @@ namespace MobileDataServerPlugins.Tests
 		}
 
 		/// <summary>
-		/// Job 4's postponing keeps the basket as bytes (113's SerializeReceipt, as 128 stores it on the data server);
+		/// Postponing keeps the basket as bytes (113's SerializeReceipt, as 128 stores it on the data server);
 		/// a receipt made from them has its lines and sum.
 		/// </summary>
 		[Fact]

@@ -6,7 +6,7 @@ using Xunit;
 namespace MobileDataServerPlugins.Tests
 {
 	/// <summary>
-	/// Job 1: the PDT documents (080's DocumentsRead = 2 and ServerTaskWriter = 3 over 126's gateways), asked by the PDT
+	/// The PDT documents (080's DocumentsRead = 2 and ServerTaskWriter = 3 over 126's gateways), asked by the PDT
 	/// stand-in. Data types are 080's DocReaderDataType: 3 user by password, 6 opened tasks, 9 document items, 14 block
 	/// the task for the terminal, 22/24 postpone (prepare, data), 23/25 finish, 31 invoice by delivery order.
 	/// </summary>

@@ -57,7 +57,7 @@ namespace MobileDataServerPlugins.Tests
 		}
 	}
 
-	/// <summary>Job 2's screen saver part: the kiosk asks for the saver's times, the file list and a file in chunks.</summary>
+	/// <summary>The screen saver: the kiosk asks for the saver's times, the file list and a file in chunks.</summary>
 	public class ScreenSaverTests : IClassFixture<ScreenSaverFixture>
 	{
 		private const int Encoding = 1200;

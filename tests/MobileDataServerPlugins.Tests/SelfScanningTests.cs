@@ -21,7 +21,7 @@ using TillData = QuaneRen.MP2003.CashDesk.CashDeskSys.DataBaseGateway.DataHolder
 namespace MobileDataServerPlugins.Tests
 {
 	/// <summary>
-	/// Job 6's self-scanning host (131 MSE_TOSHIBA_SERVISE over 113's SimpleReceipt, 181's work day): a fresh database
+	/// The self-scanning host (131 MSE_TOSHIBA_SERVISE over 113's SimpleReceipt, 181's work day): a fresh database
 	/// (qr_ssh_mds) of the till's PostgreSQL script with the server's MDSCFG and MDSICHECKCFG (the MSE cash profile 1 and
 	/// the host's port, a free one of 127.0.0.1), milk (45.00) and cheese (120.50) with barcodes. The plug-in is started as
 	/// 082's Plugin starts it; the till data holder of the process works on this database while the tests run.
@@ -142,7 +142,7 @@ namespace MobileDataServerPlugins.Tests
 		}
 	}
 
-	/// <summary>Job 6, self-scanning: a client of 131's host starts shopping, adds items by barcode, reads the totals, ends.</summary>
+	/// <summary>Self-scanning: a client of 131's host starts shopping, adds items by barcode, reads the totals, ends.</summary>
 	public class SelfScanningTests : IClassFixture<SelfScanningFixture>
 	{
 		private static readonly XNamespace ns = SelfScanningFixture.Ns;
