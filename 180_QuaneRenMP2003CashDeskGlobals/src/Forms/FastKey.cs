@@ -30,7 +30,7 @@ namespace QuaneRen.MP2003.CashDesk.Globals.Forms
 			{
 				if (Key >= Keys.D0 && Key <= Keys.D9)
 				{
-					return ((int)(Key - Keys.D0)).ToString();
+					return (Key - Keys.D0).ToString();
 				}
 				switch (Key)
 				{
