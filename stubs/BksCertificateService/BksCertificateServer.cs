@@ -159,11 +159,11 @@ namespace BksCertificateService
 				answer = Error("NOT_FOUND", "Нет метода " + path);
 				return 404;
 			}
-			string method2 = path.Substring(prefix.Length);
+			string resource = path.Substring(prefix.Length);
 			Certificate certificate;
-			if (method == "GET" && method2.EndsWith("/valid-for-activation"))
+			if (method == "GET" && resource.EndsWith("/valid-for-activation"))
 			{
-				string number = Uri.UnescapeDataString(method2.Substring(0, method2.Length - "/valid-for-activation".Length));
+				string number = Uri.UnescapeDataString(resource.Substring(0, resource.Length - "/valid-for-activation".Length));
 				if (!certificates.TryGetValue(number, out certificate))
 				{
 					answer = Error("NOT_FOUND", "Сертификат " + number + " не найден");
@@ -177,7 +177,7 @@ namespace BksCertificateService
 				answer = new JObject { { "name", "Подарочный сертификат" }, { "number", number }, { "value", certificate.Value } };
 				return 200;
 			}
-			if (method == "POST" && method2 == "hold")
+			if (method == "POST" && resource == "hold")
 			{
 				JObject request = JObject.Parse(body);
 				string number = (string)request["cert_number"];
@@ -198,7 +198,7 @@ namespace BksCertificateService
 				answer = new JObject { { "approved_amount", approved }, { "remaining_balance", free - approved } };
 				return 200;
 			}
-			if (method == "POST" && method2 == "transactions")
+			if (method == "POST" && resource == "transactions")
 			{
 				JArray saved = new JArray();
 				JArray duplicates = new JArray();
