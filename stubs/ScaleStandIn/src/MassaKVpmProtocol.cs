@@ -203,17 +203,17 @@ namespace ScaleStandIn
 			int crc = 0;
 			for (int i = 0; i < length; i++)
 			{
-				int tmp = 0;
+				int highByteCrc = 0;
 				int counter = (crc >> 8) << 8;
 				for (int j = 0; j < 8; j++)
 				{
-					if (((counter ^ tmp) & 0x8000) != 0)
-						tmp = ((tmp << 1) ^ 0x1021) & 0xFFFF;
+					if (((counter ^ highByteCrc) & 0x8000) != 0)
+						highByteCrc = ((highByteCrc << 1) ^ 0x1021) & 0xFFFF;
 					else
-						tmp = (tmp << 1) & 0xFFFF;
+						highByteCrc = (highByteCrc << 1) & 0xFFFF;
 					counter = (counter << 1) & 0xFFFF;
 				}
-				crc = (tmp ^ (crc << 8) ^ data[start + i]) & 0xFFFF;
+				crc = (highByteCrc ^ (crc << 8) ^ data[start + i]) & 0xFFFF;
 			}
 			return crc;
 		}
