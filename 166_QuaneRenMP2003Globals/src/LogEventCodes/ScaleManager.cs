@@ -5,7 +5,7 @@ namespace QuaneRen.MP2003.Globals
 	public static partial class LogEventCodes
 	{
 		/// <summary>
-		/// Коды событий: Менеджер весов. Диапазон 4500-5099, который читает вкладка журнала менеджера (120 MainForm.4.cs).
+		/// Коды событий: Менеджер весов. Диапазон 4500-5099, который читает вкладка журнала менеджера (120 MainForm.ServiceAndLogs.cs).
 		/// </summary>
 		public enum ScaleManager
 		{
