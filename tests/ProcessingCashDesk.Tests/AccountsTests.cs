@@ -10,7 +10,7 @@ using Xunit;
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// Job 4 through 095's AccountsController and FindClientController: a client chosen in the accounts window gets his
+	/// Through 095's AccountsController and FindClientController: a client chosen in the accounts window gets his
 	/// account from the processing center, and a client is found by his account's comment.
 	/// </summary>
 	[Collection("center")]

@@ -21,7 +21,7 @@ using Xunit;
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// Job 4 through 095's ClosedLoopController as the till's closed-loop window drives it: the client by his card,
+	/// Through 095's ClosedLoopController as the till's closed-loop window drives it: the client by his card,
 	/// a credit account opened from the window, the client's accounts, his statement over the report period, the
 	/// client found again by the account's comment - against the running processing center.
 	/// </summary>
@@ -218,7 +218,7 @@ namespace ProcessingCashDesk.Tests
 		}
 
 		/// <summary>
-		/// Job 5's restart for a charge from the closed loop: a charge interrupted after the center took it is offered
+		/// A restart for a charge from the closed loop: a charge interrupted after the center took it is offered
 		/// again from the till's slot and, resumed, only prints its receipt - the account is not charged twice.
 		/// </summary>
 		[Fact]

@@ -26,7 +26,7 @@ using DeviceManager = QuaneRen.MP2003.ProcessingCashDesk.DeviceManagement.Device
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// Issue 44 job 2: two till receipts paid by 053 from a client's local deposit account at the running center reached
+	/// Two till receipts paid by 053 from a client's local deposit account at the running center reached
 	/// the data server (230's RefundService); the closed loop's «Выписка» (095 CloseDepositAccountController's statement)
 	/// prints both receipts' lines, «Счета-фактуры» (ClosedLoopController.ShowInvoices) gets both receipts.
 	/// </summary>
@@ -119,7 +119,7 @@ namespace ProcessingCashDesk.Tests
 				Assert.True(loop.SearchCard("7144"));
 				Assert.True(loop.BasicAccount.IsLocal);
 
-				// issue 51 job 2: receipt 12 has not reached the data server - the invoices warn, no refund
+				// receipt 12 has not reached the data server - the invoices warn, no refund
 				CashierAnswers.Current.Reset(true);
 				loop.ShowInvoices();
 				InvoicesController invoices = (InvoicesController)typeof(ClosedLoopController)
@@ -138,7 +138,7 @@ namespace ProcessingCashDesk.Tests
 				Assert.Contains(printed, delegate(string l) { return l.StartsWith("Сахар") && l.EndsWith(" 80.00"); });
 
 				// «Счета-фактуры»: a caption per goods row (first commit), each with its line's refund receipt; the sums
-				// agree with the account's - no warning (issue 51 job 1)
+				// agree with the account's - no warning
 				loop.ShowInvoices();
 				Assert.Equal(new decimal[] { 20000m, 5000m, 8000m }, Array.ConvertAll(invoices.Receipts,
 					delegate(RefundReceiptCaption r) { return r.Receipt.OriginalReceiptSum.DecimalAmount; }));

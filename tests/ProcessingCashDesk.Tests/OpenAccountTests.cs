@@ -8,7 +8,7 @@ using Xunit;
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// Job 6 through 095's OpenAccountController as the account window drives it: a new account needs a currency and
+	/// Through 095's OpenAccountController as the account window drives it: a new account needs a currency and
 	/// an account type before anything goes to the processing center.
 	/// </summary>
 	[Collection("till")]
@@ -62,7 +62,7 @@ namespace ProcessingCashDesk.Tests
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// Job 4's credit account through 095's OpenAccountController, the whole way to the processing center.
+	/// A credit account through 095's OpenAccountController, the whole way to the processing center.
 	/// </summary>
 	[Collection("center")]
 	public class OpenCreditAccountTests

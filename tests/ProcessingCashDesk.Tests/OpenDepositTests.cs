@@ -21,7 +21,7 @@ using Xunit;
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// Job 2 through 095's CommonOpenLoopController as the deposit opening runs it: the client's basic, bonus and
+	/// Through 095's CommonOpenLoopController as the deposit opening runs it: the client's basic, bonus and
 	/// pawning accounts open in the running processing center, the basic one with its first deposit.
 	/// </summary>
 	[Collection("center")]
@@ -139,7 +139,7 @@ namespace ProcessingCashDesk.Tests
 		}
 
 		/// <summary>
-		/// Job 3: the deposit is charged through 095's MovementAccountController, then closed through its
+		/// The deposit is charged through 095's MovementAccountController, then closed through its
 		/// CloseDepositAccountController: the center's sums follow and the money paid back prints as a refund document.
 		/// </summary>
 		[Fact]
@@ -205,7 +205,7 @@ namespace ProcessingCashDesk.Tests
 		}
 
 		/// <summary>
-		/// Job 5's restart: an opening interrupted after the basic account is found again in the till's slot and,
+		/// A restart: an opening interrupted after the basic account is found again in the till's slot and,
 		/// run again, opens only what is still missing.
 		/// </summary>
 		[Fact]

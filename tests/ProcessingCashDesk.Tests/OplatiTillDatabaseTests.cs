@@ -5,7 +5,7 @@ using Xunit;
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// Issue 31, job 7: 029's Firebird manager on a till's database made by the till script keeps its parameters there
+	/// 029's Firebird manager on a till's database made by the till script keeps its parameters there
 	/// (REPORTINFO_STR, made with the script's domains MP_ID and MP_STRINGCFG).
 	/// </summary>
 	public class OplatiTillDatabaseTests

@@ -74,7 +74,7 @@ namespace ProcessingCashDesk.Tests
 		}
 
 		/// <summary>
-		/// Issue 46 job 3: the pawning account type that the SA manager's cash profile editor writes under its number (119)
+		/// The pawning account type that the SA manager's cash profile editor writes under its number (119)
 		/// leaves the main form's client section to that section's own key (ClientOperations): the closed loop shows, the
 		/// clients don't.
 		/// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace ProcessingCashDesk.Tests
 {
 	/// <summary>
-	/// Job 5 through 095's WorkDayController as the exit and cashier menus drive it: a session opens the work day on
+	/// Through 095's WorkDayController as the exit and cashier menus drive it: a session opens the work day on
 	/// the printer, closes, and the day closes with its Z report.
 	/// </summary>
 	[Collection("center")]
