@@ -16,7 +16,7 @@ using Xunit;
 namespace ProcessingCashDeskApp.Tests
 {
 	/// <summary>
-	/// Issue 31, jobs 2 and 6, in the running till against the processing center: the sales area's firm gives the base
+	/// In the running till against the processing center: the sales area's firm gives the base
 	/// currency; the cashier opens a deposit of 500 and charges 250 typed in roubles, the center keeps kopecks, and the
 	/// statement over the report's hours (profile key 185) takes their sum.
 	/// </summary>

@@ -16,7 +16,7 @@ using Xunit;
 namespace ProcessingCashDeskApp.Tests
 {
 	/// <summary>
-	/// Issue 37 in the running till at 800x600: every button of the closed-loop and exit windows inside the window, a
+	/// In the running till at 800x600: every button of the closed-loop and exit windows inside the window, a
 	/// refused operation's message in the program's log, the extended menu's back button with its caption. Each test
 	/// leaves no work day or session of its till in the process's WorkDayManager.
 	/// </summary>

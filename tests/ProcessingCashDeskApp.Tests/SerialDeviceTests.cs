@@ -19,7 +19,7 @@ using Xunit;
 namespace ProcessingCashDeskApp.Tests
 {
 	/// <summary>
-	/// Job 5 of issue 35: the till's first-commit device manager (097) opens 031's Integral reader and 041's MAS scale
+	/// The till's first-commit device manager (097) opens 031's Integral reader and 041's MAS scale
 	/// from its profile (LOCALDEVICE on the stand-ins' pseudo-terminals) as the till starts; under Mono the device layer
 	/// (168 DeviceInfo) raises their ports' DataReceived. Needs stubs/PtyShim preloaded (LD_PRELOAD), else skipped.
 	/// </summary>

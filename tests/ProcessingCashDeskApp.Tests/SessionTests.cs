@@ -18,7 +18,7 @@ using Xunit;
 namespace ProcessingCashDeskApp.Tests
 {
 	/// <summary>
-	/// Job 5 of issue 17 in the running till: a session opened by hand logs the cashier in again (a new session in
+	/// In the running till: a session opened by hand logs the cashier in again (a new session in
 	/// SessionManager) and is then written to SESS on the new session; closing it writes SESSEND.
 	/// </summary>
 	public class SessionTests

@@ -30,7 +30,7 @@ using Xunit;
 namespace ProcessingCashDeskApp.Tests
 {
 	/// <summary>
-	/// Job 1 of issue 17: the till starts as its Main starts it (settings file, main form, guest session,
+	/// The till starts as its Main starts it (settings file, main form, guest session,
 	/// MainFormController.Run) on a till's database with a profile: the profile with its devices (038's emulator),
 	/// the open work day, the cashier's login (a wrong password first), the main form with the profile's sections.
 	/// The cashier's hands are a timer: it answers message boxes and types at the login window.
