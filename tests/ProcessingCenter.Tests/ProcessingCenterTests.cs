@@ -36,7 +36,7 @@ namespace ProcessingCenter.Tests
 			return AccountFactory.CreateRemoteService("127.0.0.1:" + fixture.AccountPort, 30);
 		}
 
-		// Job 1: the service entry publishes the management server on its port; GetState answers through MonitorServer.
+		// The service entry publishes the management server on its port; GetState answers through MonitorServer.
 		[Fact]
 		public void StartListensAndAnswersGetState()
 		{
@@ -52,7 +52,7 @@ namespace ProcessingCenter.Tests
 			Assert.False(state.WasDbError);
 		}
 
-		// Job 2: account service through the 057 proxy.
+		// Account service through the 057 proxy.
 		[Fact]
 		public void AccountServiceOpensPaysRefundsAndLocks()
 		{
@@ -88,7 +88,7 @@ namespace ProcessingCenter.Tests
 			Assert.Equal(new int[] { 100 }, accounts.FindClient("gift 100", false));
 		}
 
-		// Job 3: server management over remoting.
+		// Server management over remoting.
 		[Fact]
 		public void ManagementStartStopSettingsLogsAndCleaning()
 		{
@@ -125,7 +125,7 @@ namespace ProcessingCenter.Tests
 			Assert.True(ProcessingCenterFixture.WaitFor("SELECT count(*) = 0 FROM SYSLOG WHERE EVENTTIME = '20000101000000'"));
 		}
 
-		// Job 5: a port where nothing listens fails with the proxy's connection error.
+		// A port where nothing listens fails with the proxy's connection error.
 		[Fact]
 		public void ProxyToClosedPortFailsWithConnectionError()
 		{
