@@ -11,7 +11,7 @@ using Xunit;
 namespace SAMRequestService.Tests
 {
 	/// <summary>
-	/// Issue 36 job 6: the data server (230, run by mono-service from a copy of the test's folder, SyncPort free, the SAM
+	/// The data server (230, run by mono-service from a copy of the test's folder, SyncPort free, the SAM
 	/// loop every second) on the SAM request service's database. A shop's LOCALREQUEST goes through the SAM loop into
 	/// SAMREQUESTSYNC (stamped with the directory's next update number) and the service applies it.
 	/// </summary>
