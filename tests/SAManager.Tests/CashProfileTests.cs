@@ -18,7 +18,7 @@ using Xunit;
 namespace SAManager.Tests
 {
 	/// <summary>
-	/// Issue 33: the cash profile editor (UpdateCashProfileForm) and its list (CashProfileForm) on their domain in 276,
+	/// The cash profile editor (UpdateCashProfileForm) and its list (CashProfileForm) on their domain in 276,
 	/// the sales area made on the profile, and bonus offers.
 	/// </summary>
 	[Collection("SAManager")]
@@ -150,7 +150,7 @@ namespace SAManager.Tests
 		#endregion
 
 		/// <summary>
-		/// Job 1: a profile with parameters from three groups, the admin password, a hot key and a colour is saved into the
+		/// A profile with parameters from three groups, the admin password, a hot key and a colour is saved into the
 		/// tables (keys as 180's CashProfile reads them), shows them again, is modified; another profile is deleted.
 		/// </summary>
 		[Fact]
@@ -288,7 +288,7 @@ namespace SAManager.Tests
 			return id;
 		}
 
-		/// <summary>Issue 82: a profile whose calculator settings row holds no value opens and saves.</summary>
+		/// <summary>A profile whose calculator settings row holds no value opens and saves.</summary>
 		[Fact]
 		public void AProfileWithAnEmptyCalculatorSettingsRowOpens()
 		{
@@ -306,7 +306,7 @@ namespace SAManager.Tests
 			Assert.Equal(DialogResult.OK, result);
 		}
 
-		/// <summary>Issue 46 job 1: a profile added while the list window is open shows in the list at once.</summary>
+		/// <summary>A profile added while the list window is open shows in the list at once.</summary>
 		[Fact]
 		public void AProfileAddedShowsInTheOpenListAtOnce()
 		{
@@ -351,7 +351,7 @@ namespace SAManager.Tests
 			Assert.Equal(1, listed);
 		}
 
-		/// <summary>Job 2: a sales area made on the profile saves (the profile is among those the area window offers).</summary>
+		/// <summary>A sales area made on the profile saves (the profile is among those the area window offers).</summary>
 		[Fact]
 		public void SalesAreaIsMadeOnTheProfile()
 		{
@@ -382,7 +382,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Job 3: a till database holding the profile (its rows as the sync brings them) gives 180's CashProfile, which the
+		/// A till database holding the profile (its rows as the sync brings them) gives 180's CashProfile, which the
 		/// till's splash asks for the administrator password, the editor's password and parameters.
 		/// </summary>
 		[Fact]
@@ -443,7 +443,7 @@ namespace SAManager.Tests
 			}
 		}
 
-		/// <summary>Job 4: a bonus offer is added, found again, changed and deleted through its screen's gate; the screen is built.</summary>
+		/// <summary>A bonus offer is added, found again, changed and deleted through its screen's gate; the screen is built.</summary>
 		[Fact]
 		public void BonusOfferIsAddedModifiedAndDeleted()
 		{
@@ -488,7 +488,7 @@ namespace SAManager.Tests
 			Assert.Null(error);
 		}
 
-		/// <summary>Job 5: a profile with an empty name is refused with the editor's message and nothing is written.</summary>
+		/// <summary>A profile with an empty name is refused with the editor's message and nothing is written.</summary>
 		[Fact]
 		public void ProfileWithAnEmptyNameIsRefused()
 		{

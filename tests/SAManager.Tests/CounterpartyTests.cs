@@ -7,7 +7,7 @@ using Xunit;
 namespace SAManager.Tests
 {
 	/// <summary>
-	/// Job 3: counterparty groups, counterparties and currencies through the gates CompanyPresenter and
+	/// Counterparty groups, counterparties and currencies through the gates CompanyPresenter and
 	/// CurrencyPresenter call.
 	/// </summary>
 	[Collection("SAManager")]

@@ -250,7 +250,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Issue 31 job 3: a price of 2.35 typed in the pack dialog is kept in kopecks (PACKPRC 235), as the article window
+		/// A price of 2.35 typed in the pack dialog is kept in kopecks (PACKPRC 235), as the article window
 		/// and the nomenclature window read it into Money(decimal), and shows as 2.35 in both.
 		/// </summary>
 		[Fact]
@@ -364,7 +364,7 @@ namespace SAManager.Tests
 							Thread.Sleep(20);
 						}
 						Control button = AllControls(form).Find(delegate(Control c) { return c is Button && c.Visible; });
-						// Issue 73: the show-deleted button of a directory window and of the price levels reads its text.
+						// The show-deleted button of a directory window and of the price levels reads its text.
 						if (directory && !AllControls(form).Exists(showDeleted))
 							log += form.Name + ": no «Показать удаленные»\n";
 						foreach (Control grid in AllControls(form).FindAll(delegate(Control c) { return c is DataGrid; }))
@@ -450,7 +450,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Job 5: each screen's add dialog refuses an empty name with the screen's own message (its dialog stays open)
+		/// Each screen's add dialog refuses an empty name with the screen's own message (its dialog stays open)
 		/// and adds nothing.
 		/// </summary>
 		[Fact]
@@ -537,7 +537,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Jobs 1 and 2 from the program's start: a user whose profile has the units but not the firms logs in at
+		/// From the program's start: a user whose profile has the units but not the firms logs in at
 		/// ParentForm's password dialog; the firms item is not offered, the units item opens the units window.
 		/// </summary>
 		[Fact]
@@ -617,7 +617,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Issue 46 job 1: «Шаблоны штрихкодов» and «Числа» open as the menu opens them (windows of the main window, their
+		/// «Шаблоны штрихкодов» and «Числа» open as the menu opens them (windows of the main window, their
 		/// lists loaded in the background) without «Ошибка приложения»; a new article's first pack shows in its grid and
 		/// takes a click, and a second pack a move to its row; «Отчеты» starts the report program the build makes.
 		/// </summary>

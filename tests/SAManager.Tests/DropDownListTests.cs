@@ -12,7 +12,7 @@ using Xunit;
 namespace SAManager.Tests
 {
 	/// <summary>
-	/// Issue 67 job 1: the drop-down lists of the dialogs that «Добавить» opens in the binary data, hot key, cashier and
+	/// The drop-down lists of the dialogs that «Добавить» opens in the binary data, hot key, cashier and
 	/// client group windows have items high enough for a line of their font, as Mono lays an item's text out (a whole
 	/// line or nothing: a designer's ItemHeight = 13 left every item blank). Needs an X display.
 	/// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace SAManager.Tests
 {
 	/// <summary>
-	/// Job 2: the firm window's domains as FirmForm and UpdateFirmForm call them.
+	/// The firm window's domains as FirmForm and UpdateFirmForm call them.
 	/// </summary>
 	[Collection("SAManager")]
 	public class FirmTests

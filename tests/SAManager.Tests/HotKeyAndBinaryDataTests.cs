@@ -236,7 +236,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Issue 63 job 2: «Добавить» in the binary data window offers the type «Шаблон»; the item, edited in the
+		/// «Добавить» in the binary data window offers the type «Шаблон»; the item, edited in the
 		/// template editor (OK) and accepted, is stored as a template the print server loads.
 		/// </summary>
 		[Fact]
@@ -318,7 +318,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Issue 70: the hot key sets' window, opened over two sets, moves to the second (as its click handler moves the
+		/// The hot key sets' window, opened over two sets, moves to the second (as its click handler moves the
 		/// grid) and «Изменить» opens that set. Under Mono the grid ignored every move once its table style had told the
 		/// list, while the grid bound it, to allow no new rows. Needs an X display.
 		/// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace SAManager.Tests
 {
 	/// <summary>
-	/// Job 4: the mail-out presenter as ParentForm opens it, with a view that does what ClientDistributeView does
+	/// The mail-out presenter as ParentForm opens it, with a view that does what ClientDistributeView does
 	/// (the chosen list loaded into the report the presenter makes), the shipped client list (Reports/SAManager/
 	/// Distribute/Клиенты.fr3 of the FastReport stand-in) and a netDumbster SMTP server on 127.0.0.1, on the port
 	/// App.config gives SmtpClient.

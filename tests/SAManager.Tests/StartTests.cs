@@ -29,7 +29,7 @@ namespace SAManager.Tests
 			Assert.Equal("4.21", info.BaseVersion.Ver);
 		}
 
-		/// <summary>Job 7: another system's database is told apart (ParentForm warns and reopens the settings).</summary>
+		/// <summary>Another system's database is told apart (ParentForm warns and reopens the settings).</summary>
 		[Fact]
 		public void AnotherSystemsDatabaseIsNotTakenForTheSAManagers()
 		{
@@ -71,7 +71,7 @@ namespace SAManager.Tests
 			}
 		}
 
-		/// <summary>Job 1: the SAUSER of the password logs in, with its profile's rights; a wrong password does not.</summary>
+		/// <summary>The SAUSER of the password logs in, with its profile's rights; a wrong password does not.</summary>
 		[Fact]
 		public void LoginByPasswordGivesTheUserAndTheProfilesRights()
 		{

@@ -26,7 +26,7 @@ using Xunit;
 namespace SAManager.Tests
 {
 	/// <summary>
-	/// Jobs 3-5 of the tariff time and scheme, payment scheme, loyalty club, sale offer, message set and subscription
+	/// The tariff time and scheme, payment scheme, loyalty club, sale offer, message set and subscription
 	/// screens: their gates (what the presenters call) write the rows and read them back; the screens open with their
 	/// rows and their dialogs refuse an empty name; a message set with a receipt-sum condition is what the till's
 	/// message loader reads (the query of the till scripts' MSGSUB comment).
@@ -78,7 +78,7 @@ namespace SAManager.Tests
 			schemeGate.Add(weekdays);
 			schemeGate.Add(weekend);
 			Assert.Equal(2L, Count("SELECT COUNT(*) FROM TRFSCHEMEITEM WHERE TRFSCHEMEID = " + weekdays.Id));
-			// Issue 46 job 1: the rows saved carry an update number, as the other list screens' rows do.
+			// The rows saved carry an update number, as the other list screens' rows do.
 			Assert.Equal(1L, Count("SELECT UPDATENUM FROM TRFSCHEME WHERE TRFSCHEMEID = " + weekdays.Id));
 			Assert.Equal(0L, Count("SELECT COUNT(*) FROM TRFSCHEMEITEM WHERE UPDATENUM = 0 AND TRFSCHEMEID = " + weekdays.Id));
 
@@ -206,7 +206,7 @@ namespace SAManager.Tests
 			return offer;
 		}
 
-		/// <summary>Job 4 (the SA side): a receipt-sum message in the payment window, as the till's loader reads it.</summary>
+		/// <summary>On the SA side: a receipt-sum message in the payment window, as the till's loader reads it.</summary>
 		[Fact]
 		public void MessageSetWithAReceiptSumConditionIsWhatTheTillsLoaderReads()
 		{
@@ -256,7 +256,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Issue 46 job 2 (to the data server): a message set and its payment-window subscription saved through the message
+		/// A message set and its payment-window subscription saved through the message
 		/// screens' gates reach a data server's database the README's way: its pump (086, with the parameters the data
 		/// server's settings give it) takes them from the SA database through the shipped mask
 		/// DataServer/SAManagerMessages.msk into the DataServer script's tables with its DATAPUMPDIRS/DATASYNCDIRS rows,
@@ -344,7 +344,7 @@ namespace SAManager.Tests
 		}
 
 		/// <summary>
-		/// Jobs 3 and 5 on the screens: each opens (as ParentForm opens it: the view, its presenter, Show) with the
+		/// The screens: each opens (as ParentForm opens it: the view, its presenter, Show) with the
 		/// rows of its table, and its dialog refuses an empty name with the screen's "enter the name" message.
 		/// </summary>
 		[Fact]

@@ -11,7 +11,7 @@ using Xunit;
 namespace SAManager.Tests
 {
 	/// <summary>
-	/// Issue 66: the template editor as UpdateBinaryDataForm opens it, an item dropped from its toolbox on a band.
+	/// The template editor as UpdateBinaryDataForm opens it, an item dropped from its toolbox on a band.
 	/// </summary>
 	public class TemplateEditorTests
 	{
