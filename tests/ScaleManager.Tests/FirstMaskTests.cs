@@ -12,7 +12,7 @@ using Xunit;
 namespace ScaleManager.Tests
 {
 	/// <summary>
-	/// Issue 47 job 2: a first mask from the shipped bin/DefaultMask.msk (its front directory ART): in 073's main form a
+	/// A first mask from the shipped bin/DefaultMask.msk (its front directory ART): in 073's main form a
 	/// back directory is added through its dialog and Сохранить saves; the back fields linked, the saved mask reads a back
 	/// row into ART as the data pump's MaskParser does with MaskFileName. Needs an X display (xvfb-run -a).
 	/// </summary>

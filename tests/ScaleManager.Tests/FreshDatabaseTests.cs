@@ -19,7 +19,7 @@ using Xunit;
 namespace ScaleManager.Tests
 {
 	/// <summary>
-	/// A database as Создать makes it from the shipped scripts (job 1): the settings open and save; the sync, started
+	/// A database as Создать makes it from the shipped scripts: the settings open and save; the sync, started
 	/// from those settings as the main form starts it (pump off), writes a newly added scale and then only the article
 	/// whose price changed; Выход ends the program. Needs an X display (xvfb-run -a).
 	/// </summary>
@@ -128,7 +128,7 @@ namespace ScaleManager.Tests
 			Assert.Equal(30000, saved.PumpPingTime);
 		}
 
-		/// <summary>Issue 47 job 1: Создать stores the shipped profile «Основной» readable; «Тест соединения» opens the
+		/// <summary>Создать stores the shipped profile «Основной» readable; «Тест соединения» opens the
 		/// pump's source as the settings form sets it for «Firebird 1.5» (DBType.InterBase), on Firebird as host/port:path.</summary>
 		[Fact]
 		public void CreateStoresTheProfileReadableAndAFirebirdPumpSourceAnswers()

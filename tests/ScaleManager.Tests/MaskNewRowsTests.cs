@@ -10,7 +10,7 @@ using Xunit;
 namespace ScaleManager.Tests
 {
 	/// <summary>
-	/// Issue 59 job 3: on a mask without back directories (the shipped bin/DefaultMask.msk), 073's «Справочники бэка» page
+	/// On a mask without back directories (the shipped bin/DefaultMask.msk), 073's «Справочники бэка» page
 	/// adds a back directory and then its field through the grids' context menus and dialogs; each shows in its grid at
 	/// once. Needs an X display (xvfb-run -a).
 	/// </summary>

@@ -15,7 +15,7 @@ using Xunit;
 namespace ScaleManager.Tests
 {
 	/// <summary>
-	/// Issue 59 job 2: 111's Файл → «Открыть конфигурацию…» with the database name emptied warns once and keeps the dialog
+	/// 111's Файл → «Открыть конфигурацию…» with the database name emptied warns once and keeps the dialog
 	/// with what was typed; the full name and a mask to import then make the profile (on the Firebird database that
 	/// the shipped script makes). Needs an X display.
 	/// </summary>

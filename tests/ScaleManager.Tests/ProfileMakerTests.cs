@@ -15,7 +15,7 @@ using Xunit;
 namespace ScaleManager.Tests
 {
 	/// <summary>
-	/// 111 on a Firebird database made from its shipped script (job 3): it connects (its system log on) and imports
+	/// 111 on a Firebird database made from its shipped script: it connects (its system log on) and imports
 	/// a 073 mask's profile with the mask's fields of the directories a shop receives. Needs an X display.
 	/// </summary>
 	[Collection("FileSettings")]

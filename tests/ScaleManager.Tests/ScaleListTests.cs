@@ -9,7 +9,7 @@ using Xunit;
 namespace ScaleManager.Tests
 {
 	/// <summary>
-	/// The scale list as 120's settings check it (job 7): a second scale of the same model at the same address is refused.
+	/// The scale list as 120's settings check it: a second scale of the same model at the same address is refused.
 	/// </summary>
 	[Collection("FileSettings")]
 	public class ScaleListTests

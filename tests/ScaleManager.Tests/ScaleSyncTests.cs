@@ -19,7 +19,7 @@ namespace ScaleManager.Tests
 {
 	/// <summary>
 	/// 122's sync, headless: goods of a department in the local database (made from the ScaleManager scripts) reach
-	/// a Massa-K VPM scale (the stand-in) through SyncManager, the parser and the scale's sync thread (job 3).
+	/// a Massa-K VPM scale (the stand-in) through SyncManager, the parser and the scale's sync thread.
 	/// </summary>
 	[Collection("FileSettings")]
 	public class ScaleSyncTests
