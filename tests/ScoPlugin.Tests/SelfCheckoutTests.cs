@@ -24,7 +24,7 @@ namespace ScoPlugin.Tests
 	/// </summary>
 	public sealed class ScoFixture : IDisposable
 	{
-		public static readonly string DbName = "qr_sco_job6" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+		public static readonly string DbName = "qr_sco_selfcheckout" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 		public const string Milk = "4600000000017";
 		private const string Server = "Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Pooling=false;";
 
@@ -107,7 +107,7 @@ namespace ScoPlugin.Tests
 		}
 	}
 
-	/// <summary>Job 6, self-checkout (123): the kiosk opens the work day, adds an item, pays and closes the receipt.</summary>
+	/// <summary>Self-checkout (123): the kiosk opens the work day, adds an item, pays and closes the receipt.</summary>
 	public class SelfCheckoutTests : IClassFixture<ScoFixture>
 	{
 		private readonly ScoKiosk kiosk;

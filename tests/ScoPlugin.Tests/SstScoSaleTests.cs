@@ -21,7 +21,7 @@ using Xunit;
 namespace ScoPlugin.Tests
 {
 	/// <summary>
-	/// Job 6's self-checkout through 140's provider (SST_SCO_PROXY_SERVISE) started as the mobile data server starts a
+	/// A self-checkout through 140's provider (SST_SCO_PROXY_SERVISE) started as the mobile data server starts a
 	/// plug-in: its settings are MDSICHECKCFG rows of the server's database (qr_sst_mds: the PostgreSQL till script with
 	/// MDSCFG and MDSICHECKCFG; cash profile 1 allowing cash, 038's emulator as printer, cashier 1234 allowed to work on
 	/// a self-checkout). The kiosk speaks 139's MessageDto JSON framed 0x02 ... 0x03, one event per connection; the

@@ -12,7 +12,7 @@ using Xunit;
 namespace ScoPlugin.Tests
 {
 	/// <summary>
-	/// Job 6's receipt as the SCO kiosk's plug-in runs it through 113's SimpleReceipt: a fresh till database
+	/// A receipt as the SCO kiosk's plug-in runs it through 113's SimpleReceipt: a fresh till database
 	/// (qr_recv_sco: the PostgreSQL till script) whose current local profile has 038's emulator as primary printer,
 	/// cash profile 1, cashier 1, milk (45.00) by barcode.
 	/// </summary>
