@@ -20,12 +20,12 @@ namespace TSServer.Tests
 	}
 
 	/// <summary>
-	/// Jobs 1 and 2 from the programs' starts: the TS service (275 under mono-service) on the README's database
-	/// (qr_ts_jobs) with a gate of the README's devices: 036's Z2 reader on the Z2 stand-in's pseudo-terminal, 003's
+	/// From the programs' starts: the TS service (275 under mono-service) on the README's database
+	/// (qr_ts_standin) with a gate of the README's devices: 036's Z2 reader on the Z2 stand-in's pseudo-terminal, 003's
 	/// display on the display stand-in's, the gate stand-in, 053 charging card 0168496141's account at a running
 	/// processing center (173 under mono-service). Needs the pty stand-in preloaded (PtyFact).
 	/// </summary>
-	public class JobsTests
+	public class StandInGateTests
 	{
 		private const string Card = "0168496141";
 
@@ -36,7 +36,7 @@ namespace TSServer.Tests
 			using (StandInProcess display = new StandInProcess("SerialCustomerDisplay.exe"))
 			using (Turnstile gate = new Turnstile(System.Net.IPAddress.Loopback, 0))
 			using (CenterService center = new CenterService(75000, Card))
-			using (TsService ts = new TsService("qr_ts_jobs", string.Format(
+			using (TsService ts = new TsService("qr_ts_standin", string.Format(
 				"INSERT INTO TSSERVERCFG (KEY, VALUE) VALUES (3, '1'), (20, '{0}');" +
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'TS');" +
 				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, 58, 'Go;Bye');" +
@@ -60,11 +60,11 @@ namespace TSServer.Tests
 				(int)QuaneRen.MP2003.CashDesk.Globals.Const.Subsystems.Printer, reader.PortPath(), display.PortPath(), gate.Port,
 				center.AccountPort), true))
 			{
-				// job 1: the gate's devices load with the engine
+				// the gate's devices load with the engine
 				Assert.True(TsService.WaitFor(() => ts.Server.GetState().IsMainServerLaunched, 30), ts.Log());
 				display.WaitFor("ROW 1");
 
-				// job 2
+				// a card typed into the reader charges the center, opens the gate, shows the price and saves the receipt
 				reader.Send("mifare 0A0B0C0D");
 				reader.WaitFor("SENT");
 				Assert.True(TsService.WaitFor(() => gate.Events.Contains("close"), 30), ts.Log());
@@ -74,7 +74,7 @@ namespace TSServer.Tests
 				Assert.StartsWith("ROW 2 Price 250", display.WaitFor("ROW 2 P"));
 				Assert.True(TsService.WaitFor(() => Convert.ToInt64(ts.Scalar("SELECT COUNT(*) FROM SALES WHERE PACKID = 1")) == 1, 20), ts.Log());
 
-				// job 1: after a restart the gate's devices load again and the next card passes
+				// after a restart the gate's devices load again and the next card passes
 				ts.Stop();
 				ts.Start();
 				Assert.True(TsService.WaitFor(() => ts.Server.GetState().IsMainServerLaunched, 30), ts.Log());
