@@ -7,7 +7,7 @@ using Xunit;
 namespace TSServer.Tests
 {
 	/// <summary>
-	/// Jobs 3, 4 and 5's first half on the real processing center: GatePassTests' gate, its payment device 053's driver
+	/// On the real processing center: GatePassTests' gate, its payment device 053's driver
 	/// (Deposit mode, the center's account service on 127.0.0.1) charging card 0001's deposit account at a running
 	/// CenterService; 057 shows what the account holds.
 	/// </summary>
@@ -28,7 +28,7 @@ namespace TSServer.Tests
 				"(4, 4, '127.0.0.1'), (4, 5, '{1}'), (4, 7, '10'), (4, 8, '1'), (4, 10, 'Deposit');", Driver, center.AccountPort));
 		}
 
-		/// <summary>Job 3: 250.00 is charged from the card's account, the gate opens and closes, the receipt is saved.</summary>
+		/// <summary>250.00 is charged from the card's account, the gate opens and closes, the receipt is saved.</summary>
 		[Fact]
 		public void ACardReadChargesTheAccountAtTheCenter()
 		{
@@ -44,7 +44,7 @@ namespace TSServer.Tests
 			});
 		}
 
-		/// <summary>Job 4: the account holds too little: the center refuses, the refusal is shown, the gate stays shut.</summary>
+		/// <summary>The account holds too little: the center refuses, the refusal is shown, the gate stays shut.</summary>
 		[Fact]
 		public void NotEnoughMoneyAtTheCenterShowsTheRefusal()
 		{
@@ -61,7 +61,7 @@ namespace TSServer.Tests
 			});
 		}
 
-		/// <summary>Job 5, first half: the gate fails to open: the charge is refunded at the center, nothing is kept.</summary>
+		/// <summary>The gate fails to open: the charge is refunded at the center, nothing is kept.</summary>
 		[Fact]
 		public void AFailedGateGivesTheChargeBack()
 		{

@@ -8,7 +8,7 @@ using Xunit;
 namespace TSServer.Tests
 {
 	/// <summary>
-	/// Issue 47 job 4: the server's device storage, filled as 151's DeviceController fills it, takes a virtual device
+	/// The server's device storage, filled as 151's DeviceController fills it, takes a virtual device
 	/// whose reader's driver isn't loaded in the server (a stored device only), and offers the reader no more.
 	/// </summary>
 	public class DeviceStorageTests

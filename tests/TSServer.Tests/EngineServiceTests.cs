@@ -49,7 +49,7 @@ namespace TSServer.Tests
 			Assert.True(TsService.WaitFor(() => ts.Server.GetState().IsMainServerLaunched, 20), ts.Log());
 		}
 
-		/// <summary>Job 6: a virtual device without its reader is refused, and no row of it is kept.</summary>
+		/// <summary>A virtual device without its reader is refused, and no row of it is kept.</summary>
 		[Fact]
 		public void AVirtualDeviceWithoutItsReaderIsRefusedAndNothingIsStored()
 		{

@@ -92,7 +92,7 @@ namespace TSServer.Tests
 		}
 
 		/// <summary>
-		/// Job 5's second half: a refund whose cancel failed stays in TSTRANSLOG; after a restart the rollback thread
+		/// A refund whose cancel failed stays in TSTRANSLOG; after a restart the rollback thread
 		/// finds its gate, cancels the charge on the terminal and removes the row.
 		/// </summary>
 		[Fact]

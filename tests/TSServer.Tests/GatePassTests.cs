@@ -14,18 +14,18 @@ using Xunit;
 namespace TSServer.Tests
 {
 	/// <summary>
-	/// Jobs 3 and 4: a card read at gate 1 of 148's engine (in-process, test reader, display and terminal, the gate
-	/// stand-in) on a DataServer database (qr_ts3_gateN) that also holds the till's tables (098's CashDesk script), so
+	/// A card read at gate 1 of 148's engine (in-process, test reader, display and terminal, the gate
+	/// stand-in) on a DataServer database (qr_ts_gateN) that also holds the till's tables (098's CashDesk script), so
 	/// that the work day manager opens a work day and a session and 113's receipt sells the gate's pack.
 	/// </summary>
 	public class GatePassTests : IDisposable
 	{
 		// A database of each test's own: the engine's connections to the previous one may still be open.
 		private static int databases;
-		private readonly string DbName = "qr_ts3_gate" + System.Threading.Interlocked.Increment(ref databases)
+		private readonly string DbName = "qr_ts_gate" + System.Threading.Interlocked.Increment(ref databases)
 			+ Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 		internal readonly Turnstile gate = new Turnstile(IPAddress.Loopback, 0);
-		private readonly string settings = Path.Combine(Path.GetTempPath(), "qr-ts3-" + Guid.NewGuid().ToString("N") + ".xml");
+		private readonly string settings = Path.Combine(Path.GetTempPath(), "qr-ts-gate-" + Guid.NewGuid().ToString("N") + ".xml");
 
 		public GatePassTests()
 		{
@@ -80,7 +80,7 @@ namespace TSServer.Tests
 			FileSettings.Init(settings);
 		}
 
-		/// <summary>Job 3: the card is charged, the gate opens and closes, the receipt is saved.</summary>
+		/// <summary>The card is charged, the gate opens and closes, the receipt is saved.</summary>
 		[Fact]
 		public void ACardReadChargesTheCardOpensAndClosesTheGateAndSavesTheReceipt()
 		{
@@ -98,7 +98,7 @@ namespace TSServer.Tests
 			});
 		}
 
-		/// <summary>Job 4: the processing center refuses (not enough money): the refusal is shown, the gate stays shut.</summary>
+		/// <summary>The processing center refuses (not enough money): the refusal is shown, the gate stays shut.</summary>
 		[Fact]
 		public void NotEnoughMoneyShowsTheRefusalAndTheGateStaysShut()
 		{

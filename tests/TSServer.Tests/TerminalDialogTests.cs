@@ -9,7 +9,7 @@ using Xunit;
 namespace TSServer.Tests
 {
 	/// <summary>
-	/// Issue 53 job 2: the console's «Добавить» in the gates division (152's terminal dialog, modal under Xvfb, driven
+	/// The console's «Добавить» in the gates division (152's terminal dialog, modal under Xvfb, driven
 	/// through its buttons): an empty terminal is refused and the dialog stays; a terminal with
 	/// its pack and six devices (TSDEVICE rows as the README's, drivers loaded by the server) is stored under its name.
 	/// </summary>
