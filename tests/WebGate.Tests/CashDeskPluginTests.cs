@@ -120,7 +120,7 @@ namespace WebGate.Tests
 		}
 	}
 
-	/// <summary>Issue 26 job 8, the waiter plug-in: a known waiter's log-in is refused for want of a licence.</summary>
+	/// <summary>The waiter plug-in: a known waiter's log-in is refused for want of a licence.</summary>
 	public class CashDeskPluginTests : IClassFixture<CashDeskPluginFixture>
 	{
 		private readonly CashDeskPluginFixture fixture;

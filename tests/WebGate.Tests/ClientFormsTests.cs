@@ -194,7 +194,7 @@ namespace WebGate.Tests
 		}
 	}
 
-	/// <summary>Issue 26 job 7, the client forms plug-in: card log-in, the client's data and a filled form.</summary>
+	/// <summary>The client forms plug-in: card log-in, the client's data and a filled form.</summary>
 	public class ClientFormsTests : IClassFixture<ClientFormsFixture>
 	{
 		private readonly ClientFormsFixture fixture;

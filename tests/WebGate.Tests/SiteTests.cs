@@ -163,7 +163,7 @@ namespace WebGate.Tests
 	}
 
 	/// <summary>
-	/// Issue 36 job 1: the site on nginx and fastcgi-mono-server4 against the web gate server: a SAUSER logs in, opens a
+	/// The site on nginx and fastcgi-mono-server4 against the web gate server: a SAUSER logs in, opens a
 	/// report's parameter form from the tree and asks for the report; without a licence the gate's 503 text shows.
 	/// </summary>
 	[Collection("webgateserver")]

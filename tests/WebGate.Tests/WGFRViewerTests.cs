@@ -49,7 +49,7 @@ namespace WebGate.Tests
 	}
 
 	/// <summary>
-	/// Job 2 through the start: the report viewer (162) in the web gate server gives its report list as XML,
+	/// Through the start: the report viewer (162) in the web gate server gives its report list as XML,
 	/// authorizes users against SAUSER and, without a licence, answers a report 503 with the licence text.
 	/// </summary>
 	[Collection("webgateserver")]

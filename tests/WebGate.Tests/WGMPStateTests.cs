@@ -179,7 +179,7 @@ namespace WebGate.Tests
 		}
 	}
 
-	/// <summary>Issue 26 job 8, the state queries: a query with its access ID answers DataSet XML.</summary>
+	/// <summary>The state queries: a query with its access ID answers DataSet XML.</summary>
 	public class WGMPStateTests : IClassFixture<WGMPStateFixture>
 	{
 		private readonly WGMPStateFixture fixture;
@@ -216,7 +216,7 @@ namespace WebGate.Tests
 			Assert.Contains("'other'", body);
 		}
 
-		/// <summary>Issue 84: a posted field is URL-decoded once: a card code with a percent sign (a Code 39 character)
+		/// <summary>A posted field is URL-decoded once: a card code with a percent sign (a Code 39 character)
 		/// finds its card.</summary>
 		[Fact]
 		public void APostedCardCodeIsDecodedOnce()

@@ -89,7 +89,7 @@ namespace WebGate.Tests
 			}
 		}
 
-		/// <summary>What a job adds to the database before the server starts (the plug-ins turned on, their rows).</summary>
+		/// <summary>What a test adds to the database before the server starts (the plug-ins turned on, their rows).</summary>
 		static partial void Setup(WebGateServerFixture fixture);
 
 		public string Output

@@ -10,7 +10,7 @@ namespace WebGate.Tests
 	}
 
 	/// <summary>
-	/// Job 1 through the start: the web gate server under mono-service answers an unknown plug-in 400, logs it and goes
+	/// Through the start: the web gate server under mono-service answers an unknown plug-in 400, logs it and goes
 	/// on serving.
 	/// </summary>
 	[Collection("webgateserver")]
