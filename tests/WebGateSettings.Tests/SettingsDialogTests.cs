@@ -15,9 +15,9 @@ using Xunit;
 namespace WebGateSettings.Tests
 {
 	/// <summary>
-	/// Issue 36 job 2: the mobile data server's plug-in list (082's SettingsManager on a gate database made as the
+	/// The mobile data server's plug-in list (082's SettingsManager on a gate database made as the
 	/// README says: MobileDataServer and DataServer tables, CASHPROFILEBPVG) gives 137's plug-in, whose ShowSettings opens
-	/// 137's dialog, here from 260's start with -settings (issue 58 job 2); on its plug-ins page the settings of 011,
+	/// 137's dialog, here from 260's start with -settings; on its plug-ins page the settings of 011,
 	/// 130 and 155 open in 161's dialog and are saved with OK.
 	/// Needs an X display (xvfb-run -a). A process of its own: the dialogs leave the plug-ins' settings pointing at
 	/// this database, which a gate started later in the same process would read.
@@ -97,7 +97,7 @@ namespace WebGateSettings.Tests
 						if (pluginDialog != null)
 						{
 							opened++;
-							// Issue 47 job 3: every page's editors (155's address, port, sales area, printer) lie inside the group box.
+							// Every page's editors (155's address, port, sales area, printer) lie inside the group box.
 							GroupBox box = Field<GroupBox>(pluginDialog, "mainGroupBox");
 							foreach (Control page in box.Controls)
 								foreach (Control editor in page.Controls)

@@ -9,7 +9,7 @@ using Xunit;
 namespace WebGateSettings.Tests
 {
 	/// <summary>
-	/// Issue 84: on 161's settings pages (the pool and the sessions page of 011's, 130's and 155's dialog), unticking a
+	/// On 161's settings pages (the pool and the sessions page of 011's, 130's and 155's dialog), unticking a
 	/// monitor's check box disables the inputs that belong to it. Needs an X display (xvfb-run -a).
 	/// </summary>
 	public class SettingsPageTests
