@@ -432,8 +432,8 @@ CREATE TABLE SAREA (
 	DELFLAG integer DEFAULT 0 NOT NULL,
 	UPDATENUM integer DEFAULT 0 NOT NULL
 );
-/* Messages of the till's message service (181 MessageCenter, 043's clients); the SA manager's message screens write them
-   (issue 34). MSGSUBCOND: a set of messages by name; MSGSUBCONDITEM: its messages in order, each a name, the condition
+/* Messages of the till's message service (181 MessageCenter, 043's clients); the SA manager's message screens write them.
+   MSGSUBCOND: a set of messages by name; MSGSUBCONDITEM: its messages in order, each a name, the condition
    its client parses (with the validity period in [] before it, 181 MessageParamBase) and the text (mask) shown.
    MSGSUB: a subscription: a client by its ClientId written as Guid.ToString() (e.g. bfc1aa53-2820-4e44-a185-d8834093db7f),
    an output subsystem (BottomLine, PaymentWindow, ReceiptPrint, ReceiptSecondaryPrint) and the set of messages it gives
