@@ -16,7 +16,7 @@ namespace TSServer.Tests
 {
 	/// <summary>
 	/// The processing center as 173 starts it (mono-service, in a folder of its own holding the test's DLLs, settings
-	/// ProcessingServer.xml there) on a fresh ProcessingServer database (qr_ts5_centerN and QR_TEST_DB_SUFFIX, 127.0.0.1:54329): a root
+	/// ProcessingServer.xml there) on a fresh ProcessingServer database (qr_ts_centerN and QR_TEST_DB_SUFFIX, 127.0.0.1:54329): a root
 	/// center (system 5) whose account service starts with it on a free port; currency 1, the deposit account type 10,
 	/// payment scheme 1, sales area 1, client 100 with the payment card 0001 and a deposit account holding the given sum.
 	/// </summary>
@@ -25,10 +25,10 @@ namespace TSServer.Tests
 		public const int ClientId = 100;
 		private static int databases;
 		private static bool clientChannel;
-		public readonly string DbName = "qr_ts5_center" + System.Threading.Interlocked.Increment(ref databases)
+		public readonly string DbName = "qr_ts_center" + System.Threading.Interlocked.Increment(ref databases)
 			+ Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 		public readonly int AccountPort = GatePassTests.FreePort();
-		private readonly string folder = Path.Combine(Path.GetTempPath(), "qr-ts5-" + Guid.NewGuid().ToString("N"));
+		private readonly string folder = Path.Combine(Path.GetTempPath(), "qr-ts-center-" + Guid.NewGuid().ToString("N"));
 		private int pid;
 		private readonly string cardCode;
 
@@ -86,7 +86,7 @@ namespace TSServer.Tests
 			{
 				// A client channel of its own name: TsService registers the unnamed one.
 				if (!clientChannel)
-					ChannelServices.RegisterChannel(new TcpClientChannel(new Hashtable { { "name", "qr-ts5" } }, null), false);
+					ChannelServices.RegisterChannel(new TcpClientChannel(new Hashtable { { "name", "qr-ts-center" } }, null), false);
 				clientChannel = true;
 			}
 
