@@ -14,7 +14,7 @@ namespace BankTerminals.Tests
 {
 	/// <summary>
 	/// 029 (Oplati) on the payment service stand-in (stubs/OplatiService), its token and
-	/// pending order kept in a PostgreSQL database of the till (qr_b1_oplati).
+	/// pending order kept in a PostgreSQL database of the till (qr_bank_oplati).
 	/// </summary>
 	public class OplatiTests
 	{
@@ -27,9 +27,9 @@ namespace BankTerminals.Tests
 			using (NpgsqlConnection conn = new NpgsqlConnection(Server + "Database=postgres"))
 			{
 				conn.Open();
-				using (NpgsqlCommand cmd = new NpgsqlCommand("DROP DATABASE IF EXISTS qr_b1_oplati", conn))
+				using (NpgsqlCommand cmd = new NpgsqlCommand("DROP DATABASE IF EXISTS qr_bank_oplati", conn))
 					cmd.ExecuteNonQuery();
-				using (NpgsqlCommand cmd = new NpgsqlCommand("CREATE DATABASE qr_b1_oplati", conn))
+				using (NpgsqlCommand cmd = new NpgsqlCommand("CREATE DATABASE qr_bank_oplati", conn))
 					cmd.ExecuteNonQuery();
 			}
 			return true;
@@ -48,7 +48,7 @@ namespace BankTerminals.Tests
 			string[] saved = Array.ConvertAll(keys, k => FileSettings.GetString(k));
 			FileSettings.SetParameter("dbType", "dbPostgre");
 			FileSettings.SetParameter("srvLocation", "127.0.0.1:54329");
-			FileSettings.SetParameter("dbName", "qr_b1_oplati");
+			FileSettings.SetParameter("dbName", "qr_bank_oplati");
 			FileSettings.SetParameter("login", "quaneren");
 			FileSettings.SetParameter("psw", "quaneren");
 			try
@@ -65,7 +65,7 @@ namespace BankTerminals.Tests
 
 		static string StoredToken()
 		{
-			using (NpgsqlConnection conn = new NpgsqlConnection(Server + "Database=qr_b1_oplati"))
+			using (NpgsqlConnection conn = new NpgsqlConnection(Server + "Database=qr_bank_oplati"))
 			{
 				conn.Open();
 				using (NpgsqlCommand cmd = new NpgsqlCommand("SELECT VALUE_STR FROM REPORTINFO_STR WHERE REPORTID = 1", conn))

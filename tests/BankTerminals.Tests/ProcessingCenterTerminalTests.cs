@@ -20,13 +20,13 @@ using Xunit;
 namespace BankTerminals.Tests
 {
 	/// <summary>
-	/// The processing center (173 → 109) started in-process on a fresh ProcessingServer database (qr_b1_processing),
+	/// The processing center (173 → 109) started in-process on a fresh ProcessingServer database (qr_bank_processing),
 	/// as tests/ProcessingCenter.Tests starts it: a root center (system 5), currency 1, the deposit account type 10,
 	/// client 100 with payment card P100 and an account of 500.00 on it, payment scheme 1.
 	/// </summary>
 	public class ProcessingCenterRunning : IDisposable
 	{
-		public const string DbName = "qr_b1_processing";
+		public const string DbName = "qr_bank_processing";
 		public readonly int AccountPort = Till.FreePort();
 		public readonly Guid AccountId;
 

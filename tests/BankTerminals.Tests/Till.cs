@@ -16,17 +16,17 @@ using QuaneRen.MP2003.Globals;
 namespace BankTerminals.Tests
 {
 	/// <summary>
-	/// The till the drivers run in: its Firebird database made by 098's CashDesk script (qr_b1_till) with a current
+	/// The till the drivers run in: its Firebird database made by 098's CashDesk script (qr_bank_till) with a current
 	/// profile, loaded as the cash desk loads it, and its settings file naming that database (dbType dbFirebird,
 	/// as the drivers' counters read it).
 	/// </summary>
 	public static class Till
 	{
 		public const string Folder = "/var/tmp/quaneren-fb/data/";
-		public static readonly string File = Folder + "qr_b1_till.fdb";
+		public static readonly string File = Folder + "qr_bank_till.fdb";
 
 		static readonly Lazy<bool> Made = new Lazy<bool>(Make);
-		static readonly string Settings = Path.Combine(Path.GetTempPath(), "qr_b1_bankterminals_" + Guid.NewGuid().ToString("N") + ".xml");
+		static readonly string Settings = Path.Combine(Path.GetTempPath(), "qr_bank_bankterminals_" + Guid.NewGuid().ToString("N") + ".xml");
 
 		/// <summary>The till is there and its settings file is the program's (a server started in the tests reads its own).</summary>
 		public static void Ensure()
