@@ -44,7 +44,7 @@ namespace CashDesk.Tests
 
 		static CashDeskDatabase NewTill(Dbms dbms)
 		{
-			return new CashDeskDatabase(dbms, dbms == Dbms.Firebird ? "qr_c1_cashdesk" : "qr_till_profile",
+			return new CashDeskDatabase(dbms, dbms == Dbms.Firebird ? "qr_tillcore_cashdesk" : "qr_till_profile",
 			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Касса зала')",
 			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (2, 'Касса склада')",
 			Pvg(1, CashPvg.UsePaymentCash, 1, 0),
@@ -108,7 +108,7 @@ namespace CashDesk.Tests
 		[Fact]
 		public void WithoutALocalProfileLoadSettingsAsksForOneAndSavedSettingsLoadAgain()
 		{
-			CashDeskDatabase till = new CashDeskDatabase("qr_c1_cashdesk_new",
+			CashDeskDatabase till = new CashDeskDatabase("qr_tillcore_cashdesk_new",
 				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (5, 'Касса')",
 				Pvg(5, CashPvg.UsePaymentCash, 1, 0));
 			IMPDataBase db = till.Open();

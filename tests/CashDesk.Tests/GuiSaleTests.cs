@@ -21,7 +21,7 @@ namespace CashDesk.Tests
 	/// </summary>
 	public class GuiSaleTests
 	{
-		static readonly Lazy<CashDeskDatabase> Till = new Lazy<CashDeskDatabase>(() => TillDatabase.Create("qr_c3_gui_sale"));
+		static readonly Lazy<CashDeskDatabase> Till = new Lazy<CashDeskDatabase>(() => TillDatabase.Create("qr_tillapp_gui_sale"));
 
 		/// <summary>The GUI as 033 starts it: the profile loaded from the settings' database, then InitGUI and Start.</summary>
 		static SaleForm StartGui(IUserInterface gui)

@@ -42,7 +42,7 @@ namespace CashDesk.Tests
 
 		static CashDeskDatabase NewTill(Dbms dbms)
 		{
-			return new CashDeskDatabase(dbms, dbms == Dbms.Firebird ? "qr_c2_cashdesk_sale" : "qr_till_sale",
+			return new CashDeskDatabase(dbms, dbms == Dbms.Firebird ? "qr_tillsale_cashdesk_sale" : "qr_till_sale",
 			"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (1, 'Касса зала')",
 			"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.DiscountName + ", 'Стандартная скидка')",
 			"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, CASHPROFILEID, GUINAME) "

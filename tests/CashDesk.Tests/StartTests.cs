@@ -25,7 +25,7 @@ namespace CashDesk.Tests
 		[Fact]
 		public void TheFirstStartWritesTheSettingsFileWithTheFirebirdDefaults()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "qr_c3_start_" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(Path.GetTempPath(), "qr_tillapp_start_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
 			{
@@ -83,7 +83,7 @@ namespace CashDesk.Tests
 		[Fact]
 		public void PointedAtATillDatabaseTheStartLoadsTheProfileAndRunsItsGuiUntilTheCashierClosesIt()
 		{
-			TillDatabase.UseSettings(TillDatabase.Create("qr_c3_start"));
+			TillDatabase.UseSettings(TillDatabase.Create("qr_tillapp_start"));
 			lock (RecordingEventClient.Received)
 			{
 				RecordingEventClient.Received.Clear();
@@ -114,7 +114,7 @@ namespace CashDesk.Tests
 		[Fact]
 		public void ADatabaseOfAnotherSystemIsRefusedAsNotConformingAndTheStartEnds()
 		{
-			TillDatabase.UseSettings(TillDatabase.Create("qr_c3_other_role", "UPDATE MPDBINFO SET INFOVAL = 'Seller' WHERE INFOKEY = 'APPL'"));
+			TillDatabase.UseSettings(TillDatabase.Create("qr_tillapp_other_role", "UPDATE MPDBINFO SET INFOVAL = 'Seller' WHERE INFOKEY = 'APPL'"));
 			using (MessageCatcher messages = new MessageCatcher())
 			{
 				Assert.Throws<MPCashDeskAbortException>(() => new MainForm());

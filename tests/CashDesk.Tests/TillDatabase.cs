@@ -44,7 +44,7 @@ namespace CashDesk.Tests
 		/// </summary>
 		public static void UseSettings(CashDeskDatabase db)
 		{
-			string file = Path.Combine(Path.GetTempPath(), "qr_c3_settings.xml");
+			string file = Path.Combine(Path.GetTempPath(), "qr_tillapp_settings.xml");
 			File.Delete(file);
 			FileSettings.Init(file);
 			System.Collections.Hashtable con = db.ConParam();
