@@ -23,7 +23,7 @@ namespace CashDeskPlugins.Tests
 			return listener;
 		}
 
-		static readonly Lazy<CashDeskDatabase> Database = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_k1_cert", Till.Rows(
+		static readonly Lazy<CashDeskDatabase> Database = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_tillplugin_cert", Till.Rows(
 			"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.WEXServerPath + ", '127.0.0.1:" + ((IPEndPoint)Server.LocalEndpoint).Port + "')")));
 
 		[Fact]

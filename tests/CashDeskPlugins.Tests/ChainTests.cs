@@ -33,7 +33,7 @@ namespace CashDeskPlugins.Tests
 			string config = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SymeRenDiscount.dll.config"));
 			File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SymeRenDiscount.dll.config"),
 				Regex.Replace(config, "key=\"PortNumber\" value=\"[0-9]*\"", "key=\"PortNumber\" value=\"" + Proxy.Port + "\""));
-			return new CashDeskDatabase("qr_k1_chain", Till.Rows(
+			return new CashDeskDatabase("qr_tillplugin_chain", Till.Rows(
 				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.DiscountName + ", 'SymeRenDiscount')",
 				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.ChildDiscountName + ", 'Стандартная скидка')",
 				"INSERT INTO ART (ARTID, ARTCODE, ARTNAME, ARTSNAME, GRPID, OFFERID) VALUES (1, 100, 'Молоко', 'Молоко', 1, NULL)",

@@ -20,7 +20,7 @@ namespace CashDeskPlugins.Tests
 
 		static readonly RemoteAdminService Service = new RemoteAdminService(0);
 
-		static readonly Lazy<CashDeskDatabase> Database = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_k1_events", Till.Rows(
+		static readonly Lazy<CashDeskDatabase> Database = new Lazy<CashDeskDatabase>(() => new CashDeskDatabase("qr_tillplugin_events", Till.Rows(
 			"INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (1, " + (int)CashPvg.RemoteAdminEnabled + ", 1)",
 			"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.RemoteAdminServicePath + ", '127.0.0.1:" + Service.Port + "')",
 			"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, " + (int)CashSPvg.DiscountName + ", 'Стандартная скидка')",
