@@ -21,20 +21,20 @@ namespace DataSync.Tests
 {
 	/// <summary>
 	/// The data server (230) and the processing center (173) as they are run here: each service under mono-service,
-	/// both in one folder of their own holding the programs' DLLs. The data server (qr_s3_dataserver) listens on a
-	/// free SyncPort and runs the SAM loop every second; the center (qr_s3_center) delivers from 127.0.0.1:SyncPort
+	/// both in one folder of their own holding the programs' DLLs. The data server (qr_services_dataserver) listens on a
+	/// free SyncPort and runs the SAM loop every second; the center (qr_services_center) delivers from 127.0.0.1:SyncPort
 	/// (RunDelivery on, ping time 1 s). Both databases sync CLNT; the data server also counts SAMREQUESTSYNC, and its
-	/// pump takes ART from the goods of a back database (qr_s3_back) through a mask file.
+	/// pump takes ART from the goods of a back database (qr_services_back) through a mask file.
 	/// </summary>
 	public class DataServerFixture : IDisposable
 	{
-		public const string DataServerDb = "qr_s3_dataserver";
-		public const string CenterDb = "qr_s3_center";
-		public const string BackDb = "qr_s3_back";
+		public const string DataServerDb = "qr_services_dataserver";
+		public const string CenterDb = "qr_services_center";
+		public const string BackDb = "qr_services_back";
 
 		public readonly int SyncPort = FreePort();
 		public readonly int ManagerPort = FreePort();
-		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-s3-dataserver-" + Guid.NewGuid().ToString("N"));
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-services-dataserver-" + Guid.NewGuid().ToString("N"));
 		readonly Process dataServer;
 		readonly Process center;
 

@@ -76,7 +76,7 @@ namespace DataSync.Tests
 	}
 
 	/// <summary>
-	/// A fresh DataServer database (qr_s2_datasync) with three units, the sync server listening on a free
+	/// A fresh DataServer database (qr_syncserver_datasync) with three units, the sync server listening on a free
 	/// 127.0.0.1 port, and a client channel that speaks the server's compressed binary format.
 	/// </summary>
 	public class DataSyncFixture : IDisposable
@@ -84,7 +84,7 @@ namespace DataSync.Tests
 		public const string Server = "127.0.0.1:54329";
 		public const string Login = "quaneren";
 		public const string Password = "quaneren";
-		public const string DbName = "qr_s2_datasync";
+		public const string DbName = "qr_syncserver_datasync";
 
 		public readonly int Port;
 		readonly AppDomain serverDomain;
