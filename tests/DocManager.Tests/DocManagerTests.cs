@@ -737,7 +737,7 @@ namespace DocManager.Tests
 		public void PrintInvoiceWritesNumberDateSupplierAndBothRows()
 		{
 			SellerDb.UseDatabase(SellerDb.DbName);
-			string outDir = Path.Combine(Path.GetTempPath(), "qr_d2_fastreport");
+			string outDir = Path.Combine(Path.GetTempPath(), "qr_docmanager_fastreport");
 			if (Directory.Exists(outDir))
 				Directory.Delete(outDir, true);
 			Environment.SetEnvironmentVariable("FASTREPORT_OUT", outDir);

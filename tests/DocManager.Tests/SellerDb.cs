@@ -21,8 +21,8 @@ namespace DocManager.Tests
 	/// </summary>
 	public class SellerDb : IDisposable
 	{
-		public static readonly string DbName = "qr_d2_seller" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
-		public static readonly string OtherDbName = "qr_d2_other" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+		public static readonly string DbName = "qr_docmanager_seller" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+		public static readonly string OtherDbName = "qr_docmanager_other" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 
 		public SellerDb()
 		{
