@@ -23,8 +23,8 @@ namespace Documents.Tests
 		public const string Server = "127.0.0.1:54329";
 		public const string Login = "quaneren";
 		public const string Password = "quaneren";
-		public const string DbName = "qr_d1_documents";
-		public const string OtherDbName = "qr_d1_other";
+		public const string DbName = "qr_docdomain_documents";
+		public const string OtherDbName = "qr_docdomain_other";
 
 		public SellerFixture()
 		{
