@@ -35,7 +35,7 @@ namespace FiscalRegisters.Tests
 		const string Barcode = "4600000000017";
 		const string Barcode2 = "4600000000024";
 		// one database per test: the till keeps the last one connected
-		static string DbFile = "/var/tmp/quaneren-fb/data/qr_fisc2_report.fdb";
+		static string DbFile = "/var/tmp/quaneren-fb/data/qr_fiscal_report.fdb";
 
 		/// <summary>The interface the domain runs in: the logged-in cashier, messages kept.</summary>
 		class TestDomain : IDomainCommon
@@ -132,7 +132,7 @@ namespace FiscalRegisters.Tests
 		static CashDeskDomainService OpenTill(out string settings)
 		{
 			// the settings 033 writes: the till's database, where 065 reads its reports through 099
-			settings = Path.Combine(Path.GetTempPath(), "qr_fisc2_settings.xml");
+			settings = Path.Combine(Path.GetTempPath(), "qr_fiscal_settings.xml");
 			File.Delete(settings);
 			FileSettings.Init(settings);
 			FileSettings.SetParameter("dbTypeCashDesk", "dbFirebird");
@@ -162,7 +162,7 @@ namespace FiscalRegisters.Tests
 		{
 			using (TsrvServer register = TsrvClientsTests.StartRegister(false))
 			{
-				DbFile = "/var/tmp/quaneren-fb/data/qr_fisc2_report.fdb";
+				DbFile = "/var/tmp/quaneren-fb/data/qr_fiscal_report.fdb";
 				CreateTill(register);
 				string settings;
 				CashDeskDomainService service = OpenTill(out settings);
@@ -227,7 +227,7 @@ namespace FiscalRegisters.Tests
 		{
 			using (TsrvServer register = TsrvClientsTests.StartRegister(false))
 			{
-				DbFile = "/var/tmp/quaneren-fb/data/qr_fisc2_cashiers.fdb";
+				DbFile = "/var/tmp/quaneren-fb/data/qr_fiscal_cashiers.fdb";
 				CreateTill(register);
 				string settings;
 				CashDeskDomainService service = OpenTill(out settings);
