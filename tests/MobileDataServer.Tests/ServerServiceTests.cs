@@ -34,10 +34,10 @@ namespace MobileDataServer.Tests
 		public readonly int Port1 = FreePort();
 		public readonly int Port2 = FreePort();
 		public readonly int BlockedPort = FreePort();
-		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-m3-mds-" + Guid.NewGuid().ToString("N"));
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-mdsservice-mds-" + Guid.NewGuid().ToString("N"));
 		private int pid;
 
-		public MdsService() : this("qr_m3_mds")
+		public MdsService() : this("qr_mdsservice_mds")
 		{
 		}
 
@@ -277,7 +277,7 @@ namespace MobileDataServer.Tests
 
 	public class StoppedMdsService : MdsService
 	{
-		public StoppedMdsService() : base("qr_m3_mds_stop")
+		public StoppedMdsService() : base("qr_mdsservice_mds_stop")
 		{
 		}
 	}
