@@ -36,7 +36,7 @@ namespace MobileDataServerPlugins.Tests
 		{
 			if (database != null)
 				return;
-			const string dbName = "qr_m2_mds";
+			const string dbName = "qr_mdshost_mds";
 			DBParam p = DbParam(dbName);
 			using (NpgsqlConnection conn = new NpgsqlConnection(PostgrePublicHelper.BuildConnectionString(p) + "Database = postgres;"))
 			{
