@@ -15,7 +15,7 @@ using QuaneRen.MP2003.MobileDataServer.Service;
 namespace PriceCheckers.Tests
 {
 	/// <summary>
-	/// The mobile data server's price checkers as it hosts them: a fresh database (qr_pc2_mds) named in the settings
+	/// The mobile data server's price checkers as it hosts them: a fresh database (qr_pricechecker_mds) named in the settings
 	/// file with the directories the checkers read: the till's (the CashDesk script: goods, cash profile and its display
 	/// flags, the local profile the receipt wrappers take), the cards' (their tables as in the Seller script: a discount
 	/// card of a client in a loyalty club) and the server's own (the MobileDataServer script's MDSCLIENT: the checker at
@@ -24,7 +24,7 @@ namespace PriceCheckers.Tests
 	/// </summary>
 	public class PriceCheckerHost : IDisposable
 	{
-		public const string DbName = "qr_pc2_mds";
+		public const string DbName = "qr_pricechecker_mds";
 		public const string CardCode = "7770001";
 		public const string Milk = "4600000000017";
 		public const string MilkName = "Молоко пастеризованное отборное 3,2% 930 мл";
