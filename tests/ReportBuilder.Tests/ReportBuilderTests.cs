@@ -21,7 +21,7 @@ namespace ReportBuilder.Tests
 	/// </summary>
 	public class ReportBuilderTests
 	{
-		const string DbName = "qr_d1_reports";
+		const string DbName = "qr_reportbuilder_reports";
 		const string Connection = "Host=127.0.0.1;Port=54329;Username=quaneren;Password=quaneren;Pooling=false;Database=";
 
 		const string Driver = @"
@@ -49,7 +49,7 @@ static class Driver
 		public void ViewOnlyEditionLoadsTheTreeAndPrintsTheRowsOfTheReportQuery()
 		{
 			CreateDatabase();
-			string folder = Path.Combine(Path.GetTempPath(), "qr_d1_reportbuilder");
+			string folder = Path.Combine(Path.GetTempPath(), "qr_reportbuilder_reportbuilder");
 			string output = Path.Combine(folder, "out");
 			if (Directory.Exists(folder))
 				Directory.Delete(folder, true);
