@@ -23,7 +23,7 @@ namespace SAManager.Tests
 		public const string Server = "127.0.0.1:54329";
 		public const string Login = "quaneren";
 		public const string Password = "quaneren";
-		public readonly string DbName = "qr_sam2_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		public readonly string DbName = "qr_samanager_" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
 		static SAManagerFixture()
 		{
