@@ -41,7 +41,7 @@ namespace SyncService.Tests
 
 		static string SaveMask()
 		{
-			string maskFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_s1_goods.msk");
+			string maskFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_datapump_goods.msk");
 			PumpDatabases.GoodsToArtMask().Save(maskFile);
 			return maskFile;
 		}

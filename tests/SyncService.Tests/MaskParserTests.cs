@@ -13,7 +13,7 @@ namespace SyncService.Tests
 		[Fact]
 		public void AMaskSavedOpensWithItsDirsFieldsAndLinks()
 		{
-			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_s1_roundtrip.msk");
+			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_datapump_roundtrip.msk");
 			PumpDatabases.GoodsToArtMask().Save(file);
 
 			MaskParser parser = new MaskParser();
@@ -93,7 +93,7 @@ namespace SyncService.Tests
 		{
 			MaskParser parser = new MaskParser();
 
-			Assert.Throws<MPException>(() => parser.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_s1_none.msk")));
+			Assert.Throws<MPException>(() => parser.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qr_datapump_none.msk")));
 		}
 
 		static int FrontFieldId(MaskParser parser, string name)

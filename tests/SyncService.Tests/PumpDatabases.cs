@@ -22,8 +22,8 @@ namespace SyncService.Tests
 		public const string Server = "127.0.0.1:54329";
 		public const string Login = "quaneren";
 		public const string Password = "quaneren";
-		public const string MpDb = "qr_s1_pump_mp";
-		public const string BackDb = "qr_s1_pump_back";
+		public const string MpDb = "qr_datapump_pump_mp";
+		public const string BackDb = "qr_datapump_pump_back";
 
 		/// <summary>
 		/// Makes both databases anew: the MP one receives ART from the back (DATAPUMPDIRS, DATASYNCDIRS);
