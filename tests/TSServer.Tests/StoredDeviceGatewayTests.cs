@@ -16,13 +16,13 @@ using Xunit;
 namespace TSServer.Tests
 {
 	/// <summary>
-	/// 149's device gateway on a fresh PostgreSQL DataServer database (qr_t1_devices, qr_t1_porttypes): a device added with a
+	/// 149's device gateway on a fresh PostgreSQL DataServer database (qr_devicegateway_devices, qr_devicegateway_porttypes): a device added with a
 	/// parameter comes back by its kind, port and parameter; unused by any virtual device, it is offered as free.
 	/// </summary>
 	public class StoredDeviceGatewayTests
 	{
-		static readonly string DbName = "qr_t1_devices" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
-		static readonly string PortDbName = "qr_t1_porttypes" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+		static readonly string DbName = "qr_devicegateway_devices" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
+		static readonly string PortDbName = "qr_devicegateway_porttypes" + Environment.GetEnvironmentVariable("QR_TEST_DB_SUFFIX");
 
 		static DBParam Param(string dbName)
 		{
