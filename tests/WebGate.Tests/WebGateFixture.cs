@@ -32,7 +32,7 @@ namespace WebGate.Tests
 		public const string Server = "127.0.0.1:54329";
 		public const string Login = "quaneren";
 		public const string Password = "quaneren";
-		public const string DbName = "qr_w1_webgate";
+		public const string DbName = "qr_gatecore_webgate";
 
 		public const string ServerMonitorPluginId = "74A3EC1C-C507-4bb9-B955-0170D168D182";
 

@@ -13,15 +13,15 @@ namespace WebGate.Tests
 {
 	/// <summary>
 	/// The web gate server (240) under mono-service in a folder of its own: its WebGateServer.xml names a fresh
-	/// MobileDataServer database (qr_w2_webgate, from 098's shipped script) whose WEBGATECFG rows give the port (free,
+	/// MobileDataServer database (qr_gateserver_webgate, from 098's shipped script) whose WEBGATECFG rows give the port (free,
 	/// on 127.0.0.1), the pool and the IP filter 127.0.0.1, and whose WEBGATEPLUGINCFG rows the plug-ins turned on.
 	/// </summary>
 	public sealed partial class WebGateServerFixture : IDisposable
 	{
-		public const string DbName = "qr_w2_webgate";
+		public const string DbName = "qr_gateserver_webgate";
 
 		public readonly int Port = FreePort();
-		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-w2-webgate-" + Guid.NewGuid().ToString("N"));
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qr-gateserver-webgate-" + Guid.NewGuid().ToString("N"));
 		private readonly Process service;
 		private readonly StringBuilder output = new StringBuilder();
 
