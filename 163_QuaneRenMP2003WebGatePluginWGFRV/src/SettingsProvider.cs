@@ -290,8 +290,18 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WGFRViewerWebClient
                 paramList.Add(PluginConst.Login, resLogin);
                 paramList.Add(PluginConst.Password, password);
 
-                string requestURL = GetURL(PluginConst.AuthorizationResourceName, paramList, false);
+                // The login and password go in a form body, which the plug-in reads as it reads the
+                // query, so they stay out of the address.
+                string requestURL = GetURL(PluginConst.AuthorizationResourceName);
+                byte[] body = Encoding.UTF8.GetBytes(GetURL(PluginConst.AuthorizationResourceName, paramList, false).Substring(requestURL.Length).TrimStart('?'));
                 HttpWebRequest request = CreateWebRequest(requestURL);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+
+                using (Stream stream = request.GetRequestStream())
+                {
+                    stream.Write(body, 0, body.Length);
+                }
 
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 

@@ -201,5 +201,45 @@ namespace WebGate.Tests
 				Assert.Contains("Нет лицензии", page);
 			}
 		}
+
+		[Fact]
+		public void TheLogInKeepsThePasswordOutOfTheGatesAddress()
+		{
+			TcpListener gate = new TcpListener(IPAddress.Loopback, 0);
+			gate.Start();
+			string requestLine = null;
+			Thread standIn = new Thread(delegate()
+			{
+				try
+				{
+					using (TcpClient client = gate.AcceptTcpClient())
+					{
+						requestLine = new StreamReader(client.GetStream()).ReadLine();
+						byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 1\r\n\r\n0");
+						client.GetStream().Write(answer, 0, answer.Length);
+					}
+				}
+				catch (Exception)
+				{
+					// the listener stopped before a request came: requestLine stays null
+				}
+			});
+			standIn.Start();
+			try
+			{
+				using (SiteHost site = new SiteHost(((IPEndPoint)gate.LocalEndpoint).Port))
+				{
+					HttpStatusCode status;
+					string page = site.Send("/", null, out status);
+					site.Send("/Forms/AuthorizationForm.aspx", SiteHost.Form(page, "textBoxUserName", "Admin", "textBoxPassword", "secret", "buttonLogin", "Log in"), out status);
+				}
+				Assert.True(standIn.Join(20000));
+				Assert.StartsWith("POST /" + QuaneRen.MP2003.WebGate.Plugin.WGFRViewerSupport.PluginConst.PluginID + "/Authorization ", requestLine);
+			}
+			finally
+			{
+				gate.Stop();
+			}
+		}
 	}
 }
