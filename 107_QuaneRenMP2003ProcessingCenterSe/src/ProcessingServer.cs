@@ -132,14 +132,14 @@ namespace QuaneRen.MP2003.ProcessingCenter.Service
 			// Monitor locks are re-entrant on the same thread.
 			lock (guard)
 			{
+				if (IsRunning)
+				{
+					/// сервер уже запущен
+					throw new ProcessingException(CultureStrings.ProcessingServerAlreadyRunning);
+				}
+
 				try
 				{
-					if (IsRunning)
-					{
-						/// сервер уже запущен
-						throw new ProcessingException(CultureStrings.ProcessingServerAlreadyRunning);
-					}
-
 					Log.Write(CultureStrings.ProcessingServerStarting,
 						Log.MessageType.Information, MPLogInfoHolder.GetLogInfo(LogEventCodes.ProcessingServer.Main));
 

@@ -125,6 +125,18 @@ namespace ProcessingCenter.Tests
 			Assert.True(ProcessingCenterFixture.WaitFor("SELECT count(*) = 0 FROM SYSLOG WHERE EVENTTIME = '20000101000000'"));
 		}
 
+		// A second Start while the server runs is refused and leaves the running server as it was.
+		[Fact]
+		public void SecondStartLeavesTheRunningServerRunning()
+		{
+			IRemoteServer remote = RunningServer();
+
+			Assert.Throws<ProcessingException>(() => ProcessingServer.Instance.Start(remote.LoadSettings()));
+
+			Assert.True(ProcessingServer.Instance.IsRunning);
+			Assert.True(Accounts().GetIsRootProcessing());
+		}
+
 		// A port where nothing listens fails with the proxy's connection error.
 		[Fact]
 		public void ProxyToClosedPortFailsWithConnectionError()
