@@ -52,15 +52,15 @@ namespace QuaneRen.MP2003.DataProviders.FirebirdDataProvider
 
 		public void Open(Hashtable conParam, bool usePool, bool useSysLog)
 		{
+			if (this.IsOpened())
+			{
+				string errMsg = CultureStrings.ErrAlreadyConnected;
+				Log.Write(errMsg, Log.MessageType.Error, this);
+				throw new MPDbException(errMsg);
+			}
+
 			try
 			{
-				if (this.IsOpened())
-				{
-					string errMsg = CultureStrings.ErrAlreadyConnected;
-					Log.Write(errMsg, Log.MessageType.Error, this);
-					throw new MPDbException(errMsg);
-				}
-
 				this.useSysLog = useSysLog;
 				string charsetName = this.LoadCharsetName(this.BuildConnectionString(conParam, usePool));
 

@@ -247,6 +247,20 @@ namespace DataProviders.Tests
 		}
 
 		[Fact]
+		public void ASecondOpenIsRefusedAndKeepsTheLiveConnectionAndTransaction()
+		{
+			QuaneRen.MP2003.DataProviders.FirebirdDataProvider.FireBirdDB fb = new QuaneRen.MP2003.DataProviders.FirebirdDataProvider.FireBirdDB();
+			fb.Open(FbDatabase.ConParam());
+			fb.BeginTransaction();
+			fb.ExecuteNonQuery("insert into UNIT values (1, 'kg', 'kg full', 0, 0)");
+			Assert.Throws<MPDbException>(() => fb.Open(FbDatabase.ConParam()));
+			Assert.True(fb.IsOpened() && fb.InTransaction());
+			fb.EndTransaction(true);
+			fb.Close();
+			Assert.Equal(1, Unit(1).Rows.Count);
+		}
+
+		[Fact]
 		public void WrongPasswordOrMissingDatabaseGivesMPDbException()
 		{
 			Hashtable p = FbDatabase.ConParam();
