@@ -69,17 +69,17 @@ namespace QuaneRen.MP2003.DataProviders.OracleDataProvider
 		/// <param name="useSysLog">Specifies, whether system log syncLog will be used.</param>
 		public void Open(Hashtable conParam, bool usePool, bool useSysLog)
 		{
+			// A second Open on an open object is refused instead of replacing and leaking the
+			// live connection.
+			if (this.IsOpened())
+			{
+				string errorMsg = CultureStrings.ErrAlreadyConnected;
+				Log.Write(errorMsg, Log.MessageType.ERROR, this);
+				throw new MPDbException(errorMsg);
+			}
+
 			try
 			{
-				// A second Open on an open object is refused instead of replacing and leaking the
-				// live connection.
-				if (this.IsOpened())
-				{
-					string errorMsg = CultureStrings.ErrAlreadyConnected;
-					Log.Write(errorMsg, Log.MessageType.ERROR, this);
-					throw new MPDbException(errorMsg);
-				}
-			
 				this.useSysLog = useSysLog;
 			
 				// builds connection string
