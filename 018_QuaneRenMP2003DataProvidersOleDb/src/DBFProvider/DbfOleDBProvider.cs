@@ -92,15 +92,15 @@ namespace QuaneRen.MP2003.DataProviders.OleDbProviders.DBFProvider
 		/// <param name="useSysLog">Must be <c>true</c> if to log all actions in system log table, <c>false</c> otherwise.</param>
 		public void Open(Hashtable conParam, bool usePool, bool useSysLog)
 		{
+			if(this.IsOpened())
+			{
+				string erMsg = CultureStrings.ErrAlreadyConnected;
+				Log.Write(erMsg, Log.MessageType.Error, this);
+				throw new MPDbException(erMsg);
+			}
+
 			try
 			{
-				if(this.IsOpened())
-				{
-					string erMsg = CultureStrings.ErrAlreadyConnected;
-					Log.Write(erMsg, Log.MessageType.Error, this);
-					throw new MPDbException(erMsg);
-				}
-				
 				string connString = this.BuildConnectionString(conParam);
 				// Code pages are read before the connection opens, so a bad value fails before any
 				// connection exists.
