@@ -57,17 +57,17 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 
         public void Open(Hashtable conParam, bool usePool, bool useSysLog)
         {
+            if (this.IsOpened())
+            {
+                string exMsg = CultureStrings.ErrAlreadyConnected;
+
+                Log.Write(exMsg, Log.MessageType.Error, this);
+
+                throw new MPDbException(exMsg);
+            }
+
             try
             {
-                if (this.IsOpened())
-                {
-                    string exMsg = CultureStrings.ErrAlreadyConnected;
-
-                    Log.Write(exMsg, Log.MessageType.Error, this);
-
-                    throw new MPDbException(exMsg);
-                }
-
                 this.useSysLog = useSysLog;
 
                 string connStr = this.BuildConnectionString(conParam, usePool);
