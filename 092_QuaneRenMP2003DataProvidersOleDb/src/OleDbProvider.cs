@@ -61,14 +61,14 @@ namespace QuaneRen.MP2003.DataProviders.OleDb
 		/// <param name="useSysLog">Явно указываем использовать или нет системный журнал mpSysLog</param>
 		public void Open(Hashtable conParam, bool usePool, bool useSysLog)
 		{
+			if( IsOpened() )
+			{
+				string msg = CultureStrings.ErrAlreadyConnected;
+				Log.Write(msg, Log.MessageType.Error, this);
+				throw new MPDbException(msg);
+			}
 			try
 			{
-				if( IsOpened() )
-				{
-					string msg = CultureStrings.ErrAlreadyConnected;
-					Log.Write(msg, Log.MessageType.Error, this);
-					throw new MPDbException(msg);
-				}
 				// Only a false useSysLog is accepted.
 				if(useSysLog)
 				{
