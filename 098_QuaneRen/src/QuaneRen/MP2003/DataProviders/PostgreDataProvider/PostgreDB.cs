@@ -79,14 +79,14 @@ namespace QuaneRen.MP2003.DataProviders.PostgreDataProvider
 		/// <param name="useSysLog">If true the syslog table is required and used</param>
 		public void Open(Hashtable conParam, bool usePool, bool useSysLog) 
 		{
+			if (this.IsOpened()) 
+			{
+				string erMess=CultureStrings.ErrAlreadyConnected;
+				Log.Write(erMess, Log.MessageType.Warning, this);
+				throw new MPDbException(erMess);
+			}
 			try 
 			{
-				if (this.IsOpened()) 
-				{
-					string erMess=CultureStrings.ErrAlreadyConnected;
-					Log.Write(erMess, Log.MessageType.Warning, this);
-					throw new MPDbException(erMess);
-				}
 					//remember to log syslog
 				this.useSysLog=useSysLog;
 					//get connection string
