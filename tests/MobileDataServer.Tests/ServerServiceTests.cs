@@ -10,6 +10,7 @@ using QuaneRen.MP2003.DataProviders.PostgreDataProvider;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
 using QuaneRen.MP2003.MobileDataServer.Devices.IO.SocketDevice;
+using QuaneRen.MP2003.MobileDataServer.Settings;
 using QuaneRen.Parsers.Binary.FieldTypes.BaseTypes;
 using QuaneRen.Parsers.Binary.FieldTypes.CommonTypes;
 using QuaneRen.Parsers.Binary.FieldTypes.DataPacketTypes;
@@ -272,6 +273,20 @@ namespace MobileDataServer.Tests
 				"tcp://127.0.0.1:" + mds.OnlinePort + "/" + ServiceInterfaceNames.RestaurantService);
 			Assert.True(restaurant.IsRunning());
 			Assert.Equal(1L, Convert.ToInt64(mds.Scalar("SELECT ISACTIVE FROM PDTPLUGINCFG WHERE PLUGINID = '" + MdsService.RestaurantPluginId + "'")));
+		}
+
+		[Fact]
+		public void ThePumpProfilesOfTheDatabaseLoadWithTheSettings()
+		{
+			// a pump profile as the ScaleManager data script ships it (no DATAQUANTBINARY row), loaded as the program does
+			mds.Scalar("INSERT INTO PUMPPROFILE (PROFILEID, PROFILENAME) VALUES (1, 'Основной');" +
+				"INSERT INTO DATAPUMPCONFIG (PROFILEID, KEY, VALUE) VALUES (1, 'PINGTIME', '30000'), (1, 'DATAQUANT', '1000'), (1, 'REPLYTIMEOUT', '30000')," +
+				"(1, 'ERRORBLOCKINGTIME', '10000'), (1, 'NUMRECONNECT', '3'), (1, 'PACKETSINTERVAL', '0'), (1, 'DIRMAXPACKETS', '0')");
+			SettingsManager settings = new SettingsManager(Path.Combine(mds.Folder, "MobileDataServer.xml"));
+			settings.LoadFileSettings();
+			settings.LoadSettings();
+			Assert.Equal(30, settings.Settings.GetDataPumpSettings(1)[DataPumpSyncSettingsKeys.PingTime]);
+			Assert.Equal(1000, settings.Settings.GetDataPumpSettings(1)[DataPumpSyncSettingsKeys.DataQuantBinary]);
 		}
 	}
 

@@ -77,8 +77,6 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings {
                 throw new MDSException(CultureStrings.DBNotOpened);
             }
 
-            profileID = groupId;
-
             profileTitleByIdPrepQuery.Parameters.SetValue(PumpProfileCFG.ProfileID, groupId);
             if(dba.GetScalar(profileTitleByIdPrepQuery) == null) {
                 throw new MDSException(CultureStrings.ConfigTableMalformed);
@@ -107,8 +105,7 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings {
                 }
                 try {
                     // The indexer setter runs CheckKeyValue, so an out of range stored value also
-                    // stops loading with MDSException. It also refuses changes when UserProfile is
-                    // false, so loading a profile whose ID is not zero fails at the first key.
+                    // stops loading with MDSException.
                     this[keyToBeLoaded] = int.Parse(value.ToString());
                 } catch(FormatException exc) {
                     Log.Write(exc, Globals.MPLogInfoHolder.GetLogInfo(Globals.LogEventCodes.PDTServer.General));
@@ -120,6 +117,8 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings {
             if(needAddBinary) {
                 AddDataQuantBinary(dba, groupId);
             }
+            // Set once loading is done: the indexer refuses changes to a system profile, not its loading.
+            profileID = groupId;
             // From here on the indexer works in units of 1000 of the stored value: a stored
             // PingTime of 30000 reads as 30, and writing 45 stores 45000.
             correctionNeeded = true;
@@ -127,9 +126,9 @@ namespace QuaneRen.MP2003.MobileDataServer.Settings {
 
         private void AddDataQuantBinary(MPBaseMediator dba, int groupId) {
             // The values are placed into the SQL text directly instead of through query
-            // parameters, and the column order of the table must match this VALUES list.
-            String add = String.Format("INSERT INTO {0} VALUES('{1}', {2}, {3})",
-                SyncCFG.TableName, SyncCFG.DataQuantBinary, groupId, dataQuant);
+            // parameters; the columns are named, so the table's column order does not matter.
+            String add = String.Format("INSERT INTO {0} ({1}, {2}, {3}) VALUES('{4}', {5}, {6})",
+                SyncCFG.TableName, SyncCFG.Key, SyncCFG.ProfileID, SyncCFG.Value, SyncCFG.DataQuantBinary, groupId, dataQuant);
             int res = dba.ExecuteNonQuery(add);
             // When no row was inserted the field keeps its default of zero.
             if(res == 0) {
