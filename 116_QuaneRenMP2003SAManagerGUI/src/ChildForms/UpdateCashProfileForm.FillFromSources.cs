@@ -317,6 +317,7 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             {
                 MemoryStream serializationStream = new MemoryStream(bPvgHashtable[CashBPvg.CalcSettings]);
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Binder = new CalculatorDataBinder();
                 cashCalculatorData = (CashCalculatorData)binaryFormatter.Deserialize(serializationStream);
             }
             else
@@ -326,6 +327,19 @@ namespace QuaneRen.MP2003.SAManager.GUI.ChildForms
             }
             bnsCalcBond.DataSource = cashCalculatorData;
             bnsCalcCoin.DataSource = cashCalculatorData;
+        }
+        /// <summary>
+        /// Admits only what SaveCalculatorSetting writes: CashCalculatorData and its lists of denominations.
+        /// </summary>
+        private sealed class CalculatorDataBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == typeof(CashCalculatorData) || type == typeof(List<decimal>))
+                    return type;
+                throw new System.Runtime.Serialization.SerializationException("Type is not allowed: " + typeName);
+            }
         }
         private void InitTemplates(Dictionary<CashBPvg, byte[]> bPvgHashtable)
         {
