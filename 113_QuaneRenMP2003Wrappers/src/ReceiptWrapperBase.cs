@@ -524,6 +524,36 @@ namespace QuaneRen.MP2003.Wrappers {
 			return result;
 		}
 
+		/// <summary>
+		/// Admits what SerializeReceipt writes: the types of the program and its plug-ins (assemblies
+		/// outside the framework) and, of the framework's, only plain values and the collections holding them.
+		/// </summary>
+		public sealed class ReceiptBinder : System.Runtime.Serialization.SerializationBinder {
+			public override Type BindToType(string assemblyName, string typeName) {
+				Type type = Type.GetType(typeName + ", " + assemblyName, false);
+				if (!IsAllowedType(type))
+					throw new System.Runtime.Serialization.SerializationException("Type is not allowed: " + typeName);
+				return type;
+			}
+
+			private static bool IsAllowedType(Type type) {
+				if (type == null || typeof(Delegate).IsAssignableFrom(type))
+					return false;
+				if (type.IsArray)
+					return IsAllowedType(type.GetElementType());
+				if (type.IsGenericType && (type.Namespace == "System.Collections.Generic" || type.GetGenericTypeDefinition() == typeof(Nullable<>))) {
+					foreach (Type argument in type.GetGenericArguments())
+						if (!IsAllowedType(argument))
+							return false;
+					return true;
+				}
+				if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime)
+					|| type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(object) || type == typeof(System.Collections.Hashtable))
+					return true;
+				return type.Assembly != typeof(object).Assembly && !type.Assembly.GlobalAssemblyCache;
+			}
+		}
+
 		public void BlockModificators() {
 			Receipt.BlockModificators();
 		}

@@ -308,6 +308,7 @@ namespace QuaneRen.MP2003.Wrappers {
 			try {
 				MemoryStream ms = new MemoryStream ( data );
 				BinaryFormatter bf = new BinaryFormatter ();
+				bf.Binder = new ReceiptBinder ();
 				receipt = (QuaneRen.MP2003.CashDesk.CashDeskSys.Domain.Receipt)bf.Deserialize ( ms );
 				receipt.InitAfterDeserialization ( domainCommon, true );
 			} catch ( Exception e ) {

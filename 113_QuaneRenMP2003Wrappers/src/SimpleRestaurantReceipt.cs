@@ -449,6 +449,7 @@ namespace QuaneRen.MP2003.Wrappers {
 			try {
 				MemoryStream ms = new MemoryStream ( data );
 				BinaryFormatter bf = new BinaryFormatter ();
+				bf.Binder = new ReceiptBinder ();
 				receipt = (RestaurantReceipt)bf.Deserialize ( ms );
 				receipt.InitAfterDeserialization (domainCommon,new EmptyRestaurantReceiptService(), true);
 			} catch ( Exception e ) {
