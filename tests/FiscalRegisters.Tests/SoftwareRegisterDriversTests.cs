@@ -160,6 +160,7 @@ namespace FiscalRegisters.Tests
 				register.Offline = true;
 				Assert.Throws<FiscalPrinterException>(() => printer.SetOrder(Order("8")));
 				Assert.Single(Directory.GetFiles(queue, "*.json"));
+				Assert.Contains("\"Table\":3,\"Place\":1", File.ReadAllText(Directory.GetFiles(queue, "*.json")[0]));   // the order's own table and place
 				register.Offline = false;
 
 				printer.SetOrder(Order("9"));
