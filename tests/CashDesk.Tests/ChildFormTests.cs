@@ -78,6 +78,7 @@ namespace CashDesk.Tests
 					Assert.True(reports.Visible);
 					// 038 reads no receipt copies and is not IMLabKassa: no receipt view, no reprint
 					Assert.DoesNotContain(reports.CurrentFastKeys, k => k.Key == Keys.D4 || k.Key == Keys.D6);
+					Assert.Equal("Перепечатка чеков", reports.Controls.Find("_btnReportReprint", true)[0].Text);   // its own caption, not the refund button's
 
 					Assert.True(reports.PressFastKey(Keys.D1));
 					ExtReportParamForm period = Shown<ExtReportParamForm>();
