@@ -41,6 +41,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.States
 				//restoring document.
 				MemoryStream	receiptStream = new MemoryStream( data );
 				BinaryFormatter	formatter = new BinaryFormatter();
+				formatter.Binder = new QuaneRen.MP2003.Wrappers.ReceiptWrapperBase.ReceiptBinder();
 				savedReceipt = (RestaurantReceipt)formatter.Deserialize( receiptStream );
 				// äîěĺí ńĺđâčńîâ
 				CashDeskDomainService quickRestService = CashDeskDomainService.GetUniqueInstance();
