@@ -78,8 +78,8 @@ namespace AlnoTec
             if (_clientSocket.Connected)
             {
                 byte[] receiveBytes = new byte[65536];
-                // The first Receive blocks for the reply; further reads take whatever else of it
-                // is already available on the socket.
+                // The first Receive blocks for the reply; further reads go on until the reply's
+                // TLV object is whole (its length is in its header) or the host closes.
                 using (var stream = new MemoryStream())
                 {
                     int bytesRec;
@@ -87,11 +87,38 @@ namespace AlnoTec
                     {
                         bytesRec = _clientSocket.Receive(receiveBytes);
                         stream.Write(ChangeToCorrect(receiveBytes, bytesRec), 0, bytesRec);
-                    } while (bytesRec > 0 && _clientSocket.Available > 0);
+                    } while (bytesRec > 0 && !ReplyComplete(stream.ToArray()));
                     return stream.ToArray();
                 }
             }
             return new byte[0];
+        }
+
+        /// <summary>
+        /// Whether the bytes hold the whole first TLV object of the reply (tag, length, value),
+        /// the padding bytes 0x00 and 0xFF before it skipped.
+        /// </summary>
+        private static bool ReplyComplete(byte[] data)
+        {
+            int pos = 0;
+            while (pos < data.Length && (data[pos] == 0x00 || data[pos] == 0xFF))
+                pos++;
+            if (pos >= data.Length)
+                return false;
+            if ((data[pos++] & 0x1F) == 0x1F)
+                while (pos < data.Length && (data[pos++] & 0x80) != 0) { }
+            if (pos >= data.Length)
+                return false;
+            int length = data[pos++];
+            if (length > 0x7F)
+            {
+                int lengthBytes = length & 0x7F;
+                if (pos + lengthBytes > data.Length)
+                    return false;
+                for (length = 0; lengthBytes > 0; lengthBytes--)
+                    length = (length << 8) | data[pos++];
+            }
+            return pos + length <= data.Length;
         }
 
         private static byte[] ChangeToCorrect(byte[] message, int length)

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using QuaneRen.Devices;
 using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Globals.Units;
@@ -77,6 +80,52 @@ namespace BankTerminals.Tests
 				Assert.Equal("", driver.ExecuteUserCommand(5, null));
 				Assert.Contains("К О П И Я", Joined(printed));
 				Assert.Contains("СВЕРКА ИТОГОВ", Joined(printed));
+				driver.Close();
+			}
+		}
+
+		/// <summary>
+		/// Passes each connection on to the host and hands its reply back in two writes, the second a moment later.
+		/// </summary>
+		static int SplitReplies(int hostPort)
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			new Thread(delegate()
+			{
+				try
+				{
+					while (true)
+						using (TcpClient till = listener.AcceptTcpClient())
+						using (TcpClient host = new TcpClient("127.0.0.1", hostPort))
+						{
+							byte[] request = new byte[4096];
+							host.GetStream().Write(request, 0, till.GetStream().Read(request, 0, request.Length));
+							MemoryStream reply = new MemoryStream();
+							host.GetStream().CopyTo(reply);
+							till.GetStream().Write(reply.GetBuffer(), 0, 4);
+							Thread.Sleep(300);
+							till.GetStream().Write(reply.GetBuffer(), 4, (int)reply.Length - 4);
+						}
+				}
+				catch (Exception)
+				{
+				}
+			}) { IsBackground = true }.Start();
+			return ((IPEndPoint)listener.LocalEndpoint).Port;
+		}
+
+		[Fact]
+		public void MarkoPlusReadsAReplyThatArrivesInTwoParts()
+		{
+			Till.Ensure();
+			using (StandInProcess host = new StandInProcess("TrposHost.exe", "0"))
+			{
+				IBankTerminal driver = Till.Driver("MarkoPlus", 4, Mode(BankTerminalTransactionMode.AllTransactionTypes), 2, 10000, 3, "MP-1");
+				driver.Init(1, 5, 933, 1);
+				driver.Open(new Port(PortType.TCPIPPort, SplitReplies(host.Port()), "127.0.0.1"));
+				PaymentParameters paid = driver.ExecuteTransaction(new Money(1234L), null, TransactionType.Payment, NoExt, 12.34m, 933, 2);
+				Assert.Equal(host.WaitFor("SALE ").Split(' ')[1], paid.RCode);
 				driver.Close();
 			}
 		}
