@@ -83,8 +83,8 @@ namespace LorvoLix
             if (_clientSocket.Connected)
             {
                 var bytes = new byte[65536];
-                // The first Receive blocks for the reply; further reads take whatever else of it
-                // is already available on the socket.
+                // The first Receive blocks for the reply; further reads go on until the reply's
+                // TLV object is whole (its length is in its header) or the host closes.
                 using (var stream = new MemoryStream())
                 {
                     int bytesReceived;
@@ -92,11 +92,38 @@ namespace LorvoLix
                     {
                         bytesReceived = _clientSocket.Receive(bytes);
                         stream.Write(ChangeToCorrect(bytes, bytesReceived), 0, bytesReceived);
-                    } while (bytesReceived > 0 && _clientSocket.Available > 0);
+                    } while (bytesReceived > 0 && !ReplyComplete(stream.ToArray()));
                     return stream.ToArray();
                 }
             }
             return new byte[0];
+        }
+
+        /// <summary>
+        /// Whether the bytes hold the whole first TLV object of the reply (tag, length, value),
+        /// the padding bytes 0x00 and 0xFF before it skipped.
+        /// </summary>
+        private static bool ReplyComplete(byte[] data)
+        {
+            var pos = 0;
+            while (pos < data.Length && (data[pos] == 0x00 || data[pos] == 0xFF))
+                pos++;
+            if (pos >= data.Length)
+                return false;
+            if ((data[pos++] & 0x1F) == 0x1F)
+                while (pos < data.Length && (data[pos++] & 0x80) != 0) { }
+            if (pos >= data.Length)
+                return false;
+            int length = data[pos++];
+            if (length > 0x7F)
+            {
+                var lengthBytes = length & 0x7F;
+                if (pos + lengthBytes > data.Length)
+                    return false;
+                for (length = 0; lengthBytes > 0; lengthBytes--)
+                    length = (length << 8) | data[pos++];
+            }
+            return pos + length <= data.Length;
         }
 
         private static byte[] ChangeToCorrect(byte[] message, int length)
