@@ -131,7 +131,7 @@ namespace DorsaLor.Services.Storage
           AND [SAREAID] = @StoreId 
           AND [CASHDESKID] = @CashDeskId 
           AND [SHIFTID] = @ShiftId
-          AND [TYPE] = @Type";
+          AND (@Type = -1 OR [TYPE] = @Type)";
             }
         }
 
