@@ -125,7 +125,7 @@ namespace DorsaLor.Services.Storage
             get
             {
                 // The five receipt fields match the receipt index, so this lookup is served by it;
-                // TYPE then narrows the result to one kind of operation.
+                // TYPE then narrows the result to one kind of operation, unless it is Any (-1).
                 return @"
         SELECT SYSID AS SystemId,
                TYPE AS Type,
@@ -144,7 +144,7 @@ namespace DorsaLor.Services.Storage
           AND SAREAID = @StoreId 
           AND CASHDESKID = @CashDeskId 
           AND SHIFTID = @ShiftId
-          AND TYPE = @Type";
+          AND (@Type = -1 OR TYPE = @Type)";
             }
         }
 
