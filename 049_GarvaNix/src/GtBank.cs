@@ -176,7 +176,7 @@ namespace GarvaNix
 
             var transaction = new TransactionResult
                                   {
-                                      Type = BankOperationTypeEnum.Sale,
+                                      Type = BankOperationTypeEnum.Return,
                                       Result = resultOperation.OperationResultType,
                                       Currency = currency,
                                       Summ = summ,

@@ -51,6 +51,9 @@ namespace BankTerminals.Tests
 			printed.Clear();
 			Assert.Equal("", driver.ExecuteUserCommand(1, null));
 			Assert.Contains(printed, e => e.Message.Contains("ОТМЕНЫ 1 1250.00"));
+			// a refund to the card comes back as a return, not as a sale
+			Assert.Equal(GarvaNix.BaseTypes.BankOperationTypeEnum.Return,
+				new GarvaNix.GtBank(Path.Combine(folder, "libEBridgeLauncher.so"), delegate(string s) { }, true).Return(300m, "933").Type);
 			driver.Close();
 		}
 	}
