@@ -150,8 +150,9 @@ namespace SAManager.Tests
 		#endregion
 
 		/// <summary>
-		/// A profile with parameters from three groups, the admin password, a hot key and a colour is saved into the
-		/// tables (keys as 180's CashProfile reads them), shows them again, is modified; another profile is deleted.
+		/// A profile with parameters from three groups, the admin password, a hot key, a colour and the discount and
+		/// calculator settings is saved into the tables (keys as 180's CashProfile reads them), shows them again, is
+		/// modified; another profile is deleted.
 		/// </summary>
 		[Fact]
 		public void ProfileIsAddedShownModifiedAndAnotherDeleted()
@@ -177,6 +178,8 @@ namespace SAManager.Tests
 					hotKey = (int)keyRow["Key"];
 					keyRow["Value"] = (int)Keys.F9;
 					((ElementsColor)Field<TreeView>(form, "listOfColorElements").Nodes[0].Tag).BackColor = Color.Red;
+					Field<Button>(form, "btnConfigDiscount").Tag = new byte[] { 8, 8 };
+					Field<CashCalculatorData>(form, "cashCalculatorData").Bonds.Add(1000m);
 					// The loyalty group's bonus account (written by the number the editor gives it).
 					BindingSource accounts = Field<BindingSource>(form, "bnsBonusAccount");
 					accounts.Position = accounts.IndexOf(((AccountType[])accounts.DataSource)[0]);
@@ -207,7 +210,9 @@ namespace SAManager.Tests
 				{
 					shown = Field<TextBox>(form, "cashProfileNameTextBox").Text == "Касса ТП" &&
 						ParameterNode(form, CashPvg.RefundSearchByDateActive).Checked &&
-						((ElementsColor)Field<TreeView>(form, "listOfColorElements").Nodes[0].Tag).BackColor.ToArgb() == Color.Red.ToArgb();
+						((ElementsColor)Field<TreeView>(form, "listOfColorElements").Nodes[0].Tag).BackColor.ToArgb() == Color.Red.ToArgb() &&
+						Field<Button>(form, "btnConfigDiscount").Tag is byte[] &&
+						Field<CashCalculatorData>(form, "cashCalculatorData").Bonds.Contains(1000m);
 					Field<TextBox>(form, "adminPasswordTextBox").Text = "8642";
 					ParameterNode(form, CashPvg.ALLOW_XREAD).Checked = false;
 				},
