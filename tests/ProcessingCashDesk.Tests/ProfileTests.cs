@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using QuaneRen.Devices;
+using QuaneRen.MP2003.CommonUnits.ImplementationManagment;
 using QuaneRen.MP2003.Entities;
 using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.ClosedLoop;
 using QuaneRen.MP2003.ProcessingCashDesk.Controllers.MainForm;
+using QuaneRen.MP2003.ProcessingCashDesk.Controllers.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.Entities.Profile;
 using QuaneRen.MP2003.ProcessingCashDesk.Gateways;
 using QuaneRen.MP2003.ProcessingCashDesk.SessionManagement;
@@ -103,6 +105,47 @@ namespace ProcessingCashDesk.Tests
 				PCashProfile.InitUniqueInstance(before);
 				SessionManager.Instance.CloseSession();
 			}
+		}
+
+		/// <summary>
+		/// The start's profile check («В подсистеме авторизации нет устройств») looks for the cashier's authorization
+		/// device where 097 routes it to the login: a card reader in the cashier subsystem (101) passes it.
+		/// </summary>
+		[Fact]
+		public void AReaderInTheCashierSubsystemPassesTheAuthorizationCheck()
+		{
+			TillDatabase db = new TillDatabase("profile_reader",
+				"INSERT INTO CASHPROFILE (CASHPROFILEID, CASHPROFILENAME) VALUES (7, 'Счета')",
+				"INSERT INTO LOCALPROFILE (PROFILEID, PROFILENAME, ISCURRENT, SAREAID, CASHDESKID, CASHDESKNAME, DATASERVERPATH, CASHPROFILEID) VALUES (2, 'Основной', 1, 2, 3, 'Касса 3', '', 7)",
+				"INSERT INTO LOCALDEVICE (PROFILEID, DEVICEID, DEVICETYPE, DEVICENAME, PORTTYPE, PORTNUMBER) VALUES (2, 5, 13, 'IntegralZ2Reader', 1, 0)",
+				"INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 101, 5)");
+			ImplementationManager.RegisterAssembly(typeof(ProfileTests).Assembly);
+			SessionManager.Instance.ContextManager = db.ContextManager();
+			PCashSession session = SessionManager.Instance.OpenGuestSession();
+			PCashProfile before = PCashProfile.UniqueInstance;
+			try
+			{
+				new PCashProfileController(session).LoadProfile();
+				Assert.Equal("Счета", PCashProfile.UniqueInstance.ProfileName);
+			}
+			finally
+			{
+				PCashProfile.InitUniqueInstance(before);
+				SessionManager.Instance.CloseSession();
+			}
+		}
+	}
+
+	public class PCashProfileWindow : HeadlessPresenter, IPCashProfilePresenter
+	{
+		public PCashProfileWindow(object mainForm, PCashProfileController controller)
+		{
+		}
+
+		public bool ShowAdminPasswordView(out string password)
+		{
+			password = null;
+			return false;
 		}
 	}
 }

@@ -79,8 +79,8 @@ namespace ProcessingCashDeskApp.Tests
 		{
 			using (StandInProcess reader = new StandInProcess("Z2CardReader.exe"))
 			{
-				// the reader of 095's authorization check (111) and of 097's cashier routing (101); 13: proximity reader
-				Start("ts35_card", reader.PortPath(), 13, "IntegralZ2Reader", "DAsK", 111, 101);
+				// the reader of 095's authorization check and of 097's cashier routing (101); 13: proximity reader
+				Start("ts35_card", reader.PortPath(), 13, "IntegralZ2Reader", "DAsK", 101);
 				Timer hands = Hands(delegate { reader.Send("mifare 0A0B0C"); });
 				try
 				{
@@ -108,7 +108,7 @@ namespace ProcessingCashDeskApp.Tests
 			using (StandIn standIn = StandIn.Serial(scale))
 			{
 				// 2: scale, in the scale subsystem (103); the cashier types 111
-				Start("ts35_scale", standIn.PortName, 2, "mas_ms10_scale", "111", 103, 111);
+				Start("ts35_scale", standIn.PortName, 2, "mas_ms10_scale", "111", 103, 101);
 				Timer hands = Hands(null);
 				try
 				{

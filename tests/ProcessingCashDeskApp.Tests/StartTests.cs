@@ -87,7 +87,7 @@ namespace ProcessingCashDeskApp.Tests
 		[Fact]
 		public void TheTillStartsWithItsProfileDevicesWorkDayCashierAndSections()
 		{
-			TillDatabase till = Till("app_start", "INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 111, 4)");
+			TillDatabase till = Till("app_start", "INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 101, 4)");
 			Settings(till);
 			Cashier cashier = new Cashier("999", "111");
 			MainFormView main = null;
@@ -156,7 +156,7 @@ namespace ProcessingCashDeskApp.Tests
 		[Fact]
 		public void AnInterruptedOpeningIsOfferedAfterTheLoginAndClearedWhenRefused()
 		{
-			TillDatabase till = Till("app_restore", "INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 111, 4)");
+			TillDatabase till = Till("app_restore", "INSERT INTO LOCALSUBSYSTEM (PROFILEID, SUBSYSTEM, DEVICEID) VALUES (2, 101, 4)");
 			Settings(till);
 			// A deposit opening interrupted before the last stop, in its cash slot.
 			SessionManager.Instance.ContextManager = till.ContextManager();

@@ -134,10 +134,10 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Profile
                     Presenter.MessageService.ShowWarning( CultureStrings.OnlineProfileNotLoading );
                 }
 
-                // At least one device must serve the Auction subsystem. The check reads the local
+                // At least one device must serve the Cashier subsystem. The check reads the local
                 // profile's devices, so it runs and may throw even after a fallback profile was
                 // installed.
-                if ( localProfile.DevicesProfile.GetDevices( DeviceSubsystems.Auction ).Length == 0 )
+                if ( localProfile.DevicesProfile.GetDevices( DeviceSubsystems.Cashier ).Length == 0 )
                     throw new MPControllerException( CultureStrings.AutorizationSubsystemNotHaveDevices );
             }
             finally
