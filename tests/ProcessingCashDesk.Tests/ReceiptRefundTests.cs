@@ -97,8 +97,9 @@ namespace ProcessingCashDesk.Tests
 
 		/// <summary>
 		/// A refund of this till's own sale (the profile searches the till's SALES): the receipt found, all its lines
-		/// taken back and paid out in cash, the refund prints on 038 and is written with the refund flag; a deposit's
-		/// top-up after it and the sale after an earlier top-up (270's receipt counter) take numbers of their own.
+		/// taken back, left unpaid and resumed from the refunds section, then paid out in cash, the refund prints on 038
+		/// and is written with the refund flag; a deposit's top-up after it and the sale after an earlier top-up (270's
+		/// receipt counter) take numbers of their own.
 		/// </summary>
 		[Fact]
 		public void ARefundOfTheTillsSaleIsPaidOutInCashAndPrinted()
@@ -140,12 +141,20 @@ namespace ProcessingCashDesk.Tests
 					body.AddItems();
 					body.Accept();
 				};
+				int payouts = 0;
 				RefundPaymentWindow.Cashier = delegate(RefundPaymentController payment)
 				{
 					Assert.Equal(new Money(12000), payment.RefundSum);
-					payment.PayCash();
+					// The first payout is put off: the refund stays unfinished, and the refunds section resumes it.
+					if (payouts++ == 0)
+						payment.Cancel();
+					else
+						payment.PayCash();
 				};
 				new FindRefundReceiptController(session).FindRefundReceipt();
+				// as the refunds section (RefundReceiptController.Show) resumes it, with a body controller of its own
+				new RefundBodyController(session).RestoreActionDocument(QuaneRen.MP2003.ProcessingCashDesk.Services.ActionDocumentServiceManagement.ActionDocumentService.UniqueInstance.RefundReceiptActionDocument.CurrentDocument);
+				Assert.Equal(2, payouts);
 
 				Assert.Empty(CashierAnswers.Current.Errors);
 				string printedNumber;
