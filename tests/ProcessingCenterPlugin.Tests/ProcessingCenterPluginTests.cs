@@ -5,6 +5,7 @@ using QuaneRen.MP2003.ProcessingCenter;
 using QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin;
 using QuaneRen.MP2003.ProcessingCenter.RemoteAccess;
 using QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.ServerOperating;
+using QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.SynchronizationClientsDivisionUnits;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.ActionSupport;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.DivisionSupport;
@@ -142,6 +143,23 @@ namespace ProcessingCenterPlugin.Tests
 			{
 				plugin.Disconnect();
 			}
+		}
+
+		// The clients section hidden (as the plug-in keeps it until the settings' RootFlag) when the running server
+		// starts its monitor, then shown: its list refreshes from then on.
+		[Fact]
+		public void ClientsSectionShownAfterTheMonitorStartedRefreshes()
+		{
+			SynchronizationClientsDivision division = new SynchronizationClientsDivision(Controller(new Shell(), fixture.Remote()));
+			division.Visible = false;
+			division.SetShellInterface(new Shell());
+			division.SetConnectedState();
+			division.StartMonitor();
+			division.Visible = true;
+			Timer timer = (Timer)typeof(SynchronizationClientsControl).GetField("refreshTimer",
+				System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(division.Control);
+			Assert.True(timer.Enabled);
+			division.Dispose();
 		}
 
 		// A port where nothing listens: the call fails with the plug-in's error and the console is told to disconnect.

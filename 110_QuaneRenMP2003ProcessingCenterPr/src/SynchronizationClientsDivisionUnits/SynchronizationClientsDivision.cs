@@ -143,13 +143,11 @@ namespace QuaneRen.MP2003.ProcessingCenter.ProcessingServicePlugin.Synchronizati
         /// </summary>
         public void StartMonitor()
         {
+            // Set on a hidden section too, so that showing it later starts the timer.
+            isMonitorLaunched = true;
             if (Visible)
             {
                 synchronizationClientsControl.StartTimer();
-                // This is set only when the section is visible. StartMonitor on a hidden section
-                // therefore leaves monitoring off, and showing the section later will not start
-                // the timer.
-                isMonitorLaunched = true;
             }
         }
 
