@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using QuaneRen.MP2003.Globals.CashDesk;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase;
 using QuaneRen.MP2003.ProcessingCenter.ServicePluginBase.DivisionSupport;
 using QuaneRen.MP2003.TSServer.TSServerPlugin;
@@ -11,7 +12,8 @@ namespace TSServer.Tests
 	/// <summary>
 	/// The console's «Добавить» in the gates division (152's terminal dialog, modal under Xvfb, driven
 	/// through its buttons): an empty terminal is refused and the dialog stays; a terminal with
-	/// its pack and six devices (TSDEVICE rows as the README's, drivers loaded by the server) is stored under its name.
+	/// its pack and six devices (TSDEVICE rows as the README's, drivers loaded by the server) is stored under its name,
+	/// with the payment type chosen («Карточкой»: the card payment 148 charges).
 	/// </summary>
 	[Collection("ts")]
 	public class TerminalDialogTests
@@ -95,6 +97,8 @@ namespace TSServer.Tests
 					{
 						name.Focus();
 						name.Text = "Gate i53";
+						// the second item, «Карточкой»: the server's card payment
+						((ComboBox)controls.Single(c => c.Name == "paymentTypeComboBox")).SelectedIndex = 1;
 						((Button)form.AcceptButton).Focus();
 					}
 					// a full terminal refused too: the dialog goes, the test fails rather than waits
@@ -123,6 +127,7 @@ namespace TSServer.Tests
 			Assert.Equal(new[] { 5301, 5302, 5303, 5304, 5305, 5306 }, ts.Server.GetVirtualDevices().Where(v => v.Name == "Gate i53")
 				.Select(v => new[] { v.InputDeviceId, v.OutputDeviceId, v.ActionDeviceId, v.PaymentDeviceId, v.ReceiptPrinterId, v.TicketDeviceId })
 				.Single());
+			Assert.Equal(CashDeskPaymentType.CreditCard, ts.Server.GetVirtualDevices().Single(v => v.Name == "Gate i53").PaymentType);
 		}
 
 		private static IEnumerable<Control> All(Control control)

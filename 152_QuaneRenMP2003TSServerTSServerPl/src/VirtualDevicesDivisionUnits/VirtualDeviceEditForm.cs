@@ -96,19 +96,19 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
             virtualDeviceBindingSource.DataSource =
                 new BindingItem(device);
 
-            // This mapping must mirror paymentTypeComboBox_SelectedIndexChanged: index 0 is None,
-            // 1 is Cash and 2 is POSTerminalElectron. Any other type leaves no item selected.
-            if (device.PaymentType == CashDeskPaymentType.None)
+            // This mapping must mirror paymentTypeComboBox_SelectedIndexChanged: index 0 is Cash,
+            // 1 is CreditCard and 2 is StoredValue. Any other type leaves no item selected.
+            if (device.PaymentType == CashDeskPaymentType.Cash)
 	        {
                 paymentTypeComboBox.SelectedIndex = 0;
             }
             else
-                if (device.PaymentType == CashDeskPaymentType.Cash)
+                if (device.PaymentType == CashDeskPaymentType.CreditCard)
                 {
                     paymentTypeComboBox.SelectedIndex = 1;
                 }
                 else
-                    if (device.PaymentType == CashDeskPaymentType.POSTerminalElectron)
+                    if (device.PaymentType == CashDeskPaymentType.StoredValue)
                     {
                         paymentTypeComboBox.SelectedIndex = 2;
                     }
@@ -223,19 +223,21 @@ namespace QuaneRen.MP2003.TSServer.TSServerPlugin.VirtualDevicesDivisionUnits
 
         private void paymentTypeComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // The items are «Наличными», «Карточкой» and «Контур» (the processing center's closed
+            // loop); the server (148) charges a card as CreditCard and the closed loop as StoredValue.
             if (paymentTypeComboBox.SelectedIndex == 0)
             {
-                device.PaymentType = CashDeskPaymentType.None;
+                device.PaymentType = CashDeskPaymentType.Cash;
             }
             else
                 if (paymentTypeComboBox.SelectedIndex == 1)
                 {
-                    device.PaymentType = CashDeskPaymentType.Cash;
+                    device.PaymentType = CashDeskPaymentType.CreditCard;
                 }
                 else
                     if (paymentTypeComboBox.SelectedIndex == 2)
                     {
-                        device.PaymentType = CashDeskPaymentType.POSTerminalElectron;
+                        device.PaymentType = CashDeskPaymentType.StoredValue;
                     }
                     else
                     {
