@@ -131,6 +131,32 @@ namespace SAMRequestService.Tests
 		}
 
 		[Fact]
+		public void ACompanyFoundByItsNumbersIsUpdatedWhereTheSettingsAllowIt()
+		{
+			// The settings dialog saves only while the service is stopped; it is started again after.
+			IRemoteServer remote = fixture.Remote();
+			remote.Stop();
+			SettingsContainer settings = remote.LoadSettings();
+			settings.NeedToUpdateByRegisterAndTaxNumber = true;
+			remote.SaveSettings(settings);
+			remote.Start();
+			try
+			{
+				SAMServiceFixture.Execute("INSERT INTO COMPANY (COMPANYID, COMPANYGRPID, COMPANYNAME, REGISTRYNUM, TAXIDENTNUM, PAYVAT) VALUES (201, 1, 'Old', 'R201', 'T201', 0);" +
+					Request(50, RequestType.UpdateCompany, 1, "Found", 7, "R201", 8, "T201"));
+
+				Assert.True(SAMServiceFixture.WaitFor("SELECT COUNT(*) FROM COMPANY WHERE COMPANYID = 201 AND COMPANYNAME = 'Found'"));
+			}
+			finally
+			{
+				remote.Stop();
+				settings.NeedToUpdateByRegisterAndTaxNumber = false;
+				remote.SaveSettings(settings);
+				remote.Start();
+			}
+		}
+
+		[Fact]
 		public void TheServiceIsControlledOverRemoting()
 		{
 			IRemoteServer remote = fixture.Remote();

@@ -48,8 +48,8 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestImplementation
 		}
 
 		/// <summary>
-		/// Only checks that the given registry and tax numbers match the stored company; no other
-		/// field from the request is written on this path before saving.
+		/// Checks that the given registry and tax numbers match the stored company, then writes the
+		/// request's other fields to its row as ProceedCompanyRowUpdate does.
 		/// </summary>
 		private void ExecuteWithCompanyId(int companyId)
 		{
@@ -103,6 +103,7 @@ namespace QuaneRen.MP2003.SAMRequestService.RequestImplementation
 				// company with such parameters exists
 				if (Settings.NeedToUpdateByRegisterAndTaxNumber)
 				{
+					srcTable.TableName = SyncConst.Company.TableName;
 					DataRow row = srcTable.Rows[0];
 					ProceedCompanyRowUpdate(row);
 					dbexec.Save(srcTable);
