@@ -289,17 +289,37 @@ namespace QuaneRen.MP2003.SAMRequestService.IterationSupport
             }
 
             base.CloneTo(target);
-            // Only the request collection is cloned. The target's collection must already exist,
-            // and this collection must not be null.
-            requestPacketIterationInfoCollection.CloneTo(target.requestPacketIterationInfoCollection);
+            // Both collections are cloned; a collection never assigned stays null in the target.
+            target.requestPacketIterationInfoCollection = CloneCollection(requestPacketIterationInfoCollection);
+            target.clientFormPacketIterationInfoCollection = CloneCollection(clientFormPacketIterationInfoCollection);
         }
 
         public bool EqualsByContent(ServiceIterationInfo target)
         {
-            // Throws NullReferenceException if this instance has no request collection.
-            // Client-form results are not compared.
+            // Both collections are compared; two null collections are equal.
             return base.EqualsByContent(target)
-                && requestPacketIterationInfoCollection.EqualsByContent(target.requestPacketIterationInfoCollection);
+                && EqualsByContent(requestPacketIterationInfoCollection, target.requestPacketIterationInfoCollection)
+                && EqualsByContent(clientFormPacketIterationInfoCollection, target.clientFormPacketIterationInfoCollection);
+        }
+
+        /// <summary>
+        /// Copies the items into a new collection, so that its totals are counted from the copies.
+        /// </summary>
+        private static PacketIterationInfoCollection CloneCollection(PacketIterationInfoCollection source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            PacketIterationInfoCollection copies = new PacketIterationInfoCollection(new PacketIterationInfo[0]);
+            source.CloneTo(copies);
+            return new PacketIterationInfoCollection(copies);
+        }
+
+        private static bool EqualsByContent(PacketIterationInfoCollection source, PacketIterationInfoCollection target)
+        {
+            return source == null ? target == null : source.EqualsByContent(target);
         }
 
 
