@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
 using Npgsql;
+using QuaneRen.Devices.BankTerminals;
 using QuaneRen.Globals;
 using QuaneRen.MP2003.Globals;
 using QuaneRen.MP2003.Globals.ServiceInterfaces;
@@ -105,16 +106,26 @@ namespace ScoPlugin.Tests
 		{
 			Provider.RunableService.Stop();
 		}
+
+		/// <summary>Starts the plug-in again on the settings and profile rows as they are now.</summary>
+		public void Restart()
+		{
+			Provider.RunableService.Stop();
+			QuaneRen.MP2003.Wrappers.ReceiptProfileFactory.ClearProfileCache();
+			Provider.RunableService.Start();
+		}
 	}
 
 	/// <summary>Self-checkout (123): the kiosk opens the work day, adds an item, pays and closes the receipt.</summary>
 	public class SelfCheckoutTests : IClassFixture<ScoFixture>
 	{
 		private readonly ScoKiosk kiosk;
+		private readonly ScoFixture fixture;
 
 		public SelfCheckoutTests(ScoFixture fixture)
 		{
 			kiosk = new ScoKiosk(fixture.Port);
+			this.fixture = fixture;
 		}
 
 		private static JToken Ok(JObject reply)
@@ -151,6 +162,39 @@ namespace ScoPlugin.Tests
 			Assert.Equal(4500m, Convert.ToDecimal(sale["SALESSUM"]));
 			DataTable sessions = ScoFixture.Select("SELECT SESSID FROM SESS WHERE SAREAID = 1 AND SYSTEMID = 7");
 			Assert.Equal(Convert.ToInt32(sessions.Rows[0]["SESSID"]), Convert.ToInt32(sale["SESSID"]));
+		}
+
+		[Fact]
+		public void PollOfACardPaymentWhoseStartFailedAnswers()
+		{
+			// card payments (88, named by 27) on the bank terminal in the sale mode; the plug-in restarts to take them
+			ScoFixture.Execute("INSERT INTO CASHPROFILEPVG (CASHPROFILEID, CASHPROFILEPVGKEY, CASHPROFILEPVGVALUE) VALUES (1, 88, 1);" +
+				"INSERT INTO CASHPROFILESPVG (CASHPROFILEID, CASHPROFILESPVGKEY, CASHPROFILESPVGVALUE) VALUES (1, 27, 'Карта');" +
+				"INSERT INTO MDSICHECKCFG VALUES ('SCOPLUGINPROFILEBANKTERMINALSETTINGS', '2\u001F" + BankTerminalTransactionMode.Sale.BankTerminalTransactionModeToString() + "')");
+			fixture.Restart();
+			bool opened = !(bool)Ok(kiosk.Call(MethodType.GetWorkDayState, null))["IsOpen"];
+			try
+			{
+				if (opened)
+					Ok(kiosk.Call(MethodType.OpenWorkDay, new { AssistantBarcode = "1", Time = DateTime.Now }));
+				JToken card = Ok(kiosk.Call(MethodType.GetCashDeskSettings, null))["Payments"].Single(p => (int)p["PaymetType"] == (int)PaymentType.Card);
+				// the receipt is empty: the start fails, and a poll of its key answers with an error at once
+				Guid key = Guid.NewGuid();
+				Assert.Equal(JTokenType.Object, kiosk.Call(MethodType.Payment, new { PaymentId = (int)card["PaymentId"], Sum = 1m, PaymentKey = key })["Error"].Type);
+				Assert.Equal(JTokenType.Object, kiosk.Call(MethodType.GetPayment, new { PaymentKey = key })["Error"].Type);
+			}
+			finally
+			{
+				// the day this test opened is closed and dropped: the other tests expect none
+				if (opened)
+				{
+					Ok(kiosk.Call(MethodType.CloseWorkDay, new { AssistantBarcode = "1" }));
+					ScoFixture.Execute("DELETE FROM SESS; DELETE FROM SESSEND; DELETE FROM WORKDAY; DELETE FROM WORKDAYEND");
+				}
+				ScoFixture.Execute("DELETE FROM CASHPROFILEPVG WHERE CASHPROFILEPVGKEY = 88; DELETE FROM CASHPROFILESPVG WHERE CASHPROFILESPVGKEY = 27;" +
+					"DELETE FROM MDSICHECKCFG WHERE KEY = 'SCOPLUGINPROFILEBANKTERMINALSETTINGS'");
+				fixture.Restart();
+			}
 		}
 
 		[Fact]

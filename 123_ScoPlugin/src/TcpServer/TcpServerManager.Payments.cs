@@ -386,6 +386,9 @@ namespace ScoPlugin.TcpServer
                     {
                         var error = GetErrorMessage();
                         _curentReceipt.ResetReceiptError(false);
+                        // The key of a start that failed is dropped, so a poll of it is refused
+                        // instead of waiting for a payment that never began.
+                        _curentReceipt.PaymentParams.Remove(param.PaymentKey);
                         throw new ScoException(ErrorType.Base, error)
                         {
                             IsUser = true

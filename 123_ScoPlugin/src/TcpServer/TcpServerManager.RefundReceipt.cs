@@ -557,6 +557,9 @@ namespace ScoPlugin.TcpServer
 					{
 						var msg = GetErrorMessage();
 						_curentReceipt.ResetReceiptError();
+						// The key of a start that failed is dropped, so a poll of it is refused
+						// instead of reporting it paid.
+						_curentReceipt.PaymentParams.Remove(param.PaymentKey);
 						throw new ScoException(ErrorType.Base,
 						msg)
 						{
