@@ -884,13 +884,14 @@ namespace ServerMsePlugin
                                             response.ItemStatus = ItemStatus.InvalidItem;
                                         }
                                     }
-                                    else if (item.Quantity.Type == Quantity.QuantityTypes.Quantity && item.Quantity >= new Quantity(req.VoidCount, Quantity.QuantityTypes.Quantity))
+                                    else if (item.Quantity.Type == Quantity.QuantityTypes.Quantity && item.Quantity >= new Quantity(req.VoidCount, Quantity.QuantityTypes.Quantity) &&
+                                        rec.SetItemQuantity(item.ItemID, item.Quantity - new Quantity(req.VoidCount, Quantity.QuantityTypes.Quantity)))
                                     {
                                         response.Item = new Item();
 
                                         var totalPrice = item.TotalCost.DecimalAmount/100;
                                         var totalDiscount = item.TotalDiscountSum.DecimalAmount/100;
-                                        item.Quantity -= new Quantity(req.VoidCount, Quantity.QuantityTypes.Quantity);
+                                        item = rec.GetReceiptItem(item.ItemID);
                                         
                                         response.Item.ItemReference = item.ItemID + 1;
                                         response.Item.RawBarcode = item.BarCode;

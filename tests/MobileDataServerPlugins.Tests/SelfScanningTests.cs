@@ -235,6 +235,14 @@ namespace MobileDataServerPlugins.Tests
 			Assert.Equal(241.00m, (decimal)voided.Element(ns + "VoidedItem").Element(ns + "ItemAmount"));
 			Assert.Equal(45.00m, Total(voided));
 			Assert.Equal(1, Items(voided));
+
+			// a void of one of the line's two packs takes that pack off the basket
+			Add("trip-3", 3, SelfScanningFixture.Cheese, 2);
+			XElement part = host.Ask("HostVoidTransactionLineRequest", "trip-3", "<OriginalSaleLine><SequenceNumber>3</SequenceNumber></OriginalSaleLine><VoidCount>1</VoidCount>");
+			Assert.Equal(0, Status(part));
+			Assert.Equal(120.50m, (decimal)part.Element(ns + "VoidedItem").Element(ns + "ItemAmount"));
+			Assert.Equal(165.50m, Total(part));
+			Assert.Equal(165.50m, Total(Totals("trip-3")));
 		}
 
 		[Fact]
