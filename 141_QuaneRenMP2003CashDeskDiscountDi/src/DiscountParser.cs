@@ -94,6 +94,12 @@ namespace QuaneRen.MP2003.CashDesk.Discount.DiscParser
 			get { return Type == DiscValueType.SalePermit; }
 		}
 
+		/// <summary>Копия значения: отметки набора ставятся на неё, а не на значение разобранного правила.</summary>
+		public DiscValue Clone()
+		{
+			return (DiscValue)MemberwiseClone();
+		}
+
 		public static DiscValue Parse(string text)
 		{
 			string s = (text ?? string.Empty).Trim().ToUpperInvariant();

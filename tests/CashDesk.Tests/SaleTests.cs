@@ -342,6 +342,15 @@ namespace CashDesk.Tests
 				receipt = CardReceipt(ui, "10%", "Q(1,))&Q(2,)", DateTime.Now, null);
 				Assert.Equal(new Money(0), receipt.ReceiptItems[0].ReceiptDiscountSum);
 				receipt.CancelReceipt();
+				// the set (one kefir) is met on the kefir's line; the two cheeses after it pass by D(): 10% of both
+				receipt = new Receipt(ui, Receipt.ReceiptType.Sale, 3);
+				Assert.True(receipt.AddReceiptItem(Pair, null, ArticleInputType.Scanner, false, true));
+				Assert.True(receipt.AddReceiptItem("300", null, ArticleInputType.Keyboard, false, true, 2m));
+				receipt.ReceiptDiscount = new DiscValues(9, "Карта", "10%", "N(1,{W,1:200})|D()", "", "", false);
+				receipt.Recalc();
+				Assert.Equal(new Money(300), receipt.ReceiptItems[0].ReceiptDiscountSum);
+				Assert.Equal(new Money(2000), receipt.ReceiptItems[1].ReceiptDiscountSum);
+				receipt.CancelReceipt();
 			}
 			finally
 			{

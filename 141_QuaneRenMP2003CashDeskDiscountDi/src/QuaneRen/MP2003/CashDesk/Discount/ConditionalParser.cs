@@ -1723,13 +1723,14 @@ namespace QuaneRen.MP2003.CashDesk.Discount
         /// <summary>
         /// Sets the article-set result on the value of the rule that matched. The flags are set by
         /// the set and M-by-N parsers while the condition was checked. For M-by-N, the configured
-        /// value type is replaced with Percent(10000) on the free quantity. The DiscValue object
-        /// from the parser is changed and returned.
+        /// value type is replaced with Percent(10000) on the free quantity. A copy of the DiscValue
+        /// from the parser is changed and returned; the cached parser keeps the rule's own value.
         /// </summary>
         private DiscValue SetDiscValue(DiscValue discValue)
         {
             if (this.isSetArticle)
             {
+                discValue = discValue.Clone();
                 discValue.IsArticleSet = true;
                 discValue.ArticleSetQuantity = this.articleSetQuantity;
                 if (this.isMbyN)
