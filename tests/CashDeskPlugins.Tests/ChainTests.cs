@@ -88,6 +88,36 @@ namespace CashDeskPlugins.Tests
 		}
 
 		[Fact]
+		public void ACouponOfALineCancelledBeforeClosingIsNotRedeemed()
+		{
+			const string card = "2770000000028";
+			Proxy.SetClient(card, new SymeRenProxyServer.Coupon { Type = 2, BarCode = Milk, Value = 700, Count = 1 },
+				new SymeRenProxyServer.Coupon { Type = 2, BarCode = Kefir, Value = 500, Count = 1 });
+			Till till = Till.Start(Database.Value);
+			try
+			{
+				Receipt receipt = new Receipt(till, Receipt.ReceiptType.Sale, 0);
+				till.DiscountLib.GetClient(card, "", 0);
+				Assert.True(receipt.AddReceiptItem(Milk, null, ArticleInputType.Scanner, false, true));
+				Assert.True(receipt.AddReceiptItem(Kefir, null, ArticleInputType.Scanner, false, true));
+				Assert.Equal(new Money(500), receipt.ReceiptItems[1].OfferSum);
+				// the kefir's line is cancelled: only the milk's coupon is redeemed
+				receipt.CancelReceiptItem(receipt.ReceiptItems[1]);
+				receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
+				Assert.True(receipt.Payment(new Money(10000), null, null, null));
+
+				for (int i = 0; i < 50 && !Proxy.Redeems.Any(r => r.Key == card); i++) Thread.Sleep(100);
+				var redeem = Assert.Single(Proxy.Redeems.Where(r => r.Key == card));
+				Assert.Contains("<barCode>" + Milk + "</barCode>", redeem.Value);
+				Assert.DoesNotContain("<barCode>" + Kefir + "</barCode>", redeem.Value);
+			}
+			finally
+			{
+				till.Stop();
+			}
+		}
+
+		[Fact]
 		public void ACardTheProxyDoesNotKnowIsRefusedAndNothingIsDiscounted()
 		{
 			Till till = Till.Start(Database.Value);

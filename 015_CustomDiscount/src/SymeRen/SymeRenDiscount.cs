@@ -142,6 +142,8 @@ namespace CustomDiscount.SymeRen
                 // Maps a position index to the coupon it used. It is shared across items so that
                 // several lines with the same barcode draw from one coupon count.
                 var useCupons = new Dictionary<int, selectedCoupon>();
+                // The coupons to redeem are recorded anew from the lines the receipt holds now.
+                CurrentClient?.UsedCoupons.Clear();
 
                 // The position is the item's index in receipt.ReceiptItems, which is what later
                 // reads of useCupons index.
