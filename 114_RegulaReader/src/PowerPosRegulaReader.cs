@@ -187,9 +187,9 @@ namespace RegulaReader
                                                 _message += "50:" + xe.GetElementsByTagName("Field_MRZ").Item(0)?.InnerText + "|";
                                                 break;
                                             case eVisualFieldType.RCCF_PDF417_RUFMSMIGRATIONN_CARD_INDIVIDUAL_REGNUMBER:
-                                                // In this handler the individual registration number
-                                                // from the migration-card barcode is tagged 69.
-                                                _message += "69:" + xe.GetElementsByTagName("Field_Barcode").Item(0)?.InnerText + "|";
+                                                // The individual registration number from the
+                                                // migration-card barcode is tagged 51.
+                                                _message += "51:" + xe.GetElementsByTagName("Field_Barcode").Item(0)?.InnerText + "|";
                                                 break;
                                             case eVisualFieldType.RCCF_PDF417_RUFMSMIGRATIONN_PASSPORTRF_NUMBER:
                                                 _message += "52:" + xe.GetElementsByTagName("Field_Barcode").Item(0)?.InnerText + "|";
@@ -379,8 +379,8 @@ namespace RegulaReader
                                             _message += "50:" + xe.GetElementsByTagName("Field_MRZ").Item(0)?.InnerText + "|";
                                             break;
                                         case eVisualFieldType.RCCF_PDF417_RUFMSMIGRATIONN_CARD_INDIVIDUAL_REGNUMBER:
-                                            // In this handler the individual registration number
-                                            // is tagged 51.
+                                            // As in the index-based handler, the individual
+                                            // registration number is tagged 51.
                                             _message += "51:" + xe.GetElementsByTagName("Field_Barcode").Item(0)?.InnerText + "|";
                                             break;
                                         case eVisualFieldType.RCCF_PDF417_RUFMSMIGRATIONN_PASSPORTRF_NUMBER:

@@ -70,8 +70,9 @@ namespace Devices.Tests
 				Field(eVisualFieldType.RCCF_IC_FULL_SURNAME, "Field_MRZ", "IVANOV"),
 				Field(eVisualFieldType.RCCF_IC_FULL_CITIZEN_BIRTHDAY, "Field_MRZ", "850315"),
 				Field(eVisualFieldType.RCCF_IC_FULL_CITIZEN_FIRST_NAME, "Field_MRZ", "IVAN"),
+				Field(eVisualFieldType.RCCF_PDF417_RUFMSMIGRATIONN_CARD_INDIVIDUAL_REGNUMBER, "Field_Barcode", "770012345"),
 				Field(eVisualFieldType.RCCF_PDF417_RUFMSMIGRATION_CARD_ORGANIZATION_REGNUMBER, "Field_Barcode", "AB0123")));
-			Assert.Equal("48:4509123456|49:IVANOV|50:IVAN|68:AB123|", message);
+			Assert.Equal("48:4509123456|49:IVANOV|50:IVAN|51:770012345|68:AB123|", message);
 			reader.Close();
 			Assert.False(reader.IsOpened);
 		}
