@@ -124,11 +124,11 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.CustomParameterCr
 
 
         /// <summary>
-        /// This constructor leaves the partial type field name null, so ConvertCustomParameter
-        /// indexes the row with null.
+        /// As the constructor above, with converters applied to the amount column's value.
         /// </summary>
         public QuantityParameterCreator(String fieldName,
                                         String quantutyTypeFieldName,
+                                        string quantityPackTypeFieldName,
                                         params CustomConverter[] customConverters)
             : base(fieldName, DataType.DateTime, customConverters)
         {
@@ -137,6 +137,7 @@ namespace QuaneRen.MP2003.WebGate.Plugin.WebGateCashDeskPlugin.CustomParameterCr
                 throw new ArgumentNullException("quantutyTypeFieldName");
             }
 
+            this.quantityPackTypeFieldName = quantityPackTypeFieldName;
             this.quantutyTypeFieldName = quantutyTypeFieldName;
         }
 
