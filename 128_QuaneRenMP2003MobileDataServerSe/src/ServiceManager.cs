@@ -137,13 +137,14 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.KioskTerm
 			{
 				Session session=null;
 
+				// Start fails if the server is already open.
+				if(IsRunning)
+					throw new DeviceException(CultureStrings.ServiceAlreadyRunning);					
+
 				try
 				{
-					// Start fails if the server is already open. Settings and the cash profile
-					// must load before the kiosk server is taken from them.
-					if(IsRunning)
-						throw new DeviceException(CultureStrings.ServiceAlreadyRunning);					
-
+					// Settings and the cash profile must load before the kiosk server is taken
+					// from them.
 					session=ManagementService.GetUniqueInstance().OpenGuestSession(true);
 					hostStationId=session.EnviromentSettings.SystemID;
 

@@ -197,5 +197,18 @@ namespace MobileDataServerPlugins.Tests
 				Assert.Contains("165", found);
 			}
 		}
+
+		[Fact]
+		public void ASecondStartIsRefusedAndTheRunningServerGoesOnAnswering()
+		{
+			Assert.Throws<QuaneRen.Devices.DeviceException>(() => fixture.Provider.RunableService.Start());
+			using (TcpClient client = new TcpClient())
+			{
+				client.Connect(IPAddress.Loopback, fixture.Port);
+				client.ReceiveTimeout = 60000;
+				Assert.Equal("P;Сыр;12050", Ask(client.GetStream(), "S", KioskBasketFixture.Cheese));
+				Assert.Equal("", Ask(client.GetStream(), "C"));
+			}
+		}
 	}
 }
