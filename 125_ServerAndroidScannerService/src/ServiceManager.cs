@@ -70,10 +70,13 @@ namespace ServerAndroidScannerService
         public void Start()
         {
             Monitor.Enter(this._startStopGuard);
+            if (IsRunning)
+            {
+                Monitor.Exit(this._startStopGuard);
+                throw new DeviceException(CultureStrings.ServiceAlreadyRunning);
+            }
             try
             {
-                if (IsRunning)
-                    throw new DeviceException(CultureStrings.ServiceAlreadyRunning);
                 Session session = ManagementService.GetUniqueInstance().OpenGuestSession(true);
                 _hostStationId = session.EnviromentSettings.SystemID;
                 _dataBase.Open(null, false, false);

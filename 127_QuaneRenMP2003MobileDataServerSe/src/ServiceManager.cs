@@ -62,13 +62,13 @@ namespace QuaneRen.MP2003.MobileDataServer.Service.iCheck
             // at the same time.
             lock (startStopGuard)
             {
+                if (IsRunning)
+                {
+                    throw new DeviceException(CultureStrings.ServiceAlreadyRunning);
+                }
+
                 try
                 {
-                    if (IsRunning)
-                    {
-                        throw new DeviceException(CultureStrings.ServiceAlreadyRunning);
-                    }
-
                     // The guest session is needed only while settings load; finally closes it
                     // whether or not start succeeds.
                     session = ManagementService.GetUniqueInstance().OpenGuestSession(true);

@@ -78,11 +78,11 @@ namespace ServerNewlandService
         {
             lock (_startStopGuard)
             {
+                if (IsRunning)
+                  throw new DeviceException(CultureStrings.ServiceAlreadyRunning);
+
                 try
                 {
-                    if (IsRunning)
-                      throw new DeviceException(CultureStrings.ServiceAlreadyRunning);
-
                     Session session = ManagementService.GetUniqueInstance().OpenGuestSession( true);
                     _hostStationId = session.EnviromentSettings.SystemID;
 
@@ -277,10 +277,10 @@ namespace ServerNewlandService
             string barcodeInfo = GetBarcodeInfo(stationId, barcode);
 
             string[] packs = barcodeInfo.Split((char)0x1C);
-            if (packs.Length == 2)
+            if (packs.Length == 2 && packs[0].Length != 0)
                 outBytes = CreatePacketProduct(packs[0], packs[1]);
             else
-                if (packs.Length > 2)
+                if (packs.Length > 1)
                     outBytes = CreatePacketMessage(packs);
                 else
                     outBytes = CreatePacketMessage(barcodeInfo);

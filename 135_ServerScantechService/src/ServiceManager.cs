@@ -93,10 +93,10 @@ namespace ServerScantechService
 		{
 			lock (_startStopGuard)
 			{
+				if (IsRunning) throw new DeviceException(CultureStrings.ServiceAlreadyRunning);
+
 				try
 				{
-					if (IsRunning) throw new DeviceException(CultureStrings.ServiceAlreadyRunning);
-
 					Session session = ManagementService.GetUniqueInstance().OpenGuestSession(true);
 					_hostStationId = session.EnviromentSettings.SystemID;
 
@@ -290,9 +290,9 @@ namespace ServerScantechService
 
 			var responses = responseInfo.Split('\x1C');
 
-			return (responses.Length == 2)
+			return (responses.Length == 2 && responses[0].Length != 0)
 					? CreatePacketProduct(responses[0], responses[1])
-					: (responses.Length > 2) ? CreatePacketMessage(responses) : CreatePacketMessage(responseInfo);
+					: (responses.Length > 1) ? CreatePacketMessage(responses) : CreatePacketMessage(responseInfo);
 		}
 
 		private void CloseClient(int count)

@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using Newtonsoft.Json.Linq;
+using QuaneRen.Devices;
 using QuaneRen.Globals.Units;
 using Xunit;
 
@@ -72,6 +73,38 @@ namespace PriceCheckers.Tests
 			Assert.StartsWith("\u001b%\u001bB0", display); // a packet of several lines
 			List<string> lines = CheckerClient.Lines(display.Replace('\r', '\n'), "\u001b%", "\u001bB0");
 			Assert.Equal(new[] { "Клиент: Ivanov Ivan Ivanovich", "Карта: " + PriceCheckerHost.CardCode, "Бонусов, руб: " + Rub(5600) }, lines);
+		}
+
+		[Fact]
+		public void ACardCodeWhoseProfileAsksForOneLineShowsThatLineNotAPrice()
+		{
+			const string flags = " WHERE CASHPROFILEPVGKEY IN (260, 261, 262, 263, 264, 266, 454, 458)";
+			host.Execute("UPDATE CASHPROFILEPVG SET CASHPROFILEPVGVALUE = 0" + flags); // the client's name alone
+			try
+			{
+				Assert.Equal(new[] { "Клиент: Ivanov Ivan Ivanovich" }, Newland(PriceCheckerHost.CardCode, 1));
+				byte[] answer = CheckerClient.Ask(host.ScantechPort, Encoding.GetEncoding(1251).GetBytes(PriceCheckerHost.CardCode + "\r"), 0x03, 1);
+				string display = Encoding.GetEncoding(1251).GetString(answer);
+				Assert.Equal("\u001b%\u001bB0Клиент: Ivanov Ivan Ivanovich\r\r\r\r\u0003", display);
+			}
+			finally
+			{
+				host.Execute("UPDATE CASHPROFILEPVG SET CASHPROFILEPVGVALUE = 1" + flags);
+			}
+		}
+
+		[Fact]
+		public void ASecondStartOfAPriceCheckerServiceIsRefusedAndTheRunningServiceGoesOnAnswering()
+		{
+			Assert.Throws<DeviceException>(() => new ServerNewlandService.ServiceProvider().RunableService.Start());
+			Assert.Throws<DeviceException>(() => new ServerScantechService.ServiceProvider().RunableService.Start());
+			Assert.Throws<DeviceException>(() => new QuaneRen.MP2003.MobileDataServer.Service.iCheck.ServiceProvider().RunableService.Start());
+			Assert.Throws<DeviceException>(() => new ServerAndroidScannerService.ServiceProvider().RunableService.Start());
+			Assert.Equal(new[] { PriceCheckerHost.MilkShortName.Substring(0, 20), "Цена: " + new Money(8990) }, ICheck(PriceCheckerHost.Milk, 20, 2));
+			Assert.Equal(PriceCheckerHost.MilkName, (string)Android(PriceCheckerHost.Milk, 0)["Name"]);
+			Assert.Contains("Цена: " + Rub(8990) + " руб.", Newland(PriceCheckerHost.Milk, 2));
+			byte[] answer = CheckerClient.Ask(host.ScantechPort, Encoding.GetEncoding(1251).GetBytes(PriceCheckerHost.Milk + "\r"), 0x03, 2);
+			Assert.EndsWith("Цена: " + Rub(8990) + " руб.\u0003", Encoding.GetEncoding(1251).GetString(answer));
 		}
 
 		[Fact]
