@@ -402,7 +402,8 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 					}
 					else
 					{
-						cti[i].MaxLength = Convert.ToInt32( tmp );
+						// longtext and longblob report 4294967295, past an int
+						cti[i].MaxLength = (int)Math.Min( Convert.ToInt64( tmp ), int.MaxValue );
 					}
 					MySqlDbType mt = MySqlBaseHelper.GetSqlType( 
 						r["data_type"].ToString() );
@@ -534,8 +535,8 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 
 		public static MySqlDbType GetSqlType( string typeName )
 		{
-			// Only the listed MySQL type names are mapped; any other name, such as tinyint or
-			// double, throws.
+			// Only the listed MySQL type names are mapped; any other name, such as mediumint or
+			// time, throws.
 			if ( typeName.ToLower() =="bigint")
 			{
 				return MySqlDbType.Int64;
@@ -565,6 +566,10 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 			{
 				return MySqlDbType.Datetime;
 			} 
+			else if ( typeName.ToLower() =="date")
+			{
+				return MySqlDbType.Date;
+			} 
 			else if ( typeName.ToLower() =="decimal")
 			{
 				return MySqlDbType.Decimal;
@@ -572,6 +577,10 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 			else if ( typeName.ToLower() =="float")
 			{
 				return MySqlDbType.Float;
+			} 
+			else if ( typeName.ToLower() =="double")
+			{
+				return MySqlDbType.Double;
 			} 
 			else if ( typeName.ToLower() =="int")
 			{
@@ -601,7 +610,7 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 			{
 				return MySqlDbType.Timestamp;
 			} 
-			else if ( typeName.ToLower() =="byte")
+			else if ( typeName.ToLower() =="tinyint")
 			{
 				return MySqlDbType.Byte;
 			} 
@@ -612,6 +621,10 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
 			else if ( typeName.ToLower() =="varchar")
 			{
 				return MySqlDbType.VarChar;
+			}
+			else if ( typeName.ToLower() =="char")
+			{
+				return MySqlDbType.String;
 			}
 			else
 			{

@@ -1917,9 +1917,11 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
             foreach (DictionaryEntry de in this.writeStreamCmdList)
             {
                 WriteStreamData wsData = (WriteStreamData)de.Value;
-                wsData.SelectCmd.Transaction = trans;
+                if (wsData.SelectCmd != null)
+                    wsData.SelectCmd.Transaction = trans;
                 wsData.InsertCmd.Transaction = trans;
-                wsData.UpdateCmd.Transaction = trans;
+                if (wsData.UpdateCmd != null)
+                    wsData.UpdateCmd.Transaction = trans;
             }
         }
 

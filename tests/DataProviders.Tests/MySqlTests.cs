@@ -37,6 +37,9 @@ namespace DataProviders.Tests
 				+ "SYNCPRIORITY integer NOT NULL DEFAULT 0, UPDATENUM integer NOT NULL DEFAULT 0)",
 			"CREATE TABLE UNIT (UNITID integer NOT NULL PRIMARY KEY, UNITNAME varchar(40), UNITFULLNAME varchar(100), "
 				+ "DELFLAG integer NOT NULL DEFAULT 0, UPDATENUM integer NOT NULL DEFAULT 0)",
+			"CREATE TABLE KINDS (ID integer NOT NULL PRIMARY KEY, T tinyint, D date, C char(3), F double)",
+			"CREATE TABLE LINKS (A integer NOT NULL, B integer NOT NULL, PRIMARY KEY (A, B))",
+			"CREATE TABLE CASHSLOT (SLOTNUM integer NOT NULL PRIMARY KEY, SLOTDATA longblob)",
 			"INSERT INTO PKHOLDER (PKTABLENAME, PKFIELDNAME, LASTPK) VALUES ('UNIT', 'UNITID', 0)",
 		};
 
@@ -177,6 +180,25 @@ namespace DataProviders.Tests
 		}
 
 		[Fact]
+		public void UpdateDirWritesTinyintDateCharAndDoubleColumns()
+		{
+			DataTable t = db.GetDirSchema("KINDS");
+			t.Rows.Add(1, 5, new DateTime(2024, 3, 1), "abc", 1.5);
+			Assert.Equal(1, db.UpdateDir(t));
+			Assert.Equal(0, db.UpdateDir(t));
+		}
+
+		[Fact]
+		public void UpdateDirOfATableOfKeyColumnsOnlyCommitsAndLeavesTransactionsWorking()
+		{
+			DataTable t = db.GetDirSchema("LINKS");
+			t.Rows.Add(1, 2);
+			Assert.Equal(1, db.UpdateDir(t));
+			db.BeginTransaction();
+			db.EndTransaction(true);
+		}
+
+		[Fact]
 		public void ReservePKHandsOutKeysAndSyncKeysCatchesUpWithTheTable()
 		{
 			db.ExecuteNonQuery("update PKHOLDER set LASTPK=0 where PKTABLENAME='UNIT'");
@@ -198,6 +220,13 @@ namespace DataProviders.Tests
 			QueryParamCollection sel = new QueryParamCollection();
 			sel.Add(new QueryParam("UNIT", "UNITID", "ID", 7));
 			Assert.Equal("it's", db.GetScalar(new PrepQuery("select UNITNAME from UNIT where UNITID=:ID", sel)));
+
+			// a longblob column, as the till's CASHSLOT has
+			QueryParamCollection slot = new QueryParamCollection();
+			slot.Add(new QueryParam("CASHSLOT", "SLOTNUM", "NUM", 7));
+			slot.Add(new QueryParam("CASHSLOT", "SLOTDATA", "DATA", new byte[] { 1, 2 }));
+			Assert.Equal(1, db.ExecuteNonQuery(new PrepQuery("insert into CASHSLOT values (:NUM, :DATA)", slot)));
+			Assert.Equal(new byte[] { 1, 2 }, db.GetScalar("select SLOTDATA from CASHSLOT"));
 		}
 
 		[Fact]
