@@ -76,7 +76,7 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
                 this.dbConnParam.inTransaction = false;
                 this.dbConnParam.dbConn = new MySqlConnection(connStr);
                 this.dbConnParam.dbConn.Open();
-                this.dbConnParam.dbName = conParam[DBConst.dbName].ToString();
+                this.dbConnParam.dbName = this.dbConnParam.dbConn.Database;
 
                 this.ClearCommands();
 
@@ -2026,8 +2026,8 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
                     Log.Write(ex, Log.MessageType.Warning, this);
                 }
 
-                //Repit it untill the connection is closed!!!
-                this.ConnectionSafeClose();
+                //Try it once more; a second failure is only logged
+                this.ConnectionSafeClose2();
             }
         }
         
@@ -2051,9 +2051,6 @@ namespace QuaneRen.MP2003.DataProviders.MySQL
                 {
                     Log.Write(ex, Log.MessageType.Warning, this);
                 }
-
-                //Repit it untill the connection is closed!!!
-                this.ConnectionSafeClose2();
             }
         }
 

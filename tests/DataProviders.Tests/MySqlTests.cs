@@ -105,6 +105,16 @@ namespace DataProviders.Tests
 		{
 			Assert.True(db.IsOpened());
 			Assert.Equal(DBType.MySql, db.GetEngineType());
+
+			// a full connection string alone names the database too
+			MPBaseMediator other = new MPBaseMediator();
+			Hashtable p = new Hashtable();
+			p[DBConst.dbType] = DBType.MySql.ToString();
+			p[DBConst.fullConnection] = "Server=" + MyDatabase.Server + "; Database=" + MyDatabase.DbName
+				+ "; UID=" + MyDatabase.Login + "; Pwd=" + MyDatabase.Password + ";";
+			other.Open(p);
+			Assert.True(other.IsOpened());
+			other.Close();
 		}
 
 		[Fact]
