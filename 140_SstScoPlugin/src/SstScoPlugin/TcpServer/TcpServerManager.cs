@@ -2350,8 +2350,8 @@ namespace SstScoPlugin.TcpServer
                             lock (_synqShowQr)
                             {
                                 _showQrId = Math.Abs((int)DateTime.Now.Ticks);
+                                ShowQr(message, stream, client, bankCode, _showQrId.Value);
                             }
-                            ShowQr(message, stream, client, bankCode, _showQrId.Value);
                         }
                     }
                     bankCodeOld = bankCode;
