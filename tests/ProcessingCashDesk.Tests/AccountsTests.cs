@@ -63,6 +63,12 @@ namespace ProcessingCashDesk.Tests
 				Assert.Equal("Kuznetsov", accounts.CurrentClient.ClientName);
 				Assert.NotNull(accounts.CurrentAccount);
 				Assert.Equal(103, accounts.CurrentAccount.ClientID);
+				// Closing an account that the center doesn't know shows the error and drops the client.
+				accounts.CloseAccount(new Account(Guid.NewGuid(), 0, 103, 0, true, null));
+				Assert.Single(CashierAnswers.Current.Errors);
+				Assert.Null(accounts.CurrentClient);
+				CashierAnswers.Current.Reset(true);
+				Assert.True(accounts.SearchCard("7001"));
 				Assert.False(accounts.SearchCard("7002"));
 				Assert.Null(accounts.CurrentClient);
 				Assert.Null(accounts.CurrentAccount);

@@ -419,19 +419,19 @@ namespace QuaneRen.MP2003.ProcessingCashDesk.Controllers.Accounts
             {
                 return;
             }
-            // The balance is read fresh from the server, not from the passed object. An account
-            // that cannot be found throws here, outside the try block below.
-            bool isZeroSum = this.CheckIsZeroSum(account);
-
-            // A non-zero balance stops the close.
-            if (!isZeroSum)
-            {
-                MessageService.ShowWarning(CultureStrings.AccountSumIsZero, CultureStrings.WarningCaption);
-                return;
-
-            }
             try
             {
+                // The balance is read fresh from the server, not from the passed object. An account
+                // that cannot be found throws here, and the catch below shows the error.
+                bool isZeroSum = this.CheckIsZeroSum(account);
+
+                // A non-zero balance stops the close.
+                if (!isZeroSum)
+                {
+                    MessageService.ShowWarning(CultureStrings.AccountSumIsZero, CultureStrings.WarningCaption);
+                    return;
+
+                }
                 bool isRootServer = false;
 
                 // The root-processing flag is asked for on each close and not cached.
