@@ -187,6 +187,7 @@ namespace QuaneRen.MP2003.Wrappers {
 				service.AddReceipt ( receiptTable );
 			} catch ( Exception e ) {
 				Log.Write ( e.Message, Log.MessageType.Error );
+				throw;
 			}
 		}
 
@@ -290,7 +291,7 @@ namespace QuaneRen.MP2003.Wrappers {
 			}
 			set {
 				if ( receipt != null ) {
-					receipt.DiscountDateTime = DateTime.Now;
+					receipt.DiscountDateTime = value;
 				}
 			}
 		}

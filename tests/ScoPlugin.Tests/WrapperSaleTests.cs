@@ -77,6 +77,15 @@ namespace ScoPlugin.Tests
 			Assert.True(receipt.AddReceiptItem(Milk));
 			Assert.Equal(new Money(9000L), receipt.ReceiptSum);
 
+			// the discount date the host sets is the one the discounts see
+			DateTime day = new DateTime(2020, 3, 1, 10, 0, 0);
+			receipt.DiscountDateTime = day;
+			Assert.Equal(day, receipt.DiscountDateTime);
+
+			// postponing to a data server that can't be reached fails aloud, the receipt stays
+			Assert.ThrowsAny<Exception>(() => receipt.SavePostponedRec("127.0.0.1:1", "s1"));
+			Assert.True(receipt.IsOpen);
+
 			// paying less keeps the receipt open for the rest
 			receipt.Payment(new Money(5000L));
 			Assert.True(receipt.IsOpen);
