@@ -156,8 +156,8 @@ namespace ServerAndroidScannerService
                 if (!_isStoped)
                 {
                     TcpListener listener = (TcpListener)result.AsyncState;
-                    client = listener.EndAcceptTcpClient(result);
                     listener.BeginAcceptTcpClient(OnAcceptTcpClient, Server);
+                    client = listener.EndAcceptTcpClient(result);
 
                     NetworkStream stream = client.GetStream();
                     stationId = ((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString();

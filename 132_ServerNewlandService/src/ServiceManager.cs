@@ -187,8 +187,8 @@ namespace ServerNewlandService
             if (!_isStoped)
             {
               TcpListener listener = (TcpListener)result.AsyncState;
-              client = listener.EndAcceptTcpClient(result);
               listener.BeginAcceptTcpClient(OnAcceptTcpClient, Server);
+              client = listener.EndAcceptTcpClient(result);
               NetworkStream stream = client.GetStream();
               stationId = ((System.Net.IPEndPoint)client.Client.RemoteEndPoint).Address.ToString();
 

@@ -186,15 +186,16 @@ namespace ServerScantechService
 		private void OnAcceptTcpClient(IAsyncResult result)
 		{
 			string stationId = string.Empty;
+			TcpClient remoteClient = null;
 
 			try
 			{
 				if (_isStoped) return;
 
 				var listener = (TcpListener)result.AsyncState;
-				var remoteClient = listener.EndAcceptTcpClient(result);
-				
 				listener.BeginAcceptTcpClient(OnAcceptTcpClient, Server);
+				
+				remoteClient = listener.EndAcceptTcpClient(result);
 
 				var dataStream = remoteClient.GetStream();
 
@@ -272,7 +273,8 @@ namespace ServerScantechService
 			{
 				if (!_isStoped &&
 					!string.IsNullOrEmpty(stationId) &&
-					_clients.ContainsKey(stationId))
+					_clients.ContainsKey(stationId) &&
+					_clients[stationId] == remoteClient)
 				{
 					//удалить подключение
 					try { _clients[stationId].Close(); }

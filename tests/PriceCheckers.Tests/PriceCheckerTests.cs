@@ -108,6 +108,22 @@ namespace PriceCheckers.Tests
 		}
 
 		[Fact]
+		public void AScantechCheckerThatConnectsAnewIsAnsweredOnTheNewConnection()
+		{
+			byte[] request = Encoding.GetEncoding(1251).GetBytes(PriceCheckerHost.Milk + "\r");
+			using (TcpClient old = new TcpClient())
+			{
+				old.Connect(IPAddress.Loopback, host.ScantechPort);
+				old.ReceiveTimeout = 30000;
+				old.GetStream().Write(request, 0, request.Length);
+				old.GetStream().ReadByte(); // the old connection is being answered
+				// the same checker connects anew: the service drops the old connection, its handler ends, the new one stays
+				byte[] answer = CheckerClient.Ask(host.ScantechPort, request, 0x03, 2);
+				Assert.EndsWith("Цена: " + Rub(8990) + " руб.\u0003", Encoding.GetEncoding(1251).GetString(answer));
+			}
+		}
+
+		[Fact]
 		public void AnAndroidScannerGetsTheGoodsAndTheCardAsJson()
 		{
 			JObject product = Android(PriceCheckerHost.Milk, 0); // ProductDto
