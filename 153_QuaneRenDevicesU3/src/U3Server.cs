@@ -667,6 +667,9 @@ namespace QuaneRen.Devices.U3
                 Log.Write(er);
                 OnError(er);
                 SafeCloseConnection(clientData);
+                //and go on listening for other connections...because we are still alive
+                if (!isTerminated)
+                    ((Socket)result.AsyncState).BeginAccept(new AsyncCallback(AcceptCallback), result.AsyncState);
             }
         }
 

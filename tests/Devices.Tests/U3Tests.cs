@@ -143,6 +143,47 @@ namespace Devices.Tests
 			}
 		}
 
+		/// <summary>
+		/// A client resets its connection while the server is still busy with the one before it; the server goes on
+		/// accepting the devices that come after it.
+		/// </summary>
+		[Fact]
+		public void AClientResetRightAfterConnectingLeavesTheServerAccepting()
+		{
+			int tcpPort = FreePort();
+			FileSettings.Init(Path.Combine(Path.GetTempPath(), "u3-" + Guid.NewGuid().ToString("N") + ".xml"));
+			FileSettings.SetParameter("U3ServerAddress", "127.0.0.1");
+			U3Server server = new U3Server();
+			ManualResetEvent firstHeld = new ManualResetEvent(false);
+			AutoResetEvent connected = new AutoResetEvent(false);
+			int count = 0;
+			server.ClientConnected += delegate
+			{
+				if (Interlocked.Increment(ref count) == 1)
+					firstHeld.WaitOne(5000);
+				connected.Set();
+			};
+			server.Start(tcpPort, 60, 0, 0);
+			try
+			{
+				using (TcpClient first = new TcpClient("127.0.0.1", tcpPort))
+				{
+					TcpClient reset = new TcpClient("127.0.0.1", tcpPort);
+					reset.LingerState = new LingerOption(true, 0);
+					reset.Close();
+					Thread.Sleep(200);
+					firstHeld.Set();
+					Assert.True(connected.WaitOne(5000));
+					using (TcpClient next = new TcpClient("127.0.0.1", tcpPort))
+						Assert.True(connected.WaitOne(5000));
+				}
+			}
+			finally
+			{
+				server.Stop();
+			}
+		}
+
 		[Fact]
 		public void WritingToAU3DeviceNotConnectedEndsInDeviceException()
 		{
