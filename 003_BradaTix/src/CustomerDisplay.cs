@@ -265,10 +265,15 @@ namespace BradaTix
                 this.ShowMessage(messages[0], 0);
             if (messages.Length > 1)
                 this.ShowMessage(messages[1], 1);
+            // ShowMessage(message, row) takes caller rows 0 and 1 only, so on a four-row display
+            // the messages are put one to a display row here and the screen is sent once more.
             if (messages.Length > 2 && this.RowCount1 > 2)
-                this.ShowMessage(messages[2], 2);
-            if (messages.Length > 3 && this.RowCount1 > 3)
-                this.ShowMessage(messages[3], 3);
+            {
+                this._row2 = PrepareString(messages[1]);
+                this._row3 = PrepareString(messages[2]);
+                this._row4 = PrepareString(messages.Length > 3 ? messages[3] : null);
+                _diasplayManager.ShowMessage(this._row1, this._row2, this._row3, this._row4);
+            }
         }
         /// <summary>
         /// For DP500 only: the picture is shown through the native library, which opens the port

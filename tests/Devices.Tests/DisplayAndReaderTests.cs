@@ -48,6 +48,28 @@ namespace Devices.Tests
 			}
 		}
 
+		[PtyFact]
+		public void FourRowDisplayShowsFourMessagesOnePerRow()
+		{
+			using (StandInProcess display = new StandInProcess("SerialCustomerDisplay.exe"))
+			{
+				CustomerDisplay driver = new CustomerDisplay();
+				driver.Parameters = new Parameter[] { new Parameter(3, 4, new int[] { 2, 4 }, "") };
+				driver.Open(SerialPort(display.PortPath()));
+				try
+				{
+					driver.ShowMessage(new string[] { "Молоко", "1 x 2.35", "Кефир", "Итого: 4.70" });
+					Assert.Equal("ROW 2 1 x 2.35            ", display.WaitFor("ROW 2 1"));
+					Assert.Equal("ROW 3 Кефир               ", display.WaitFor("ROW 3"));
+					Assert.Equal("ROW 4 Итого: 4.70         ", display.WaitFor("ROW 4"));
+				}
+				finally
+				{
+					driver.Close();
+				}
+			}
+		}
+
 		/// <summary>
 		/// The DP500 picture goes through TLCDQRCODE.dll, a Windows DLL not here: the driver reports
 		/// it as DeviceException and reopens its own port, so text still reaches the display.
