@@ -118,6 +118,36 @@ namespace CashDeskPlugins.Tests
 		}
 
 		[Fact]
+		public void TwoLinesOfOneBarcodeShareTheCouponsCount()
+		{
+			const string card = "2770000000035";
+			Proxy.SetClient(card, new SymeRenProxyServer.Coupon { Type = 2, BarCode = Milk, Value = 5000, Count = 2 });
+			Till till = Till.Start(Database.Value);
+			try
+			{
+				Receipt receipt = new Receipt(till, Receipt.ReceiptType.Sale, 0);
+				till.DiscountLib.GetClient(card, "", 0);
+				Assert.True(receipt.AddReceiptItem(Milk, null, ArticleInputType.Scanner, false, true));
+				Assert.True(receipt.AddReceiptItem(Milk, null, ArticleInputType.Scanner, false, true, 2m));
+				// the first line took one of the two coupons: the second line gets the one left
+				Assert.Equal(new Money(5000), receipt.ReceiptItems[0].OfferSum);
+				Assert.Equal(new Money(5000), receipt.ReceiptItems[1].OfferSum);
+				receipt.CurrentPaymentType = CashDeskPaymentType.Cash;
+				Assert.True(receipt.Payment(new Money(10000), null, null, null));
+
+				// the redeem counts the coupons of both lines
+				for (int i = 0; i < 50 && !Proxy.Redeems.Any(r => r.Key == card); i++) Thread.Sleep(100);
+				var redeem = Assert.Single(Proxy.Redeems.Where(r => r.Key == card));
+				Assert.Contains("<count>2</count>", redeem.Value);
+				Assert.Contains("<countInPosition>3</countInPosition>", redeem.Value);
+			}
+			finally
+			{
+				till.Stop();
+			}
+		}
+
+		[Fact]
 		public void ACardTheProxyDoesNotKnowIsRefusedAndNothingIsDiscounted()
 		{
 			Till till = Till.Start(Database.Value);

@@ -395,9 +395,10 @@ namespace CustomDiscount.SymeRen
                         Money remainToMinPrice = receiptItem.Cost - receiptItem.MinPrice*receiptItem.Count.Amount;
 
                         // Ceiling of headroom divided by the coupon value. For example, headroom
-                        // 250 with value 100 gives 3 units, then capped at coupon.count.
+                        // 250 with value 100 gives 3 units, then capped at what earlier positions
+                        // left of coupon.count.
                         int count = (int)((remainToMinPrice.DecimalAmount / coupon.value) + (remainToMinPrice.DecimalAmount % coupon.value > 0 ? 1 : 0));
-                        int count1 = count < coupon.count ? count : coupon.count;
+                        int count1 = count < coupon.count - num ? count : coupon.count - num;
 
                         // Пробуем посчитать скидку
                         discountSum = new Money(Math.Min(coupon.value * count1, remainToMinPrice.DecimalAmount));
@@ -449,19 +450,19 @@ namespace CustomDiscount.SymeRen
                     if (coupon.barCode == receiptItem.BarCode && (coupon.type == 2))
                     {
                         // Recomputes the same unit count so the redeemed quantity matches the
-                        // discount. A repeated barcode overwrites the earlier entry.
+                        // discount. A repeated barcode adds to the earlier entry.
                         if (num < coupon.count)
                         {
                             Money remainToMinPrice = receiptItem.Cost - receiptItem.MinPrice * receiptItem.Count.Amount;
 
                             int count = (int)((remainToMinPrice.DecimalAmount / coupon.value) + (remainToMinPrice.DecimalAmount % coupon.value > 0 ? 1 : 0));
-                            int count1 = count < coupon.count ? count : coupon.count;
+                            int count1 = count < coupon.count - num ? count : coupon.count - num;
 
                             if (CurrentClient.UsedCoupons.ContainsKey(receiptItem.BarCode))
                             {
-                                CurrentClient.UsedCoupons[receiptItem.BarCode].count = count1;
-                                CurrentClient.UsedCoupons[receiptItem.BarCode].costPosition = (int)receiptItem.TotalCost.DecimalAmount;
-                                CurrentClient.UsedCoupons[receiptItem.BarCode].countInPosition = (int)receiptItem.Count.Amount;
+                                CurrentClient.UsedCoupons[receiptItem.BarCode].count += count1;
+                                CurrentClient.UsedCoupons[receiptItem.BarCode].costPosition += (int)receiptItem.TotalCost.DecimalAmount;
+                                CurrentClient.UsedCoupons[receiptItem.BarCode].countInPosition += (int)receiptItem.Count.Amount;
                             }
                             else
                             {
