@@ -1094,12 +1094,14 @@ namespace QuaneRen.ReportBuilder
 
 			// Передача подключения в FastReport.
 			string subKey = "SOFTWARE\\Fast Reports\\Connections";
-			Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subKey, true);
-			if(rk == null)
+			Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subKey);
+			// The machine-wide key is written only when it lacks this connection: a user without
+			// administrator rights may read it but not write it.
+			if(rk == null || !conn.Equals(rk.GetValue(Const.DefaultConnectionAlias)))
 			{
 				rk = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(subKey);
+				rk.SetValue(Const.DefaultConnectionAlias, conn);
 			}
-			rk.SetValue(Const.DefaultConnectionAlias, conn);
 			this.mainReport.ReportOptions.ConnectionName = Const.DefaultConnectionAlias;
 		}
 

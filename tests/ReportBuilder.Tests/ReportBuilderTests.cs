@@ -86,6 +86,23 @@ static class Driver
 			Assert.Single(files);
 			Assert.Equal("Фирмы" + Environment.NewLine + "1 Shop Ltd" + Environment.NewLine + "2 Store Inc" + Environment.NewLine,
 				File.ReadAllText(files[0]));
+
+			// A user without administrator rights (nobody, who may read the machine-wide registry but not write it)
+			// prints it too, now that the connection is registered
+			string userOutput = folder + "_user";
+			if (Directory.Exists(userOutput))
+				Directory.Delete(userOutput, true);
+			// an error shows a modal message: the run ends after 60 s
+			start.FileName = "xvfb-run";
+			start.Arguments = "-a -s -ac timeout 60 setpriv --reuid=65534 --regid=65534 --clear-groups mono \"" + parameters.OutputAssembly + "\"";
+			start.EnvironmentVariables["FASTREPORT_OUT"] = userOutput;
+			using (Process driver = Process.Start(start))
+			{
+				driver.StandardOutput.ReadToEnd();
+				Assert.True(driver.WaitForExit(60000));
+			}
+			Assert.True(Directory.Exists(userOutput), "no report printed");
+			Assert.Single(Directory.GetFiles(userOutput));
 		}
 
 		[Fact]
