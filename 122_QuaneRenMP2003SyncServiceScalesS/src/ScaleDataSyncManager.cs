@@ -350,31 +350,33 @@ namespace QuaneRen.MP2003.SyncService.ScalesSyncManager {
         /// </summary>
         /// <param name="mpDatabase">База данных</param>
         private void FillSyncItems(IMPDataBase mpDatabase) {
-            // Handlers are detached before the table is rebuilt, so that the old ScaleDataSync
-            // objects can no longer write into the new table.
-            ReleaseSyncItems();
-            syncItemsList.Clear();
-            try {
-                DataTable dt = mpDatabase.GetDir(SyncConst.Scale.TableName);
-                foreach (DataRow dr in dt.Rows) {
-                    int scaleId = Convert.ToInt32(dr[SyncConst.Scale.ScaleID]);
-                    Scale scale = new Scale(mpDatabase, scaleId);
-                    ScaleDataSync scaleDataSync = new ScaleDataSync(scale);
-                    scaleDataSync.SyncFinished += OnSyncFinished;
-                    scaleDataSync.SyncInfo += OnSyncInfo;
-                    scaleDataSync.SyncError += OnSyncError;
-
-                    // The row starts with the error stored in the database and with no cycle or
-                    // command pending.
-                    SyncItem syncItem = new SyncItem(scaleDataSync, string.Empty, scale.ScaleError, scale.ErrorNum, false, false);
-                    syncItemsList[scaleId] = syncItem;
-                }
-                mgrPrepared = true;
-            }
-            catch (Exception) {
+            lock (syncItemsList) {
+                // Handlers are detached before the table is rebuilt, so that the old ScaleDataSync
+                // objects can no longer write into the new table.
                 ReleaseSyncItems();
                 syncItemsList.Clear();
-                throw;
+                try {
+                    DataTable dt = mpDatabase.GetDir(SyncConst.Scale.TableName);
+                    foreach (DataRow dr in dt.Rows) {
+                        int scaleId = Convert.ToInt32(dr[SyncConst.Scale.ScaleID]);
+                        Scale scale = new Scale(mpDatabase, scaleId);
+                        ScaleDataSync scaleDataSync = new ScaleDataSync(scale);
+                        scaleDataSync.SyncFinished += OnSyncFinished;
+                        scaleDataSync.SyncInfo += OnSyncInfo;
+                        scaleDataSync.SyncError += OnSyncError;
+
+                        // The row starts with the error stored in the database and with no cycle or
+                        // command pending.
+                        SyncItem syncItem = new SyncItem(scaleDataSync, string.Empty, scale.ScaleError, scale.ErrorNum, false, false);
+                        syncItemsList[scaleId] = syncItem;
+                    }
+                    mgrPrepared = true;
+                }
+                catch (Exception) {
+                    ReleaseSyncItems();
+                    syncItemsList.Clear();
+                    throw;
+                }
             }
         }
 

@@ -199,5 +199,45 @@ namespace ScaleManager.Tests
 				Assert.Equal(Scale.ScaleConnectErrorID, stored.ErrorNum);
 			}
 		}
+
+		[Fact]
+		public void TheStatusWhileTheFirstCycleReadsTheScalesShowsNoneOrAll()
+		{
+			IMPDataBase db = MakeDatabase("qr_sc_info");
+			Sql(db, "insert into SCALESAREA (SAREAID, SAREANAME, PRCLEVELID) values (1, 'Магазин', 1)");
+			Sql(db, "insert into SCALESDEPT (SDEPTID, SAREAID, SDEPTNAME) values (10, 1, 'Фрукты')");
+			// inactive scales: the cycle reads them all and starts none
+			for (int i = 1; i <= 100; i++)
+			{
+				Scale scale = Scale.CreateNew(db, new MassaKVPMScale().DeviceName);
+				scale.ScaleName = "Весы " + i;
+				scale.SDeptID = 10;
+				scale.Save();
+			}
+
+			SyncManager syncManager = new SyncManager();
+			Hashtable syncParam = new Hashtable();
+			syncParam[DBConst.SalesArea] = "0";
+			syncParam[DBConst.ScaleSyncManual] = false;
+			syncParam[DBConst.ScaleHaltReloadCycles] = 3;
+			syncParam[DBConst.CollectScalesStat] = false;
+			syncManager.Start(syncParam, null, 1, new ScaleMailMessageParams(), SyncStartType.Periodic);
+			try
+			{
+				// as 120's status tab, which polls GetScaleInfo from its own thread
+				int shown = 0;
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while (shown < 100 && DateTime.Now < end)
+				{
+					shown = syncManager.GetScaleInfo().Count;
+					Assert.True(shown == 0 || shown == 100, shown + " of 100 scales shown");
+				}
+				Assert.Equal(100, shown);
+			}
+			finally
+			{
+				syncManager.Stop();
+			}
+		}
 	}
 }
